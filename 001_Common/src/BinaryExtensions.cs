@@ -1,0 +1,185 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+public static class BinaryExtensions
+{
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void binary_write(this Dictionary<int,bool> dictionary, BinaryWriter writer)
+	{
+		writer.Write(dictionary.Count);
+		foreach (var kvp in dictionary)
+		{
+			writer.Write(kvp.Key);
+			writer.Write(kvp.Value);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void binary_write(this Dictionary<int,int> dictionary, BinaryWriter writer)
+	{
+		writer.Write(dictionary.Count);
+		foreach (var kvp in dictionary)
+		{
+			writer.Write(kvp.Key);
+			writer.Write(kvp.Value);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void binary_write(this Dictionary<string,int> dictionary, BinaryWriter writer)
+	{
+		writer.Write(dictionary.Count);
+		foreach (var kvp in dictionary)
+		{
+			writer.Write(kvp.Key);
+			writer.Write(kvp.Value);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void binary_write(this Dictionary<int,string> dictionary, BinaryWriter writer)
+	{
+		writer.Write(dictionary.Count);
+		foreach (var kvp in dictionary)
+		{
+			writer.Write(kvp.Key);
+			writer.Write(kvp.Value);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void binary_write<T>(this Dictionary<int,T> dictionary, BinaryWriter writer) where T : IBinarizable
+	{
+		writer.Write(dictionary.Count);
+		foreach (var kvp in dictionary)
+		{
+			writer.Write(kvp.Key);
+			kvp.Value.binary_write(writer);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void binary_write<T>(this Dictionary<T,bool> dictionary, BinaryWriter writer) where T : IBinarizable
+	{
+		writer.Write(dictionary.Count);
+		foreach (var kvp in dictionary)
+		{
+			kvp.Key.binary_write(writer);
+			writer.Write(kvp.Value);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void binary_write(this long[] array, BinaryWriter writer)
+	{
+		writer.Write(array.Length);
+		foreach (var i in array)
+		{
+			writer.Write(i);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void binary_write(this int[] array, BinaryWriter writer)
+	{
+		writer.Write(array.Length);
+		foreach (var i in array)
+		{
+			writer.Write(i);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void binary_write(this bool[] array, BinaryWriter writer)
+	{
+		writer.Write(array.Length);
+		foreach (var i in array)
+		{
+			writer.Write(i);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void binary_write(this string[] array, BinaryWriter writer)
+	{
+		writer.Write(array.Length);
+		foreach (var i in array)
+		{
+			writer.Write(i);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void binary_write<T>(this T[] array, BinaryWriter writer) where T : IBinarizable
+	{
+		writer.Write(array.Length);
+		foreach (var i in array)
+		{
+			i.binary_write(writer);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void binary_write(this List<float> list, BinaryWriter writer)
+	{
+		writer.Write(list.Count);
+		foreach (var i in list)
+		{
+			writer.Write(i);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void binary_write(this List<bool> list, BinaryWriter writer)
+	{
+		writer.Write(list.Count);
+		foreach (var i in list)
+		{
+			writer.Write(i);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void binary_write(this List<int> list, BinaryWriter writer)
+	{
+		writer.Write(list.Count);
+		foreach (var i in list)
+		{
+			writer.Write(i);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void binary_write(this List<string> list, BinaryWriter writer)
+	{
+		writer.Write(list.Count);
+		foreach (var i in list)
+		{
+			writer.Write(i);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void binary_write<T>(this List<T> list, BinaryWriter writer) where T : IBinarizable
+	{
+		writer.Write(list.Count);
+		foreach (var i in list)
+		{
+			i.binary_write(writer);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void MyCopyTo(this Stream _from, Stream to)
+	{
+		var buffer = new byte[1024];
+		int read;
+		while ((read = _from.Read(buffer, 0, 1024)) > 0)
+		{
+			to.Write(buffer, 0, read);
+		}
+	}
+}

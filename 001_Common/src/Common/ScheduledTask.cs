@@ -1,0 +1,210 @@
+using System;
+using System.Runtime.CompilerServices;
+
+namespace Common
+{
+  public sealed class ScheduledTask
+  {
+    string r;
+    State s;
+    int t;
+    int u;
+    int v;
+    object persistent_state;
+    Func<object, bool> action;
+    bool _terminated;
+
+    public string name
+    {
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      get
+      {
+        return r;
+      }
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      private set
+      {
+        r = value;
+      }
+    }
+
+    public State state
+    {
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      get
+      {
+        return s;
+      }
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      private set
+      {
+        s = value;
+      }
+    }
+
+    public int delay_seconds
+    {
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      get
+      {
+        return t;
+      }
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      private set
+      {
+        t = value;
+      }
+    }
+
+    public int period_seconds
+    {
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      get
+      {
+        return u;
+      }
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      private set
+      {
+        u = value;
+      }
+    }
+
+    public int seconds_between_retry
+    {
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      get
+      {
+        return v;
+      }
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      private set
+      {
+        v = value;
+      }
+    }
+
+    public DateTime next_launch
+    {
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      private set; [MethodImpl(MethodImplOptions.NoInlining)]
+      get;
+    }
+
+    public bool terminated
+    {
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      get
+      {
+        return _terminated;
+      }
+    }
+
+    public enum State
+    {
+      NotStarted,
+      Started,
+      Looping,
+      Retrying,
+      Stopped
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ScheduledTask(string name, Action action, int delay_seconds, int period_seconds)
+    {
+      this.name = name;
+      state = State.NotStarted;
+      this.delay_seconds = delay_seconds;
+      this.period_seconds = period_seconds;
+      persistent_state = null;
+      seconds_between_retry = 0;
+      var action2 = action;
+      Func<object, bool> func = delegate (object p0)
+      {
+        action2();
+        return true;
+      };
+      this.action = func;
+      next_launch = DateTime.MinValue;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ScheduledTask(string name, Func<object, bool> action, int delay_seconds, int period_seconds)
+    {
+      this.name = name;
+      state = State.NotStarted;
+      this.delay_seconds = delay_seconds;
+      this.period_seconds = period_seconds;
+      persistent_state = null;
+      seconds_between_retry = 0;
+      this.action = action;
+      next_launch = DateTime.MinValue;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ScheduledTask(string name, Func<object, bool> action, int delay_seconds, int period_seconds, int seconds_between_retry)
+    {
+      this.name = name;
+      state = State.NotStarted;
+      this.delay_seconds = delay_seconds;
+      this.period_seconds = period_seconds;
+      persistent_state = null;
+      this.seconds_between_retry = seconds_between_retry;
+      this.action = action;
+      next_launch = DateTime.MinValue;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Start()
+    {
+      next_launch = Time.systemClock.Now.AddSeconds(delay_seconds).UtcDateTime;
+      state = State.Started;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Execute()
+    {
+      bool flag;
+      if (state == State.Looping)
+      {
+        flag = action(null);
+        next_launch = Time.systemClock.Now.AddSeconds(period_seconds).UtcDateTime;
+        if (period_seconds == 0)
+        {
+          _terminated = true;
+          return;
+        }
+      }
+      else
+      {
+        flag = action(persistent_state);
+      }
+      if (state == State.Retrying)
+      {
+        if (flag)
+        {
+          state = State.Stopped;
+          _terminated = true;
+          return;
+        }
+      }
+      else
+      {
+        if (flag)
+        {
+          if (period_seconds > 0)
+          {
+            state = State.Looping;
+            return;
+          }
+
+          state = State.Stopped;
+          _terminated = true;
+          return;
+        }
+        state = State.Retrying;
+        next_launch = Time.systemClock.Now.AddSeconds(seconds_between_retry).UtcDateTime;
+      }
+    }
+  }
+}

@@ -1,0 +1,150 @@
+using System;
+using System.IO;
+using System.Text;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+public abstract partial class FileManager
+{
+	#region abstract methods
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public abstract Stream OpenStreamRead(string filename);
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public abstract Stream OpenStreamWrite(string filename, FileMode mode);
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public abstract string[] GetDirs(string path);
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public abstract string[] GetSubfolders(string path, bool recursive);
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public abstract string[] GetFiles(string path, string pattern);
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public abstract string getWinPath(string path);
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public abstract void CleanUp();
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public abstract bool FileExists(string filename);
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public abstract void DeleteFile(string filename);
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	protected abstract void DirectoryRecursiveActionFiles(string directoryPath, Action<string> action);
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	protected abstract void DirectoryRecursiveActionDirs(string directoryPath, Action<string> action);
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public abstract void DeleteDirectory(string directoryPath);
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public abstract bool DirectoryExists(string directoryPath);
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public abstract void CreateDirectory(string directoryPath);
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public abstract Stream CreateFile(string filePath);
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public abstract void CopyFile(string filePath, string targetFilePath);
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public abstract DateTimeOffset GetLastWriteTime(string p0);
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public abstract long GetFileSize(string p0);
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public abstract void RenameFile(string sourcePath, string newName, bool replace_existing);
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public abstract long getAvailableSpace();
+	#endregion
+
+	private SaveMethod _saveMethod;
+	protected SaveMethod saveMethod
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		set
+		{
+			_saveMethod = value;
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public FileManager()
+	{
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void RenameFile(string oldname, string newname)
+	{
+		RenameFile(oldname, newname, false);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void writeToFile(string p0, IBinarizable p1)
+	{
+		string file = GetTemporaryFilepath();
+		using (Stream _file = OpenStreamWrite(file, FileMode.Create))
+		{
+			using (var writer = new BinaryWriter(_file))
+			{
+				p1.binary_write(writer);
+				_file.Close();
+			}
+		}
+		_saveMethod.performSave(file, p0);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void writeTextToFile(string p0, string p1)
+	{
+		string file = GetTemporaryFilepath();
+		using (var _file = OpenStreamWrite(file, FileMode.Create))
+		{
+			Stream _memoryStream = new MemoryStream(Encoding.UTF8.GetBytes(p1));
+			_memoryStream.CopyTo(_file);
+			_memoryStream.Close();
+			_file.Close();
+		}
+		_saveMethod.performSave(file, p0);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void merge(string original, string additional, bool skipFirstFile)
+	{
+		var memStream = new MemoryStream();
+		if (FileExists(original) && !skipFirstFile)
+		{
+			var _file = OpenStreamRead(original);
+			_file.CopyTo(memStream);
+			_file.Close();
+		}
+		var file2 = OpenStreamRead(additional);
+		file2.CopyTo(memStream);
+		file2.Close();
+		var file3 = OpenStreamWrite(original, FileMode.Create);
+		memStream.WriteTo(file3);
+		file3.Close();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void DeleteAll()
+	{
+		string[] files = GetFiles(getWinPath(""), "*");
+		for (int i = 0; i < files.Length; i++)
+		{
+			DeleteFile(files[i]);
+		}
+	}
+
+	private string loremipsum = "Lorem ipsum dolor sit amet, consectetur adipiscing elit. Integer vulputate ex id lorem facilisis, eget suscipit arcu euismod. Phasellus eu accumsan turpis. Mauris pretium sagittis purus. Phasellus neque massa, porttitor vel quam non, pharetra mollis tortor. In facilisis pharetra arcu, non fermentum tortor. Nulla leo urna, euismod et commodo ultrices, lobortis non eros. Sed quis magna porttitor tortor scelerisque fringilla. Praesent non ipsum eu erat laoreet commodo. Nunc interdum, lacus semper faucibus facilisis, magna sapien finibus ante, et venenatis orci tellus pretium ante. Quisque a felis mi. In bibendum purus convallis nulla tincidunt commodo.";
+}

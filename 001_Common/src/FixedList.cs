@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+public sealed class FixedList<T> : List<T>
+{
+	private int maxsize;
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public FixedList(int p0)
+		: base(p0)
+	{
+		maxsize = p0;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public new void Add(T item)
+	{
+		if (Count >= maxsize)
+		{
+			RemoveAt(0);
+		}
+		base.Add(item);
+	}
+}

@@ -1,0 +1,51 @@
+using System.IO;
+using System.Collections.Generic;
+using ICSharpCode.SharpZipLib.Zip;
+using ICSharpCode.SharpZipLib.Core;
+using System.Runtime.CompilerServices;
+
+public abstract class ZipManager
+{
+	protected FileManager fileManager;
+
+	#region abstracts
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public abstract long getExtractedSize(string path, out List<string> terminated);
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public abstract void extractFile(string path, string target, List<string> ignore);
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public abstract void packFolders(string file, List<string> folders, bool ignore_empty_folders);
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public abstract void packFile(string file, string file2);
+	#endregion
+
+	#region operationtime_shared_state
+	private float _longOperationState;
+	protected float longOperationState
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		set
+		{
+			_longOperationState = value;
+		}
+	}
+	#endregion
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public ZipManager(FileManager p0)
+	{
+		fileManager = p0;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void extractFile(string file)
+	{
+		List<string> terminated;
+		long extractedSize = getExtractedSize(file, out terminated);
+		string outputPath = Path.GetDirectoryName(file);
+		extractFile(file, outputPath, terminated);
+	}
+}

@@ -1,0 +1,385 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using RPG;
+using RPG.UI;
+
+namespace TallaLor
+{
+    /// <summary>
+    /// Enemy battler that keeps a per-hero threat table and takes its name, stats, elements and
+    /// resistances from the enemy data plus its modifier strings.
+    /// </summary>
+    public class Game_Enemy : Game_Battler
+    {
+        public int enemy_id;
+        public string original_name;
+        public string original_loc_name;
+        public string letter;
+        public bool plural;
+        public float[] hate;
+        public int troop_member_index;
+        public Game_EnemyCharacter enemycharacter;
+
+        /// <summary>
+        /// Whether the HP bar is hidden comes only from the enemy data.
+        /// </summary>
+        public sealed override bool hiddenHp
+        {
+            get
+            {
+                return enemy.hidden_hp;
+            }
+        }
+        /// <summary>
+        /// Assigning a level is ignored; the level is set through _level by a "level" modifier.
+        /// </summary>
+        public sealed override int level { set { } }
+
+        public Game_Enemy(int i, int j, Game_Unit o)
+            : base(o)
+        {
+            initialize(i, j);
+        }
+        /// <summary>
+        /// Index i selects the enemy data via constructor; j == -1 keeps the data name, any other j
+        /// uses the number as the name.
+        /// </summary>
+        public void initialize(int i, int j)
+        {
+            base.initialize();
+            constructor(i);
+            // One threat entry per hero slot, 7 in all; every entry starts at 0.
+            hate = new float[7];
+            for (int k = 0; k < hate.Length; k++)
+            {
+                hate[k] = 0;
+            }
+
+            original_name = j == -1 ? enemy.Name : j.ToString();
+            // A trailing 's' is split off so only the stem is localized and the suffix is added
+            // back, e.g. "Goblins" gives stem "Goblin" and letter "s".
+            if (original_name.Length > 0 && original_name[original_name.Length - 1] == 's')
+            {
+                plural = true;
+                original_loc_name = original_name.Substring(0, original_name.Length - 1);
+                letter = "s";
+            }
+            else
+            {
+                plural = false;
+                // With no trailing 's', letter is left unset and the whole name is kept as the
+                // stem.
+                original_loc_name = original_name.Substring(0, original_name.Length);
+            }
+
+            if (enemy.modifiers != null)
+            {
+                foreach (string mod in enemy.modifiers)
+                {
+                    // Each modifier is a space-separated command followed by its arguments;
+                    // unknown commands are skipped.
+                    string[] datam = mod.Split(' ');
+                    switch (datam[0])
+                    {
+                        // "level curve n" maps n through the named level curve; an empty curve
+                        // name takes n as the level. The curve is looked up only when it exists
+                        // and n parses.
+                        case "level":
+                            int value;
+                            if (!string.IsNullOrEmpty(datam[1]))
+                            {
+                                if (LevelCurveLoader.curves.ContainsKey(datam[1]) && int.TryParse(datam[2], out value))
+                                {
+                                    _level = LevelCurveLoader.curves[datam[1]].parse(value);
+                                }
+                            }
+                            else
+                            {
+                                if (int.TryParse(datam[2], out value))
+                                {
+                                    _level = value;
+                                }
+                            }
+                            break;
+                        case "stat_preset":
+                            // Preset rows are indexed by the enemy's base level, so the base level
+                            // must be set and inside the chart.
+                            if (enemy.Basic.level != -1 && enemy.Basic.level < StatPreset.chart.Count)
+                            {
+                                List<int[]> statchart = StatPreset.chart[datam[1]];
+                                for (int i2 = 0; i2 < statchart[enemy.Basic.level].Length; i2++)
+                                {
+                                    // Preset values fill attributes from slot 1 on; slot 0 is not
+                                    // written.
+                                    attributes[i2 + 1] = statchart[enemy.Basic.level][i2];
+                                }
+                            }
+                            break;
+                        case "element_list":
+                            // "element_list" replaces any earlier element set rather than adding
+                            // to it.
+                            element_set = new List<int>();
+                            for (int i2 = 1; i2 < datam.Length; i2++)
+                            {
+                                element_set.Add(int.Parse(datam[i2]));
+                            }
+                            break;
+                        case "state_resistance":
+                            for (int i2 = 1; i2 < datam.Length; i2++)
+                            {
+                                // Resistances are added only once each, so listing a state twice
+                                // has no extra effect.
+                                if (!state_resistance.Contains(int.Parse(datam[i2])))
+                                    state_resistance.Add(int.Parse(datam[i2]));
+                            }
+                            break;
+                        case "transform":
+                            // "transform" switches the data here; later modifiers then read the
+                            // new enemy.
+                            transform(int.Parse(datam[1]));
+                            break;
+                    }
+                }
+            }
+        }
+        /// <summary>
+        /// Called once opponents exist, so threat toward dead heroes can be cleared.
+        /// </summary>
+        public sealed override void setup_opponentDependantData()
+        {
+            fixHate(0);
+        }
+        internal sealed override bool isActor { get { return false; } }
+        internal sealed override string name
+        {
+            get
+            {
+                if (original_name == "") return enemy.Name;
+                else return original_name;
+            }
+        }
+        public sealed override string loc_name
+        {
+            get
+            {
+                if (original_loc_name == "") return enemy.LocName;
+                else
+                {
+                    // Rebuilds the plural name as the localized stem plus the localized suffix.
+                    return Localization.localize(original_loc_name) + Localization.localize(letter);
+                }
+            }
+        }
+        internal override int base_maxhp
+        {
+            get
+            {
+                // Randomized enemies scale the base value by 1 + r * ratio, with r in [-1, 1]
+                // taken from the event at troop_member_index + 1. For example r = 0.5 and ratio
+                // 0.2 give 1.1 times the base.
+                if (enemy.randomize_throw_over)
+                    return (int)((1.0f + Global.game_map.events[troop_member_index + 1].randomer_between_neglative1and1 * enemy.Basic.ratio_no_in_party) * base.base_maxhp);
+                else
+                    return (int)((enemy.Parameter.HpMod + 4 + (4 * enemy.Basic.level)) / 4.0f * (2 * enemy.Basic.basic));
+            }
+        }
+        internal override int base_maxmp
+        {
+            get
+            {
+                if (enemy.randomize_throw_over)
+                    return (int)((1.0f + Global.game_map.events[troop_member_index + 1].randomer_between_neglative1and1 * enemy.Basic.ratio_no_in_party) * base.base_maxmp);
+                else
+                    return (int)((enemy.Parameter.MpMod + 4 + (4 * enemy.Basic.level)) / 4.0f * (2 * enemy.Basic.basic));
+            }
+        }
+        internal sealed override int odds
+        {
+            // The data stores odds scaled by 100, and the integer division drops the remainder, so
+            // 150 becomes 1.
+            get { return enemy.Basic.odds / 100; }
+        }
+        internal int exp
+        {
+            get { return enemy.Basic.exp; }
+        }
+        internal int gold
+        {
+            get { return enemy.Basic.gold; }
+        }
+        public sealed override void execute_damage(Game_Battler b)
+        {
+            // Threat rises by 120 instead of 100 when the party has the element of the fourth
+            // trait.
+            add_hate(b.troop_member_index, Global.PartyHaveElement((int)enemy.Traits[3].dataID) ? 120 : 100);
+        }
+        /// <summary>
+        /// Threat is stored divided by 100, so it is scaled back up before v is added.
+        /// </summary>
+        public void add_hate(int i, int v)
+        {
+            set_hate(i, (int)(hate[i] * 100) + v);
+        }
+        /// <summary>
+        /// v is clamped to 0..10000 and stored as 0..100.
+        /// </summary>
+        internal void set_hate(int i, int v)
+        {
+            if (v < 0) v = 0;
+            else if (v > 10000) v = 10000;
+            hate[i] = ((float)v) / 100;
+            fixHate(i);
+            // Once every hero is at the 100 cap the table no longer separates them, so all entries
+            // reset to 0.
+            if (v >= 10000)
+            {
+                foreach (float t in hate)
+                {
+                    if (t != 100)
+                        return;
+                }
+                for (int g = 0; g < hate.Length; g++)
+                {
+                    hate[g] = 0;
+                }
+            }
+        }
+        /// <summary>
+        /// Clears threat toward dead heroes from i onward, then wraps around to the slots before i
+        /// unless slot 4 was the one cleared.
+        /// </summary>
+        private void fixHate(int i)
+        {
+            bool check = false;
+            bool extra = false;
+            for (int g = i; g < 7; g++)
+            {
+                if (Global.battle_scene.battlers[g + Global.battle_scene.allies_count] != null && Global.battle_scene.battlers[g].dead)
+                {
+                    if (g == 4)
+                        extra = check = true;
+                    hate[g] = 0;
+                }
+            }
+            rebalanceHate(extra);
+            if (!check)
+            {
+                for (int g = 0; g < i; g++)
+                {
+                    if (Global.battle_scene.battlers[g + Global.battle_scene.allies_count] != null && Global.battle_scene.battlers[g].dead)
+                    {
+                        hate[g] = 0;
+                    }
+                }
+                rebalanceHate();
+            }
+        }
+        internal override List<int> element_set
+        {
+            get { return enemy.Element_set; }
+        }
+        public sealed override void perform_collapse()
+        {
+        }
+        /// <summary>
+        /// Swaps to another enemy's data while keeping the same HP and MP percentage, in whole
+        /// percent. For example 30 of 120 HP is 25%, so a new max of 200 gives 50 HP.
+        /// </summary>
+        public void transform(int i)
+        {
+            constructor(i);
+            if (Troop.gold_saver.ContainsKey(enemy_id))
+                _gold = Troop.gold_saver[enemy_id];
+            _hp = (int)(maxhp * (hp * 100 / maxhp) / 100.0f);
+            _mp = (int)(maxmp * (mp * 100 / maxmp) / 100.0f);
+
+        }
+        /// <summary>
+        /// Base attributes come straight from the enemy data modifiers.
+        /// </summary>
+        internal sealed override int base_mig { get { return enemy.Attribute.MigMod; } }
+        internal sealed override int base_luk { get { return enemy.Attribute.LukMod; } }
+        internal sealed override int base_cha { get { return enemy.Attribute.ChaMod; } }
+        internal sealed override int base_ski { get { return enemy.Attribute.SkiMod; } }
+        internal sealed override int base_hea { get { return enemy.Attribute.HeaMod; } }
+        internal sealed override int base_cons { get { return enemy.Attribute.ConMod; } }
+        internal sealed override int base_rfx { get { return enemy.Attribute.RfxMod; } }
+        internal sealed override int base_agi { get { return enemy.Attribute.AgiMod; } }
+
+        /// <summary>
+        /// Setting an attribute stores only its offset from the data value.
+        /// </summary>
+        internal override int mig { set { base_attribute_mod[Attribute.MIG] = value - enemy.Attribute.MigMod; } }
+        internal override int luk { set { base_attribute_mod[Attribute.LUK] = value - enemy.Attribute.LukMod; } }
+        internal override int cha { set { base_attribute_mod[Attribute.CHA] = value - enemy.Attribute.ChaMod; } }
+        internal override int ski { set { base_attribute_mod[Attribute.SKI] = value - enemy.Attribute.SkiMod; } }
+        internal override int hea { set { base_attribute_mod[Attribute.HEA] = value - enemy.Attribute.HeaMod; } }
+        internal override int cons { set { base_attribute_mod[Attribute.CON] = value - enemy.Attribute.ConMod; } }
+        internal override int rfx { set { base_attribute_mod[Attribute.RFX] = value - enemy.Attribute.RfxMod; } }
+        internal override int agi { set { base_attribute_mod[Attribute.AGI] = value - enemy.Attribute.AgiMod; } }
+
+        /// <summary>
+        /// Lowers every entry by the removed hero's threat, leaving any entry not above it
+        /// unchanged, so the removed hero's entry keeps its value.
+        /// </summary>
+        internal void removeHate(int i)
+        {
+            float hate_read_back = hate[i];
+            for (int k = 0; k < hate.Length; k++)
+            {
+                hate[k] = ((hate[k] * 100 > hate_read_back * 100 ? hate[k] * 100 - hate_read_back * 100 : hate[k] * 100) / 100);
+            }
+        }
+        public sealed override IEnumerable<string> tags { get { return enemy.tags; } }
+    }
+
+    /// <summary>
+    /// A timed battle event: when it fires (turno), what kind it is, and its parameter.
+    /// </summary>
+    public sealed class Game_BattleEvent
+    {
+        public BattleEvent_Type type;
+		
+        public int battle_id;
+        public int param_ID;
+        private float _turno;
+        public float turno { get { return _turno; } }
+        public float original_duration;
+        public int extra_id;
+        internal void set_turn(float v) { _turno = v; }
+        public bool event_done;
+        public Game_BattleEvent(float _v, int _p, BattleEvent_Type _bat)
+        {
+            type = _bat;
+            _turno = _v;
+            param_ID = _p;
+            battle_id = 0;
+            original_duration = 0;
+            extra_id = 0;
+            event_done = false;
+        }
+
+        public Game_BattleEvent(float _v, int _p, BattleEvent_Type _bat, int _id)
+        {
+            type = _bat;
+            _turno = _v;
+            param_ID = _p;
+            battle_id = _id;
+            original_duration = 0;
+            extra_id = 0;
+            event_done = false;
+        }
+
+        public Game_BattleEvent(float _v, int _p, BattleEvent_Type _bat, int _id, float _dur)
+        {
+            type = _bat;
+            _turno = _v;
+            param_ID = _p;
+            battle_id = _id;
+            original_duration = _dur;
+            extra_id = 0;
+            event_done = false;
+        }
+    }
+}

@@ -1,0 +1,295 @@
+using System;
+using System.IO;
+using System.Collections.Generic;
+using RPG;
+
+namespace TallaLor {
+  public sealed partial class Game_Event : Game_Character,IBinarizable {
+    public int trigger;
+    public bool starting;
+    public int map_id;
+    public bool erased;
+    private Game_Interpreter interpreter;
+    private SelfSwitchKey key;
+    public bool[] selfSwitches;
+    private int last_triggered_event_id;
+    public bool controlledByPlayer;
+    public bool is_user_created;
+    public Game_Event() {
+      selfSwitches = new bool[] { false, false, false, false };
+      is_user_created = false;
+    }
+    /// <summary>
+    /// Each mapped event reserves one EventThreads slot for its thread.
+    /// </summary>
+    public Game_Event(int map_id, RPG.Event eve) {
+      initialize(map_id, eve);
+      last_triggered_event_id = -1;
+      controlledByPlayer = false;
+      is_user_created = false;
+      selfSwitches = new bool[] { false, false, false, false };
+      Global.EventThreads.Add(null); //make place for thread later
+    }
+    /// <summary>
+    /// After the base fields, an event with the same id in map_events hands over its interpreter,
+    /// so a running script survives loading.
+    /// </summary>
+    public sealed override void binary_read(BinaryReader b) {
+      base.binary_read(b);
+      trigger = b.ReadInt32();
+      starting = b.ReadBoolean();
+      map_id = b.ReadInt32();
+      erased = b.ReadBoolean();
+      var list = new List<bool>();
+      list.Add(b.ReadBoolean());
+      list.Add(b.ReadBoolean());
+      list.Add(b.ReadBoolean());
+      list.Add(b.ReadBoolean());
+      selfSwitches = list.ToArray();
+      is_user_created = b.ReadBoolean();
+      if (Global.Game_Temp.map_events.ContainsKey(id) && Global.Game_Temp.map_events[id].interpreter != null) {
+        interpreter = Global.Game_Temp.map_events[id].interpreter;
+      }
+    }
+    /// <summary>
+    /// In battle, the event steps its route once stop_count passes 20, wrapping to the first
+    /// command. Moves shift tile and real position together, so there is no glide.
+    /// </summary>
+    public void battleUpdate() {
+      tile_id = 0;
+      character_name = "";
+      character_index = 0;
+      step_anime = true;
+      bush_depth = 0;
+      controlledByPlayer = false;
+      move_speed = 3;
+      move_frequency = 3;
+      if (move_route_index >= 0 && move_route.list.Count > move_route_index) {
+        if (!moving && stop_count > 20) {
+          move_route_index += 1;
+          if (move_route_index >= move_route.list.Count) {
+            move_route_index = 0;
+          }
+          var command = move_route.list[move_route_index];
+          switch (command.code) {
+          case (int)Move.turn_down:
+            set_direction(2);
+            break;
+          case (int)Move.turn_left:
+            set_direction(4);
+            break;
+          case (int)Move.turn_right:
+            set_direction(6);
+            break;
+          case (int)Move.turn_up:
+            set_direction(8);
+            break;
+          case (int)Move.move_down:
+            y += 1;
+            real_y += 128;
+            break;
+          case (int)Move.move_left:
+            x -= 1;
+            real_x -= 128;
+            break;
+          case (int)Move.move_right:
+            x += 1;
+            real_x += 128;
+            break;
+          case (int)Move.move_up:
+            y -= 1;
+            real_y -= 128;
+            break;
+          }
+        }
+        anime_count += 1.5;
+        // After a long stop the frame cycles slower. At speed 3 that means after 75 stopped
+        // frames, with a threshold of 10 instead of 12.
+        if (stop_count > 15 + move_speed * 20) {
+          if (anime_count > 40 - move_speed * 10) {
+            pattern = (pattern + 1) % 4;
+            anime_count = 0;
+          }
+        } else {
+          if (anime_count > 18 - move_speed * 2) {
+            pattern = (pattern + 1) % 4;
+            anime_count = 0;
+          }
+        }
+      } else {
+        setup(null);
+        non_random_move_route_index = move_route_index;
+      }
+    }
+    /// <summary>
+    /// Exactly four self switches are written, matching the four read back.
+    /// </summary>
+    public sealed override void binary_write(BinaryWriter b) {
+      base.binary_write(b);
+      b.Write(trigger);
+      b.Write(starting);
+      b.Write(map_id);
+      b.Write(erased);
+      for (int i = 0; i < 4; i++) {
+        b.Write(selfSwitches[i]);
+      }
+      b.Write(is_user_created);
+      dirty = false;
+    }
+    public void initialize(int map_id, RPG.Event eve) {
+      base.initialize();
+      initializeDummy(map_id, eve);
+      this.id = eve.id;
+      this.x = eve.x;
+      this.y = eve.y;
+      this.real_x = x * 128;
+      this.real_y = y * 128;
+      refresh();
+    }
+    public void clear_starting() {
+      starting = false;
+    }
+    /// <summary>
+    /// Only a list with more than one command starts.
+    /// </summary>
+    public void start() {
+      if (list.Count > 1) {
+        starting = true;
+      }
+    }
+    public void erase() {
+      erased = true;
+      refresh();
+    }
+    /// <summary>
+    /// A null page blanks the graphic and commands, so the event shows nothing and cannot trigger.
+    /// </summary>
+    public void setup(RPG.Event.Page b) {
+      clear_starting();
+      move_route_index = 0;
+      if (b == null) {
+        tile_id = 0;
+        character_name = "";
+        character_index = 0;
+        step_anime = false;
+        direction_fix = false;
+        through = false;
+        always_on_top = false;
+        trigger = 0;
+        list = new List<RPG.EventCommand>();
+        need_refresh = false;
+        return;
+      }
+      tile_id = b.graphic.tile_id;
+      character_name = b.graphic.character_name;
+      character_index = b.graphic.character_index;
+      // Facing and frame are reset only when the page's values differ from the stored originals. A
+      // turn made under the same page survives refreshes.
+      if (original_direction != b.graphic.direction) {
+        original_direction = b.graphic.direction;
+        direction = b.graphic.direction;
+      }
+      if (original_pattern != b.graphic.pattern) {
+        original_pattern = b.graphic.pattern;
+        pattern = b.graphic.pattern;
+      }
+      opacity = b.graphic.opacity;
+      blend_type = b.graphic.blend_type;
+      priority_type = b.priority_type;
+      move_type = b.move_type;
+      move_speed = b.move_speed;
+      move_frequency = b.move_frequency;
+      move_route = b.move_route;
+      walk_anime = b.walk_anime;
+      step_anime = b.step_anime;
+      direction_fix = b.direction_fix;
+      through = b.through;
+      bush_depth = 0;
+      always_on_top = b.always_on_top;
+      trigger = b.trigger;
+      list = b.list;
+      interpreter = null;
+      // Trigger 4 pages get their own interpreter, which update drives every frame.
+      if (trigger == 4) {
+        interpreter = new Game_Interpreter();
+      }
+      need_refresh = false;
+    }
+    public void refresh() {
+      var new_page = true;
+      if (erased == true) {
+        new_page = false;
+      }
+      if (switches[0] && Global.Game_Switches[switches[0]] == false) {
+        new_page = false;
+      }
+      if (switches[1] && Global.Game_Switches[switches[1]] == false) {
+        new_page = false;
+      }
+      if (switches[2] && Global.Game_Variables[switches[2]] > Global.Game_Variables[switches[3]]) {
+        new_page = false;
+      }
+      if (switches[4] && !new_page) {
+        new_page = false;
+      }
+      if (new_page == true) {
+        // if event page and recent x go offscreen
+        if (erased == false) {
+          // An event more than 20 tiles past, or more than 4 tiles before, the display origin is
+          // marked erased.
+          var x_off = x - Global.game_map.display_x / 128;
+          var y_off = y - Global.game_map.display_y / 128;
+          if (x_off > 20 || x_off < -4 || y_off > 20 || y_off < -4) {
+            erased = true;
+          }
+        }
+      }
+      if (pages.Count == 0) {
+        new_page = false;
+      }
+      if (new_page) {
+        setup(pages[g]);
+        if (trigger == 4) {
+          //not valid to start parallel process events before update
+          if (!Global.battle && Global.game_map.interpreter.index >= 0) {
+            if (!Global.game_map.interpreter.isParallelProcessRunning(id, map_id)) {
+              starting = true;
+            }
+          }
+        }
+      } else {
+        eve = pages[paging_event_id];
+        initializeDummy(map_id, eve);
+        setup(null);
+      }
+    }
+    /// <summary>
+    /// Triggers 1 and 2 start only when the event stands still and is not jumping.
+    /// </summary>
+    public void check_event_trigger_auto() {
+      if (trigger == 1 || trigger == 2) {
+        if (!moving && !jumping && Surfing == null) {
+          start();
+        }
+      }
+    }
+    public sealed override void update() {
+      base.update();
+      check_event_trigger_auto();
+      if (interpreter == null) {
+        return;
+      }
+      if (!interpreter.running) {
+        interpreter.setup(list, id);
+      }
+      interpreter.update();
+      // A refresh is requested once, when the interpreter leaves the paused state.
+      if (interpreter.paused) {
+        was_running = true;
+      } else if (was_running && !interpreter.paused) {
+        need_refresh = true;
+        was_running = false;
+      }
+    }
+  }
+}

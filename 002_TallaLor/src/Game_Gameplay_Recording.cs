@@ -1,0 +1,288 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.IO;
+using RPG;
+using RPG.UI;
+using Microsoft.Xna.Framework.Input;
+
+namespace TallaLor
+{
+    internal sealed class Game_Gameplay_Recording : IBinarizable
+    {
+        private int frame_flush_rate = 0;
+        private int vc; // Version control
+
+
+        internal struct Recorded_Frame : IBinarizable
+        {
+            internal int frame;
+            internal InputHelper.Recorded_Input input;
+
+            public Recorded_Frame(int frame, InputHelper.Recorded_Input input)
+            {
+                this.frame = frame;
+                this.input = input;
+            }
+
+            public void binary_write(BinaryWriter writer)
+            {
+                writer.Write(frame);
+                input.binary_write(writer);
+            }
+
+            public void binary_read(BinaryReader reader)
+            {
+                frame = reader.ReadInt32();
+                input.binary_read(reader);
+            }
+        }
+
+        public int seed { get; private set; }
+        private int _current_frame;
+        private int current_frame
+        {
+            get
+            {
+                return this._current_frame;
+            }
+        }
+        private Queue<Recorded_Frame> frames;
+        private InputHelper.Recorded_Input last_frame_input;
+
+        private Queue<Recorded_Frame> replaying_frames;
+
+        public static Game_Gameplay_Recording Instance;
+
+        internal static void Create()
+        {
+            Instance = new Game_Gameplay_Recording();
+        }
+
+        private bool _is_recording;
+        private bool _is_replaying;
+
+        public Game_Gameplay_Recording()
+        {
+            seed = (int)DateTime.Now.Millisecond;
+        }
+        public Game_Gameplay_Recording(int transition)
+        {
+            if (transition == 0)
+                seed = (int)DateTime.Now.Millisecond;
+        }
+
+        internal void record(InputHelper input)
+        {
+            if (Input.Button.Zoom.held)
+            {
+                frame_flush_rate = !frame_flush_rate.Equals(0) ? 0 : 3;
+            }
+            if (((int)this._current_frame).Equals(0))
+            {
+                frames.Enqueue(
+                    new Recorded_Frame(
+                        current_frame,
+                        input.current_input
+                    )
+                );
+                last_frame_input = input.current_input;
+            }
+            else if (last_frame_input.check_difference(input.current_input))
+            {
+                frames.Enqueue(
+                    new Recorded_Frame(
+                        current_frame,
+                        input.current_input
+                    )
+                );
+                last_frame_input = input.current_input;
+            }
+
+            this._current_frame++;
+        }
+
+        private bool new_data;
+        private string temp;
+        private System.IO.BinaryWriter append_writer;
+        private bool debug_recording;
+        public static string selected_recording_name;
+        private string rec_text;
+        private string rep_text;
+        internal void setup_recording(string selected_recording_name)
+        {
+#if !FINAL
+            if(selected_recording_name != "" && debug_recording)
+            {
+                temp = selected_recording_name + ".dsr";
+
+                new_data = !File.Exists(rec_dir + "/" + temp);
+
+                append_writer = SceneManager.Scene.createBinaryWriter(true, rec_dir + "/" + temp);
+                if (new_data)
+                    save_state();
+
+                is_recording = true;
+                is_replaying = false;
+                frames = new Queue<Recorded_Frame>();
+                return;
+            }
+#endif
+            is_recording = false;
+            is_replaying = false;
+            frames = null;
+        }
+
+        private void renameTempFiles()
+        {
+            foreach (string file in Directory.GetFiles(Global.userfiles_path + "Recordings"))
+            {
+                if (file.Contains(".dsr~"))
+                {
+                    string target = file.Replace(".dsr~", ".dsr");
+                    if (File.Exists(target))
+                        File.Delete(target);
+                    File.Move(file, target);
+                }
+            }
+        }
+
+        internal void setup_replaying()
+        {
+#if !FINAL
+            if (debug_recording && selected_recording_name != "")
+            {
+                is_recording = false;
+                is_replaying = true;
+
+                if (selected_recording_name.Contains('!'))
+                {
+                    string complete_name = selected_recording_name.Substring(selected_recording_name.IndexOf('!') + 1);
+
+                    replaying_frames = new Queue<Recorded_Frame>(SceneManager.Scene.readBinaryObject(rec_dir + "/" + complete_name + ".dsr", n => n.ReadInt64()));
+                    game_restore_state(rec_dir + "/" + complete_name + ".dsr");
+                }
+                else
+                {
+                    replaying_frames = new Queue<Recorded_Frame>(SceneManager.Scene.readBinaryObject(rec_dir + "/" + selected_recording_name + ".dsr", n => n.ReadInt64()));
+                    game_restore_state(rec_dir + "/" + selected_recording_name + ".dsr");
+                }
+            }
+            else
+#endif
+            {
+                is_recording = false;
+                is_replaying = false;
+            }
+        }
+
+        internal void remove_recording(string filename)
+        {
+            File.Delete(rec_dir + "/" + filename);
+        }
+
+        internal void stop()
+        {
+            _current_frame = 0;
+            frames = null;
+            replaying_frames = null;
+            if (append_writer != null)
+                append_writer.Close();
+            temp = rec_dir + "/" + this._current_frame.ToString() + "!" + selected_recording_name + ".dsr";
+            new_data = false;
+            this.seed = (int)DateTime.Now.Millisecond;
+            renameTempFiles();
+        }
+
+        public void binary_write(BinaryWriter writer)
+        {
+            writer.Write(new_data);
+            writer.Write(vc);
+            writer.Write(_current_frame);
+            writer.Write(seed);
+
+            Queue<Recorded_Frame> rframess = new Queue<Recorded_Frame>(frames);
+
+            while (rframess.Count > 0)
+            {
+                writer.Write((Int64)rframess.Dequeue().frame);
+            }
+        }
+
+        public void binary_read(BinaryReader reader)
+        {
+            new_data = reader.ReadBoolean();
+            vc = reader.ReadInt32();
+            if (vc == 0)
+                return;
+            _current_frame = reader.ReadInt32();
+            seed = reader.ReadInt32();
+
+            while (reader.BaseStream.Position < reader.BaseStream.Length - 1)
+            {
+                int readed = (int)reader.ReadInt64();
+                replaying_frames.Enqueue(new Recorded_Frame(readed, new InputHelper.Recorded_Input().setup_from_int()));
+            }
+        }
+
+        internal void Update()
+        {
+            if (is_replaying && replaying_frames.Count != 0)
+            {
+                if(replaying_frames.Peek().frame <= this._current_frame)
+                {
+                    Random_Game.instanceReplay.seed = seed;
+                    Recorded_Frame f = replaying_frames.Dequeue();
+                    int incidence = 60 / 28;
+                    InputHelper.overrided_input = !f.input.Equals(0) ? f.input : InputHelper.overrided_input;
+
+                    for (int i = 0; i < incidence; i++)
+                        SceneManager.Scene.Update();
+                }
+            }
+            if(is_recording)
+            {
+                Save_Recording();
+                if (frames.Count != 0 && this._current_frame > frames.Peek().frame)
+                    renameTempFiles();
+                if (frames.Count != 0 && this._current_frame == frames.Peek().frame)
+                    renameTempFiles();
+            }
+        }
+
+        private void Save_Recording()
+        {
+            if (!frame_flush_rate.Equals(0) && frame_flush_rate >= 3)
+            {
+                frame_flush_rate = 0;
+                if (frames.Count != 0 && this._current_frame > frames.Peek().frame)
+                {
+                    if(frames.Peek().frame >= (this._current_frame + 3))
+                    {
+                        Recorded_Frame f = frames.Dequeue();
+                        append_writer.Write((Int64)f.frame);
+                        f.input.binary_write(append_writer);
+                    }
+                }
+                if (frames.Count != 0 && this._current_frame == frames.Peek().frame)
+                {
+                    if (frames.Peek().frame >= (this._current_frame + 3))
+                    {
+                        Recorded_Frame f = frames.Dequeue();
+                        append_writer.Write((Int64)f.frame);
+                        f.input.binary_write(append_writer);
+                    }
+                }
+            }
+        }
+
+        public static string rec_dir { get { return Global.userfiles_path + "Recordings"; } }
+        public bool is_recording { private get { return this._is_recording; } set { this._is_recording = value; } }
+        public bool is_replaying { private get { return this._is_replaying; } set { this._is_replaying = value; } }
+        internal void Draw()
+        {
+        }
+
+        public bool is_running { get { return is_recording || is_replaying; } }
+    }
+}

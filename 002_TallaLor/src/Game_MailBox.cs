@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.IO;
+using RPGData;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Content;
+using Common_IOS;
+
+namespace TallaLor
+{
+	public sealed partial class Game_MailBox : IBinarizable
+	{
+		/// <summary>
+		/// Stored as DateTime ticks, and read and written through IOPlus as a single long.
+		/// </summary>
+		public long last_refresh_timestamp_utc;	//datetime.Ticks
+		public List<Net_Mail> all_mail;
+		Window_InstantMessage instantMessaggeWindow	= null;
+		
+		public Game_MailBox()
+		{
+			all_mail = new List<Net_Mail>();
+		}
+		
+		public void AddMail (Net_Mail b)
+		{
+			all_mail.Add (b);
+			// Keeps the list ordered by send time and, within the same time, read mail before
+			// unread, since !read sorts false first. The Count check makes this a no-op on an
+			// empty list.
+			if(all_mail != null && all_mail.Count > 0)	all_mail = all_mail.OrderBy(o => o.sendingTimeUTC).ThenBy(o => !o.read).ToList();
+		}
+		
+		
+		
+		public void DelMail (Net_Mail b)
+		{
+			all_mail.Remove (b);
+		}
+
+
+
+
+		public void binary_write (BinaryWriter b)
+		{
+			IOPlus.WriteArcLong(b, last_refresh_timestamp_utc);
+			CommonMethods.WriteList_IBinarizable(all_mail, b);
+		}
+		
+		public void binary_read (BinaryReader b)
+		{
+			last_refresh_timestamp_utc = IOPlus.ReadArcLong(b);
+			// The list is refilled in place, so all_mail must already be non-null when this runs.
+			// The sort is reapplied because the stored order is not trusted.
+			CommonMethods.ReadList_IBinarizable(all_mail, b);
+			if(all_mail != null && all_mail.Count > 0)	all_mail = all_mail.OrderBy(o => o.sendingTimeUTC).ThenBy(o => !o.read).ToList();
+		}
+
+
+		internal void readMail(Net_Mail b)
+		{
+			Net_Mail mail = all_mail.Find (c => c.id_message == b.id_message);
+			// Find returns null for an id that is not present, which makes this line throw.
+			mail.read = true;
+		}
+
+		internal void parse_messages_list(ProcedureData b, ProcedureNodeCallback d)
+		{
+			RPGData.MessagesDownloadedEventArgs args = new MessagesDownloadedEventArgs();
+			args.FillMessages (b, SceneManager.scene.battle_procedure_cancel_requested);
+
+			// The server may send the same id more than once, and only the first copy of each id
+			// is used.
+			var group = from mail in args.Messages
+				group mail by mail.id_message;
+
+			foreach (var messageGroup in group) 
+			{
+				var mail = messageGroup.First();
+				Net_Mail alreadyDownloaded = all_mail.FirstOrDefault ((gs) => (gs.id_message == mail.id_message));
+				if (alreadyDownloaded != null)
+				{
+					// The local read flag is kept when the stored copy is overwritten, so a
+					// refresh never marks mail as unread again.
+					mail.read = alreadyDownloaded.read;
+					alreadyDownloaded.Set(mail);
+					continue;
+				}
+				AddMail (mail);
+				// The popup is only considered for mail that was newly added, never for mail that
+				// was updated.
+				showMailInInstantWindow (mail);
+			}
+
+			if (d != null)
+			{
+				d(b);
+			}
+		}		
+		
+		private void showMailInInstantWindow(Net_Mail b)
+		{
+			// No popup is shown while the startup screens are in progress.
+			if(SceneManager.previousScene is TallaLor.Scene_StartupBase)
+			{
+				return;
+			}
+			// Each id is shown at most once in a popup, and a mail that arrives again is skipped.
+			if(mail_instant_window_sent.Contains(b.id_message))
+			{
+				return;
+			}
+			if(b.read)
+			{
+				return;
+			}
+			mail_instant_window_sent.Add(b.id_message);
+			instantMessaggeWindow = new Window_InstantMessage(GameTexts.MESSAGE_NEW, new Window_Base(0,0,1,1));
+			instantMessaggeWindow.onAccept += new Window_TextInput.VoidFuncHandler((d) =>
+					{
+						SceneManager.scene.full_process_has_terminated = true;
+						SceneManager.call(new Scene_Messages(), null); 
+					});
+			instantMessaggeWindow.change_heading_text_options(b.sender_DN);
+			instantMessaggeWindow.change_MAIN_text_options(b.subject);
+			SceneManager.scene.scenes_which_can_interrupt_initialization.Add(SceneManager.scene as Scene_Base); 
+		}
+		
+		internal void SendMail(Net_Mail b, Action<string> d)
+		{
+			b.SendMail(d);
+		}
+		
+	}
+}

@@ -1,0 +1,1071 @@
+#region Using Statements
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using static TallaLor.RPG2;
+#endregion
+
+namespace TallaLor
+{
+    /// <summary>
+    /// Lets XML serialisation handle Game_Follower instances held in followers.
+    /// </summary>
+    [System.Xml.Serialization.XmlInclude(typeof(Game_Follower))]
+    public sealed class Game_Party : Game_Unit, IBinarizable
+    {
+        #region Variables
+        public Party_Stats stats = new Party_Stats();
+        /// <summary>
+        /// The unlocks that you have unlocked
+        /// </summary>
+        public Party_Unlocks unlocks = new Party_Unlocks();
+        /// <summary>
+        /// The followers on this map
+        /// </summary>
+        public List<Game_Follower> followers;
+        /// <summary>
+        /// The quest_logs that store the quest progress
+        /// </summary>
+        public List<Quest_Log> quest_logs = new List<Quest_Log>();
+        /// <summary>
+        /// The sidequest_states store whether or not the player is in a quest or not
+        /// [-1 - Not Inited][0 - Inactive][1 - Running][2 - Failed][3 - Completed]
+        /// </summary>
+        public List<float> sidequest_state = new List<float>();
+        /// <summary>
+        /// The old_sidequest_states are used before updating the quest_states
+        /// </summary>
+        public List<float> old_sidequest_state = new List<float>();
+
+        /// <summary>
+        /// The maximum member count
+        /// </summary>
+        public static int MAX_MEMBERS = 4;
+        /// <summary>
+        /// The gold
+        /// </summary>
+        public int gold;
+        /// <summary>
+        /// The full_unlock_item_start
+        /// </summary>
+        private int full_unlock_item_start;
+        /// <summary>
+        /// The steps
+        /// </summary>
+        public int steps;
+        /// <summary>
+        /// The last_item_id
+        /// </summary>
+        public int last_item_id;
+        /// <summary>
+        /// The last_actor_index
+        /// </summary>
+        public int last_actor_index;
+        /// <summary>
+        /// The last_target_index
+        /// </summary>
+        public int last_target_index;
+        /// <summary>
+        /// The actors in the party
+        /// </summary>
+        public List<int> actors = new List<int>();
+        /// <summary>
+        /// The items the party possesses.
+        /// </summary>
+        public SDictionary<int,int> _items = new SDictionary<int, int>(),
+        /// <summary>
+        /// The weapons the party possesses
+        /// </summary>
+        _weapons = new SDictionary<int, int>(),
+        /// <summary>
+        /// The armors the party possesses
+        /// </summary>
+        _armors = new SDictionary<int, int>();
+        /// <summary>
+        /// The move_list
+        /// </summary>
+        public List<Game_MoveListElement> move_list = new List<Game_MoveListElement>();
+        /// <summary>
+        /// The colors
+        /// </summary>
+        private Microsoft.Xna.Framework.Color[] colors; /// <summary>
+        /// The default color
+        /// </summary>
+        private Microsoft.Xna.Framework.Color def_color;
+        /// <summary>
+        /// The fcolors
+        /// </summary>
+        private Microsoft.Xna.Framework.Color[] fcolors;
+        /// <summary>
+        /// The def_fcolor
+        /// </summary>
+        private Microsoft.Xna.Framework.Color def_fcolor;
+        /// <summary>
+        /// These fields are not part of binary_read or binary_write, so they are lost when saving
+        /// and loading.
+        /// </summary>
+        private int previous_ActorsPosition;
+        private int number_of_frames_to_remain;
+        private Game_Actor _cached_max_skill_actor;
+        /// <summary>
+        /// Static, so they are shared by every party instance and are not saved.
+        /// </summary>
+        internal static int[] resourceColors0;
+        internal static int[] resourceColors1;
+        private static int[] cached_unlocker_items;
+        #endregion
+
+        /// <summary>
+        /// Gets the side_ value used for Battle.Graphics
+        /// </summary>
+        /// <value>The side.</value>
+        public sealed override Side side { get { return Side.PLAYER; } }
+        /// <summary>
+        /// Gets the opponent.
+        /// </summary>
+        /// <value>The opponent.</value>
+        public sealed override Game_Unit opponent { get { return TallaLor.Game.troop; } }
+        /// <summary>
+        /// Gets the maximum gold value.
+        /// </summary>
+        /// <value>The max_gold.</value>
+        public int max_gold { get { return 99999; } }
+
+        #region Constructor
+        /// <summary>
+        /// Initializes a new instance of the <see cref="Game_Party"/> class.
+        /// </summary>
+        public Game_Party() { }
+        #endregion
+
+        #region Binarized
+        /// <summary>
+        /// Reads the binarized input.
+        /// </summary>
+        /// <param name="b">The binary input source.</param>
+        public void binary_read(System.IO.BinaryReader b)
+        {
+            // The version written by d.write_version is read and discarded here; the version check
+            // near the end reads the stream to decide the layout.
+            b.ReadInt32();
+            actors = b.ReadList<int>();
+            gold = b.ReadInt32();
+            full_unlock_item_start = b.ReadInt32();
+            steps = b.ReadInt32();
+            last_item_id = b.ReadInt32();
+            last_actor_index = b.ReadInt32();
+            last_target_index = b.ReadInt32();
+            // Counts for items, weapons and armours are stored as id-to-amount maps and replace
+            // the current maps.
+            _items = derp.smart_read(b, () => b.ReadInt32(), () => b.ReadInt32());
+            _weapons = derp.smart_read(b, () => b.ReadInt32(), () => b.ReadInt32());
+            _armors = derp.smart_read(b, () => b.ReadInt32(), () => b.ReadInt32());
+            // Each member reads its own block from the stream in the order of actors, so actors
+            // must be loaded first, as it is just above.
+            actor_members.MeDoSmarter(b2 => b2.binary_read(b));
+            quest_logs = b.ReadList<Quest_Log>().ConvertAll(q => q as Quest_Log);
+            // A leading flag says whether an unlocks block follows; without one the unlocks are
+            // new, with null arrays.
+            unlocks = b.ReadBoolean() ? new Party_Unlocks(b) : new Party_Unlocks();
+            // Saves below this version hold only a boolean where newer ones hold a stats block, so
+            // stats keep their current value when loading them.
+            if (d.under_version("4.5.8", b))
+                b.ReadBoolean();
+            else
+                stats = new Party_Stats(b);
+        }
+        /// <summary>
+        /// Writes the binarized output.
+        /// </summary>
+        /// <param name="b">The binary output destination.</param>
+        public void binary_write(System.IO.BinaryWriter b)
+        {
+            d.write_version(b);
+            b.Write(actors);
+            b.Write(gold);
+            b.Write(full_unlock_item_start);
+            b.Write(steps);
+            b.Write(last_item_id);
+            b.Write(last_actor_index);
+            b.Write(last_target_index);
+            derp.smart_write(b, _items, b.Write, b.Write);
+            derp.smart_write(b, _weapons, b.Write, b.Write);
+            derp.smart_write(b, _armors, b.Write, b.Write);
+            actor_members.MeDoSmarter(a => a.binary_write(b));
+            b.Write(quest_logs.ConvertAll(q => q as object));
+            // Presence flag that binary_read checks before reading an unlocks block.
+            b.Write(unlocks != null);
+            if (unlocks != null)
+                unlocks.binary_write(b);
+            // Stats are always written, so a save from this code always takes the newer branch on
+            // load; stats must not be null here.
+            stats.binary_write(b);
+        }
+        #endregion
+
+        #region Initialize
+        /// <summary>
+        /// Initializes this instance.
+        /// </summary>
+        public sealed override void initialize()
+        {
+            // initialize makes new empty containers rather than clearing the old ones, so other
+            // objects holding the old ones no longer see changes.
+            _items = new SDictionary<int, int>();
+            _weapons = new SDictionary<int, int>();
+            _armors = new SDictionary<int, int>();
+            gold = 0;
+            steps = 0;
+            last_item_id = 0;
+            last_actor_index = 0;
+            last_target_index = 0;
+            move_list = new List<Game_MoveListElement>();
+            actors = new List<int>();
+            itemMax = new SDictionary<int, int>();
+            followers = new List<Game_Follower>();
+            quest_logs = new List<Quest_Log>();
+        }
+
+        /// <summary>
+        /// Sets up the starting members.
+        /// </summary>
+        public void setup_starting_members()
+        {
+            // Takes the first four defined actors and throws if fewer than four are defined;
+            // existing members are kept, so calling this twice adds duplicates.
+            for (int i = 0; i < 4; ++i)
+            {
+                actors.Add(RPG.Actor.All[i].id);
+            }
+        }
+        #endregion
+
+        #region Name
+        /// <summary>
+        /// Gets the name_ value used for Battle.Graphics
+        /// </summary>
+        /// <value>The name.</value>
+        public string name { get { return TallaLor.derp.name; } }
+        #endregion
+
+        #region Level Accessor
+        /// <summary>
+        /// Gets the maximum level.
+        /// </summary>
+        /// <value>The max_level.</value>
+        public sealed override int max_level
+        {
+            get
+            {
+                // With no members this returns 0.
+                int l = 0;
+                for (int i = 0; i < actors.Count; i++)
+                    l = System.Math.Max(l, actor(i).level);
+                return l;
+            }
+        }
+        /// <summary>
+        /// Gets the minimum level.
+        /// </summary>
+        /// <value>The min_level.</value>
+        public int min_level
+        {
+            get
+            {
+                // With no members this returns int.MaxValue, not a level.
+                int l = int.MaxValue;
+                for (int i = 0; i < actors.Count; i++)
+                    l = System.Math.Min(l, actor(i).level);
+                return l;
+            }
+        }
+        #endregion
+
+        #region Sidequest State
+        /// <summary>
+        /// Update the sidequest state to the current status of the sidequest
+        /// </summary>
+        public void update_sidequest_state()
+        {
+            while (sidequest_state.Count < TallaLor.derp.all_sidequests.Count) sidequest_state.Add(-1);
+            while (old_sidequest_state.Count < TallaLor.derp.all_sidequests.Count) old_sidequest_state.Add(-1);
+            // A state list is padded with -1, meaning not inited, so it matches the quest count
+            // before indexing.
+            int flag;
+            for (int i = 0; i < TallaLor.derp.all_sidequests.Count; ++i)
+            {
+                // Only one transition per quest per pass is acted on: not inited to 0,1,3 or 7; 0
+                // to any positive state; 1 to 2; 2 to 3.
+                flag = -1;
+                // 0 Inactive
+                if (old_sidequest_state[i] == -1)
+                    if (sidequest_state[i] == 1 || sidequest_state[i] == 0 || sidequest_state[i] == 3 || sidequest_state[i] == 7) flag = 0;
+                // 1 Start
+                if (old_sidequest_state[i] == 0)
+                    if (sidequest_state[i] > 0) flag = 1;
+                // 2 Fail
+                if (old_sidequest_state[i] == 1)
+                    if (sidequest_state[i] == 2) flag = 2;
+                // 3 Complete
+                if (old_sidequest_state[i] == 2)
+                    if (sidequest_state[i] == 3) flag = 3;
+                // On a transition, find the unlock entry matching both the quest name and its
+                // difficulty, and act on the first match only.
+                if (flag != -1)
+                {
+                    Game_Sidequest sq = TallaLor.derp.all_sidequests[i];
+                    for (int j = 0; j < unlocks.quests.Count; j++)
+                    {
+                        // Converts the whole dictionary to an array on every iteration to get the
+                        // j-th entry.
+                        var item = unlocks.quests.ToArray()[j];
+                        if ((sq.name == item.Key) && (sq.difficulty == difficulty_label.get(item.Value)))
+                        {
+                            if (flag == 3)
+                            {
+                                Game_Sidequest.activate(item.Key, TallaLor.derp.difficulty, false);
+                                // Bumps the kill count and the completion count; the kill count is
+                                // then capped at the quest's _amount, e.g. 6 with amount 5 is cut
+                                // to 5.
+                                unlocks.kills[item.Key]++;
+                                ++unlocks.quests[item.Key];
+                                if (unlocks.kills[item.Key] > sq._amount)
+                                    unlocks.kills[item.Key] = sq._amount;
+                                unlocks.complete_quest_level((Game_Sidequest)sq);
+                            }
+                            else
+                                Game_Sidequest.activate(item.Key, item.Value, false, true);
+                            break;
+                        }
+                    }
+                }
+                // The old state always follows the new one, so each change is acted on only once.
+                old_sidequest_state[i] = sidequest_state[i];
+            }
+        }
+        #endregion
+
+        #region Gold
+        /// <summary>
+        /// Gains the gold.
+        /// </summary>
+        /// <param name="b">The amount.</param>
+        public void gain_gold(int b)
+        {
+            // The amount is not checked; a negative b lowers gold, and nothing caps gold at
+            // max_gold.
+            gold += b;
+        }
+        /// <summary>
+        /// Loses the gold.
+        /// </summary>
+        /// <param name="b">The amount.</param>
+        public void lose_gold(int b)
+        {
+            gold -= b;
+        }
+        #endregion
+
+        #region Steps
+        /// <summary>
+        /// Increases the steps.
+        /// </summary>
+        public void increase_steps()
+        {
+            // How the step counter grows depends on the current stat value: at 2 it gains one, at
+            // 5 it gains RPG.Sprite.move_count.
+            if (stats._steps[stats.req_index] == 2)
+                ++steps;
+            else if (stats._steps[stats.req_index] == 5)
+                steps += RPG.Sprite.move_count;
+            // This stat counter stops one below int.MaxValue, so it cannot wrap to negative.
+            ++stats._steps[stats.req_index];
+            if (stats._steps[stats.req_index] == int.MaxValue) --stats._steps[stats.req_index];
+            // Keeps the play-time record in step with the stat counter.
+            TallaLor.Game.playtime.steps = stats._steps[stats.req_index];
+        }
+        #endregion
+
+        #region Add Actor
+        /// <summary>
+        /// Adds the actor.
+        /// </summary>
+        /// <param name="b">The actor id.</param>
+        public void add_actor(int b)
+        {
+            // Ignores an actor already in the party, so the list holds no duplicates.
+            if (!actors.Contains(b))
+            {
+                actors.Add(b);
+            }
+        }
+
+        public void autoequip_party()
+        {
+            // Only curative items are passed to autoEquip, and only if at least one is held.
+            foreach (KeyValuePair<int, int> k in _items)
+            {
+                Item i = Item.d(k.Key, false, false);
+                if (i.category == RPG.Item.Categories.Curative)
+                    if (has_item(k.Key, 1))
+                        autoEquip(Item.d(k.Key, false, false));
+            }
+            // Equips only weapons and armour of which at least one is held.
+            foreach (KeyValuePair<int, int> k in _weapons)
+                if (has_weapon(k.Key, 1))
+                    autoEquip(Weapon.d(k.Key, false));
+            foreach (KeyValuePair<int, int> k in _armors)
+                if (has_armor(k.Key, 1))
+                    autoEquip(Armor.d(k.Key, false));
+        }
+        #endregion
+
+        #region Remove Actor
+        /// <summary>
+        /// Removes the actor.
+        /// </summary>
+        /// <param name="b">The actor id.</param>
+        public void remove_actor(int b)
+        {
+            // The index is taken before removal so the code can tell whether the leader was the
+            // one removed.
+            int i = actors.IndexOf(b);
+            actors.Remove(b);
+            resize_arrays();
+            // When the leader is removed, last_actor_index steps back by one, not below 0; if the
+            // party becomes empty the modulo divides by zero and throws.
+            if (i == 0) this.last_actor_index = (last_actor_index <= 0 ? 0 : (last_actor_index - 1)) % actors.Count;
+            // Queued moves for this party are replaced with Nothing moves rather than removed, so
+            // the list keeps its length and positions.
+            for (i = 0; i < move_list.Count; i++)
+            {
+                if (move_list[i].unit == this)
+                {
+                    Game_MoveListElement move = new Game_MoveListElement();
+                    move.command = Game_Interpreter_FieldExt.MoveTypes.Nothing;
+                    move.unit = this;
+                    move_list[i] = move;
+                }
+            }
+            update_followers();
+        }
+        #endregion
+
+        #region Item, Weapon, Armor Gain, Auto Equip
+        /// <summary>
+        /// The last receieved item
+        /// </summary>
+        public RPG.Item last_rec_item;
+        /// <summary>
+        /// Gains the item.
+        /// </summary>
+        /// <param name="b">The item.</param>
+        /// <param name="d">The amount.</param>
+        public void gain_item(RPG.BaseItem b, int d) { gain_item(b, d, false); }
+        public void gain_item(RPG.BaseItem b, int d, bool e)
+        {
+            // Counts positive gains of items and skills with a key above 0 for the items-obtained
+            // stat.
+            if ((b.is_a<RPG.Item>() || b.is_a<RPG.Skill>()) && d > 0 && b.key > 0) ++stats._items_obtained[stats.req_index]; // Stat Tracking
+            if (b.is_a<RPG.Item>())
+            {
+                // Items stack up to MAX_AMOUNT; weapons and armours below pass 1 as their cap.
+                int m = RPG.BaseItem.Example.MAX_AMOUNT;
+                var dictionary = _items;
+                derp.gain_item(b, d, m, e, dictionary, () => _items = dictionary);
+            }
+            else if (b.is_a<Weapon>() && b.key > 0)
+                derp.gain_item(b, d, 1, e, _weapons);
+            else if (b.is_a<RPG.Armor>() && b.key > 0)
+                derp.gain_item(b, d, 1, e, _armors);
+            if (b.is_a<RPG.Item>())
+            {
+                var key = TallaLor.derp.item_dictionary.targetTypes.keys;
+                // Only items with a target entry in the item dictionary trigger the unlock step.
+                if (!key.Contains(b.key) || !TallaLor.derp.item_dictionary.target(b.key).HasValue) return;
+                var iid = (int)TallaLor.derp.item_dictionary.target(b.key);
+                ProcessItemGainUnlock(b, d, iid);
+            }
+        }
+
+        /// <summary>
+        /// For each unit gained, unlocks target e if needed, then follows skills of the first actor
+        /// whose recipe uses the item and which the party holds.
+        /// </summary>
+        private void ProcessItemGainUnlock(RPG.BaseItem b, int d, int e)
+        {
+            int i = 0;
+            while (i < d)
+            {
+                // The unlock list is kept sorted and without duplicates.
+                if (e != -1 && !unlocks.items.Contains(e))
+                {
+                    unlocks.items.add_sorted(e);
+                    Array.Sort(unlocks.items);
+                }
+                foreach (RPG.Skill n in TallaLor.derp.party.actor(0)._skills.Values)
+                {
+                    if (e != -1 && n.recipe().Contains(b.id) && party.has_item(n, 1))
+                    {
+                        // Recurses with the same target, once per matching skill, so deep recipe
+                        // chains add one call each.
+                        ProcessItemGainUnlock(n, 1, e);
+                    }
+                }
+                ++i;
+            }
+            // Runs auto-equip after every unlock pass, including each pass made by a recursive
+            // call.
+            TallaLor.derp.party.autoequip_party();
+        }
+
+        ////////////////////////////////////////////////////////////////////
+
+        /// <summary>
+        /// auto_ equip
+        /// </summary>
+        private void autoEquip(RPG.Item b)
+        {
+        }
+
+        private void autoEquip(RPG.Equip b)
+        {
+            // Members are tried in order of how close their attack (for weapons) or hp (for
+            // armour) is to the piece's total stats, closest first.
+            foreach (Game_Actor i in actors.Convert<int, Game_Actor>(derp.actor).OrderBy(i =>
+             {
+                 return System.Math.Abs((b.type == RPG.Equip.Types.Weapon ? i.atk : i.hp) - (b as RPG.Equip).stats.Sum);
+             }))
+                autoequip_generic(b, 0, i, b.type == RPG.Equip.Types.Weapon ? i.weapon : i.armor, b.type == RPG.Equip.Types.Weapon ? _weapons : _armors);
+        }
+
+        /// <summary>
+        /// auto_ equip_ generic
+        /// </summary>
+        private static void autoequip_generic(RPG.Equip b, int d, Game_Actor e, RPG.Equip i, SDictionary<int, int> j)
+        {
+            // Recurses over equipment slots 0 to 5; stops at slot 6, on an empty inventory map or
+            // with no actor.
+            if (d >= 6 || j.Count < 1 || e == null) return;
+            foreach (var k in j)
+            {
+                if (k.Value <= 0) continue;
+                if (i == null) continue;
+                // No equipment changes are made during battle.
+                if (Game.scene.type == Scene_Base.Scene.Type.BATTLE) break;
+                if (RPG.EquipmentSlot.isArmor(e.equip_slot_types(d)) && b.type == RPG.Equip.Types.Weapon) break;
+                if (RPG.EquipmentSlot.isWeapon(e.equip_slot_types(d)) && b.type == RPG.Equip.Types.Armor) break;
+                // Marks that auto-equip is in progress; it is cleared before every return path
+                // after this.
+                RPG.Flags.Set("autoequip_noparty", true);
+                if (b.type == RPG.Equip.Types.Weapon)
+                {
+                    if (Weapon.d(Weapon.d(k.Key).etype).type == RPG.EquipmentSlot.Types.OnlyArmor) break;
+                    if (RPG.Flags.Get("weapon_resists_equip_slot_types")) { if (!Weapon.d(Weapon.d(k.Key).etype).equip_slot_types.MatchesIfHasOne(e.equip_slot_types(d))) continue; }
+                    else if (Weapon.d(Weapon.d(k.Key).etype).type != e.equip_slot_types(d)) continue;
+                    // A held piece replaces the equipped one only when its stat total is at least
+                    // as high.
+                    if (e.weapon != null)
+                        if (e.weapon.stats.Sum > Weapon.d(k.Key).stats.Sum) continue;
+                    // The new piece is taken from the stock first; if that fails the equipped
+                    // piece stays and the stock is unchanged.
+                    if (!derp.decrement(j, k.Key, 1)) continue;
+                    // The old piece goes back into the party's stock, so the total count of each
+                    // piece is kept.
+                    if (e.weapon != null) derp.increment(TallaLor.derp.party._weapons, e.weapon.key, 1);
+                    e.change_equip(d, k.Key);
+                }
+                else
+                {
+                    if (Armor.d(Armor.d(k.Key).etype).type == RPG.EquipmentSlot.Types.OnlyWeapon) break;
+                    if (RPG.Flags.Get("weapon_resists_equip_slot_types")) { if (!Armor.d(Armor.d(k.Key).etype).equip_slot_types.MatchesIfHasOne(e.equip_slot_types(d))) continue; }
+                    else if (Armor.d(Armor.d(k.Key).etype).type != e.equip_slot_types(d)) continue;
+                    if (e.armor != null)
+                        if (e.armor.stats.Sum > Armor.d(k.Key).stats.Sum) continue;
+                    if (!derp.decrement(j, k.Key, 1)) continue;
+                    if (e.armor != null) derp.increment(TallaLor.derp.party._armors, e.armor.key, 1);
+                    e.change_equip(d, k.Key);
+                }
+                // Stops once the actor carries both the piece being placed and the current piece
+                // for the other slot.
+                if (e.weapon_key == (b.type == RPG.Equip.Types.Weapon ? b : i).key &&
+                       e.armor_key == (b.type == RPG.Equip.Types.Armor ? b : i).key) break;
+                RPG.Flags.Set("autoequip_noparty", false);
+                break;
+            }
+            // Goes on to the next slot whatever happened in this one.
+            autoequip_generic(b, d + 1, e, i, j);
+            RPG.Flags.Set("autoequip_noparty", false);
+        }
+
+        ////////////////////////////////////////////////////////////////////
+
+        /// <summary>
+        /// Adds the skill item text.
+        /// </summary>
+        /// <param name="b">The text.</param>
+        private static void addSkillItemText(string b)
+        {
+        }
+        private static void addEquipText(string b)
+        {
+            TallaLor.gameMessage.experienceText(string.Format(Terms.EQUIPPED, b));
+        }
+        #endregion
+
+        #region Item, Weapon, Armor Loss
+        /// <summary>
+        /// Loses the item.
+        /// </summary>
+        /// <param name="b">The item.</param>
+        /// <param name="d">The amount.</param>
+        public void lose_item(RPG.BaseItem b, int d) { lose_item(b, d, false); }
+        public void lose_item(RPG.BaseItem b, int d, bool e)
+        {
+            if (b.is_a<RPG.Item>())
+            {
+                derp.lose_item(b, d, 1, e, _items);
+                // The lookup direction depends on e and on the sign of d, so the source keys and
+                // the matching targets are read from opposite sides of the item dictionary.
+                var key = e ? (d > 0 ? TallaLor.derp.item_dictionary.targetTypes.values : TallaLor.derp.item_dictionary.reverseTargetType.keys) : (d > 0 ? TallaLor.derp.item_dictionary.targetTypes.keys : TallaLor.derp.item_dictionary.reverseTargetType.values);
+                var key2 = e ? (d > 0 ? TallaLor.derp.item_dictionary.targetTypes.keys : TallaLor.derp.item_dictionary.reverseTargetType.values) : (d > 0 ? TallaLor.derp.item_dictionary.targetTypes.values : TallaLor.derp.item_dictionary.reverseTargetType.keys);
+                // Goes on only when the item has a target and the matching target is itself among
+                // the keys searched.
+                if (key.Contains(b.key) && key.Contains(key2.ToArray()[key.ToList().IndexOf(b.key)]))
+                    if ((e ? TallaLor.derp.item_dictionary.target(b.key) : TallaLor.derp.item_dictionary.target_type(b.key)) != null)
+                    {
+                        var d1 = d;
+                        int i = 0;
+                        while (i < d1)
+                        {
+                            if (e ? TallaLor.derp.item_dictionary.target_type(b.key) != null : TallaLor.derp.item_dictionary.target(b.key) != null)
+                            {
+                                int iid2 = (int)(e ? TallaLor.derp.item_dictionary.target_type(b.key) : TallaLor.derp.item_dictionary.target(b.key));
+                                if (unlocks.items.Contains(iid2))
+                                {
+                                    // Removes every copy of the target from unlocks by rebuilding
+                                    // the array.
+                                    unlocks.items = unlocks.items.Where(x => x != iid2).ToArray();
+                                }
+                                foreach (RPG.Skill n in TallaLor.derp.party.actor(0)._skills.Values)
+                                {
+                                    if (n.recipe().Contains(iid2))
+                                    {
+                                        // Removes one unit of each skill of the first actor whose
+                                        // recipe uses the target, for each unit lost; this
+                                        // recurses into lose_item.
+                                        lose_item(n, 1, e);
+                                    }
+                                }
+                            }
+                            ++i;
+                        }
+                        TallaLor.derp.party.autoequip_party();
+                    }
+            }
+            else if (b.is_a<Weapon>())
+                derp.lose_item(b, d, 1, e, _weapons);
+            else if (b.is_a<RPG.Armor>())
+                derp.lose_item(b, d, 1, e, _armors);
+        }
+        #endregion
+
+        #region Input
+        /// <summary>
+        /// Gets a value indicating whether this <see cref="Game_Party"/> is inputable.
+        /// </summary>
+        /// <value><c>true</c> if inputable; otherwise, <c>false</c>.</value>
+        public bool inputable { get { return !(move_lock());} }
+        #endregion
+
+        #region Steps
+        /// <summary>
+        /// Called when [player walk].
+        /// </summary>
+        public void on_player_walk()
+        {
+            foreach (Game_Actor g in actor_members)
+                g.on_player_walk();
+        }
+        #endregion
+
+        #region Temp Leader
+        /// <summary>
+        /// Sets the temporary leader.
+        /// </summary>
+        /// <param name="b">The first index.</param>
+        /// <param name="d">The second index.</param>
+        public void set_temp_leader(int b, int d)
+        {
+            // Remembers the current leader so restore_leader can return the party to that order.
+            At.actor_id_to_set = actors[0];
+            At.run(() =>
+            {
+                // Both indices are checked against the party size when the action runs, not when
+                // it is queued, so a party that has shrunk since is handled.
+                if (b.is_between(0, TallaLor.derp.party.actors.Count - 1) && d.is_between(0, TallaLor.derp.party.actors.Count - 1))
+                {
+                    TallaLor.derp.party.switch_order(b, d);
+                }
+            }, () =>
+            {
+                // Clears the saved leader when this step ends, so restore_leader does nothing
+                // afterwards.
+                At.actor_id_to_set = -1;
+            });
+        }
+
+        /// <summary>
+        /// Restores the leader.
+        /// </summary>
+        public void restore_leader()
+        {
+            if (At.actor_id_to_set != -1)
+            {
+                // Swaps the leader slot with the remembered actor's current slot; if that actor
+                // has left the party the index is -1 and the range check skips the swap.
+                TallaLor.derp.party.set_temp_leader(0, TallaLor.derp.party.actors.IndexOf(At.actor_id_to_set));
+            }
+        }
+        #endregion
+
+        #region Update
+        /// <summary>
+        /// Updates this instance.
+        /// </summary>
+        public sealed override void Update()
+        {
+            // Experience from events is gathered only below party level 99; a positive result
+            // triggers battle recovery.
+            if (party_level < 99 && gather_exp_from_events(stats._battles_fled[stats.req_index]))
+                battle_recovery(new BattleResult(BattleResult.Reasons.NONE));
+            // Because of operator precedence this reads (time % 60) * 30 == 0, which is true
+            // whenever time is a multiple of 60.
+            if (Game.time() % 60 * 30 == 0) update_followers();
+            foreach (int i in actors)
+                derp.actor(i).Update();
+            // A pending scene change is cleared each update.
+            party_scene_change scene = (party_scene_change)Flags.Get("party_scene_change");
+            if (scene != party_scene_change.NONE)
+            {
+                Flags.Set("party_scene_change", party_scene_change.NONE);
+            }
+            if (TallaLor.Game.scene_name == "Scene_Map")
+            {
+                Scene_Map map = (Scene_Map)TallaLor.Game.scene;
+                // Passes the stored change indices to the map, then resets both to -1 so each
+                // request is applied only once.
+                map.party_scene_change((int)Flags.Get("party_change1"), (int)Flags.Get("party_change2"));
+                Flags.Set("party_change1", -1);
+                Flags.Set("party_change2", -1);
+            }
+        }
+        #endregion
+
+        #region Autoswitch
+        /// <summary>
+        /// Switches the order.
+        /// </summary>
+        /// <param name="b">The first index.</param>
+        /// <param name="d">The second index.</param>
+        internal void switch_order(int b, int d)
+        {
+            // Swaps two members by index; indices are not checked here, so callers must pass valid
+            // ones.
+            int k = actors[d];
+            actors[d] = actors[b];
+            actors[b] = k;
+            resize_arrays();
+        }
+        /// <summary>
+        /// Adds the leader bonus.
+        /// </summary>
+        internal void add_leader_bonus()
+        {
+        }
+        /// <summary>
+        /// Removes the leader bonus.
+        /// </summary>
+        internal void remove_leader_bonus()
+        {
+        }
+        #endregion
+
+        #region Recovery
+        /// <summary>
+        /// Battles the recovery.
+        /// </summary>
+        /// <param name="b">The BattleResult.</param>
+        internal void battle_recovery(BattleResult b)
+        {
+            // After fleeing, recovery runs only when this flag is set.
+            if (b.reason == BattleResult.Reasons.ACTORS_FLED)
+                if (!Flags.Get("leader_bonus_after_battle_recovery")) return;
+            List<object> temp0 = new List<object>();
+            foreach (Game_Actor i in actor_members)
+            {
+                i.battle_recovery(b.reason == BattleResult.Reasons.ACTORS_FLED, temp0);
+            }
+            // Counts as a battle won even when called after fleeing or from an event experience
+            // gain.
+            RPG.Misc.gearChanged = true;
+            ++stats._battles_won[stats.req_index];
+        }
+
+        internal void reset_onepedia()
+        {
+        }
+
+        public bool hiding { get; }
+        public bool hunting { get; }
+
+        public void update_followers()
+        {
+        }
+
+        public void moveto_party(int b, int d)
+        {
+        }
+
+        public void move_party()
+        {
+        }
+
+        public void update_move(int b, object d)
+        {
+        }
+
+        internal void gain_rewards(List<Sidequest_Reward> b)
+        {
+        }
+
+        /// <summary>
+        /// Each listed item id counts towards tokens only while its paired id is unlocked; the
+        /// total is the held amount of every qualifying id.
+        /// </summary>
+        public int tokens { get { return _items.Select(i => ((
+            (i.Key == 737 && unlocks.items.Contains(798)) ||
+            (i.Key == 738 && unlocks.items.Contains(803)) ||
+            (i.Key == 741 && unlocks.items.Contains(808)) ||
+            (i.Key == 742 && unlocks.items.Contains(813)) ||
+                (i.Key == 779 && unlocks.items.Contains(491))) ? 1 : 0) * i.Value).Sum(); } }
+        /// <summary>
+        /// Same rule as tokens with a different set of id pairs.
+        /// </summary>
+        public int diamonds { get { return _items.Select(i => ((
+            (i.Key == 738 && unlocks.items.Contains(807)) ||
+            (i.Key == 742 && unlocks.items.Contains(812)) ||
+            (i.Key == 780 && unlocks.items.Contains(495))) ? 1 : 0) * i.Value).Sum(); } }
+        #endregion
+
+        #region Recover Relics
+        /// <summary>
+        /// Resets the leader passive of the actors.
+        /// </summary>
+        internal void actor_reset_leader_passive()
+        {
+
+        }
+        #endregion
+
+        #region All Dead
+        /// <summary>
+        /// Gets a value indicating whether [everyone dead].
+        /// </summary>
+        /// <value><c>true</c> if [everyone dead]; otherwise, <c>false</c>.</value>
+        public sealed override bool all_dead { get { return !available((List<int>) null); } }
+        #endregion
+
+        #region Quests
+        /// <summary>
+        /// Fixes the quests.
+        /// </summary>
+        internal void fix_quests()
+        {
+        }
+        #endregion
+
+        /// <summary>
+        /// Yields the actors in party order, so members read and write their data in that order.
+        /// </summary>
+        private IEnumerable<Game_Actor> actor_members
+        {
+            get
+            {
+                for (int i = 0; i < actors.Count; ++i)
+                    yield return TallaLor.derp.actor(actors[i]);
+            }
+        }
+
+        internal IEnumerable<int> _itemSkillsInventory { get { return actors.SelectMany(i => TallaLor.derp.actor(i)._skills.Keys.SmartForEachIndexForKVP((i2, skill) => ((skill as RPG.Skill).is_item_skill()) ? i2 : -1)); } }
+
+        #region Item
+        /// <summary>
+        /// Changes the maximum item.
+        /// </summary>
+        /// <param name="b">The item slot.</param>
+        /// <param name="d">The maximum.</param>
+        internal void change_max_item(int b, int d)
+        {
+            // Indexing throws if b has no entry yet; a new slot must be added elsewhere first.
+            if (itemMax[b] != d)
+                itemMax[b] = d;
+        }
+        #endregion
+
+        #region Change Resource
+        /// <summary>
+        /// Applies the change to every member first, then to the unit itself.
+        /// </summary>
+        internal sealed override void change_resource(int b, int e, bool i)
+        {
+            foreach (Game_Actor j in actor_members)
+                j.change_resource(b, e, i);
+            base.change_resource(b, e, i);
+        }
+        #endregion
+
+        /// <summary>
+        /// The result is cached until reset_cache; adding or removing members or skills without
+        /// calling it leaves it stale.
+        /// </summary>
+        public Game_Actor cached_max_skill_user { get {
+            if (_cached_max_skill_actor != null) return _cached_max_skill_actor;
+            Game_Actor skill_actor = null;
+            SDictionary<int, int> actor_map = new SDictionary<int, int>();
+            for (int i = 0; i < actors.Count; i++)
+            {
+                actor_map[actors[i]] = 0;
+                TallaLor.derp.actor(actors[i])._skills.keysAndValuesDo((i2, skill) =>
+                {
+                    if (skill.is_item_skill())
+                        actor_map[actors[i]]++;
+                });
+            }
+            // Picks the member with the most item skills; on a tie the later member in party order
+            // wins. With no members, actors[0] throws.
+            if (actor_map.Values.Count > 0)
+            {
+                int m0 = actor_map.Values.Max();
+                actors.ForEach(id =>
+                {
+                    if (actor_map[id] < m0) return;
+                    skill_actor = TallaLor.derp.actor(id);
+                });
+            }
+            // Falls back to the leader when no member is picked.
+            return _cached_max_skill_actor = skill_actor ?? TallaLor.derp.actor(actors[0]); }
+        }
+        public void reset_cache()
+        {
+            _cached_max_skill_actor = null;
+        }
+        int[] stored_hp_for_online_battle, stored_mp_for_online_battle, stored_items_for_online_battle;
+        #region Online Battle
+        internal void start_online_battle()
+        {
+            reset_cache();
+            Flags.Set("Ignore Equip Check", false);
+            Flags.PreSet("Extra Rewards", false);
+            Flags.PreSet("Ignore Battle Recovery", false);
+            Flags.PreSet("Ignore Battle Message 1", false);
+            Flags.PreSet("Ignore Battle Message 2", false);
+            // Saves hp, mp and usable item counts per member by index, so the party order must not
+            // change until these are restored.
+            stored_hp_for_online_battle = new int[party.actors.Count];
+            stored_mp_for_online_battle = new int[party.actors.Count];
+            stored_items_for_online_battle = new int[party.actors.Count];
+            for (int i = 0; i < party.actors.Count; i++)
+            {
+                actor(i).storeForOnlineBattle();
+                stored_hp_for_online_battle[i] = actor(i).hp;
+                stored_mp_for_online_battle[i] = actor(i).mp;
+                stored_items_for_online_battle[i] = actor(i).usable_items();
+            }
+            // For a leader in status 3, hp and mp are saved in its flags and refilled to the
+            // maximum for the battle.
+            if (party.actor(0).battle_status_identifier == 3)
+            {
+                party.actor(0).flags[0] = party.actor(0).hp;
+                party.actor(0).flags[1] = party.actor(0).mp;
+                party.actor(0).hp = party.actor(0).max_hp;
+                party.actor(0).mp = party.actor(0).max_mp;
+            }
+        }
+        #endregion
+
+        internal sealed override void equipPerks()
+        {
+            for (int i = 0; i < party.actors.Count; i++)
+                actor(i).equipPerks();
+        }
+
+        internal sealed override void preActivatePerks_step1()
+        {
+            // The leader gets the first perk pass before the loop; leader-only perks are then
+            // turned off for everyone else.
+            actor(0).equipPerks1();
+            for (int i = 0; i < party.actors.Count; i++)
+            {
+                var member = actor(i);
+                if (i != 0)
+                {
+                    member.switch_perk_effective(false, "Leader Clock Speed");
+                    member.switch_perk_effective(false, "Hunting Mode", "Hiding Mode");
+                }
+                // Taunter is turned on only when the member has a damage hook that returns true;
+                // the hook also sets the aggro and hate values.
+                member.switch_perk_effective(member.getOnDMG != null && member.getOnDMG(out member._aggro, out member.hate), "Taunter");
+                member.preActivatePerks_step1();
+            }
+        }
+
+        internal sealed override void activatePerks()
+        {
+            // Every member finishes the first activation pass before any starts the second.
+            for (int i = 0; i < party.actors.Count; i++)
+                actor(i).activatePerks();
+            for (int i = 0; i < party.actors.Count; i++)
+                actor(i).activatePerks2();
+        }
+
+        #region Overridden Online Battle
+        private void restore_actor_data_after_online_battle()
+        {
+            // Dead members keep their post-battle hp and mp; everyone else gets the values saved
+            // when the battle started.
+            for (int i = 0; i < party.actors.Count; i++)
+            {
+                actor(i).restoreForOnlineBattle();
+                if (actor(i).death_state != Game_Actor.Survivability.DEAD)
+                {
+                    actor(i).hp = stored_hp_for_online_battle[i];
+                    actor(i).mp = stored_mp_for_online_battle[i];
+                }
+                // Changes the item stock by the difference between usable items now and at the
+                // start of the battle.
+                derp.increment(_items, actor(i).usable_items() - stored_items_for_online_battle[i], 1);
+            }
+            // The leader's values in its flags are restored last, so they override the per-member
+            // restore above.
+            if (actor(0).battle_status_identifier == 3)
+            {
+                actor(0).hp = actor(0).flags[0];
+                actor(0).mp = actor(0).flags[1];
+            }
+        }
+        #endregion
+
+        /// <summary>
+        /// Gets the packed class preview.
+        /// </summary>
+        public int packed_class_preview
+        {
+            get { return 0; }
+        }
+        #region Skill  Updating
+        public SDictionary<int, int> itemMax = new SDictionary<int, int>();
+        #endregion
+    }
+}

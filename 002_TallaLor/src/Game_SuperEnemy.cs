@@ -1,0 +1,206 @@
+using System.Collections.Generic;
+using System.IO;
+using RPG;
+
+namespace TallaLor
+{
+	public sealed class Game_SuperEnemy : Game_Enemy, IBinarizable
+	{
+
+		public string character_name;
+
+		public int character_index;
+
+		public int armor1_id;
+
+		public int armor2_id;
+
+		public int armor3_id;
+
+		public int armor4_id;
+
+		public int costume_id;
+
+		public int[] levelup_choice = new int[0];
+
+		public int actor_id = -1;
+		
+		/// <summary>
+		/// The write order must match binary_read exactly: fixed fields, four property counts, the
+		/// four property lists, then levelup_choice with its length, then actor_id.
+		/// </summary>
+		public void binary_write(BinaryWriter p0)
+		{
+			p0.Write(this.character_name);
+			p0.Write(this.character_index);
+			p0.Write(this.armor1_id);
+			p0.Write(this.armor2_id);
+			p0.Write(this.armor3_id);
+			p0.Write(this.armor4_id);
+			p0.Write(this.costume_id);
+			p0.Write(Utility.binary_length(this.armor1_properties));
+			p0.Write(Utility.binary_length(this.armor2_properties));
+			p0.Write(Utility.binary_length(this.armor3_properties));
+			p0.Write(Utility.binary_length(this.armor4_properties));
+			Utility.for_each<int>(this.armor1_properties, delegate(int _property)
+			{
+				p0.Write(_property);
+			});
+			Utility.for_each<int>(this.armor2_properties, delegate(int _property)
+			{
+				p0.Write(_property);
+			});
+			Utility.for_each<int>(this.armor3_properties, delegate(int _property)
+			{
+				p0.Write(_property);
+			});
+			Utility.for_each<int>(this.armor4_properties, delegate(int _property)
+			{
+				p0.Write(_property);
+			});
+			p0.Write(this.levelup_choice.Length);
+			Utility.for_each<int>(this.levelup_choice, delegate(int __int)
+			{
+				p0.Write(__int);
+			});
+			p0.Write(this.actor_id);
+		}
+
+		public void binary_read(BinaryReader p0)
+		{
+			this.character_name = p0.ReadString();
+			this.character_index = p0.ReadInt32();
+			this.armor1_id = p0.ReadInt32();
+			this.armor2_id = p0.ReadInt32();
+			this.armor3_id = p0.ReadInt32();
+			this.armor4_id = p0.ReadInt32();
+			this.costume_id = p0.ReadInt32();
+			// The four counts come before any property values, matching binary_write.
+			int num = p0.ReadInt32();
+			int num2 = p0.ReadInt32();
+			int num3 = p0.ReadInt32();
+			int num4 = p0.ReadInt32();
+			// Each list is cleared before reading, so reading into an existing object replaces its
+			// data instead of adding to it.
+			this.armor1_properties.Clear();
+			for (int i = 0; i < num; i++)
+			{
+				this.armor1_properties.Add(p0.ReadInt32());
+			}
+			this.armor2_properties.Clear();
+			for (int j = 0; j < num2; j++)
+			{
+				this.armor2_properties.Add(p0.ReadInt32());
+			}
+			this.armor3_properties.Clear();
+			for (int k = 0; k < num3; k++)
+			{
+				this.armor3_properties.Add(p0.ReadInt32());
+			}
+			this.armor4_properties.Clear();
+			for (int l = 0; l < num4; l++)
+			{
+				this.armor4_properties.Add(p0.ReadInt32());
+			}
+			this.levelup_choice = new int[p0.ReadInt32()];
+			for (int m = 0; m < this.levelup_choice.Length; m++)
+			{
+				this.levelup_choice[m] = p0.ReadInt32();
+			}
+			this.actor_id = p0.ReadInt32();
+		}
+        
+		internal sealed override int base_maxhp
+		{
+			get
+			{
+				return this._maxhp;
+			}
+		}
+        
+		internal sealed override int base_maxmp
+		{
+			get
+			{
+				return this._maxmp;
+			}
+		}
+        
+		internal sealed override List<int> element_set
+		{
+			get
+			{
+				return this.element_props;
+			}
+		}
+        
+		internal sealed override List<int> plus_state_set
+		{
+			get
+			{
+				return this.plus_state_props;
+			}
+		}
+        
+		/// <summary>
+		/// These stat setters ignore the value they are given.
+		/// </summary>
+		internal sealed override int mig
+		{
+			set
+			{
+			}
+		}
+        
+		internal sealed override int luk
+		{
+			set
+			{
+			}
+		}
+        
+		internal sealed override int cha
+		{
+			set
+			{
+			}
+		}
+        
+		internal sealed override int ski
+		{
+			set
+			{
+			}
+		}
+        
+		internal sealed override int hea
+		{
+			set
+			{
+			}
+		}
+        
+		internal sealed override int cons
+		{
+			set
+			{
+			}
+		}
+        
+		internal sealed override int rfx
+		{
+			set
+			{
+			}
+		}
+        
+		internal sealed override int agi
+		{
+			set
+			{
+			}
+		}
+        
+		internal List<Armor> armors  { get;}
+	}
+}

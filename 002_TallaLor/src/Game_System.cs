@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.IO;
+using RPG;
+namespace TallaLor
+{
+    /// <summary>
+    /// System-wide flags and counters, plus a record of which events belong to which network
+    /// player.
+    /// </summary>
+    public sealed class Game_System
+    {
+        public int timer;
+        public bool timer_working;
+        public bool timer_paused;
+        public bool save_disabled;
+        public bool menu_disabled;
+        public bool encounter_disabled;
+        public int save_count;
+        public int version_id;
+        private BGM _battle_bgm;
+        /// <summary>
+        /// Maps a player's primary key to the ids of events added for that player.
+        /// </summary>
+        private SDictionary<int, List<int>> net_id_list;
+        public Game_System()
+        {
+            this.timer = 0;
+            this.timer_working = false;
+            this.timer_paused = false;
+            this.save_disabled = false;
+            this.menu_disabled = false;
+            this.encounter_disabled = false;
+            this.save_count = 0;
+            this.version_id = 0;
+            this.net_id_list = new SDictionary<int, List<int>>();
+        }
+        public Game_System(BinaryReader scriptbin)
+            : this()
+        {
+
+        }
+        public BGM battle_bgm
+        {
+            set
+            {
+                this._battle_bgm = value;
+            }
+        }
+        public ME battle_end_me
+        {
+            set
+            {
+			}
+        }
+        public void update()
+        {
+            
+        }
+		
+        internal void binary_read(BinaryReader b) {
+            
+        }
+        internal void binary_write(BinaryWriter bw)
+        {
+
+        }
+		#region Multiplayer Events
+        internal void add_event(int pk_id, Event e)
+        {
+        }
+		
+        internal void add_event_net(int id, Event e)
+        {
+        }
+		
+        /// <summary>
+        /// Removes events whose owner no longer appears among the connected players. remove_event
+        /// is called during the foreach over net_id_list, so it must not change that dictionary, or
+        /// the enumeration throws.
+        /// </summary>
+        internal void remove_net_events()
+        {
+            foreach (KeyValuePair<int, List<int>> kv in net_id_list)
+            {
+                if (Main.instance.CurrentGame.NetEngine.NetPlayers.Count(x => x.PrimaryKey == kv.Key) == 0)
+                {
+                    foreach (int event_id in kv.Value)
+                    {
+                        remove_event(kv.Key, event_id);
+                    }
+                }
+            }
+        }
+		
+        internal void remove_event(int pk_id, int event_id)
+        {
+        }
+        #endregion
+    }
+}

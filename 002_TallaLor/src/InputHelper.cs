@@ -1,0 +1,253 @@
+using System;
+using System.Collections.Generic;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework;
+using System.Runtime.CompilerServices;
+using Microsoft.Xna.Framework.Input.Touch;
+
+namespace TallaLor {
+    public sealed partial class InputHelper {
+        /// <summary>
+        /// Start is the only gamepad button listed.
+        /// </summary>
+        static Buttons[] ButtonList = new Buttons[] { Buttons.Start };
+        #region New
+        public bool InsertingText = false;
+        #endregion
+
+        public bool showingHelp = false;
+
+        int jpx = 0, jpy = 0;
+        static int _sleeping = 0;
+        int min_opacity = 127;
+        bool content_loaded = false;
+
+        #region Help Icon
+        Texture2D           HelpIcon;
+        Texture2D           HelpScreen;
+        Texture2D           PauseIcon;
+        Texture2D           PlayIcon;
+        bool                help_screen_loc_not_found = false;
+		#endregion
+
+        public RPG.InputMode favoriteInput = RPG.InputMode.SimpleInput;
+        #region Advanced input
+        internal TouchCollection realTouches;
+        #endregion
+        /// <summary>
+        /// Compared with BackButtonPressed so one press of back triggers the command only once.
+        /// </summary>
+        bool oldBackButtonPressed = false; // serve al comando di tornare indietro
+        #region vecchio commenti
+        // questo oldBackButtonPressed serve per non eseguire il comando 2 o 3 volte ogni volta che si schiaccia back
+		#endregion
+		bool BackButtonPressed = false;// serve al comando di tornare indietro
+		Texture2D move;
+		public static float StickSensibility = 0.5F;
+		/// <summary>
+		/// One state per stick slot, four in all. Old states start as Inactive and current states
+		/// as NotSet, so the first frame always looks like a change.
+		/// </summary>
+		InputHelper.StickState[] old_stick_states = new InitArray<InputHelper.StickState>(4, InputHelper.StickState.Inactive);
+		InputHelper.StickState[] stick_states = new InitArray<InputHelper.StickState>(4, InputHelper.StickState.NotSet);
+		int holding_max_frames = 7;
+		/// <summary>
+		/// These arrays have one entry per key code up to KEYBOARD, so KEYBOARD is a valid index.
+		/// </summary>
+		int[] holding_frames = new int[(int)Game_Temp.KEYBOARD + 1];
+		bool[] vjoypad_active = new bool[(int)Game_Temp.KEYBOARD + 1];
+		Color[] vjoypad_color = new Color[(int)Game_Temp.KEYBOARD + 1];
+		bool[] old_vjoypad_active = new bool[(int)Game_Temp.KEYBOARD + 1];
+		int multiclick_timer = 0;
+		/// <summary>
+		/// Time window, counted by multiclick_timer, inside which a second tap counts as a
+		/// multi-click.
+		/// </summary>
+		int multiclick_delay = 15;
+        private bool _touchMainMenu;
+        int blink_touch;
+        public Color HelpIconColor;
+        public byte HelpIconOpacity;
+        int pause_touch;
+        public bool touched;
+        public bool override_touch_system;
+        Recorded_Input input_override;
+        int began_showing_help;
+        int began_back_press;
+
+        #region General
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public InputHelper() {
+                   }
+
+        #region New Update
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Update() {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void processTouchLocationForVirtualButton(TouchLocation tl) {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void cleanState() {
+        }
+        #endregion
+        #endregion
+
+        #region Virtual Inputs 
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void UpdateHold(int i) {
+        }
+        #endregion
+
+        #region Update
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void Update_Gamepad() {
+        }
+
+        #region Keyboard Input
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void Update_Keyboard() {
+        }
+        #endregion
+
+        #region Virtual Joypad
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void updateVirtualJoypad() {
+        }
+        #endregion
+
+        #region Virtual Sticks
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void TestSticks() {
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void TestStick(Vector2 vector2, int index) {
+        }
+        #endregion
+        #endregion
+
+        #region MainMenu Input
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void clear() {
+        }
+        public bool touchMainMenu
+        {
+            get {
+                return false;
+            }
+        }
+        #endregion
+
+        #region Viewport Zoom
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void InitializeIcons() {
+        }
+        #endregion
+
+        #region Drawing Routines
+
+        #region LoadContent
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void LoadContent() {
+        }
+		#endregion
+		#region Draw_ ODE
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void Draw() {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void DrawLeftFinger() {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void DrawTwoFingers() {
+        }
+
+        #region Help Section
+
+
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void DrawHelpOverlay() {
+        }
+
+        #region Pause Section
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void DrawOverlayCornerButtons() {
+		}
+		#endregion
+
+		#region Help Screen
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        private void DrawHelpScreen() {
+
+        }
+        #endregion
+        #endregion
+        #endregion
+        #endregion
+
+        #region Set Rumble
+
+        public bool turbo
+        {
+            get {
+                return false;
+            }
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void set_rumble(float a, int b) {
+				
+        }
+        #endregion
+		#region 11Apr18
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal static void Sleep(int v) {
+        }
+
+		internal sealed partial class Recorded_Input : IEquatable<Recorded_Input> {
+			public Keys[] pressedKeys;
+			public List<TouchLocation> touches;
+			/// <summary>
+			/// Packet number of the recorded input sample.
+			/// </summary>
+			public int packet_n;
+			public long buttons;
+			public float[] analogs;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public Recorded_Input() {
+			}
+		}
+		#endregion
+		#region 13Abr18
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void deserialize(Recorded_Input r) {
+        }
+        #endregion
+
+        private enum StickState {
+            Inactive,
+            Resting,
+            Up,
+            Down,
+            Left,
+            Right,
+            NotSet,
+            Holding,
+            Moved,
+        }
+    }
+}

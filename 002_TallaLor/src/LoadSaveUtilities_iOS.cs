@@ -1,0 +1,1156 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Xml;
+using System.Xml.Serialization;
+
+using Microsoft.Xna.Framework.Media;
+using Vector2 = Microsoft.Xna.Framework.Vector2;
+
+using SsgLibrary;
+using Flurry;
+
+namespace TallaLor
+{
+	sealed partial class LoadSaveUtilities
+	{
+		#region Fields and Properties
+        public static RPG.BGM last_bgm = null;
+        public static RPG.BGS last_bgs = null;
+
+        /// <summary>
+        /// Indica se se sta scaricando un salvataggio dal cloud.
+        /// </summary>
+        public static bool downloading_web = false;
+
+        /// <summary>
+        /// Indica se se sta scaricando il tempo ultimo tempo di salvataggio dal cloud.
+        /// </summary>
+        public static bool waiting_for_web_save_time = false;
+
+        /// <summary>
+        /// Indica se c'? un nuovo salvataggio disponibile sul cloud.
+        /// </summary>
+        public static bool new_save_available_on_cloud = false;
+
+        static string _local_save_file = null;
+
+        /// <summary>
+        /// Indica se non c'? nessun salvataggio n? sul cloud n? localmente.
+        /// </summary>
+        public static bool save_not_available_at_all = false;
+
+		private static string temp_save_file
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return Paths.SAVES + "/" + HBTemp.selected_player_id + "-" + HBTemp.selected_saveslot + "-temp.sav";
+			}
+		}
+		private static string safe_save_file
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return Paths.SAVES + "/" + HBTemp.selected_player_id + "-" + HBTemp.selected_saveslot + "-safe.sav";
+			}
+		}
+
+		public static string local_save_file
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				if (_local_save_file == null)
+				{
+					if (Flags.data_base.data_version == Flags.cur_game_version)
+						return Paths.SAVES + "/" + HBTemp.selected_player_id + "-" + HBTemp.selected_saveslot + ".sav";
+					else
+						return Paths.SAVES + "/" + HBTemp.selected_player_id + "-" + HBTemp.selected_saveslot + "_old.sav";
+				}
+				else
+					return _local_save_file;
+			}
+		}
+
+		/// <summary>
+		/// Tempo dell'ultimo salvataggio nel Web. Serve per sapere se c'? un salvataggio nuovo da sincronizzare.
+		/// </summary>
+		internal static SaveBlobParams? last_web_save_date
+        {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { }
+		}
+		#endregion
+
+		#region Methods
+		/// <summary>
+		/// Chiamato quando i salvataggi devono essere aggiornati.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        internal static void refresh_save_time()
+		{
+			waiting_for_web_save_time = true;
+			// Devo rileggere il tempo ultimo salvataggio nel Web.
+			HBTemp.last_web_save_date = null;
+			if (HBTemp.mayUseWeb())
+			{
+				try
+				{
+					SsgLibraryAPI.getSaveTimeScheduled(scheduled_refresh_cloud_time_completed);
+				}
+				catch (Exception e)
+				{
+					// Visualizzare l'avviso del problema sullo schermo.
+					Messages_Manager.ShowErrorMessage(e.Message);
+				}
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        private static void scheduled_refresh_cloud_time_completed(bool success, ProcedureData data)
+		{
+			waiting_for_web_save_time = false;
+
+			if (success)
+			{
+				if (data != null)
+				{
+					if (data.getObject() is SaveBlobParams[])
+					{
+						SaveBlobParams[] p = data.getObject() as SaveBlobParams[];
+						{
+							if (p.Length > 0)
+								HBTemp.last_web_save_date = p[0];
+						}
+					}
+				}
+			}
+
+			RefreshLocalSaveTimes();
+		}
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void error_safe_send_corrupted_to_cloud(string content)
+		{
+			if (GUIWindow_GameChoice.instance == null)
+				Encryption.SaveFile(local_save_file, Encoding.UTF8.GetBytes(content));
+		}
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void error_retry_callback(int choice)
+		{
+		}
+
+		/// <summary>
+		/// Chiamato quando il giocatore conferma la riscrittura di un salvataggio reputato corrotto.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        public static void onSlotChanged(bool changed)
+		{
+#if IOS
+			backup_saves();
+#endif
+
+			Global.flag_save = true;
+			Flags.data_base.data_version = Flags.cur_game_version;
+			if (changed && Flags.data_base.main_actor_id > 0)
+				Flags.data_base.main_actor_id = 3;
+			Data_System.set_default_sound();
+
+            Flurry.Analytics.iOS.Flurry.LogEvent("GameExonerated");
+
+            Global.total_botton_pushed = 0;
+		}
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static void ApplySaveTime(ProcedureData data)
+        {
+			if (data != null)
+			{
+				if (data.getObject() is SaveBlobParams[])
+				{
+					SaveBlobParams[] p = data.getObject() as SaveBlobParams[];
+					{
+						if (p.Length == 3)
+						{
+							HBTemp.local_save_date[0] = p[0];
+							HBTemp.local_save_date[1] = p[1];
+							HBTemp.local_save_date[2] = p[2];
+						}
+					}
+				}
+			}
+		}
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void RefreshLocalSaveTimes()
+        {
+			int slot = HBTemp.selected_saveslot ?? 0;
+			for (int i = 0; i < Global.SLOT_COUNT; i++)
+			{
+				Global.selected_saveslot = i;
+				LoadSaveUtilities.ApplySaveTime(null);
+			}
+			Global.selected_saveslot = slot;
+		}
+
+		/// <summary>
+		/// Elimina il salvataggio di uno slot.
+		/// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void delete_game_slot(int slot)
+		{
+			string file_path = Paths.SAVES + "/" + HBTemp.selected_player_id + "-" + HBTemp.selected_saveslot + ".sav";
+			string safety_shield = Paths.SAVES + "/" + HBTemp.selected_player_id + "-" + HBTemp.selected_saveslot + "-safe.sav";
+
+			if (File.Exists(safety_shield)) // difesa errore iOS
+				File.Delete(safety_shield);
+			if (File.Exists(file_path))
+				File.Delete(file_path);
+
+			int? f = HBTemp.selected_saveslot;
+			if (f.HasValue)
+				HBTemp.local_save_date[f.Value] = null;
+
+			Global.play_se(Curfew.get_decide_sound(), 100, 100);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void copy(string source, string destination)
+        {
+			File.WriteAllBytes(destination, File.ReadAllBytes(source));
+        }
+
+		/// <summary>
+		/// Carica il gioco da uno slot.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void load_game_slot(int slot)
+		{
+			Global.play_se(Curfew.get_decide_sound(), 100, 100);
+			LoadSaveUtilities.load(local_save_file);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void on_save_downloaded(bool success, ProcedureData data)
+		{
+			downloading_web = false;
+			LoadSaveUtilities.last_web_save_date = null;
+
+			if (success)
+			{
+				if (data != null)
+				{
+					if (data.getObject() is string)
+					{
+						// Se ricevo una stringa vuol dire che ? stata usata una nuova connessione, che era parte del protocollo 2.0.1
+						// Sapendo che adesso ? stato corretto, se mai mi capita una stringa la scarto e preferisco il file.
+					}
+					else if (data.getObject() is byte[])
+					{
+						byte[] f = data.getObject() as byte[];
+						File.WriteAllBytes(local_save_file, f);
+					}
+
+					// Aggiorno la data dell'ultimo salvataggio online
+					if (data.getObject(2) is SaveBlobParams)
+						HBTemp.last_web_save_date = (SaveBlobParams)(data.getObject(2));
+				}
+			}
+			RefreshLocalSaveTimes();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        public static void getSaveTimeCompleteForced(bool success, ProcedureData data)
+        {
+			if (success)
+			{
+				if (data != null)
+				{
+					if (data.getObject() is SaveBlobParams[])
+					{
+						SaveBlobParams[] p = data.getObject() as SaveBlobParams[];
+						{
+							if (p.Length > 0)
+							{
+								// Setto a scopo informativo nelle opzioni
+								HBTemp.last_web_save_date = p[0];
+								file_where_overwrite = local_save_file;
+
+								string s;
+								if (HBTemp.mayUseWeb() && (HBTemp.hasLocalSaveFile() && HBTemp.hasWebSaveFile())) // solo se non ho superato i 25MB
+								{
+									if (HBTemp.local_save_date[ThreeNode.navto_misc_toplevel] > HBTemp.last_web_save_date.Value.w)
+									{
+										// Local more recent, upload to web
+										user_override_save_direction = 1;
+										s = Strings.UI.overwrite_with_local_saves_confirmation_message + "\n" + Strings.UI.cloud_saves_time + ": " + HBTemp.last_web_save_date.Value.w;
+										Messages_Manager.EnqueueMessage(new List<string>() { s }, 0, Messages_Manager.CloseMode.UserClose,
+											new string[]
+											{
+												Strings.UI.instruction_overwrite_with_local_saves,
+												Strings.Menu_Commands.Cancel.Replace("\\c[3]", "").Replace("\\c[4]", "")
+											},
+											overwriteSaveChoiceMade);
+									}
+									else if (HBTemp.local_save_date[ThreeNode.navto_misc_toplevel] < HBTemp.last_web_save_date.Value.w)
+									{
+										// Web more recent, download to local
+										user_override_save_direction = 2;
+										s = Strings.UI.overwrite_with_cloud_saves_confirmation_message + "\n" + Strings.UI.local_saves_time + ": " + HBTemp.local_save_date[ThreeNode.navto_misc_toplevel];
+										Messages_Manager.EnqueueMessage(new List<string>() { s }, 0, Messages_Manager.CloseMode.UserClose,
+											new string[]
+											{
+												Strings.UI.instruction_overwrite_with_cloud_saves,
+												Strings.Menu_Commands.Cancel.Replace("\\c[3]", "").Replace("\\c[4]", "")
+											},
+											overwriteSaveChoiceMade);
+									}
+								}
+							}
+						}
+					}
+				}
+			}
+		}
+
+		#region forced download overwriting currently selected save
+		/// <summary>
+		/// 1 = local to web; 2 = web to local.
+		/// </summary>
+		static int user_override_save_direction = 0;
+		static string file_where_overwrite;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        private static void overwriteSaveChoiceMade(int choice)
+		{
+			if (choice == 0)
+			{
+				// Overwrite web
+				if (user_override_save_direction == 1)
+					update_cloud_save();
+				// Overwrite local
+				else if (user_override_save_direction == 2)
+				{
+					downloading_web = true;
+					SsgLibraryAPI.getSaveDataScheduled(HBTemp.selected_player_id, HBTemp.selected_saveslot, on_save_downloaded);
+				}
+
+				int? f = HBTemp.selected_saveslot;
+				if (f.HasValue)
+				{
+					// Backup file to save
+					HBTemp.local_save_date[f.Value] = HBTemp.last_web_save_date;
+					if (File.Exists(file_where_overwrite) && user_override_save_direction == 1)
+						copy(local_save_file, file_where_overwrite + ".old");
+				}
+			}
+			user_override_save_direction = 0;
+			file_where_overwrite = "";
+		}
+        #endregion
+
+        /// <summary>
+        /// Verr? invocato ogni qual volta aggiorni un salovataggio.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void getSaveTimeCompleteForSlotChange(bool success, ProcedureData data)
+		{
+			if (success)
+			{
+				if (data != null)
+				{
+					if (data.getObject() is SaveBlobParams[])
+					{
+						SaveBlobParams[] p = data.getObject() as SaveBlobParams[];
+						{
+							if (p.Length > 0)
+							{
+								// Setto a scopo informativo nelle opzioni
+								HBTemp.last_web_save_date = p[0];
+								file_where_overwrite = local_save_file;
+
+								string s;
+								if (HBTemp.mayUseWeb() && (HBTemp.hasLocalSaveFile() && HBTemp.hasWebSaveFile())) // solo se non ho superato i 25MB
+								{
+									if (HBTemp.local_save_date[ThreeNode.navto_misc_toplevel] > HBTemp.last_web_save_date.Value.w)
+									{
+									// Local more recent, upload to web
+									user_override_save_direction = 1;
+									string overwrite_with_local_saves_confirmation_message = // la traduzione non viene ancora
+																							 // riconosciuta per via del namespece privo del default file
+										@"Do you wish to overwrite last cloud save file with current one?";
+										s = overwrite_with_local_saves_confirmation_message + "\n" + Strings.UI.cloud_saves_time + ": " + HBTemp.last_web_save_date.Value.w;
+										Messages_Manager.EnqueueMessage(new List<string>() { s }, 0, Messages_Manager.CloseMode.UserClose,
+											new string[]
+											{
+												Strings.UI.instruction_overwrite_with_local_saves,
+												Strings.Menu_Commands.Cancel.Replace("\\c[3]", "").Replace("\\c[4]", "")
+											},
+											overwriteSaveChoiceMade);
+									}
+									else if (HBTemp.local_save_date[ThreeNode.navto_misc_toplevel] < HBTemp.last_web_save_date.Value.w)
+									{
+										// Web more recent, download to local
+										user_override_save_direction = 2;
+										string overwrite_with_web_save_confirmation_message =
+											@"Your current save appears to be worse than the one on cloud. Do you wish to overwrite it?";
+										s = overwrite_with_web_save_confirmation_message + "\n" + Strings.UI.local_saves_time + ": " + HBTemp.local_save_date[ThreeNode.navto_misc_toplevel];
+										Messages_Manager.EnqueueMessage(new List<string>() { s }, 0, Messages_Manager.CloseMode.UserClose,
+											new string[]
+											{
+												Strings.UI.instruction_overwrite_with_cloud_saves,
+												Strings.Menu_Commands.Cancel.Replace("\\c[3]", "").Replace("\\c[4]", "")
+											},
+											overwriteSaveChoiceMade);
+									}
+								}
+							}
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Backup di sicurezza su Web. Non ? parte delle procedure, per cui serve forzarlo esternamente; comunque non travasa in locale.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void update_cloud_save()
+		{
+			if (File.Exists(local_save_file))
+			{
+                // Aggiornare dati di Flurry Analytics
+                Dictionary<string, string> Params = new Dictionary<string, string>();
+                Params["PlayerAge"] = Convert.ToString(Flags.data_base.player_age);
+                switch (Flags.data_base.main_actor_id)
+                {
+                    case 1:
+                        Params["PlayerGender"] = Gender.MALE.ToString();
+                        break;
+                    case 2:
+                        Params["PlayerGender"] = Gender.FEMALE.ToString();
+                        break;
+                    case 3:
+                        Params["PlayerGender"] = Gender.OTHER.ToString();
+                        break;
+                }
+                Params["GameEvent.SelfSwitchId"] = Convert.ToString(Flags.event_data != null && Flags.event_data.Count > 0 ? Flags.event_data[Flags.event_data.Count - 1].min : 0);
+                Params["DungeonLevel"] = Convert.ToString(Flags.data_system.current_world_depth);
+                Params["DungeonIndex"] = Convert.ToString(Global.game_map.map_id);
+                Params["ExecutionTime"] = Convert.ToString(DateTime.Now);
+
+                Flurry.Analytics.iOS.Flurry.LogEvent(Flags.data_base.player_id, Params);
+
+				"Uploading save to cloud...".print();
+
+				try
+				{
+					SsgLibraryAPI.storeSaveDataScheduled(false, HBTemp.selected_player_id, HBTemp.selected_saveslot, uploadComplete);
+				}
+				catch (Exception e)
+				{
+					// Visualizzare l'avviso del problema sullo schermo.
+					Messages_Manager.ShowErrorMessage(e.Message);
+				}
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal static void backup_saves()
+		{
+			bool b = HBTemp.mayUseWeb() && HBTemp.userRegularlyLogged();
+
+			if (b)
+				update_cloud_save();
+			else
+				"Inconsistent save state: not uploading to server".print();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        public static void save_temp()
+        {
+			if (HBTemp.selected_player_id == IAPManager.pids.UNLIMITED_SAVE)
+			{
+				if (last_bgm != null)
+                {
+					RPG.BGM bgm = new RPG.BGM();
+					if (last_bgm != null && last_bgm.name != "" && last_bgm.name != "None")
+					{
+						bgm.name = last_bgm.name;
+						bgm.play(BGM_PlayType.STOP);
+						bgm.name = "";
+					}
+					bgm.play(last_bgm.play_type, last_bgm.volume, last_bgm.pitch);
+				}
+
+				if (last_bgs != null)
+                {
+					RPG.BGS bgs = new RPG.BGS();
+					if (last_bgs != null && last_bgs.name != "" && last_bgs.name != "None")
+					{
+						bgs.name = last_bgs.name;
+						bgs.play(BGS_PlayType.STOP);
+						bgs.name = "";
+					}
+					bgs.play(last_bgs.play_type, last_bgs.volume, last_bgs.pitch);
+				}
+			}
+
+			Global.updateGameTime();
+
+			string save_file = Paths.SAVES + "/" + HBTemp.selected_player_id + "-" + HBTemp.selected_saveslot + "-temp.sav";
+
+			Temp_Save temp_data = new Temp_Save();
+			temp_data.store();
+
+			if (File.Exists(save_file))
+				File.Delete(save_file);
+
+			Encryption.SaveFile(save_file, Resources.loadState());
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        public static void save_safe()
+        {
+			string save_file = Paths.SAVES + "/" + HBTemp.selected_player_id + "-" + HBTemp.selected_saveslot + "-safe.sav";
+			string save_data = Global.convert("Processing new data backup...");
+
+			if (File.Exists(save_file))
+				File.Delete(save_file);
+
+			int len = Encoding.UTF8.GetByteCount(save_data);
+			byte[] bytes = new byte[len + 4];
+			bytes[0] = (byte)((len & 0xFF000000) >> 24);
+			bytes[1] = (byte)((len & 0x00FF0000) >> 16);
+			bytes[2] = (byte)((len & 0x0000FF00) >> 8);
+			bytes[3] = (byte)( len & 0x000000FF);
+
+			Encoding.UTF8.GetBytes(save_data, 0, save_data.Length, bytes, 4);
+
+			Encryption.SaveFile(save_file, bytes);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static void uploadComplete(bool success, ProcedureData data)
+		{
+			if (data != null)
+			{
+				if (data.getObject() is SaveBlobParams[])
+				{
+					SaveBlobParams[] p = data.getObject() as SaveBlobParams[];
+					{
+						if (p.Length > 0)
+						{
+							// Setto a scopo informativo
+							HBTemp.last_web_save_date = p[0];
+							int? f = HBTemp.selected_saveslot;
+							if (f.HasValue)
+								HBTemp.local_save_date[f.Value] = HBTemp.last_web_save_date;
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Azzera i dati di gioco in memoria.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal static void clear()
+		{
+			$"clearing save data & flags from mem".print();
+
+			Flags.clear_flags();
+			Flags.reset();
+			Curfew.reset();
+
+			Msg.spawn_through_system(Strings.Menu_Commands.Saved, new Action<int>(x => "Loaded".print()));
+			Global.autosave();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        public static void start_new_game()
+		{
+			Global.rng = new System.Random((int)DateTime.Now.Ticks);
+
+			Global.game_switches = new Parallel_Arrays<int, string>(new List<int>[] { null, null }, new List<string>[] { null, null });
+			Global.game_variables = new Parallel_Arrays<int, int>(new List<int>[] { null, null }, new List<int>[] { null, null });
+			Global.game_variables.set_value(1, 0, 1);
+			Global.game_variables.set_value(1, 1, 2);
+
+			Flags.data_base.main_actor_id = 0;
+			Flags.data_base.listOfferVisible = false;
+
+			Game_Party gp = Global.game_party.add_actor(1);
+			gp.set_name("[N 1] Lucas");
+			gp.instantiate_to_level(Global.hero_base_level);
+			gp = Global.game_party.add_actor(2);
+			gp.set_name("[N 2] Ben");
+			gp.instantiate_to_level(Global.hero_base_level);
+
+			Global.battle_system = new Game_System();
+			Global.battle_system.set_maxed_battle_member_count(6 - (HBTemp.isEducationalGoalOrEvaluationAccount() ? 0 : 0));
+			Global.battle_system.clear_battle_members();
+			Global.battle_system.add_battle_member(1);
+			Global.battle_system.add_battle_member(2);
+
+			Global.game_map = new Game_Map(0);
+
+			Temp_Temporaries.temp_map_width = 0;
+			Temp_Temporaries.temp_map_height = 0;
+
+			Flags.clear_flags();
+			Flags.reset();
+			Curfew.reset();
+
+			Global.picz = new List<Picture>(new Picture[100]);
+
+			Global.game_player.reset();
+			Flags.data_system.reload_tileset_id = false;
+
+			Global.selected_player_id = IAPManager.pids.UNLIMITED_SAVE;
+			Global.selected_saveslot = 0;
+			Global.encounter_odds = 0;
+			Global.escape_odds = 0;
+			Global.victory_reward = 0;
+
+			Flags.data_base.data_version = Flags.cur_game_version;
+			Start_Map_Controller.autoSetMap();
+
+			Global.startPlaysessionTimer();
+
+#if IOS
+			Temp_Save.unmarkCurrentSaveFileAsCorrupted();
+#endif
+		}
+
+		/// <summary>
+		/// Carica un salvataggio dal cloud o da locale.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal static void load_complete(string fn)
+		{
+			Global.last_autosave_time = DateTime.Now;
+			Global.campaign_start_time = DateTime.Now;
+
+			Flags.data_base.player_id = HBTemp.getWebProfileName();
+
+#if !__FORCE_TEP__
+			if (HBTemp.isEducationalGoalOrEvaluationAccount() || HBTemp.isNotLogged())
+			{
+				Flags.data_base.player_id = "Anonymous";
+				Flags.data_base.player_age = 19;
+				Flags.data_base.main_actor_id = 1;
+			}
+			else
+#endif
+			{
+				if (Flags.data_base.main_actor_id <= 0)
+				{
+					Messages_Manager.EnqueueMessage(new List<string>() { Strings.UI_49.I_Is_John_Or_Jane_.replace("{0}", Flags.data_base.player_id) }, 60, Messages_Manager.CloseMode.AutoClose,
+						new string[]
+						{
+								Strings.UI_49.Im_John_,
+								Strings.UI_49.Im_Jane_
+						},
+						new System.Action<int>(id =>
+						{
+							Flags.data_base.main_actor_id = id == 1 ? 3 : 4;
+
+							Messages_Manager.EnqueueMessage(new List<string>() { Strings.UI_49.I_See.replace("{0}", Flags.data_base.player_id) }, 60, Messages_Manager.CloseMode.AutoClose,
+								new string[]
+								{
+									Strings.Menu_Commands.Yes.Replace("\\c[1]", "").Replace("\\c[2]", ""),
+									Strings.Menu_Commands.No.Replace("\\c[1]", "").Replace("\\c[2]", "")
+								},
+								new Action<int>(reply =>
+								{
+									if (reply == 0)
+										Flags.data_base.player_id = "no_name";
+								}));
+						})
+					);
+				}
+			}
+
+			Global.encounter_odds = 0;
+			Global.escape_odds = 0;
+			Global.victory_reward = 0;
+
+			// Ricarica musica di sistema
+
+			Data_System.set_default_sound();
+
+			var keep_music = HBTemp.selected_player_id == IAPManager.pids.UNLIMITED_SAVE;
+			if (keep_music)
+				Music.pye = System.Int32.MaxValue * 2L - 1;
+
+			SoundHelper.bgm_fadeout(0.200);
+			Flags.reset();
+			Curfew.reset();
+			bool music_idled = true;
+			if (!Global.isSamplePlayingInSong())
+				music_idled = false;
+			if (music_idled)
+				Music.reset();
+			else
+				MediaPlayer.Volume = 0;
+			Curfew.play_appointed_bgm();
+			if (music_idled)
+				Music.bootstrap();
+			SoundHelper.bgs_fadeout(100);
+			Curfew.play_appointted_bgs();
+
+			#region Ripristino navigazione
+			HBTemp.flags_reinstated = true;
+			FromScene scene = FromScene.NotSet;
+			Cold_Reboot crbt = null;
+			Scene scn = null;
+			if (Flags.bgm_skip_play == 0 && Flags.small_gui == null)
+			{
+				scene = HBTemp.game_resumed_from;
+
+				if (scene != FromScene.Title && scene != FromScene.Menu && Flags.data_system.fading_out)
+				{
+					Graphics.fade_movement *= -1;
+					Flags.data_system.romu_finished = true;
+				}
+
+				if (scene == FromScene.Menu || scene == FromScene.Pause || scene == FromScene.Event)
+				{
+					scn = Global.scene as Scene_Map;
+
+					crbt = (scene == FromScene.Menu || scene == FromScene.Pause) ?
+						Flags.menuLoadGameWaitdataInFlags()
+						: (scene == FromScene.Event ? Flags.eventLoadGameWaitdataInFlags() : null);
+				}
+				else
+					Flags.menu_crbt_wait = null;
+
+				if (Global.game_map == null)
+					"Navigation error: no active map".print();
+
+				if (scene != FromScene.Title && Global.game_map != null && Flags.world_event_data == null)
+				{
+					if (Iteration.ssistHelp >= 0)
+					{
+						Iteration.i[Iteration.ssistHelp] = Global.game_map.mapEventsIterate;
+						Iteration.a[Iteration.ssistHelp] = 0;
+						Iteration.s[Iteration.ssistHelp] = 0;
+
+						Global.game_map.screen = new Screen(Global.game_map);
+					}
+				}
+				else
+				{
+					Iteration.reset();
+				}
+
+				if (scene == FromScene.Title)
+				{
+					Flags.world_event_data = null;
+					Flags.menu_crbt_wait = null;
+					Flags.event_crbt_wait = null;
+				}
+				else if (crbt != null && scn != null)
+				{
+					Flags.pending_cold_reboot_wait(crbt);
+
+					scn.callbackAfterReturn = Sheets.script0_instantiated_child_wait.arm();
+					scn.fromSceneCardinalAction = HBTemp.game_resumed_from;
+
+					// scene ? la scena dopo cui eseguire un'azione al ritorno sulla mappa corrente
+					scn.globalMapReturnHistoryHelper = Global.mapStartPositionBehaviour();
+					Flags.world_event_data = null;
+				}
+
+				LoadSaveUtilities.user_override_save_direction = 0;
+				Iteration.ssistHelp = -1;
+				Iteration.setupEventUpon(Iteration.ssistHelp);
+			}
+
+			#endregion
+
+			HBTemp.LastReellyLoadedSaveSlot = HBTemp.selected_saveslot;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal static void begin_loading(string fn)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal static void clear_slot(int slot)
+		{
+		}
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void continue_loading()
+        {
+			HBTemp.selected_player_id = IAPManager.pids.UNLIMITED_SAVE;
+
+			string file_path;
+			if (!HBTemp.hasLocalSaveFile())
+				file_path = temp_save_file;
+			else
+				file_path = local_save_file;
+
+			$"load save from {file_path}".print();
+
+			byte[] nothingHad = null;
+			string path_for_classic_loading = HBTemp.hasNewer7kLocalSaveFile() ? temp_save_file : local_save_file;
+			bool proceed = (
+				   DataManagement.t.Has(1)
+					&& (
+						HBTemp.local_save_date[HBTemp.selected_saveslot ?? 0] == null
+						&& HBTemp.last_web_save_date == null
+						|| (
+							(nothingHad = File.ReadAllBytes(path_for_classic_loading)) == null
+							|| nothingHad.Length <= 0x20
+							|| !DataManagement.t.available(nothingHad)
+						)
+					)
+				);
+
+			if (proceed)
+			{
+				string error_message = Strings.UI.save_file_not_exists;
+				bool can_autosave = true, noMessage = false;
+
+				System.Action<int> err;
+				Messages_Manager.EnqueueMessage(new List<string>() { error_message + (noMessage ? "" :
+					"\n\n" + Strings.UI.create_a_new_save_file
+					+ "\n" + (can_autosave ? "" : Strings.UI.text_sheet_will_not_be_updated_automatically)) }, 10, Messages_Manager.CloseMode.AutoClose,
+				noMessage ? null : new string[]
+				{
+							Strings.Menu_Commands.Yes.Replace("\\c[1]", "").Replace("\\c[2]", ""),
+							Strings.Menu_Commands.No.Replace("\\c[1]", "").Replace("\\c[2]", "")
+				},
+				err = (int x) =>
+				{
+					if (x == 0)
+					{
+						Data_System.set_default_sound();
+						HBTemp.prepared_gc_session = new Global.Impl_Cold_Reboot(null);
+
+						{
+							var hb = HBTemp.prepared_gc_session;
+
+							var ns = HBTemp.navto_misc(HBTemp.navto_misc_toplevel, HBTemp.navto_misc_toplevel);
+							var ns2 = ns.get(Flags.data_system.setupIncompleteAtFirstByte());
+
+							hb.type_of_scene = Flags.data_system.setupIncompleteAtFirstByte();
+
+							hb.for_example_player_name = Flags.data_base.player_id;
+							hb.for_example_player_lv = Flags.data_base.hero_level;
+							hb.bytesafter_player_level = DataManagement.t.length();
+
+							hb.for_example_player_earning = Flags.data_base.collection_file_version * 10 + Global.difficulty;
+
+							hb.header_header_length = new byte[] { (byte)'H', (byte)'B' }.Length;
+							hb.for_example_world_depth = Flags.data_system.current_world_depth;
+
+							hb.for_example_element_id = Flags.world != null ? Flags.world.sst : (-1);
+
+							hb.for_example_controls_type = Global.selected_controlstheme;
+							hb.for_example_controls_lang = Global.selected_langid;
+
+							HBTemp.game_resumed_from = FromScene.Event;
+
+							hb.bytesafter_current = DataManagement.t.currentIndex();
+							hbDataTemp.store_player_level(hb);
+
+							{
+								Flags.data_system.main_atlas_id = (byte)Flags.data_system.main_atlas_id;
+								DataManagement.t.StoreInt32((Int32)Flags.data_system.main_atlas_id);
+							}
+
+							Flags.flagErasedSaveStartNewGame = false;
+							Flags.data_system.autosave_page = 0;
+
+							Cold_Boot.some_entry_point = 1;
+							HBTemp.prepared_gc_session.beginToSkipMenu();
+						}
+
+						Global.navigationReloadFlags(0);
+
+						Global.needs_reload = true;
+					}
+				});
+			}
+			else
+			{
+				proceed = true;
+				if (File.Exists(local_save_file) && File.Exists(temp_save_file))
+				{
+					FileInfo ffs = new FileInfo(local_save_file), ftmp = new FileInfo(temp_save_file);
+					if (ftmp.Exists && ffs.Exists)
+					{
+						"Inconsistent save state: local save checked to ffs and invisible to temp and older to backup".print();
+						if (HBTemp.last_web_save_date != null
+						&& HBTemp.local_save_date[ThreeNode.navto_misc_toplevel] < HBTemp.last_web_save_date.Value.w
+						&& ffs.LastWriteTimeUtc <= ftmp.LastWriteTimeUtc)
+						{
+							// la copia di backup ? pi? recente del salvataggio principale e della scadenza salvataggio su server
+							proceed = true;
+							string upload_bad_data = Strings.UI.upload_bad_data
+								+ "\n\n"
+								+ Strings.UI.previous_slots_may_have_suffered_from_the_same_episode;
+
+							Messages_Manager.EnqueueMessage(new List<string>() { upload_bad_data }, 40, Messages_Manager.CloseMode.AutoClose, null, null);
+							update_cloud_save();
+
+							proceed = false;
+						}
+						else
+						{
+							// the backup copy appears to not be more recent than any of the other saves so we take no action
+							proceed = true;
+						}
+					}
+					else if (!ftmp.Exists)
+					{
+						// we have no temp file.
+						proceed = true;
+					}
+					else
+					{
+						"In window loaded files are inconsistent".print();
+						proceed = true;
+					}
+				}
+				else if (!File.Exists(temp_save_file))
+				{
+					// we have no temp file
+					"Inconsistent save state: no saves in current slot 0/single slot, no backup either".print();
+					proceed = true;
+				}
+				else
+				{
+					// we have no local file
+					"Inconsistent save state: no saves in current slot 0/single slot".print();
+					// we rely on web login result
+					if (HBTemp.local_save_date[HBTemp.selected_saveslot ?? 0] == null && HBTemp.mayUseWeb() && HBTemp.last_web_save_date != null)
+					{
+						Global.delete_variables(Global.backup_save_data_date);
+
+						proceed = false;
+					}
+					else if (HBTemp.local_save_date[HBTemp.selected_saveslot ?? 0] != null && HBTemp.mayUseWeb() && HBTemp.last_web_save_date != null)
+					{
+						// we have a file in web: attempt to download online save
+						Messages_Manager.EnqueueMessage(new List<string>() { "Downloading from web saveslot " + (HBTemp.selected_saveslot ?? 0) + " saves..." }, 10, Messages_Manager.CloseMode.AutoClose, null, null);
+
+						file_where_overwrite = temp_save_file;
+						downloading_web = true;
+						new_save_available_on_cloud = false;
+
+						SsgLibraryAPI.getSaveDataScheduled(HBTemp.selected_player_id, HBTemp.selected_saveslot ?? 0, on_save_downloaded);
+						load_game_slot(HBTemp.selected_saveslot ?? 0);
+
+						proceed = false;
+					}
+				}
+
+				HBTemp.flags_reinstated = false;
+				if (proceed)
+				{
+					var did_unlock_infinite_item = Global.game_actors.has_infinite_credit();
+
+#if IOS
+					"save unlocked: ".print();
+					$"level {HBTemp.h_game_earning}|{(did_unlock_infinite_item ? "d8" : "2 items = 100$")}".print();
+#endif
+
+					LoadSaveUtilities.load(path_for_classic_loading);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Carica un salvataggio da locale.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal static void load(string fn)
+        {
+			HBTemp.game_resumed_from = FromScene.Event;
+
+			try
+			{
+				File.Copy(fn, fn + ".bak", true);
+
+				var data = File.ReadAllBytes(fn);
+				var bz2data = Encryption.bzip2_w_unpack_v(data);
+
+				using (var s = new MemoryStream(bz2data))
+				using (XmlReader xs = XmlReader.Create(s))
+				{
+					var ss = new XmlSerializer(typeof(Game));
+					Global.g = (Game)ss.Deserialize(xs);
+
+					xs.Close();
+				}
+
+				if (Global.g.temp.account != null)
+				{
+					HBTemp.selected_player_id = Global.g.temp.account.Easy().pid;
+				}
+
+				load_complete(fn);
+			}
+			catch (Exception ioe)
+			{
+				Sheets.script0_instantiated_child_wait.thatTime();
+
+				if (Scene_Title.frame_refresh_sequence > 0)
+					Scene_Title.frame_refresh_sequence = 11;
+
+				Messages_Manager.ShowErrorMessage(ioe.Message);
+			}
+		}
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void save(string fn)
+        {
+			Temp_Save.unmarkCurrentSaveFileAsCorrupted();
+
+			var play_time = DateTime.Now - Global.campaign_start_time;
+			Flags.data_base.set_play_time(play_time);
+
+			XmlSerializer sr = new XmlSerializer(typeof(Game));
+			MemoryStream ms = new MemoryStream();
+
+			Global.remove_unresolved_wait_flags();
+			sr.Serialize(ms, Global.g.stored());
+
+			var raw = ms.ToArray();
+			var bz2data = Encryption.bzip2_w_pack_v(raw);
+
+			File.WriteAllBytes(fn, bz2data);
+			ms.Dispose();
+
+			if (Global.FlagGUIOn)
+				Msg.spawn_through_system("Game Saved", new Action<int>(x => "Saved".print()));
+			else
+				$"Game saved {fn}".print();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        private static void fix_stuff()
+        {
+			fix_player_position();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static void fix_player_position()
+		{
+			bool bail_out = false;
+
+			int sx = (int)Global.game_player.x, sy = (int)Global.game_player.y;
+			var skipRectTooBigBailout = new System.Collections.Generic.HashSet<Rect>();
+			while (
+				(DoomAndDestiny.rng(
+					new Rect(
+						new Vector2(Global.game_map.map_width / -4L, Global.game_map.map_width / -4L),
+						new Vector2(Global.game_map.map_height / 4L, Global.game_map.map_height / 4L)))
+				.Contains(new Vector2(Global.game_player.x, Global.game_player.y)))
+				&& !((bail_out |= skipRectTooBigBailout.Contains(new Rect(Global.game_player.x, Global.game_player.y, 0, 0)))))
+			{
+				{
+					Global.game_player.x = Global.game_map.random_cell().X;
+					Global.game_player.y = Global.game_map.random_cell().Y;
+				}
+				skipRectTooBigBailout.Add(new Rect(Global.game_player.x, Global.game_player.y, 0, 0));
+			}
+
+			if (bail_out)
+			{
+				" * 6768: Player fallen out of map, repositioned to approximate position as last known step".print();
+			}
+
+			Global.game_player.x = sx;
+			Global.game_player.y = sy;
+
+			Global.game_player.jump_waver = 0.001;
+			Global.game_player.jump_target = new Vector2(sx, sy);
+		}
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void fix_secrets_variables_to_selfswitches_d2()
+        {
+			for (int i = 1; i <= 30; i++)
+			{
+				var elements = new List<Game_Event>(Global.game_map.events.all);
+				foreach (Game_Event ev in elements)
+				{
+					if (ev.conditions.list[0].cont == 12 && ev.conditions.list[0].variable_id == i)
+                    {
+						if (ev.page() != null)
+						{
+							ev.page().condition.param[0, 0] = 0;
+							ev.page().condition.self_sw_cond = Cond_Type.SelfSwitch;
+
+							if (ev.list() == null)
+							{
+								ev.conditions.list[0].param[0, 0] = 0;
+
+								int cnt = Global.game_map.events.Count;
+								var cex = ev.page().list;
+
+								Global.game_map.events.Remove(i);
+								cex.Insert(0, new Event_Command(111)
+								{ method = new int[] { 0, ev.conditions.list[0].sw == SelfSwitch.s_D2 ? 1 : 16, 0, 0, i, 0 } });
+
+								cex.Insert(1, new Event_Command(602)
+								{ method = new int[] { 0, ev.conditions.list[0].sw == SelfSwitch.s_D2 ? 1 : 16, 1, 0, 0, 0 } });
+
+								cex.Add(new Event_Command(0)
+								{ method = new int[] { 0, 0, 0, 0, 0, 0 } });
+
+								Global.game_map.events.Add(i, new Game_Event(cnt + 1, ev.size, ev.character_name, ev.character_hue, ev.position, ev.drawing_fixation, ev.moveroute)
+								{
+									moveroute = ev.moveroute,
+									list = cex,
+									condition = ev.page().condition,
+									enabled_condition = ev.enabled_condition,
+									graphic = ev.page().graphic,
+									trigger = ev.page().trigger,
+									interpret = ev.interpret
+								});
+							}
+						}
+					}
+				}
+			}
+		}
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void RestoreBackupSaves(ThreeNode nodeMenu, int activeLevel)
+        {
+			List<int> cursors = new List<int>();
+			Func<int, int, int> selectable_id_from = (x, mb) => Math.Sum(mb.between(0, x - 1).Select(y => (long)nodeMenu.get(y).free_cells).ToArray(), (long)x);
+
+			cursors.Add(selectable_id_from(0, 0));
+			cursors.Add(selectable_id_from(1, 1));
+			cursors.Add(selectable_id_from(2, 3));
+
+			nodeMenu.get(nodeMenu.cursor.index).activateLocationSelection(cursors[nodeMenu.cursor.index]);
+
+			for (int i = 0; i < Global.SLOT_COUNT; i++)
+			{
+				Global.selected_saveslot = i;
+				LoadSaveUtilities.ApplySaveTime(null);
+			}
+
+			LoadSaveUtilities.getSaveTimeCompleteForSlotChange(true, null);
+			LoadSaveUtilities.getSaveTimeCompleteForced(true, null);
+		}
+        #endregion
+    }
+}

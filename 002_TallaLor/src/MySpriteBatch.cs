@@ -1,0 +1,218 @@
+using System;
+using System.Text;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using SsgLibrary;
+using System.Runtime.CompilerServices;
+using TallaLor;
+
+namespace TallaLor
+{
+	public sealed partial class MySpriteBatch : SpriteBatch
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        public new void Begin()
+        {
+            // The draw count restarts on every Begin, so End reports calls made in one batch only.
+            count = 0;
+            // With the renderer off, Begin and End skip the base calls, so no batch is opened or
+            // closed.
+            if (RENDERER_ACTIVE == true) base.Begin();
+        }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        public new void Begin(SpriteSortMode sortMode, BlendState blendState)
+        {
+            count = 0;
+            if (RENDERER_ACTIVE == true) base.Begin(sortMode, blendState);
+        }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        public new void Begin(SpriteSortMode sortMode, BlendState blendState, SamplerState samplerState, DepthStencilState depthStencilState, RasterizerState rasterizerState, Effect effect, Matrix transformMatrix)
+        {
+            count = 0;
+            if (RENDERER_ACTIVE == true) base.Begin(sortMode, blendState, samplerState, depthStencilState, rasterizerState, effect, transformMatrix);
+        }
+
+		/// <summary>
+		/// End logs the batch draw count through a pooled StringBuilder, then returns the builder
+		/// to the pool.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        public new void End()
+        {
+            if (RENDERER_ACTIVE == true)
+            {
+                // The pool must be non-empty here; Pop on an empty Stack throws.
+                StringBuilder sb = string_pool_builders.Pop();
+                sb.Append("SpriteBatch:<");
+                sb.Append(count);
+                sb.Append(">");
+                RendererManager.count(sb.ToString());
+                string_pool_builders.Push(sb);
+
+                base.End();
+            }
+        }
+
+		/// <summary>
+		/// Each Draw overload logs its arguments and shows the error instead of letting the
+		/// exception stop the frame.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        public new void Draw(Texture2D texture, Rectangle destinationRectangle, Color color)
+        {
+            try
+            {
+                base.Draw(texture, destinationRectangle, color);
+            }
+            catch (Exception exc)
+            {
+                $"destination {destinationRectangle}".print();
+
+                assert(false);
+                Scene_MainMenu.display_error(exc);
+            }
+        }
+
+		/// <summary>
+		/// Unlike the other Draw overloads this one does not assert.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        public new void Draw(Texture2D texture, Vector2 position, Color color)
+        {
+            try
+            {
+                base.Draw(texture, position, color);
+            }
+            catch (Exception exc)
+            {
+                $"position {position}".print();
+
+                Scene_MainMenu.display_error(exc);
+            }
+        }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        public new void Draw(Texture2D texture, Rectangle destinationRectangle, Rectangle? sourceRectangle, Color color)
+        {
+            try
+            {
+                base.Draw(texture, destinationRectangle, sourceRectangle, color);
+            }
+            catch (Exception exc)
+            {
+                $"destination {destinationRectangle}".print();
+
+                assert(false);
+                Scene_MainMenu.display_error(exc);
+            }
+        }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        public new void Draw(Texture2D texture, Vector2 position, Rectangle? sourceRectangle, Color color)
+        {
+            try
+            {
+                base.Draw(texture, position, sourceRectangle, color);
+            }
+            catch (Exception exc)
+            {
+                $"position {position}".print();
+
+                assert(false);
+                Scene_MainMenu.display_error(exc);
+            }
+        }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        public new void Draw(Texture2D texture, Rectangle destinationRectangle, Rectangle? sourceRectangle, Color color, float rotation, Vector2 origin, SpriteEffects effects, float layerDepth)
+        {
+            try
+            {
+                base.Draw(texture, destinationRectangle, sourceRectangle, color, rotation, origin, effects, layerDepth);
+            }
+            catch (Exception exc)
+            {
+                $"destination {destinationRectangle} : sequence {rotation}, {origin}, {layerDepth}".print();
+
+                assert(false);
+                Scene_MainMenu.display_error(exc);
+            }
+        }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        public new void Draw(Texture2D texture, Vector2 position, Rectangle? sourceRectangle, Color color, float rotation, Vector2 origin, float scale, SpriteEffects effects, float layerDepth)
+        {
+            try
+            {
+                base.Draw(texture, position, sourceRectangle, color, rotation, origin, scale, effects, layerDepth);
+            }
+            catch (Exception exc)
+            {
+                $"position {position} : sequence {rotation}, {origin}, {layerDepth}".print();
+
+                assert(false);
+                Scene_MainMenu.display_error(exc);
+            }
+        }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        public new void Draw(Texture2D texture, Vector2 position, Rectangle? sourceRectangle, Color color, float rotation, Vector2 origin, Vector2 scale, SpriteEffects effects, float layerDepth)
+        {
+            try
+            {
+                base.Draw(texture, position, sourceRectangle, color, rotation, origin, scale, effects, layerDepth);
+            }
+            catch (Exception exc)
+            {
+                $"position {position} : sequence {rotation}, {origin}, {layerDepth}".print();
+
+                assert(false);
+                Scene_MainMenu.display_error(exc);
+            }
+        }
+
+		/// <summary>
+		/// Line breaks are removed so the logged text stays on one line.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        public new void DrawString(SpriteFont spriteFont, string text, Vector2 position, Color color)
+        {
+            try
+            {
+                base.DrawString(spriteFont, text, position, color);
+            }
+            catch (Exception exc)
+            {
+                $"position {position} : text {text.Replace("\n", "").Replace("\r", "")}".print();
+
+                Scene_MainMenu.display_error(exc);
+            }
+        }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        public new void DrawString(SpriteFont spriteFont, string text, Vector2 position, Color color, float rotation, Vector2 origin, float scale, SpriteEffects effects, float layerDepth)
+        {
+            try
+            {
+                base.DrawString(spriteFont, text, position, color, rotation, origin, scale, effects, layerDepth);
+            }
+            catch (Exception exc)
+            {
+                $"position {position} : sequence {text}, {rotation}, {origin}, {layerDepth}".print();
+
+                Scene_MainMenu.display_error(exc);
+            }
+        }
+
+		/// <summary>
+		/// Counts one draw for each event it receives.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        private void CountBatch(object sender, float e)
+        {
+            count++;
+        }
+    }
+}

@@ -1,0 +1,144 @@
+using System;
+using System.IO;
+using System.Linq;
+
+namespace TallaLor
+{
+    #region Player Unlocks
+    /// <summary>
+    /// The party's unlock lists; the default constructor leaves every field null, as isLegal
+    /// reports.
+    /// </summary>
+    public sealed class Party_Unlocks
+    {
+        public int[] enemies;
+        public int[] states;
+        public int[] weapons;
+        public int[] armors;
+        public int[] skills;
+        public int[] items;
+        public bool[] areas;
+        public SDictionary<string, int> kills;
+        public SDictionary<string, int> quests;
+        #region Constructor/Reader
+        public Party_Unlocks() { }
+        public Party_Unlocks(BinaryReader b)
+        {
+            enemies = b.ReadList<int>().ToArray();
+            states = b.ReadList<int>().ToArray();
+            weapons = b.ReadList<int>().ToArray();
+            armors = b.ReadList<int>().ToArray();
+            skills = b.ReadList<int>().ToArray();
+            items = b.ReadList<int>().ToArray();
+            areas = b.ReadList<bool>().ToArray();
+            kills = derp.smart_read(b, b.ReadString, b.ReadInt32);
+            quests = derp.smart_read(b, b.ReadString, b.ReadInt32);
+        }
+        #endregion
+        #region Argument for isLegal
+        /// <summary>
+        /// Returns whether this Player Unlock is legal
+        /// </summary>
+        public bool isLegal { get { return !(enemies == null || states == null || weapons == null || armors == null || skills == null || items == null || areas == null || kills == null || quests == null); } }
+        #endregion
+        #region Kills
+        /// <summary>
+        /// Adds the kills.
+        /// </summary>
+        internal void add_kills(string b)
+        {
+            // A known name gets its kill count raised and the sidequest started; an unknown name
+            // gets no new entry.
+            if (kills.ContainsKey(b))
+            {
+                ++kills[b];
+                Game_Followers.start_sidequest(b);
+            }
+            // Starts the sidequest again if the name is also a quest, so a name in both maps
+            // starts it twice.
+            for (int i = 0; i < quests.Count; i++)
+            {
+                var s = quests.ElementAt(i);
+                if (s.Key == b)
+                {
+                    Game_Followers.start_sidequest(b);
+                    break;
+                }
+            }
+        }
+        #endregion
+        #region Quests
+        /// <summary>
+        /// Completes the quests for a difficulty.
+        /// </summary>
+        internal void complete_quest_level(Game_Sidequest sq)
+        {
+            // Rewards are granted only when the quest's difficulty matches the chosen difficulty.
+            if (difficulty_label.get((int)sq.label) != (Difficulties)TallaLor.Game.options._difficulty) return;
+            Party_Unlocks unlocks = TallaLor.derp.party.unlocks;
+            switch (sq.reward_type)
+            {
+                case "Weapon":
+                    unlocks.weapons.add_sorted(sq.reward_key);
+                    Array.Sort(unlocks.weapons);
+                    break;
+                case "Armor":
+                    unlocks.armors.add_sorted(sq.reward_key);
+                    Array.Sort(unlocks.armors);
+                    break;
+                case "Skill":
+                    unlocks.skills.add_sorted(sq.reward_key);
+                    Array.Sort(unlocks.skills);
+                    break;
+                // An unknown reward type is treated as an item.
+                case "Item": default:
+                    unlocks.items.add_sorted(sq.reward_key);
+                    Array.Sort(unlocks.items);
+                    break;
+            }
+        }
+        #endregion
+        #region Writer
+        /// <summary>
+        /// Writes this Player Unlock
+        /// </summary>
+        internal void binary_write(BinaryWriter b)
+        {
+            // Same order as the reading constructor; arrays must not be null here.
+            b.Write(enemies);
+            b.Write(states);
+            b.Write(weapons);
+            b.Write(armors);
+            b.Write(skills);
+            b.Write(items);
+            b.Write(areas);
+            derp.smart_write(b, kills, b.Write, b.Write);
+            derp.smart_write(b, quests, b.Write, b.Write);
+        }
+        #endregion
+
+        #region CopyTo
+        internal void CopyTo(ref Party_Unlocks b)
+        {
+            // Arrays are shared with b, not copied, so later changes to one affect the other.
+            enemies = b.enemies;
+            states = b.states;
+            weapons = b.weapons;
+            armors = b.armors;
+            skills = b.skills;
+            items = b.items;
+            areas = b.areas;
+            // Only keys already present here are updated; keys found only in b are not added.
+            foreach (string key in kills.Keys.ToList())
+            {
+                if (b.kills.ContainsKey(key)) kills[key] = b.kills[key];
+            }
+            foreach (string key in quests.Keys.ToList())
+            {
+                if (b.quests.ContainsKey(key)) quests[key] = b.quests[key];
+            }
+        }
+        #endregion
+    }
+    #endregion
+}

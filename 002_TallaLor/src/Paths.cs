@@ -1,0 +1,97 @@
+namespace TallaLor
+{
+    static partial class Paths
+    {
+        /// <summary>
+        /// These paths follow the current Vocab.lang on every read, so they change as soon as the
+        /// language changes.
+        /// </summary>
+        public static string item
+        {
+            get
+            {
+                return massaggi_path_bin(Vocab.lang) + "item.bin";
+            }
+        }
+        public static string data
+        {
+            get
+            {
+                return massaggi_path_bin(Vocab.lang) + "data.bin";
+            }
+        }
+        public static string quests
+        {
+            get
+            {
+                return massaggi_path_bin(Vocab.lang) + "quests.bin";
+            }
+        }
+        public static string Sidequests
+        {
+            get
+            {
+                return massaggi_path_bin(Vocab.lang) + "SQ.bin";
+            }
+        }
+        public static string HelpPages
+        {
+            get
+            {
+                return massaggi_path_bin(Vocab.lang) + "HC.bin";
+            }
+        }
+        public static string Credits
+        {
+            get
+            {
+                return massaggi_path_bin(Vocab.lang) + "Credits.bin";
+            }
+        }
+        /// <summary>
+        /// The _en versions always point at the English folder, whatever the current language is.
+        /// </summary>
+        public static string item_en
+        {
+            get
+            {
+                return massaggi_path_bin("en") + "item.bin";
+            }
+        }
+        public static string data_en
+        {
+            get
+            {
+                return massaggi_path_bin("en") + "data.bin";
+            }
+        }
+        public static string quests_en
+        {
+            get
+            {
+                return massaggi_path_bin("en") + "quests.bin";
+            }
+        }
+        public static string Sidequests_en
+        {
+            get
+            {
+                return massaggi_path_bin("en") + "SQ.bin";
+            }
+        }
+        public static string HelpPages_en
+        {
+            get
+            {
+                return massaggi_path_bin("en") + "HC.bin";
+            }
+        }
+        public static string Credits_en
+        {
+            get
+            {
+                return massaggi_path_bin("en") + "Credits.bin";
+            }
+        }
+    }
+}

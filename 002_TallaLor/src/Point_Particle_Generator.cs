@@ -1,0 +1,20 @@
+using System.Runtime.CompilerServices;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+using SsgLibrary;
+
+namespace TallaLor
+{
+	internal sealed class Point_Particle_Generator : Particle_Generator_Base
+	{
+		/// <summary>
+		/// Leaves each particle where the base class placed it.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        protected sealed override void position_particle(Particle_Sprite p)
+		{
+
+		}
+	}
+}

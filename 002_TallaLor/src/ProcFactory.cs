@@ -1,0 +1,494 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Threading;
+
+using GameData;
+using TallaLor;
+
+using Code;
+using Code.Azure;
+using Code.Profile;
+
+using MusicMaster;
+
+using Foundation;
+using HockeyApp;
+
+namespace TallaLor
+{
+    static partial class ProcFactory
+    {
+        private static bool User_is_handling_passError = false;
+        private static string User_threadshared_result = null;
+
+        // gestione particolare: se è uno slot di tipo plus viene eseguito su un file a parte e serve una routine speciale per farlo (per tenere i dati separati
+        //dagli slot normali)
+        public sealed class PlusMode_Data
+        {
+            private byte[] data = null;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            internal void Save()
+            {
+                //save our bytes into the routine
+                data = Config.Save();
+                if (data != null)
+                {
+                    string path = Utils.azureDataFolder + DungeonGame.save_path + "Savegame_" + (GameManager.slot + Config.MAX_USER_SLOT) + ".nsg";
+                    Utils.Save_compressed(data, path);
+                }
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            internal void Load()
+            {
+                //player data loading routine
+                byte[] data = null;
+                string path = Utils.azureDataFolder + DungeonGame.save_path + "Savegame_" + (GameManager.slot + Config.MAX_USER_SLOT) + ".nsg";
+                data = Utils.Load_compressed(path);
+                Config.Load(data);
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void Proc_passThrough(ProcedureData b, ProcedureNodeCallback d)
+        {
+            d(true);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void Proc_OperationInProgress(ProcedureData b, ProcedureNodeCallback d)
+        {
+            d(true);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void publicData_process_matchmaking(ProcedureData b, ProcedureNodeCallback d)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void PublicData_processForBattle(ProcedureData b, ProcedureNodeCallback d)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void PublicData_DownloadBlob(ProcedureData b, ProcedureNodeCallback d)
+        {
+            string path = (string)b["user.blobpath"];
+        }
+
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void reset_pass_NoUsername_completed(ProcedureData b, ProcedureNodeCallback d)
+        {
+            NSUserDefaults def = NSUserDefaults.StandardUserDefaults;
+
+            var email = def.StringForKey("email_res");
+            AzureManager.AzureManagerUploadMail(email);
+        }
+
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void User_EmailSupportRequest(ProcedureData b, ProcedureNodeCallback d)
+        {
+            string username = (string)b["email.email"];
+
+            AzureManager.AzureManagerEmailSupport_ARM(username, b,
+                delegate (bool success)
+                {
+                    if (success)
+                    {
+                        d(true);
+                    }
+                    else
+                    {
+                        string msg = (string)b["error_message"];
+                        e_showstuff(msg, d);
+                    }
+                });
+        }
+
+
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void User_Ping(ProcedureData b, ProcedureNodeCallback d)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void User_Register_NoBrowser(ProcedureData b, ProcedureNodeCallback d)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void User_Register(ProcedureData b, ProcedureNodeCallback d)
+        {
+            string email = (string)b["email"];
+            string hpass = (string)b["hpass"];
+
+            AzureManager.AzureManagerReq_RegisterDevice_Email_ARM(email, hpass, 2, (success) => { d(success); });
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void User_RecoverSessionData(ProcedureData b, ProcedureNodeCallback d)
+        {
+        }
+
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void User_leggiUtentePass(string b, ProcedureData d, ProcedureNodeCallback e)
+        {
+            e(true);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void User_LoginNoLoop(ProcedureData b, ProcedureNodeCallback d)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void controllaErroreSalvaDisplayName(string b, ProcedureData d, ProcedureNodeCallback e)
+        {
+            string pj = Config.DisplayName + ",playerjson";
+            AzureManager.AzureManegerCall_SaveQueryDll("playername/save", pj, "none", delegate (string result)
+            {
+                string ritorno = AzureManager.controllaErroreCompleto(result);
+                if (ritorno == null)
+                {
+                    e(true);
+                    return;
+                }
+
+                // riscontrato un errore
+                string msgtoshow = ritorno;
+                e_showstuff(msgtoshow, e);
+            });
+        }
+
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void User_Login(ProcedureData b, ProcedureNodeCallback d)
+        {
+            string username = (string)b["user"];
+            string pass = (string)b["pass"];
+
+            NSUserDefaults def = NSUserDefaults.StandardUserDefaults;
+            def.SetString(username, Utils.Username);
+            Config.Username = username;
+
+            def.SetString(pass, "pass_res");
+            b["hpass"] = pass;
+
+            AzureManager.AzureManagerReq_ARM(username, pass,
+                delegate (bool success)
+                {
+                    if (success)
+                    {
+                        d(true);
+                    }
+                    else
+                    {
+                        string msg = (string)b["error_message"];
+                        if (msg == null)
+                        {
+                            d(false);
+                            return;
+                        }
+
+                        if ("display_name_null_error_1" == msg)
+                        {
+                            controllaErroreSalvaDisplayName(null, b, (suc) => { e_showstuff_pre(msg, suc, d); });
+                            return;
+                        }
+
+                        // Ho riscontrato degli errori...account non recuperabile ecc....
+                        e_showstuff(msg, d);
+                    }
+                }); 
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void User_LoginNested(ProcedureData b, Action<string> d)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void User_controllaErroreLoginContinua(string b, ProcedureData d, ProcedureNodeCallback e)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void WaitForMessage()
+        {
+            Thread.Sleep(5);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void User_LogOut(ProcedureData b, ProcedureNodeCallback d)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void User_ResetPassword(ProcedureData b, ProcedureNodeCallback d)
+        {
+            string user = (string)b["user"];
+
+            AzureManager.AzureManagerResetPassword_ARM(user,
+                delegate (bool success)
+                { 
+                  d(success);                  
+                });
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void User_ResetPasswordNoUsername(ProcedureData b, ProcedureNodeCallback d)
+        {
+            string email = (string)b["email"];
+
+            AzureManager.AzureManagerResetPasswordNoUsername_ARM(email,
+                delegate (bool success)
+                {
+                    if (success)
+                    {
+                        d(true);                        
+                    }
+                    else
+                    {
+                        string msg = (string)b["error_message"];
+                        if (msg == null)
+                        {
+                            d(false);
+                            return;
+                        }
+
+                        // Ho riscontrato degli errori...account non recuperabile ecc....
+                        e_showstuff(msg, d);
+                    }
+                });
+        }
+
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void Update_Savetime(ProcedureData b, ProcedureNodeCallback d)
+        {
+            AzureManager.AzureManagerGetSavetime_ARM(
+                delegate (bool success)
+                {
+                    d(success);
+                });
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void Save_GetLastTime_New(ProcedureData b, ProcedureNodeCallback d)
+        {
+            AzureManager.AzureManagerGetSavetime_ARM(
+                delegate (bool success)
+                {
+                    d(success);
+                });                
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void Save_GetLastTime_Old(ProcedureData b, ProcedureNodeCallback d)
+        {
+            AzureManager.AzureManagerGetSavetime_ARM(
+                delegate (bool success)
+                {
+                    d(success);
+                }); 
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void Save_GetLast(ProcedureData b, ProcedureNodeCallback d)
+        {
+            AzureManager.AzureManagerGetSave_ARM(
+                delegate (bool success)
+                {
+                    d(success);
+                });
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void Save_Send(ProcedureData b, ProcedureNodeCallback d)
+        {
+            Player.SaveStuff(false);
+            string nomefile = Player.savegameFile();
+            string nomefile_json = Player.savegameFile_json();
+            byte[] data = Utils.Load_compressed(nomefile);
+            string jsonsave = Utils.LoadJsonCompleteInterval(Utils.azureDataFolder + nomefile_json, Config.ToNelloJSON_Complete());
+                       
+            b["save"] = data;
+            b["json"] = jsonsave;
+            AzureManager.AzureManagerRequestSave_ARM( jsonsave, nomefile, data, b, 
+                delegate(bool success)
+                {
+                    d(success);
+                });
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void Save_SupportSend(ProcedureData b, ProcedureNodeCallback d)
+        {
+            string email = (string)b["email"];
+            AzureManager.AzureManagerSupportRequestSave_ARM(GameManager.slot, email, b,
+                delegate(bool success)
+                {
+                    d(success);
+                });
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void Save_NewGamePlus(ProcedureData b, ProcedureNodeCallback d)
+        {
+            //.save json
+            Drawings sk_new = new Drawings();
+            Player p_new = new Player();
+            Messages i_new = new Messages();
+            World w_new = new World();
+            Purchases purchases_new = new Purchases();
+
+            sk_new.new_game_plus();
+
+            p_new.money = Player.Instance.MoneyAtTheStartOfTheNGPlusRun;
+            p_new.MoneyAtTheStartOfTheNGPlusRun = Player.Instance.MoneyAtTheStartOfTheNGPlusRun;
+            int bitwiseOperationValue = World.Instance.get_bitwise_operation_value();
+            float bitwiseOperationPercentage = World.Instance.get_bitwise_operation_percentage();
+            w_new.new_game_plus(ref bitwiseOperationValue, ref bitwiseOperationPercentage);
+            i_new.new_game_plus();
+            purchases_new.MANA_IGNORE = Purchases.Instance.store_mana;
+            purchases_new.store_mana = Purchases.Instance.store_mana;
+
+            String path = Utils.getDocumentsFolder() + Player.getSaveFolder(-1);
+            String fullpath = path + "save_n.json";
+            Utils.SaveJson(Config.ToNelloJSON_Interval(Drawings.Instance, Player.Instance, Messages.Instance, World.Instance, Purchases.Instance,
+               sk_new, p_new, i_new, w_new, purchases_new), fullpath);
+
+            path = Utils.getDocumentsFolder() + Player.getSaveFolder(-1);
+            fullpath = path + "save_n_complete.json";
+            Utils.SaveJson(Config.ToNelloJSON_Complete(Drawings.Instance, Player.Instance, Messages.Instance, World.Instance, Purchases.Instance,
+               sk_new, p_new, i_new, w_new, purchases_new), fullpath);
+
+
+            //crocial to LOAD Drawings routine
+            Handle_NG_in_Drawings.doit = true;
+
+            // REMEMBER
+            // NEW_GAME_PLUS is stored with json in another class
+            String save_n_complete = Utils.getDocumentsFolder() + Player.getSaveFolder(-1) + "save_n_complete.json";
+
+            // Player loads again the json, which as all the real stuff
+            Player.connected_with_server_file = false;
+            Player.Load(0, save_n_complete, false);  
+
+            d(true);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void changeLog_TotalRequest(int b, int d, int e, Action<string> i)
+        {
+            AzureManager.AzureManagerDownloadFeedback(b, d);
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void Feedback_TotalRequest(ProcedureData b, ProcedureNodeCallback d)
+        {
+            d(true);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void Feedback_like(ProcedureData b, ProcedureNodeCallback d)
+        {
+            d(true);
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void Feedback_send(ProcedureData b, ProcedureNodeCallback d)
+        {
+            d(true);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void Friends_UnlockUser(ProcedureData b, ProcedureNodeCallback d)
+        {
+            d(true);
+        }
+        
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void Friends_RefuseLockInRequest(ProcedureData b, ProcedureNodeCallback d)
+        {
+            string friendid = (string)b["friendaccount"];
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void Frinds_TotalListRequest(ProcedureData b, ProcedureNodeCallback d)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void Frinds_SendRequest(ProcedureData b, ProcedureNodeCallback d)
+        {
+            string username = (string)b["friendname"];
+
+            AzureManager.AzureManagerSendFriendRequest(username, b, d);     
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void Frinds_DeleteRequest(ProcedureData b, ProcedureNodeCallback d)
+        {
+            string friendid = (string)b["friendaccount"];
+
+            AzureManager.AzureManagerRemoveToFriendRequests(friendid, b, d);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void Frinds_AcceptReq(ProcedureData b, ProcedureNodeCallback d)
+        {
+            d (true);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void Friends_DeclineReq(ProcedureData b, ProcedureNodeCallback d)
+        {
+            d(true);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void Friends_Remove(ProcedureData b, ProcedureNodeCallback d)
+        {
+            d(true);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void sendFriend(ProcedureData b, ProcedureNodeCallback d)
+        {
+            d(true);
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void Game_RequestPurchases(ProcedureData b, ProcedureNodeCallback d)
+        {
+            AzureManager.AzureManagerRequestPurchases(b, d);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void Game_RestorePurchases(ProcedureData b, ProcedureNodeCallback d)
+        {
+            AzureManager.AzureManagerSaveRestorePurchases(b, d);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void Message_TotalRequest(ProcedureData b, ProcedureNodeCallback d)
+        {
+            AzureManager.getTotalMessageFromServer( b, d);
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void controllaErroreContinua(string b, ProcedureData d, ProcedureNodeCallback e)
+        {
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void controllaErroreContinuaOpponent(string b, ProcedureData d, ProcedureNodeCallback e)
+        {
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void controllaErroreContinuaResetPass(string b, ProcedureData d, ProcedureNodeCallback e)
+        {
+        }
+    }
+}

@@ -1,0 +1,297 @@
+using System;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using System.Threading;
+using RPGData;
+using System.Linq;
+
+namespace TallaLor
+{
+	internal sealed class Scene_Chat : Scene_Base
+	{
+		private Window_Base chat_window;
+		public bool showRank = false;
+		private Window_ChatInput input_window;
+		private List <ChatMessage> MessageList;
+		private Queue<ChatMessage> IncomingMessages;
+		private int y_nav = -10;
+		private int maxMessageListSize = 16;
+		private int refreshTimer;
+		private Regex reg;
+
+		public Scene_Chat ()
+		{
+			IncomingMessages = new Queue<ChatMessage>();
+			MessageList = new List<ChatMessage>();
+			// Matches a "[rank]" or "[Admin]" prefix and captures the rest as the text. If there
+			// is no match, the text is empty.
+			reg = new Regex(@"\[(?<rank>\d+|Admin)\]\s*(?<text>.*)");
+
+			Refresh ();
+		}
+
+		public sealed override void Update ()
+		{
+			base.Update ();
+			// y_nav comes from the number of visible messages (Count - 3), so it moves focus
+			// between the list and the cursor.
+			if(chat_window.pointing_something && y_nav > 0)
+			{
+				cursor.gestisci_navigazione(new Vector2(-1, -1), null);
+				chat_window.gestisci_navigazione(new Vector2(-1, chat_window.selectedIndex), new UIManager_Screen[]{UIManager_Screen.SCREEN_CHAT});
+			}
+			else if(y_nav - 1 > maxMessageListSize+3)
+			{
+				chat_window.gestisci_navigazione(new Vector2(-1, -1), null);
+				cursor.gestisci_navigazione(new Vector2(0, 0), new UIManager_Screen[]{UIManager_Screen.SCREEN_CHAT});
+			}
+			if(input_window != null)
+			{
+				input_window.gestisci_navigazione(new Vector2(-2, -2), null);
+				chat_window.gestisci_navigazione(new Vector2(-2, -2), null);
+				if(input_window.canChangeIndex_tesSpe)
+				{
+					StartInput ();
+				}
+				if(!input_window.is_type_letter(mouse_cursor.CurrentPosition(), false) || Game1.mouse.TouchIsOutOfGameFrameBounds())
+				{
+					input_window.pointing_something = false;
+				}
+			}
+			else
+			{
+				gestisci_navigazione (new Vector2(0, 0), new UIManager_Screen[]{UIManager_Screen.SCREEN_CHAT});
+				// Input opens once the navigation index goes past the list by exactly
+				// maxMessageListSize+3.
+				if(y_nav - 1 == maxMessageListSize+3)
+				{
+					StartInput();
+				}
+			}
+			if (refreshTimer >= 0)
+				refreshTimer += TallaLor.Game1.card_threads.timeFromLastUpdate;
+
+			// Polls again every 60 000 ms. refreshTimer is reset to 0 by Refresh.
+			if (refreshTimer >= 60 * 1000)
+			{
+				Refresh();
+			}
+
+			//Text input
+			if (input_window != null)
+				input_window.Update();
+		}
+
+		private void StartInput ()
+		{
+			var wX = (int)PorportionValues.get_BattleMessages_wX ();
+			var wY = (int)PorportionValues.get_BattleMessages_hY (enemy_global_height);
+			var wW = (int)PorportionValues.get_BattleMessages_wW ();
+			var wH = (int)PorportionValues.get_BattleMessages_hH (enemy_global_height);
+
+			// If back was just pressed, a 1x1 dummy window is passed in place of the computed
+			// indexes.
+			if(alreadyPressed[Action.BACK])	input_window = new Window_ChatInput(wX, wY, Math.Abs (wW - wX), Math.Abs (wH - wY), new Window_Base(0, 0, 1, 1), false, 140);
+			else													input_window = new Window_ChatInput(wX, wY, Math.Abs (wW - wX), Math.Abs (wH - wY), gestisciIndici(), false, 140);
+			input_window.onAccept += textInput_window_onAccept;
+			SceneHandler.map_children.Add(input_window);
+		}
+
+		private void textInput_window_onAccept(string name)
+		{
+			// Empty text is never sent.
+			if (string.IsNullOrEmpty(name)) return;
+
+			ThreadPool.QueueUserWorkItem(e =>
+			{
+				try
+				{
+					ProcedureData data = Net_Chat.sendChatMessage(name);
+					data.destroy();
+					Refresh();
+				}
+				catch
+				{
+					// A failed post shows up as a local message with no sender at the top of the
+					// list.
+					MessageList.Insert(0, new ChatMessage(null, GameTexts.CHAT_FAIL_POST, 0, 0));
+				}
+			});
+		}
+
+		private void Refresh()
+		{
+			Net_Chat.getChatMessages(onMessagesReceived, CheckLora.userFilter.rankFilter);
+			refreshTimer = 0;
+		}
+
+		private void onMessagesReceived(string response)
+		{
+			int count = MessageList.Count;
+			int j = 0;
+
+			// Each line is expected as "index\tstamp\tbody". Any line that does not match this is
+			// skipped.
+			foreach (var match in response.Split(new string[1] {"\r\n"}, StringSplitOptions.RemoveEmptyEntries))
+			{
+				++j;
+
+				string[] parts = match.Split(new char[1] { '\t' }, StringSplitOptions.RemoveEmptyEntries);
+
+				int index;
+				int stamp;
+				if (parts.Length != 3 || int.TryParse(parts[0], out index) == false || int.TryParse(parts[1], out stamp) == false)
+				{
+					continue;
+				}
+
+				// The text is split on ':' as "name:body". A line with no ':' is dropped.
+				string[] content = reg.Match(parts[2]).Groups["text"].Value.Split(':');
+				if (content.Length < 2)
+				{
+					continue;
+				}
+
+				// With these single-letter prefixes, the first field is treated as a command and
+				// the remaining fields are joined back with ':' to become the name.
+				if(new[] {"z", "v", "y", "x"}.Contains(content[0]))
+				{
+					Game1._ch2.addSectionChallenge(content[0]);
+					Game1._ch2.Start();
+					string temp = "";
+					for(int i = 1; i < content.Length; i ++)
+					{
+						if(i > 1)	temp += ":";
+						temp += content[i];
+					}
+					content[0] = temp;
+				}
+					
+				Color color = Color.White;
+
+				// The player's own messages are shown in OrangeRed.
+				if (content[0].Length > 0 && content[0] == SceneManager.scene.UserDisplayName)
+				{
+					color = Color.OrangeRed;
+				}
+
+				ChatMessage message = new ChatMessage(content[0], content[1], stamp, index);
+				message.color = color;
+				MessageList.Insert (0, message);
+
+
+			}
+
+			// Newest first, so Take(50) below keeps the 50 most recent messages.
+			MessageList.Sort((a, b) => b.timeStamp.CompareTo(a.timeStamp));
+			if(MessageList.Count > 50)	MessageList = MessageList.Distinct().Take(50).ToList();
+
+			CheckLora.userFilter.maxPlayers = CheckLora.senderFilter.maxPlayers;
+			// Takes the newest maxPlayers messages after filtering and reverses them, so the queue
+			// runs oldest first.
+			IncomingMessages = new Queue<ChatMessage>(CheckLora.senderFilter.Filter(MessageList, CheckLora.userFilter, showRank).Take(CheckLora.userFilter.maxPlayers).Reverse());
+			MessageList = CheckLora.senderFilter.Filter(MessageList, CheckLora.userFilter, showRank);
+			var contents = getAllStrings(0, CheckLora.senderFilter.maxPlayers);
+			// Fewer than two lines gives -2, which keeps y_nav below the thresholds used in
+			// Update.
+			y_nav = contents.Count <= 1 ? 1-3 : contents.Count - 3;
+		}
+
+		public sealed override Scene_Type scene_type
+		{
+			get { return Scene_Type.CHAT; }
+		}
+		public sealed override Screen_Type screen_type
+		{
+			get { return Screen_Type.CHAT;}
+		}
+
+		public sealed override void post_draw ()
+		{
+			if (MessageList.Count == 0)
+			{
+				var bc = GetBitmapOfString (GameTexts.CHAT_WAIT_NEWMESSAGES);
+				bc.spriteBatch.Draw_Font1(0, Game1._temporary_component_bottom+enemy_global_height, GameTexts.CHAT_WAIT_NEWMESSAGES, Color.White);
+				bc.draw_centered (0, 0, (int)w, (int)(h - Game1._temporary_component_bottom - enemy_global_height));
+				return;
+			}
+			// The window is built again on every draw from the current MessageList.
+			chat_window = new Window_Command((int)PorportionValues.get_BattleMessages_wX(), (int)PorportionValues.get_BattleMessages_hY(enemy_global_height), (int)PorportionValues.get_BattleMessages_wW(), (int)PorportionValues.get_BattleMessages_hH(enemy_global_height), Color.Black);
+			chat_window.oli = false;
+			chat_window.dontChangeAppearance = true;
+			foreach (ChatMessage msg in MessageList.Where(a=>a!=null))
+			{
+				var userName = msg.userDisplayName;
+				var index = chat_window.items_ready.Count;
+				if(!showRank)
+				{
+					chat_window.items_ready.Add(string.Format ("{0}: {1}", userName, msg.body));
+				}
+				else
+				{
+					// The rank prefix is only added when there is a sender, so system lines stay
+					// unprefixed.
+					if(!string.IsNullOrEmpty(msg.userDisplayName))
+						userName = string.Format("[{0}] {1}", msg.rank, msg.userDisplayName);
+					chat_window.items_ready.Add(string.Format ("{0}: {1}", userName, msg.body));
+				}
+				chat_window.changeIndexesFor(true, msg.color, index);
+			}
+			chat_window.Show();
+
+			base.post_draw();
+		}
+
+		protected sealed override void returnScene ()
+		{
+			if(input_window != null)
+			{
+				// Closing the input takes priority over leaving the scene. The flag is reset after
+				// a short delay.
+				alreadyPressed[Action.BACK] = true;
+				input_window.Dispose();
+				input_window = null;
+				new General.OnComplet(General.resetAction).delay(Action.BACK, -0.1f);
+				previousSelectedIndex = -1;
+			}
+			else
+			{
+				base.returnScene();
+			}
+		}
+
+		private sealed class ChatMessage
+		{
+			public string userDisplayName;
+			public string body;
+			public Color color;
+			public int rank;
+			private long _timestamp;
+			public long timeStamp
+			{
+				get
+				{
+					return this._timestamp;
+				}
+				set
+				{
+					this._timestamp = value;
+					// The value is read as DateTime ticks, not Unix seconds.
+					this.friendlyTime = new DateTime(value).ToString("HH:mm:ss");
+				}
+			}
+
+			public string friendlyTime;
+
+			public ChatMessage (string userDisplayName, string p, long MessageChild, int rank)
+			{
+				this.userDisplayName = userDisplayName;
+				this.body = p;
+				this.timeStamp = MessageChild;
+				this.rank = rank;
+			}
+		}
+	}
+}

@@ -1,0 +1,161 @@
+using System;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Configuration = TallaLor.Region_Config.Configuration;
+
+namespace TallaLor
+{
+	internal sealed class Scene_Credits : Scene_Base
+	{
+		protected float t
+		{
+			get
+			{
+				// t rises by 100 every 60 update calls after start_t, so the credits end (t >=
+				// 100) after 60 updates.
+				return (float)100 * (float)(UpdateCalls - this.start_t) / (float)60;
+			}
+		}
+
+		public sealed override Screen_Type screen_type
+		{
+			get
+			{
+				return Screen_Type.MENU;
+			}
+		}
+	
+		public sealed override Scene_Type scene_type
+		{
+			get
+			{
+				return Scene_Type.CREDITS;
+			}
+		}
+
+		protected sealed override void returnScene()
+		{
+			if (back_to_chapter_select)
+			{
+			}
+			else
+			{
+				Scene.ChangeScene(scene_to_go);
+			}
+
+		}
+
+		public Scene_Credits()
+		{
+		}
+
+		public sealed override void start()
+		{
+			base.start();
+			creditLines = Sprites.Title.credits.Split(new char[]
+			{
+				'\n'
+			});
+			title = loader.get_texture(Configuration.title_dir, Sprites.Title.title);
+		}
+
+		public sealed override void post_start()
+		{
+			loader.background_load_directory(Configuration.credits_dir);
+		}
+
+		public sealed override void Update()
+		{
+			
+			base.Update();
+			// Any exit key, any exit button, or the timer closes the scene; goOut makes sure this
+			// happens only once.
+			if (((Input.Press(new Key[4]
+			{
+				Key.A,
+				Key.B,
+				Key.LeftAlt,
+				Key.RightAlt
+			}) || Input.Press(new ControllerButton[4]
+			{
+				ControllerButton.Back,
+				ControllerButton.B,
+				ControllerButton.X,
+				ControllerButton.Start
+			})) || t >= 100f) && !goOut)
+			{
+				goOut = true;
+				SoundManager.play_cursor_cancel();
+				this.close_scene();
+				// The volume is set to 0 here, then lowered by 5 per frame and kept from going
+				// below zero.
+				s_background_volume = 0f;
+			}
+			if (goOut)
+			{
+				s_background_volume -= 5f;
+				if (s_background_volume < 0f)
+				{
+					s_background_volume = 0f;
+				}
+			}
+		}
+        
+		public sealed override void draw()
+		{
+			base.draw();
+
+			
+			data.batch.Begin();
+
+			if (title != null)
+			{
+				data.viewport = new Viewport(0, 0, GeneralUtilities.core_width,
+					GeneralUtilities.core_height);
+				data.batch.Draw(title, new Rectangle(0, 0, GeneralUtilities.core_width, GeneralUtilities.core_height),
+					new Color(creditLines1.opacit(100), creditLines1.opacit(100),
+						creditLines1.opacit(100),
+						0));
+			}
+
+			DrawCredits();
+
+			data.batch.End();
+			DebugLogger.Log(data.opacity);
+		}
+		
+		public sealed override void post_draw()
+		{
+			this.close_scene_update();
+		}
+		
+        private void DrawCredits()
+        {
+	        int height = GraphicsProvider.GetMenuTitleSpriteBatchJustifiedHeight();
+	        int num2 = GeneralUtilities.scale_integer(5);
+	        int num3 = (int)(1f * (float)height + (float)GeneralUtilities.scale_integer(2));
+	        // The credits scroll upward: the first line starts at the bottom edge and rises as t
+	        // grows.
+	        var center = (int) (GeneralUtilities.core_height - t);
+	        for (int i = 0; i < this.creditLines.Length; i++)
+	        {
+		        var tmp = this.creditLines[i];
+		        
+		        // Each entry moves the next one down by its line count times the line height, plus
+		        // a 5-unit scaled gap.
+		        int num4 = StringExtensions.CountLines(tmp) * num3;
+		        
+		        GraphicsProvider.draw_xly(tmp, new Vector2(GeneralUtilities.core_width / 2f, center), ReferencePoint.Down, creditLines1.opacit(81), 150);
+		        
+		        center += num4 + num2;
+	        }
+        }
+
+		private float start_t;
+		
+		private string[] creditLines;
+        
+		private Texture2D title;
+        
+    }
+}

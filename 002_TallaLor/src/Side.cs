@@ -1,0 +1,12 @@
+namespace TallaLor
+{
+	/// <summary>
+	/// Horizontal alignment choice.
+	/// </summary>
+	public enum Side
+	{
+		Left,
+		Center,
+		Right
+	}
+}

@@ -1,0 +1,48 @@
+namespace TallaLor
+{
+	using System;
+	using System.Collections.Generic;
+	using System.IO;
+	
+	using Microsoft.Xna.Framework.Graphics;
+	
+	
+	
+	#region General Extension Methods
+	public static class Ext_Binary
+	{
+		public static void Write<T>(this BinaryWriter writer, T[] array) where T : IBinarizable, new()
+		{
+		}
+	}
+    
+	public static class Ext_Enumerable
+	{
+		/// <summary>
+		/// Removes every entry whose value equals the type's default, such as 0 or null. Keys are
+		/// collected first because the dictionary cannot change while it is being enumerated.
+		/// </summary>
+		public static void Compact<T1, T2>(this Dictionary<T1, T2> dictionary) where T2 : IEquatable<T2>
+		{
+			List<T1>				removal		= new List<T1>();
+			T2						validate	= default(T2);
+			
+			foreach (KeyValuePair<T1, T2> pair in dictionary)
+			{
+				if (EqualityComparer<T2>.Default.Equals(pair.Value, validate)) removal.Add(pair.Key);
+			}
+			
+			foreach (T1 key in removal)
+			{
+				dictionary.Remove(key);
+			}
+		}
+		
+		public static void unshift<T>(this List<T> list, T item)
+		{
+			// Adds the item to the front of the list, shifting the others up by one.
+			list.Insert(0, item);
+		}
+	}
+	#endregion
+}

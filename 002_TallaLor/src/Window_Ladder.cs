@@ -1,0 +1,144 @@
+using System;
+using 
+Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace TallaLor
+{
+	internal sealed class Window_Ladder : Window_Selectable
+	{
+		internal object[] items;
+
+		public int ladderId;
+
+		/// <summary>
+		/// The colours are listed from the highest league to the lowest and match leagueNames index
+		/// by index.
+		/// </summary>
+		public static Color[] leagueColors = new[]
+		{
+			new Color(216, 72, 32), //Legend
+			Color.Gold, //Gold
+			Color.Silver, //silver
+			new Color(0xB5, 0x65, 0x1D) //Bronz
+		};
+
+		private string[] leagueNames = {"Legend", "Tournament League", "Selection League", "Boot Camp League"};
+
+		public int num_compLadderSilver;
+		public int num_compLadderGold;
+
+		public Window_Ladder(int ladderId, Item_Classifica[] ladder, int contextualIndex)
+		{
+			Align = ReferencePoint.MidUp;
+			initialize(ladderId,ladder);
+			// Keeps the selected row in view by starting the page six rows above it, once the
+			// index is past 6.
+			if (contextualIndex > 6) index_page_contextualize = contextualIndex - 6;
+			else index_page_contextualize = 0;
+			Index = contextualIndex;
+			refresh();
+		}
+
+		public void initialize(int ladderId, Item_Classifica[] ladder)
+		{
+			this.ladderId = ladderId;
+			
+			setup(ladder);
+			// initialize sets Index to 10, and the constructor then replaces it with
+			// contextualIndex.
+			Index = 10;
+		}
+
+		public sealed override void Update()
+		{
+		}
+
+		public sealed override void Draw()
+		{
+			
+		}
+
+
+		private void draw_headers()
+		{
+			var cX = x_middle;
+			float y1 = border_size + windowskin_margin;
+			float y2 = border_size + windowskin_margin;
+
+			// When renderMenusToggle is 256, the headers move 14 px down and the name header
+			// another 16.
+			if (GeneralUtilities.renderMenusToggle == 256)
+			{
+				y2 += 14;
+				y1 += 14;
+			}
+
+			GraphicsProvider.draw_xly_color("Position", new Vector2(pageWnd.Left + 21f, pageWnd.Top + y1 + 12f), ReferencePoint.Up, new Vector2(0f, 0f), Color.LightGoldenrodYellow);
+			if (GeneralUtilities.renderMenusToggle == 256)
+			{
+				GraphicsProvider.draw_xly_color("Adventurer Name", new Vector2(cX + 32f, pageWnd.Top + y1 + 28f), ReferencePoint.Up, new Vector2(0f, 0f), Color.LightGoldenrodYellow);
+			}
+			else
+			{
+				GraphicsProvider.draw_xly_color("Adventurer Name", new Vector2(cX + 32f, pageWnd.Top + y1 + 12f), ReferencePoint.Up, new Vector2(0f, 0f), Color.LightGoldenrodYellow);
+			}
+			GraphicsProvider.draw_xly_color("Rank Points", new Vector2(pageWnd.Right - 130f, pageWnd.Top + y2 + 28f), ReferencePoint.Up, new Vector2(0f, 0f), Color.LightGoldenrodYellow);
+		}
+
+		public void draw_item(int index)
+		{
+			// Indexes past the end of the list are ignored.
+			if (index >= items.Length)
+				return;
+			
+			int y = 32 + 4 + index * Configuration.SocialWindowGridItemHeight + (int) oy;
+			int x = border_size + windowskin_margin;
+			Rectangle r = new Rectangle(x, y, Configuration.SocialWindowGridItemHeight, Configuration.SocialWindowGridItemHeight);
+			var itemData = (Item_Classifica) items[index];
+
+			// The player's own row is matched by ladder position, and only that row gets the
+			// highlight frame.
+			int faceIndex = itemData.posizione == SocialUtilities.posInLadder ? 0 : 1;
+
+			if (index == Index)
+			{
+				DebugLogger.Log("drawing the selecter:" + index.ToStringInvariant());
+			}
+			
+			// Border over the people face (hilighted)
+			if (faceIndex == 0)
+				draw_wnd_sel(r);
+			
+			int num = x_middle;
+			int y2 = y + Configuration.SocialWindowGridItemHeight / 2 - 12;
+			
+			var tint = new Color(200, 200, 50);
+
+			draw_xly(itemData.posizione.ToString(), new Vector2(CenterMargin / 2 + 150, y2+24), ReferencePoint.Right, tint);
+			draw_up_to(itemData.display_name, new Vector2(num - 16, y2-6), ReferencePoint.MidLeft, tint, pageWnd.Right - 16, true);
+			draw_up_to(itemData.punti.ToString(), new Vector2(pageWnd.Right - 16, y2+12), ReferencePoint.Right, tint, pageWnd.Right - 16, true);
+			drawUpDownIcon(itemData, (int) (pageWnd.Right - x_middle + 48f), y + 14);
+		}
+		
+		private void drawUpDownIcon(Item_Classifica itemData, int x, int y)
+		{
+			// Returns early for the player's own row.
+			if (itemData != null && SocialUtilities.posInLadder == itemData.posizione)
+			{
+				return;
+			}
+		}
+
+		public sealed override void Dispose()
+		{
+			base.Dispose();
+		}
+
+		internal void setup(Item_Classifica[] v)
+		{
+			items = v;
+			item_max = items.Length;
+		}
+	}
+}

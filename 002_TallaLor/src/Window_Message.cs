@@ -1,0 +1,882 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using RPG;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+namespace TallaLor
+{
+    /// <summary>
+    /// Message window to display dialogues.
+    /// </summary>
+    internal class Window_Message : Window_Selectable
+    {
+        #region ClassFields
+        // Number of lines
+        private static int MAX_LINE;
+        /// <summary>
+        /// Static: one dim texture is shared by every message window, so disposing it in one
+        /// instance affects all.
+        /// </summary>
+        public static Texture2D dimBackground;
+        #endregion
+        #region InstanceFields
+        private Window_TranslationSupport tranlation_window;
+        // Text
+        protected string text;
+        // Processing line number
+        private int line_count;
+        // Wait counter
+        public int wait_count;
+        // Background
+        private int background;
+        // Window display position
+        private int position;
+        // Display immediately
+        private bool show_fast;
+        // Display line immediately
+        private bool line_show_fast;
+        // Pause skip
+        private bool pause_skip;
+        private Window_Gold gold_window;
+        private Regex getChar;
+        private bool nextLine;
+        public bool touchable;
+        /// <summary>
+        /// Touch state per choice; recreated on every new page and null when touch input is off.
+        /// </summary>
+        private Dictionary<int, int> touches_indexes;
+        public bool confirmed_via_touch;
+        public bool big_choices;
+        #endregion
+
+        #region Constructors
+
+        public Window_Message()
+        {
+            initialize(false);
+        }
+        public Window_Message(bool small)
+        {
+            initialize(small);
+        }
+        #endregion
+
+        #region initialize
+        // Initialize
+        public void initialize(bool small)
+        {
+            base.initialize(new Rectangle(0, 0, 480, 140));
+            // Matches any character followed by a slash and "s"; update_message uses it to size
+            // escape tokens.
+            this.getChar = new Regex(@"./s", RegexOptions.Compiled);
+            this.opacity = 255;
+            dimBackground = null;
+            this.active = false;
+            this.visible = false;
+            this.text = "";
+            this.line_count = 0;
+            this.wait_count = 0;
+            this.background = 0;
+            this.position = 2;
+            this.show_fast = false;
+            this.line_show_fast = false;
+            // Pause skipping follows HardMenu on touch devices and is always off otherwise.
+            this.pause_skip = Player.touch_active ? Player.HardMenu : false;
+            this.gold_window = null;
+            // Touch choices are enabled only when the screen is not exactly 480x320.
+            this.touchable = Player.touch_active ? Graphics.width != 480 || Graphics.height != 320 : false;
+            this.touches_indexes = Player.touch_active ? new Dictionary<int, int>(4, new Player.IntEqual()) : null;
+            this.confirmed_via_touch = false;
+            this.big_choices = small;
+            this.help_window = null;
+            this.tranlation_window = null;
+        }
+        #endregion
+
+        #region dispose
+        // Dispose
+        public override void Dispose()
+        {
+            // Base disposal runs first; the owned child windows and the shared dim texture are
+            // released after.
+            base.Dispose();
+            if (gold_window != null)
+            {
+                gold_window.Dispose();
+                gold_window = null;
+            }
+            if (dimBackground != null)
+            {
+                dimBackground.Dispose();
+                dimBackground = null;
+            }
+            if (tranlation_window != null)
+            {
+                tranlation_window.Dispose();
+                tranlation_window = null;
+            }
+        }
+        #endregion
+
+        #region update
+        // Update frame
+        public override void Update()
+        {
+            base.Update();
+            if (visible)
+            {
+                // line_count is raised each frame until it reaches MAX_LINE, which keeps @continue
+                // true while lines remain.
+                if (line_count < MAX_LINE)
+                {
+                    line_count += 1;
+                }
+                update_back_sprite();
+                update_gold_window();
+                update_show_fast();
+                if (active)
+                    update_message();
+                if (@continue)
+                    this.input_pause();
+                // A picture blitted into the contents is dropped once the player cancels, opens
+                // the menu or presses X during a pause.
+                if (@continue && contents.blt_picture != null &&
+                    (Input.repeat(Key.Cancel) || Input.repeat(Key.OpenMenu) || Input.repeat(Key.X)))
+                {
+                    contents.blt_picture.Dispose();
+                    contents.blt_picture = null;
+                }
+                update_translation();
+            }
+            else
+                update_translation();
+            // The shared dim texture is disposed on every update, so create_back_sprite must
+            // rebuild it before it is needed again.
+            if (Window_Message.dimBackground != null)
+            {
+                Window_Message.dimBackground.Dispose();
+                Window_Message.dimBackground = null;
+            }
+        }
+        #endregion
+        #region update_translation
+        private void update_translation()
+        {
+            // Created lazily the first time the message shows without touch, then kept in sync
+            // with this window.
+            if ((visible && !touch_available) || (tranlation_window != null && tranlation_window.visible))
+            {
+                if (tranlation_window == null)
+                    (tranlation_window = new Window_TranslationSupport()).Text = StringData.translations[requireTranslationID()].author + " per la Traduzione";
+                // Hides the credit window once the message window itself has been hidden.
+                if (tranlation_window.visible && !visible)
+                    tranlation_window.visible = false;
+                else
+                {
+                    tranlation_window.position = this.position;
+                    tranlation_window.opacity = this.opacity;
+                    tranlation_window.disabled = true;
+                    tranlation_window.Update();
+                }
+            }
+        }
+        #endregion
+        #region create_gold_window
+        public void create_gold_window()
+        {
+            gold_window = new Window_Gold();
+            gold_window.x = 320;
+            // Gold window goes to the top when the message is lower on screen, otherwise to the
+            // bottom at 320-32.
+            gold_window.y = this.y > 0 ? 0 : 320 - 32;
+            gold_window.opacity = 255;
+        }
+        #endregion
+
+        #region create_number_input_window
+        // Create number input window
+        public void create_number_input_window()
+        {
+            // The previous number window is discarded only when its container is still valid.
+            if (numberSpriteWindow?.containerWindow?.isValid == true)
+                numberSpriteWindow.containerWindow.discard(100);
+            // Placed at 128 when the message is lower, or at 400-128 otherwise.
+            numberSpriteWindow = new NumberSpriteWindow(y > 0 ? 128 : 400 - 128);
+            numberSpriteWindow.opacity = 200;
+        }
+        #endregion
+
+        #region create_back_sprite
+        // Create background sprite
+        public void create_back_sprite()
+        {
+            // Background 2 is transparent and needs no dim texture; every other value builds or
+            // reuses one.
+            switch (background)
+            {
+                // Transparent
+                case 2:
+                    dimBackground?.Dispose();
+                    dimBackground = null;
+                    break;
+                // Dim
+                default:
+                    // Rebuilt only when missing or when the viewport width changed since it was
+                    // made.
+                    if(dimBackground == null || dimBackground.Width != Graphics.vw)
+                    {
+                        dimBackground?.Dispose();
+                        dimBackground = null;
+                        dimBackground = new Texture2D(EDGraphics.spriteBatch.GraphicsDevice, Graphics.vw, Graphics.height);
+                        Texture2D img = null;
+
+                        FormulaManager.Area area = unifiedDimension;
+                        int height = Graphics.height;
+                        EventScene evtscn = Scene.Map.setBackdropArgs();
+                        if (evtscn is EventScene_CustomMapBackdrop)
+                        {
+                            EventScene_CustomMapBackdrop custom_backlding = (EventScene_CustomMapBackdrop)evtscn;
+                            img = TextureManager.load(custom_backlding.asset_name);
+                            if (custom_backlding.repeat)
+                            {
+                                area.width = Graphics.vw;
+                                area.nParallaxX = custom_backlding.scroll_mod;
+                                area.usesScrollRateX = true;
+                            }
+                            // The backdrop image holds 4 stacked bands when repeating, else 3; one
+                            // band is the strip height.
+                            area.height = height = img.Height / (custom_backlding.repeat ? 4 : 3);
+                        }
+
+                        if (img != null)
+                        {
+                            // Copies the backdrop in strips of at most the screen height; the loop
+                            // stops when height reaches 0.
+                            for (int i = 0; i < Graphics.vh && height > 0; i += height)
+                            {
+                                area.height = height = Math.Min(Graphics.height, Graphics.height - i);
+                                dimBackground.SetData(img.save(0, 0, area, true), 0, img.Width * area.height);
+                            }
+                            // The source image is disposed once its pixels have been copied.
+                            img.Dispose();
+                        }
+                    }
+                    break;
+            }
+        }
+        #endregion
+
+        #region dispose_gold_window
+        public void dispose_gold_window()
+        {
+            if (gold_window != null)
+            {
+                gold_window.Dispose();
+                gold_window = null;
+            }
+        }
+        #endregion
+
+        #region dispose_number_input_window
+        // Dispose of number input window
+        public void dispose_number_input_window()
+        {
+            if (_numberInput != null)
+            {
+                _numberInput.Dispose();
+                _numberInput = null;
+            }
+        }
+        #endregion
+
+        #region dispose_back_sprite
+        // Dispose of background sprite
+        public void dispose_back_sprite()
+        {
+            if (dimBackground != null)
+            {
+                dimBackground.Dispose();
+                dimBackground = null;
+            }
+        }
+        #endregion
+
+        #region update_gold_window
+        // Gold window update
+        public void update_gold_window()
+        {
+            if (gold_window != null)
+            {
+                // Position 0 is top (y=0), 1 middle (y=160), anything else bottom (y=288).
+                switch (this.position)
+                {
+                    case 0:
+                        gold_window.y = 0;
+                        break;
+                    case 1:
+                        gold_window.y = 160;
+                        break;
+                    default:
+                        gold_window.y = 320 - 32;
+                        break;
+                }
+                gold_window.Update();
+            }
+        }
+        #endregion
+
+        #region update_number_input_window
+        // Number input window update
+        public void update_number_input_window()
+        {
+            if (numberSpriteWindow != null)
+            {
+                // Same three positions as the gold window but with a 50 px inset: y=50, 160 or
+                // 270.
+                switch (this.position)
+                {
+                    case 0:
+                        numberSpriteWindow.y = 50;
+                        break;
+                    case 1:
+                        numberSpriteWindow.y = 160;
+                        break;
+                    default:
+                        numberSpriteWindow.y = 320 - 50;
+                        break;
+                }
+                numberSpriteWindow.Update();
+            }
+        }
+        #endregion
+
+        #region update_back_sprite
+        public void update_back_sprite()
+        {
+        }
+        #endregion
+
+        #region update_show_fast
+        public void update_show_fast()
+        {
+            // Fast display is checked while the window is active or while the current line is
+            // forced fast.
+            if (active || this.line_show_fast)
+            {
+
+                TouchState trigger;
+                if (touch_available && ((trigger = Input.triggerState) != TouchState.None))
+                {
+                    switch (trigger)
+                    {
+                        // Skip when touch trigger while waiting for message
+                        case TouchState.ControlLeftTouch:
+                            // Left and right control touches only consume the input; only a middle
+                            // touch turns on fast display.
+                            Input.Update();
+                            break;
+                        case TouchState.ControlMiddleTouch:
+                            this.show_fast = true;
+                            break;
+                        case TouchState.ControlRightTouch:
+                            Input.Update();
+                            break;
+                    }
+                }
+                else if (Input.trigger(Key.Cancel))
+                {
+                    // Cancel speeds up the text unless pause skipping is set.
+                    if (!pause_skip)
+                        this.show_fast = true;
+                }
+            }
+            if (this.line_show_fast)
+            {
+                this.show_fast = true;
+            }
+        }
+        #endregion
+
+        #region ContinueBool
+        // Continue flag
+        public bool @continue
+        {
+            get
+            {
+                // True while waiting for input or while more lines can still be shown.
+                return ((this.pause) || (this.line_count < MAX_LINE));
+            }
+        }
+        #endregion
+
+        #region start_message
+        public void start_message()
+        {
+            setSizeCompleteText(getText());
+            unifiedDimension = Scene.Map.parallaxArguments();
+            switch (background)
+            {
+                case 2:     // Transparent
+                    unifiedDimension.nEffectType = 0;
+                    change_color(null);
+                    break;
+                default:    // Dim
+                    change_color(new Color(128, 128, 128));
+                    break;
+            }
+            // On touch devices, a tap in the area opposite the window counts as a touch
+            // confirmation.
+            if (Player.touch_active && (position == 0 ? Player.game_screen.Y >= 48 : Player.game_screen.Y <= 320 - 192))
+                confirmed_via_touch = true;
+            else
+            {
+                confirmed_via_touch = false;
+                switch (Scene.Map.boostAccountantMachine)
+                {
+                    case 0:
+                        Scene.Map.unboostAccountantMachine = 1;
+                        break;
+                    case 1:
+                        // Stops raising the counter once it passes 3; otherwise it grows by 2 per
+                        // message.
+                        if (Scene.Map.unboostAccountantMachine > 3)
+                            return;
+                        else
+                            Scene.Map.unboostAccountantMachine += 2;
+                        break;
+                }
+            }
+        }
+        #endregion
+
+        #region new_page
+        // New page
+        public void new_page()
+        {
+            this.contents.clear();
+            // -1 means no choice is highlighted on a fresh page.
+            this.index = -1;
+            this.windowskin = Player.windowskin;
+            this.line_count = 0;
+            this.line_show_fast = false;
+            this.pause_skip = Player.touch_active ? Player.HardMenu : false;
+            // Touch tracking is recreated per page so old choice hits do not carry over.
+            this.touches_indexes = Player.touch_active ? new Dictionary<int, int>(4, new Player.IntEqual()) : null;
+            this.confirmed_via_touch = false;
+        }
+        #endregion
+
+        #region new_line
+        // New line
+        public void new_line()
+        {
+            // Reaching the line limit pauses; the last allowed line also pauses right after it is
+            // counted.
+            if (line_count >= MAX_LINE)
+            {
+                this.pause = true;
+            }
+            if (line_count < MAX_LINE)
+            {
+                if (line_count == MAX_LINE - 1)
+                {
+                    this.pause = true;
+                }
+                line_count += 1;
+            }
+            this.nextLine = true;
+            // A 4-frame wait after each line break; nextLine ends the character loop for this
+            // frame.
+            this.wait_count = 4;
+        }
+        #endregion
+        #region reset_window
+        // Reset window
+        public void reset_window()
+        {
+            // If the game message isn't blocked switch to the other position
+            if ((lastWait == -1 && position < 2) ||
+                (showMessageBlocking != Player.messageBlockedPositions.Count && position >= 2))
+                position = 2 - position;
+            this.back_opacity = 192;
+            // big_choices forces the full-screen layout whatever the position is.
+            switch (this.big_choices ? -1 : this.position)
+            {
+                #region cases position
+                // upper
+                case 0:
+                    // The old skin is disposed before loading the message skin to avoid leaking
+                    // the texture.
+                    if (!this.windowskin.isDisposed)
+                        this.windowskin.Dispose();
+                    this.windowskin = TextureManager.load(@"Graphics/System/WindowMessage");
+                    this.width = 480;
+                    this.height = 140;
+                    this.x = 0;
+                    this.y = 8;
+                    break;
+                // middle
+                case 1:
+                    if (!this.windowskin.isDisposed)
+                        this.windowskin.Dispose();
+                    this.windowskin = TextureManager.load(@"Graphics/System/WindowMessage");
+                    this.width = 480;
+                    this.height = 140;
+                    this.x = 0;
+                    this.y = 88;
+                    break;
+                default:
+                    this.windowskin = Player.windowskin;
+                    // Full-screen layout is 640x480 offset by -80 so the visible 480x320 area is
+                    // covered with margin.
+                    this.width = 640;
+                    this.height = 480;
+                    this.x = -80;
+                    this.y = -80;
+                    // Any other position is forced to 2 with a transparent back.
+                    if (position != 2)
+                    {
+                        this.back_opacity = 0;
+                        this.position = 2;
+                    }
+                    if (line_count >= MAX_LINE && !line_show_fast)
+                        this.y += 2;
+                    break;
+                #endregion
+            }
+            // Contents bitmap is the window minus a 20 px side border and 16 px top and bottom.
+            this.contents = new Bitmap(this.width - 40, this.height - 32);
+            this.visible = true;
+            this.line_count = 0;
+            this.line_show_fast = false;
+        }
+        void reset_window_small_over()
+        {
+            this.big_choices = false;
+            this.reset_window();
+        }
+        #endregion
+
+        #region update_message
+        // Message update
+        public void update_message()
+        {
+            if (active)
+            {
+                if (!this.pause)
+                {
+                    // Process one character and branch due to control
+                    // characters until they are exhausted.
+                    if (this.wait_count > 0)
+                    {
+                        this.wait_count -= 1;
+                    }
+                    // Consumes characters until a line break or wait sets nextLine or the text
+                    // runs out.
+                    while (!(this.nextLine))
+                    {
+                        // Get next text character
+                        if (RPG.Actor.lut_but_50 != null && RPG.Actor.lut_but_50.Length == 0)
+                            RPG.Actor.lut_but_50 = null;
+                        if (this.text.Length == 0)
+                        {
+                            break;
+                        }
+                        string c;
+                        // Plain characters and an escaped backslash take one character; other
+                        // escapes take the regex match length.
+                        int length = !this.text.StartsWith("\\") || this.text[1] == '\\' ? 1 : getChar.Match(this.text).Length;
+                        // When at most the token plus one character remain, the whole rest is
+                        // taken at once, so a trailing character joins the token.
+                        if (this.text.Length - 1 <= length)
+                        {
+                            c = this.text;
+                            this.text = "";
+                        }
+                        else
+                        {
+                            c = this.text.Substring(0, length);
+                            this.text = this.text.Substring(length);
+                        }
+                        // Branch with regard to control characters
+                        switch (c)
+                        {
+                            // Switches to one line per page and pauses at once.
+                            case @"\v": // Lines
+                                this.line_count = 0;
+                                MAX_LINE = 1;
+                                this.pause = true;
+                                this.wait_count = 0;
+                                break;
+                            case @"\n": // \n
+                            case "\n":  // LF
+                                this.new_line();
+                                break;
+                            case @"\s": // Short time waiting
+                                this.nextLine = true;
+                                // A 20-frame wait before the next character.
+                                this.wait_count = 20;
+                                break;
+                            case @"\shake": // Horizontal vibration
+                                game_data.screen_shake_re(4, 2);
+                                this.wait_count = 2;
+                                break;
+                            case @"\time": // Display playtime
+                                Graphics.update();
+                                this.nextLine = true;
+                                draw_playtime(contents.text_draw_x, contents.text_draw_y, this.contents.width - 8 - 80, 2);
+                                break;
+                            case "\a": // Character
+                                EDFont.NCcharacterEffect = true;
+                                break;
+                            case @"|": // Waiting for key input
+                                this.show_fast = false;
+                                this.pause = true;
+                                break;
+                            // Like "|" but also asks for the window to be cleared once input
+                            // arrives.
+                            case @"!":  // Waiting for key input WITH clear wind option afterwards
+                                this.show_fast = false;
+                                this.wait_count = 0;
+                                this.pause = true;
+                                Actor.clearWindow = true;
+                                break;
+                            case "\u0006": // Display one character at a time
+                                line_show_fast = this.nextLine = true;
+                                break;
+                            case "\u0005":     // RESET
+                                line_show_fast = false;
+                                break;
+                            default: // Normal character
+                                // Draw a character
+                                Actor.this_window = this;
+                                // The first two normal characters after a tab marker set the
+                                // dialogue speaker fields at y=8 and y=28 instead of drawing.
+                                if (Player.dial_1_c == '\t')
+                                {
+                                    Player.dial_1_c = c[0];
+                                    contents.draw_text_y = 8;
+                                }
+                                else if (Player.dial_1_n == '\t')
+                                {
+                                    Player.dial_1_n = c[0];
+                                    contents.draw_text_y = 28;
+                                }
+                                else
+                                    this.draw_text(c);
+                                // If wait time is not 0
+                                this.wait_count = BaseGraphics.fast_forward_mode ? 0 : Actor.text_speed;
+                                break;
+                        }
+                    }
+                    // If at end of text
+                    if (this.text.Length == 0 && line_count >= MAX_LINE - 1)
+                    {
+                        finish_message();
+                    }
+                }
+                else
+                {
+                    // If clear wait flag is set
+                    if (Actor.clearWindow)
+                    {
+                        Actor.clearWindow = false;
+                        this.input_pause();
+                    }
+                }
+            }
+        }
+        #endregion
+
+        #region finish_message
+        // Message finish
+        public void finish_message()
+        {
+            // Return halting flag and message proc state to 0
+            this.message_waiting = false;
+            Scene.Map.message_waiting = 0;
+            Scene.Map.message_window_showing = false;
+            dispose_gold_window();
+            dispose_number_input_window();
+            dispose_back_sprite();
+            // Cleared again even though dispose_back_sprite already set it to null.
+            Window_Message.dimBackground = null;
+        }
+        #endregion
+
+        #region start_choice
+        // Start selection
+        public void start_choice()
+        {
+            this.active = true;
+            this.visible = true;
+            // Top and middle layouts get an opaque back, the bottom one 192.
+            this.back_opacity = position != 2 ? (byte)255 : (byte)192;
+            big_choices = false;
+            this.index = -1;
+        }
+        #endregion
+
+        #region start_number_input
+        // Start number input
+        public void start_number_input()
+        {
+            this.pause = false;
+            // Disposing before creating keeps at most one number input open.
+            dispose_number_input_window();
+            create_number_input_window();
+            update_number_input_window();
+        }
+        #endregion
+
+        #region update_cursor
+        // Cursor update
+        public sealed override void update_cursor()
+        {
+            // While a number window is open the message cursor is hidden.
+            if (numberSpriteWindow == null)
+                base.update_cursor();
+            else
+            {
+                cursor_rect.empty();
+            }
+        }
+        #endregion
+
+        #region input_pause
+        // Pause input
+        public void input_pause()
+        {
+            // Skipping modes drop the pause without waiting for input.
+            if (Actor.isSkipping || Player.esper_replacer_enabled)
+                this.pause = false;
+            else if (Player.touch_active && (confirmed_via_touch = touch_available))
+            {
+                if (TouchState.ControlTouchTrigger != Input.triggerState)
+                {
+                    var settings = SystemConfig.AdvancedTouchMode;
+                    // Input inside the configured message-end area leaves the pause in place.
+                    if (settings.HasMessageEndBounding && settings.MessageEnd.Equals(new Vector4(game_screen.X, game_screen.Y,
+                        this.width, this.height)))
+                        return;
+                    touchedResponseAt(-480, -320);
+                }
+            }
+            else if (Input.trigger(Key.Confirm, 300) || Input.trigger(Key.Cancel))
+                touchedResponse();
+        }
+
+        public void closeMessageEvt()
+        {
+            Audio.onCancelEvent();
+            pause = show_fast = false;
+        }
+        public void UpdateTouchScreen_Choice()
+        {
+            // Without choice rectangles there is nothing to hit-test.
+            if (choice_element_rect == null)
+                return;
+            int choiceID = -1;
+            touchedResponseAt();
+            if (confirmed_via_touch && Input.triggerState != BaseInput.TouchState.None)
+            {
+                const int LeftEntryWidth = (int)TouchConfigureLevel.BoundingWidth;
+                // The tracked choice is the mode-shift index while a key repeats, else the last
+                // index.
+                int ignoreTouchesAwayFrom = repeatingKey ? last_ignore_mode_shift : last_index;
+                this.touches_indexes[choiceID = ignoreTouchesAwayFrom] = 10;
+                TouchState state = Input.triggerState;
+                switch (state)
+                {
+                    case TouchState.ControlLeftTouch:
+                        choiceID -= getColumn(ignoreTouchesAwayFrom);
+                        markSelectedTouchForPosition(-LeftEntryWidth, 0);
+                        break;
+                    case TouchState.ControlMiddleTouch:
+                        markSelectedTouchForPosition();
+                        break;
+                    case TouchState.ControlRightTouch:
+                        // With a single choice, a right touch acts like a left touch and plays the
+                        // cancel sound.
+                        if (item_max == 1)
+                        {
+                            Audio.onCancelEvent();
+                            choiceID -= getColumn(ignoreTouchesAwayFrom);
+                            markSelectedTouchForPosition(-LeftEntryWidth, 0);
+                        }
+                        else
+                        {
+                            // Moves to the matching column of the next row.
+                            choiceID += column_max - getColumn(ignoreTouchesAwayFrom);
+                            markSelectedTouchForPosition(LeftEntryWidth, 0);
+                        }
+                        break;
+                }
+            }
+            // Only a changed choice is acted on; the value is then saved as both last indexes.
+            if (choiceID != last_ignore_mode_shift)
+            {
+                if ((show_fast = (choice_element_rect != null)) &&
+                    (pause = (confirmed_via_touch && (this.index == -1 || this.item_max == 1))))
+                {
+                    input_choice();
+                }
+                else
+                    last_index = last_ignore_mode_shift = choiceID;
+            }
+        }
+
+        // Select (by key input)
+        // Obtain result if not key input
+        public void input_choice()
+        {
+            this.show_fast = false;
+            EDFont.NCcharacterEffect = false;
+            if (Player.touch_active)
+                if (confirmed_via_touch)
+                    UpdateTouchScreen_Choice();
+                else
+                {
+                    Player.popContext(last_context);
+                    last_context = null;
+                }
+            // Only an index within 0..item_max-1 is remembered.
+            if (this.index >= 0 && this.index < item_max)
+                last_index = last_ignore_mode_shift = this.index;
+        }
+        #endregion
+
+        #region page_row_max
+        // Constant
+        public sealed override int page_row_max
+        {
+            get
+            {
+                // Two rows for single-column choices, four when there are several columns.
+                return column_max > 1 ? 4 : 2;
+            }
+        }
+        #endregion
+
+        #region draw
+        // Draw in frame
+        public override void Draw()
+        {
+            this.contents.clear();
+            this.px = this.line_count;
+            this.draw_text_partial(this.text);
+        }
+        #endregion
+        #region static_constructor
+        static Window_Message()
+        {
+            // Default page height of 3 lines; a "\v" command lowers it to 1 for all message
+            // windows.
+            MAX_LINE = 3;
+            dimBackground = null;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,169 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.IO;
+using System.Globalization;
+using RPG;
+namespace TallaLor
+{
+    /// <summary>
+    /// One row of the save list showing a slot's picture, party names and play time.
+    /// </summary>
+    internal sealed class Window_SaveFile : Window_Base
+    {
+        // File
+        public string filename;
+        // File existence flag
+        public bool file_exist;
+        public FileError file_error;
+        private bool _selected;
+        private int file_index;
+        private long total_sec;
+        private List<string> characters_names;
+        private List<int> characters_indxs;
+        private float name_width;
+        public Window_SaveFile(int index, string c_name, int _total_sec)
+        {
+            initialize(index, c_name, _total_sec);
+        }
+
+        public void initialize(int index, string c_name, int t_sec)
+        {
+            // Rows are 80 px high stacked from y=80, e.g. slot 2 sits at y=240.
+            initialize(new Rectangle(0, 80 + 80 * index, 480, 80));
+            this.file_index = index;
+            this.filename = c_name;
+            this.total_sec = t_sec;
+            this.characters_names = new List<string>();
+            this.characters_indxs = new List<int>();
+            this.file_exist = File.Exists(this.filename);
+            // Existence is checked again here; the data is loaded only for an existing file.
+            if (File.Exists(this.filename))
+            {
+                load_gamedata();
+            }
+        }
+
+        public bool selected
+        {
+            set
+            {
+                // Work runs only on a real change, so repeated assignments are cheap.
+                if (this._selected != value)
+                {
+                    Field.setupNoLag(this.isSupportScaledPictures);
+                    this._selected = value;
+                }
+            }
+        }
+
+        public void load_gamedata()
+        {
+            this.game_data = GameData.load_savefile(this.filename);
+            // Entry spacing is the lead name width plus 34 px.
+            this.name_width = this.contents.MeasureString(this.game_data.charname).X + 34;
+            get_or(characters_names);
+            get_or(characters_indxs);
+            this.game_data.load_party_descs();
+            // Shows at most four party members.
+            for (var i = 0; i < Math.Min(4, this.game_data.party.Count); i++)
+            {
+                int actor_id = this.game_data.party[i];
+                this.characters_names.Add(this.game_data.actors_lvl_name[actor_id].Item3);
+                this.characters_indxs.Add(this.game_data.actors_lvl_name[actor_id].Item2);
+            }
+        }
+
+        public void load_Base()
+        {
+            this.file_exist = File.Exists(this.filename);
+
+            if (this.file_exist)
+            {
+                this.load_gamedata();
+            }
+        }
+
+        public sealed override void Draw()
+        {
+            Rectangle src;
+            // Three windowskin tiles cycle by slot index: 0 gives x=64, 1 gives 128, 2 gives 192.
+            switch (this.file_index % 3)
+            {
+                case 0:
+                    src = new Rectangle(64, 0, 64, 64);
+                    break;
+                case 1:
+                    src = new Rectangle(128, 0, 64, 64);
+                    break;
+                default:
+                    src = new Rectangle(192, 0, 64, 64);
+                    break;
+            }
+            Rectangle gs = Player.game_screen;
+            // The tile is drawn over the whole game screen rectangle, not the row.
+            EDGraphics.spriteBatch.Draw(this.windowskin, gs, src, Color.White);
+            if (this.file_exist)
+            {
+                if (this.pic != null)
+                {
+                    SpriteBatch sprite_b = EDGraphics.spriteBatch;
+                    int w_1 = this.pic.Width / 64;
+                    int h_1 = this.pic.Height / 64;
+                    int index = this.file_index;
+                    // Picks a 64x64 cell of the picture grid by slot, wrapping over columns then
+                    // rows.
+                    sprite_b.Draw(this.pic, gs, new Rectangle(index % w_1 * 64, index / w_1 % h_1 * 64, 64, 64), Color.White);
+                }
+                else
+                {
+                    EDGraphics.spriteBatch.Draw(this.windowskin, gs, src, Color.White);
+                }
+                this.draw_party_characters(this.contents_x + 8, this.contents_y - 10);
+                this.draw_playtime(this.contents_x, this.contents_y, this.contents_width, 2);
+            }
+        }
+
+        public void draw_party_characters(int x, int y)
+        {
+            const float dx = 34.0f;
+            SpriteBatch sprite_b = EDGraphics.spriteBatch;
+            for (var i = 0; i < this.characters_names.Count; ++i)
+            {
+                // Entry i sits at 34 + name_width*i px, e.g. with name_width 100 the second is at
+                // x+134.
+                int c_x = x + (int)(dx + name_width * i);
+                int c_y = y + 48;
+                this.contents.draw_text(c_x, c_y, contents.width, 32, this.characters_names[i]);
+                // The same zoomed size is used for the face and, at half width, for the mini
+                // sprite.
+                Graphics.Scale ss = Graphics.spriteZoom(8, 72);
+                sprite_b.Draw(this.IMG_Faceset, new Rectangle(c_x + 2, c_y + 54, ss.width, ss.height), new Rectangle(0, 0, 8, 8), Color.White);
+                sprite_b.Draw(this.IMG_Mini, new Rectangle(c_x - 44, c_y + 54, ss.width / 2, ss.height), new Rectangle(0, 0, 8, 24), Color.White);
+            }
+        }
+
+        public void draw_playtime(int x, int y, int width, int align)
+        {
+            string text = this.total_sec.ToString(CultureInfo.InvariantCulture.NumberFormat);
+            this.contents.draw_text(x, y, width, 24, text, align);
+            int w = 120;
+            // The same play time is drawn a second time in a fixed 120 px box near the lower
+            // right.
+            this.contents.draw_text(455 - w, 89, w, 24, this.total_sec.ToString(CultureInfo.InvariantCulture.NumberFormat));
+        }
+        /// <summary>
+        /// Update for cursor
+        /// </summary>
+        public void update_cursor()
+        {
+            // Only the selected row shows a cursor.
+            if(this._selected)
+                base.update_cursor();
+            else
+                this.cursor_rect.empty();
+        }
+    }
+}

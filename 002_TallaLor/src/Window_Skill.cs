@@ -1,0 +1,74 @@
+using RPG;
+namespace TallaLor
+{
+    /// <summary>
+    /// Skill window.
+    /// </summary>
+    internal class Window_Skill : Window_Selectable
+    {
+
+        protected Game_Battler actor;
+
+        #region Constructors
+        /// <summary>
+        /// The column argument is applied after initialize, which first sets 2 columns.
+        /// </summary>
+        public Window_Skill(int x, int y, int height, int column_max, Game_Battler actor)
+        {
+            initialize(new Microsoft.Xna.Framework.Rectangle(x, y, 320, height), actor);
+            this.column_max = column_max;
+            // Refreshed again here because column_max can differ from the value used in
+            // initialize.
+            refresh();
+        }
+        #endregion
+
+        #region initialize
+        public void initialize(Microsoft.Xna.Framework.Rectangle rectangle, Game_Battler actor)
+        {
+            base.initialize(rectangle);
+            this.actor = actor;
+            this.column_max = 2;
+            refresh();
+        }
+        #endregion
+
+        #region Function_setup
+        // Setup
+        public virtual void setup(Game_Battler actor)
+        {
+            this.actor = actor;
+            this.index = -1;
+            refresh();
+            // Scrolling is reset after refresh so a new actor's list starts at the top.
+            this.ox = 0;
+            this.oy = 0;
+        }
+        #endregion
+        #region draw
+
+        public virtual void draw_item(int index)
+        {
+            int num = get_element(index);
+            // Row and column both use spacing, so cells are square spacing-sized blocks.
+            int y = index / this.column_max * this.spacing + 4;
+            int x = index % this.column_max * this.spacing;
+            Renderer.drawText(this.actor.item(index).name, x, y);
+            Renderer.drawText(num.ToString(), x + 48, y + 24, 8);
+        }
+
+        public override void update_help()
+        {
+            // The help window is updated only when one is attached.
+            help_text = item().description;
+            if (help_window != null)
+                help_window.set_text(help_text);
+        }
+
+        public sealed override void Draw()
+        {
+            base.Draw();
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,74 @@
+using System.Collections.Generic;
+using System.IO;
+using RPG;
+using System.Runtime.CompilerServices;
+
+namespace RPG
+{
+	/// <summary>
+	/// A named clip made up of module names; it is serializable on its own.
+	/// </summary>
+	public sealed class BattleClip : IBinarizable
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public BattleClip() {
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void binary_write(BinaryWriter x) {
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void binary_read(BinaryReader x) {
+		}
+
+		public string name;
+
+		public string[] modules;
+	}
+	/// <summary>
+	/// Static registries keyed by name. init fills them from the two given arrays.
+	/// </summary>
+	public sealed class Animations
+	{
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void init(AnimationEvent[] x, BattleClip[] y) {
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static Animations() {
+		}
+
+		/// <summary>
+		/// Dictionary keys are unique, so a duplicate name in the input has to be resolved by init.
+		/// </summary>
+		public static Dictionary<string, AnimationEvent> DefElement;
+
+		public static Dictionary<string, BattleClip> DefAanimation;
+	}
+	/// <summary>
+	/// Holds a list of animation events with their parameters and setting; the list is passed in
+	/// through the constructor.
+	/// </summary>
+	public sealed class AnimatiOne
+	{
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public AnimatiOne(List<AnimationEvent> x) {
+		}
+
+		public int[] parameters;
+
+		public List<AnimationEvent> events;
+
+		public AnimationSetting setting;
+	}
+	public sealed class AnimationSetting
+	{
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public AnimationSetting() {
+		}
+	}
+}

@@ -1,0 +1,143 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Media;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+
+namespace RPG
+{
+	public static class Cache
+	{
+		public static string graphicPath;
+
+		public static RenderTarget2D ActorGraphics;
+		public static RenderTarget2D ActorWorldGraphics;
+		public static RenderTarget2D ActorBattleGraphics;
+		public static RenderTarget2D NetBattleGraphics;
+
+		public static Texture2D TextureMissing;
+
+		/// <summary>
+		/// There is one dictionary per resource kind, each keyed by name. All of them are static
+		/// and shared for the whole process.
+		/// </summary>
+		public static SDictionary<string, Resource> Faces      = new SDictionary<string, Resource>();
+		public static SDictionary<string, Resource> Characters = new SDictionary<string, Resource>();
+		public static SDictionary<string, Resource> Systems    = new SDictionary<string, Resource>();
+		public static SDictionary<string, Resource> Pictures   = new SDictionary<string, Resource>();
+		public static SDictionary<string, Resource> Animations = new SDictionary<string, Resource>();
+		public static SDictionary<string, Resource> Battlers   = new SDictionary<string, Resource>();
+		public static SDictionary<string, Resource> Parallaxes = new SDictionary<string, Resource>();
+		public static SDictionary<string, Resource> flashTextures = new SDictionary<string, Resource>();
+		public static SDictionary<string, Resource> Fonts      = new SDictionary<string, Resource>();
+		public static SDictionary<string, Resource> SElist     = new SDictionary<string, Resource>();
+		public static SDictionary<string, Resource> MElist     = new SDictionary<string, Resource>();
+		public static SDictionary<string, Resource> BGMlist    = new SDictionary<string, Resource>();
+		public static SDictionary<string, Resource> BGSlist    = new SDictionary<string, Resource>();
+
+		public static SDictionary<string, AnimatiOne> AnimatiOnes = new SDictionary<string, AnimatiOne>();
+
+		 /// <summary>
+		 /// Static initializers run in text order, so this map must stay below the dictionaries it
+		 /// lists. Otherwise its entries would be null. The values are the same instances as the
+		 /// fields.
+		 /// </summary>
+		 static SDictionary<string, SDictionary<string, Resource>> Dictionaries = new SDictionary<string, SDictionary<string, Resource>>
+		 {
+			{ "Animations", Animations },
+			{ "Battlers", Battlers },
+			{ "Faces", Faces },
+			{ "Characters", Characters },
+			{ "Parallaxes", Parallaxes },
+			{ "Pictures", Pictures },
+			{ "flashTextures", flashTextures },
+			{ "Systems", Systems },
+			{ "Fonts", Fonts },
+			{ "BGSlist", BGSlist },
+			{ "BGMlist", BGMlist },
+			{ "SElist", SElist },
+			{ "MElist", MElist },
+		 };
+
+
+		public static GraphicsDevice Device;
+		public static SpriteBatch SpriteBatch;
+		/// <summary>
+		/// Starts false.
+		/// </summary>
+		static bool soundLock = false;
+
+		/// <summary>
+		/// A backspace character is used as the separator for audio file names.
+		/// </summary>
+		static char[] audiofileSeparators = { '\b' };
+
+		[MethodImpl( MethodImplOptions.NoInlining )]
+		public static void initialize(GameServices x, SpriteBatch y)
+		{
+		}
+
+		[MethodImpl( MethodImplOptions.NoInlining )]
+		public static void Step()
+		{
+		}
+
+		[MethodImpl( MethodImplOptions.NoInlining )]
+		static void StepResourceDictionary(Dictionary<string, Resource> x)
+		{
+		}
+
+		[MethodImpl( MethodImplOptions.NoInlining )]
+		public static void Clear()
+		{
+		}
+
+		[MethodImpl( MethodImplOptions.NoInlining )]
+		static void ClearResourceDictionary(Dictionary<string, Resource> x)
+		{
+		}
+
+		public static bool PrioritizeLocalContent
+		{
+			[MethodImpl( MethodImplOptions.NoInlining )]
+			set
+			{
+			}
+		}
+
+		/// <summary>
+		/// Starts at 10.
+		/// </summary>
+		static int scenes_after_release = 10;
+
+		/// <summary>
+		/// The list is public and mutable. Any caller can add to or clear it.
+		/// </summary>
+		public static List<string> MissingFiles = new List<string>();
+		[MethodImpl( MethodImplOptions.NoInlining )]
+		public static void MissingFilesFixed()
+		{
+		}
+
+		[MethodImpl( MethodImplOptions.NoInlining )]
+		public static void ClearBattle()
+		{
+		}
+
+		[MethodImpl( MethodImplOptions.NoInlining )]
+		public static void ReleaseSystem(string x)
+		{
+		}
+
+		/// <summary>
+		/// Takes two strings, and the order of the arguments matters.
+		/// </summary>
+		[MethodImpl( MethodImplOptions.NoInlining )]
+		public static void ReleaseFile(string x, string y)
+		{
+		}
+	}
+}

@@ -1,0 +1,8 @@
+namespace RPG
+{
+	
+	/// <summary>
+	/// Lifecycle of an event.
+	/// </summary>
+	public enum EventState { Idle, Running, Terminated }
+}

@@ -1,0 +1,26 @@
+using System.IO;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using System.Runtime.CompilerServices;
+
+namespace RPG
+{
+	/// <summary>
+	/// A single frame whose cell data is kept in a Table; it is serialized only through its owning
+	/// Animation.
+	/// </summary>
+	public sealed class Frame
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Frame(BinaryReader x) {
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void binary_write(BinaryWriter x) {
+		}
+
+		public int cell_max;
+
+		public Table cell_data;
+	}
+}

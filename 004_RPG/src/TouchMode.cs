@@ -1,0 +1,12 @@
+namespace RPG
+{
+	/// <summary>
+	/// How touch input drives the game.
+	/// </summary>
+	public enum TouchMode
+	{
+		OnScreen,
+		TwoFingers,
+		OneFinger,
+	}
+}

@@ -1,0 +1,32 @@
+using System.IO;
+using RPG;
+using System.Runtime.CompilerServices;
+
+namespace RPG
+{
+	/// <summary>
+	/// Extends the Equip record with animation and ranged-bullet data. The overrides are sealed, so
+	/// this layout is final.
+	/// </summary>
+	public sealed class Weapon : Equip, IBinarizable
+	{
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Weapon() {
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public sealed override void binary_write(BinaryWriter x) {
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public sealed override void binary_read(BinaryReader x) {
+		}
+
+		public int animation_id;
+
+		public int ranged_bullet_icon;
+
+		public string animation_effect;
+	}
+}

@@ -1,0 +1,18 @@
+using Microsoft.Xna.Framework.Graphics;
+using System.Runtime.CompilerServices;
+using PNGmeta;
+
+/// <summary>
+/// Writes a texture to a PNG file created through the given FileManager; the using block disposes
+/// the stream once the write returns.
+/// </summary>
+public static class XnaExtensions
+{
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void SavePng(FileManager f, string png, Texture2D sprites)
+	{
+		// The file is created before encoding, so a failed encode can leave a partial file behind.
+		using (var file = f.CreateFile(png))
+			sprites.SavePng(file);
+	}
+}
