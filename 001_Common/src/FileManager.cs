@@ -75,6 +75,7 @@ public abstract partial class FileManager
 		set
 		{
 			_saveMethod = value;
+			value.fileManager = this;
 		}
 	}
 
@@ -87,6 +88,12 @@ public abstract partial class FileManager
 	public void RenameFile(string oldname, string newname)
 	{
 		RenameFile(oldname, newname, false);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public string GetTemporaryFilepath()
+	{
+		return getWinPath(Guid.NewGuid().ToString("N") + ".tmp");
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -137,6 +144,16 @@ public abstract partial class FileManager
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void merge(string file, string text)
+	{
+		using (var stream = OpenStreamWrite(file, FileMode.Append))
+		{
+			byte[] bytes = Encoding.UTF8.GetBytes(text);
+			stream.Write(bytes, 0, bytes.Length);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void DeleteAll()
 	{
 		string[] files = GetFiles(getWinPath(""), "*");
@@ -147,4 +164,50 @@ public abstract partial class FileManager
 	}
 
 	private string loremipsum = "Lorem ipsum dolor sit amet, consectetur adipiscing elit. Integer vulputate ex id lorem facilisis, eget suscipit arcu euismod. Phasellus eu accumsan turpis. Mauris pretium sagittis purus. Phasellus neque massa, porttitor vel quam non, pharetra mollis tortor. In facilisis pharetra arcu, non fermentum tortor. Nulla leo urna, euismod et commodo ultrices, lobortis non eros. Sed quis magna porttitor tortor scelerisque fringilla. Praesent non ipsum eu erat laoreet commodo. Nunc interdum, lacus semper faucibus facilisis, magna sapien finibus ante, et venenatis orci tellus pretium ante. Quisque a felis mi. In bibendum purus convallis nulla tincidunt commodo.";
+
+	// The content store as CloudSync reads it.
+	public string shortname;
+	public string workPath = "";
+	public int appid;
+	public List<int> expansions = new List<int>();
+	public List<int> platforms = new List<int>();
+	public List<string> zipFilePath = new List<string>();
+	public bool downloadWhilePlaying;
+
+	public string contentPath
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			return getWinPath("");
+		}
+	}
+
+	public bool isGoingn
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			return shortname == "goingn";
+		}
+	}
+
+	public static string DocumentsPath
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			return Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments) + Path.DirectorySeparatorChar;
+		}
+	}
+
+	/// <summary>
+	/// Creates the empty crash log (and its folder); crashes then append to it.
+	/// </summary>
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void CreateCrashLog(string path)
+	{
+		Directory.CreateDirectory(Path.GetDirectoryName(path));
+		File.Create(path).Dispose();
+	}
 }

@@ -87,6 +87,91 @@ public sealed partial class FileManager_IsolatedStorage : FileManager
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
+	public sealed override string getWinPath(string p0)
+	{
+		return FileExtensions.WindowsSafePath(p0);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public sealed override Stream OpenStreamRead(string p0)
+	{
+		return storage_isolated.OpenFile(p0, FileMode.Open, FileAccess.Read);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public sealed override Stream OpenStreamWrite(string p0, FileMode mode)
+	{
+		return storage_isolated.OpenFile(p0, mode, FileAccess.Write);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public sealed override Stream CreateFile(string p0)
+	{
+		return storage_isolated.CreateFile(p0);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public sealed override string[] GetDirs(string p0)
+	{
+		return Array.ConvertAll(storage_isolated.GetDirectoryNames(Path.Combine(p0, "*")), n => Path.Combine(p0, n));
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public sealed override string[] GetSubfolders(string p0, bool recursive)
+	{
+		var list = new List<string>();
+		foreach (string dir in GetDirs(p0))
+		{
+			list.Add(dir);
+			if (recursive)
+			{
+				list.AddRange(GetSubfolders(dir, true));
+			}
+		}
+		return list.ToArray();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public sealed override string[] GetFiles(string p0, string pattern)
+	{
+		var regex = FindFilesPatternToRegex.Convert(pattern);
+		return Array.ConvertAll(Array.FindAll(storage_isolated.GetFileNames(Path.Combine(p0, "*")), regex.IsMatch), n => Path.Combine(p0, n));
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public sealed override bool FileExists(string p0)
+	{
+		return storage_isolated.FileExists(p0);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public sealed override bool DirectoryExists(string p0)
+	{
+		return storage_isolated.DirectoryExists(p0);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public sealed override DateTimeOffset GetLastWriteTime(string p0)
+	{
+		return storage_isolated.GetLastWriteTime(p0);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public sealed override long GetFileSize(string p0)
+	{
+		using (var stream = OpenStreamRead(p0))
+		{
+			return stream.Length;
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public sealed override long getAvailableSpace()
+	{
+		return storage_isolated.AvailableFreeSpace;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
 	public sealed override void CleanUp()
 	{
 		storage_isolated.Dispose();

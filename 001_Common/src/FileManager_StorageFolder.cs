@@ -36,6 +36,85 @@ public sealed partial class FileManager_StorageFolder : FileManager
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static string documents()
+	{
+		return Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public sealed override string getWinPath(string p0)
+	{
+		return Path.Combine((override_base_folder.Length > 0 ? override_base_folder : base_folder) + subPath, FileExtensions.WindowsSafePath(p0));
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public sealed override Stream OpenStreamRead(string p0)
+	{
+		return File.OpenRead(getWinPath(p0));
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public sealed override Stream OpenStreamWrite(string p0, FileMode mode)
+	{
+		return new FileStream(getWinPath(p0), mode, FileAccess.Write);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public sealed override Stream CreateFile(string p0)
+	{
+		return File.Create(getWinPath(p0));
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public sealed override string[] GetDirs(string p0)
+	{
+		return Directory.GetDirectories(getWinPath(p0));
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public sealed override string[] GetSubfolders(string p0, bool recursive)
+	{
+		return Directory.GetDirectories(getWinPath(p0), "*", recursive ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public sealed override string[] GetFiles(string p0, string pattern)
+	{
+		var regex = FindFilesPatternToRegex.Convert(pattern);
+		return Array.FindAll(Directory.GetFiles(getWinPath(p0)), f => regex.IsMatch(Path.GetFileName(f)));
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public sealed override bool FileExists(string p0)
+	{
+		return File.Exists(getWinPath(p0));
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public sealed override bool DirectoryExists(string p0)
+	{
+		return Directory.Exists(getWinPath(p0));
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public sealed override DateTimeOffset GetLastWriteTime(string p0)
+	{
+		return File.GetLastWriteTimeUtc(getWinPath(p0));
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public sealed override long GetFileSize(string p0)
+	{
+		return new FileInfo(getWinPath(p0)).Length;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public sealed override long getAvailableSpace()
+	{
+		return new DriveInfo(Path.GetFullPath(getWinPath(""))).AvailableFreeSpace;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
 	public sealed override void CleanUp()
 	{
 	}
@@ -43,7 +122,7 @@ public sealed partial class FileManager_StorageFolder : FileManager
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public sealed override void DeleteFile(string p0)
 	{
-		File.Delete(p0);
+		File.Delete(getWinPath(p0));
 	}
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	protected sealed override void DirectoryRecursiveActionFiles(string directoryPath, Action<string> action)
@@ -81,14 +160,14 @@ public sealed partial class FileManager_StorageFolder : FileManager
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public sealed override void DeleteDirectory(string p0)
 	{
-		DirectoryRecursiveActionFiles(p0, DeleteFile);
-		DirectoryRecursiveActionDirs(p0, Directory.Delete);
+		DirectoryRecursiveActionFiles(getWinPath(p0), DeleteFile);
+		DirectoryRecursiveActionDirs(getWinPath(p0), Directory.Delete);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public sealed override void CreateDirectory(string p0)
 	{
-		Directory.CreateDirectory(p0);
+		Directory.CreateDirectory(getWinPath(p0));
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

@@ -10,6 +10,35 @@ using Common;
 public sealed partial class ZipManager_SharpZipLib : ZipManager
 {
 	[MethodImpl(MethodImplOptions.NoInlining)]
+	public ZipManager_SharpZipLib(FileManager p0)
+		: base(p0)
+	{
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public sealed override long getExtractedSize(string path, out List<string> terminated)
+	{
+		terminated = new List<string>();
+		long size = 0L;
+		string outputPath = Path.GetDirectoryName(path);
+		using (var file = fileManager.OpenStreamRead(path))
+		{
+			var zipFile = new ZipFile(file);
+			foreach (ZipEntry zipEntry in zipFile)
+			{
+				string target = outputPath + "/" + zipEntry.Name;
+				if (!zipEntry.IsDirectory && fileManager.FileExists(target) && fileManager.GetFileSize(target) == zipEntry.Size)
+				{
+					terminated.Add(zipEntry.Name);
+					size += zipEntry.Size;
+				}
+			}
+			zipFile.Close();
+		}
+		return size;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
 	public sealed override void extractFile(string file, string outputPath, List<string> terminated)
 	{
 		ZipFile zipFile = null;
@@ -18,7 +47,7 @@ public sealed partial class ZipManager_SharpZipLib : ZipManager
 			using (var file2 = fileManager.OpenStreamRead(file))
 			{
 				zipFile = new ZipFile(file2);
-				long size = zipFile.Size;
+				long size = zipFile.Cast<ZipEntry>().Sum(e => e.Size);
 				long num = 0L;
 				base.longOperationState = 1E-07f;
 				foreach (ZipEntry zipEntry in zipFile)

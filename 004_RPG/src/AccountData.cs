@@ -12,7 +12,7 @@ namespace RPG
         /// <summary>
         /// Only code inside this assembly may change the account number.
         /// </summary>
-        public int account_number { get { return _account_number; } internal set { } }
+        public int account_number { get { return _account_number; } internal set { _account_number = value; } }
         public string username;
         public string password;
         public bool plus_mode;
@@ -42,6 +42,8 @@ namespace RPG
 
         public AccountData(int account_number)
         {
+            _account_number = account_number;
+            game_id = -1;
         }
 
         /// <summary>
@@ -49,14 +51,33 @@ namespace RPG
         /// </summary>
         public AccountData(BinaryReader reader)
         {
+            binary_read(reader);
         }
 
         public void binary_write(BinaryWriter writer)
         {
+            writer.Write(_account_number);
+            writer.Write(username ?? "");
+            writer.Write(password ?? "");
+            writer.Write(plus_mode);
+            writer.Write(file_exists);
+            writer.Write(displayname ?? "");
+            writer.Write(slot_id);
+            writer.Write(isPlaying);
+            writer.Write(game_id);
         }
 
         public void binary_read(BinaryReader reader)
         {
+            _account_number = reader.ReadInt32();
+            username = reader.ReadString();
+            password = reader.ReadString();
+            plus_mode = reader.ReadBoolean();
+            file_exists = reader.ReadBoolean();
+            displayname = reader.ReadString();
+            slot_id = reader.ReadInt32();
+            isPlaying = reader.ReadBoolean();
+            game_id = reader.ReadInt32();
         }
     }
 }

@@ -17,14 +17,35 @@ namespace RPG
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Animation(BinaryReader x) {
+			binary_read(x);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void binary_read(BinaryReader x) {
+			id = x.ReadInt32();
+			name = x.ReadString();
+			animation1_name = x.ReadString();
+			animation1_hue = x.ReadInt32();
+			animation2_name = x.ReadString();
+			animation2_hue = x.ReadInt32();
+			position = x.ReadInt32();
+			frame_max = x.ReadInt32();
+			frames = RecordIO.ReadArray(x, r => new Frame(r));
+			timings = RecordIO.ReadArray(x, r => new Timing(r));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void binary_write(BinaryWriter x) {
+			x.Write(id);
+			x.Write(name ?? "");
+			x.Write(animation1_name ?? "");
+			x.Write(animation1_hue);
+			x.Write(animation2_name ?? "");
+			x.Write(animation2_hue);
+			x.Write(position);
+			x.Write(frame_max);
+			RecordIO.WriteArray(x, frames, v => v.binary_write(x));
+			RecordIO.WriteArray(x, timings, v => v.binary_write(x));
 		}
 
 		public int id;

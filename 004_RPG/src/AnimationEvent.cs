@@ -60,11 +60,39 @@ namespace RPG
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void binary_write(BinaryWriter x)
 		{
+			x.Write(keyname ?? "");
+			x.Write(name ?? "");
+			x.Write(startTime);
+			x.Write(endTime);
+			x.Write((int)type);
+			x.Write((int)state);
+			x.Write((int)startPosRelativeTo);
+			x.Write((int)endPosRelativeTo);
+			x.Write(startRot);
+			x.Write(endRot);
+			x.Write(animationIndex);
+			x.Write(damageMultiplier);
+			x.Write(targetIndex);
+			RecordIO.WriteArray(x, zoom, x.Write);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void binary_read(BinaryReader x)
 		{
+			keyname = x.ReadString();
+			name = x.ReadString();
+			startTime = x.ReadSingle();
+			endTime = x.ReadSingle();
+			type = (EventType)x.ReadInt32();
+			state = (EventState)x.ReadInt32();
+			startPosRelativeTo = (RelativeTo)x.ReadInt32();
+			endPosRelativeTo = (RelativeTo)x.ReadInt32();
+			startRot = x.ReadSingle();
+			endRot = x.ReadSingle();
+			animationIndex = x.ReadInt32();
+			damageMultiplier = x.ReadSingle();
+			targetIndex = x.ReadInt32();
+			zoom = RecordIO.ReadArray(x, r => r.ReadInt32());
 		}
 	}
 }

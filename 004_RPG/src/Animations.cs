@@ -16,10 +16,14 @@ namespace RPG
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void binary_write(BinaryWriter x) {
+			x.Write(name ?? "");
+			RecordIO.WriteArray(x, modules, v => x.Write(v ?? ""));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void binary_read(BinaryReader x) {
+			name = x.ReadString();
+			modules = RecordIO.ReadArray(x, r => r.ReadString());
 		}
 
 		public string name;
@@ -34,10 +38,16 @@ namespace RPG
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void init(AnimationEvent[] x, BattleClip[] y) {
+			foreach (AnimationEvent e in x)
+				DefElement[e.keyname] = e;
+			foreach (BattleClip c in y)
+				DefAanimation[c.name] = c;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static Animations() {
+			DefElement = new Dictionary<string, AnimationEvent>();
+			DefAanimation = new Dictionary<string, BattleClip>();
 		}
 
 		/// <summary>
@@ -56,6 +66,7 @@ namespace RPG
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public AnimatiOne(List<AnimationEvent> x) {
+			events = x;
 		}
 
 		public int[] parameters;

@@ -15,14 +15,27 @@ namespace RPG
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void binary_write(BinaryWriter x) {
+			x.Write(id);
+			x.Write(name ?? "");
+			x.Write(map_id);
+			RecordIO.WriteArray(x, encounter_list, e => x.Write(e));
+			x.Write(order);
+			x.Write(expected_level);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Area(BinaryReader x) {
+			binary_read(x);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void binary_read(BinaryReader x) {
+			id = x.ReadInt32();
+			name = x.ReadString();
+			map_id = x.ReadInt32();
+			encounter_list = RecordIO.ReadArray(x, r => r.ReadInt32());
+			order = x.ReadInt32();
+			expected_level = x.ReadInt32();
 		}
 
 		public int id;

@@ -12,34 +12,47 @@ namespace RPG
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public AudioFile() {
+			initialize("", 100, 100);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public AudioFile(string x, int y) {
+			initialize(x, y, 100);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public AudioFile(string x, int y, int ab) {
+			initialize(x, y, ab);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public AudioFile(BinaryReader x) {
+			initialize(x.ReadString(), x.ReadInt32(), x.ReadInt32());
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void initialize(string x, int y, int ab) {
+			name = x;
+			volume = y;
+			pitch = ab;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public virtual void play() {
+			if (!string.IsNullOrEmpty(name))
+				Sound?.play_SE(name, volume, pitch);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public virtual void stop() {
+			Sound?.stop_SE();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void binary_write(BinaryWriter x) {
+			x.Write(name ?? "");
+			x.Write(volume);
+			x.Write(pitch);
 		}
 
 		/// <summary>
@@ -47,6 +60,7 @@ namespace RPG
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void WriteEmpty(BinaryWriter x) {
+			new AudioFile().binary_write(x);
 		}
 
 		/// <summary>

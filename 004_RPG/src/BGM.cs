@@ -15,31 +15,41 @@ namespace RPG
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public BGM(BinaryReader x) {
+		public BGM(BinaryReader x) : base(x) {
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public BGM(string x, int y, int ab) {
+		public BGM(string x, int y, int ab) : base(x, y, ab) {
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public sealed override void play() {
+			if (string.IsNullOrEmpty(name))
+				stop();
+			else if (Sound != null) {
+				Sound.play_BGM(name, volume, pitch);
+				Sound.LastBGM = this;
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public sealed override void stop() {
+			Sound?.stop_BGM();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void fade(int x) {
+			Sound?.bgm_fade(x);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void Pause() {
+			Sound?.bgm_pause();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void Unpause() {
+			Sound?.bgm_unpause();
 		}
 	}
 }

@@ -14,31 +14,41 @@ namespace RPG
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public BGS(BinaryReader x) {
+		public BGS(BinaryReader x) : base(x) {
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public BGS(string x, int y, int ab) {
+		public BGS(string x, int y, int ab) : base(x, y, ab) {
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public sealed override void play() {
+			if (string.IsNullOrEmpty(name))
+				stop();
+			else if (Sound != null) {
+				Sound.play_BGS(name, volume, pitch);
+				Sound.LastBGS = this;
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public sealed override void stop() {
+			Sound?.stop_BGS();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void fade(int x) {
+			Sound?.bgs_fade(x);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void Pause() {
+			Sound?.bgs_pause();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void Unpause() {
+			Sound?.bgs_unpause();
 		}
 	}
 }

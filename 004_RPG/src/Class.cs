@@ -16,14 +16,35 @@ namespace RPG
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Class(BinaryReader x) {
+			binary_read(x);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void binary_read(BinaryReader x) {
+			id = x.ReadInt32();
+			name = x.ReadString();
+			position = x.ReadInt32();
+			weapon_set = RecordIO.ReadArray(x, r => r.ReadInt32());
+			armor_set = RecordIO.ReadArray(x, r => r.ReadInt32());
+			element_ranks = new Table(x);
+			state_ranks = new Table(x);
+			learnings = RecordIO.ReadArray(x, r => new Learning(r));
+			skill_name_valid = x.ReadBoolean();
+			skill_name = x.ReadString();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void binary_write(BinaryWriter x) {
+			x.Write(id);
+			x.Write(name ?? "");
+			x.Write(position);
+			RecordIO.WriteArray(x, weapon_set, e => x.Write(e));
+			RecordIO.WriteArray(x, armor_set, e => x.Write(e));
+			element_ranks.binary_write(x);
+			state_ranks.binary_write(x);
+			RecordIO.WriteArray(x, learnings, e => e.binary_write(x));
+			x.Write(skill_name_valid);
+			x.Write(skill_name ?? "");
 		}
 
 		public int id;

@@ -29,11 +29,17 @@ namespace RPG
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public CommonEvent(BinaryReader x)
 		{
+			binary_read(x);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void binary_read(BinaryReader x)
 		{
+			id = x.ReadInt32();
+			name = x.ReadString();
+			trigger = x.ReadInt32();
+			switch_id = x.ReadInt32();
+			list = RecordIO.ReadArray(x, r => new EventCommand(r));
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
@@ -44,6 +50,11 @@ namespace RPG
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void binary_write(BinaryWriter x)
 		{
+			x.Write(id);
+			x.Write(name ?? "");
+			x.Write(trigger);
+			x.Write(switch_id);
+			RecordIO.WriteArray(x, list, v => v.binary_write(x));
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
@@ -92,16 +103,23 @@ namespace RPG
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public EventCommand(BinaryReader x)
 		{
+			binary_read(x);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void binary_read(BinaryReader x)
 		{
+			code = x.ReadInt32();
+			indent = x.ReadInt32();
+			parameters = RecordIO.ReadArray(x, ReadParameter);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void binary_write(BinaryWriter x)
 		{
+			x.Write(code);
+			x.Write(indent);
+			RecordIO.WriteArray(x, parameters, v => WriteParameter(x, v));
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
@@ -112,6 +130,54 @@ namespace RPG
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void ReverseDigest()
 		{
+		}
+
+		/// <summary>
+		/// One parameter value: a byte tag for its type (0 for null), then the value.
+		/// </summary>
+		internal static void WriteParameter(BinaryWriter x, object v)
+		{
+			switch (v)
+			{
+				case null: x.Write((byte)0); break;
+				case int i: x.Write((byte)1); x.Write(i); break;
+				case long l: x.Write((byte)2); x.Write(l); break;
+				case string s: x.Write((byte)3); x.Write(s); break;
+				case bool b: x.Write((byte)4); x.Write(b); break;
+				case SE se: x.Write((byte)5); se.binary_write(x); break;
+				case BGM bgm: x.Write((byte)6); bgm.binary_write(x); break;
+				case BGS bgs: x.Write((byte)7); bgs.binary_write(x); break;
+				case ME me: x.Write((byte)8); me.binary_write(x); break;
+				case MoveCommand mc: x.Write((byte)9); mc.binary_write(x); break;
+				case MoveRoute mr: x.Write((byte)10); mr.binary_write(x); break;
+				case string[] a: x.Write((byte)11); RecordIO.WriteArray(x, a, e => x.Write(e ?? "")); break;
+				case MyColor c: x.Write((byte)12); c.binary_write(x); break;
+				case MyTone t: x.Write((byte)13); t.binary_write(x); break;
+				default: throw new InvalidDataException("Event parameter of type " + v.GetType().Name + " cannot be written");
+			}
+		}
+
+		internal static object ReadParameter(BinaryReader x)
+		{
+			byte tag = x.ReadByte();
+			switch (tag)
+			{
+				case 0: return null;
+				case 1: return x.ReadInt32();
+				case 2: return x.ReadInt64();
+				case 3: return x.ReadString();
+				case 4: return x.ReadBoolean();
+				case 5: return new SE(x);
+				case 6: return new BGM(x);
+				case 7: return new BGS(x);
+				case 8: return new ME(x);
+				case 9: return new MoveCommand(x);
+				case 10: return new MoveRoute(x);
+				case 11: return RecordIO.ReadArray(x, r => r.ReadString());
+				case 12: return new MyColor(x);
+				case 13: return new MyTone(x);
+				default: throw new InvalidDataException("Unknown event parameter tag " + tag);
+			}
 		}
 	}
 
@@ -143,11 +209,14 @@ namespace RPG
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public MoveCommand(BinaryReader x)
 		{
+			binary_read(x);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void binary_read(BinaryReader x)
 		{
+			code = x.ReadInt32();
+			parameters = RecordIO.ReadArray(x, EventCommand.ReadParameter);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
@@ -158,6 +227,8 @@ namespace RPG
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void binary_write(BinaryWriter x)
 		{
+			x.Write(code);
+			RecordIO.WriteArray(x, parameters, v => EventCommand.WriteParameter(x, v));
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
@@ -191,11 +262,19 @@ namespace RPG
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public Event(BinaryReader ab)
 		{
+			binary_read(ab);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void binary_read(BinaryReader ab)
 		{
+			id = ab.ReadInt32();
+			name = ab.ReadString();
+			x = ab.ReadInt32();
+			y = ab.ReadInt32();
+			pages = RecordIO.ReadArray(ab, r => new Page(r));
+			isFixed = ab.ReadBoolean();
+			toDraw = ab.ReadBoolean();
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
@@ -216,6 +295,13 @@ namespace RPG
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void binary_write(BinaryWriter ab)
 		{
+			ab.Write(id);
+			ab.Write(name ?? "");
+			ab.Write(x);
+			ab.Write(y);
+			RecordIO.WriteArray(ab, pages, v => v.binary_write(ab));
+			ab.Write(isFixed);
+			ab.Write(toDraw);
 		}
 
 
@@ -249,11 +335,25 @@ namespace RPG
 			[MethodImpl( MethodImplOptions.NoInlining )]
 			public Page(BinaryReader ab)
 			{
+				binary_read(ab);
 			}
 
 			[MethodImpl( MethodImplOptions.NoInlining )]
 			public void binary_read(BinaryReader ab)
 			{
+				trigger = ab.ReadInt32();
+				step_anime = ab.ReadBoolean();
+				move_frequency = ab.ReadInt32();
+				priority_type = ab.ReadInt32();
+				walk_anime = ab.ReadBoolean();
+				move_speed = ab.ReadInt32();
+				through = ab.ReadBoolean();
+				move_type = ab.ReadInt32();
+				direction_fix = ab.ReadBoolean();
+				list = RecordIO.ReadArray(ab, r => new EventCommand(r));
+				move_route = new MoveRoute(ab);
+				graphic = new Event.Page.Graphic(ab);
+				condition = new Event.Page.Condition(ab);
 			}
 
 			[MethodImpl( MethodImplOptions.NoInlining )]
@@ -273,6 +373,19 @@ namespace RPG
 			[MethodImpl( MethodImplOptions.NoInlining )]
 			internal void binary_write(BinaryWriter ab)
 			{
+				ab.Write(trigger);
+				ab.Write(step_anime);
+				ab.Write(move_frequency);
+				ab.Write(priority_type);
+				ab.Write(walk_anime);
+				ab.Write(move_speed);
+				ab.Write(through);
+				ab.Write(move_type);
+				ab.Write(direction_fix);
+				RecordIO.WriteArray(ab, list, v => v.binary_write(ab));
+				move_route.binary_write(ab);
+				graphic.binary_write(ab);
+				condition.binary_write(ab);
 			}
 
 
@@ -306,6 +419,19 @@ namespace RPG
 				[MethodImpl( MethodImplOptions.NoInlining )]
 				public Condition(BinaryReader ab)
 				{
+					switch1_valid = ab.ReadBoolean();
+					switch2_valid = ab.ReadBoolean();
+					variable_valid = ab.ReadBoolean();
+					self_switch_valid = ab.ReadBoolean();
+					item_valid = ab.ReadBoolean();
+					actor_valid = ab.ReadBoolean();
+					switch1_id = ab.ReadInt32();
+					switch2_id = ab.ReadInt32();
+					variable_id = ab.ReadInt32();
+					variable_value = ab.ReadInt32();
+					self_switch_ch = ab.ReadChar();
+					item_id = ab.ReadInt32();
+					actor_id = ab.ReadInt32();
 				}
 
 				/// <summary>
@@ -315,6 +441,19 @@ namespace RPG
 				[MethodImpl( MethodImplOptions.NoInlining )]
 				internal void binary_write(BinaryWriter ab)
 				{
+					ab.Write(switch1_valid);
+					ab.Write(switch2_valid);
+					ab.Write(variable_valid);
+					ab.Write(self_switch_valid);
+					ab.Write(item_valid);
+					ab.Write(actor_valid);
+					ab.Write(switch1_id);
+					ab.Write(switch2_id);
+					ab.Write(variable_id);
+					ab.Write(variable_value);
+					ab.Write(self_switch_ch);
+					ab.Write(item_id);
+					ab.Write(actor_id);
 				}
 			}
 
@@ -337,16 +476,27 @@ namespace RPG
 				[MethodImpl( MethodImplOptions.NoInlining )]
 				public Graphic(BinaryReader ab)
 				{
+					binary_read(ab);
 				}
 
 				[MethodImpl( MethodImplOptions.NoInlining )]
 				public void binary_read(BinaryReader ab)
 				{
+					tile_id = ab.ReadInt32();
+					character_name = ab.ReadString();
+					character_index = ab.ReadInt32();
+					direction = ab.ReadInt32();
+					pattern = ab.ReadInt32();
 				}
 
 				[MethodImpl( MethodImplOptions.NoInlining )]
 				public void binary_write(BinaryWriter ab)
 				{
+					ab.Write(tile_id);
+					ab.Write(character_name ?? "");
+					ab.Write(character_index);
+					ab.Write(direction);
+					ab.Write(pattern);
 				}
 			}
 		}
@@ -370,11 +520,16 @@ namespace RPG
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public MoveRoute(BinaryReader x)
 		{
+			binary_read(x);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void binary_read(BinaryReader x)
 		{
+			repeat = x.ReadBoolean();
+			skippable = x.ReadBoolean();
+			wait = x.ReadBoolean();
+			list = RecordIO.ReadArray(x, r => new MoveCommand(r));
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
@@ -390,6 +545,10 @@ namespace RPG
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void binary_write(BinaryWriter x)
 		{
+			x.Write(repeat);
+			x.Write(skippable);
+			x.Write(wait);
+			RecordIO.WriteArray(x, list, v => v.binary_write(x));
 		}
 	}
 
@@ -434,7 +593,12 @@ namespace RPG
 		[XmlIgnore]
 		public SDictionary<int, Event> events;
 
-		public ShortTable data{ [MethodImpl( MethodImplOptions.NoInlining )] get; }
+		public ShortTable data{ [MethodImpl( MethodImplOptions.NoInlining )] get { return Table; } }
+
+		/// <summary>
+		/// The data table's dimensions: width, height and layers.
+		/// </summary>
+		public int[] sizes{ [MethodImpl( MethodImplOptions.NoInlining )] get { return new[] { Table.sizex, Table.sizey, Table.sizez }; } }
 
 
 		public int map_id;
@@ -464,6 +628,33 @@ namespace RPG
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void binary_write(BinaryWriter x)
 		{
+			x.Write(width);
+			x.Write(height);
+			x.Write(scroll_type);
+			x.Write(autoplay_bgm);
+			if (bgm != null) bgm.binary_write(x); else AudioFile.WriteEmpty(x);
+			x.Write(autoplay_bgs);
+			if (bgs != null) bgs.binary_write(x); else AudioFile.WriteEmpty(x);
+			x.Write(disable_dashing);
+			RecordIO.WriteArray(x, encounter_list, x.Write);
+			x.Write(encounter_step);
+			x.Write(parallax_name ?? "");
+			x.Write(parallax_loop_x);
+			x.Write(parallax_loop_y);
+			x.Write(parallax_sx);
+			x.Write(parallax_sy);
+			x.Write(parallax_show);
+			Table.binary_write(x);
+			x.Write(events.Count);
+			foreach (KeyValuePair<int, Event> e in events)
+			{
+				x.Write(e.Key);
+				e.Value.binary_write(x);
+			}
+			x.Write(rumble_points.Count);
+			foreach (RumblePoint r in rumble_points)
+				r.binary_write(x);
+			x.Write(map_id);
 		}
 		#endregion
 
@@ -476,11 +667,36 @@ namespace RPG
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public Map(BinaryReader x)
 		{
+			binary_read(x);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void binary_read(BinaryReader x)
 		{
+			width = x.ReadInt32();
+			height = x.ReadInt32();
+			scroll_type = x.ReadInt32();
+			autoplay_bgm = x.ReadBoolean();
+			bgm = new BGM(x);
+			autoplay_bgs = x.ReadBoolean();
+			bgs = new BGS(x);
+			disable_dashing = x.ReadBoolean();
+			encounter_list = RecordIO.ReadArray(x, r => r.ReadInt32());
+			encounter_step = x.ReadInt32();
+			parallax_name = x.ReadString();
+			parallax_loop_x = x.ReadBoolean();
+			parallax_loop_y = x.ReadBoolean();
+			parallax_sx = x.ReadInt32();
+			parallax_sy = x.ReadInt32();
+			parallax_show = x.ReadBoolean();
+			Table = new ShortTable(x);
+			events = new SDictionary<int, Event>();
+			for (int n = x.ReadInt32(); n > 0; --n)
+				events.Add(x.ReadInt32(), new Event(x));
+			rumble_points = new List<RumblePoint>();
+			for (int n = x.ReadInt32(); n > 0; --n)
+				rumble_points.Add(new RumblePoint(x));
+			map_id = x.ReadInt32();
 		}
 
 		/// <summary>
@@ -495,6 +711,14 @@ namespace RPG
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public Map(int x, int y)
 		{
+			width = x;
+			height = y;
+			bgm = new BGM();
+			bgs = new BGS();
+			encounter_list = new int[0];
+			Table = new ShortTable(x, y, 3);
+			events = new SDictionary<int, Event>();
+			rumble_points = new List<RumblePoint>();
 		}
 	}
 
@@ -517,11 +741,23 @@ namespace RPG
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void binary_write(BinaryWriter x)
 		{
+			x.Write(name ?? "");
+			x.Write(parent_id);
+			x.Write(order);
+			x.Write(expanded);
+			x.Write(scroll_x);
+			x.Write(scroll_y);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void binary_read(BinaryReader x)
 		{
+			name = x.ReadString();
+			parent_id = x.ReadInt32();
+			order = x.ReadInt32();
+			expanded = x.ReadBoolean();
+			scroll_x = x.ReadInt32();
+			scroll_y = x.ReadInt32();
 		}
 	}
 
@@ -538,11 +774,15 @@ namespace RPG
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public RumblePoint(BinaryReader x)
 		{
+			F = x.ReadInt32();
+			event_id = x.ReadInt32();
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		internal void binary_write(BinaryWriter x)
 		{
+			x.Write(F);
+			x.Write(event_id);
 		}
 	}
 }

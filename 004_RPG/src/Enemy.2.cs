@@ -29,11 +29,16 @@ namespace RPG
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public Troop(BinaryReader x)
 		{
+			binary_read(x);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void binary_read(BinaryReader x)
 		{
+			id = x.ReadInt32();
+			name = x.ReadString();
+			members = RecordIO.ReadArray(x, r => new Member(r));
+			pages = RecordIO.ReadArray(x, r => new Page(r));
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
@@ -44,6 +49,10 @@ namespace RPG
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void binary_write(BinaryWriter x)
 		{
+			x.Write(id);
+			x.Write(name ?? "");
+			RecordIO.WriteArray(x, members, e => e.binary_write(x));
+			RecordIO.WriteArray(x, pages, e => e.binary_write(x));
 		}
 	}
 
@@ -66,11 +75,21 @@ namespace RPG
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public Member(BinaryReader ab)
 		{
+			enemy_id = ab.ReadInt32();
+			x = ab.ReadInt32();
+			y = ab.ReadInt32();
+			hidden = ab.ReadBoolean();
+			immortal = ab.ReadBoolean();
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		internal void binary_write(BinaryWriter ab)
 		{
+			ab.Write(enemy_id);
+			ab.Write(x);
+			ab.Write(y);
+			ab.Write(hidden);
+			ab.Write(immortal);
 		}
 	}
 
@@ -94,11 +113,17 @@ namespace RPG
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public Page(BinaryReader x)
 		{
+			condition = new Page.Condition(x);
+			span = x.ReadInt32();
+			list = RecordIO.ReadArray(x, r => new EventCommand(r));
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		internal void binary_write(BinaryWriter x)
 		{
+			condition.binary_write(x);
+			x.Write(span);
+			RecordIO.WriteArray(x, list, e => e.binary_write(x));
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
@@ -136,11 +161,35 @@ namespace RPG
 			[MethodImpl( MethodImplOptions.NoInlining )]
 			public Condition(BinaryReader x)
 			{
+				turn_ending = x.ReadBoolean();
+				turn_valid = x.ReadBoolean();
+				enemy_valid = x.ReadBoolean();
+				actor_valid = x.ReadBoolean();
+				switch_valid = x.ReadBoolean();
+				turn_a = x.ReadInt32();
+				turn_b = x.ReadInt32();
+				enemy_index = x.ReadInt32();
+				enemy_hp = x.ReadInt32();
+				actor_id = x.ReadInt32();
+				actor_hp = x.ReadInt32();
+				switch_id = x.ReadInt32();
 			}
 
 			[MethodImpl( MethodImplOptions.NoInlining )]
 			internal void binary_write(BinaryWriter x)
 			{
+				x.Write(turn_ending);
+				x.Write(turn_valid);
+				x.Write(enemy_valid);
+				x.Write(actor_valid);
+				x.Write(switch_valid);
+				x.Write(turn_a);
+				x.Write(turn_b);
+				x.Write(enemy_index);
+				x.Write(enemy_hp);
+				x.Write(actor_id);
+				x.Write(actor_hp);
+				x.Write(switch_id);
 			}
 		}
 	}

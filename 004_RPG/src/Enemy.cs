@@ -17,10 +17,66 @@ namespace RPG
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void binary_read(BinaryReader x) {
+			id = x.ReadInt32();
+			name = x.ReadString();
+			battler_name = x.ReadString();
+			loc_name = x.ReadString();
+			battler_hue = x.ReadInt32();
+			might = x.ReadInt32();
+			luck = x.ReadInt32();
+			charisma = x.ReadInt32();
+			skill = x.ReadInt32();
+			health = x.ReadInt32();
+			constitution = x.ReadInt32();
+			reflex = x.ReadInt32();
+			agility = x.ReadInt32();
+			exp = x.ReadInt32();
+			gold = x.ReadInt32();
+			drop_items = RecordIO.ReadArray(x, r => new DropItem(r));
+			nomana = x.ReadBoolean();
+			levitate = x.ReadBoolean();
+			has_critical = x.ReadBoolean();
+			element_ranks = new Table(x);
+			state_resists = RecordIO.ReadArray(x, r => r.ReadInt32());
+			actions = RecordIO.ReadArray(x, r => new Action(r));
+			note = x.ReadString();
+			weapon = x.ReadInt32();
+			hiddenHp = x.ReadBoolean();
+			priority = x.ReadInt32();
+			tags = new List<string>(RecordIO.ReadArray(x, r => r.ReadString()) ?? new string[0]);
+			level = x.ReadSingle();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void binary_write(BinaryWriter x) {
+			x.Write(id);
+			x.Write(name ?? "");
+			x.Write(battler_name ?? "");
+			x.Write(loc_name ?? "");
+			x.Write(battler_hue);
+			x.Write(might);
+			x.Write(luck);
+			x.Write(charisma);
+			x.Write(skill);
+			x.Write(health);
+			x.Write(constitution);
+			x.Write(reflex);
+			x.Write(agility);
+			x.Write(exp);
+			x.Write(gold);
+			RecordIO.WriteArray(x, drop_items, e => e.binary_write(x));
+			x.Write(nomana);
+			x.Write(levitate);
+			x.Write(has_critical);
+			element_ranks.binary_write(x);
+			RecordIO.WriteArray(x, state_resists, e => x.Write(e));
+			RecordIO.WriteArray(x, actions, e => e.binary_write(x));
+			x.Write(note ?? "");
+			x.Write(weapon);
+			x.Write(hiddenHp);
+			x.Write(priority);
+			RecordIO.WriteArray(x, tags == null ? null : tags.ToArray(), e => x.Write(e ?? ""));
+			x.Write(level);
 		}
 
 		public int id;
@@ -94,14 +150,35 @@ namespace RPG
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public Action(BinaryReader x) {
+				binary_read(x);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public void binary_read(BinaryReader x) {
+				kind = x.ReadInt32();
+				basic = x.ReadInt32();
+				skill_id = x.ReadInt32();
+				condition_type = x.ReadInt32();
+				condition_param1 = x.ReadInt32();
+				condition_param2 = x.ReadInt32();
+				condition_type_Target = x.ReadInt32();
+				condition_param1_Target = x.ReadInt32();
+				condition_param2_Target = x.ReadInt32();
+				rating = x.ReadInt32();
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public void binary_write(BinaryWriter x) {
+				x.Write(kind);
+				x.Write(basic);
+				x.Write(skill_id);
+				x.Write(condition_type);
+				x.Write(condition_param1);
+				x.Write(condition_param2);
+				x.Write(condition_type_Target);
+				x.Write(condition_param1_Target);
+				x.Write(condition_param2_Target);
+				x.Write(rating);
 			}
 
 			/// <summary>
@@ -109,7 +186,7 @@ namespace RPG
 			/// </summary>
 			public bool skill {
 				[MethodImpl(MethodImplOptions.NoInlining)]
-				get;
+				get { return kind == 1; }
 			}
 
 			public int kind;
@@ -141,10 +218,20 @@ namespace RPG
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public DropItem(BinaryReader x) {
+				kind = x.ReadInt32();
+				item_id = x.ReadInt32();
+				times_item = x.ReadInt32();
+				chance = x.ReadInt32();
+				times_chance = x.ReadInt32();
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal void binary_write(BinaryWriter x) {
+				x.Write(kind);
+				x.Write(item_id);
+				x.Write(times_item);
+				x.Write(chance);
+				x.Write(times_chance);
 			}
 
 			public int kind;

@@ -81,4 +81,11 @@ namespace RPG
         {
         }
     }
+
+    /// <summary>
+    /// A storage failure, kept in FileTools.storage_error.
+    /// </summary>
+    public sealed class SaveException : global::System.IO.IOException
+    {
+    }
 }

@@ -13,10 +13,14 @@ namespace RPG
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Frame(BinaryReader x) {
+			cell_max = x.ReadInt32();
+			cell_data = new Table(x);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void binary_write(BinaryWriter x) {
+			x.Write(cell_max);
+			cell_data.binary_write(x);
 		}
 
 		public int cell_max;

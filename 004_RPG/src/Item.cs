@@ -17,10 +17,38 @@ namespace RPG
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public sealed override void binary_write(BinaryWriter x) {
+			base.binary_write(x);
+			x.Write(price);
+			x.Write(consumable);
+			x.Write(hp_recovery_rate);
+			x.Write(hp_recovery);
+			x.Write(mp_recovery_rate);
+			x.Write(mp_recovery);
+			x.Write(parameter_type);
+			x.Write(parameter_points);
+			x.Write(unlocks);
+			x.Write(isRation);
+			x.Write((int)animation_type);
+			x.Write(item_max_change_id);
+			x.Write(item_max_change_count);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public sealed override void binary_read(BinaryReader x) {
+			base.binary_read(x);
+			price = x.ReadInt32();
+			consumable = x.ReadBoolean();
+			hp_recovery_rate = x.ReadInt32();
+			hp_recovery = x.ReadInt32();
+			mp_recovery_rate = x.ReadInt32();
+			mp_recovery = x.ReadInt32();
+			parameter_type = x.ReadInt32();
+			parameter_points = x.ReadInt32();
+			unlocks = x.ReadInt32();
+			isRation = x.ReadBoolean();
+			animation_type = (AnimationType)x.ReadInt32();
+			item_max_change_id = x.ReadInt32();
+			item_max_change_count = x.ReadInt32();
 		}
 
 		public int price;

@@ -11,10 +11,14 @@ namespace RPG
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Learning(BinaryReader x) {
+			level = x.ReadInt32();
+			skill_id = x.ReadInt32();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void binary_write(BinaryWriter x) {
+			x.Write(level);
+			x.Write(skill_id);
 		}
 
 		public int level;

@@ -15,15 +15,18 @@ namespace RPG
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public ME(BinaryReader x) {
+		public ME(BinaryReader x) : base(x) {
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public sealed override void play() {
+			if (!string.IsNullOrEmpty(name))
+				Sound?.play_ME(name, volume, pitch);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public sealed override void stop() {
+			Sound?.stop_ME();
 		}
 	}
 }

@@ -31,11 +31,19 @@ namespace RPG
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public MyColor(float x, float y, float ab, float ac)
 		{
+			red = x;
+			green = y;
+			blue = ab;
+			alpha = ac;
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public MyColor(BinaryReader x)
 		{
+			red = x.ReadSingle();
+			green = x.ReadSingle();
+			blue = x.ReadSingle();
+			alpha = x.ReadSingle();
 		}
 
 		/// <summary>
@@ -46,6 +54,10 @@ namespace RPG
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void binary_write(BinaryWriter x)
 		{
+			x.Write(red);
+			x.Write(green);
+			x.Write(blue);
+			x.Write(alpha);
 		}
 	}
 }

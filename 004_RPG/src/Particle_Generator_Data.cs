@@ -26,10 +26,26 @@ namespace RPG
         public Dist particleOutputRate;
         public void binary_write(BinaryWriter writer)
         {
+            writer.Write(id);
+            writer.Write(name ?? "");
+            writer.Write((int)type);
+            x.binary_write(writer);
+            y.binary_write(writer);
+            velocity_modulus.binary_write(writer);
+            angle_rad.binary_write(writer);
+            particleOutputRate.binary_write(writer);
         }
 
         public void binary_read(BinaryReader reader)
         {
+            id = reader.ReadInt32();
+            name = reader.ReadString();
+            type = (ParticleGeneratorType)reader.ReadInt32();
+            x = new Dist(reader);
+            y = new Dist(reader);
+            velocity_modulus = new Dist(reader);
+            angle_rad = new Dist(reader);
+            particleOutputRate = new Dist(reader);
         }
     }
 }

@@ -64,6 +64,7 @@ namespace RPG
 		public int rank_level;
 		public int rp_cost;
 		public PerkEffect[] effects;
+		public Perk parent;
 		
 		/// <summary>
 		/// Field order and widths here must match binary_write exactly: byte rank, byte cost, byte

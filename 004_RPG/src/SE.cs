@@ -11,15 +11,17 @@ namespace RPG
 	public sealed class SE : AudioFile
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public SE(BinaryReader x) {
+		public SE(BinaryReader x) : base(x) {
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public sealed override void play() {
+			base.play();
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public sealed override void stop() {
+			Stop();
 		}
 
 		/// <summary>
@@ -27,6 +29,7 @@ namespace RPG
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void Stop() {
+			Sound?.stop_SE();
 		}
 	}
 }

@@ -119,9 +119,9 @@ namespace RPG
 			if (x == CrashPhase.Sleep)
 				x = CrashPhase.GamePlay;					// sleep is like gameplay!
 			// The new marker is created before the old one is deleted, so a crash in between still
-			// leaves a marker on disk.
+			// leaves a marker on disk; the new one is kept when the phase repeats.
 			CreateMarker(x, counters[(int)x]);
-			DeleteMarkers(lastPhase);
+			DeleteMarkers(lastPhase, lastPhase == x ? counters[(int)x] : -1);
 			lastPhase = x;
 		}
 
@@ -135,7 +135,7 @@ namespace RPG
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void DeleteMarkers(CrashPhase x)
+		private static void DeleteMarkers(CrashPhase x, int keep = -1)
 		{
 			String str = "CrashMarker" + (int)x + "Count";
 			String[] files = Directory.GetFiles(OPTIONS.SpecialDataFolder);
@@ -143,7 +143,7 @@ namespace RPG
 			{
 				// The match must sit past index 0, which holds because full paths start with the
 				// folder name.
-				if (item.IndexOf(str, StringComparison.Ordinal) > 0)
+				if (item.IndexOf(str, StringComparison.Ordinal) > 0 && !item.EndsWith(str + keep, StringComparison.Ordinal))
 	                File.Delete(item);
 			}
 		}

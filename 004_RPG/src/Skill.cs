@@ -24,10 +24,54 @@ namespace RPG
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public sealed override void binary_read(BinaryReader x) {
+			base.binary_read(x);
+			pp = x.ReadInt32();
+			mp_cost = x.ReadInt32();
+			hit = x.ReadInt32();
+			message1 = x.ReadString();
+			message2 = x.ReadString();
+			price = x.ReadInt32();
+			resource_type = x.ReadInt32();
+			resource_cost = x.ReadInt32();
+			slot = x.ReadInt32();
+			skill_test = x.ReadInt32();
+			trigger = RecordIO.ReadArray(x, r => r.ReadInt32());
+			tagtest = x.ReadString();
+			tags = RecordIO.ReadArray(x, r => r.ReadString());
+			animation_aperture = x.ReadString();
+			animation_effect = x.ReadString();
+			animation_type = (AnimationType)x.ReadInt32();
+			ranged_bullet_icon = x.ReadInt32();
+			SpecialEffect = (SkillSpecialEffect)x.ReadInt32();
+			effect_icons = RecordIO.ReadArray(x, r => r.ReadInt32());
+			auto_cast = x.ReadBoolean() ? new Enemy.Action(x) : null;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public sealed override void binary_write(BinaryWriter x) {
+			base.binary_write(x);
+			x.Write(pp);
+			x.Write(mp_cost);
+			x.Write(hit);
+			x.Write(message1 ?? "");
+			x.Write(message2 ?? "");
+			x.Write(price);
+			x.Write(resource_type);
+			x.Write(resource_cost);
+			x.Write(slot);
+			x.Write(skill_test);
+			RecordIO.WriteArray(x, trigger, v => x.Write(v));
+			x.Write(tagtest ?? "");
+			RecordIO.WriteArray(x, tags, v => x.Write(v ?? ""));
+			x.Write(animation_aperture ?? "");
+			x.Write(animation_effect ?? "");
+			x.Write((int)animation_type);
+			x.Write(ranged_bullet_icon);
+			x.Write((int)SpecialEffect);
+			RecordIO.WriteArray(x, effect_icons, v => x.Write(v));
+			x.Write(auto_cast != null);
+			if (auto_cast != null)
+				auto_cast.binary_write(x);
 		}
 
 		public bool triggered_by_targeting {
@@ -37,12 +81,12 @@ namespace RPG
 
 		public bool isPassive {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return slot == 2; }
 		}
 
 		public bool no_hate {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return (SpecialEffect & SkillSpecialEffect.NoHate) != 0; }
 		}
 
 		public int pp;

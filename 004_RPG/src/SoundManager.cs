@@ -4,6 +4,8 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Media;
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Timers;
 
 namespace RPG
@@ -66,19 +68,25 @@ namespace RPG
 
         void apply_bgm_volume_change()
         {
-
+            if (BGM != null && MediaPlayer.Queue.ActiveSong == BGM)
+                MediaPlayer.Volume = BGMvolume * _musicVolume * (BGMfading ? bgm_fade_factor : 1);
         }
 
         void apply_me_volume_change()
         {
+            if (ME != null && MediaPlayer.Queue.ActiveSong == ME)
+                MediaPlayer.Volume = MEvolume * _musicVolume;
         }
 
         void apply_se_volume_change()
         {
+            if (SE != null) SE.Volume = SEvolume * _soundVolume;
         }
 
         void apply_bgs_volume_change()
         {
+            if (BGS != null) BGS.Volume = BGSvolume * _soundVolume;
+            if (BGStoSTOP != null) BGStoSTOP.Volume = BGSvolume * _soundVolume * bgs_fade_factor;
         }
         #endregion
 
@@ -100,6 +108,35 @@ namespace RPG
 
         public SoundManager()
         {
+            _musicVolume = _soundVolume = 1;
+            instance_list = new List<WeakReference>();
+        }
+
+        // Audio files are found by name, with any extension, in Audio/<folder> under Cache.graphicPath
+        static string find_file(string folder, string filename)
+        {
+            string dir = Path.Combine(Cache.graphicPath ?? "", "Audio", folder);
+            return Directory.Exists(dir) ? Directory.GetFiles(dir, filename + ".*").FirstOrDefault() : null;
+        }
+
+        static Song load_song(string folder, string filename)
+        {
+            string path = find_file(folder, filename);
+            try { return path == null ? null : Song.FromUri(filename, new Uri(path, UriKind.Relative)); }
+            catch (NoAudioHardwareException) { return null; }
+        }
+
+        static SoundEffectInstance load_effect(string folder, string filename, int pitch)
+        {
+            string path = find_file(folder, filename);
+            if (path == null) return null;
+            try
+            {
+                SoundEffectInstance instance = SoundEffect.FromFile(path).CreateInstance();
+                instance.Pitch = MathHelper.Clamp((float)Math.Log(pitch / 100.0, 2), -1, 1);
+                return instance;
+            }
+            catch (NoAudioHardwareException) { return null; }
         }
 
         void MediaPlayer_MediaStateChanged(object sender, EventArgs e)
@@ -107,10 +144,31 @@ namespace RPG
         }
 
         /// <summary>
-        /// Advances fades by timestep and must be called every frame, or fades never finish.
+        /// Advances fades by timestep (seconds) and must be called every frame, or fades never finish.
         /// </summary>
         public void update(float timestep)
         {
+            if (BGMfading)
+            {
+                BGMtime += timestep;
+                bgm_fade_factor = BGMtime < BGMfadeoff ? 1 - BGMtime / BGMfadeoff : 0;
+                apply_bgm_volume_change();
+                if (bgm_fade_factor == 0) stop_BGM();
+            }
+            if (BGSfading)
+            {
+                BGStime += timestep;
+                bgs_fade_factor = BGStime < BGSfadeoff ? 1 - BGStime / BGSfadeoff : 0;
+                apply_bgs_volume_change();
+                if (bgs_fade_factor == 0) { BGStoSTOP?.Dispose(); BGStoSTOP = null; BGSfading = false; }
+            }
+            if (meStoppingBGM && MediaPlayer.State == MediaState.Stopped)
+            {
+                meStoppingBGM = false;
+                MediaPlayer.IsRepeating = true;
+                MediaPlayer.Play(BGM);
+                apply_bgm_volume_change();
+            }
         }
 
         #region System Sounds
@@ -189,14 +247,34 @@ namespace RPG
         /// </summary>
         public void play_SE(string filename, int volume, int pitch)
         {
+            SEvolume = MathHelper.Clamp(volume / 100f, 0, 1);
+            if ((SE = load_effect("SE", filename, pitch)) == null) return;
+            apply_se_volume_change();
+            SE.Play();
+            instance_list.RemoveAll(reference => !reference.IsAlive);
+            instance_list.Add(new WeakReference(SE));
         }
 
         public void play_BGM(string filename, int volume, int pitch)
         {
+            BGMvolume = MathHelper.Clamp(volume / 100f, 0, 1);
+            if (BGM != null && BGM.Name == filename && !BGMfading) { apply_bgm_volume_change(); return; }
+            stop_BGM();
+            if ((BGM = load_song("BGM", filename)) == null) return;
+            if (ME != null && MediaPlayer.Queue.ActiveSong == ME && MediaPlayer.State != MediaState.Stopped) { meStoppingBGM = true; return; }
+            MediaPlayer.IsRepeating = true;
+            MediaPlayer.Play(BGM);
+            apply_bgm_volume_change();
         }
 
         public void play_BGS(string filename, int volume, int pitch)
         {
+            BGSvolume = MathHelper.Clamp(volume / 100f, 0, 1);
+            stop_BGS();
+            if ((BGS = load_effect("BGS", filename, pitch)) == null) return;
+            BGS.IsLooped = true;
+            apply_bgs_volume_change();
+            BGS.Play();
         }
 
         /// <summary>
@@ -205,22 +283,41 @@ namespace RPG
         /// </summary>
         public void play_ME(string filename, int volume, int pitch)
         {
+            stop_ME();
+            MEvolume = MathHelper.Clamp(volume / 100f, 0, 1);
+            if ((ME = load_song("ME", filename)) == null) return;
+            meStoppingBGM |= BGM != null && MediaPlayer.Queue.ActiveSong == BGM && MediaPlayer.State == MediaState.Playing;
+            MediaPlayer.IsRepeating = false;
+            MediaPlayer.Play(ME);
+            apply_me_volume_change();
         }
 
         public void stop_ME()
         {
+            if (ME != null && MediaPlayer.Queue.ActiveSong == ME) MediaPlayer.Stop();
+            ME?.Dispose();
+            ME = null;
         }
 
         public void stop_SE()
         {
+            foreach (WeakReference reference in instance_list)
+                (reference.Target as SoundEffectInstance)?.Stop();
+            instance_list.Clear();
         }
 
         public void stop_BGM()
         {
+            if (BGM != null && MediaPlayer.Queue.ActiveSong == BGM) MediaPlayer.Stop();
+            BGM?.Dispose();
+            BGM = null;
+            BGMfading = meStoppingBGM = false;
         }
 
         public void stop_BGS()
         {
+            BGS?.Dispose();
+            BGS = null;
         }
 
         public void stop_BGS(bool timed)
@@ -240,14 +337,19 @@ namespace RPG
         /// </summary>
         public void bgm_fade(int milliseconds)
         {
+            BGMfading = true;
+            BGMtime = 0;
+            BGMfadeoff = milliseconds / 1000f;
         }
 
         public void bgm_pause()
         {
+            if (BGM != null && MediaPlayer.Queue.ActiveSong == BGM) MediaPlayer.Pause();
         }
 
         public void bgm_unpause()
         {
+            if (BGM != null && MediaPlayer.Queue.ActiveSong == BGM) MediaPlayer.Resume();
         }
 
         /// <summary>
@@ -257,14 +359,22 @@ namespace RPG
 
         public void bgs_fade(int milliseconds)
         {
+            BGStoSTOP?.Dispose();
+            BGStoSTOP = BGS;
+            BGS = null;
+            BGSfading = true;
+            BGStime = 0;
+            BGSfadeoff = milliseconds / 1000f;
         }
 
         public void bgs_pause()
         {
+            BGS?.Pause();
         }
 
         public void bgs_unpause()
         {
+            BGS?.Resume();
         }
 
         public void ClearLastBGS()

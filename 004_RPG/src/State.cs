@@ -57,16 +57,75 @@ namespace RPG
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public State(BinaryReader x)
 		{
+			binary_read(x);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void binary_read(BinaryReader x)
 		{
+			id = x.ReadInt32();
+			name = x.ReadString();
+			icon_index = x.ReadInt32();
+			restriction = x.ReadInt32();
+			priority = x.ReadInt32();
+			loc_name = x.ReadString();
+			parameters = RecordIO.ReadArray(x, r => r.ReadInt32());
+			parameter_change = x.ReadInt32();
+			nonresistance = x.ReadBoolean();
+			offset_by_opposite = x.ReadBoolean();
+			slip_damage = x.ReadBoolean();
+			reduce_hit_ratio = x.ReadBoolean();
+			battle_only = x.ReadBoolean();
+			release_by_damage = x.ReadBoolean();
+			hold_turn = x.ReadInt32();
+			auto_release_prob = x.ReadInt32();
+			message1 = x.ReadString();
+			message2 = x.ReadString();
+			message3 = x.ReadString();
+			message4 = x.ReadString();
+			element_set = RecordIO.ReadArray(x, r => r.ReadInt32());
+			state_set = RecordIO.ReadArray(x, r => r.ReadInt32());
+			note = x.ReadString();
+			slip_damage_ratio = x.ReadInt32();
+			slip_damage_fixed = x.ReadInt32();
+			slip_damage_ratio_mp = x.ReadInt32();
+			slip_damage_fixed_mp = x.ReadInt32();
+			particle_id = x.ReadInt32();
+			particle_generator_id = x.ReadInt32();
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void binary_write(BinaryWriter x)
 		{
+			x.Write(id);
+			x.Write(name ?? "");
+			x.Write(icon_index);
+			x.Write(restriction);
+			x.Write(priority);
+			x.Write(loc_name ?? "");
+			RecordIO.WriteArray(x, parameters, e => x.Write(e));
+			x.Write(parameter_change);
+			x.Write(nonresistance);
+			x.Write(offset_by_opposite);
+			x.Write(slip_damage);
+			x.Write(reduce_hit_ratio);
+			x.Write(battle_only);
+			x.Write(release_by_damage);
+			x.Write(hold_turn);
+			x.Write(auto_release_prob);
+			x.Write(message1 ?? "");
+			x.Write(message2 ?? "");
+			x.Write(message3 ?? "");
+			x.Write(message4 ?? "");
+			RecordIO.WriteArray(x, element_set, e => x.Write(e));
+			RecordIO.WriteArray(x, state_set, e => x.Write(e));
+			x.Write(note ?? "");
+			x.Write(slip_damage_ratio);
+			x.Write(slip_damage_fixed);
+			x.Write(slip_damage_ratio_mp);
+			x.Write(slip_damage_fixed_mp);
+			x.Write(particle_id);
+			x.Write(particle_generator_id);
 		}
 
 

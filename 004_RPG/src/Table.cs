@@ -30,38 +30,58 @@ namespace RPG
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public ShortTable(int x)
+		public ShortTable(int x) : this(x, 1, 1)
 		{
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public ShortTable(int x, int y)
+		public ShortTable(int x, int y) : this(x, y, 1)
 		{
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public ShortTable(int x, int y, int ab)
 		{
+			sizex = x;
+			sizey = y;
+			sizez = ab;
+			data = new short[x * y * ab];
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public ShortTable(BinaryReader x)
 		{
+			binary_read(x);
 		}
 
 		/// <summary>
-		/// The indexer has only a setter. There is no way to read a cell through this indexer.
+		/// Cell (x, y, ab); x runs fastest in data.
 		/// </summary>
-		public short this[int x, int y, int ab] { [MethodImpl( MethodImplOptions.NoInlining )] set { } }
+		public short this[int x, int y, int ab]
+		{
+			[MethodImpl( MethodImplOptions.NoInlining )] get { return data[x + sizex * (y + sizey * ab)]; }
+			[MethodImpl( MethodImplOptions.NoInlining )] set { data[x + sizex * (y + sizey * ab)] = value; }
+		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void binary_write(BinaryWriter x)
 		{
+			x.Write(sizex);
+			x.Write(sizey);
+			x.Write(sizez);
+			for (int i = 0; i < sizex * sizey * sizez; ++i)
+				x.Write(data[i]);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void binary_read(BinaryReader x)
 		{
+			sizex = x.ReadInt32();
+			sizey = x.ReadInt32();
+			sizez = x.ReadInt32();
+			data = new short[sizex * sizey * sizez];
+			for (int i = 0; i < data.Length; ++i)
+				data[i] = x.ReadInt16();
 		}
 	}
 
@@ -83,13 +103,17 @@ namespace RPG
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public Table(int x)
+		public Table(int x) : this(x, 1)
 		{
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public Table(int x, int y)
 		{
+			sizex = x;
+			sizey = y;
+			sizez = 1;
+			data = new int[x * y];
 		}
 
 		/// <summary>
@@ -99,23 +123,43 @@ namespace RPG
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public Table(Table x)
 		{
+			sizex = x.sizex;
+			sizey = x.sizey;
+			sizez = x.sizez;
+			data = (int[])x.data.Clone();
 		}
 
-		public int this[int x, int y, int ab] { [MethodImpl( MethodImplOptions.NoInlining )] set { } }
+		public int this[int x, int y, int ab]
+		{
+			[MethodImpl( MethodImplOptions.NoInlining )] get { return data[x + sizex * (y + sizey * ab)]; }
+			[MethodImpl( MethodImplOptions.NoInlining )] set { data[x + sizex * (y + sizey * ab)] = value; }
+		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void binary_write(BinaryWriter x)
 		{
+			x.Write(sizex);
+			x.Write(sizey);
+			x.Write(sizez);
+			for (int i = 0; i < sizex * sizey * sizez; ++i)
+				x.Write(data[i]);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public Table(BinaryReader x)
 		{
+			binary_read(x);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void binary_read(BinaryReader x)
 		{
+			sizex = x.ReadInt32();
+			sizey = x.ReadInt32();
+			sizez = x.ReadInt32();
+			data = new int[sizex * sizey * sizez];
+			for (int i = 0; i < data.Length; ++i)
+				data[i] = x.ReadInt32();
 		}
 	}
 
@@ -136,6 +180,10 @@ namespace RPG
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void binary_write(BinaryWriter x)
 		{
+			x.Write(red);
+			x.Write(green);
+			x.Write(blue);
+			x.Write(gray);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
@@ -146,16 +194,25 @@ namespace RPG
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public MyTone(float x, float y, float ab, float ac)
 		{
+			red = x;
+			green = y;
+			blue = ab;
+			gray = ac;
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public MyTone(BinaryReader x)
 		{
+			binary_read(x);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void binary_read(BinaryReader x)
 		{
+			red = x.ReadSingle();
+			green = x.ReadSingle();
+			blue = x.ReadSingle();
+			gray = x.ReadSingle();
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
@@ -172,6 +229,9 @@ namespace RPG
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void toColors(out Color x, out Color y)
 		{
+			// Positive channels brighten (added), negative ones darken (subtracted).
+			x = new Color((int)Math.Max(red, 0), (int)Math.Max(green, 0), (int)Math.Max(blue, 0));
+			y = new Color((int)Math.Max(-red, 0), (int)Math.Max(-green, 0), (int)Math.Max(-blue, 0));
 		}
 	}
 }

@@ -12,10 +12,20 @@ namespace RPG
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Timing(BinaryReader x) {
+			frame = x.ReadInt32();
+			SE = new SE(x);
+			flash_scope = x.ReadInt32();
+			flash_color = new MyColor(x);
+			flash_duration = x.ReadInt32();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void binary_write(BinaryWriter x) {
+			x.Write(frame);
+			if (SE != null) SE.binary_write(x); else AudioFile.WriteEmpty(x);
+			x.Write(flash_scope);
+			flash_color.binary_write(x);
+			x.Write(flash_duration);
 		}
 
 		public int frame;

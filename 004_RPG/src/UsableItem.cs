@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using RPG;
 using System.Runtime.CompilerServices;
@@ -15,10 +16,48 @@ namespace RPG
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void binary_read(BinaryReader x) {
+			base.binary_read(x);
+			rage_all = x.ReadInt32();
+			rage_target = x.ReadInt32();
+			scope = x.ReadInt32();
+			occasion = x.ReadInt32();
+			speed = x.ReadInt32();
+			animation_id = x.ReadInt32();
+			common_event_id = x.ReadInt32();
+			base_damage = x.ReadInt32();
+			variance = x.ReadSingle();
+			atk_f = x.ReadSingle();
+			physical_attack = x.ReadBoolean();
+			damage_to_mp = x.ReadBoolean();
+			absorb_damage = x.ReadBoolean();
+			ignore_defense = x.ReadBoolean();
+			element_set = RecordIO.ReadArray(x, r => r.ReadInt32());
+			plus_state_set = RecordIO.ReadArray(x, r => r.ReadInt32());
+			minus_state_set = RecordIO.ReadArray(x, r => r.ReadInt32());
+			stun = x.ReadInt32();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void binary_write(BinaryWriter x) {
+			base.binary_write(x);
+			x.Write(rage_all);
+			x.Write(rage_target);
+			x.Write(scope);
+			x.Write(occasion);
+			x.Write(speed);
+			x.Write(animation_id);
+			x.Write(common_event_id);
+			x.Write(base_damage);
+			x.Write(variance);
+			x.Write(atk_f);
+			x.Write(physical_attack);
+			x.Write(damage_to_mp);
+			x.Write(absorb_damage);
+			x.Write(ignore_defense);
+			RecordIO.WriteArray(x, element_set, v => x.Write(v));
+			RecordIO.WriteArray(x, plus_state_set, v => x.Write(v));
+			RecordIO.WriteArray(x, minus_state_set, v => x.Write(v));
+			x.Write(stun);
 		}
 
 		/// <summary>
@@ -27,22 +66,22 @@ namespace RPG
 		/// </summary>
 		public bool for_opponent {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return Array.IndexOf(for_opponent_array, scope) >= 0; }
 		}
 
 		public bool for_friend {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return Array.IndexOf(for_friend_array, scope) >= 0; }
 		}
 
 		public bool for_dead_friend {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return Array.IndexOf(for_dead_friend_array, scope) >= 0; }
 		}
 
 		public bool for_user {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return scope == 11; }
 		}
 
 		public bool is_summon {
@@ -52,47 +91,47 @@ namespace RPG
 
 		public bool for_one {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return Array.IndexOf(for_one_array, scope) >= 0; }
 		}
 
 		public bool for_two {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return scope == 5; }
 		}
 
 		public bool for_three {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return scope == 6; }
 		}
 
 		public bool for_random {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return Array.IndexOf(for_random_array, scope) >= 0; }
 		}
 
 		public bool for_all {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return Array.IndexOf(for_all_array, scope) >= 0; }
 		}
 
 		public bool dual {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return scope == 3; }
 		}
 
 		public bool need_selection {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return Array.IndexOf(need_selection_array, scope) >= 0; }
 		}
 
 		public bool battle_ok {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return Array.IndexOf(battle_ok_array, occasion) >= 0; }
 		}
 
 		public bool menu_ok {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return Array.IndexOf(menu_ok_array, occasion) >= 0; }
 		}
 
 		public bool for_friend_summon {
@@ -111,6 +150,15 @@ namespace RPG
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static UsableItem() {
+			for_opponent_array = new int[] { 1, 2, 3, 4, 5, 6 };
+			for_friend_array = new int[] { 7, 8, 9, 10, 11 };
+			for_dead_friend_array = new int[] { 9, 10 };
+			for_one_array = new int[] { 1, 3, 4, 7, 9, 11 };
+			for_random_array = new int[] { 4, 5, 6 };
+			for_all_array = new int[] { 2, 8, 10 };
+			need_selection_array = new int[] { 1, 3, 7, 9 };
+			battle_ok_array = new int[] { 0, 1 };
+			menu_ok_array = new int[] { 0, 2 };
 		}
 
 		public int rage_all;

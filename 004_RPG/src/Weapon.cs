@@ -17,10 +17,18 @@ namespace RPG
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public sealed override void binary_write(BinaryWriter x) {
+			base.binary_write(x);
+			x.Write(animation_id);
+			x.Write(ranged_bullet_icon);
+			x.Write(animation_effect ?? "");
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public sealed override void binary_read(BinaryReader x) {
+			base.binary_read(x);
+			animation_id = x.ReadInt32();
+			ranged_bullet_icon = x.ReadInt32();
+			animation_effect = x.ReadString();
 		}
 
 		public int animation_id;

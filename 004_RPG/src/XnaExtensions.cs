@@ -1,6 +1,5 @@
 using Microsoft.Xna.Framework.Graphics;
 using System.Runtime.CompilerServices;
-using PNGmeta;
 
 /// <summary>
 /// Writes a texture to a PNG file created through the given FileManager; the using block disposes
@@ -13,6 +12,6 @@ public static class XnaExtensions
 	{
 		// The file is created before encoding, so a failed encode can leave a partial file behind.
 		using (var file = f.CreateFile(png))
-			sprites.SavePng(file);
+			sprites.SaveAsPng(file, sprites.Width, sprites.Height);
 	}
 }

@@ -56,5 +56,16 @@ namespace Common
 				int.TryParse(array[index], out result);
 			}
 		}
+
+		public static string Language_Code = "";
+
+		/// <summary>
+		/// Keeps the language part of a culture name, e.g. "it-IT" gives "it".
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void Set_Language_Code(string culture)
+		{
+			Language_Code = culture.Split('-')[0];
+		}
 	}
 }

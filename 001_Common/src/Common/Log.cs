@@ -107,13 +107,29 @@ namespace Common
         file_manager = new FileManager_StorageFolder(FileManager_StorageFolder.documents(), true);
       }
       FileManager fileManager = file_manager;
-      long fileSize = fileManager.GetFileSize(file_name);
+      if (fileManager.FileExists(file_name))
+      {
+        long fileSize = fileManager.GetFileSize(file_name);
+        if (fileSize > max_log_size)
+        {
+          fileManager.DeleteFile(file_name);
+        }
+      }
+      Flush();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Close()
     {
       Flush();
+    }
+
+    public float unreportedProgress;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Warn(string format, params object[] args)
+    {
+      log("Warning: " + string.Format(format, args));
     }
   }
 

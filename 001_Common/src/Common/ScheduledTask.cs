@@ -194,6 +194,7 @@ namespace Common
         {
           if (period_seconds > 0)
           {
+            next_launch = Time.systemClock.Now.AddSeconds(period_seconds).UtcDateTime;
             state = State.Looping;
             return;
           }
@@ -203,8 +204,8 @@ namespace Common
           return;
         }
         state = State.Retrying;
-        next_launch = Time.systemClock.Now.AddSeconds(seconds_between_retry).UtcDateTime;
       }
+      next_launch = Time.systemClock.Now.AddSeconds(seconds_between_retry).UtcDateTime;
     }
   }
 }

@@ -264,9 +264,8 @@ namespace JalraDex
 		}
 
 		/// <summary>
-		/// Drains the queue. A vlist found in the meta file is parsed in place. Otherwise a
-		/// download is started and the loop moves on without waiting, so several requests can be in
-		/// flight.
+		/// Drains the queue. A vlist found in the meta file is parsed in place. Otherwise it is
+		/// fetched in the foreground and parsed before the loop moves on.
 		/// </summary>
 		[System.Runtime.CompilerServices.MethodImpl (System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]static void CloudDownloadVlist(string azure_container_name)
 		{
@@ -285,6 +284,10 @@ namespace JalraDex
 				// Completion fires when the queue is empty after a platform finishes.
 				download_vlist_queue.Dequeue();
 
+				// The installed vlist beside the platform's content is the local side of the diff.
+				using (var localVlistStream = Get.ReadStream (next_platform.localPlatformContentPath + next_platform.VListFileName))
+					next_platform.DumpLocalVList (next_platform.localPlatformContentPath + next_platform.VListFileName, localVlistStream);
+
 				Log ("Versions LOCALLY in the meta_file: " +Get.IsMetaFile(next_platform.remoteVlistFilePath ));
 				
 				if(Get.IsMetaFile(next_platform.remoteVlistFilePath))
@@ -297,8 +300,9 @@ namespace JalraDex
 					
 					Log( "Vlist {0} downloaded and now looking for next or...", next_platform.localVlistFilePath );
 					
-					// Parsed before the stream is closed, because DumpLocalVList reads from it.
-					next_platform.DumpLocalVList (next_platform.localVlistFilePath, stream);
+					// Parsed before the stream is closed, because DumpRemoteVList reads from it.
+					stream.Position = 0;
+					next_platform.DumpRemoteVList (next_platform.localVlistFilePath, stream);
 					
 					stream.Close();
 					
@@ -363,7 +367,7 @@ namespace JalraDex
 
 									Log("HELLOURBLY OUTPUT: " + vlistPath);
 									
-									next_platform.DumpLocalVList (next_platform.localVlistFilePath, Get.BorrowStream(vlistPath));
+									next_platform.DumpRemoteVList (next_platform.localVlistFilePath, Get.BorrowStream(vlistPath));
 									
 									var temp = Get.GetString(next_platform.VListFileName);
 									Log ("RETURNING: "+next_platform.platform_id);
@@ -377,16 +381,14 @@ namespace JalraDex
 									Log ("PASSED IN: "+download_vlist_queue.Count);
 									using(var vlistStream = Get.BorrowStream( next_platform.localVlistFilePath ) )
 									{
-										next_platform.DumpLocalVList(next_platform.localVlistFilePath, vlistStream);
+										next_platform.DumpRemoteVList(next_platform.localVlistFilePath, vlistStream);
 									}
 
 									Log ("FETCHED THE '"+_vlm+"' ... '"+file_name
 									     +" usd im final_file_name:'"+ ( _vlm.final_file_name == null ? "" : _vlm.final_file_name ) + "'. Returning with platform_versions "+next_platform.platform_id);
 								}
 								
-								// The first callback to find the queue empty triggers evaluation.
-								// Because the loop has already drained the queue, a fast first
-								// callback can evaluate before later platforms are parsed.
+								// The last platform's callback finds the queue empty and triggers evaluation.
 								if (download_vlist_queue.Count == 0) {
 									Log ("PASSED IN: "+download_vlist_queue.Count);
 									on_vlist_download_completed ();
@@ -394,6 +396,8 @@ namespace JalraDex
 									return;
 								}
 							}
+							else
+								Error = CloudSyncError.NoRemoteVlist;
 						},
 						(float cmp) => completion = (int) Math.Floor (cmp*100f)
 						);
@@ -405,6 +409,7 @@ namespace JalraDex
 			Log ("Versuch");
 
 			EvaluateDownloadSize ();
+			on_versions_aligned ();
 		}
 
 		/// <summary>
@@ -599,9 +604,7 @@ namespace JalraDex
 						Log( "Sleeping... ({0}/{1})", extracted_file_names.Count, Content.zipFilePath.Count );
 
 						Thread.Sleep( 1000 );
-						// 1/6 is integer division and adds 0. The same applies to 1/7 and 1/5
-						// below.
-						log.unreportedProgress += 1/6;						
+						log.unreportedProgress += 1f/6;						
 					}
 				});
 
@@ -618,7 +621,7 @@ namespace JalraDex
 					for (; doDownloadRunning && extracted_file_names.Count < Content.zipFilePath.Count; ) {
 						Log( "Waiting... ({0}/{1})", extracted_file_names.Count, Content.zipFilePath.Count );
 						Thread.Sleep( 1000 );
-						log.unreportedProgress += 1/7;
+						log.unreportedProgress += 1f/7;
 					}
 					// delete the .zip_complete files from the unzipped folder
 					string _tempOutputFolder = Common.File.outputPath + "unzipped/";
@@ -658,7 +661,7 @@ namespace JalraDex
 				{
 					Thread.Sleep( 100 );
 
-					log.unreportedProgress += 1/5;
+					log.unreportedProgress += 1f/5;
 
 					// At most 10 files are started per tick. Each completion callback decrements
 					// filesInProgress.
@@ -670,7 +673,7 @@ namespace JalraDex
 
 						Log("Beginning download of {0}", roamingFile.uri );
 
-						string destination_path = Content != null ? Content.contentPath + roamingFile.uri : contentPath + Path.GetFileName (roamingFile.name);
+						string destination_path = Content != null ? roamingFile.local_uri : contentPath + Path.GetFileName (roamingFile.name);
 
 						if(ZipFilePathEnabled)
 							destination_path = Content != null ? Content.contentPath + roamingFile.name : contentPath + Path.GetFileName (roamingFile.name);
@@ -695,6 +698,7 @@ namespace JalraDex
 
 								if( src_path.Contains( ".zip" ) ) {
 									Log( "QQQ-Extracted: " + destination_path );
+									extracted_file_names.Add( destination_path );
 								}
 							}
 							else {
@@ -717,6 +721,11 @@ namespace JalraDex
 									currentDownloadSize -= roamingFile.length;
 	
 									Log( "PROCESSING download output file {0}...", output_file_name );
+
+									if (ZipFilePathEnabled && output_file_name.EndsWith (BlockBlob.ZIP_EXTENSION)) {
+										Set.UnzipFile (output_file_name, Common.File.outputPath + "unzipped/");
+										extracted_file_names.Add (output_file_name);
+									}
 
 									// Matches the output file to a platform by path containing
 									// that platform's content folder. The first match wins, so

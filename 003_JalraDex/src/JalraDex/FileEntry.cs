@@ -74,5 +74,21 @@ namespace JalraDex
 				              );
 			}
 		}
+
+		/// <summary>
+		/// Fills remoteVlist from a fetched vlist, lengths included.
+		/// </summary>
+		internal void DumpRemoteVList(string remoteVlistFileName, Stream vlistStream)
+		{
+			if (remoteVlist == null)
+				remoteVlist = new VList ();
+			has_remote_vlist = true;
+
+			using( XMLParser xml = new XMLParser( vlistStream ) ) {
+				xml.ReadNodes( remoteVlistFileName, (string name, string uri, string md5, string length)
+				              => remoteVlist.Add (uri, new FileEntry { name = name, uri = uri, md5 = md5, length = int.Parse (length) })
+				              );
+			}
+		}
 	}
 }

@@ -1,0 +1,7 @@
+namespace Azure.BlobHelper
+{
+	public static class BlockBlob
+	{
+		public const string ZIP_EXTENSION = ".zip";
+	}
+}
