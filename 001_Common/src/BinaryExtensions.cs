@@ -73,6 +73,18 @@ public static class BinaryExtensions
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static SDictionary<TKey,TValue> binary_read<TKey,TValue>(this BinaryReader reader, Func<TKey> read_key, Func<TValue> read_value)
+	{
+		var dictionary = new SDictionary<TKey,TValue>();
+		for (int n = reader.ReadInt32(); n > 0; --n)
+		{
+			TKey key = read_key();
+			dictionary[key] = read_value();
+		}
+		return dictionary;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static void binary_write(this long[] array, BinaryWriter writer)
 	{
 		writer.Write(array.Length);

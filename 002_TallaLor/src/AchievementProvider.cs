@@ -12,7 +12,7 @@ namespace TallaLor
     public sealed class AchievementProvider : AchievementProviderBase
     {
         Dictionary<int, string> id_to_apple_identifier;
-        GameCenterManager gameCenterManager = null;
+        GameCenterManager gameCenterManager = new GameCenterManager();
 
         /// <summary>
         /// The game argument is not used. The map starts empty, so lookups throw until entries are
@@ -44,7 +44,7 @@ namespace TallaLor
         {
             get
             {
-                return GameCenterManager.LocalPlayer.IsAuthenticated;
+                return GKLocalPlayer.LocalPlayer.Authenticated;
             }
         }
         /// <summary>
@@ -57,59 +57,29 @@ namespace TallaLor
 			{
 				var identifier = id_to_apple_identifier[achi_id];
 
-				var achi = GameCenterManager.GetAchievementByIdentifier(identifier);
-
-				// Completed achievements are never resubmitted, so progress cannot move backwards.
-				if (achi.IsCompleted) return;
-
-				// This is a 0 to 1 fraction, e.g. steps 3 of max_steps 4 gives 0.75. If max_steps
-				// is 0, the float division yields infinity or NaN instead of throwing.
-				achi.PercentComplete = steps / (float)max_steps;
-				achi.ShowsCompletionBanner = true;
-
-				// The explicit notification fires only on exact equality, so steps above max_steps
-				// show no banner.
-				if (steps == max_steps)
-					GameCenterManager.ShowAchievementCompleteNotificationForAchievement(achi);
-
-				achi.SubmitAchievementAsync();
+				// Game Center counts in percent, e.g. steps 3 of max_steps 4 gives 75. Only rising
+				// progress is reported, so it cannot move backwards.
+				gameCenterManager.submitAchievement(identifier, steps * 100.0 / max_steps, identifier);
 			});
 
         }
-        /// <summary>
-        /// Only completed achievements are reset. Partial progress is left as it is.
-        /// </summary>
         public override void reset_achievements()
         {
-            foreach (var pair in id_to_apple_identifier)
-            {
-                string identifier = pair.Value;
-
-                var achi = GameCenterManager.GetAchievementByIdentifier(identifier);
-                if (!achi.IsCompleted) continue;
-
-                achi.ResetAchievementAsync();
-            }
+            gameCenterManager.resetAchievements();
         }
         /// <summary>
         /// force_login is not read.
         /// </summary>
         public void initGameCenter(bool force_login)
         {
-            gameCenterManager = GameCenterManager.SharedManager;
-
-            // The handler must be attached before Authenticate so the first authentication result
-            // is not missed.
+            // Setting the handler starts the sign-in.
             setAuthenticateHandler();
-
-            GameCenterManager.Authenticate();
         }
         void setAuthenticateHandler(){
-			// Each call adds another handler. Calling initGameCenter repeatedly stacks handlers.
-			GameCenterManager.AuthenticationChanged +=
-			(isAuthenticated, viewController, error) =>
+			GKLocalPlayer.LocalPlayer.AuthenticateHandler =
+			(viewController, error) =>
 			{
-				if (gameCenterManager.ShouldShowAuthenticationController)
+				if (viewController != null)
 				{
 					var baseVC = UIApplication.SharedApplication.KeyWindow.RootViewController;
 					// Presents on top of any controller already shown, because UIKit cannot
@@ -117,8 +87,6 @@ namespace TallaLor
 					var currVC = baseVC.PresentedViewController ?? baseVC;
 					currVC.PresentViewController(viewController, true, null);
 				}
-				else if (GameCenterManager.LocalPlayer.IsAuthenticated)
-					GameCenterManager.RetrieveAchievementMetadataAsync();
 			};
         }
     }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -63,45 +62,45 @@ namespace TallaLor
 		    _LEFT = new List<Object>();
 		    _LEFT.Add(Keys.Left); 
             _LEFT.Add(Keys.A); 
-            _LEFT.Add(GamePad.leftStick); 
-            _LEFT.Add(Sticks.LEFTSTICK);
+            _LEFT.Add(Buttons.LeftThumbstickLeft); 
+            _LEFT.Add(Sticks.LeftStickLeft);
             _LEFT.Add(Sticks.LEFT_BUTTON);
 
 
             _RIGHT = new List<Object>();
             _RIGHT.Add(Keys.Right); 
             _RIGHT.Add(Keys.D); 
-            _RIGHT.Add(GamePad.rightStick); 
-            _RIGHT.Add(Sticks.RIGHTSTICK);
+            _RIGHT.Add(Buttons.LeftThumbstickRight); 
+            _RIGHT.Add(Sticks.LeftStickRight);
             _RIGHT.Add(Sticks.RIGHT_BUTTON);
 
 
             _UP = new List<Object>();
             _UP.Add(Keys.Up); 
             _UP.Add(Keys.W); 
-            _UP.Add(GamePad.upStick); 
-            _UP.Add(Sticks.UPSTICK);
+            _UP.Add(Buttons.LeftThumbstickUp); 
+            _UP.Add(Sticks.LeftStickUp);
             _UP.Add(Sticks.UP_BUTTON);
 
 
             _DOWN = new List<Object>();
             _DOWN.Add(Keys.Down); 
             _DOWN.Add(Keys.S); 
-            _DOWN.Add(GamePad.downStick); 
-            _DOWN.Add(Sticks.DOWNSTICK);
+            _DOWN.Add(Buttons.LeftThumbstickDown); 
+            _DOWN.Add(Sticks.LeftStickDown);
             _DOWN.Add(Sticks.DOWN_BUTTON);
 
 
             _RUN = new List<Object>();
             _RUN.Add(Keys.LeftShift);
             _RUN.Add(Keys.RightShift);
-            _RUN.Add(GamePad.run);
+            _RUN.Add(Buttons.X);
             _RUN.Add(Sticks.LEFT_BUTTON2);
 
             _BACK = new List<Object>();
             // Keys.Subtract and Keys.OemMinus are also in SUBTRACT, and Escape is also in PAUSE,
             // so one key press can satisfy more than one command.
-            _BACK.Add(Keys.Back); _BACK.Add(Keys.Subtract); _BACK.Add(Keys.Escape); _BACK.Add(Sticks.RIGHT_BUTTON2);  _BACK.Add(GamePad.back); _BACK.Add(Keys.OemMinus);
+            _BACK.Add(Keys.Back); _BACK.Add(Keys.Subtract); _BACK.Add(Keys.Escape); _BACK.Add(Sticks.RIGHT_BUTTON2);  _BACK.Add(Buttons.Back); _BACK.Add(Keys.OemMinus);
            
             _ACCEPT = new List<Object>();
             _ACCEPT.Add(Keys.Enter);
@@ -111,12 +110,12 @@ namespace TallaLor
             _HELP = new List<Object>();_HELP.Add(Keys.F1); 
 
             _PAUSE = new List<Object>();
-            _PAUSE.Add(GamePad.start);_PAUSE.Add(Keys.Escape);
+            _PAUSE.Add(Buttons.Start);_PAUSE.Add(Keys.Escape);
 
             // LeftShift is shared with RUN, and UP_BUTTON2 with ADD.
-            _CTRL = new List<Object>(); _CTRL.Add(Keys.LeftShift); _CTRL.Add(GamePad.Y); _CTRL.Add(Sticks.UP_BUTTON2);
+            _CTRL = new List<Object>(); _CTRL.Add(Keys.LeftShift); _CTRL.Add(Buttons.Y); _CTRL.Add(Sticks.UP_BUTTON2);
 
-            _SPACE = new List<Object>(); _SPACE.Add(Keys.Space); _SPACE.Add(Keys.Enter); _SPACE.Add(GamePad.A); _SPACE.Add(Sticks.LEFT_BUTTON);
+            _SPACE = new List<Object>(); _SPACE.Add(Keys.Space); _SPACE.Add(Keys.Enter); _SPACE.Add(Buttons.A); _SPACE.Add(Sticks.LEFT_BUTTON);
 
             _PAGELEFT = new List<Object>(); _PAGELEFT.Add(Keys.PageUp); 
 

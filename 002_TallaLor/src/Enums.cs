@@ -36,11 +36,25 @@ namespace TallaLor
 		Draw,
 	}
 
-	public enum DrawContext
+	/// <summary>
+	/// What the frame is drawn into: Menu, Map or Null (none). Reset leaves the current one;
+	/// ForceScreenDrawContext also points drawing back at the screen.
+	/// </summary>
+	public sealed class DrawContext
 	{
-		Menu,
-		Map,
-		Null,
+		public static readonly DrawContext Menu = new DrawContext(), Map = new DrawContext(), Null = new DrawContext();
+		public static DrawContext Current = Null;
+
+		public static void Reset()
+		{
+			Current = Null;
+		}
+
+		public static void ForceScreenDrawContext()
+		{
+			Reset();
+			Game1.Instance1.GraphicsDevice.SetRenderTarget(null);
+		}
 	}
 
 	/// <summary>
@@ -80,12 +94,16 @@ namespace TallaLor
 	{
 		Uniform,
 		Curves,
+		FOLLOW_PARENT,
+		SURROUND,
 	}
 
 	internal enum PositionType
 	{
 		Relative,
 		Absolute,
+		TOP,
+		WALK,
 	}
 
 	public enum Scene_Type
@@ -94,6 +112,18 @@ namespace TallaLor
 		Battle,
 		Shop,
 		Menu,
+		BATTLE = Battle,
+		LADDER,
+		SWITCH,
+		THREE_OPP_SELECTION,
+		TITLE,
+		CHAT,
+		CREDITS,
+		File,
+		Gameover,
+		Log,
+		NULL,
+		D2_NewVictory,
 	}
 
 	public enum Screen_Type
@@ -102,6 +132,14 @@ namespace TallaLor
 		MenuScreen,
 		GamePlayScreen,
 		FullResolution,
+		MENU,
+		CHAT,
+		Codex,
+		FullMenu,
+		SaveLoad,
+		World,
+		SCREEN_UP,
+		SCREEN_DOWN,
 	}
 
 	public enum SpecialEffect
@@ -129,6 +167,13 @@ namespace TallaLor
 		RightStickResting,
 		RightStickActive,
 		False,
+		LEFT_BUTTON,
+		RIGHT_BUTTON,
+		UP_BUTTON,
+		DOWN_BUTTON,
+		LEFT_BUTTON2,
+		RIGHT_BUTTON2,
+		UP_BUTTON2,
 	}
 
 	public enum TransitionBehaviour
@@ -142,6 +187,7 @@ namespace TallaLor
 		topright,
 		bottomright,
 		bottomleft,
+		Normal,
 	}
 
 	public enum Unit_Type
@@ -151,6 +197,11 @@ namespace TallaLor
 		Local_Unit,
 		Remote_Unit,
 		Custom,
+	}
+
+	public enum Patch_Type
+	{
+		poptype,
 	}
 
 	public delegate void dealDamageDelegate(Game_Battler battler);

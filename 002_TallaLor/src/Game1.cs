@@ -268,7 +268,7 @@ namespace TallaLor {
             uiThreadActions.Enqueue(action);
         }
 
-		protected override void OnExiting(object sender, EventArgs args) {
+		protected override void OnExiting(object sender, ExitingEventArgs args) {
 
 			Globals.game_strings.Cleanup();
 

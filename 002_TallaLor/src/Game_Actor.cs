@@ -313,7 +313,7 @@ namespace TallaLor
         {
             get
             {
-                return Scene.Map.game_classes[_class_id];
+                return Globals.game_classes[_class_id];
             }
         }
 
@@ -427,11 +427,11 @@ namespace TallaLor
             get
             {
                 // Get maximum level
-                int n = Scene.Map.max_level;
+                int n = max_level;
                 // Get next level EXP
                 if (this._level + 1 == RPG.Rest.exp_table.Length)
                 {
-                    // At the last table level, dashes show only at the map's maximum level.
+                    // At the last table level, dashes show only at the maximum level.
                     return n == this._level ? "-------" : Utils.format_thousand_comma(this.next_exp() - this.exp);
                 }
                 int n2 = RPG.Rest.exp_table[this._level + 1];
@@ -787,7 +787,7 @@ namespace TallaLor
                 // Returns the stored list itself, so every read also adds the class and equipment
                 // skills to it.
                 List<int> list = (List<int>)primitive_list.First(x => x is List<int>);
-                Game_Class gc = Scene.Map.game_classes[_class_id];
+                Game_Class gc = Globals.game_classes[_class_id];
                 RPG.Rest rest = this[RPG.Actor.PARAMETER_REST];
                 #region/* Determine skills to learn */
                 // Acquire class info
@@ -889,7 +889,7 @@ namespace TallaLor
                                             else
                                             {
                                                 // Acquires the current map ID.
-                                                chang.param[2] = Scene.Map.map_id;
+                                                chang.param[2] = Globals.game_map._map_id;
                                                 if (chang._field == game_party.location)
                                                     // Add learnable skill
                                                     list.Add(chang.param[1]);
@@ -1101,7 +1101,7 @@ namespace TallaLor
             // Only actor 71 plays an extra sound, its pitch scaled by the party index.
             if (actor_id == 71)
             {
-                Scene.SE.play("Collapse(Waiting)", (index + 1) * 0.53);
+                new RPG.AudioFile("Collapse(Waiting)", 100, (int)((index + 1) * 53)).play();
             }
         }
         #endregion

@@ -216,17 +216,17 @@ namespace TallaLor {
     public int screen_x {
       // real_x/4 gives 32 pixels per tile before ConvertSize. For example, real_x 384 with
       // display_x 0 gives 96+16+12 = 124.
-      get { return Communicate.ConvertSize(real_x / 4 + 16 - Global.game_map.display_x / 8 + 12); }
+      get { return Communicate.ConvertSize(real_x / 4 + 16 - Globals.game_map.display_x / 8 + 12); }
     }
     public virtual int screen_y {
       get {
         // The base is the foot position. A jump only subtracts lift from it, so the shadow tile
         // stays the same.
-        int n = Communicate.ConvertSize(real_y / 4 + 32 - Global.game_map.display_y / 8 + 19);
+        int n = Communicate.ConvertSize(real_y / 4 + 32 - Globals.game_map.display_y / 8 + 19);
         // if jumping, add in jump height
         if (jumping) {
-          int xfactor = (x * 128 - Global.game_map.display_x) / 32;
-          int yfactor = (y * 128 - Global.game_map.display_y) / 32;
+          int xfactor = (x * 128 - Globals.game_map.display_x) / 32;
+          int yfactor = (y * 128 - Globals.game_map.display_y) / 32;
           int deltaxsq = xfactor * xfactor;
           int deltaysq = yfactor * yfactor;
           int jump_peaksq = jump_peak * jump_peak;
@@ -246,7 +246,7 @@ namespace TallaLor {
       get {
         // Only priority 1 looks at through and terrain. Other priorities take the map's table
         // entry as is.
-        int n = Global.game_map.priorities[priority_type];
+        int n = Globals.game_map.priorities[priority_type];
         if (priority_type != 1) {
           return n;
         }
@@ -254,8 +254,8 @@ namespace TallaLor {
           return 0;
         }
         // Double-decker terrain under the character pushes it into the upper draw band.
-        if (Global.game_map.terrain_tag(real_x / 128, real_y / 128) >= Game_Map.Double_decker_tile_min) {
-          return 2 << Global.DOUBLE_DECKER_BIT;
+        if (Globals.game_map.terrain_tag(real_x / 128, real_y / 128) >= Game_Map.Double_decker_tile_min) {
+          return 2 << Globals.DOUBLE_DECKER_BIT;
         } else {
           return n;
         }
@@ -307,7 +307,7 @@ namespace TallaLor {
     }
     public void update_move() {
       // Per frame travel is 2^speed·128 / GAMERATE. Speed 4 gives 2048/GAMERATE units.
-      int distance = (int)(Math.Pow(2, move_speed) * 128.0) / Global.GAMERATE;
+      int distance = (int)(Math.Pow(2, move_speed) * 128.0) / Globals.GAMERATE;
       if (this.deltaZ > 0) {
         distance *= 2; // moving while jumping goes fast
       }
@@ -391,7 +391,7 @@ namespace TallaLor {
     public void move_type_random() {
       // Results 0–1 take a random step, 2 moves forward, and 3 turns. Other results leave the
       // character idle this time.
-      switch (Global.rand(6)) {
+      switch (Globals.rangen.Next(6)) {
       case 0:
       case 1:
         move_random();
@@ -411,7 +411,7 @@ namespace TallaLor {
       // and nothing happens.
       var sz = Math.Abs(sx) + Math.Abs(sy);
       if (sz >= 8) {
-        switch (Global.rand(6)) {
+        switch (Globals.rangen.Next(6)) {
         case 0:
         case 1:
           move_random();
@@ -426,11 +426,11 @@ namespace TallaLor {
       } else if (sz > 0) {
         int k;
         k = 40 - sz;
-        if (Global.rand(k) > 7) {
+        if (Globals.rangen.Next(k) > 7) {
           move_toward_player();
           return;
         }
-        switch (Global.rand(6)) {
+        switch (Globals.rangen.Next(6)) {
         case 0:
         case 1:
           move_random();
@@ -648,13 +648,13 @@ namespace TallaLor {
         // The result is in 1/128 tile units and is positive when the character is right of the
         // player. On a horizontally looping map it takes the shorter way round. For example, width
         // 20 with a gap of 15 tiles: 1920 exceeds 1280, so the result is 1920 − 2560 = −640.
-        int sx = (x - Global.game_player.x) * 128;
-        if (Global.game_map.HorizontalLoop) {
-          if (Math.Abs(sx) > Global.game_map.width * 128 / 2) {
+        int sx = (x - Globals.game_player.x) * 128;
+        if (Globals.game_map.HorizontalLoop) {
+          if (Math.Abs(sx) > Globals.game_map.width * 128 / 2) {
             if (sx > 0) {
-              sx -= Global.game_map.width * 128;
+              sx -= Globals.game_map.width * 128;
             } else {
-              sx += Global.game_map.width * 128;
+              sx += Globals.game_map.width * 128;
             }
           }
         }
@@ -665,13 +665,13 @@ namespace TallaLor {
       get {
         // Same as distance_x_from_player, on the vertical axis. Positive means the character is
         // below the player.
-        int sy = (y - Global.game_player.y) * 128;
-        if (Global.game_map.VerticalLoop) {
-          if (Math.Abs(sy) > Global.game_map.height * 128 / 2) {
+        int sy = (y - Globals.game_player.y) * 128;
+        if (Globals.game_map.VerticalLoop) {
+          if (Math.Abs(sy) > Globals.game_map.height * 128 / 2) {
             if (sy > 0) {
-              sy -= Global.game_map.height * 128;
+              sy -= Globals.game_map.height * 128;
             } else {
-              sy += Global.game_map.height * 128;
+              sy += Globals.game_map.height * 128;
             }
           }
         }
@@ -693,7 +693,7 @@ namespace TallaLor {
         }
         return;
       }
-      if (y == Global.game_map.height && Global.game_map.VerticalLoop) {
+      if (y == Globals.game_map.height && Globals.game_map.VerticalLoop) {
         return;
       }
       if (passable(x, y, 2)) {
@@ -715,7 +715,7 @@ namespace TallaLor {
         }
         return;
       }
-      if (x == 0 && Global.game_map.HorizontalLoop) {
+      if (x == 0 && Globals.game_map.HorizontalLoop) {
         return;
       }
       if (passable(x, y, 4)) {
@@ -737,7 +737,7 @@ namespace TallaLor {
         }
         return;
       }
-      if (x == Global.game_map.width && Global.game_map.HorizontalLoop) {
+      if (x == Globals.game_map.width && Globals.game_map.HorizontalLoop) {
         return;
       }
       if (passable(x, y, 6)) {
@@ -759,7 +759,7 @@ namespace TallaLor {
         }
         return;
       }
-      if (y == 0 && Global.game_map.VerticalLoop) {
+      if (y == 0 && Globals.game_map.VerticalLoop) {
         return;
       }
       if (passable(x, y, 8)) {
@@ -774,7 +774,7 @@ namespace TallaLor {
     public virtual void move_lower_left() {
       // A diagonal step succeeds if either of its two straight directions is passable. The real
       // position is then offset by 4 units toward the open side.
-      if (x == 0 && !Global.game_map.HorizontalLoop || y == Global.game_map.height && Global.game_map.VerticalLoop) {
+      if (x == 0 && !Globals.game_map.HorizontalLoop || y == Globals.game_map.height && Globals.game_map.VerticalLoop) {
         return;
       }
       if (passable(x, y, 2) || passable(x, y, 4)) {
@@ -798,7 +798,7 @@ namespace TallaLor {
       }
     }
     public virtual void move_lower_right() {
-      if (x == Global.game_map.width - 1 && !Global.game_map.HorizontalLoop || y == Global.game_map.height && Global.game_map.VerticalLoop) {
+      if (x == Globals.game_map.width - 1 && !Globals.game_map.HorizontalLoop || y == Globals.game_map.height && Globals.game_map.VerticalLoop) {
         return;
       }
       if (passable(x, y, 2) || passable(x, y, 6)) {
@@ -820,7 +820,7 @@ namespace TallaLor {
       }
     }
     public virtual void move_upper_left() {
-      if (x == 0 && !Global.game_map.HorizontalLoop || y == 0 && Global.game_map.VerticalLoop) {
+      if (x == 0 && !Globals.game_map.HorizontalLoop || y == 0 && Globals.game_map.VerticalLoop) {
         return;
       }
       if (passable(x, y, 4) || passable(x, y, 8)) {
@@ -842,7 +842,7 @@ namespace TallaLor {
       }
     }
     public virtual void move_upper_right() {
-      if (x == Global.game_map.width && !Global.game_map.HorizontalLoop || y == 0 && Global.game_map.VerticalLoop) {
+      if (x == Globals.game_map.width && !Globals.game_map.HorizontalLoop || y == 0 && Globals.game_map.VerticalLoop) {
         return;
       }
       if (passable(x, y, 6) || passable(x, y, 8)) {
@@ -864,7 +864,7 @@ namespace TallaLor {
       }
     }
     public void move_random() {
-      switch (Global.rand(4)) {
+      switch (Globals.rangen.Next(4)) {
       case 0:
         move_down(false);
         break;
@@ -891,8 +891,8 @@ namespace TallaLor {
       }
       var abs_sx = Math.Abs(sx);
       var abs_sy = Math.Abs(sy);
-      if (abs_sx > abs_sy || sy == 0 && !Global.game_map.VerticalLoop || sx == 0 && Global.game_map.HorizontalLoop) {
-        switch (Global.rand(2)) {
+      if (abs_sx > abs_sy || sy == 0 && !Globals.game_map.VerticalLoop || sx == 0 && Globals.game_map.HorizontalLoop) {
+        switch (Globals.rangen.Next(2)) {
         case 0:
           if (sx > 0) {
             move_left();
@@ -917,7 +917,7 @@ namespace TallaLor {
           break;
         }
       } else {
-        switch (Global.rand(2)) {
+        switch (Globals.rangen.Next(2)) {
         case 0:
           if (sy > 0) {
             move_up();
@@ -952,8 +952,8 @@ namespace TallaLor {
       }
       var abs_sx = Math.Abs(sx);
       var abs_sy = Math.Abs(sy);
-      if (abs_sx > abs_sy || sy == 0 && !Global.game_map.VerticalLoop || sx == 0 && Global.game_map.HorizontalLoop) {
-        switch (Global.rand(2)) {
+      if (abs_sx > abs_sy || sy == 0 && !Globals.game_map.VerticalLoop || sx == 0 && Globals.game_map.HorizontalLoop) {
+        switch (Globals.rangen.Next(2)) {
         case 0:
           if (sx > 0) {
             move_right();
@@ -976,7 +976,7 @@ namespace TallaLor {
           break;
         }
       } else {
-        switch (Global.rand(2)) {
+        switch (Globals.rangen.Next(2)) {
         case 0:
           if (sy > 0) {
             move_down();
@@ -1123,7 +1123,7 @@ namespace TallaLor {
       }
     }
     public void turn_right_or_left_90() {
-      switch (Global.rand(2)) {
+      switch (Globals.rangen.Next(2)) {
       case 0:
         turn_right_90();
         break;
@@ -1133,7 +1133,7 @@ namespace TallaLor {
       }
     }
     public void turn_random() {
-      switch (Global.rand(4)) {
+      switch (Globals.rangen.Next(4)) {
       case 0:
         turn_up();
         break;
@@ -1206,7 +1206,7 @@ namespace TallaLor {
       original_pattern = pattern;
       anime_count = 0;
       RPG.System system = Database.system_data.GetData();
-      Global.Game_System.refresh_shadow_graphic(system);
+      Globals.game_system.refresh_shadow_graphic(system);
     }
     /// <summary>
     /// Fields must be read in exactly the order binary_write writes them. through is stored twice,

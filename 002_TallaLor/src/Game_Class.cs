@@ -161,11 +161,11 @@ namespace TallaLor
 
         public void setup(int i)
         {
-            weapon_id = RPG.Data.Actor.getStartingValues(Global.game_system.checkPlayerProgress()).weapon;
-            armor1_id = RPG.Data.Actor.getStartingValues(Global.game_system.checkPlayerProgress()).head;
-            armor2_id = RPG.Data.Actor.getStartingValues(Global.game_system.checkPlayerProgress()).body;
-            armor3_id = RPG.Data.Actor.getStartingValues(Global.game_system.checkPlayerProgress()).arms;
-            armor4_id = RPG.Data.Actor.getStartingValues(Global.game_system.checkPlayerProgress()).misc;
+            weapon_id = RPG.Data.Actor.getStartingValues(Globals.game_system.checkPlayerProgress()).weapon;
+            armor1_id = RPG.Data.Actor.getStartingValues(Globals.game_system.checkPlayerProgress()).head;
+            armor2_id = RPG.Data.Actor.getStartingValues(Globals.game_system.checkPlayerProgress()).body;
+            armor3_id = RPG.Data.Actor.getStartingValues(Globals.game_system.checkPlayerProgress()).arms;
+            armor4_id = RPG.Data.Actor.getStartingValues(Globals.game_system.checkPlayerProgress()).misc;
         }
 
         /// <summary>
@@ -243,8 +243,8 @@ namespace TallaLor
             {
                 if (up)
                 {
-                    Global.exp_gained += actor.max_active_qliphoth();
-                    if (Global.debugging)
+                    Globals.exp_gained += actor.max_active_qliphoth();
+                    if (Program.Debugging)
                     {
                         actor.level_up();
                         actor.learn_skills();
@@ -285,7 +285,7 @@ namespace TallaLor
         /// </summary>
         internal void equip_skill(int i, int v, Slot.Type p)
         {
-            Game_Actor game_actor = Global.actors[i];
+            Game_Actor game_actor = Globals.game_actors[i];
             if (v == 0)
             {
                 add_Skill(all_slots.Where((x) => x.type == p && x.unlocked && x.skill != 0).Select((x) => x.skill));
@@ -324,7 +324,7 @@ namespace TallaLor
             else
             {
                 Slot empty_slot = all_slots.FirstOrDefault(x => x.unlocked && x.skill == 0 && x.type == p);
-                if (Global.Static.tutorial_mode && (v == 5 || v == 6))
+                if (Globals.tutorial_mode && (v == 5 || v == 6))
                 {
                     foreach (Slot u in all_slots)
                     {
@@ -348,13 +348,13 @@ namespace TallaLor
 
                 // Equipping needs enough qliphoth to cover the cost of the saved skills plus this
                 // one, minus what the actor already has active.
-                if (Global.MainActor.qliphoth_power < Game_Actor.skillListQliphothCost(SceneManager.Scene.saveSkills() as List<int>) + RPG.Data.Skill.list[v].Qliphoth_cost - Global.actors[i].active_qliphoth())
+                if (Globals.game_actors[Globals.game_party.actors[0]].qliphoth_power < Game_Actor.skillListQliphothCost(Globals.scene.saveSkills() as List<int>) + RPG.Data.Skill.list[v].Qliphoth_cost - Globals.game_actors[i].active_qliphoth())
                 {
                     Popup.currentPopups += -1;
                     OtherLog.input(actor, "learn_skill", 0, new KeyValuePair<int, int>[] { new KeyValuePair<int, int>(0, v) });
                     Popup.list_with_priority.Insert(Popup.list_with_priority.Count, Popup.random_miss_message(Popup.messages.Miss_qliphoth));
-                    if (Global.Static.tutorial_mode && (RPG.Data.Skill.list[v].Type == 8))
-                        Global.game_system.riches_activeneeded[Global.game_system.riches_bought == 0 ? 0 : 1] = true;
+                    if (Globals.tutorial_mode && (RPG.Data.Skill.list[v].Type == 8))
+                        Globals.game_system.riches_activeneeded[Globals.game_system.riches_bought == 0 ? 0 : 1] = true;
                     return;
                 }
 
@@ -369,8 +369,8 @@ namespace TallaLor
                 Popup.currentPopups += -1;
                 OtherLog.input(actor, "learn_skill", 1, new KeyValuePair<int, int>[] { new KeyValuePair<int, int>(0, v) });
                 Popup.list_with_priority.Insert(Popup.list_with_priority.Count, Popup.random_hit_message(Popup.messages.Hit_skill));
-                if (Global.Static.tutorial_mode && (RPG.Data.Skill.list[v].Type == 8))
-                    Global.game_system.riches_activeneeded[Global.game_system.riches_bought == 0 ? 0 : 1] = true;
+                if (Globals.tutorial_mode && (RPG.Data.Skill.list[v].Type == 8))
+                    Globals.game_system.riches_activeneeded[Globals.game_system.riches_bought == 0 ? 0 : 1] = true;
 
             }
         }
@@ -449,7 +449,7 @@ namespace TallaLor
             get
             {
                 // The class ID doubles as the index into the actor list.
-                return Global.actors[class_id];
+                return Globals.game_actors[class_id];
             }
         }
 

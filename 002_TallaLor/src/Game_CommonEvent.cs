@@ -21,7 +21,7 @@ namespace TallaLor {
     /// switch off drops it.
     /// </summary>
     public void refresh() {
-      if (trigger == 2 && Global.Game_Switches[switch_id]) {
+      if (trigger == 2 && Globals.game_switches[switch_id]) {
         if (interpreter == null) {
           interpreter = new Game_Interpreter();
         }

@@ -179,7 +179,7 @@ namespace TallaLor
                 // taken from the event at troop_member_index + 1. For example r = 0.5 and ratio
                 // 0.2 give 1.1 times the base.
                 if (enemy.randomize_throw_over)
-                    return (int)((1.0f + Global.game_map.events[troop_member_index + 1].randomer_between_neglative1and1 * enemy.Basic.ratio_no_in_party) * base.base_maxhp);
+                    return (int)((1.0f + Globals.game_map.events[troop_member_index + 1].randomer_between_neglative1and1 * enemy.Basic.ratio_no_in_party) * base.base_maxhp);
                 else
                     return (int)((enemy.Parameter.HpMod + 4 + (4 * enemy.Basic.level)) / 4.0f * (2 * enemy.Basic.basic));
             }
@@ -189,7 +189,7 @@ namespace TallaLor
             get
             {
                 if (enemy.randomize_throw_over)
-                    return (int)((1.0f + Global.game_map.events[troop_member_index + 1].randomer_between_neglative1and1 * enemy.Basic.ratio_no_in_party) * base.base_maxmp);
+                    return (int)((1.0f + Globals.game_map.events[troop_member_index + 1].randomer_between_neglative1and1 * enemy.Basic.ratio_no_in_party) * base.base_maxmp);
                 else
                     return (int)((enemy.Parameter.MpMod + 4 + (4 * enemy.Basic.level)) / 4.0f * (2 * enemy.Basic.basic));
             }
@@ -212,7 +212,7 @@ namespace TallaLor
         {
             // Threat rises by 120 instead of 100 when the party has the element of the fourth
             // trait.
-            add_hate(b.troop_member_index, Global.PartyHaveElement((int)enemy.Traits[3].dataID) ? 120 : 100);
+            add_hate(b.troop_member_index, Globals.PartyHaveElement((int)enemy.Traits[3].dataID) ? 120 : 100);
         }
         /// <summary>
         /// Threat is stored divided by 100, so it is scaled back up before v is added.
@@ -255,7 +255,7 @@ namespace TallaLor
             bool extra = false;
             for (int g = i; g < 7; g++)
             {
-                if (Global.battle_scene.battlers[g + Global.battle_scene.allies_count] != null && Global.battle_scene.battlers[g].dead)
+                if (Globals.game_party.battlers[g + Game_Party.MAX_MEMBERS] != null && Globals.game_party.battlers[g].dead)
                 {
                     if (g == 4)
                         extra = check = true;
@@ -267,7 +267,7 @@ namespace TallaLor
             {
                 for (int g = 0; g < i; g++)
                 {
-                    if (Global.battle_scene.battlers[g + Global.battle_scene.allies_count] != null && Global.battle_scene.battlers[g].dead)
+                    if (Globals.game_party.battlers[g + Game_Party.MAX_MEMBERS] != null && Globals.game_party.battlers[g].dead)
                     {
                         hate[g] = 0;
                     }

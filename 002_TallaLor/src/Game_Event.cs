@@ -15,6 +15,7 @@ namespace TallaLor {
     private int last_triggered_event_id;
     public bool controlledByPlayer;
     public bool is_user_created;
+    public IList<EventCommand> list;
     public Game_Event() {
       selfSwitches = new bool[] { false, false, false, false };
       is_user_created = false;
@@ -28,7 +29,7 @@ namespace TallaLor {
       controlledByPlayer = false;
       is_user_created = false;
       selfSwitches = new bool[] { false, false, false, false };
-      Global.EventThreads.Add(null); //make place for thread later
+      Globals.EventThreads.Add(null); //make place for thread later
     }
     /// <summary>
     /// After the base fields, an event with the same id in map_events hands over its interpreter,
@@ -47,8 +48,8 @@ namespace TallaLor {
       list.Add(b.ReadBoolean());
       selfSwitches = list.ToArray();
       is_user_created = b.ReadBoolean();
-      if (Global.Game_Temp.map_events.ContainsKey(id) && Global.Game_Temp.map_events[id].interpreter != null) {
-        interpreter = Global.Game_Temp.map_events[id].interpreter;
+      if (Globals.game_temp.map_events.ContainsKey(id) && Globals.game_temp.map_events[id].interpreter != null) {
+        interpreter = Globals.game_temp.map_events[id].interpreter;
       }
     }
     /// <summary>
@@ -220,13 +221,13 @@ namespace TallaLor {
       if (erased == true) {
         new_page = false;
       }
-      if (switches[0] && Global.Game_Switches[switches[0]] == false) {
+      if (switches[0] && Globals.game_switches[switches[0]] == false) {
         new_page = false;
       }
-      if (switches[1] && Global.Game_Switches[switches[1]] == false) {
+      if (switches[1] && Globals.game_switches[switches[1]] == false) {
         new_page = false;
       }
-      if (switches[2] && Global.Game_Variables[switches[2]] > Global.Game_Variables[switches[3]]) {
+      if (switches[2] && Globals.game_variables[switches[2]] > Globals.game_variables[switches[3]]) {
         new_page = false;
       }
       if (switches[4] && !new_page) {
@@ -237,8 +238,8 @@ namespace TallaLor {
         if (erased == false) {
           // An event more than 20 tiles past, or more than 4 tiles before, the display origin is
           // marked erased.
-          var x_off = x - Global.game_map.display_x / 128;
-          var y_off = y - Global.game_map.display_y / 128;
+          var x_off = x - Globals.game_map.display_x / 128;
+          var y_off = y - Globals.game_map.display_y / 128;
           if (x_off > 20 || x_off < -4 || y_off > 20 || y_off < -4) {
             erased = true;
           }
@@ -251,8 +252,8 @@ namespace TallaLor {
         setup(pages[g]);
         if (trigger == 4) {
           //not valid to start parallel process events before update
-          if (!Global.battle && Global.game_map.interpreter.index >= 0) {
-            if (!Global.game_map.interpreter.isParallelProcessRunning(id, map_id)) {
+          if (!Globals.game_temp.in_battle && Globals.game_map.interpreter.index >= 0) {
+            if (!Globals.game_map.interpreter.isParallelProcessRunning(id, map_id)) {
               starting = true;
             }
           }

@@ -57,11 +57,11 @@ namespace TallaLor
 
         public void refresh()
         {
-            cloned_event = Global.game_map.events[cloned_id];
+            Globals.game_map.events.TryGetValue(cloned_id, out cloned_event);
             if (cloned_event == null)
             {
                 // Archived events are matched by the ID of their source event.
-                Game_Event eventClone = Global.game_system.archived_events.FirstOrDefault(e => e.original_event == cloned_id);
+                Game_Event eventClone = Globals.game_system.archived_events.FirstOrDefault(e => e.original_event == cloned_id);
 
                 if (eventClone == null)
                 {
@@ -72,7 +72,7 @@ namespace TallaLor
                 }
                 else
                 {
-                    Global.game_map.events[eventClone.id] = eventClone;
+                    Globals.game_map.events[eventClone.id] = eventClone;
                     cloned_event = eventClone;
                 }
 

@@ -42,7 +42,7 @@ namespace TallaLor {
     /// nothing.
     /// </summary>
     protected void setup() {
-      var actor = Global.game_party.members[this._actor];
+      var actor = Globals.game_party.members[this._actor];
       if (actor.IsReal) {
         this.character_name = actor.character_name;
         this.character_index = actor.character_index;
@@ -53,7 +53,7 @@ namespace TallaLor {
     }
     public sealed override int screen_z {
       // Followers always draw 3 above their priority band.
-      get { return 3 + Global.game_map.priorities[this.priority_type]; }
+      get { return 3 + Globals.game_map.priorities[this.priority_type]; }
     }
     public sealed override int screen_y {
       get {

@@ -118,7 +118,7 @@ namespace TallaLor
 
                 new_data = !File.Exists(rec_dir + "/" + temp);
 
-                append_writer = SceneManager.Scene.createBinaryWriter(true, rec_dir + "/" + temp);
+                append_writer = new BinaryWriter(File.Open(rec_dir + "/" + temp, FileMode.Append));
                 if (new_data)
                     save_state();
 
@@ -135,7 +135,7 @@ namespace TallaLor
 
         private void renameTempFiles()
         {
-            foreach (string file in Directory.GetFiles(Global.userfiles_path + "Recordings"))
+            foreach (string file in Directory.GetFiles(FileManager.DocumentsPath + "Recordings"))
             {
                 if (file.Contains(".dsr~"))
                 {
@@ -159,12 +159,16 @@ namespace TallaLor
                 {
                     string complete_name = selected_recording_name.Substring(selected_recording_name.IndexOf('!') + 1);
 
-                    replaying_frames = new Queue<Recorded_Frame>(SceneManager.Scene.readBinaryObject(rec_dir + "/" + complete_name + ".dsr", n => n.ReadInt64()));
+                    replaying_frames = new Queue<Recorded_Frame>();
+                    using (BinaryReader reader = new BinaryReader(File.OpenRead(rec_dir + "/" + complete_name + ".dsr")))
+                        binary_read(reader);
                     game_restore_state(rec_dir + "/" + complete_name + ".dsr");
                 }
                 else
                 {
-                    replaying_frames = new Queue<Recorded_Frame>(SceneManager.Scene.readBinaryObject(rec_dir + "/" + selected_recording_name + ".dsr", n => n.ReadInt64()));
+                    replaying_frames = new Queue<Recorded_Frame>();
+                    using (BinaryReader reader = new BinaryReader(File.OpenRead(rec_dir + "/" + selected_recording_name + ".dsr")))
+                        binary_read(reader);
                     game_restore_state(rec_dir + "/" + selected_recording_name + ".dsr");
                 }
             }
@@ -237,7 +241,7 @@ namespace TallaLor
                     InputHelper.overrided_input = !f.input.Equals(0) ? f.input : InputHelper.overrided_input;
 
                     for (int i = 0; i < incidence; i++)
-                        SceneManager.Scene.Update();
+                        Globals.scene.Update();
                 }
             }
             if(is_recording)
@@ -276,7 +280,7 @@ namespace TallaLor
             }
         }
 
-        public static string rec_dir { get { return Global.userfiles_path + "Recordings"; } }
+        public static string rec_dir { get { return FileManager.DocumentsPath + "Recordings"; } }
         public bool is_recording { private get { return this._is_recording; } set { this._is_recording = value; } }
         public bool is_replaying { private get { return this._is_replaying; } set { this._is_replaying = value; } }
         internal void Draw()

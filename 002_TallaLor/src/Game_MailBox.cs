@@ -69,7 +69,7 @@ namespace TallaLor
 		internal void parse_messages_list(ProcedureData b, ProcedureNodeCallback d)
 		{
 			RPGData.MessagesDownloadedEventArgs args = new MessagesDownloadedEventArgs();
-			args.FillMessages (b, SceneManager.scene.battle_procedure_cancel_requested);
+			args.FillMessages (b, Globals.scene.battle_procedure_cancel_requested);
 
 			// The server may send the same id more than once, and only the first copy of each id
 			// is used.
@@ -103,7 +103,7 @@ namespace TallaLor
 		private void showMailInInstantWindow(Net_Mail b)
 		{
 			// No popup is shown while the startup screens are in progress.
-			if(SceneManager.previousScene is TallaLor.Scene_StartupBase)
+			if(Globals.previous_scene is TallaLor.Scene_StartupBase)
 			{
 				return;
 			}
@@ -120,12 +120,12 @@ namespace TallaLor
 			instantMessaggeWindow = new Window_InstantMessage(GameTexts.MESSAGE_NEW, new Window_Base(0,0,1,1));
 			instantMessaggeWindow.onAccept += new Window_TextInput.VoidFuncHandler((d) =>
 					{
-						SceneManager.scene.full_process_has_terminated = true;
-						SceneManager.call(new Scene_Messages(), null); 
+						Globals.scene.full_process_has_terminated = true;
+						Globals.scene_stack_push(new Scene_Messages()); 
 					});
 			instantMessaggeWindow.change_heading_text_options(b.sender_DN);
 			instantMessaggeWindow.change_MAIN_text_options(b.subject);
-			SceneManager.scene.scenes_which_can_interrupt_initialization.Add(SceneManager.scene as Scene_Base); 
+			Globals.scene.scenes_which_can_interrupt_initialization.Add(Globals.scene as Scene_Base); 
 		}
 		
 		internal void SendMail(Net_Mail b, Action<string> d)

@@ -99,7 +99,7 @@ namespace TallaLor
         /// <summary>
         /// Applies the window style at once, so loading a save changes the window as a side effect.
         /// </summary>
-        public bool Fullscreen { set { _fullscreen = value; Flags.Set(Flags.K_POKEDEX_UPDATED); Graphics.ApplyWindowStyle(); } }
+        public bool Fullscreen { set { _fullscreen = value; Flags.Set(Flags.K_POKEDEX_UPDATED); if (value) Globals.goFullScreen(); else Globals.goWindowed(); } }
         #region Hard Coding Color Fix Methods
 
         public Microsoft.Xna.Framework.Color Fontc { get { return _font; } }
@@ -148,17 +148,12 @@ namespace TallaLor
 
         #region Apply to the Game Visual
         /// <summary>
-        /// Copies the chosen colours into the shared Buttons settings; call this after loading or
-        /// changing options for them to show on screen.
+        /// Applies the volumes; call this after loading options. The colours are read from Fontc,
+        /// Borderc, HiGradientc and LowGradientc.
         /// </summary>
         internal void apply()
         {
-            SoundPlayer.defaultPan_set = SoundPlayer.defaultPan.set;
             applyVolumes();
-            TallaLor.Buttons.Font = Fontc;
-            TallaLor.Buttons.Border = Borderc;
-            TallaLor.Buttons.HiGradient = HiGradientc;
-            TallaLor.Buttons.LowGradient = LowGradientc;
         }
         #endregion
 
@@ -196,10 +191,10 @@ namespace TallaLor
             // already set stay set.
             int count = b.ReadInt32();
             for (int i = 0; i < count; i++)
-                Flags.SET(derp.read_string(b), true);
+                Flags.SET(b.ReadString(), true);
             count = b.ReadInt32();
             for (int i = 0; i < count; i++)
-                Flags.SET(derp.read_string(b), true);
+                Flags.SET(b.ReadString(), true);
             // Four reserved integers, read and discarded to match the four zeros binary_write
             // emits.
             for (int i = 0; i < 4; i++)
@@ -238,11 +233,11 @@ namespace TallaLor
             int count = Flags.SetFlags.Count;
             b.Write(count);
             for (int i = 0; i < count; i++)
-                derp.write_string(b, Flags.SetFlags[i]);
+                b.Write(Flags.SetFlags[i]);
             count = Flags.ViewedFlags.Count;
             b.Write(count);
             for (int i = 0; i < count; i++)
-                derp.write_string(b, Flags.ViewedFlags[i]);
+                b.Write(Flags.ViewedFlags[i]);
             // Four reserved integer slots; keep them, since binary_read skips exactly four.
             b.Write(0);
             b.Write(0);
@@ -269,10 +264,42 @@ namespace TallaLor
 
         internal void applyVolumes()
         {
-            // The volume setting is a percentage applied to the base music volume, e.g. 50 gives
-            // half of SoundPlayer.MusicVolume.
-            TallaLor.Game.Start_Music(Item_Audio_State.current_song, SoundPlayer.MusicVolume * (_musicVolume / 100f));
-            TallaLor.SoundPlayer.default_volume = _soundVolume / 100f;
+            // The volume settings are percentages of the sound manager's full music and sound
+            // volume, e.g. 50 gives half; there is no manager before the audio starts.
+            if (RPG.AudioFile.Sound == null) return;
+            RPG.AudioFile.Sound.MusicVolume_100 = _musicVolume;
+            RPG.AudioFile.Sound.SoundVolume_100 = _soundVolume;
+        }
+
+        /// <summary>
+        /// Frames left to show the network activity indicator; Game1 counts it down.
+        /// </summary>
+        public int network_active;
+        public bool playVoice, requestRateReview, steel_fast_forward, large_font;
+        public int fast_forwarded;
+
+        /// <summary>
+        /// Saves the options to OPTIONS_FILE when a setter changed them since the last save.
+        /// </summary>
+        internal void Dispose_Save()
+        {
+            if (!Flags.Get(Flags.K_POKEDEX_UPDATED)) return;
+            Flags.SET(Flags.K_POKEDEX_UPDATED, false);
+            RPG.FileTools.Saves.writeToFile(OPTIONS_FILE, this);
+        }
+        internal const string OPTIONS_FILE = "options.bin";
+
+        /// <summary>
+        /// Named on/off flags; a flag is on while its name is in SetFlags. K_POKEDEX_UPDATED is
+        /// raised by every setter and marks options not saved yet.
+        /// </summary>
+        internal static class Flags
+        {
+            internal const string K_POKEDEX_UPDATED = "K_POKEDEX_UPDATED";
+            internal static readonly System.Collections.Generic.List<string> SetFlags = new System.Collections.Generic.List<string>(), ViewedFlags = new System.Collections.Generic.List<string>();
+            internal static void Set(string name) { SET(name, true); }
+            internal static void SET(string name, bool on) { SetFlags.Remove(name); if (on) SetFlags.Add(name); }
+            internal static bool Get(string name) { return SetFlags.Contains(name); }
         }
     }
 }

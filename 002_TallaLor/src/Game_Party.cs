@@ -125,7 +125,7 @@ namespace TallaLor
         /// Gets the opponent.
         /// </summary>
         /// <value>The opponent.</value>
-        public sealed override Game_Unit opponent { get { return TallaLor.Game.troop; } }
+        public sealed override Game_Unit opponent { get { return Globals.game_troop; } }
         /// <summary>
         /// Gets the maximum gold value.
         /// </summary>
@@ -158,9 +158,9 @@ namespace TallaLor
             last_target_index = b.ReadInt32();
             // Counts for items, weapons and armours are stored as id-to-amount maps and replace
             // the current maps.
-            _items = derp.smart_read(b, () => b.ReadInt32(), () => b.ReadInt32());
-            _weapons = derp.smart_read(b, () => b.ReadInt32(), () => b.ReadInt32());
-            _armors = derp.smart_read(b, () => b.ReadInt32(), () => b.ReadInt32());
+            _items = b.binary_read(() => b.ReadInt32(), () => b.ReadInt32());
+            _weapons = b.binary_read(() => b.ReadInt32(), () => b.ReadInt32());
+            _armors = b.binary_read(() => b.ReadInt32(), () => b.ReadInt32());
             // Each member reads its own block from the stream in the order of actors, so actors
             // must be loaded first, as it is just above.
             actor_members.MeDoSmarter(b2 => b2.binary_read(b));
@@ -189,9 +189,9 @@ namespace TallaLor
             b.Write(last_item_id);
             b.Write(last_actor_index);
             b.Write(last_target_index);
-            derp.smart_write(b, _items, b.Write, b.Write);
-            derp.smart_write(b, _weapons, b.Write, b.Write);
-            derp.smart_write(b, _armors, b.Write, b.Write);
+            _items.binary_write(b);
+            _weapons.binary_write(b);
+            _armors.binary_write(b);
             actor_members.MeDoSmarter(a => a.binary_write(b));
             b.Write(quest_logs.ConvertAll(q => q as object));
             // Presence flag that binary_read checks before reading an unlocks block.
@@ -246,7 +246,7 @@ namespace TallaLor
         /// Gets the name_ value used for Battle.Graphics
         /// </summary>
         /// <value>The name.</value>
-        public string name { get { return TallaLor.derp.name; } }
+        public string name { get { return Vocab.PartyName; } }
         #endregion
 
         #region Level Accessor
@@ -288,12 +288,12 @@ namespace TallaLor
         /// </summary>
         public void update_sidequest_state()
         {
-            while (sidequest_state.Count < TallaLor.derp.all_sidequests.Count) sidequest_state.Add(-1);
-            while (old_sidequest_state.Count < TallaLor.derp.all_sidequests.Count) old_sidequest_state.Add(-1);
+            while (sidequest_state.Count < Globals.game_sidequests.Count) sidequest_state.Add(-1);
+            while (old_sidequest_state.Count < Globals.game_sidequests.Count) old_sidequest_state.Add(-1);
             // A state list is padded with -1, meaning not inited, so it matches the quest count
             // before indexing.
             int flag;
-            for (int i = 0; i < TallaLor.derp.all_sidequests.Count; ++i)
+            for (int i = 0; i < Globals.game_sidequests.Count; ++i)
             {
                 // Only one transition per quest per pass is acted on: not inited to 0,1,3 or 7; 0
                 // to any positive state; 1 to 2; 2 to 3.
@@ -314,7 +314,7 @@ namespace TallaLor
                 // difficulty, and act on the first match only.
                 if (flag != -1)
                 {
-                    Game_Sidequest sq = TallaLor.derp.all_sidequests[i];
+                    Game_Sidequest sq = Globals.game_sidequests[i];
                     for (int j = 0; j < unlocks.quests.Count; j++)
                     {
                         // Converts the whole dictionary to an array on every iteration to get the
@@ -324,7 +324,7 @@ namespace TallaLor
                         {
                             if (flag == 3)
                             {
-                                Game_Sidequest.activate(item.Key, TallaLor.derp.difficulty, false);
+                                Game_Sidequest.activate(item.Key, Globals.game_options._difficulty, false);
                                 // Bumps the kill count and the completion count; the kill count is
                                 // then capped at the quest's _amount, e.g. 6 with amount 5 is cut
                                 // to 5.
@@ -383,7 +383,7 @@ namespace TallaLor
             ++stats._steps[stats.req_index];
             if (stats._steps[stats.req_index] == int.MaxValue) --stats._steps[stats.req_index];
             // Keeps the play-time record in step with the stat counter.
-            TallaLor.Game.playtime.steps = stats._steps[stats.req_index];
+            Globals.game_analitics.steps = stats._steps[stats.req_index];
         }
         #endregion
 
@@ -473,18 +473,18 @@ namespace TallaLor
                 // Items stack up to MAX_AMOUNT; weapons and armours below pass 1 as their cap.
                 int m = RPG.BaseItem.Example.MAX_AMOUNT;
                 var dictionary = _items;
-                derp.gain_item(b, d, m, e, dictionary, () => _items = dictionary);
+                gain_item(b, d, m, dictionary, () => _items = dictionary);
             }
             else if (b.is_a<Weapon>() && b.key > 0)
-                derp.gain_item(b, d, 1, e, _weapons);
+                gain_item(b, d, 1, _weapons);
             else if (b.is_a<RPG.Armor>() && b.key > 0)
-                derp.gain_item(b, d, 1, e, _armors);
+                gain_item(b, d, 1, _armors);
             if (b.is_a<RPG.Item>())
             {
-                var key = TallaLor.derp.item_dictionary.targetTypes.keys;
+                var key = Globals.item_dictionary.targetTypes.keys;
                 // Only items with a target entry in the item dictionary trigger the unlock step.
-                if (!key.Contains(b.key) || !TallaLor.derp.item_dictionary.target(b.key).HasValue) return;
-                var iid = (int)TallaLor.derp.item_dictionary.target(b.key);
+                if (!key.Contains(b.key) || !Globals.item_dictionary.target(b.key).HasValue) return;
+                var iid = (int)Globals.item_dictionary.target(b.key);
                 ProcessItemGainUnlock(b, d, iid);
             }
         }
@@ -504,7 +504,7 @@ namespace TallaLor
                     unlocks.items.add_sorted(e);
                     Array.Sort(unlocks.items);
                 }
-                foreach (RPG.Skill n in TallaLor.derp.party.actor(0)._skills.Values)
+                foreach (RPG.Skill n in Globals.game_party.actor(0)._skills.Values)
                 {
                     if (e != -1 && n.recipe().Contains(b.id) && party.has_item(n, 1))
                     {
@@ -517,7 +517,7 @@ namespace TallaLor
             }
             // Runs auto-equip after every unlock pass, including each pass made by a recursive
             // call.
-            TallaLor.derp.party.autoequip_party();
+            Globals.game_party.autoequip_party();
         }
 
         ////////////////////////////////////////////////////////////////////
@@ -533,7 +533,7 @@ namespace TallaLor
         {
             // Members are tried in order of how close their attack (for weapons) or hp (for
             // armour) is to the piece's total stats, closest first.
-            foreach (Game_Actor i in actors.Convert<int, Game_Actor>(derp.actor).OrderBy(i =>
+            foreach (Game_Actor i in actors.Convert<int, Game_Actor>(a => Globals.game_actors[a]).OrderBy(i =>
              {
                  return System.Math.Abs((b.type == RPG.Equip.Types.Weapon ? i.atk : i.hp) - (b as RPG.Equip).stats.Sum);
              }))
@@ -553,7 +553,7 @@ namespace TallaLor
                 if (k.Value <= 0) continue;
                 if (i == null) continue;
                 // No equipment changes are made during battle.
-                if (Game.scene.type == Scene_Base.Scene.Type.BATTLE) break;
+                if (Globals.scene.scene_type == Scene_Type.BATTLE) break;
                 if (RPG.EquipmentSlot.isArmor(e.equip_slot_types(d)) && b.type == RPG.Equip.Types.Weapon) break;
                 if (RPG.EquipmentSlot.isWeapon(e.equip_slot_types(d)) && b.type == RPG.Equip.Types.Armor) break;
                 // Marks that auto-equip is in progress; it is cleared before every return path
@@ -570,10 +570,10 @@ namespace TallaLor
                         if (e.weapon.stats.Sum > Weapon.d(k.Key).stats.Sum) continue;
                     // The new piece is taken from the stock first; if that fails the equipped
                     // piece stays and the stock is unchanged.
-                    if (!derp.decrement(j, k.Key, 1)) continue;
+                    if (!decrement(j, k.Key, 1)) continue;
                     // The old piece goes back into the party's stock, so the total count of each
                     // piece is kept.
-                    if (e.weapon != null) derp.increment(TallaLor.derp.party._weapons, e.weapon.key, 1);
+                    if (e.weapon != null) increment(Globals.game_party._weapons, e.weapon.key, 1);
                     e.change_equip(d, k.Key);
                 }
                 else
@@ -583,8 +583,8 @@ namespace TallaLor
                     else if (Armor.d(Armor.d(k.Key).etype).type != e.equip_slot_types(d)) continue;
                     if (e.armor != null)
                         if (e.armor.stats.Sum > Armor.d(k.Key).stats.Sum) continue;
-                    if (!derp.decrement(j, k.Key, 1)) continue;
-                    if (e.armor != null) derp.increment(TallaLor.derp.party._armors, e.armor.key, 1);
+                    if (!decrement(j, k.Key, 1)) continue;
+                    if (e.armor != null) increment(Globals.game_party._armors, e.armor.key, 1);
                     e.change_equip(d, k.Key);
                 }
                 // Stops once the actor carries both the piece being placed and the current piece
@@ -610,7 +610,7 @@ namespace TallaLor
         }
         private static void addEquipText(string b)
         {
-            TallaLor.gameMessage.experienceText(string.Format(Terms.EQUIPPED, b));
+            Globals.game_message.experienceText(string.Format(Terms.EQUIPPED, b));
         }
         #endregion
 
@@ -625,30 +625,30 @@ namespace TallaLor
         {
             if (b.is_a<RPG.Item>())
             {
-                derp.lose_item(b, d, 1, e, _items);
+                lose_item(b, d, 1, _items);
                 // The lookup direction depends on e and on the sign of d, so the source keys and
                 // the matching targets are read from opposite sides of the item dictionary.
-                var key = e ? (d > 0 ? TallaLor.derp.item_dictionary.targetTypes.values : TallaLor.derp.item_dictionary.reverseTargetType.keys) : (d > 0 ? TallaLor.derp.item_dictionary.targetTypes.keys : TallaLor.derp.item_dictionary.reverseTargetType.values);
-                var key2 = e ? (d > 0 ? TallaLor.derp.item_dictionary.targetTypes.keys : TallaLor.derp.item_dictionary.reverseTargetType.values) : (d > 0 ? TallaLor.derp.item_dictionary.targetTypes.values : TallaLor.derp.item_dictionary.reverseTargetType.keys);
+                var key = e ? (d > 0 ? Globals.item_dictionary.targetTypes.values : Globals.item_dictionary.reverseTargetType.keys) : (d > 0 ? Globals.item_dictionary.targetTypes.keys : Globals.item_dictionary.reverseTargetType.values);
+                var key2 = e ? (d > 0 ? Globals.item_dictionary.targetTypes.keys : Globals.item_dictionary.reverseTargetType.values) : (d > 0 ? Globals.item_dictionary.targetTypes.values : Globals.item_dictionary.reverseTargetType.keys);
                 // Goes on only when the item has a target and the matching target is itself among
                 // the keys searched.
                 if (key.Contains(b.key) && key.Contains(key2.ToArray()[key.ToList().IndexOf(b.key)]))
-                    if ((e ? TallaLor.derp.item_dictionary.target(b.key) : TallaLor.derp.item_dictionary.target_type(b.key)) != null)
+                    if ((e ? Globals.item_dictionary.target(b.key) : Globals.item_dictionary.target_type(b.key)) != null)
                     {
                         var d1 = d;
                         int i = 0;
                         while (i < d1)
                         {
-                            if (e ? TallaLor.derp.item_dictionary.target_type(b.key) != null : TallaLor.derp.item_dictionary.target(b.key) != null)
+                            if (e ? Globals.item_dictionary.target_type(b.key) != null : Globals.item_dictionary.target(b.key) != null)
                             {
-                                int iid2 = (int)(e ? TallaLor.derp.item_dictionary.target_type(b.key) : TallaLor.derp.item_dictionary.target(b.key));
+                                int iid2 = (int)(e ? Globals.item_dictionary.target_type(b.key) : Globals.item_dictionary.target(b.key));
                                 if (unlocks.items.Contains(iid2))
                                 {
                                     // Removes every copy of the target from unlocks by rebuilding
                                     // the array.
                                     unlocks.items = unlocks.items.Where(x => x != iid2).ToArray();
                                 }
-                                foreach (RPG.Skill n in TallaLor.derp.party.actor(0)._skills.Values)
+                                foreach (RPG.Skill n in Globals.game_party.actor(0)._skills.Values)
                                 {
                                     if (n.recipe().Contains(iid2))
                                     {
@@ -661,13 +661,41 @@ namespace TallaLor
                             }
                             ++i;
                         }
-                        TallaLor.derp.party.autoequip_party();
+                        Globals.game_party.autoequip_party();
                     }
             }
             else if (b.is_a<Weapon>())
-                derp.lose_item(b, d, 1, e, _weapons);
+                lose_item(b, d, 1, _weapons);
             else if (b.is_a<RPG.Armor>())
-                derp.lose_item(b, d, 1, e, _armors);
+                lose_item(b, d, 1, _armors);
+        }
+
+        /// <summary>
+        /// Changes the stock j of b by d, never below 0 and, on a gain, not above m; f runs after.
+        /// </summary>
+        private static void gain_item(RPG.BaseItem b, int d, int m, SDictionary<int, int> j, Action f = null)
+        {
+            int n;
+            j.TryGetValue(b.key, out n);
+            j[b.key] = d > 0 ? System.Math.Min(n + d, m) : System.Math.Max(n + d, 0);
+            if (f != null) f();
+        }
+        private static void lose_item(RPG.BaseItem b, int d, int m, SDictionary<int, int> j) { gain_item(b, -d, m, j); }
+        private static void increment(SDictionary<int, int> j, int k, int d)
+        {
+            int n;
+            j.TryGetValue(k, out n);
+            j[k] = n + d;
+        }
+        /// <summary>
+        /// Takes d of k from the stock j; false, with j unchanged, when fewer are held.
+        /// </summary>
+        private static bool decrement(SDictionary<int, int> j, int k, int d)
+        {
+            int n;
+            if (!j.TryGetValue(k, out n) || n < d) return false;
+            j[k] = n - d;
+            return true;
         }
         #endregion
 
@@ -704,9 +732,9 @@ namespace TallaLor
             {
                 // Both indices are checked against the party size when the action runs, not when
                 // it is queued, so a party that has shrunk since is handled.
-                if (b.is_between(0, TallaLor.derp.party.actors.Count - 1) && d.is_between(0, TallaLor.derp.party.actors.Count - 1))
+                if (b.is_between(0, Globals.game_party.actors.Count - 1) && d.is_between(0, Globals.game_party.actors.Count - 1))
                 {
-                    TallaLor.derp.party.switch_order(b, d);
+                    Globals.game_party.switch_order(b, d);
                 }
             }, () =>
             {
@@ -725,7 +753,7 @@ namespace TallaLor
             {
                 // Swaps the leader slot with the remembered actor's current slot; if that actor
                 // has left the party the index is -1 and the range check skips the swap.
-                TallaLor.derp.party.set_temp_leader(0, TallaLor.derp.party.actors.IndexOf(At.actor_id_to_set));
+                Globals.game_party.set_temp_leader(0, Globals.game_party.actors.IndexOf(At.actor_id_to_set));
             }
         }
         #endregion
@@ -742,18 +770,18 @@ namespace TallaLor
                 battle_recovery(new BattleResult(BattleResult.Reasons.NONE));
             // Because of operator precedence this reads (time % 60) * 30 == 0, which is true
             // whenever time is a multiple of 60.
-            if (Game.time() % 60 * 30 == 0) update_followers();
+            if (Globals.Graphics.frame_count % 60 * 30 == 0) update_followers();
             foreach (int i in actors)
-                derp.actor(i).Update();
+                Globals.game_actors[i].Update();
             // A pending scene change is cleared each update.
             party_scene_change scene = (party_scene_change)Flags.Get("party_scene_change");
             if (scene != party_scene_change.NONE)
             {
                 Flags.Set("party_scene_change", party_scene_change.NONE);
             }
-            if (TallaLor.Game.scene_name == "Scene_Map")
+            if (Globals.scene is Scene_Map)
             {
-                Scene_Map map = (Scene_Map)TallaLor.Game.scene;
+                Scene_Map map = (Scene_Map)Globals.scene;
                 // Passes the stored change indices to the map, then resets both to -1 so each
                 // request is applied only once.
                 map.party_scene_change((int)Flags.Get("party_change1"), (int)Flags.Get("party_change2"));
@@ -815,6 +843,11 @@ namespace TallaLor
 
         internal void reset_onepedia()
         {
+        }
+
+        internal void request_rate_review()
+        {
+            ApplicationUtilities.open_rate_screen();
         }
 
         public bool hiding { get; }
@@ -894,11 +927,11 @@ namespace TallaLor
             get
             {
                 for (int i = 0; i < actors.Count; ++i)
-                    yield return TallaLor.derp.actor(actors[i]);
+                    yield return Globals.game_actors[actors[i]];
             }
         }
 
-        internal IEnumerable<int> _itemSkillsInventory { get { return actors.SelectMany(i => TallaLor.derp.actor(i)._skills.Keys.SmartForEachIndexForKVP((i2, skill) => ((skill as RPG.Skill).is_item_skill()) ? i2 : -1)); } }
+        internal IEnumerable<int> _itemSkillsInventory { get { return actors.SelectMany(i => Globals.game_actors[i]._skills.Keys.SmartForEachIndexForKVP((i2, skill) => ((skill as RPG.Skill).is_item_skill()) ? i2 : -1)); } }
 
         #region Item
         /// <summary>
@@ -937,7 +970,7 @@ namespace TallaLor
             for (int i = 0; i < actors.Count; i++)
             {
                 actor_map[actors[i]] = 0;
-                TallaLor.derp.actor(actors[i])._skills.keysAndValuesDo((i2, skill) =>
+                Globals.game_actors[actors[i]]._skills.keysAndValuesDo((i2, skill) =>
                 {
                     if (skill.is_item_skill())
                         actor_map[actors[i]]++;
@@ -951,11 +984,11 @@ namespace TallaLor
                 actors.ForEach(id =>
                 {
                     if (actor_map[id] < m0) return;
-                    skill_actor = TallaLor.derp.actor(id);
+                    skill_actor = Globals.game_actors[id];
                 });
             }
             // Falls back to the leader when no member is picked.
-            return _cached_max_skill_actor = skill_actor ?? TallaLor.derp.actor(actors[0]); }
+            return _cached_max_skill_actor = skill_actor ?? Globals.game_actors[actors[0]]; }
         }
         public void reset_cache()
         {
@@ -1045,7 +1078,7 @@ namespace TallaLor
                 }
                 // Changes the item stock by the difference between usable items now and at the
                 // start of the battle.
-                derp.increment(_items, actor(i).usable_items() - stored_items_for_online_battle[i], 1);
+                increment(_items, actor(i).usable_items() - stored_items_for_online_battle[i], 1);
             }
             // The leader's values in its flags are restored last, so they override the per-member
             // restore above.

@@ -28,6 +28,24 @@ namespace TallaLor
         protected int parallax_x;
         protected int parallax_y;
         public SDictionary<int, Game_EventClone> eventClones;
+        public readonly Audio audio = new Audio();
+
+        /// <summary>
+        /// Plays through the shared sound manager; without one nothing is heard.
+        /// </summary>
+        public sealed class Audio
+        {
+            public void PlaySEFile(string name, int volume)
+            {
+                new AudioFile(name, volume).play();
+            }
+
+            public void SetBGMVol(int volume)
+            {
+                if (AudioFile.Sound != null)
+                    AudioFile.Sound.MusicVolume_100 = volume;
+            }
+        }
 
         protected Game_Set()
         {

@@ -68,6 +68,15 @@ namespace TallaLor
             bgm = default(BGM);
             bgs = default(BGS);
         }
+#if DEBUG
+[MethodImpl (MethodImplOptions.NoInlining)]
+#else
+[MethodImpl(MethodImplOptions.AggressiveInlining)]
+#endif
+        internal void Cleanup()
+        {
+            data.Clear();
+        }
         internal string beta_lang
         {
 #if DEBUG

@@ -81,15 +81,32 @@ namespace TallaLor
         {
             this.data = new SDictionary<int, bool>();
         }
+        /// <summary>
+        /// A switch is on when its id is in data; turning it off removes the id.
+        /// </summary>
         public bool this[int id]
         {
+            get
+            {
+                return data.ContainsKey(id);
+            }
             set
             {
+				if (value)
+					data[id] = true;
+				else
+					data.Remove(id);
 			}
         }
         internal void binary_write(BinaryWriter bw)
         {
-	
+			data.binary_write(bw);
+		}
+        internal void binary_read(BinaryReader br)
+        {
+			data = new SDictionary<int, bool>();
+			for (int count = br.ReadInt32(); count > 0; count--)
+				data[br.ReadInt32()] = br.ReadBoolean();
 		}
 		
         public bool is_trial
@@ -105,7 +122,7 @@ namespace TallaLor
             {
 				this[426] = value;
 				//refresh the followers sprites
-				Game_Character.find_follower(-1);
+				Globals.game_party.update_followers();
 			}
         }
         public bool show_caterpillar
@@ -114,7 +131,7 @@ namespace TallaLor
             {
 				this[415] = value;
 				//refresh thecaterpillar sprites
-				Game_Character.find_follower(-2);
+				Globals.game_party.update_followers();
 			}
         }
         /// <summary>

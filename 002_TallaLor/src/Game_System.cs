@@ -59,12 +59,30 @@ namespace TallaLor
             
         }
 		
+        /// <summary>
+        /// The timer, the flags and the counters; the battle music and the network events are
+        /// not saved.
+        /// </summary>
         internal void binary_read(BinaryReader b) {
-            
+            timer = b.ReadInt32();
+            timer_working = b.ReadBoolean();
+            timer_paused = b.ReadBoolean();
+            save_disabled = b.ReadBoolean();
+            menu_disabled = b.ReadBoolean();
+            encounter_disabled = b.ReadBoolean();
+            save_count = b.ReadInt32();
+            version_id = b.ReadInt32();
         }
         internal void binary_write(BinaryWriter bw)
         {
-
+            bw.Write(timer);
+            bw.Write(timer_working);
+            bw.Write(timer_paused);
+            bw.Write(save_disabled);
+            bw.Write(menu_disabled);
+            bw.Write(encounter_disabled);
+            bw.Write(save_count);
+            bw.Write(version_id);
         }
 		#region Multiplayer Events
         internal void add_event(int pk_id, Event e)
@@ -76,20 +94,17 @@ namespace TallaLor
         }
 		
         /// <summary>
-        /// Removes events whose owner no longer appears among the connected players. remove_event
-        /// is called during the foreach over net_id_list, so it must not change that dictionary, or
-        /// the enumeration throws.
+        /// Removes events whose owner no longer appears among the connected players; this game has
+        /// no multiplayer session, so no owner is connected. remove_event is called during the
+        /// foreach over net_id_list, so it must not change that dictionary, or the enumeration throws.
         /// </summary>
         internal void remove_net_events()
         {
             foreach (KeyValuePair<int, List<int>> kv in net_id_list)
             {
-                if (Main.instance.CurrentGame.NetEngine.NetPlayers.Count(x => x.PrimaryKey == kv.Key) == 0)
+                foreach (int event_id in kv.Value)
                 {
-                    foreach (int event_id in kv.Value)
-                    {
-                        remove_event(kv.Key, event_id);
-                    }
+                    remove_event(kv.Key, event_id);
                 }
             }
         }

@@ -29,6 +29,10 @@ namespace TallaLor
 		public bool arena_mode;
 		bool _in_battle;
 		public static string vocab_beta_lang;
+		/// <summary>
+		/// The highest key code, so per-key arrays have KEYBOARD + 1 entries.
+		/// </summary>
+		internal const Microsoft.Xna.Framework.Input.Keys KEYBOARD = Microsoft.Xna.Framework.Input.Keys.OemClear;
 
         public Game_Temp()
         {
@@ -61,6 +65,9 @@ namespace TallaLor
 			}
 		}
 		public bool in_battle {
+			get {
+				return _in_battle;
+			}
 			set {
 				{
 					_in_battle = value;

@@ -37,7 +37,7 @@ namespace TallaLor {
         /// </summary>
         public sealed override Side side { get { return Side.Enemy; } }
         public sealed override Game_Unit opponent {
-            get { return _Game.main.party; }
+            get { return Globals.game_party; }
         }
         Dictionary<string, int> betterRandomIndex;
 
@@ -97,7 +97,7 @@ namespace TallaLor {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void setup(int b) {
             troop_id = b;
-            RPG.Troop troop = _Game.data.troops[troop_id];
+            RPG.Troop troop = Database.troops_data.GetData()[troop_id];
             for (int i = 0; i < troop.members.Length; ++i) {
                 Member member = troop.members[i];
                 addEnemy(i, member);
@@ -117,7 +117,7 @@ namespace TallaLor {
 
             BigNumbersManager.LoadContent();
             
-            LETTER_TABLE = _Game.data.enemy_letters;
+            LETTER_TABLE = Database.enemy_letters_data.GetData();
         }
         
         public static bool is_online_battle {
@@ -237,8 +237,8 @@ namespace TallaLor {
 				if (!this.names_count.TryGetValue(enemy.basename, out var count_left)) {
 					// Letter budget for a new base name: 2 for boss data, 8 otherwise. Later
 					// enemies with the same base name reuse the count and skip this block.
-					count_left = this.names_count[enemy.basename] = _Game.data.enemies[enemy.enemy_id].boss ? 2 : 8;
-					bool is_last_boss = TroopInfo.level > 0 && TroopInfo.last_boss > 0 && TroopInfo.level == _Game.data.enemies.Count && TroopInfo.last_boss == enemy.enemy_id;
+					count_left = this.names_count[enemy.basename] = Database.enemies_data.GetData()[enemy.enemy_id].boss ? 2 : 8;
+					bool is_last_boss = TroopInfo.level > 0 && TroopInfo.last_boss > 0 && TroopInfo.level == Database.enemies_data.GetData().Count && TroopInfo.last_boss == enemy.enemy_id;
 					if (this.enemies.Count > 1) {
 						for (var j = 0; j < this.enemies.Count; j++) {
 							if (this.enemies[j] == enemy)
@@ -305,9 +305,9 @@ namespace TallaLor {
 							// Takes letters from index 70 downward and gives e the first one no
 							// other enemy's random name matches.
 							for (var k = angelo_id; --k >= 0;) {
-								var path = _Game.data.enemy_letters[70 - k];
+								var path = Database.enemy_letters_data.GetData()[70 - k];
 								List<Game_Enemy> found = enemies.FindAll(
-									delegate (Game_Enemy enemy_t) { return enemy_t != e && _Game.data.actors[enemy_t.classe.external_id].names.GetRandom() == path; });
+									delegate (Game_Enemy enemy_t) { return enemy_t != e && Database.actors_data.GetData()[enemy_t.classe.external_id].names.GetRandom() == path; });
 								if (found.Count == 0) {
 									e.name_letter = path;
 									break;
@@ -319,7 +319,7 @@ namespace TallaLor {
 				// Each pass overwrites name_letter, so only the last pass (i = 0, index count_left
 				// - 1) remains.
 				for (var i = angelo_id; i-- > 0;) {
-					var x = _Game.data.enemy_letters[count_left - i - 1];
+					var x = Database.enemy_letters_data.GetData()[count_left - i - 1];
 					enemy.name_letter = x;
 					if (TroopInfo.battle_has_legendary_members)
 						enemy.name_letter = "Legendary " + enemy.name;
@@ -350,7 +350,7 @@ namespace TallaLor {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void setup_battle_event() {
-            interpreter.setup(_Game.data.troops[troop_id].pages[0].events, 0);
+            interpreter.setup(Database.troops_data.GetData()[troop_id].pages[0].events, 0);
         }
 
         /// <summary>Increase Turn
@@ -360,7 +360,7 @@ namespace TallaLor {
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void increase_turn() {
-            Page[] events = _Game.data.troops[troop_id].pages;
+            Page[] events = Database.troops_data.GetData()[troop_id].pages;
             foreach (var item in events) {
                 switch (item.condition.turn_enabling) {
                     case true:
@@ -378,7 +378,7 @@ namespace TallaLor {
                 opponent.forcing_battler = null;
             forcing_battler = null;
 
-            foreach (Game_Actor item in _Game.main.party.existing_members)
+            foreach (Game_Actor item in Globals.game_party.existing_members)
                 item.attack_speed = Game_Actor.BASE_TURN_NUMERATOR / Game_Actor.BASE_TURN_NUMERATOR;
             foreach (Game_Enemy item in existing_members) {
                 item.attack_speed = Game_Actor.BASE_TURN_NUMERATOR / Game_Actor.BASE_TURN_NUMERATOR;
@@ -393,7 +393,7 @@ namespace TallaLor {
                 // than adding to it, so only the last pair counts: a level 10 member with a Normal
                 // enemy gives 2*10+12 = 32.
                 var enemAgen = from e in enemies
-                               from a in _Game.main.party.existing_members
+                               from a in Globals.game_party.existing_members
                                select new { e, a };
                 foreach (var item in enemAgen) {
                     switch (item.e.is_boss) {
@@ -422,7 +422,7 @@ namespace TallaLor {
                     return 0; // In training non si prendono soldi
                 // Gold is 12% of the daily reward per kill, damped by the kill count. With 10
                 // kills and a reward of 100: 10*100*0.12/1.3 ≈ 92.
-                return (int)Math.Round(TroopInfo.monsters_killed * Game_Battle.dailyBattleRewards[_Game.main.party.troop_level] * 0.12 / (1 + (TroopInfo.monsters_killed * 0.03)));
+                return (int)Math.Round(TroopInfo.monsters_killed * Game_Battle.dailyBattleRewards[Globals.game_party.troop_level] * 0.12 / (1 + (TroopInfo.monsters_killed * 0.03)));
             } }
         #endregion
         

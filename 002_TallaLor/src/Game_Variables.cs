@@ -7,18 +7,31 @@ namespace TallaLor {
 	/// </summary>
 	public sealed class Game_Variables {
 		/// <summary>
-		/// The indexer is write-only. Writing to an index already in the map replaces its value.
+		/// Writing to an index already in the map replaces its value; the indexer reads an unset
+		/// variable as 0, while values[i] throws for it.
 		/// </summary>
-		public SDictionary<int, int> data;
+		public SDictionary<int, int> values = new SDictionary<int, int>();
 		public int this[int i] {
+			get {
+				int v;
+				values.TryGetValue(i, out v);
+				return v;
+			}
 			set {
-				data[i] = value;
+				values[i] = value;
 			}
 		}
 
 		#region Save/Load
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void binary_write(System.IO.BinaryWriter f) {
+			values.binary_write(f);
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void binary_read(System.IO.BinaryReader f) {
+			values = new SDictionary<int, int>();
+			for (int count = f.ReadInt32(); count > 0; count--)
+				values[f.ReadInt32()] = f.ReadInt32();
 		}
 		#endregion
 		public int party_leader {
@@ -42,8 +55,13 @@ namespace TallaLor {
 			}
 		}
 
+		int _passages_index;
 		internal int passages_index {
+			get {
+				return _passages_index;
+			}
 			set {
+				_passages_index = value;
 			}
 		}
 
@@ -58,7 +76,7 @@ namespace TallaLor {
 			set {
 				// Fixed slots in the shared variable map: 85 holds the game version, 59 the extra
 				// follower and 96 to 99 the save position.
-				data[85] = value;
+				values[85] = value;
 			}
 		}
 
@@ -69,7 +87,7 @@ namespace TallaLor {
 
 		public int extra_follower {
 			set {
-				data[59] = value;
+				values[59] = value;
 			}
 		}
 
@@ -80,25 +98,25 @@ namespace TallaLor {
 
 		internal int save_x {
 			set {
-				data[96] = value;
+				values[96] = value;
 			}
 		}
 
 		internal int save_y {
 			set {
-				data[97] = value;
+				values[97] = value;
 			}
 		}
 
 		internal int save_map_id {
 			set {
-				data[98] = value;
+				values[98] = value;
 			}
 		}
 
 		internal int save_dir {
 			set {
-				data[99] = value;
+				values[99] = value;
 			}
 		}
 

@@ -11,6 +11,10 @@ namespace TallaLor
         int[] known_patches;
         public Dictionary<int, byte[]> vocab_patch_unknown;
         public int saved_game_latest_patch;
+        /// <summary>
+        /// The keys recorded for each patch type, as "type:key".
+        /// </summary>
+        readonly HashSet<string> checks = new HashSet<string>();
 #if DEBUG
 [MethodImpl (MethodImplOptions.NoInlining)]
 #else
@@ -74,6 +78,15 @@ namespace TallaLor
 #endif
         void write_specific(int patch, BinaryWriter writer)
         {
+        }
+#if DEBUG
+[MethodImpl (MethodImplOptions.NoInlining)]
+#else
+[MethodImpl(MethodImplOptions.AggressiveInlining)]
+#endif
+        public bool setCheck(Patch_Type type, string key)
+        {
+            return checks.Contains(type + ":" + key);
         }
     }
 }

@@ -4,11 +4,9 @@ using RPG;
 using Common;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using Microsoft.Xna.Framework.Content;
-using RPGData;
 using UIKit;
 
 namespace TallaLor {
@@ -106,31 +104,34 @@ namespace TallaLor {
 
 		public static Autolight_Settings AutolightSettings;
 
-		public static Random rangen;
-		public static Random rangen_draw;
+		public static Random rangen = new Random();
+		public static Random rangen_draw = new Random();
 
 		public static int tile_width_limit;
 		public static int tile_height_limit;
 		public static int mapMaxWidth;
 		public static int mapMaxHeight;
 
-		public static GraphicsManagement Graphics;
+		public static GraphicsManagement Graphics = new GraphicsManagement();
 
 		/// <summary>
 		/// Runs once per logic step from Game1.update_internal.
 		/// </summary>
 		internal static void Update() {
 
+			Graphics.Update();
+			Graphics.frame_count++;
+
             if (game_variables.values[253] > 0)
-                Flag_object.only_face_v = true;
+                only_face_v = true;
             else
-                Flag_object.only_face_v = false;
+                only_face_v = false;
 
 			if (game_options.playVoice)
-				Ks.sound_play_ignore("z",0);
+				game_set.audio.PlaySEFile("z", 0);
 
 			// Time phase in radians, advancing π per 60 frames, e.g. frame 120 gives 2π.
-			timeoffset = (((float)game_system.frame_count) / 60f) * ((float)Math.PI);
+			timeoffset = (((float)Graphics.frame_count) / 60f) * ((float)Math.PI);
 
 			// Runs once, on the first update. Switch 1286 makes sure BGM volume is set to 200 only
 			// on the first launch of the save.
@@ -150,6 +151,18 @@ namespace TallaLor {
                 Globals.game_map.BGM = "";
 
 			}
+
+			// A scene set through new_scene replaces the top of the stack before the step.
+			if (_new_scene != null) {
+				if (scene_stack.Count > 0) {
+					PrepareDispose();
+					scene_stack.Pop().terminate();
+				}
+				scene_stack_push(_new_scene);
+				_new_scene = null;
+			}
+			if (scene != null)
+				scene.Update();
 
 			// A clock error stops everything after this point, including analytics and the touch
 			// check.
@@ -202,7 +215,7 @@ namespace TallaLor {
 		public static Game_System game_system = new Game_System();
 		public static Game_Party game_party = new Game_Party();
         
-		public static Game_Set game_set = new Game_Set();
+		public static Game_Set game_set { get { return game_temp.in_battle ? (Game_Set)game_battle : game_map; } }
 		public static Game_Map game_map = new Game_Map();
 		public static Game_Battle game_battle = new Game_Battle();
 		public static Game_MailBox game_mailbox = new Game_MailBox();
@@ -387,7 +400,38 @@ namespace TallaLor {
 
 		}
 		public static Scene_Base new_scene {
+			get { return _new_scene; }
             set { _new_scene = value; }
+		}
+
+		/// <summary>
+		/// The scene under the top of the stack, or null.
+		/// </summary>
+		public static Scene_Base previous_scene {
+			get {
+				if(scene_stack.Count < 2)
+					return null;
+				return scene_stack.ToArray()[1];
+			}
+		}
+
+		/// <summary>
+		/// Draws the scene on top of the stack.
+		/// </summary>
+		internal static void Draw() {
+			if(scene == null)
+				return;
+			Device.Clear(scene.backColor);
+			scene.pre_draw();
+			scene.draw();
+			scene.post_draw();
+		}
+
+		internal static void displayNetworkIndicator() {
+			game_options.network_active = int.MaxValue;
+		}
+		internal static void hideNetworkIndicator() {
+			game_options.network_active = 0;
 		}
 
         public static bool UIEnabled;
@@ -413,7 +457,7 @@ namespace TallaLor {
 
 			while(scene_stack.Count > 0) {
 				PrepareDispose();
-				scene_stack.Pop().dispose();
+				scene_stack.Pop().terminate();
 			}
 		}
 
@@ -422,7 +466,7 @@ namespace TallaLor {
 		/// </summary>
 		internal static void scene_stack_pop_last() {
 
-			scene_stack.Peek().dispose();
+			scene_stack.Peek().terminate();
 
 		}
 		static void PrepareDispose() {
@@ -430,6 +474,7 @@ namespace TallaLor {
 
 		internal static void scene_stack_push(Scene_Base s) {
 			scene_stack.Push(s);
+			s.start();
 
 		}
 		static DrawContext current_context;
@@ -458,6 +503,35 @@ namespace TallaLor {
 
 
 		public static bool autowin = false;
+
+		public static bool only_face_v;
+		public static int exp_gained;
+		public static bool tutorial_mode;
+
+		/// <summary>
+		/// Characters move 2^move_speed units (1/128 tile) per frame; on double-decker terrain
+		/// their screen z is 2 &lt;&lt; DOUBLE_DECKER_BIT, above the map's highest priority.
+		/// </summary>
+		public const int GAMERATE = 128;
+		public const int DOUBLE_DECKER_BIT = 7;
+
+		/// <summary>
+		/// One slot per event on the map, for its thread.
+		/// </summary>
+		public static List<Game_Interpreter> EventThreads = new List<Game_Interpreter>();
+
+		/// <summary>
+		/// True when a member of the party has the element in its element set.
+		/// </summary>
+		internal static bool PartyHaveElement(int element_id) {
+			foreach(int id in game_party.actors)
+				if(game_actors[id].element_set.Contains(element_id))
+					return true;
+			return false;
+		}
+
+		public static Texture2D[] tsbitmaps;
+		public static readonly MyTone tone_neutral = new MyTone();
 
 
 		internal static class GraphicHelper {

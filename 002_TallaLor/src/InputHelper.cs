@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
@@ -31,7 +32,7 @@ namespace TallaLor {
         bool                help_screen_loc_not_found = false;
 		#endregion
 
-        public RPG.InputMode favoriteInput = RPG.InputMode.SimpleInput;
+        public RPG.InputMode favoriteInput = RPG.InputMode.Touch;
         #region Advanced input
         internal TouchCollection realTouches;
         #endregion
@@ -230,6 +231,17 @@ namespace TallaLor {
             [MethodImpl(MethodImplOptions.NoInlining)]
             public Recorded_Input() {
 			}
+
+			/// <summary>
+			/// Same keys, touches, buttons and analogs; the packet number is not compared.
+			/// </summary>
+			public bool Equals(Recorded_Input other) {
+				return other != null && buttons == other.buttons && same(pressedKeys, other.pressedKeys) && same(touches, other.touches) && same(analogs, other.analogs);
+			}
+
+			static bool same<T>(IEnumerable<T> a, IEnumerable<T> b) {
+				return a == null || b == null ? a == b : a.SequenceEqual(b);
+			}
 		}
 		#endregion
 		#region 13Abr18
@@ -237,6 +249,15 @@ namespace TallaLor {
 		internal void deserialize(Recorded_Input r) {
         }
         #endregion
+
+        /// <summary>
+        /// An array of the given length with every entry set to the given value.
+        /// </summary>
+        sealed class InitArray<T> {
+            readonly T[] array;
+            public InitArray(int length, T value) { array = Enumerable.Repeat(value, length).ToArray(); }
+            public static implicit operator T[](InitArray<T> a) { return a.array; }
+        }
 
         private enum StickState {
             Inactive,

@@ -156,7 +156,7 @@ namespace TallaLor
 			backup_saves();
 #endif
 
-			Global.flag_save = true;
+			Globals.flag_save = true;
 			Flags.data_base.data_version = Flags.cur_game_version;
 			if (changed && Flags.data_base.main_actor_id > 0)
 				Flags.data_base.main_actor_id = 3;
@@ -164,7 +164,7 @@ namespace TallaLor
 
             Flurry.Analytics.iOS.Flurry.LogEvent("GameExonerated");
 
-            Global.total_botton_pushed = 0;
+            Globals.total_botton_pushed = 0;
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -191,12 +191,12 @@ namespace TallaLor
         public static void RefreshLocalSaveTimes()
         {
 			int slot = HBTemp.selected_saveslot ?? 0;
-			for (int i = 0; i < Global.SLOT_COUNT; i++)
+			for (int i = 0; i < Globals.SLOT_COUNT; i++)
 			{
-				Global.selected_saveslot = i;
+				Globals.selected_saveslot = i;
 				LoadSaveUtilities.ApplySaveTime(null);
 			}
-			Global.selected_saveslot = slot;
+			Globals.selected_saveslot = slot;
 		}
 
 		/// <summary>
@@ -217,7 +217,7 @@ namespace TallaLor
 			if (f.HasValue)
 				HBTemp.local_save_date[f.Value] = null;
 
-			Global.play_se(Curfew.get_decide_sound(), 100, 100);
+			Globals.play_se(Curfew.get_decide_sound(), 100, 100);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -232,7 +232,7 @@ namespace TallaLor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void load_game_slot(int slot)
 		{
-			Global.play_se(Curfew.get_decide_sound(), 100, 100);
+			Globals.play_se(Curfew.get_decide_sound(), 100, 100);
 			LoadSaveUtilities.load(local_save_file);
 		}
 
@@ -442,7 +442,7 @@ namespace TallaLor
                 }
                 Params["GameEvent.SelfSwitchId"] = Convert.ToString(Flags.event_data != null && Flags.event_data.Count > 0 ? Flags.event_data[Flags.event_data.Count - 1].min : 0);
                 Params["DungeonLevel"] = Convert.ToString(Flags.data_system.current_world_depth);
-                Params["DungeonIndex"] = Convert.ToString(Global.game_map.map_id);
+                Params["DungeonIndex"] = Convert.ToString(Globals.game_map._map_id);
                 Params["ExecutionTime"] = Convert.ToString(DateTime.Now);
 
                 Flurry.Analytics.iOS.Flurry.LogEvent(Flags.data_base.player_id, Params);
@@ -502,7 +502,7 @@ namespace TallaLor
 				}
 			}
 
-			Global.updateGameTime();
+			Globals.updateGameTime();
 
 			string save_file = Paths.SAVES + "/" + HBTemp.selected_player_id + "-" + HBTemp.selected_saveslot + "-temp.sav";
 
@@ -519,7 +519,7 @@ namespace TallaLor
         public static void save_safe()
         {
 			string save_file = Paths.SAVES + "/" + HBTemp.selected_player_id + "-" + HBTemp.selected_saveslot + "-safe.sav";
-			string save_data = Global.convert("Processing new data backup...");
+			string save_data = Globals.convert("Processing new data backup...");
 
 			if (File.Exists(save_file))
 				File.Delete(save_file);
@@ -571,36 +571,36 @@ namespace TallaLor
 			Curfew.reset();
 
 			Msg.spawn_through_system(Strings.Menu_Commands.Saved, new Action<int>(x => "Loaded".print()));
-			Global.autosave();
+			Globals.autosave();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
         public static void start_new_game()
 		{
-			Global.rng = new System.Random((int)DateTime.Now.Ticks);
+			Globals.rangen = new System.Random((int)DateTime.Now.Ticks);
 
-			Global.game_switches = new Parallel_Arrays<int, string>(new List<int>[] { null, null }, new List<string>[] { null, null });
-			Global.game_variables = new Parallel_Arrays<int, int>(new List<int>[] { null, null }, new List<int>[] { null, null });
-			Global.game_variables.set_value(1, 0, 1);
-			Global.game_variables.set_value(1, 1, 2);
+			Globals.game_switches = new Parallel_Arrays<int, string>(new List<int>[] { null, null }, new List<string>[] { null, null });
+			Globals.game_variables = new Parallel_Arrays<int, int>(new List<int>[] { null, null }, new List<int>[] { null, null });
+			Globals.game_variables.set_value(1, 0, 1);
+			Globals.game_variables.set_value(1, 1, 2);
 
 			Flags.data_base.main_actor_id = 0;
 			Flags.data_base.listOfferVisible = false;
 
-			Game_Party gp = Global.game_party.add_actor(1);
+			Game_Party gp = Globals.game_party.add_actor(1);
 			gp.set_name("[N 1] Lucas");
-			gp.instantiate_to_level(Global.hero_base_level);
-			gp = Global.game_party.add_actor(2);
+			gp.instantiate_to_level(Globals.hero_base_level);
+			gp = Globals.game_party.add_actor(2);
 			gp.set_name("[N 2] Ben");
-			gp.instantiate_to_level(Global.hero_base_level);
+			gp.instantiate_to_level(Globals.hero_base_level);
 
-			Global.battle_system = new Game_System();
-			Global.battle_system.set_maxed_battle_member_count(6 - (HBTemp.isEducationalGoalOrEvaluationAccount() ? 0 : 0));
-			Global.battle_system.clear_battle_members();
-			Global.battle_system.add_battle_member(1);
-			Global.battle_system.add_battle_member(2);
+			Globals.battle_system = new Game_System();
+			Globals.battle_system.set_maxed_battle_member_count(6 - (HBTemp.isEducationalGoalOrEvaluationAccount() ? 0 : 0));
+			Globals.battle_system.clear_battle_members();
+			Globals.battle_system.add_battle_member(1);
+			Globals.battle_system.add_battle_member(2);
 
-			Global.game_map = new Game_Map(0);
+			Globals.game_map = new Game_Map();
 
 			Temp_Temporaries.temp_map_width = 0;
 			Temp_Temporaries.temp_map_height = 0;
@@ -609,21 +609,21 @@ namespace TallaLor
 			Flags.reset();
 			Curfew.reset();
 
-			Global.picz = new List<Picture>(new Picture[100]);
+			Globals.picz = new List<Picture>(new Picture[100]);
 
-			Global.game_player.reset();
+			Globals.game_player.reset();
 			Flags.data_system.reload_tileset_id = false;
 
-			Global.selected_player_id = IAPManager.pids.UNLIMITED_SAVE;
-			Global.selected_saveslot = 0;
-			Global.encounter_odds = 0;
-			Global.escape_odds = 0;
-			Global.victory_reward = 0;
+			Globals.selected_player_id = IAPManager.pids.UNLIMITED_SAVE;
+			Globals.selected_saveslot = 0;
+			Globals.encounter_odds = 0;
+			Globals.escape_odds = 0;
+			Globals.victory_reward = 0;
 
 			Flags.data_base.data_version = Flags.cur_game_version;
 			Start_Map_Controller.autoSetMap();
 
-			Global.startPlaysessionTimer();
+			Globals.startPlaysessionTimer();
 
 #if IOS
 			Temp_Save.unmarkCurrentSaveFileAsCorrupted();
@@ -636,8 +636,8 @@ namespace TallaLor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static void load_complete(string fn)
 		{
-			Global.last_autosave_time = DateTime.Now;
-			Global.campaign_start_time = DateTime.Now;
+			Globals.last_autosave_time = DateTime.Now;
+			Globals.campaign_start_time = DateTime.Now;
 
 			Flags.data_base.player_id = HBTemp.getWebProfileName();
 
@@ -679,9 +679,9 @@ namespace TallaLor
 				}
 			}
 
-			Global.encounter_odds = 0;
-			Global.escape_odds = 0;
-			Global.victory_reward = 0;
+			Globals.encounter_odds = 0;
+			Globals.escape_odds = 0;
+			Globals.victory_reward = 0;
 
 			// Ricarica musica di sistema
 
@@ -695,7 +695,7 @@ namespace TallaLor
 			Flags.reset();
 			Curfew.reset();
 			bool music_idled = true;
-			if (!Global.isSamplePlayingInSong())
+			if (!Globals.isSamplePlayingInSong())
 				music_idled = false;
 			if (music_idled)
 				Music.reset();
@@ -711,7 +711,7 @@ namespace TallaLor
 			HBTemp.flags_reinstated = true;
 			FromScene scene = FromScene.NotSet;
 			Cold_Reboot crbt = null;
-			Scene scn = null;
+			Scene_Base scn = null;
 			if (Flags.bgm_skip_play == 0 && Flags.small_gui == null)
 			{
 				scene = HBTemp.game_resumed_from;
@@ -724,7 +724,7 @@ namespace TallaLor
 
 				if (scene == FromScene.Menu || scene == FromScene.Pause || scene == FromScene.Event)
 				{
-					scn = Global.scene as Scene_Map;
+					scn = Globals.scene as Scene_Map;
 
 					crbt = (scene == FromScene.Menu || scene == FromScene.Pause) ?
 						Flags.menuLoadGameWaitdataInFlags()
@@ -733,18 +733,18 @@ namespace TallaLor
 				else
 					Flags.menu_crbt_wait = null;
 
-				if (Global.game_map == null)
+				if (Globals.game_map == null)
 					"Navigation error: no active map".print();
 
-				if (scene != FromScene.Title && Global.game_map != null && Flags.world_event_data == null)
+				if (scene != FromScene.Title && Globals.game_map != null && Flags.world_event_data == null)
 				{
 					if (Iteration.ssistHelp >= 0)
 					{
-						Iteration.i[Iteration.ssistHelp] = Global.game_map.mapEventsIterate;
+						Iteration.i[Iteration.ssistHelp] = Globals.game_map.events.Values;
 						Iteration.a[Iteration.ssistHelp] = 0;
 						Iteration.s[Iteration.ssistHelp] = 0;
 
-						Global.game_map.screen = new Screen(Global.game_map);
+						Globals.game_map.screen = new Screen(Globals.game_map);
 					}
 				}
 				else
@@ -766,7 +766,7 @@ namespace TallaLor
 					scn.fromSceneCardinalAction = HBTemp.game_resumed_from;
 
 					// scene ? la scena dopo cui eseguire un'azione al ritorno sulla mappa corrente
-					scn.globalMapReturnHistoryHelper = Global.mapStartPositionBehaviour();
+					scn.globalMapReturnHistoryHelper = Globals.mapStartPositionBehaviour();
 					Flags.world_event_data = null;
 				}
 
@@ -837,7 +837,7 @@ namespace TallaLor
 					if (x == 0)
 					{
 						Data_System.set_default_sound();
-						HBTemp.prepared_gc_session = new Global.Impl_Cold_Reboot(null);
+						HBTemp.prepared_gc_session = new Globals.Impl_Cold_Reboot(null);
 
 						{
 							var hb = HBTemp.prepared_gc_session;
@@ -851,15 +851,15 @@ namespace TallaLor
 							hb.for_example_player_lv = Flags.data_base.hero_level;
 							hb.bytesafter_player_level = DataManagement.t.length();
 
-							hb.for_example_player_earning = Flags.data_base.collection_file_version * 10 + Global.difficulty;
+							hb.for_example_player_earning = Flags.data_base.collection_file_version * 10 + Globals.game_options._difficulty;
 
 							hb.header_header_length = new byte[] { (byte)'H', (byte)'B' }.Length;
 							hb.for_example_world_depth = Flags.data_system.current_world_depth;
 
 							hb.for_example_element_id = Flags.world != null ? Flags.world.sst : (-1);
 
-							hb.for_example_controls_type = Global.selected_controlstheme;
-							hb.for_example_controls_lang = Global.selected_langid;
+							hb.for_example_controls_type = Globals.selected_controlstheme;
+							hb.for_example_controls_lang = Globals.selected_langid;
 
 							HBTemp.game_resumed_from = FromScene.Event;
 
@@ -878,9 +878,9 @@ namespace TallaLor
 							HBTemp.prepared_gc_session.beginToSkipMenu();
 						}
 
-						Global.navigationReloadFlags(0);
+						Globals.navigationReloadFlags(0);
 
-						Global.needs_reload = true;
+						Globals.needs_reload = true;
 					}
 				});
 			}
@@ -938,7 +938,7 @@ namespace TallaLor
 					// we rely on web login result
 					if (HBTemp.local_save_date[HBTemp.selected_saveslot ?? 0] == null && HBTemp.mayUseWeb() && HBTemp.last_web_save_date != null)
 					{
-						Global.delete_variables(Global.backup_save_data_date);
+						Globals.delete_variables(Globals.backup_save_data_date);
 
 						proceed = false;
 					}
@@ -961,7 +961,7 @@ namespace TallaLor
 				HBTemp.flags_reinstated = false;
 				if (proceed)
 				{
-					var did_unlock_infinite_item = Global.game_actors.has_infinite_credit();
+					var did_unlock_infinite_item = Globals.game_actors.has_infinite_credit();
 
 #if IOS
 					"save unlocked: ".print();
@@ -991,15 +991,15 @@ namespace TallaLor
 				using (var s = new MemoryStream(bz2data))
 				using (XmlReader xs = XmlReader.Create(s))
 				{
-					var ss = new XmlSerializer(typeof(Game));
-					Global.g = (Game)ss.Deserialize(xs);
+					var ss = new XmlSerializer(typeof(SaveDataGame));
+					Globals.g = (SaveDataGame)ss.Deserialize(xs);
 
 					xs.Close();
 				}
 
-				if (Global.g.temp.account != null)
+				if (Globals.g.temp.account != null)
 				{
-					HBTemp.selected_player_id = Global.g.temp.account.Easy().pid;
+					HBTemp.selected_player_id = Globals.g.temp.account.Easy().pid;
 				}
 
 				load_complete(fn);
@@ -1020,14 +1020,14 @@ namespace TallaLor
         {
 			Temp_Save.unmarkCurrentSaveFileAsCorrupted();
 
-			var play_time = DateTime.Now - Global.campaign_start_time;
+			var play_time = DateTime.Now - Globals.campaign_start_time;
 			Flags.data_base.set_play_time(play_time);
 
-			XmlSerializer sr = new XmlSerializer(typeof(Game));
+			XmlSerializer sr = new XmlSerializer(typeof(SaveDataGame));
 			MemoryStream ms = new MemoryStream();
 
-			Global.remove_unresolved_wait_flags();
-			sr.Serialize(ms, Global.g.stored());
+			Globals.remove_unresolved_wait_flags();
+			sr.Serialize(ms, Globals.g.stored());
 
 			var raw = ms.ToArray();
 			var bz2data = Encryption.bzip2_w_pack_v(raw);
@@ -1035,7 +1035,7 @@ namespace TallaLor
 			File.WriteAllBytes(fn, bz2data);
 			ms.Dispose();
 
-			if (Global.FlagGUIOn)
+			if (Globals.FlagGUIOn)
 				Msg.spawn_through_system("Game Saved", new Action<int>(x => "Saved".print()));
 			else
 				$"Game saved {fn}".print();
@@ -1052,21 +1052,21 @@ namespace TallaLor
 		{
 			bool bail_out = false;
 
-			int sx = (int)Global.game_player.x, sy = (int)Global.game_player.y;
+			int sx = (int)Globals.game_player.x, sy = (int)Globals.game_player.y;
 			var skipRectTooBigBailout = new System.Collections.Generic.HashSet<Rect>();
 			while (
 				(DoomAndDestiny.rng(
 					new Rect(
-						new Vector2(Global.game_map.map_width / -4L, Global.game_map.map_width / -4L),
-						new Vector2(Global.game_map.map_height / 4L, Global.game_map.map_height / 4L)))
-				.Contains(new Vector2(Global.game_player.x, Global.game_player.y)))
-				&& !((bail_out |= skipRectTooBigBailout.Contains(new Rect(Global.game_player.x, Global.game_player.y, 0, 0)))))
+						new Vector2(Globals.game_map.width / -4L, Globals.game_map.width / -4L),
+						new Vector2(Globals.game_map.height / 4L, Globals.game_map.height / 4L)))
+				.Contains(new Vector2(Globals.game_player.x, Globals.game_player.y)))
+				&& !((bail_out |= skipRectTooBigBailout.Contains(new Rect(Globals.game_player.x, Globals.game_player.y, 0, 0)))))
 			{
 				{
-					Global.game_player.x = Global.game_map.random_cell().X;
-					Global.game_player.y = Global.game_map.random_cell().Y;
+					Globals.game_player.x = Globals.game_map.random_cell().X;
+					Globals.game_player.y = Globals.game_map.random_cell().Y;
 				}
-				skipRectTooBigBailout.Add(new Rect(Global.game_player.x, Global.game_player.y, 0, 0));
+				skipRectTooBigBailout.Add(new Rect(Globals.game_player.x, Globals.game_player.y, 0, 0));
 			}
 
 			if (bail_out)
@@ -1074,11 +1074,11 @@ namespace TallaLor
 				" * 6768: Player fallen out of map, repositioned to approximate position as last known step".print();
 			}
 
-			Global.game_player.x = sx;
-			Global.game_player.y = sy;
+			Globals.game_player.x = sx;
+			Globals.game_player.y = sy;
 
-			Global.game_player.jump_waver = 0.001;
-			Global.game_player.jump_target = new Vector2(sx, sy);
+			Globals.game_player.jump_waver = 0.001;
+			Globals.game_player.jump_target = new Vector2(sx, sy);
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1086,7 +1086,7 @@ namespace TallaLor
         {
 			for (int i = 1; i <= 30; i++)
 			{
-				var elements = new List<Game_Event>(Global.game_map.events.all);
+				var elements = new List<Game_Event>(Globals.game_map.events.Values);
 				foreach (Game_Event ev in elements)
 				{
 					if (ev.conditions.list[0].cont == 12 && ev.conditions.list[0].variable_id == i)
@@ -1100,10 +1100,10 @@ namespace TallaLor
 							{
 								ev.conditions.list[0].param[0, 0] = 0;
 
-								int cnt = Global.game_map.events.Count;
+								int cnt = Globals.game_map.events.Count;
 								var cex = ev.page().list;
 
-								Global.game_map.events.Remove(i);
+								Globals.game_map.events.Remove(i);
 								cex.Insert(0, new Event_Command(111)
 								{ method = new int[] { 0, ev.conditions.list[0].sw == SelfSwitch.s_D2 ? 1 : 16, 0, 0, i, 0 } });
 
@@ -1113,7 +1113,7 @@ namespace TallaLor
 								cex.Add(new Event_Command(0)
 								{ method = new int[] { 0, 0, 0, 0, 0, 0 } });
 
-								Global.game_map.events.Add(i, new Game_Event(cnt + 1, ev.size, ev.character_name, ev.character_hue, ev.position, ev.drawing_fixation, ev.moveroute)
+								Globals.game_map.events.Add(i, new Game_Event(cnt + 1, ev.size, ev.character_name, ev.character_hue, ev.position, ev.drawing_fixation, ev.moveroute)
 								{
 									moveroute = ev.moveroute,
 									list = cex,
@@ -1142,9 +1142,9 @@ namespace TallaLor
 
 			nodeMenu.get(nodeMenu.cursor.index).activateLocationSelection(cursors[nodeMenu.cursor.index]);
 
-			for (int i = 0; i < Global.SLOT_COUNT; i++)
+			for (int i = 0; i < Globals.SLOT_COUNT; i++)
 			{
-				Global.selected_saveslot = i;
+				Globals.selected_saveslot = i;
 				LoadSaveUtilities.ApplySaveTime(null);
 			}
 

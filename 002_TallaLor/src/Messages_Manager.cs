@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 
 using RPG;
-using SsgLibrary;
 
 namespace TallaLor
 {
@@ -22,7 +21,7 @@ namespace TallaLor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void TerminateMessage()
 		{
-			Global.GameMessages.terminateMessage();
+			Globals.game_message.terminateMessage();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -30,7 +29,7 @@ namespace TallaLor
 		{
 			// Bypasses the queue and replaces whatever text is showing right now, with no pause
 			// and auto close.
-			Global.GameMessages.setText(
+			Globals.game_message.setText(
 					new List<string>() { message },
 					0,
 					Messages_Manager.CloseMode.AutoClose
@@ -39,7 +38,7 @@ namespace TallaLor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void ShowMessage(string message, int pause_seconds, CloseMode closeMode)
 		{
-			Global.GameMessages.setText(
+			Globals.game_message.setText(
 					new List<string>() { message },
 					pause_seconds,
 					closeMode
@@ -51,7 +50,7 @@ namespace TallaLor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void ShowMessage(List<string> message, int pause_seconds, CloseMode closeMode, int delay)
 		{
-			Global.GameMessages.setText(
+			Globals.game_message.setText(
 					message,
 					pause_seconds,
 					closeMode
@@ -144,7 +143,7 @@ namespace TallaLor
 				UserMessage data = messageQueue.Peek();
 				if (data.delay == 0)
 				{
-					var g_messages = Global.GameMessages;
+					var g_messages = Globals.game_message;
 
 					data = messageQueue.Dequeue();
 					g_messages.setText(data.text, data.pause_seconds, data.closeMode);
@@ -161,7 +160,7 @@ namespace TallaLor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void AddMessageChoices(string[] choices, Action<int> proc)
 		{
-			Global.GameMessages.setupChoice(choices, proc);
+			Globals.game_message.setupChoice(choices, proc);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -177,6 +176,7 @@ namespace TallaLor
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void ShowErrorMessage(String message)
         {
+			ShowMessage(message, 0, CloseMode.UserClose);
         }
 
 		private sealed class UserMessage

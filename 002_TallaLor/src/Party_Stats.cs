@@ -23,7 +23,7 @@ namespace TallaLor
         public long[] _time_spent_in_battle;
         public long[] _time_spent_in_map;
         internal int req_index { get { return _req_index; } }
-        internal Game_Party party { get { return TallaLor.derp.party; } }
+        internal Game_Party party { get { return Globals.game_party; } }
         #region Get Set
         /// <summary>
         /// These setters write the current slot only; the arrays must be loaded before use, as the
@@ -118,7 +118,7 @@ namespace TallaLor
         public int[] _mp_healed;
         public int[] _mp_damage_taken;
         public int[] _mp_spent;
-        private Game_Actor actor { get { return TallaLor.derp.actor(actor_id); } }
+        private Game_Actor actor { get { return Globals.game_actors[actor_id]; } }
         #endregion
         #region Get Set
         /// <summary>

@@ -31,8 +31,8 @@ namespace TallaLor
             skills = b.ReadList<int>().ToArray();
             items = b.ReadList<int>().ToArray();
             areas = b.ReadList<bool>().ToArray();
-            kills = derp.smart_read(b, b.ReadString, b.ReadInt32);
-            quests = derp.smart_read(b, b.ReadString, b.ReadInt32);
+            kills = b.binary_read(b.ReadString, b.ReadInt32);
+            quests = b.binary_read(b.ReadString, b.ReadInt32);
         }
         #endregion
         #region Argument for isLegal
@@ -74,8 +74,8 @@ namespace TallaLor
         internal void complete_quest_level(Game_Sidequest sq)
         {
             // Rewards are granted only when the quest's difficulty matches the chosen difficulty.
-            if (difficulty_label.get((int)sq.label) != (Difficulties)TallaLor.Game.options._difficulty) return;
-            Party_Unlocks unlocks = TallaLor.derp.party.unlocks;
+            if (difficulty_label.get((int)sq.label) != (Difficulties)Globals.game_options._difficulty) return;
+            Party_Unlocks unlocks = Globals.game_party.unlocks;
             switch (sq.reward_type)
             {
                 case "Weapon":
@@ -112,8 +112,8 @@ namespace TallaLor
             b.Write(skills);
             b.Write(items);
             b.Write(areas);
-            derp.smart_write(b, kills, b.Write, b.Write);
-            derp.smart_write(b, quests, b.Write, b.Write);
+            kills.binary_write(b);
+            quests.binary_write(b);
         }
         #endregion
 

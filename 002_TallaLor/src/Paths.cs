@@ -3,6 +3,13 @@ namespace TallaLor
     static partial class Paths
     {
         /// <summary>
+        /// Content folder of the data files of one language, e.g. "Data/it/".
+        /// </summary>
+        static string massaggi_path_bin(string lang)
+        {
+            return "Data/" + lang + "/";
+        }
+        /// <summary>
         /// These paths follow the current Vocab.lang on every read, so they change as soon as the
         /// language changes.
         /// </summary>

@@ -42,7 +42,7 @@ namespace TallaLor.Factories
 			var buff = new SortedList<int, Game_Event>();
 			// The ordering by property is lost by the keying below; reverse negates the key, so
 			// for values 3 and 5 it ranks 5 first.
-			foreach (var each in Global.game_map.events_to_fit.Values
+			foreach (var each in Globals.game_map.events.Values
 															.having(x => filter(x))
 															.orderly(x => reverse ? -property(x) : property(x)))
 			{

@@ -36,6 +36,7 @@ namespace TallaLor
 		#region Game
 		private	Microsoft.Xna.Framework.Game	game;
 		public	static	Program					Instance;
+		public	static	bool					Debugging	=> System.Diagnostics.Debugger.IsAttached;
 		#endregion
 		#region Notifications
 		private SBNotificationHub			Hub
@@ -280,6 +281,13 @@ namespace TallaLor
 		{
 		}
 		#endregion
+
+		public override void	FinishedLaunching(UIApplication app)
+		{
+			Instance			= this;
+			game				= new Game1();
+			game.Run();
+		}
 
 		/// <summary>
 		/// Entry point. An exception escaping the application loop is appended to log.txt in

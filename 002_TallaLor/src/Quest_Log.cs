@@ -34,7 +34,7 @@ namespace TallaLor
         public void binary_read(BinaryReader b)
         {
             title = b.ReadString();
-            int steps_count = Binarizator.read_int(b); steps = new List<Quest_Step>();
+            int steps_count = b.ReadInt32(); steps = new List<Quest_Step>();
             for (int i = 0; i < steps_count; i++) steps.Add(new Quest_Step(b));
         }
         public void Add_Step(Quest_Step s)
@@ -70,7 +70,7 @@ namespace TallaLor
         }
         public void binary_read(BinaryReader b)
         {
-            priority = Binarizator.read_int(b);
+            priority = b.ReadInt32();
             description = b.ReadString();
         }
         public void binary_write(BinaryWriter b)

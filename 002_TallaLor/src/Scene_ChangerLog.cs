@@ -55,21 +55,21 @@ namespace TallaLor
 					}
 					while(false);
 				}));
-			SceneManager.scene.add_thread (c);
+			Globals.scene.add_thread (c);
 			c.Start ();
-			SceneManager.displayNetworkIndicator ();
+			Globals.displayNetworkIndicator ();
 		}
 		
 		private void onCompleted(string b)
 		{
-			SceneManager.hideNetworkIndicator ();
+			Globals.hideNetworkIndicator ();
 		}
 
 		public void create_window(string[] b)
 		{
 			// Cleared once it has been consumed, so the same page is not built again.
 			variable = new string[0];
-			Windowskin skin = SceneManager.tryGetCachedSkin(PorportionValues.Get_StyleUpdates_hW());
+			Texture2D skin = Window.windowskin;
 			log_window = new Window_Command ((int)PorportionValues.Get_StyleUpdates_wX(), (int)PorportionValues.Get_StyleUpdates_hY(), (int)PorportionValues.Get_StyleUpdates_wW(), (int)PorportionValues.Get_StyleUpdates_hW(), skin);
 			// Each entry adds two rows: a heading and a description.
 			for (int i = 0; i < b.Length; i ++)
@@ -228,7 +228,7 @@ namespace TallaLor
 		/// </summary>
 		private static void GoToNextScene ()
 		{
-			SceneManager.call (new StartupUpdateSystem (), null);
+			Globals.scene_stack_push(new StartupUpdateSystem ());
 		}
 	}
 }

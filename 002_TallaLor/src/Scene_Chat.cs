@@ -172,7 +172,7 @@ namespace TallaLor
 				Color color = Color.White;
 
 				// The player's own messages are shown in OrangeRed.
-				if (content[0].Length > 0 && content[0] == SceneManager.scene.UserDisplayName)
+				if (content[0].Length > 0 && content[0] == Globals.scene.UserDisplayName)
 				{
 					color = Color.OrangeRed;
 				}

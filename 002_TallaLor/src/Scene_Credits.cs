@@ -40,7 +40,7 @@ namespace TallaLor
 			}
 			else
 			{
-				Scene.ChangeScene(scene_to_go);
+				Globals.new_scene = scene_to_go;
 			}
 
 		}

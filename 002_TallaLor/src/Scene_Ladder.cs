@@ -114,8 +114,8 @@ namespace TallaLor
 		protected sealed override void returnScene()
 		{
 			// Returning from the ladder always goes to the title scene.
-			Scene.ChangeScene(Scene_Type.TITLE);
-			FileLogger.Log(Scene.NextScene.ToString());
+			Globals.new_scene = new Scene_Title();
+			FileLogger.Log(Globals.new_scene.ToString());
 		}
 
 		private Window_Ladder log_window;

@@ -210,7 +210,7 @@ namespace TallaLor
 		protected void Esci()
 		{
 			// Repeated calls are ignored while the scene is already finishing.
-			if(finishScene	||	SceneManager.scene.finishJingles) return;
+			if(finishScene	||	Globals.scene.finishJingles) return;
 			
 			// result is static, so it is cleared here before the next battle sets it again.
 			result = null;
@@ -218,9 +218,9 @@ namespace TallaLor
 			fadeOutBgs();
 			CommonContent.Bgm.byPassMem	= false;
 			BattleEngine.BattleContainer.Victory_result_destroy ();
-			SceneManager.goto_basic_screen ();
-			SceneManager.displayNetworkIndicator();
-			_scene_to_go = SceneManager.the_best_scene();
+			Globals.reset_resize();
+			Globals.displayNetworkIndicator();
+			_scene_to_go = Globals.previous_scene;
 		}
 
 		protected sealed override void returnScene()

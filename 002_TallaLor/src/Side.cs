@@ -1,12 +1,14 @@
 namespace TallaLor
 {
 	/// <summary>
-	/// Horizontal alignment choice.
+	/// Horizontal alignment choice, or the side a unit fights on (PLAYER, Enemy).
 	/// </summary>
 	public enum Side
 	{
 		Left,
 		Center,
-		Right
+		Right,
+		PLAYER,
+		Enemy
 	}
 }

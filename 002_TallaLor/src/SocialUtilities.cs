@@ -108,7 +108,7 @@ namespace TallaLor
 					{
 						case "0":
 							new QuestionBoxProcedureNode("The message has been sent!").execute();
-							Scene.ChangeScene(new Scene_Ladder());
+							Globals.new_scene = new Scene_Ladder();
 							break;
 						case "1":
 							new QuestionBoxProcedureNode("Invalid data for a resource" + Environment.NewLine + "please try again", new Action<string>((string lol) =>
@@ -184,7 +184,7 @@ namespace TallaLor
 						{
 							case "0":
 								new QuestionBoxProcedureNode("Your request to " + text + " has been sent!").execute();
-								Scene.ChangeScene(new Scene_Ladder());
+								Globals.new_scene = new Scene_Ladder();
 								break;
 							case "1":
 								new QuestionBoxProcedureNode("Error (Invalid data for a resource)" + Environment.NewLine + "please try again later").execute();
@@ -307,25 +307,25 @@ namespace TallaLor
 						{
 							case 0:
 								new QuestionBoxProcedureNode("Rimossa corretamente").execute();
-								Scene.ChangeScene(new Scene_Ladder());
+								Globals.new_scene = new Scene_Ladder();
 								break;
 							case 1:
 								new QuestionBoxProcedureNode("Error (Invalid data for a resource)" + Environment.NewLine + "please try back later").execute();
-								Scene.ChangeScene(new Scene_Ladder());
+								Globals.new_scene = new Scene_Ladder();
 								break;
 							case 2:
 								new QuestionBoxProcedureNode("Error (Invalid response from the server)" + Environment.NewLine + "please try back later").execute();
-								Scene.ChangeScene(new Scene_Ladder());
+								Globals.new_scene = new Scene_Ladder();
 								break;
 							case 3:
 								new QuestionBoxProcedureNode("Error (Internal server error)"
 								                             + Environment.NewLine + "please try back later").execute();
-								Scene.ChangeScene(new Scene_Ladder());
+								Globals.new_scene = new Scene_Ladder();
 								break;
 							case 4:
 								new QuestionBoxProcedureNode("Error (Connection issues found)"
 								                             + Environment.NewLine + "please try back later").execute();
-								Scene.ChangeScene(new Scene_Ladder());
+								Globals.new_scene = new Scene_Ladder();
 								break;
 
 						}
@@ -353,23 +353,23 @@ namespace TallaLor
 	                    {
 		                    case 0:
 			                    new QuestionBoxProcedureNode("Now you are friends with " + SocialUtilities.nameToInteract + "!").execute();
-			                    Scene.ChangeScene(new Scene_Ladder());
+			                    Globals.new_scene = new Scene_Ladder();
 			                    break;
 		                    case 1:
 								new QuestionBoxProcedureNode("Error (Invalid data for a resource)" + Environment.NewLine + "please try back later").execute();
-			                    Scene.ChangeScene(new Scene_Ladder());
+			                    Globals.new_scene = new Scene_Ladder();
 			                    break;
 		                    case 2:
 								new QuestionBoxProcedureNode("Error (Invalid response from the server)" + Environment.NewLine + "please try back later").execute();
-			                    Scene.ChangeScene(new Scene_Ladder());
+			                    Globals.new_scene = new Scene_Ladder();
 			                    break;
 		                    case 3:
 								new QuestionBoxProcedureNode("Error (Internal server error)" + Environment.NewLine + "please try back later").execute();
-			                    Scene.ChangeScene(new Scene_Ladder());
+			                    Globals.new_scene = new Scene_Ladder();
 			                    break;
 		                    case 4:
 								new QuestionBoxProcedureNode("Error (Connection issues found)" + Environment.NewLine + "please try back later").execute();
-			                    Scene.ChangeScene(new Scene_Ladder());
+			                    Globals.new_scene = new Scene_Ladder();
 			                    break;
 
 	                    }
@@ -377,7 +377,7 @@ namespace TallaLor
 					return;
 				}
 			    	new QuestionBoxProcedureNode("This user didn't send you a friendship request").execute();
-			    	Scene.ChangeScene(new Scene_Ladder());
+			    	Globals.new_scene = new Scene_Ladder();
 			}).execute();
 		}
 
@@ -399,23 +399,23 @@ namespace TallaLor
 					    {
 						    case 0:
 							    new QuestionBoxProcedureNode("Richiesta rimossa correttamente").execute();
-							    Scene.ChangeScene(new Scene_Ladder());
+							    Globals.new_scene = new Scene_Ladder();
 							    break;
 						    case 1:
 								new QuestionBoxProcedureNode("Error (Invalid data for a resource)" + Environment.NewLine + "please try back later").execute();
-							    Scene.ChangeScene(new Scene_Ladder());
+							    Globals.new_scene = new Scene_Ladder();
 							    break;
 						    case 2:
 								new QuestionBoxProcedureNode("Error (Invalid response from the server)" + Environment.NewLine + "please try back later").execute();
-							    Scene.ChangeScene(new Scene_Ladder());
+							    Globals.new_scene = new Scene_Ladder();
 							    break;
 						    case 3:
 								new QuestionBoxProcedureNode("Error (Internal server error)" + Environment.NewLine + "please try back later").execute();
-							    Scene.ChangeScene(new Scene_Ladder());
+							    Globals.new_scene = new Scene_Ladder();
 							    break;
 						    case 4:
 								new QuestionBoxProcedureNode("Error (Connection issues found)" + Environment.NewLine + "please try back later").execute();
-							    Scene.ChangeScene(new Scene_Ladder());
+							    Globals.new_scene = new Scene_Ladder();
 							    break;
 					    }
 				    }).execute();
@@ -423,7 +423,7 @@ namespace TallaLor
 				}
 			    
 			    	new QuestionBoxProcedureNode("This user didn't send you a friendship request").execute();
-			    Scene.ChangeScene(new Scene_Ladder());
+			    Globals.new_scene = new Scene_Ladder();
 			}).execute();
 		}
 		
@@ -471,7 +471,7 @@ namespace TallaLor
 						UserAccountInfo.SoftCurrency += doomstonesGained;
 						FileManager.save_user_data();
 	                    
-						Scene.ChangeScene(new Scene_SocialResult(-1)); 
+						Globals.new_scene = new Scene_SocialResult(-1); 
 						return;
 					}
 					// Statuses 1 and 3 show a retry prompt whose refusal warns that no currency
@@ -618,7 +618,7 @@ namespace TallaLor
 			{
 				new QuestionBoxProcedureNode("Unauthorized operation or connection to server failed" + Environment.NewLine + "please try again later", new Action<int>((x) =>
 				{
-					Scene.ChangeScene(Scene_Type.LADDER);
+					Globals.new_scene = new Scene_Ladder();
 				})).execute();
 				return;
 			}
@@ -768,9 +768,9 @@ namespace TallaLor
 			// costume, [8] difficulty, [9] milliseconds, [13] equipment, [24] actor offset, [25]
 			// map id.
 			opponentName = s.Split(new char[] { ';' })[4];
-			((BattleMapScene)Scene.Instance).FirstPlayerRepresentative = s.Split(new char[] { ';' })[5].ToInt32();
-			((BattleMapScene)Scene.Instance).FirstPlayerSpinupID = s.Split(new char[] { ';' })[6];
-			((BattleMapScene)Scene.Instance).FirstPlayerCostumeID = s.Split(new char[] { ';' })[7].ToInt32();
+			((BattleMapScene)Globals.scene).FirstPlayerRepresentative = s.Split(new char[] { ';' })[5].ToInt32();
+			((BattleMapScene)Globals.scene).FirstPlayerSpinupID = s.Split(new char[] { ';' })[6];
+			((BattleMapScene)Globals.scene).FirstPlayerCostumeID = s.Split(new char[] { ';' })[7].ToInt32();
 			GeneralUtilities.DifficultyMultiplier = s.Split(new char[] { ';' })[8].Replace(";", ",").ToDouble();
 			GeneralUtilities.MilliSeconds = s.Split(new char[] { ';' })[9].ToInt32();
 			int num2 = s.Split(new char[] { ';' })[0].ToInt32();
@@ -802,7 +802,7 @@ namespace TallaLor
 					" maneuvers in the Ladder Menu only after the battle is over."
 			}),new Action<int>((x) =>
 			{
-				Scene.ChangeScene(Scene_Type.BATTLE);
+				Globals.new_scene = new Scene_Battle();
 			})).execute();
 		}
 	
@@ -851,7 +851,7 @@ namespace TallaLor
 			GeneralUtilities.load_battleback();
 			// The name list is stored before the scene change, so the selection scene can read it.
 			opponentNameList = response;
-			Scene.ChangeScene(Scene_Type.THREE_OPP_SELECTION);
+			Globals.new_scene = new Scene_ThreeOppSelection();
 		}
 
 		private static void on_challengerData3Opp_received(bool result, ProcedureData response)
@@ -866,9 +866,9 @@ namespace TallaLor
 			}
 			string s = response.text;
 			opponentName = s.Split(new char[] { ';' })[4];
-			((BattleMapScene)Scene.Instance).FirstPlayerRepresentative = s.Split(new char[] { ';' })[5].ToInt32();
-			((BattleMapScene)Scene.Instance).FirstPlayerSpinupID = s.Split(new char[] { ';' })[6];
-			((BattleMapScene)Scene.Instance).FirstPlayerCostumeID = s.Split(new char[] { ';' })[7].ToInt32();
+			((BattleMapScene)Globals.scene).FirstPlayerRepresentative = s.Split(new char[] { ';' })[5].ToInt32();
+			((BattleMapScene)Globals.scene).FirstPlayerSpinupID = s.Split(new char[] { ';' })[6];
+			((BattleMapScene)Globals.scene).FirstPlayerCostumeID = s.Split(new char[] { ';' })[7].ToInt32();
 			GeneralUtilities.DifficultyMultiplier = s.Split(new char[] { ';' })[8].Replace(";", ",").ToDouble();
 			GeneralUtilities.MilliSeconds = s.Split(new char[] { ';' })[9].ToInt32();
 			int num2 = s.Split(new char[] { ';' })[0].ToInt32();
@@ -899,7 +899,7 @@ namespace TallaLor
 					" maneuvers in the Ladder Menu only after the battle is over."
 			}),new Action<int>((x) =>
 			{
-				Scene.ChangeScene(Scene_Type.BATTLE);
+				Globals.new_scene = new Scene_Battle();
 			})).execute();
 		}
 

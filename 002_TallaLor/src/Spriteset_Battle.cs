@@ -67,7 +67,7 @@ namespace TallaLor
             t = 0;
 
             //Select the right battleback
-            if (GameVariables.battleback_type == 0)
+            if (Globals.game_variables.battleback_id == 0)
             {
                 mapset = new Spriteset_Map();
             }
@@ -79,7 +79,7 @@ namespace TallaLor
             int dims = 5;
 
             //Copying from RM2k source
-            Game_Party party = (Game_Party)GameVariables.game_party_battle;
+            Game_Party party = (Game_Party)Globals.game_party;
             // Battlers 4..7 of the battle party are the enemies. GetRange throws if the party list
             // has fewer than 8 entries.
             List<Game_Battler> enemies = party.battlers.GetRange(4, 4);
@@ -209,7 +209,7 @@ namespace TallaLor
             actor_sprites = new List<Sprite_BattleCharacter>();
 
             // Holds for 4 active members
-            Game_Party p = (Game_Party)GameVariables.game_party_battle;
+            Game_Party p = (Game_Party)Globals.game_party;
             // The first four battlers are always the actors, whatever their state.
             List<Game_Battler> m = p.battlers.GetRange(0, 4);
 
@@ -914,7 +914,7 @@ namespace TallaLor
             // stay registered.
             if (finishedSummon is Sprite_Character)
             {
-                ((Sprite_Character)finishedSummon).targetPosition = new Vector2(((Sprite_Character)finishedSummon).x, -(Game.windowDimensions.Height - 30));
+                ((Sprite_Character)finishedSummon).targetPosition = new Vector2(((Sprite_Character)finishedSummon).x, -(Globals.Device.Viewport.Height - 30));
                 parent.SummonedCharacters.Remove(summoned_battler);
             }
         }

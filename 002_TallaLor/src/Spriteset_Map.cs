@@ -48,8 +48,8 @@ namespace TallaLor
             PrepareBitmapTiles(false);
 
             TileMap2D tile = new TileMap2D();
-            tile.map = GameVariables.game_map;
-            tile.tilesets = GameVariables.tsbitmaps;
+            tile.map = Globals.game_map;
+            tile.tilesets = Globals.tsbitmaps;
             tilemap = tile;
         }
 
@@ -59,7 +59,7 @@ namespace TallaLor
 
         public void create_parallax()
         {
-            parallax_name = ((String)Database.GetMapParallaxName(GameVariables.game_map.map_id));
+            parallax_name = ((String)Database.GetMapParallaxName(Globals.game_map._map_id));
             parallax = new Sprite_Wrapped();
 
             // For this system, the parallax is to be treated at infinite (since it does not move relative), and it's z resets at 0
@@ -82,7 +82,7 @@ namespace TallaLor
             // The player is registered first, then every event whose first parameter is not -1.
             // Only the handler's get() result is added to the list.
             Spriteset_Event_Handler.set(new Sprite_Character(Game_Player.Instance));
-            foreach (Game_Event event_ in GameVariables.game_map.events.Values)
+            foreach (Game_Event event_ in Globals.game_map.events.Values)
             {
                 // The type test only filters out nulls here, since the loop variable is already a
                 // Game_Event.
@@ -98,7 +98,7 @@ namespace TallaLor
             // Spriteset_Event_Handler.get() returns.
             character_sprites.Add(Spriteset_Event_Handler.get());
             cloned_sprites = new List<Sprite_EventClone>();
-            foreach (Game_Fake_Event fake in GameVariables.game_map.fake_events.Values)
+            foreach (Game_EventClone fake in Globals.game_map.eventClones.Values)
             {
                 cloned_sprites.Add(new Sprite_EventClone(fake));
             }
@@ -190,8 +190,8 @@ namespace TallaLor
         }
         public void update_tilemap()
         {
-            oX = GameVariables.game_map.display_x;
-            oY = GameVariables.game_map.display_y;
+            oX = Globals.game_map.display_x;
+            oY = Globals.game_map.display_y;
         }
 
         public void update_parallax()

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using Common;
 
 namespace TallaLor
@@ -248,7 +250,7 @@ namespace TallaLor
             safeSetFirstValue(value, "soc_message_sentence2", ref soc_message_sentence2);
             safeSetFirstValue(value, "soc_message_sentence3", ref soc_message_sentence3);
             safeSetFirstValue(value, "soc_manage_messages", ref soc_manage_messages);
-			Cache.initDoom2_outtaBitmap();
+			RPG.Cache.initDoom2_outtaBitmap();
         }
         public static object Register_Message;
         public static string menu_accounts;
@@ -559,11 +561,15 @@ namespace TallaLor
         static void safeSetStringArray(Common.LocalDictionary dic, string key, ref string[] variable)
         {
             string[] vs;
-            Console.WriteLine(dic.getData(key, out vs));
+            Console.WriteLine(dic.TryGetValue(key, out vs));
             if (vs != null) variable = vs;
         }
 
         public static string Font_Suffix { get; private set; } = "";
+        /// <summary>
+        /// How many scopes after the current one the text box lists.
+        /// </summary>
+        public static int Scops_Determinator;
         internal static void Load(bool pri = true)
         {
             if (pri)
@@ -711,6 +717,29 @@ namespace TallaLor
             Vocab.safeSetStringArray(vocab_ita_dictionary, "cloud_save_options", ref Vocab.cloud_save_options);
             Vocab.safeSetStringArray(vocab_ita_dictionary, "battleResult_manage", ref Vocab.battleResult_manage);
 
+        }
+    }
+
+    /// <summary>
+    /// The localised dictionaries by content path; each is read from its .lcf file on first use.
+    /// </summary>
+    static class Calculator
+    {
+        internal static readonly Dictionaries doom2_dictionarys = new Dictionaries();
+
+        internal sealed class Dictionaries : Dictionary<string, LocalDictionary>
+        {
+            public new LocalDictionary this[string path]
+            {
+                get
+                {
+                    LocalDictionary d;
+                    if (!TryGetValue(path, out d))
+                        using (BinaryReader r = new BinaryReader(RPG.FileTools.Content.OpenStreamRead(path)))
+                            Add(path, d = new LocalDictionary(r));
+                    return d;
+                }
+            }
         }
     }
 }

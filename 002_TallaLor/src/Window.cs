@@ -107,7 +107,7 @@ namespace TallaLor {
 				hideCursor = value == Rectangle.Empty;
 				// Outside combat the cursor color is recomputed on every set; in combat it is kept
 				// once assigned, so a color set during battle survives later cursor moves.
-				if (!Game.InCombat || cursorColor == default(Color))
+				if (!Globals.game_temp.in_battle || cursorColor == default(Color))
 					cursorColor = new Color(Color.SkyBlue.ToVector4() / 40 + Color.WhiteSmoke.ToVector4() / 3);
 			}
 		}

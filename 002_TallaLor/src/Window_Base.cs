@@ -150,7 +150,7 @@ namespace TallaLor
             this.draw_icon(Resources.IconSet(icon_index), icon_index%30*19, icon_index/30*20, x, y, 0, overlay);
         }
         public void draw_icon(Texture2D bmp, int icon_x, int icon_y, int x, int y, int opacity, bool overlay) {
-            this.contents.blt(x, y, bmp, new Rectangle(icon_x, icon_y, 18, 18), this.layer_icons, Game.tone_neutral);
+            this.contents.blt(x, y, bmp, new Rectangle(icon_x, icon_y, 18, 18), this.layer_icons, Globals.tone_neutral);
         }
         public void draw_face(string face_name, int face_index, int x, int y) {
             this.draw_face(face_name, face_index, x, y, 255, false);
@@ -197,7 +197,7 @@ namespace TallaLor
             this.draw_text(x, y, 120, Window_Base.WLH, actor.class_name, Window_Base._text_color[0]);
         }
         public void draw_actor_state(Game_Battler b, int x, int y, int width) {
-            foreach (RPG.State state in Game.data.states) {
+            foreach (RPG.State state in Database.states_data.GetData().Values) {
                 if (state != null && b.state_ex[state.id] > 0)
                     this.draw_state_tokens(b, x, y, width, state);
             }
@@ -208,8 +208,6 @@ namespace TallaLor
             for(int i=state.hold_turn; i > 999; i -= 1000)
                 this.draw_icon(122, x += 24, y, true);
             if (state.passive_state) return;
-            I18N.String resBundle = Game.data.resBundleRes;
-            resBundle.SetComma();
             I18N.String stateName = state.name;
             stateName.SetArgs("duration", b.state_ex[state.id].ToString() );
             this.draw_text_blt(x + 24, y, width, 24, desc_getname(stateName.ToString()), this.system_color, RGSS_VAChar.Left,true);
@@ -229,7 +227,7 @@ namespace TallaLor
         public void draw_actor_state_ResWeak(Game_Battler b, int x, int y, int width, int i_res) {
             int change = b.act_res_changes[i_res] - b.actor.base_equip_res_change[i_res];
             IconColor = change > 0 ? this.power_up_color : change < 0 ? this.power_down_color : this.normal_color;
-            this.draw_text_blt(x, y, width, 24, Game.data.res_names[i_res], IconColor, RGSS_VAChar.Left, true);
+            this.draw_text_blt(x, y, width, 24, Database.system_data.GetData().elements[i_res], IconColor, RGSS_VAChar.Left, true);
             this.draw_text_blt(x + 128, y, 48, 24, "[icon_"+((i_res<13? 15 : 38)+i_res)+"]", normal_color, RGSS_VAChar.Right, true);
             this.draw_text(x + 128, y, 48, 24, RegExp.Exp("[icon_"+(i_res < 13 ? 15 : 38)+"]", "").ToString(), normal_color, RGSS_VAChar.Right);
         }
@@ -288,7 +286,7 @@ namespace TallaLor
         public void draw_actor_hp(Game_Battler actor, int x, int y, int width) {
             // Yellow at 0 HP, red at or below 20%, light yellow while dying, white otherwise.
             IconColor = actor.hp == 0 ? new Color(255, 255, 0, this.cursorAlpha) : actor.hp <= actor.maxhp * 20 / 100 ? new Color(255, 0, 0, this.cursorAlpha) : actor.dying ? new Color(255, 255, 136, this.cursorAlpha) : new Color(255, 255, 255, this.cursorAlpha);
-            this.draw_text(x, y, width / 2 + 12, Window_Base.WLH, Game.data.res_bundle_getValue("HP"), IconColor);
+            this.draw_text(x, y, width / 2 + 12, Window_Base.WLH, Database.system_data.GetData().terms.hp, IconColor);
             this.draw_text(x, y, width, Window_Base.WLH, actor.hp.ToString(), IconColor, RGSS_VAChar.Right);
         }
         public void draw_actor_hp_gauge(Game_Battler actor, int x, int y, int width) {
@@ -299,7 +297,7 @@ namespace TallaLor
         }
         public void draw_actor_mp(Game_Battler actor, int x, int y, int width) {
             IconColor = actor.mp <= actor.maxmp * 20 / 100 ? new Color(255, 0, 0, this.cursorAlpha) : actor.dying ? new Color(255, 255, 136, this.cursorAlpha) : new Color(255, 255, 255, this.cursorAlpha);
-            this.draw_text(x, y, width / 2 + 12, Window_Base.WLH, Game.data.res_bundle_getValue("MP"), IconColor);
+            this.draw_text(x, y, width / 2 + 12, Window_Base.WLH, Database.system_data.GetData().terms.mp, IconColor);
             this.draw_text(x, y, width, Window_Base.WLH, actor.mp.ToString(), IconColor, RGSS_VAChar.Right);
         }
         public void draw_actor_mp_gauge(Game_Battler actor, int x, int y, int width) {
@@ -356,7 +354,7 @@ namespace TallaLor
                     this.draw_text(x + width0 + offset, y + y_order, 20, 24, "+", this.power_up_color, RGSS_VAChar.Center, true);
                 }
             }
-            this.draw_text(x, y, width0 - 2, Window_Base.WLH, Game.data.resBundleRes.Value("rpgstat_"+type), Window_Base.statColor[type]);
+            this.draw_text(x, y, width0 - 2, Window_Base.WLH, Vocab.parameter_names[type], Window_Base.statColor[type]);
             if(draw_nextLevel_param)
             this.draw_text(x + width0 + offset + 23, y, maxWidthCol - (width0 + offset) - 23, Window_Base.WLH, (plus).ToString(), color, RGSS_VAChar.Center, true);
             else

@@ -105,7 +105,7 @@ namespace TallaLor {
 				IconColor = normal_color;
 			else
 				IconColor = new Color(128, 0, 0);
-            this.draw_text(x, y, 160 - 4 - 121, Window_Base.WLH, Game.data.res_bundle_getValue("MP_SHORT"), IconColor);
+            this.draw_text(x, y, 160 - 4 - 121, Window_Base.WLH, Database.system_data.GetData().terms.mp_a, IconColor);
 			this.draw_text(x, y, 160 - 4, Window_Base.WLH, (b.inverted_pstate ? -b.mp : b.mp).ToString(), IconColor, RGSS_VAChar.Right);
 		}
 
@@ -118,7 +118,7 @@ namespace TallaLor {
 				IconColor =normal_color;
 			else
 				IconColor = new Color(128, 0, 0);
-            this.draw_text(x, y, (160 - 4) / 2, Window_Base.WLH, Game.data.res_bundle_getValue("HP_SHORT"), IconColor);
+            this.draw_text(x, y, (160 - 4) / 2, Window_Base.WLH, Database.system_data.GetData().terms.hp_a, IconColor);
             this.draw_text(x, y, 160 - 4, Window_Base.WLH, damage.ToString(), IconColor, RGSS_VAChar.Right);
 		}
         #endregion

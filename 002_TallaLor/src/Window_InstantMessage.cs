@@ -34,7 +34,7 @@ namespace TallaLor
         public void initialize()
         {
             Data_System data = Flags.data_system;
-			windowskin = Paths.get_project_grx(Paths.SYSTEM + "/Message/" + Global.message_windowskin);
+			windowskin = Paths.get_project_grx(Paths.SYSTEM + "/Message/" + Globals.message_windowskin);
 			online_icons = Paths.get_project_grx(Paths.ICONS + "/OnlineStatus");
 
 			haveToStop = false;
@@ -98,7 +98,7 @@ namespace TallaLor
 			Contents.draw_no_clear(online_icons, cursor_rect, new Rect(0, 0, 24, 24), new Color(255, 255, 255, Contents.opacity));
 
 			Gradient_Setting gs= new Gradient_Setting(Color.White, Color.White, true, false);
-			switch (Global.selected_controlstheme)
+			switch (Globals.selected_controlstheme)
 			{
 				case ControlsTheme.heroines:
 					gs.from = new Color(160, 61, 37);

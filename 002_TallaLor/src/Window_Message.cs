@@ -234,7 +234,7 @@ namespace TallaLor
 
                         FormulaManager.Area area = unifiedDimension;
                         int height = Graphics.height;
-                        EventScene evtscn = Scene.Map.setBackdropArgs();
+                        EventScene evtscn = Globals.game_map.setBackdropArgs();
                         if (evtscn is EventScene_CustomMapBackdrop)
                         {
                             EventScene_CustomMapBackdrop custom_backlding = (EventScene_CustomMapBackdrop)evtscn;
@@ -415,7 +415,7 @@ namespace TallaLor
         public void start_message()
         {
             setSizeCompleteText(getText());
-            unifiedDimension = Scene.Map.parallaxArguments();
+            unifiedDimension = Globals.game_map.parallaxArguments();
             switch (background)
             {
                 case 2:     // Transparent
@@ -433,18 +433,18 @@ namespace TallaLor
             else
             {
                 confirmed_via_touch = false;
-                switch (Scene.Map.boostAccountantMachine)
+                switch (Globals.game_map.boostAccountantMachine)
                 {
                     case 0:
-                        Scene.Map.unboostAccountantMachine = 1;
+                        Globals.game_map.unboostAccountantMachine = 1;
                         break;
                     case 1:
                         // Stops raising the counter once it passes 3; otherwise it grows by 2 per
                         // message.
-                        if (Scene.Map.unboostAccountantMachine > 3)
+                        if (Globals.game_map.unboostAccountantMachine > 3)
                             return;
                         else
-                            Scene.Map.unboostAccountantMachine += 2;
+                            Globals.game_map.unboostAccountantMachine += 2;
                         break;
                 }
             }
@@ -696,8 +696,8 @@ namespace TallaLor
         {
             // Return halting flag and message proc state to 0
             this.message_waiting = false;
-            Scene.Map.message_waiting = 0;
-            Scene.Map.message_window_showing = false;
+            Globals.game_map.message_waiting = 0;
+            Globals.game_map.message_window_showing = false;
             dispose_gold_window();
             dispose_number_input_window();
             dispose_back_sprite();

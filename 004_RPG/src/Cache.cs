@@ -75,9 +75,35 @@ namespace RPG
 		/// </summary>
 		static char[] audiofileSeparators = { '\b' };
 
+		/// <summary>
+		/// The fonts, loaded by name from Fonts/ in the content; dropped when the language changes.
+		/// </summary>
+		static ContentManager fonts;
+
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public static void initialize(GameServices x, SpriteBatch y)
 		{
+			Device = x.GraphicsDevice;
+			SpriteBatch = y;
+			fonts = new ContentManager(x.contentManager.ServiceProvider, x.contentManager.RootDirectory);
+		}
+
+		/// <summary>
+		/// Frees the fonts of the previous language; the new language's load on first use.
+		/// </summary>
+		[MethodImpl( MethodImplOptions.NoInlining )]
+		public static void initDoom2_outtaBitmap()
+		{
+			fonts?.Unload();
+		}
+
+		/// <summary>
+		/// The size of text x in the second system font, in the variant of font suffix y.
+		/// </summary>
+		[MethodImpl( MethodImplOptions.NoInlining )]
+		public static Vector2 sysFont2_Bytes(string x, string y)
+		{
+			return fonts.Load<SpriteFont>("Fonts/sysFont2" + y).MeasureString(x);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]

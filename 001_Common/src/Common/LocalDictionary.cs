@@ -60,6 +60,11 @@ namespace Common
 		public static string Language_Code = "";
 
 		/// <summary>
+		/// The content folder of the .lcf dictionaries, the start of their paths.
+		/// </summary>
+		public static string path_character = "Data/";
+
+		/// <summary>
 		/// Keeps the language part of a culture name, e.g. "it-IT" gives "it".
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]

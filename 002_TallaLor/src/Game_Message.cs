@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace TallaLor
+{
+	/// <summary>
+	/// The text an event shows, with its face and window placement. Busy while lines wait to be shown;
+	/// the message window empties texts when it closes.
+	/// </summary>
+	public sealed class Game_Message : IBinarizable
+	{
+		public List<string> texts = new List<string>();
+		public string face_name = "";
+		public int face_index;
+		public int background;
+		public int position = 2;
+
+		public int pause_seconds;
+		public Messages_Manager.CloseMode close_mode;
+		public string[] choices;
+		public Action<int> choice_proc;
+
+		public bool busy {
+			get { return texts.Count > 0; }
+		}
+
+		/// <summary>
+		/// Shows these lines in place of the message showing, closed as close_mode says after
+		/// pause_seconds.
+		/// </summary>
+		public void setText(List<string> text, int pause_seconds, Messages_Manager.CloseMode closeMode)
+		{
+			terminateMessage();
+			texts.AddRange(text);
+			this.pause_seconds = pause_seconds;
+			close_mode = closeMode;
+		}
+
+		/// <summary>
+		/// Offers the choices under the text; proc gets the index of the one picked.
+		/// </summary>
+		public void setupChoice(string[] choices, Action<int> proc)
+		{
+			this.choices = choices;
+			choice_proc = proc;
+		}
+
+		public void terminateMessage()
+		{
+			texts.Clear();
+			choices = null;
+			choice_proc = null;
+		}
+
+		public void binary_write(BinaryWriter b)
+		{
+			b.Write(face_name);
+			b.Write(face_index);
+			b.Write(background);
+			b.Write(position);
+			b.Write(texts.Count);
+			foreach (string t in texts)
+				b.Write(t);
+		}
+
+		public void binary_read(BinaryReader b)
+		{
+			face_name = b.ReadString();
+			face_index = b.ReadInt32();
+			background = b.ReadInt32();
+			position = b.ReadInt32();
+			texts = new List<string>();
+			for (int n = b.ReadInt32(); n > 0; n--)
+				texts.Add(b.ReadString());
+		}
+	}
+}
