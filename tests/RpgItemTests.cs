@@ -48,24 +48,4 @@ public class RpgItemTests
 		Assert.False(dead_allies.for_opponent || dead_allies.need_selection || dead_allies.battle_ok);
 		Assert.True(new Skill { scope = 5 }.for_random && new Skill { scope = 11 }.for_user && new Skill { scope = 3 }.dual);
 	}
-
-	[Fact]
-	public void DistDrawsAroundItsCentre()
-	{
-		var d = new Dist(10, 2);
-		float lo = 99, hi = -99;
-		for (int i = 0; i < 2000; ++i)
-		{
-			float v = d.get();
-			lo = System.Math.Min(lo, v);
-			hi = System.Math.Max(hi, v);
-		}
-		Assert.InRange(lo, 8f, 8.5f);
-		Assert.InRange(hi, 11.5f, 12f);
-		float sum = 0;
-		var n = new Dist(10, 2, Dist.DistributionType.normal);
-		for (int i = 0; i < 2000; ++i)
-			sum += n.get();
-		Assert.InRange(sum / 2000, 9.7f, 10.3f);
-	}
 }

@@ -197,7 +197,7 @@ public abstract partial class FileManager
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		get
 		{
-			return Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments) + Path.DirectorySeparatorChar;
+			return FileManager_StorageFolder.documents() + Path.DirectorySeparatorChar;
 		}
 	}
 

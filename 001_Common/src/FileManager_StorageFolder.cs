@@ -160,7 +160,7 @@ public sealed partial class FileManager_StorageFolder : FileManager
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public sealed override void DeleteDirectory(string p0)
 	{
-		DirectoryRecursiveActionFiles(getWinPath(p0), DeleteFile);
+		DirectoryRecursiveActionFiles(getWinPath(p0), File.Delete);
 		DirectoryRecursiveActionDirs(getWinPath(p0), Directory.Delete);
 	}
 

@@ -37,12 +37,8 @@ namespace TallaLor
 				return;
 			using (BinaryReader r = new BinaryReader(FileTools.Content.OpenStreamRead(Paths.data))) {
 				system_data.value = new RPG.System(r);
-				common_events_data.value = new SDictionary<int, CommonEvent>();
-				foreach (CommonEvent e in RecordIO.ReadArray(r, x => new CommonEvent(x)))
-					common_events_data.value[e.id] = e;
-				maps_data.value = new SDictionary<int, Map>();
-				foreach (Map m in RecordIO.ReadArray(r, x => new Map(x)))
-					maps_data.value[m.map_id] = m;
+				common_events_data.value = by_id(RecordIO.ReadArray(r, x => new CommonEvent(x)), e => e.id);
+				maps_data.value = by_id(RecordIO.ReadArray(r, x => new Map(x)), m => m.map_id);
 				actors_data.value = by_id(RecordIO.ReadArray(r, x => new RPG.Actor(x)), a => a.id);
 				enemies_data.value = by_id(RecordIO.ReadArray(r, x => { var e = new RPG.Enemy(); e.binary_read(x); return e; }), e => e.id);
 				troops_data.value = by_id(RecordIO.ReadArray(r, x => new RPG.Troop(x)), t => t.id);

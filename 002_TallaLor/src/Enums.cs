@@ -115,8 +115,6 @@ namespace TallaLor
 		BATTLE = Battle,
 		LADDER,
 		SWITCH,
-		THREE_OPP_SELECTION,
-		TITLE,
 		CHAT,
 		CREDITS,
 		File,

@@ -44,6 +44,7 @@ namespace TallaLor
 		{
 			Game_Map m = Globals.game_map;
 			m.events.Clear();
+			Globals.EventThreads.Clear();
 			m.common_events.Clear();
 			m.interpreter = new Game_Interpreter();
 			m.data = null;

@@ -60,8 +60,7 @@ namespace TallaLor
         #region Colors
         public int _musicVolume = 50, _soundVolume = 50;
         /// <summary>
-        /// Each volume setter restarts the current song through applyVolumes, so setting both
-        /// volumes in a row starts the music twice.
+        /// Each volume setter applies both volumes through applyVolumes.
         /// </summary>
         public int MusicVolume { set { _musicVolume = value; applyVolumes(); Flags.Set(Flags.K_POKEDEX_UPDATED); } }
         public int SoundVolume { set { _soundVolume = value; applyVolumes(); Flags.Set(Flags.K_POKEDEX_UPDATED); } }
@@ -120,7 +119,7 @@ namespace TallaLor
         public Game_Options()
         {
             // Reset goes through the property setters, so constructing an instance also sets flags
-            // and restarts music.
+            // and applies the volumes.
             Reset();
         }
         #endregion

@@ -104,9 +104,7 @@ namespace TallaLor
 		}
         internal void binary_read(BinaryReader br)
         {
-			data = new SDictionary<int, bool>();
-			for (int count = br.ReadInt32(); count > 0; count--)
-				data[br.ReadInt32()] = br.ReadBoolean();
+			data = br.binary_read(() => br.ReadInt32(), () => br.ReadBoolean());
 		}
 		
         public bool is_trial

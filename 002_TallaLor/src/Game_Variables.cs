@@ -7,31 +7,28 @@ namespace TallaLor {
 	/// </summary>
 	public sealed class Game_Variables {
 		/// <summary>
-		/// Writing to an index already in the map replaces its value; the indexer reads an unset
-		/// variable as 0, while values[i] throws for it.
+		/// Writing to an index already in the map replaces its value; an unset variable reads as 0.
 		/// </summary>
-		public SDictionary<int, int> values = new SDictionary<int, int>();
+		public SDictionary<int, int> data = new SDictionary<int, int>();
 		public int this[int i] {
 			get {
 				int v;
-				values.TryGetValue(i, out v);
+				data.TryGetValue(i, out v);
 				return v;
 			}
 			set {
-				values[i] = value;
+				data[i] = value;
 			}
 		}
 
 		#region Save/Load
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void binary_write(System.IO.BinaryWriter f) {
-			values.binary_write(f);
+			data.binary_write(f);
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void binary_read(System.IO.BinaryReader f) {
-			values = new SDictionary<int, int>();
-			for (int count = f.ReadInt32(); count > 0; count--)
-				values[f.ReadInt32()] = f.ReadInt32();
+			data = f.binary_read(() => f.ReadInt32(), () => f.ReadInt32());
 		}
 		#endregion
 		public int party_leader {
@@ -76,7 +73,7 @@ namespace TallaLor {
 			set {
 				// Fixed slots in the shared variable map: 85 holds the game version, 59 the extra
 				// follower and 96 to 99 the save position.
-				values[85] = value;
+				data[85] = value;
 			}
 		}
 
@@ -87,7 +84,7 @@ namespace TallaLor {
 
 		public int extra_follower {
 			set {
-				values[59] = value;
+				data[59] = value;
 			}
 		}
 
@@ -98,25 +95,25 @@ namespace TallaLor {
 
 		internal int save_x {
 			set {
-				values[96] = value;
+				data[96] = value;
 			}
 		}
 
 		internal int save_y {
 			set {
-				values[97] = value;
+				data[97] = value;
 			}
 		}
 
 		internal int save_map_id {
 			set {
-				values[98] = value;
+				data[98] = value;
 			}
 		}
 
 		internal int save_dir {
 			set {
-				values[99] = value;
+				data[99] = value;
 			}
 		}
 

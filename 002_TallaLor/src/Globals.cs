@@ -4,6 +4,7 @@ using RPG;
 using Common;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using Microsoft.Xna.Framework.Content;
@@ -122,7 +123,7 @@ namespace TallaLor {
 			Graphics.Update();
 			Graphics.frame_count++;
 
-            if (game_variables.values[253] > 0)
+            if (game_variables[253] > 0)
                 only_face_v = true;
             else
                 only_face_v = false;

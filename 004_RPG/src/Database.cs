@@ -645,12 +645,7 @@ namespace RPG
 			x.Write(parallax_sy);
 			x.Write(parallax_show);
 			Table.binary_write(x);
-			x.Write(events.Count);
-			foreach (KeyValuePair<int, Event> e in events)
-			{
-				x.Write(e.Key);
-				e.Value.binary_write(x);
-			}
+			events.binary_write(x);
 			x.Write(rumble_points.Count);
 			foreach (RumblePoint r in rumble_points)
 				r.binary_write(x);
@@ -690,9 +685,7 @@ namespace RPG
 			parallax_sy = x.ReadInt32();
 			parallax_show = x.ReadBoolean();
 			Table = new ShortTable(x);
-			events = new SDictionary<int, Event>();
-			for (int n = x.ReadInt32(); n > 0; --n)
-				events.Add(x.ReadInt32(), new Event(x));
+			events = x.binary_read(() => x.ReadInt32(), () => new Event(x));
 			rumble_points = new List<RumblePoint>();
 			for (int n = x.ReadInt32(); n > 0; --n)
 				rumble_points.Add(new RumblePoint(x));

@@ -14,7 +14,7 @@ namespace RPG
         /// <summary>
         /// One generator shared by every Dist, so all draws come from a single sequence.
         /// </summary>
-        public static Random rangen = new Random();
+        public static Random rangen;
 
         public float value, delta;
         DistributionType type;
@@ -36,16 +36,6 @@ namespace RPG
         public Dist(BinaryReader reader) : this()
         {
             binary_read(reader);
-        }
-
-        /// <summary>
-        /// One draw: uniform in value ± delta, or normal with mean value and standard deviation delta.
-        /// </summary>
-        public float get()
-        {
-            if (type == DistributionType.normal)
-                return value + delta * (float)(Math.Sqrt(-2 * Math.Log(1 - rangen.NextDouble())) * Math.Cos(2 * Math.PI * rangen.NextDouble()));
-            return value + delta * (float)(2 * rangen.NextDouble() - 1);
         }
 
         public void binary_write(BinaryWriter writer)

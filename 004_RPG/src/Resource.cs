@@ -15,6 +15,9 @@ namespace RPG
 
         public Resource(string filename, string dirname, Object resource)
         {
+            _filename = filename;
+            _dirname = dirname;
+            this.resource = resource;
         }
         /// <summary>
         /// Call once for each user of the resource; Counter shows how many holders remain.

@@ -56,6 +56,9 @@ namespace RPG
         {
             set
             {
+                _musicVolume = value;
+                apply_bgm_volume_change();
+                apply_me_volume_change();
             }
         }
 
@@ -63,6 +66,9 @@ namespace RPG
         {
             set
             {
+                _soundVolume = value;
+                apply_se_volume_change();
+                apply_bgs_volume_change();
             }
         }
 
@@ -126,13 +132,19 @@ namespace RPG
             catch (NoAudioHardwareException) { return null; }
         }
 
-        static SoundEffectInstance load_effect(string folder, string filename, int pitch)
+        // Each effect file is read once and kept by name in the Cache list of its kind
+        static SoundEffectInstance load_effect(SDictionary<string, Resource> list, string folder, string filename, int pitch)
         {
-            string path = find_file(folder, filename);
-            if (path == null) return null;
+            Resource effect;
             try
             {
-                SoundEffectInstance instance = SoundEffect.FromFile(path).CreateInstance();
+                if (!list.TryGetValue(filename, out effect))
+                {
+                    string path = find_file(folder, filename);
+                    if (path == null) return null;
+                    list[filename] = effect = new Resource(path, folder, SoundEffect.FromFile(path));
+                }
+                SoundEffectInstance instance = ((SoundEffect)effect.resource).CreateInstance();
                 instance.Pitch = MathHelper.Clamp((float)Math.Log(pitch / 100.0, 2), -1, 1);
                 return instance;
             }
@@ -248,7 +260,7 @@ namespace RPG
         public void play_SE(string filename, int volume, int pitch)
         {
             SEvolume = MathHelper.Clamp(volume / 100f, 0, 1);
-            if ((SE = load_effect("SE", filename, pitch)) == null) return;
+            if ((SE = load_effect(Cache.SElist, "SE", filename, pitch)) == null) return;
             apply_se_volume_change();
             SE.Play();
             instance_list.RemoveAll(reference => !reference.IsAlive);
@@ -271,7 +283,7 @@ namespace RPG
         {
             BGSvolume = MathHelper.Clamp(volume / 100f, 0, 1);
             stop_BGS();
-            if ((BGS = load_effect("BGS", filename, pitch)) == null) return;
+            if ((BGS = load_effect(Cache.BGSlist, "BGS", filename, pitch)) == null) return;
             BGS.IsLooped = true;
             apply_bgs_volume_change();
             BGS.Play();
@@ -393,7 +405,7 @@ namespace RPG
 
         public int MusicVolume_100
         {
-            set { }
+            set { musicVolume = value / 100f; }
         }
 
         /// <summary>
@@ -402,7 +414,7 @@ namespace RPG
         /// </summary>
 
         public int SoundVolume_100
-        { set { } }
+        { set { soundVolume = value / 100f; } }
 
         public void CheckResume()
         { }

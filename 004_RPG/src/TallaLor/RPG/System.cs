@@ -139,10 +139,6 @@ namespace RPG
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public TestBattler() {
-			}
-
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal void binary_write(BinaryWriter x) {
 				foreach (int v in new[] { actor_id, level, weapon_id, armor1_id, armor2_id, armor3_id, armor4_id })
 					x.Write(v);
