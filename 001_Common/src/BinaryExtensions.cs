@@ -184,6 +184,57 @@ public static class BinaryExtensions
 		}
 	}
 
+	// BinaryWriter.Write forms for the arrays and lists above: the same count-then-items layout.
+	public static void Write(this BinaryWriter writer, int[] array) { array.binary_write(writer); }
+	public static void Write(this BinaryWriter writer, long[] array) { array.binary_write(writer); }
+	public static void Write(this BinaryWriter writer, bool[] array) { array.binary_write(writer); }
+	public static void Write(this BinaryWriter writer, List<int> list) { list.binary_write(writer); }
+
+	/// <summary>Reads an array written by binary_write(int[]).</summary>
+	public static int[] ReadInt32Array(this BinaryReader reader)
+	{
+		var array = new int[reader.ReadInt32()];
+		for (int i = 0; i < array.Length; i++)
+			array[i] = reader.ReadInt32();
+		return array;
+	}
+
+	/// <summary>Reads an array written by binary_write(long[]).</summary>
+	public static long[] ReadInt64Array(this BinaryReader reader)
+	{
+		var array = new long[reader.ReadInt32()];
+		for (int i = 0; i < array.Length; i++)
+			array[i] = reader.ReadInt64();
+		return array;
+	}
+
+	/// <summary>
+	/// Reads a list written by the binary_write of a list or array: a count, then each item
+	/// (int, long, bool, float, string, or an IBinarizable that reads itself).
+	/// </summary>
+	public static List<T> ReadList<T>(this BinaryReader reader)
+	{
+		int n = reader.ReadInt32();
+		var list = new List<T>(n);
+		for (int i = 0; i < n; i++)
+		{
+			object item;
+			if (typeof(T) == typeof(int)) item = reader.ReadInt32();
+			else if (typeof(T) == typeof(long)) item = reader.ReadInt64();
+			else if (typeof(T) == typeof(bool)) item = reader.ReadBoolean();
+			else if (typeof(T) == typeof(float)) item = reader.ReadSingle();
+			else if (typeof(T) == typeof(string)) item = reader.ReadString();
+			else
+			{
+				var b = (IBinarizable)Activator.CreateInstance(typeof(T));
+				b.binary_read(reader);
+				item = b;
+			}
+			list.Add((T)item);
+		}
+		return list;
+	}
+
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static void MyCopyTo(this Stream _from, Stream to)
 	{

@@ -25,8 +25,8 @@ namespace TallaLor
 		public	bool						character	= false;
 		public	Color						lightColor	= Color.FromNonPremultiplied(255, 255, 255, 128);
 		public	Color						darknessColor	= Color.FromNonPremultiplied(128, 128, 128, 128);
-		public	SpecialEffect				specialEffect	= null;
-		public	ObstacleGenMode				obstacles	= ObstacleGenMode.NONE;
+		public	SpecialEffect				specialEffect	= SpecialEffect.NONE;
+		public	ObstacleGenMode				obstacles	= ObstacleGenMode.OFF;
 		
 		/// <summary>
 		/// Setting this flag marks characters that have a light for regeneration when enabling, or
@@ -85,8 +85,7 @@ namespace TallaLor
 			lightColor.PackedValue		= reader.ReadUInt32();
 			darknessColor.PackedValue	= reader.ReadUInt32();
 			
-			// specialEffect starts out null, so it has to be assigned before reading or writing.
-			specialEffect.binary_read(reader);
+			specialEffect	= (SpecialEffect)reader.ReadInt32();
 			
 			obstacles	= (ObstacleGenMode)reader.ReadInt32();
 		}
@@ -99,7 +98,7 @@ namespace TallaLor
 			writer.Write(lightColor.PackedValue);
 			writer.Write(darknessColor.PackedValue);
 			
-			specialEffect.binary_write(writer);
+			writer.Write((int)specialEffect);
 			
 			writer.Write((int)obstacles);
 		}

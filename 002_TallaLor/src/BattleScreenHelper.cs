@@ -18,7 +18,7 @@ namespace TallaLor
         /// <summary>
         /// The color is stored premultiplied; TransparentBlack means no flash is showing.
         /// </summary>
-        public static Color premultiplied_flash_color = Color.TransparentBlack;
+        public static Color premultiplied_flash_color = Color.Transparent;
         private static int flash_duration = 0;
         public static void start_flash(Color color, int frames)
         {
@@ -34,10 +34,10 @@ namespace TallaLor
             {
                 --flash_duration;
                 if (flash_duration == 0)
-                    premultiplied_flash_color = Color.TransparentBlack;
+                    premultiplied_flash_color = Color.Transparent;
             }
         }
-        public static bool flash_visible { get { return !premultiplied_flash_color.Equals(Color.TransparentBlack); } }
+        public static bool flash_visible { get { return !premultiplied_flash_color.Equals(Color.Transparent); } }
 
         private static int shake_power = 0;
         private static int shake_speed = 0;

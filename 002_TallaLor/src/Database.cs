@@ -6,7 +6,8 @@ namespace TallaLor
 	/// <summary>
 	/// The game database, read from Paths.data on first use: the system record, then the common events,
 	/// maps, actors, enemies, troops and states, each an Int32 count and the records, kept by their ids,
-	/// then the letters that tell apart enemies of the same name.
+	/// then the letters that tell apart enemies of the same name, then the skills, classes, items,
+	/// weapons and armours, then the EXP table, the races and the key item fields.
 	/// </summary>
 	public static class Database
 	{
@@ -29,6 +30,11 @@ namespace TallaLor
 		public static readonly Data<SDictionary<int, RPG.Troop>> troops_data = new Data<SDictionary<int, RPG.Troop>>();
 		public static readonly Data<SDictionary<int, RPG.State>> states_data = new Data<SDictionary<int, RPG.State>>();
 		public static readonly Data<string[]> enemy_letters_data = new Data<string[]>();
+		public static readonly Data<SDictionary<int, RPG.Skill>> skills_data = new Data<SDictionary<int, RPG.Skill>>();
+		public static readonly Data<SDictionary<int, RPG.Class>> classes_data = new Data<SDictionary<int, RPG.Class>>();
+		public static readonly Data<SDictionary<int, RPG.Item>> items_data = new Data<SDictionary<int, RPG.Item>>();
+		public static readonly Data<SDictionary<int, RPG.Weapon>> weapons_data = new Data<SDictionary<int, RPG.Weapon>>();
+		public static readonly Data<SDictionary<int, RPG.Armor>> armors_data = new Data<SDictionary<int, RPG.Armor>>();
 		static bool loaded;
 
 		static void load()
@@ -44,6 +50,21 @@ namespace TallaLor
 				troops_data.value = by_id(RecordIO.ReadArray(r, x => new RPG.Troop(x)), t => t.id);
 				states_data.value = by_id(RecordIO.ReadArray(r, x => new RPG.State(x)), st => st.id);
 				enemy_letters_data.value = RecordIO.ReadArray(r, x => x.ReadString());
+				skills_data.value = by_id(RecordIO.ReadArray(r, x => { var s = new RPG.Skill(); s.binary_read(x); return s; }), s => s.id);
+				classes_data.value = by_id(RecordIO.ReadArray(r, x => new RPG.Class(x)), c => c.id);
+				items_data.value = by_id(RecordIO.ReadArray(r, x => { var i = new RPG.Item(); i.binary_read(x); return i; }), i => i.id);
+				weapons_data.value = by_id(RecordIO.ReadArray(r, x => { var w = new RPG.Weapon(); w.binary_read(x); return w; }), w => w.id);
+				armors_data.value = by_id(RecordIO.ReadArray(r, x => { var a = new RPG.Armor(); a.binary_read(x); return a; }), a => a.id);
+				RPG.Rest.exp_table = RecordIO.ReadArray(r, x => x.ReadInt32()) ?? new int[0];
+				RPG.Race[] races = RecordIO.ReadArray(r, x => new RPG.Race(x)) ?? new RPG.Race[0];
+				int race_count = 0;
+				foreach (RPG.Race race in races)
+					race_count = System.Math.Max(race_count, race.id + 1);
+				RPG.Race.data = new RPG.Race[race_count];
+				foreach (RPG.Race race in races)
+					RPG.Race.data[race.id] = race;
+				foreach (RPG.__Field__ field in RecordIO.ReadArray(r, x => new RPG.__Field__(x)) ?? new RPG.__Field__[0])
+					RPG.__Field__.data[field.key_item_id - 1] = field;
 			}
 			loaded = true;
 		}

@@ -28,12 +28,53 @@ namespace TallaLor
 		Forced_Death,
 	}
 
-	public enum BattleResult
+	/// <summary>
+	/// How a battle ended, and why.
+	/// </summary>
+	public sealed class BattleResult
+	{
+	public enum Outcome
 	{
 		Win,
 		Escape,
 		Defeat,
 		Draw,
+	}
+		public enum Reasons
+		{
+			NONE,
+			ACTORS_FLED,
+		}
+		public Reasons reason;
+		public BattleResult(Reasons reason)
+		{
+			this.reason = reason;
+		}
+
+		/// <summary>
+		/// Of a ranked battle: seconds until the server's answer to the result is expected, the
+		/// opponent, the opponent's difficulty rank and the rank points won.
+		/// </summary>
+		public float expected_message;
+		public Opponent oppo;
+		public int difficulty_rank;
+		public int ranking_points;
+
+		/// <summary>
+		/// The opponent of a ranked battle.
+		/// </summary>
+		public sealed class Opponent
+		{
+			/// <summary>
+			/// Rank points that beating this opponent gives.
+			/// </summary>
+			public int rp_on_victory;
+
+			public int victory_RP()
+			{
+				return rp_on_victory;
+			}
+		}
 	}
 
 	/// <summary>
@@ -71,6 +112,16 @@ namespace TallaLor
 	/// Where the game was resumed from; NotSet means no scene was recorded, and load_complete
 	/// restores navigation from it.
 	/// </summary>
+	/// <summary>
+	/// The player's gender, told to the analytics.
+	/// </summary>
+	public enum Gender
+	{
+		MALE,
+		FEMALE,
+		OTHER,
+	}
+
 	public enum FromScene
 	{
 		Title,
@@ -122,6 +173,8 @@ namespace TallaLor
 		Log,
 		NULL,
 		D2_NewVictory,
+		Startup,
+		TITLE,
 	}
 
 	public enum Screen_Type

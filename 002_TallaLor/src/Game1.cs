@@ -32,6 +32,21 @@ namespace TallaLor {
 
 		public static Game1 Instance1;
 
+		/// <summary>
+		/// The pointer on the game's window.
+		/// </summary>
+		internal static MouseCursor mouse = new MouseCursor();
+
+		/// <summary>
+		/// Challenge sections announced in the chat.
+		/// </summary>
+		internal static ChallengeSections _ch2 = new ChallengeSections();
+
+		/// <summary>
+		/// Bottom of the band drawn over the top of the screen; the online screens write below it.
+		/// </summary>
+		internal static int _temporary_component_bottom;
+
 		public static bool ExitRequested = false;
 
 		static int resume_timer = 0;

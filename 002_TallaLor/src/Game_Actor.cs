@@ -23,9 +23,7 @@ namespace TallaLor
         public string face_name;
         public int face_index;
         public int _class_id;
-        public int _level;
         public int exp;
-        public int actor_id;
         /// <summary>
         /// EXP needed for each level, indexed by level; levels 0 and 1 need 0.
         /// </summary>
@@ -34,7 +32,7 @@ namespace TallaLor
         // Unspent level up points
         public int levelup_points;
         // Points assigned
-        public int[] levelup_choice;
+        public int[] levelup_choice = new int[] { -1, -1, -1, -1, -1, -1, -1, -1 };
         /// <summary>
         /// Levels reached through level-ups, most recent first; change_level replays them.
         /// </summary>
@@ -102,6 +100,13 @@ namespace TallaLor
         public Game_Actor()
         {
         }
+        /// <summary>
+        /// False for an actor made without database data (actor_id -1).
+        /// </summary>
+        public bool IsReal
+        {
+            get { return actor_id > 0; }
+        }
         public Game_Actor(int actor_id)
         {
             this._class_id = 0;
@@ -131,7 +136,7 @@ namespace TallaLor
             _class_id = reader.ReadInt32();
             // actor_id must be read before the actor data is created, and the fields after it
             // follow the write order.
-            Actor data = Actor.create(actor_id = reader.ReadInt32());
+            Actor data = Database.actors_data.GetData()[actor_id = reader.ReadInt32()];
             _level = reader.ReadInt32();
             exp = reader.ReadInt32();
             position = reader.ReadInt32();
@@ -156,6 +161,7 @@ namespace TallaLor
 
         internal sealed override int hp
         {
+            get { return stats.hp; }
             set
             {
                 // Save hp.
@@ -165,6 +171,7 @@ namespace TallaLor
 
         internal sealed override int mp
         {
+            get { return stats.mp; }
             set
             {
                 // Save mp.
@@ -183,15 +190,15 @@ namespace TallaLor
         {
             base.recover_all();
             // HP and MP are refilled after the base reset.
-            hp = max_hp;
-            mp = max_mp;
+            hp = maxhp;
+            mp = maxmp;
         }
         #region setup
         public void setup(int actor_id)
         {
             this._class_id = 0;
             // Retrieve actor data.
-            Actor actor = Actor.create(actor_id);
+            Actor actor = Database.actors_data.GetData()[actor_id];
             // Set initial values for stats
             stats = new Actor_Stats(this, actor.parameters);
             this.actor_id = actor_id;
@@ -202,14 +209,14 @@ namespace TallaLor
             this.face_name = actor.face_name ?? "";
             this.face_index = actor.face_index;
             this.class_id = actor.class_id;
-            primitive_list.Add(actor.skills_set);
+            primitive_list.Add(new List<int>(actor.skills_set));
             this._level = 1;
             this.exp = 0;
             levelup_history = new Stack<int>();
             // The EXP list is built before the rest correction that reads level values.
             make_exp_list();
             // Correction of EXP — restore
-            RPG.Rest rest = actor[Actor.PARAMETER_REST];
+            RPG.Rest rest = actor.rest;
             if (rest is RPG.Rest && rest.param_plus is int[])
             {
                 int exp = 0;
@@ -241,7 +248,7 @@ namespace TallaLor
             }
             RPG.Skill.Effect effect;
             // Learns every skill whose learning effect names this actor.
-            foreach (RPG.Skill skill in RPG.Skill.data)
+            foreach (RPG.Skill skill in Database.skills_data.GetData().Values)
             {
                 if (skill.effects.TryGetValue(RPG.Skill.Effect.Type.Learning, out effect))
                 {
@@ -283,7 +290,7 @@ namespace TallaLor
         }
 
         // Actor ID getter
-        internal int id
+        internal override int id
         {
             get
             {
@@ -296,7 +303,7 @@ namespace TallaLor
         {
             get
             {
-                return this[PARAMETER_POSITION];
+                return (int)this[PARAMETER_POSITION];
             }
         }
 
@@ -327,7 +334,7 @@ namespace TallaLor
                 // skipped.
                 for (int i = 1; i < stats.equipment.m_slots; i++)
                 {
-                    RPG.Armor armor = stats.equipment[i] as RPG.Armor;
+                    RPG.Armor armor = stats.equipment[i].item as RPG.Armor;
                     if (armor != null)
                     {
                         _armors.Add(armor);
@@ -370,7 +377,7 @@ namespace TallaLor
             get
             {
                 List<int> states = this.game_class.plus_state_set;
-                RPG.Rest rst = this[Actor.PARAMETER_REST];
+                RPG.Rest rst = this[Actor.PARAMETER_REST] as RPG.Rest;
                 // The rest entry is looked up at the position of the current EXP in exp_list.
                 if (rst != null)
                     states.Add((int)rst.param_plus[Array.BinarySearch(exp_list, exp)]);
@@ -456,9 +463,9 @@ namespace TallaLor
             RPG.BaseItem item = null;
             // Type 0 reads the weapon table; every other type reads the armor table.
             if (equip_type == 0)
-                item = main_data.weapons[item_id];
+                item = Database.weapons_data.GetData()[item_id];
             else
-                item = main_data.armors[item_id];
+                item = Database.armors_data.GetData()[item_id];
             change_equip(item, test);
         }
         public void change_equip(RPG.BaseItem item, bool test)
@@ -541,7 +548,7 @@ namespace TallaLor
             if (user is Game_Actor)
             {
                 Game_Actor user_actor = (Game_Actor)user;
-                item_name = main_data.items[user_actor.weapon_id].name;
+                item_name = user_actor.wep.name;
             }
             // Determine damage
             this.make_damage(value, item_name);
@@ -560,7 +567,7 @@ namespace TallaLor
             this.exp = (int)exp_list.Bound(0, max_level-1, 0, exp);
             #region/* If level does not match current level */
             int last_level = _level;
-            RPG.Rest rst = this[Actor.PARAMETER_REST];
+            RPG.Rest rst = this[Actor.PARAMETER_REST] as RPG.Rest;
             if (rst != null && rst.param_plus != null)
             {
                 int level;
@@ -572,7 +579,8 @@ namespace TallaLor
                     last_level = level = Math.Min(max_level - 1, level);
                     levelup_history.Push(level);
                     last_level = Math.Min(level, max_level);
-                    FormulaManager.Graphics.pic.Dispose();
+                    if (FormulaManager.Graphics.pic != null)
+                        FormulaManager.Graphics.pic.Dispose();
                     FormulaManager.Graphics.pic = null;
                     // A level gain adds the first rest value as points.
                     levelup_points += (int)rst.param_plus[0];
@@ -618,30 +626,29 @@ namespace TallaLor
         /// </summary>
         public void display_level_up(List<RPG.Skill> skills)
         {
-            Window_Message window = EDGraphics.scene.SceneMap.message_window;
+            Game_Message window = Globals.game_message;
             // Add the displayed character strings to message 
             window.add_instant_text("\\v");
             RPG.Misc.apply_messages(false);
-            var scene = EDGraphics.scene.SceneMap;
-            var shown_skills = new List<RPG.String>();
-            if (window._numberInput != null)
-                window._numberInput.dispose();
-            for (var i = 0; i < scene.MaxGameMessageCount; i++)
+            var scene = Globals.game_message;
+            var shown_skills = new List<string>();
+            if (window.choices != null)
+                window.setupChoice(null, null);
+            for (var i = 0; i < scene.texts.Count; i++)
             {
-                if (scene.game_messages[i] == null) continue;
-                if (scene.game_messages[i]._skill._value == null) continue;
-                shown_skills.Add(scene.game_messages[i]._skill._value);
+                if (scene.texts[i] == null) continue;
+                if (!scene.texts[i].EndsWith("\\ck")) continue;
+                shown_skills.Add(scene.texts[i]);
             }
-            var player = Player.getInstance();
             var all_skills = new List<RPG.Skill>();
             foreach (var skill in skills)
             {
                 if (skill != null)
                 {
-                    Debug.WriteLineIf(Program.Debugging, skill.name.get());
+                    Debug.WriteLineIf(Program.Debugging, skill.name);
                     // Skills already shown in game messages are skipped so none is announced
                     // twice.
-                    if (!shown_skills.Contains(skill.name))
+                    if (!shown_skills.Exists(t => t.Contains(skill.name)))
                     {
                         all_skills.Add(skill);
                     }
@@ -651,10 +658,9 @@ namespace TallaLor
             {
                 foreach (var skill in all_skills)
                 {
-                    var text = RPG.String.format("\\YYM0\\XX{0}\\r {1}{2}\\ck",
-                        new RPG.Value(position), this.name, player.master_selection2, skill.name);
-                    var message = window.replace_text(text.Format);
-                    window.add_instant_text(message);
+                    var text = string.Format("\\YYM0\\XX{0}\\r {1}{2}{3}\\ck",
+                        position, this.name, Vocab.master_selection2, skill.name);
+                    window.add_instant_text(text);
                     learn_skill(skill.id, "Damage");
                 }
             }
@@ -725,7 +731,7 @@ namespace TallaLor
                     int skill_id = skills_id[i];
                     // Skills learned at a level above the current one are forgotten; i-- makes up
                     // for the removed entry.
-                    if (RPG.Skill.data[skill_id].effects.TryGetValue(RPG.Skill.Effect.Type.Learning, out effect) && this._level < effect.value2)
+                    if (Database.skills_data.GetData()[skill_id].effects.TryGetValue(RPG.Skill.Effect.Type.Learning, out effect) && this._level < effect.value2)
                     {
                         remove_skill(skill_id); // Forget skill
                         i--;
@@ -769,8 +775,8 @@ namespace TallaLor
                 if (!StringData.require_internationalization)
                 {
                     // Only without localisation needs are HP and MP refilled after a level change.
-                    hp = max_hp;
-                    mp = max_mp;
+                    hp = maxhp;
+                    mp = maxmp;
                 }
                 if (this.is_party_member)
                 {
@@ -788,7 +794,7 @@ namespace TallaLor
                 // skills to it.
                 List<int> list = (List<int>)primitive_list.First(x => x is List<int>);
                 Game_Class gc = Globals.game_classes[_class_id];
-                RPG.Rest rest = this[RPG.Actor.PARAMETER_REST];
+                RPG.Rest rest = this[RPG.Actor.PARAMETER_REST] as RPG.Rest;
                 #region/* Determine skills to learn */
                 // Acquire class info
                 // Set if skills are set
@@ -858,7 +864,7 @@ namespace TallaLor
                     var races_ = this[RPG.Actor.PARAMETER_RACE];
                     #region/*Gets the skill by field condition from key items */
                     if (races_ is int[])
-                        foreach (int race_id in races_)
+                        foreach (int race_id in (int[])races_)
                         {
                             var race = RPG.Race.data[race_id];
                             // Missing or invalid races are skipped.
@@ -870,8 +876,8 @@ namespace TallaLor
                                 // the race tag.
                                 for (int item_id = RPG.Item.Container.only_key.Count; item_id != 0; )
                                 {
-                                    __Field__ field;
-                                    if (__Field__.data.TryGetValue(RPG.Item.Container.only_key[--item_id] - 1, out field) && field[race.key_item_tag])
+                                    __Field__ @field;
+                                    if (__Field__.data.TryGetValue(RPG.Item.Container.only_key[--item_id] - 1, out @field) && @field[race.key_item_tag])
                                     {
                                         var chang = new RPG.Misc.ConditionalBranch();
                                         for (int i = 0; i < RPG.Race.data[race_id].slot; i++)
@@ -879,7 +885,7 @@ namespace TallaLor
                                             // Acquire a corresponding skill position and ID
                                             chang.param[0] = i;
                                             chang.param[1] = race.skill_set[i];
-                                            chang.param[2] = field.map_id;
+                                            chang.param[2] = @field.map_id;
                                             // If already learned skill exists
                                             if (list.Remove(chang.param[0]) || list.Contains(chang.param[1]))
                                             {
@@ -890,7 +896,7 @@ namespace TallaLor
                                             {
                                                 // Acquires the current map ID.
                                                 chang.param[2] = Globals.game_map._map_id;
-                                                if (chang._field == game_party.location)
+                                                if (chang._field == Globals.game_party.location)
                                                     // Add learnable skill
                                                     list.Add(chang.param[1]);
                                             }
@@ -916,7 +922,7 @@ namespace TallaLor
                 // As with skills, the stored list is returned and grows with class tags on each
                 // read.
                 var tags = (List<string>)primitive_list.First(x => x is List<string>);
-                var class_tags = game_class.Tags;
+                var class_tags = game_class.tags;
                 if (class_tags != null)
                     tags.AddRange(class_tags);
                 return tags;
@@ -1079,7 +1085,7 @@ namespace TallaLor
             stats.equipment.clear(RPG.EquipSlot.IDKind.Weapon);
             for(int i = 1;i < equip.m_slots;i++)
             {
-                if(equip[i] is RPG.None)
+                if(equip[i].item is RPG.None)
                     stats.equipment.clear((RPG.EquipSlot.IDKind)i);
             }
         }

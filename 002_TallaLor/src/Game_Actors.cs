@@ -1,5 +1,6 @@
 namespace TallaLor
 {
+	using System;
 	using System.IO;
 	
 	using System.Xml.XPath;
@@ -37,18 +38,34 @@ namespace TallaLor
 		/// </summary>
 		public Game_Actors()
 		{
+			data = new Game_Actor[0];
 		}
 		
 		
 		/// <summary>
-		/// Returns the actor in slot id, or null for an empty slot. An id outside the array throws.
+		/// Returns the actor in slot id, made from its database record on first use; null when the
+		/// database has no such actor.
 		/// </summary>
 		internal Game_Actor this[int id]
 		{
 			get
 			{
-				return data[id];
+				if ((id >= data.Length || data[id] == null) && Database.actors_data.GetData().ContainsKey(id))
+				{
+					if (id >= data.Length)
+						Array.Resize(ref data, id + 1);
+					data[id] = new Game_Actor(id);
+				}
+				return id < data.Length ? data[id] : null;
 			}
+		}
+		
+		/// <summary>
+		/// Whether the unlimited save was bought, which gives the actors unlimited credit.
+		/// </summary>
+		internal bool has_infinite_credit()
+		{
+			return IAPManager.IsPurchased(IAPManager.pids.UNLIMITED_SAVE);
 		}
 		
 		

@@ -23,6 +23,11 @@ namespace TallaLor
 		
 		public void initialize()
 		{
+			screen			= new Game_Screen();
+			eventClones		= new SDictionary<int, Game_EventClone>();
+			setup_events();
+			setup_scroll();
+			setup_parallax();
 		}
 		
 		public void setup(int map_id)
@@ -33,12 +38,27 @@ namespace TallaLor
 			setup_parallax();
 		}
 		
+		/// <summary>
+		/// A battle starts with no events of its own; setup_event adds them.
+		/// </summary>
 		public void setup_events()
 		{
+			events				= new SDictionary<int, Game_Event>();
+			si_update_events	= new SDictionary<int, Game_Event>();
+			no_update_events	= new SDictionary<int, Game_Event>();
 		}
 		
+		/// <summary>
+		/// Adds the event; only an active one is updated each frame.
+		/// </summary>
 		private void setup_event(RPG.Event @event, bool active)
 		{
+			Game_Event e		= new Game_Event(map_id, @event);
+			events[@event.id]	= e;
+			if (active)
+				si_update_events[@event.id]	= e;
+			else
+				no_update_events[@event.id]	= e;
 		}
 		
 		public void setup_scroll()
@@ -48,10 +68,21 @@ namespace TallaLor
 		
 		public void setup_parallax()
 		{
+			parallax_name		= "";
+			parallax_loop_x		= false;
+			parallax_loop_y		= false;
+			parallax_sx			= 0;
+			parallax_sy			= 0;
+			parallax_x			= 0;
+			parallax_y			= 0;
 		}
 		
 		public void set_display_pos(int x, int y)
 		{
+			display_x			= x;
+			display_y			= y;
+			parallax_x			= x;
+			parallax_y			= y;
 		}
 		
 		internal int map_id
@@ -65,6 +96,8 @@ namespace TallaLor
 		
 		public void refresh()
 		{
+			foreach (Game_Event e in events.Values)
+				e.refresh();
 		}
 
 		public void update()
@@ -75,10 +108,19 @@ namespace TallaLor
 		
 		public void update_events()
 		{
+			foreach (Game_Event e in si_update_events.Values)
+				e.update();
 		}
 		
+		/// <summary>
+		/// A looping parallax scrolls by its speed each frame.
+		/// </summary>
 		public void update_parallax()
 		{
+			if (parallax_loop_x)
+				parallax_x	+= parallax_sx * 4;
+			if (parallax_loop_y)
+				parallax_y	+= parallax_sy * 4;
 		}
 	}
 }

@@ -2,6 +2,7 @@ namespace TallaLor
 {
 	using System;
 	using System.Collections.Generic;
+	using System.Linq;
 	
 	using System.Xml.XPath;
 	using System.Xml.Serialization;
@@ -39,7 +40,7 @@ namespace TallaLor
 			get
 			{
 				// An action that does nothing has no elements and never asks the battler.
-				return nothing ? new int[0] : battler.element_set(this);
+				return nothing ? new int[0] : battler.element_set.ToArray();
 			}
 		}
 		
@@ -116,6 +117,35 @@ namespace TallaLor
 			this.skill_id	= skill_id;
 		}
 		
+		/// <summary>
+		/// A confused battler attacks anyone standing, friend or foe, at random.
+		/// </summary>
+		public void set_confusion()
+		{
+			set_attack();
+			
+			List<Game_Battler>	all		= new List<Game_Battler>(friends_unit.existing_members);
+			all.AddRange(opponents_unit.existing_members);
+			all.Remove(battler);
+			
+			target			= all.Count == 0 ? null : all[Globals.rangen.Next(all.Count)];
+			target_index	= target == null ? -1 : target.index;
+		}
+		
+		/// <summary>
+		/// An enslaved battler fights for the other side: it attacks one of its own friends.
+		/// </summary>
+		public void set_slave()
+		{
+			set_attack();
+			
+			List<Game_Battler>	friends	= friends_unit.existing_members;
+			friends.Remove(battler);
+			
+			target			= friends.Count == 0 ? null : friends[Globals.rangen.Next(friends.Count)];
+			target_index	= target == null ? -1 : target.index;
+		}
+		
 		public bool attack
 		{
 			get
@@ -169,7 +199,7 @@ namespace TallaLor
 		{
 			get
 			{
-				return for_friend && target.crecovering_HP && Game_Temp.shell.getTargetInfo(skill_id).revive;
+				return for_friend && target.crecovering_HP && Game_Temp.shell.getTargetInfo(skill_id).for_dead_friend;
 			}
 		}
 		
@@ -181,7 +211,8 @@ namespace TallaLor
 			}
 			else if (enemy_action.kind == 2)
 			{
-				item_id	= enemy_action.item_id;
+				// An enemy's item action keeps the item's id in its one id field.
+				item_id	= enemy_action.skill_id;
 				
 				kind	= 2;
 			}
@@ -211,7 +242,7 @@ namespace TallaLor
 			{
 				// With no remembered target, an opponent is picked at random by agility, falling
 				// back to 0 when none is found.
-				Game_Unit		unit			=  opponents_unit.agility_rand_member();
+				Game_Battler	unit			=  opponents_unit.agility_rand_member();
 				
 				target_index	= unit == null ? 0 : unit.index;
 			}
@@ -258,12 +289,12 @@ namespace TallaLor
 		{
 			// Confusion and slave states override the chosen action. With no explorers list, every
 			// battler is affected.
-			if (battler.confusion() && (Game_Temp.shell.explorers == null || Game_Temp.shell.explorers.exists(battler.id)))
+			if (battler.confusion() && (Game_Temp.shell.explorers == null || Game_Temp.shell.explorers.Contains(battler.id)))
 			{
 				set_confusion();
 			}
 			
-			if (battler.slave() && (Game_Temp.shell.explorers == null || Game_Temp.shell.explorers.exists(battler.id)))
+			if (battler.slave() && (Game_Temp.shell.explorers == null || Game_Temp.shell.explorers.Contains(battler.id)))
 			{
 				set_slave();
 			}
@@ -271,7 +302,7 @@ namespace TallaLor
 			if (isItem)
 			{
 				// The item is consumed during preparation, before the action resolves.
-				Game_Temp.shell.party.items[item_id]	= Game_Temp.shell.party.items[item_id] - 1;
+				Game_Temp.shell.party._items[item_id]	= Game_Temp.shell.party._items[item_id] - 1;
 			}
 		}
 		

@@ -34,8 +34,8 @@ namespace TallaLor
 		/// </summary>
 		public Game_BattleCharacter(Game_EnemyCharacter enemy)
 		{
-			character_name			= enemy.character_name;
-			character_index			= enemy.character_index;
+			character_name			= enemy.name;
+			character_index			= enemy.index;
 			
 			initialize();
 		}

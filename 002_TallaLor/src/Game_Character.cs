@@ -56,6 +56,64 @@ namespace TallaLor {
     public int deltaZ;
     protected int next_dir;
     /// <summary>
+    /// The route the character walks, and the one a forced route replaced until it ends.
+    /// </summary>
+    public RPG.MoveRoute move_route = new RPG.MoveRoute { list = new RPG.MoveCommand[0] };
+    public RPG.MoveRoute original_move_route;
+    public bool always_on_top;
+    public bool erased;
+    /// <summary>
+    /// Set by force_move_forward: passability is checked even where through or debug_through
+    /// would skip it.
+    /// </summary>
+    internal bool passable_check;
+    /// <summary>
+    /// Cleared when the character is written to a save.
+    /// </summary>
+    public bool dirty;
+    public List<Game_MoveListElement> move_list = new List<Game_MoveListElement>();
+    /// <summary>
+    /// Self movement types of move_type; 0 stands still.
+    /// </summary>
+    internal const int MOVE_TYPE_RANDOM = 1;
+    internal const int MOVE_TYPE_TOWARD_PLAYER = 2;
+    internal const int MOVE_TYPE_CUSTOM = 3;
+    /// <summary>
+    /// Directions as the movement code numbers them.
+    /// </summary>
+    internal const int DOWN = 2;
+    internal const int LEFT = 4;
+    internal const int RIGHT = 6;
+    internal const int UP = 8;
+    /// <summary>
+    /// The real position before the current update.
+    /// </summary>
+    protected int last_real_x;
+    protected int last_real_y;
+    /// <summary>
+    /// Set while the character stands next to the vehicle it rides.
+    /// </summary>
+    internal bool close_to_vehicle;
+    /// <summary>
+    /// The light the character carries, if any, and whether the automatic lighting should rebuild
+    /// it or leave it off.
+    /// </summary>
+    internal LightSource? light;
+    internal bool regen_autolight;
+    internal bool enable_autolight;
+    /// <summary>
+    /// Horizontal offset inside the tile, in pixels from 0 to 31.
+    /// </summary>
+    public int pixel_offset_x {
+      get { return (real_x % 128) / 4; }
+    }
+    /// <summary>
+    /// Screen y of the feet of a character standing still on tile (x, y).
+    /// </summary>
+    protected int game_character_screen_y(int x, int y) {
+      return Communicate.ConvertSize(y * 32 + 32 - Globals.game_map.display_y / 8 + 19);
+    }
+    /// <summary>
     /// Every field gets its default, so a new character faces down (2), stands still, and its
     /// screen position matches tile 0,0.
     /// </summary>
@@ -340,6 +398,10 @@ namespace TallaLor {
     /// snaps pattern back to original_pattern.
     /// </summary>
     public void update_stop() {
+      // Counts the frames spent standing, which self movement waits on.
+      if (!locked) {
+        stop_count += 1;
+      }
       if (step_anime) {
         anime_count += 1;
       } else if (stop_count > 0) {
@@ -448,9 +510,14 @@ namespace TallaLor {
     /// Route commands from move_route_index onward run in one call until a command sets wait_count.
     /// </summary>
     public void move_type_custom() {
+      // The next command waits until the last step or jump has landed.
+      if (jumping || moving) {
+        return;
+      }
       // A failed move on a skippable route is stepped past instead of retried.
       if (move_failed && move_route.skippable) {
         move_route_index += 1;
+        move_failed = false;
       }
       // copy list before iterating
       var list = new List<RPG.MoveCommand>(move_route.list);
@@ -461,7 +528,7 @@ namespace TallaLor {
         }
         var parameters = command.parameters;
         // Outside forcing, commands whose first parameter is above 14 are skipped.
-        if (move_route_forcing == false && int.Parse(parameters[0] as string) > 14) {
+        if (move_route_forcing == false && parameters.Length > 0 && parameters[0] is int && (int)parameters[0] > 14) {
           continue;
         }
         switch (command.code) {
@@ -505,11 +572,11 @@ namespace TallaLor {
           move_backward();
           break;
         case 14:
-          jump(ArrayHelper.atoi(parameters), ArrayHelper.atoi(parameters, 1));
+          jump(Convert.ToInt32(parameters[0]), Convert.ToInt32(parameters[1]));
           break;
         case 15:
           // Waits 9 frames per unit, minus the current one. For example, 2 gives 17.
-          wait_count = 9 * int.Parse(parameters[0] as string) - 1;
+          wait_count = 9 * Convert.ToInt32(parameters[0]) - 1;
           break;
         case 16:
           turn_down();
@@ -549,10 +616,10 @@ namespace TallaLor {
         case 28:
           break;
         case 29:
-          move_speed = int.Parse(parameters[0] as string);
+          move_speed = Convert.ToInt32(parameters[0]);
           break;
         case 30:
-          move_frequency = int.Parse(parameters[0] as string);
+          move_frequency = Convert.ToInt32(parameters[0]);
           break;
         case 31:
           walk_anime = true;
@@ -588,13 +655,13 @@ namespace TallaLor {
           tile_id = 0;
           character_name = parameters[0] as string;
           character_index = Convert.ToInt32(parameters[1]);
-          if (original_direction != int.Parse(parameters[2] as string)) {
-            original_direction = int.Parse(parameters[2] as string);
-            direction = int.Parse(parameters[2] as string);
+          if (original_direction != Convert.ToInt32(parameters[2])) {
+            original_direction = Convert.ToInt32(parameters[2]);
+            direction = Convert.ToInt32(parameters[2]);
           }
           if (original_pattern != Convert.ToInt32(parameters[3])) {
-            original_pattern = int.Parse(parameters[3] as string);
-            pattern = int.Parse(parameters[3] as string);
+            original_pattern = Convert.ToInt32(parameters[3]);
+            pattern = Convert.ToInt32(parameters[3]);
           }
           break;
         case 42:
@@ -603,14 +670,14 @@ namespace TallaLor {
           break;
         case 44:
           // Plays the animation id, then blocks this thread for up to 300 sleeps of 1 ms. It
-          // returns at once if the story stops running.
-          Animation animation = DataCache.Animations[int.Parse(parameters[0] as string)];
+          // returns at once if the game is exiting.
+          Animation animation = DataCache.Animations[Convert.ToInt32(parameters[0])];
           if (animation == null) {
             throw new Exception("Tried to play an animationf or " + this + " but the animation was nil. previous move code: " + (i == 0 ? null : list[i - 1]));
           } else {
             animation_id = animation.id;
             for (int l = 0; l < 300; l++) {
-              if (!Story.Main.Running) {
+              if (Game1.ExitRequested) {
                 return;
               }
               Thread.Sleep(1);
@@ -632,6 +699,29 @@ namespace TallaLor {
           }
           break;
         }
+        // A step or jump ends the call: a move that failed is tried again next time, unless the
+        // route is skippable.
+        if (command.code >= 1 && command.code <= 14) {
+          move_failed = !moving && !jumping;
+          if (!move_failed) {
+            move_route_index = i + 1;
+          }
+          return;
+        }
+        move_route_index = i + 1;
+      }
+      // At the end a repeating route starts over, and a forced route gives back the one it
+      // replaced.
+      if (move_route_index >= list.Count) {
+        if (move_route.repeat) {
+          move_route_index = 0;
+        } else if (move_route_forcing) {
+          move_route_forcing = false;
+          move_route = original_move_route;
+          move_route_index = original_move_route_index;
+          original_move_route = null;
+        }
+        stop_count = 0;
       }
     }
     private void eval(string b) {
@@ -677,6 +767,50 @@ namespace TallaLor {
         }
         return sy;
       }
+    }
+    /// <summary>
+    /// Whether a step from (x, y) toward d (2 down, 4 left, 6 right, 8 up) can be taken: the next
+    /// tile is on the map (wrapping on a looping map), the tile can be left that way and the next
+    /// one entered, and no other character stands there. Events without a graphic do not stop
+    /// the player.
+    /// </summary>
+    public bool passable(int x, int y, int d) {
+      Game_Map map = Globals.game_map;
+      int new_x = x + (d == 6 ? 1 : d == 4 ? -1 : 0);
+      int new_y = y + (d == 2 ? 1 : d == 8 ? -1 : 0);
+      if (map.HorizontalLoop) {
+        new_x = (new_x + map.width) % map.width;
+      }
+      if (map.VerticalLoop) {
+        new_y = (new_y + map.height) % map.height;
+      }
+      if (!map.valid(new_x, new_y)) {
+        return false;
+      }
+      if ((through || debug_through) && !passable_check) {
+        return true;
+      }
+      if (!map.passable(x, y, d) || !map.passable(new_x, new_y, 10 - d)) {
+        return false;
+      }
+      foreach (Game_Event e in map.events.Values) {
+        if (e != this && !e.erased && !e.through && e.x == new_x && e.y == new_y) {
+          if (this != Globals.game_player || e.character_name != "" || e.tile_id > 0) {
+            return false;
+          }
+        }
+      }
+      Game_Player player = Globals.game_player;
+      if (this != player && player.x == new_x && player.y == new_y && !player.through && character_name != "") {
+        return false;
+      }
+      return true;
+    }
+    /// <summary>
+    /// Called when a step toward (x, y) is blocked. The player and events start the events that
+    /// such a touch triggers; other characters start nothing.
+    /// </summary>
+    public virtual void check_event_trigger_touch(int x, int y) {
     }
     public virtual void move_down() {
       move_down(true);
@@ -1233,7 +1367,7 @@ namespace TallaLor {
       original_move_route_index = b.ReadInt32();
       // A flag says whether a stashed original route follows.
       if (b.ReadBoolean()) {
-        var route = new RPG.MoveRoute(this.move_route, 0);
+        var route = new RPG.MoveRoute();
         route.binary_read(b);
         original_move_route = route;
       } else {
@@ -1248,7 +1382,7 @@ namespace TallaLor {
       move_type = b.ReadInt32();
       move_speed = b.ReadInt32();
       move_frequency = b.ReadInt32();
-      this.move_route = new RPG.MoveRoute(this.move_route, 0);
+      this.move_route = new RPG.MoveRoute();
       move_route.binary_read(b);
       // The saved move list entries are read so the stream stays aligned.
       var size = b.ReadInt32();

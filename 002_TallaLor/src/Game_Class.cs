@@ -157,15 +157,15 @@ namespace TallaLor
             }
         }
 
-        internal string cName { get { return RPG.Data.Class.list[class_id].Name; } }
+        internal string cName { get { return Database.classes_data.GetData()[class_id].name; } }
 
         public void setup(int i)
         {
-            weapon_id = RPG.Data.Actor.getStartingValues(Globals.game_system.checkPlayerProgress()).weapon;
-            armor1_id = RPG.Data.Actor.getStartingValues(Globals.game_system.checkPlayerProgress()).head;
-            armor2_id = RPG.Data.Actor.getStartingValues(Globals.game_system.checkPlayerProgress()).body;
-            armor3_id = RPG.Data.Actor.getStartingValues(Globals.game_system.checkPlayerProgress()).arms;
-            armor4_id = RPG.Data.Actor.getStartingValues(Globals.game_system.checkPlayerProgress()).misc;
+            weapon_id = Database.actors_data.GetData()[i].weapon_id;
+            armor1_id = Database.actors_data.GetData()[i].armor1_id;
+            armor2_id = Database.actors_data.GetData()[i].armor2_id;
+            armor3_id = Database.actors_data.GetData()[i].armor3_id;
+            armor4_id = Database.actors_data.GetData()[i].armor4_id;
         }
 
         /// <summary>
@@ -180,11 +180,11 @@ namespace TallaLor
             {
                 // Empty or ID 0 armor pieces are filtered out, so the list holds 0 to 4 items.
                 return new List<RPG.Armor>( new RPG.Armor[]{
-                    RPG.Data.Armor.list[armor1_id],
-                    RPG.Data.Armor.list[armor2_id],
-                    RPG.Data.Armor.list[armor3_id],
-                    RPG.Data.Armor.list[armor4_id]
-                }).FindAll((x) => x != null && x.Id != 0);
+                    Database.armors_data.GetData().GetValueOrDefault(armor1_id),
+                    Database.armors_data.GetData().GetValueOrDefault(armor2_id),
+                    Database.armors_data.GetData().GetValueOrDefault(armor3_id),
+                    Database.armors_data.GetData().GetValueOrDefault(armor4_id)
+                }).FindAll((x) => x != null && x.id != 0);
             }
         }
 
@@ -194,11 +194,11 @@ namespace TallaLor
         /// </summary>
         public void make_cExp_list()
         {
-            c_Exp_list = new int[RPG.Data.Class.list[class_id].Parameter.Exp.Length];
+            c_Exp_list = new int[Database.classes_data.GetData()[class_id].exp.Length];
 
             int exp_goal = 0;
             int i = 0;
-            foreach (int exp in RPG.Data.Class.list[class_id].Parameter.Exp)
+            foreach (int exp in Database.classes_data.GetData()[class_id].exp)
             {
                 exp_goal += exp;
                 c_Exp_list[i++] = exp_goal;
@@ -305,7 +305,7 @@ namespace TallaLor
                     OtherLog.input(actor, "learn_skill", 3, null);
                     Popup.list_with_priority.Insert(Popup.list_with_priority.Count, Popup.random_miss_message(Popup.messages.Miss_skill));
                 }
-                else if (game_actor.qliphoth_power < game_actor.skillsQliphothCost(_skillsInventory.Concat(game_actor.skills).ToList()) + RPG.Data.Skill.list[v].Qliphoth_cost)
+                else if (game_actor.qliphoth_power < game_actor.skillsQliphothCost(_skillsInventory.Concat(game_actor.skills).ToList()) + Database.skills_data.GetData()[v].resource_cost)
                 {
                     Popup.currentPopups += -1;
                     OtherLog.input(actor, "learn_skill", 4, null);
@@ -333,7 +333,7 @@ namespace TallaLor
                     }
                     Popup.currentPopups += -1;
                     OtherLog.input(actor, "learn_skill", 6, null);
-                    Popup.list_with_priority.Insert(Popup.list_with_priority.Count, RPG.Data.Skill.list[v].Name + " " + RPG.Data.Data_Strings.Status_Strings[8]);
+                    Popup.list_with_priority.Insert(Popup.list_with_priority.Count, Database.skills_data.GetData()[v].name + " " + RPG.Data.Data_Strings.Status_Strings[8]);
                     return;
                 }
 				
@@ -342,18 +342,18 @@ namespace TallaLor
 				{
 					Popup.currentPopups += -1;
                     OtherLog.input(actor, "learn_skill", 7, null);
-                    Popup.list_with_priority.Insert(Popup.list_with_priority.Count, ""+RPG.Data.Skill.list[v].Name + " " + RPG.Data.Data_Strings.Status_Strings[8]);
+                    Popup.list_with_priority.Insert(Popup.list_with_priority.Count, ""+Database.skills_data.GetData()[v].name + " " + RPG.Data.Data_Strings.Status_Strings[8]);
 					return;
 				}
 
                 // Equipping needs enough qliphoth to cover the cost of the saved skills plus this
                 // one, minus what the actor already has active.
-                if (Globals.game_actors[Globals.game_party.actors[0]].qliphoth_power < Game_Actor.skillListQliphothCost(Globals.scene.saveSkills() as List<int>) + RPG.Data.Skill.list[v].Qliphoth_cost - Globals.game_actors[i].active_qliphoth())
+                if (Globals.game_actors[Globals.game_party.actors[0]].qliphoth_power < Game_Actor.skillListQliphothCost(Globals.scene.saveSkills() as List<int>) + Database.skills_data.GetData()[v].resource_cost - Globals.game_actors[i].active_qliphoth())
                 {
                     Popup.currentPopups += -1;
                     OtherLog.input(actor, "learn_skill", 0, new KeyValuePair<int, int>[] { new KeyValuePair<int, int>(0, v) });
                     Popup.list_with_priority.Insert(Popup.list_with_priority.Count, Popup.random_miss_message(Popup.messages.Miss_qliphoth));
-                    if (Globals.tutorial_mode && (RPG.Data.Skill.list[v].Type == 8))
+                    if (Globals.tutorial_mode && (Database.skills_data.GetData()[v].kind == 8))
                         Globals.game_system.riches_activeneeded[Globals.game_system.riches_bought == 0 ? 0 : 1] = true;
                     return;
                 }
@@ -369,7 +369,7 @@ namespace TallaLor
                 Popup.currentPopups += -1;
                 OtherLog.input(actor, "learn_skill", 1, new KeyValuePair<int, int>[] { new KeyValuePair<int, int>(0, v) });
                 Popup.list_with_priority.Insert(Popup.list_with_priority.Count, Popup.random_hit_message(Popup.messages.Hit_skill));
-                if (Globals.tutorial_mode && (RPG.Data.Skill.list[v].Type == 8))
+                if (Globals.tutorial_mode && (Database.skills_data.GetData()[v].kind == 8))
                     Globals.game_system.riches_activeneeded[Globals.game_system.riches_bought == 0 ? 0 : 1] = true;
 
             }
@@ -396,11 +396,11 @@ namespace TallaLor
         /// </summary>
         internal void discard_equip(RPG.BaseItem item)
         {
-            _skillsInventory.Remove(item.Id);
+            _skillsInventory.Remove(item.id);
             AbilityEditorScene.instance.create_skill_list();
             foreach (Slot u in all_slots)
             {
-                if (u.skill == item.Id)
+                if (u.skill == item.id)
                 {
                     u.skill = 0;
                     break;
@@ -444,6 +444,83 @@ namespace TallaLor
             };
         }
 
+        #region The class as its actor sees it
+        /// <summary>
+        /// Skills that give a leader bonus (they have a Leader effect).
+        /// </summary>
+        internal static IEnumerable<RPG.Skill> leaders_bonus_skills
+        {
+            get { return Database.skills_data.GetData().Values.Where(s => s.effects.get(RPG.Skill.Effect.Type.Leader).Count > 0); }
+        }
+
+        /// <summary>
+        /// The EXP curve of the actor, from its data.
+        /// </summary>
+        internal Exp exp_for_actor(int actor_id)
+        {
+            RPG.Actor a = Database.actors_data.GetData()[actor_id];
+            return new Exp(a.exp_basis, a.exp_inflation / 100.0, a.exp_accel_a, a.exp_accel_b, a.exp_base);
+        }
+
+        /// <summary>
+        /// Elements of the class's weapon.
+        /// </summary>
+        internal List<int> element_set
+        {
+            get
+            {
+                RPG.Weapon w;
+                return Database.weapons_data.GetData().TryGetValue(weapon_id, out w) && w.element_set != null ? new List<int>(w.element_set) : new List<int>();
+            }
+        }
+
+        /// <summary>
+        /// States that the class's weapon adds.
+        /// </summary>
+        internal List<int> plus_state_set
+        {
+            get
+            {
+                RPG.Weapon w;
+                return Database.weapons_data.GetData().TryGetValue(weapon_id, out w) && w.state_set != null ? new List<int>(w.state_set) : new List<int>();
+            }
+        }
+
+        /// <summary>
+        /// [skill id, level] of each skill whose effect of the type names this class's actor.
+        /// </summary>
+        internal List<int[]> consumption(RPG.Skill.Effect.Type type)
+        {
+            List<int[]> list = new List<int[]>();
+            foreach (RPG.Skill skill in Database.skills_data.GetData().Values)
+                foreach (RPG.Skill.Effect e in skill.effects.get(type))
+                    if (e.value1 == class_id)
+                        list.Add(new int[] { skill.id, e.value2 });
+            return list;
+        }
+
+        /// <summary>
+        /// The class's skill learnings as [skill id, level], in a new list.
+        /// </summary>
+        internal List<int[]> races
+        {
+            get
+            {
+                List<int[]> list = new List<int[]>();
+                RPG.Learning[] learnings = Database.classes_data.GetData()[class_id].learnings;
+                if (learnings != null)
+                    foreach (RPG.Learning l in learnings)
+                        list.Add(new int[] { l.skill_id, l.level });
+                return list;
+            }
+        }
+
+        internal string character_name { get { return Database.classes_data.GetData()[class_id].character_name; } }
+        internal int character_index { get { return Database.classes_data.GetData()[class_id].character_index; } }
+        internal string face_name { get { return Database.classes_data.GetData()[class_id].face_name; } }
+        internal int face_index { get { return Database.classes_data.GetData()[class_id].face_index; } }
+        #endregion
+
         public Game_Actor actor
         {
             get
@@ -457,7 +534,7 @@ namespace TallaLor
         {
             get
             {
-                return RPG.Data.Class.list[class_id].tags.ToArray();
+                return Database.classes_data.GetData()[class_id].tags.ToArray();
             }
         }
 

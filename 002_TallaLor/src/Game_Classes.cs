@@ -18,8 +18,20 @@ namespace TallaLor
             get { return data[i]; }
         }
 
+        /// <summary>
+        /// One class state per class record, at the index of its id (the id of its actor); ids
+        /// without a record leave their slot empty.
+        /// </summary>
         public Game_Classes()
         {
+            // A new game starts with the game's class level cap; a loaded one reads its own.
+            Game_Class.max_cLevel = Globals.maxClassLv;
+            SDictionary<int, RPG.Class> records = Database.classes_data.GetData();
+            data = new Game_Class[records.Count == 0 ? 0 : records.Keys.Max() + 1];
+            foreach (int id in records.Keys)
+            {
+                data[id] = new Game_Class(id);
+            }
         }
         /// <summary>
         /// Each row has 22 costs starting at 0.
@@ -78,7 +90,8 @@ namespace TallaLor
         {
             foreach (Game_Class game_Class in data)
             {
-                game_Class.binary_write(writer);
+                if (game_Class != null)
+                    game_Class.binary_write(writer);
             }
             writer.Write(Game_Class.max_cLevel);
         }
@@ -89,7 +102,8 @@ namespace TallaLor
             // binary_read.
             for (int i = 0; i < data.Length; i++)
             {
-                data[i].binary_read(reader);
+                if (data[i] != null)
+                    data[i].binary_read(reader);
             }
             Game_Class.max_cLevel = reader.ReadInt32();
         }
@@ -101,9 +115,9 @@ namespace TallaLor
         static Game_Classes()
         {
             tags = new Dictionary<int, string[]>();
-            foreach (RPG.Class klass in RPG.Data.Class.list)
+            foreach (RPG.Class klass in Database.classes_data.GetData().Values)
             {
-                tags.Add(klass.class_id, klass.tags.ToArray());
+                tags.Add(klass.id, klass.tags.ToArray());
             }
         }
 

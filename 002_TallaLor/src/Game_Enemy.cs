@@ -28,13 +28,13 @@ namespace TallaLor
         {
             get
             {
-                return enemy.hidden_hp;
+                return enemy.hiddenHp;
             }
         }
         /// <summary>
         /// Assigning a level is ignored; the level is set through _level by a "level" modifier.
         /// </summary>
-        public sealed override int level { set { } }
+        public sealed override int level { get { return _level; } set { } }
 
         public Game_Enemy(int i, int j, Game_Unit o)
             : base(o)
@@ -56,7 +56,7 @@ namespace TallaLor
                 hate[k] = 0;
             }
 
-            original_name = j == -1 ? enemy.Name : j.ToString();
+            original_name = j == -1 ? enemy.name : j.ToString();
             // A trailing 's' is split off so only the stem is localized and the suffix is added
             // back, e.g. "Goblins" gives stem "Goblin" and letter "s".
             if (original_name.Length > 0 && original_name[original_name.Length - 1] == 's')
@@ -105,14 +105,14 @@ namespace TallaLor
                         case "stat_preset":
                             // Preset rows are indexed by the enemy's base level, so the base level
                             // must be set and inside the chart.
-                            if (enemy.Basic.level != -1 && enemy.Basic.level < StatPreset.chart.Count)
+                            if ((int)enemy.level != -1 && (int)enemy.level < StatPreset.chart.Count)
                             {
                                 List<int[]> statchart = StatPreset.chart[datam[1]];
-                                for (int i2 = 0; i2 < statchart[enemy.Basic.level].Length; i2++)
+                                for (int i2 = 0; i2 < statchart[(int)enemy.level].Length; i2++)
                                 {
                                     // Preset values fill attributes from slot 1 on; slot 0 is not
                                     // written.
-                                    attributes[i2 + 1] = statchart[enemy.Basic.level][i2];
+                                    attributes[i2 + 1] = statchart[(int)enemy.level][i2];
                                 }
                             }
                             break;
@@ -142,6 +142,9 @@ namespace TallaLor
                     }
                 }
             }
+            // The enemy enters the battle with full HP and MP.
+            _hp = maxhp;
+            _mp = maxmp;
         }
         /// <summary>
         /// Called once opponents exist, so threat toward dead heroes can be cleared.
@@ -155,7 +158,7 @@ namespace TallaLor
         {
             get
             {
-                if (original_name == "") return enemy.Name;
+                if (original_name == "") return enemy.name;
                 else return original_name;
             }
         }
@@ -163,7 +166,7 @@ namespace TallaLor
         {
             get
             {
-                if (original_loc_name == "") return enemy.LocName;
+                if (original_loc_name == "") return enemy.loc_name;
                 else
                 {
                     // Rebuilds the plural name as the localized stem plus the localized suffix.
@@ -179,9 +182,9 @@ namespace TallaLor
                 // taken from the event at troop_member_index + 1. For example r = 0.5 and ratio
                 // 0.2 give 1.1 times the base.
                 if (enemy.randomize_throw_over)
-                    return (int)((1.0f + Globals.game_map.events[troop_member_index + 1].randomer_between_neglative1and1 * enemy.Basic.ratio_no_in_party) * base.base_maxhp);
+                    return (int)((1.0f + Globals.game_map.events[troop_member_index + 1].randomer_between_neglative1and1 * enemy.ratio_no_in_party) * base.base_maxhp);
                 else
-                    return (int)((enemy.Parameter.HpMod + 4 + (4 * enemy.Basic.level)) / 4.0f * (2 * enemy.Basic.basic));
+                    return (int)((enemy.hp_mod + 4 + (4 * (int)enemy.level)) / 4.0f * (2 * enemy.basic));
             }
         }
         internal override int base_maxmp
@@ -189,30 +192,30 @@ namespace TallaLor
             get
             {
                 if (enemy.randomize_throw_over)
-                    return (int)((1.0f + Globals.game_map.events[troop_member_index + 1].randomer_between_neglative1and1 * enemy.Basic.ratio_no_in_party) * base.base_maxmp);
+                    return (int)((1.0f + Globals.game_map.events[troop_member_index + 1].randomer_between_neglative1and1 * enemy.ratio_no_in_party) * base.base_maxmp);
                 else
-                    return (int)((enemy.Parameter.MpMod + 4 + (4 * enemy.Basic.level)) / 4.0f * (2 * enemy.Basic.basic));
+                    return (int)((enemy.mp_mod + 4 + (4 * (int)enemy.level)) / 4.0f * (2 * enemy.basic));
             }
         }
         internal sealed override int odds
         {
             // The data stores odds scaled by 100, and the integer division drops the remainder, so
             // 150 becomes 1.
-            get { return enemy.Basic.odds / 100; }
+            get { return enemy.odds / 100; }
         }
         internal int exp
         {
-            get { return enemy.Basic.exp; }
+            get { return enemy.exp; }
         }
         internal int gold
         {
-            get { return enemy.Basic.gold; }
+            get { return _gold; }
         }
         public sealed override void execute_damage(Game_Battler b)
         {
             // Threat rises by 120 instead of 100 when the party has the element of the fourth
             // trait.
-            add_hate(b.troop_member_index, Globals.PartyHaveElement((int)enemy.Traits[3].dataID) ? 120 : 100);
+            add_hate(b.index, Globals.PartyHaveElement((int)enemy.Traits[3].dataID) ? 120 : 100);
         }
         /// <summary>
         /// Threat is stored divided by 100, so it is scaled back up before v is added.
@@ -255,7 +258,7 @@ namespace TallaLor
             bool extra = false;
             for (int g = i; g < 7; g++)
             {
-                if (Globals.game_party.battlers[g + Game_Party.MAX_MEMBERS] != null && Globals.game_party.battlers[g].dead)
+                if (Globals.game_party.battlers[g] != null && Globals.game_party.battlers[g].dead)
                 {
                     if (g == 4)
                         extra = check = true;
@@ -267,7 +270,7 @@ namespace TallaLor
             {
                 for (int g = 0; g < i; g++)
                 {
-                    if (Globals.game_party.battlers[g + Game_Party.MAX_MEMBERS] != null && Globals.game_party.battlers[g].dead)
+                    if (Globals.game_party.battlers[g] != null && Globals.game_party.battlers[g].dead)
                     {
                         hate[g] = 0;
                     }
@@ -277,10 +280,11 @@ namespace TallaLor
         }
         internal override List<int> element_set
         {
-            get { return enemy.Element_set; }
+            get { return _element_set ?? enemy.Element_set; }
         }
         public sealed override void perform_collapse()
         {
+            base.perform_collapse();
         }
         /// <summary>
         /// Swaps to another enemy's data while keeping the same HP and MP percentage, in whole
@@ -288,37 +292,116 @@ namespace TallaLor
         /// </summary>
         public void transform(int i)
         {
+            // The percentages are taken from the old data, before it is swapped.
+            int hp_percent = hp * 100 / maxhp;
+            int mp_percent = mp * 100 / maxmp;
             constructor(i);
             if (Troop.gold_saver.ContainsKey(enemy_id))
                 _gold = Troop.gold_saver[enemy_id];
-            _hp = (int)(maxhp * (hp * 100 / maxhp) / 100.0f);
-            _mp = (int)(maxmp * (mp * 100 / maxmp) / 100.0f);
+            _hp = (int)(maxhp * hp_percent / 100.0f);
+            _mp = (int)(maxmp * mp_percent / 100.0f);
 
         }
         /// <summary>
         /// Base attributes come straight from the enemy data modifiers.
         /// </summary>
-        internal sealed override int base_mig { get { return enemy.Attribute.MigMod; } }
-        internal sealed override int base_luk { get { return enemy.Attribute.LukMod; } }
-        internal sealed override int base_cha { get { return enemy.Attribute.ChaMod; } }
-        internal sealed override int base_ski { get { return enemy.Attribute.SkiMod; } }
-        internal sealed override int base_hea { get { return enemy.Attribute.HeaMod; } }
-        internal sealed override int base_cons { get { return enemy.Attribute.ConMod; } }
-        internal sealed override int base_rfx { get { return enemy.Attribute.RfxMod; } }
-        internal sealed override int base_agi { get { return enemy.Attribute.AgiMod; } }
+        internal sealed override int base_mig { get { return enemy.might; } }
+        internal sealed override int base_luk { get { return enemy.luck; } }
+        internal sealed override int base_cha { get { return enemy.charisma; } }
+        internal sealed override int base_ski { get { return enemy.skill; } }
+        internal sealed override int base_hea { get { return enemy.health; } }
+        internal sealed override int base_cons { get { return enemy.constitution; } }
+        internal sealed override int base_rfx { get { return enemy.reflex; } }
+        internal sealed override int base_agi { get { return enemy.agility; } }
 
         /// <summary>
         /// Setting an attribute stores only its offset from the data value.
         /// </summary>
-        internal override int mig { set { base_attribute_mod[Attribute.MIG] = value - enemy.Attribute.MigMod; } }
-        internal override int luk { set { base_attribute_mod[Attribute.LUK] = value - enemy.Attribute.LukMod; } }
-        internal override int cha { set { base_attribute_mod[Attribute.CHA] = value - enemy.Attribute.ChaMod; } }
-        internal override int ski { set { base_attribute_mod[Attribute.SKI] = value - enemy.Attribute.SkiMod; } }
-        internal override int hea { set { base_attribute_mod[Attribute.HEA] = value - enemy.Attribute.HeaMod; } }
-        internal override int cons { set { base_attribute_mod[Attribute.CON] = value - enemy.Attribute.ConMod; } }
-        internal override int rfx { set { base_attribute_mod[Attribute.RFX] = value - enemy.Attribute.RfxMod; } }
-        internal override int agi { set { base_attribute_mod[Attribute.AGI] = value - enemy.Attribute.AgiMod; } }
+        internal override int mig { set { base_attribute_mod[Attribute.MIG] = value - enemy.might; } }
+        internal override int luk { set { base_attribute_mod[Attribute.LUK] = value - enemy.luck; } }
+        internal override int cha { set { base_attribute_mod[Attribute.CHA] = value - enemy.charisma; } }
+        internal override int ski { set { base_attribute_mod[Attribute.SKI] = value - enemy.skill; } }
+        internal override int hea { set { base_attribute_mod[Attribute.HEA] = value - enemy.health; } }
+        internal override int cons { set { base_attribute_mod[Attribute.CON] = value - enemy.constitution; } }
+        internal override int rfx { set { base_attribute_mod[Attribute.RFX] = value - enemy.reflex; } }
+        internal override int agi { set { base_attribute_mod[Attribute.AGI] = value - enemy.agility; } }
 
+        /// <summary>
+        /// Boss ranks held in is_boss.
+        /// </summary>
+        public static class Boss
+        {
+            public const int Normal = 0;
+            public const int MiniBoss = 1;
+            public const int BossForTheDevices = 2;
+        }
+        public int is_boss;
+        /// <summary>
+        /// Whether the enemy fights on the party's side.
+        /// </summary>
+        public bool friend_team;
+        /// <summary>
+        /// The data name, shared by the enemies of the same kind.
+        /// </summary>
+        internal string basename
+        {
+            get { return enemy.name; }
+        }
+        /// <summary>
+        /// The name that tells the enemy apart from others of its kind; it becomes the enemy's name.
+        /// </summary>
+        internal string name_letter
+        {
+            get { return original_name; }
+            set { original_name = value; original_loc_name = value; }
+        }
+        /// <summary>
+        /// Whether a modifier raised the enemy's level above the one in its data.
+        /// </summary>
+        internal bool isEnemyEnhanced
+        {
+            get { return _level > (int)enemy.level; }
+        }
+        /// <summary>
+        /// Distance between the two enemies' places on the screen.
+        /// </summary>
+        internal float get_battler_distance(Game_Enemy other)
+        {
+            float dx = screen_x - other.screen_x;
+            float dy = screen_y - other.screen_y;
+            return (float)Math.Sqrt(dx * dx + dy * dy);
+        }
+        /// <summary>
+        /// Takes the data of enemy i.
+        /// </summary>
+        internal override void constructor(int i)
+        {
+            base.constructor(i);
+            enemy_id = i;
+            _level = (int)enemy.level;
+            _gold = enemy.gold;
+        }
+        /// <summary>
+        /// Brings the threat of the living heroes back to a 0..100 scale: when the entries add up
+        /// to more than 100 they are scaled down in proportion. With extra (the fifth slot was
+        /// cleared), the slots after it are cleared as well.
+        /// </summary>
+        private void rebalanceHate(bool extra = false)
+        {
+            if (extra)
+            {
+                for (int g = 5; g < hate.Length; g++)
+                    hate[g] = 0;
+            }
+            float total = 0;
+            foreach (float t in hate)
+                total += t;
+            if (total > 100)
+            {
+                for (int g = 0; g < hate.Length; g++)
+                    hate[g] = hate[g] * 100 / total;
+            }
+        }
         /// <summary>
         /// Lowers every entry by the removed hero's threat, leaving any entry not above it
         /// unchanged, so the removed hero's entry keeps its value.

@@ -8,7 +8,6 @@ namespace TallaLor {
     public int trigger;
     public bool starting;
     public int map_id;
-    public bool erased;
     private Game_Interpreter interpreter;
     private SelfSwitchKey key;
     public bool[] selfSwitches;
@@ -16,6 +15,32 @@ namespace TallaLor {
     public bool controlledByPlayer;
     public bool is_user_created;
     public IList<EventCommand> list;
+    /// <summary>
+    /// The map's record of this event, whose pages refresh chooses from.
+    /// </summary>
+    private RPG.Event eve;
+    /// <summary>
+    /// The page in use, so a refresh that picks it again leaves the running event alone.
+    /// </summary>
+    private RPG.Event.Page page;
+    internal int non_random_move_route_index;
+    /// <summary>
+    /// Set once the event's interpreter leaves the paused state; the map then refreshes.
+    /// </summary>
+    internal bool need_refresh;
+    private bool was_running;
+    /// <summary>
+    /// The vehicle the event rides, if any; a riding event does not start by itself.
+    /// </summary>
+    public Game_Vehicle Surfing;
+    /// <summary>
+    /// Id of the map event this one was made from.
+    /// </summary>
+    public int original_event;
+    /// <summary>
+    /// Drawn once per event in [-1, 1]; enemies placed by this event scale their stats by it.
+    /// </summary>
+    public float randomer_between_neglative1and1 = (float)(Globals.rangen.NextDouble() * 2 - 1);
     public Game_Event() {
       selfSwitches = new bool[] { false, false, false, false };
       is_user_created = false;
@@ -48,9 +73,15 @@ namespace TallaLor {
       list.Add(b.ReadBoolean());
       selfSwitches = list.ToArray();
       is_user_created = b.ReadBoolean();
-      if (Globals.game_temp.map_events.ContainsKey(id) && Globals.game_temp.map_events[id].interpreter != null) {
-        interpreter = Globals.game_temp.map_events[id].interpreter;
+      if (Globals.game_map.events.ContainsKey(id) && Globals.game_map.events[id].interpreter != null) {
+        interpreter = Globals.game_map.events[id].interpreter;
       }
+      // The pages come back from the map's record; the map's next refresh sets the page up.
+      RPG.Map map;
+      if (Database.maps_data.GetData().TryGetValue(map_id, out map)) {
+        map.events.TryGetValue(id, out eve);
+      }
+      Globals.game_map.need_refresh = true;
     }
     /// <summary>
     /// In battle, the event steps its route once stop_count passes 20, wrapping to the first
@@ -65,10 +96,10 @@ namespace TallaLor {
       controlledByPlayer = false;
       move_speed = 3;
       move_frequency = 3;
-      if (move_route_index >= 0 && move_route.list.Count > move_route_index) {
+      if (move_route_index >= 0 && move_route.list.Length > move_route_index) {
         if (!moving && stop_count > 20) {
           move_route_index += 1;
-          if (move_route_index >= move_route.list.Count) {
+          if (move_route_index >= move_route.list.Length) {
             move_route_index = 0;
           }
           var command = move_route.list[move_route_index];
@@ -137,10 +168,21 @@ namespace TallaLor {
       b.Write(is_user_created);
       dirty = false;
     }
+    /// <summary>
+    /// Keeps the map id and the event record that the pages come from.
+    /// </summary>
+    void initializeDummy(int map_id, RPG.Event eve) {
+      this.map_id = map_id;
+      this.eve = eve;
+    }
+    RPG.Event.Page[] pages {
+      get { return eve == null ? new RPG.Event.Page[0] : eve.pages; }
+    }
     public void initialize(int map_id, RPG.Event eve) {
       base.initialize();
       initializeDummy(map_id, eve);
       this.id = eve.id;
+      this.original_event = eve.id;
       this.x = eve.x;
       this.y = eve.y;
       this.real_x = x * 128;
@@ -221,16 +263,32 @@ namespace TallaLor {
       if (erased == true) {
         new_page = false;
       }
-      if (switches[0] && Globals.game_switches[switches[0]] == false) {
-        new_page = false;
+      // The last page whose conditions all hold is chosen: its switches on, its variable at least
+      // its value, its self switch on, its item held and its actor in the party.
+      int g = -1;
+      for (int i = pages.Length - 1; i >= 0 && g < 0; i--) {
+        RPG.Event.Page.Condition switches = pages[i].condition;
+        if (switches.switch1_valid && Globals.game_switches[switches.switch1_id] == false) {
+          continue;
+        }
+        if (switches.switch2_valid && Globals.game_switches[switches.switch2_id] == false) {
+          continue;
+        }
+        if (switches.variable_valid && Globals.game_variables[switches.variable_id] < switches.variable_value) {
+          continue;
+        }
+        if (switches.self_switch_valid && !Globals.game_self_switches._data.ContainsKey(new SelfSwitchKey { mapId = map_id, eventId = id, character = switches.self_switch_ch })) {
+          continue;
+        }
+        if (switches.item_valid && !Globals.game_party.has_item(switches.item_id, 1)) {
+          continue;
+        }
+        if (switches.actor_valid && !Globals.game_party.actors.Contains(switches.actor_id)) {
+          continue;
+        }
+        g = i;
       }
-      if (switches[1] && Globals.game_switches[switches[1]] == false) {
-        new_page = false;
-      }
-      if (switches[2] && Globals.game_variables[switches[2]] > Globals.game_variables[switches[3]]) {
-        new_page = false;
-      }
-      if (switches[4] && !new_page) {
+      if (g < 0) {
         new_page = false;
       }
       if (new_page == true) {
@@ -245,10 +303,14 @@ namespace TallaLor {
           }
         }
       }
-      if (pages.Count == 0) {
+      if (pages.Length == 0) {
         new_page = false;
       }
       if (new_page) {
+        if (page == pages[g]) {
+          return;
+        }
+        page = pages[g];
         setup(pages[g]);
         if (trigger == 4) {
           //not valid to start parallel process events before update
@@ -259,16 +321,26 @@ namespace TallaLor {
           }
         }
       } else {
-        eve = pages[paging_event_id];
+        page = null;
         initializeDummy(map_id, eve);
         setup(null);
       }
     }
+    public sealed override void check_event_trigger_touch(int x, int y) {
+      // An event-touch event that walks into the player starts, unless an event already runs.
+      if (Globals.game_map.interpreter.running) {
+        return;
+      }
+      if (trigger == 2 && x == Globals.game_player.x && y == Globals.game_player.y && !jumping) {
+        start();
+      }
+    }
     /// <summary>
-    /// Triggers 1 and 2 start only when the event stands still and is not jumping.
+    /// Autorun (3), and event touch (2) while on the player's tile, start only when the event
+    /// stands still and is not jumping.
     /// </summary>
     public void check_event_trigger_auto() {
-      if (trigger == 1 || trigger == 2) {
+      if (trigger == 3 || trigger == 2 && x == Globals.game_player.x && y == Globals.game_player.y) {
         if (!moving && !jumping && Surfing == null) {
           start();
         }
@@ -292,5 +364,18 @@ namespace TallaLor {
         was_running = false;
       }
     }
+  }
+  /// <summary>
+  /// Move route command codes that battleUpdate steps.
+  /// </summary>
+  public enum Move {
+    move_down = 1,
+    move_left = 2,
+    move_right = 3,
+    move_up = 4,
+    turn_down = 16,
+    turn_left = 17,
+    turn_right = 18,
+    turn_up = 19,
   }
 }

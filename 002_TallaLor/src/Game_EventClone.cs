@@ -1,7 +1,6 @@
 using System.Linq;
 using System.IO;
 using RPG;
-using RPG.UI;
 
 namespace TallaLor
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using RPG;
-using RPG.UI;
 using Microsoft.Xna.Framework.Input;
 
 namespace TallaLor
@@ -11,7 +10,7 @@ namespace TallaLor
     internal sealed class Game_Gameplay_Recording : IBinarizable
     {
         private int frame_flush_rate = 0;
-        private int vc; // Version control
+        private int vc = 1; // Version control
 
 
         internal struct Recorded_Frame : IBinarizable
@@ -133,6 +132,33 @@ namespace TallaLor
             frames = null;
         }
 
+        /// <summary>
+        /// Starts a new recording file with the header binary_read expects: the flag, the
+        /// version, the frame and the seed.
+        /// </summary>
+        private void save_state()
+        {
+            append_writer.Write(new_data);
+            append_writer.Write(vc);
+            append_writer.Write(_current_frame);
+            append_writer.Write(seed);
+        }
+
+        /// <summary>
+        /// Puts the game back in the state the recording at path began in: its random numbers
+        /// come from the seed stored in its header.
+        /// </summary>
+        private void game_restore_state(string path)
+        {
+            using (BinaryReader reader = new BinaryReader(File.OpenRead(path)))
+            {
+                reader.ReadBoolean();
+                reader.ReadInt32();
+                reader.ReadInt32();
+                Globals.rangen = new Random(reader.ReadInt32());
+            }
+        }
+
         private void renameTempFiles()
         {
             foreach (string file in Directory.GetFiles(FileManager.DocumentsPath + "Recordings"))
@@ -235,7 +261,7 @@ namespace TallaLor
             {
                 if(replaying_frames.Peek().frame <= this._current_frame)
                 {
-                    Random_Game.instanceReplay.seed = seed;
+                    Globals.rangen = new Random(seed);
                     Recorded_Frame f = replaying_frames.Dequeue();
                     int incidence = 60 / 28;
                     InputHelper.overrided_input = !f.input.Equals(0) ? f.input : InputHelper.overrided_input;

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using RPG;
@@ -21,6 +22,11 @@ namespace TallaLor
 		public bool HorizontalLoop;
 		public bool VerticalLoop;
 		public string BGM = "";
+		/// <summary>
+		/// Troops met on this map, and the mean number of steps between two encounters.
+		/// </summary>
+		public int[] encounter_list = new int[0];
+		public int encounter_step;
 		public bool need_refresh;
 		public int message_waiting, boostAccountantMachine, unboostAccountantMachine;
 		public bool message_window_showing;
@@ -35,6 +41,7 @@ namespace TallaLor
 		{
 			events = new SDictionary<int, Game_Event>();
 			eventClones = new SDictionary<int, Game_EventClone>();
+			screen = new Game_Screen();
 		}
 
 		/// <summary>
@@ -72,11 +79,32 @@ namespace TallaLor
 			VerticalLoop = map.scroll_type == 1 || map.scroll_type == 3;
 			HorizontalLoop = map.scroll_type >= 2;
 			BGM = map.autoplay_bgm ? map.bgm.name : "";
+			encounter_list = map.encounter_list;
+			encounter_step = map.encounter_step;
 			foreach (KeyValuePair<int, RPG.Event> e in map.events)
 				events[e.Key] = new Game_Event(map_id, e.Value);
 			foreach (int id in Database.common_events_data.GetData().Keys)
 				common_events.Add(new Game_CommonEvent(id));
 			refresh();
+		}
+
+		/// <summary>
+		/// What the map shows behind a dimmed message: its parallax picture when it has one.
+		/// </summary>
+		internal EventScene setBackdropArgs()
+		{
+			string name = Database.GetMapParallaxName(_map_id);
+			if (string.IsNullOrEmpty(name))
+				return new EventScene();
+			return new EventScene_CustomMapBackdrop { asset_name = "Graphics/Parallaxes/" + name, repeat = parallax_loop_x, scroll_mod = parallax_sx };
+		}
+
+		/// <summary>
+		/// The map's parallax as an area: the map's size in pixels, its horizontal scroll, dimmed.
+		/// </summary>
+		internal FormulaManager.Area parallaxArguments()
+		{
+			return new FormulaManager.Area { width = width * 32, height = height * 32, nParallaxX = parallax_sx, usesScrollRateX = parallax_loop_x, nEffectType = 1 };
 		}
 
 		public void refresh()
@@ -89,11 +117,14 @@ namespace TallaLor
 		}
 
 		/// <summary>
-		/// One frame: a pending refresh, the first starting event handed to the idle interpreter, then
-		/// the interpreter, the events and the parallel common events.
+		/// One frame: a reserved transfer of the player, a pending refresh, the first starting event
+		/// handed to the idle interpreter, then the interpreter, the player and its followers, the
+		/// events, the parallel common events and the screen.
 		/// </summary>
 		public void update()
 		{
+			if (Globals.game_player.transfer)
+				Globals.game_player.perform_transfer();
 			if (need_refresh)
 				refresh();
 			if (!interpreter.running) {
@@ -106,10 +137,19 @@ namespace TallaLor
 				}
 			}
 			interpreter.update();
-			foreach (Game_Event e in events.Values)
+			Globals.game_player.update();
+			foreach (Game_Follower f in Globals.game_party.followers)
+				f.update();
+			foreach (Game_Event e in events.Values) {
 				e.update();
+				if (e.need_refresh) {
+					e.need_refresh = false;
+					need_refresh = true;
+				}
+			}
 			foreach (Game_CommonEvent c in common_events)
 				c.update();
+			screen.update();
 		}
 
 		/// <summary>
@@ -124,6 +164,63 @@ namespace TallaLor
 					return tag;
 			}
 			return 0;
+		}
+
+		public bool valid(int x, int y)
+		{
+			return x >= 0 && x < width && y >= 0 && y < height;
+		}
+
+		/// <summary>
+		/// Whether the tiles at (x, y) let a character pass toward d (2, 4, 6, 8): the low four bits
+		/// of a tile's passage flags block down, left, right and up, all four block every way.
+		/// Empty tiles are skipped.
+		/// </summary>
+		public bool passable(int x, int y, int d)
+		{
+			if (!valid(x, y) || data == null)
+				return false;
+			ShortTable passages = Database.system_data.GetData().passages[Globals.game_variables.passages_index];
+			int bit = (1 << (d / 2 - 1)) & 0x0f;
+			for (int z = layers - 1; z >= 0; z--) {
+				int tile_id = data[x, y, z];
+				if (tile_id == 0)
+					continue;
+				int flags = passages[tile_id, 0, 0];
+				if ((flags & bit) != 0 || (flags & 0x0f) == 0x0f)
+					return false;
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// Number of tiles that lie over the given layer at (x, y).
+		/// </summary>
+		public int IsOver(int x, int y, int layer)
+		{
+			int count = 0;
+			for (int z = layer + 1; z < layers; z++)
+				if (data[x, y, z] != 0)
+					count++;
+			return count;
+		}
+
+		/// <summary>
+		/// Scrolls the map so its top-left corner shows (x, y), in 1/128 tile. Without looping the
+		/// view stays inside the map: the screen shows 427 x 240 pixels of 32-pixel tiles.
+		/// </summary>
+		public void set_display_pos(int x, int y)
+		{
+			display_x = HorizontalLoop ? x : Math.Max(0, Math.Min(x, width * 128 - 427 * 4));
+			display_y = VerticalLoop ? y : Math.Max(0, Math.Min(y, height * 128 - 240 * 4));
+		}
+
+		/// <summary>
+		/// True while the game runs under a debugger.
+		/// </summary>
+		public bool debug_open()
+		{
+			return Program.Debugging;
 		}
 
 		public Point random_cell()

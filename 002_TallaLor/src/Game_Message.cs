@@ -17,7 +17,7 @@ namespace TallaLor
 		public int position = 2;
 
 		public int pause_seconds;
-		public Messages_Manager.CloseMode close_mode;
+		public Messages_Manager.CloseMode close_mode = Messages_Manager.CloseMode.UserClose;
 		public string[] choices;
 		public Action<int> choice_proc;
 
@@ -46,11 +46,24 @@ namespace TallaLor
 			choice_proc = proc;
 		}
 
+		/// <summary>
+		/// Adds a line to the lines shown.
+		/// </summary>
+		public void add_instant_text(string text)
+		{
+			texts.Add(text);
+		}
+
+		/// <summary>
+		/// Empties the message; the next one waits for the player unless setText says otherwise.
+		/// </summary>
 		public void terminateMessage()
 		{
 			texts.Clear();
 			choices = null;
 			choice_proc = null;
+			pause_seconds = 0;
+			close_mode = Messages_Manager.CloseMode.UserClose;
 		}
 
 		public void binary_write(BinaryWriter b)

@@ -28,17 +28,17 @@ namespace TallaLor {
         args = Convert.ToInt32(literal.Substring(0, literal.Length - 1));
       }
     }
+    /// <summary>
+    /// args goes out as the one literal binary_read parses: ["text" plus a line end for a string,
+    /// the number plus a line end otherwise (0 when there is none).
+    /// </summary>
     public void binary_write(BinaryWriter b) {
       b.Write(type);
       if (args is string) {
-        b.Write("\"" + args);
-        b.Write('"');
-      } else if (args is int) {
-        b.Write('[');
-        b.Write(Convert.ToInt32(args));
-        b.Write(']');
+        b.Write("[\"" + args + "\"\n");
+      } else {
+        b.Write(Convert.ToInt32(args) + "\n");
       }
-      b.Write('\n');
     }
   }
 }

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using static TallaLor.RPG2;
+using RPG;
 #endregion
 
 namespace TallaLor
@@ -23,7 +23,7 @@ namespace TallaLor
         /// <summary>
         /// The followers on this map
         /// </summary>
-        public List<Game_Follower> followers;
+        public List<Game_Follower> followers = new List<Game_Follower>();
         /// <summary>
         /// The quest_logs that store the quest progress
         /// </summary>
@@ -163,7 +163,7 @@ namespace TallaLor
             _armors = b.binary_read(() => b.ReadInt32(), () => b.ReadInt32());
             // Each member reads its own block from the stream in the order of actors, so actors
             // must be loaded first, as it is just above.
-            actor_members.MeDoSmarter(b2 => b2.binary_read(b));
+            actor_members.ToList().ForEach(b2 => b2.binary_read(b));
             quest_logs = b.ReadList<Quest_Log>().ConvertAll(q => q as Quest_Log);
             // A leading flag says whether an unlocks block follows; without one the unlocks are
             // new, with null arrays.
@@ -192,8 +192,8 @@ namespace TallaLor
             _items.binary_write(b);
             _weapons.binary_write(b);
             _armors.binary_write(b);
-            actor_members.MeDoSmarter(a => a.binary_write(b));
-            b.Write(quest_logs.ConvertAll(q => q as object));
+            actor_members.ToList().ForEach(a => a.binary_write(b));
+            quest_logs.binary_write(b);
             // Presence flag that binary_read checks before reading an unlocks block.
             b.Write(unlocks != null);
             if (unlocks != null)
@@ -236,9 +236,118 @@ namespace TallaLor
             // existing members are kept, so calling this twice adds duplicates.
             for (int i = 0; i < 4; ++i)
             {
-                actors.Add(RPG.Actor.All[i].id);
+                actors.Add(Database.actors_data.GetData().Values.ElementAt(i).id);
             }
         }
+        #endregion
+
+        #region Members
+        /// <summary>
+        /// The party itself, as the game holds it.
+        /// </summary>
+        internal Game_Party party { get { return Globals.game_party; } }
+        /// <summary>
+        /// The actor in party slot i.
+        /// </summary>
+        public Game_Actor actor(int i) { return Globals.game_actors[actors[i]]; }
+        public sealed override Game_Battler member(int p0) { return actor(p0); }
+        /// <summary>
+        /// The actor id of the game party's leader, -1 when the party is empty.
+        /// </summary>
+        public static int LeaderID { get { return Globals.game_party.actors.Count > 0 ? Globals.game_party.actors[0] : -1; } }
+        /// <summary>
+        /// The game party's actor ids in party order.
+        /// </summary>
+        public static int[] IDArray { get { return Globals.game_party.actors.ToArray(); } }
+        /// <summary>
+        /// Checks and corrects the states of the party's actors from index start on: one at 0 HP
+        /// gets the death state, one with HP left loses it.
+        /// </summary>
+        public static void check_state(int start)
+        {
+            List<int> ids = Globals.game_party.actors;
+            for (int i = start; i < ids.Count; i++)
+            {
+                Game_Actor a = Globals.game_actors[ids[i]];
+                if (a == null) continue;
+                if (a.hp == 0 && !a.immortal) a.add_state(1);
+                else if (a.hp > 0) a.remove_state(1);
+            }
+        }
+        /// <summary>
+        /// Id of the map the party is on.
+        /// </summary>
+        internal int location { get { return Globals.game_map == null ? 0 : Globals.game_map._map_id; } }
+        /// <summary>
+        /// The slot of the actor in the game party, -1 when it is not in it.
+        /// </summary>
+        public static int getActorIndex(int actor_id) { return Globals.game_party.actors.IndexOf(actor_id); }
+        public sealed override IReadOnlyList<Game_Actor> members { get { return actor_members.ToList(); } }
+        /// <summary>
+        /// Everyone in the battle by slot: the party's members in slots 0 to MAX_MEMBERS - 1, then
+        /// the opponents from slot MAX_MEMBERS on; empty slots are null.
+        /// </summary>
+        public List<Game_Battler> battlers
+        {
+            get
+            {
+                List<Game_Battler> l = new List<Game_Battler>(members);
+                while (l.Count < MAX_MEMBERS) l.Add(null);
+                l.AddRange(opponent.members);
+                while (l.Count < 2 * MAX_MEMBERS) l.Add(null);
+                return l;
+            }
+        }
+        /// <summary>
+        /// The party's level is that of its highest member.
+        /// </summary>
+        public int party_level { get { return max_level; } }
+        /// <summary>
+        /// Whether some member, among the given actor ids or among all when null, is still alive.
+        /// </summary>
+        internal bool available(List<int> b)
+        {
+            foreach (Game_Battler m in existing_members)
+                if (b == null || b.Contains(((Game_Actor)m).actor_id))
+                    return true;
+            return false;
+        }
+        /// <summary>
+        /// The party cannot move when no member is left standing.
+        /// </summary>
+        internal bool move_lock() { return existing_members.Count == 0; }
+        /// <summary>
+        /// Keeps the remembered indices inside the roster after it changed, and drops the cached
+        /// skill user.
+        /// </summary>
+        internal void resize_arrays()
+        {
+            last_actor_index = System.Math.Max(0, System.Math.Min(last_actor_index, actors.Count - 1));
+            last_target_index = System.Math.Max(0, System.Math.Min(last_target_index, actors.Count - 1));
+            reset_cache();
+        }
+        /// <summary>
+        /// Gives every member the experience that events have gathered since the last call;
+        /// false when there was none.
+        /// </summary>
+        internal bool gather_exp_from_events(int battles_fled)
+        {
+            int exp = Globals.exp_gained;
+            if (exp <= 0) return false;
+            Globals.exp_gained = 0;
+            foreach (Game_Actor a in actor_members)
+                a.gain_exp(exp, false);
+            return true;
+        }
+        public bool has_item(int b, int d) { int n; _items.TryGetValue(b, out n); return n >= d; }
+        public bool has_item(RPG.BaseItem b, int d)
+        {
+            if (b is RPG.Weapon) return has_weapon(b.id, d);
+            if (b is RPG.Armor) return has_armor(b.id, d);
+            return has_item(b.id, d);
+        }
+        public bool has_weapon(int b, int d) { int n; _weapons.TryGetValue(b, out n); return n >= d; }
+        public bool has_armor(int b, int d) { int n; _armors.TryGetValue(b, out n); return n >= d; }
         #endregion
 
         #region Name
@@ -392,13 +501,15 @@ namespace TallaLor
         /// Adds the actor.
         /// </summary>
         /// <param name="b">The actor id.</param>
-        public void add_actor(int b)
+        /// <returns>The actor, so the caller can go on setting it up.</returns>
+        public Game_Actor add_actor(int b)
         {
             // Ignores an actor already in the party, so the list holds no duplicates.
             if (!actors.Contains(b))
             {
                 actors.Add(b);
             }
+            return Globals.game_actors[b];
         }
 
         public void autoequip_party()
@@ -406,18 +517,18 @@ namespace TallaLor
             // Only curative items are passed to autoEquip, and only if at least one is held.
             foreach (KeyValuePair<int, int> k in _items)
             {
-                Item i = Item.d(k.Key, false, false);
+                Item i = Database.items_data.GetData()[k.Key];
                 if (i.category == RPG.Item.Categories.Curative)
                     if (has_item(k.Key, 1))
-                        autoEquip(Item.d(k.Key, false, false));
+                        autoEquip(Database.items_data.GetData()[k.Key]);
             }
             // Equips only weapons and armour of which at least one is held.
             foreach (KeyValuePair<int, int> k in _weapons)
                 if (has_weapon(k.Key, 1))
-                    autoEquip(Weapon.d(k.Key, false));
+                    autoEquip(Database.weapons_data.GetData()[k.Key]);
             foreach (KeyValuePair<int, int> k in _armors)
                 if (has_armor(k.Key, 1))
-                    autoEquip(Armor.d(k.Key, false));
+                    autoEquip(Database.armors_data.GetData()[k.Key]);
         }
         #endregion
 
@@ -440,11 +551,11 @@ namespace TallaLor
             // the list keeps its length and positions.
             for (i = 0; i < move_list.Count; i++)
             {
-                if (move_list[i].unit == this)
+                if (move_list[i].args == this)
                 {
                     Game_MoveListElement move = new Game_MoveListElement();
-                    move.command = Game_Interpreter_FieldExt.MoveTypes.Nothing;
-                    move.unit = this;
+                    move.type = (int)Game_Interpreter_FieldExt.MoveTypes.Nothing;
+                    move.args = this;
                     move_list[i] = move;
                 }
             }
@@ -467,24 +578,24 @@ namespace TallaLor
         {
             // Counts positive gains of items and skills with a key above 0 for the items-obtained
             // stat.
-            if ((b.is_a<RPG.Item>() || b.is_a<RPG.Skill>()) && d > 0 && b.key > 0) ++stats._items_obtained[stats.req_index]; // Stat Tracking
-            if (b.is_a<RPG.Item>())
+            if ((b is RPG.Item || b is RPG.Skill) && d > 0 && b.id > 0) ++stats._items_obtained[stats.req_index]; // Stat Tracking
+            if (b is RPG.Item)
             {
                 // Items stack up to MAX_AMOUNT; weapons and armours below pass 1 as their cap.
                 int m = RPG.BaseItem.Example.MAX_AMOUNT;
                 var dictionary = _items;
                 gain_item(b, d, m, dictionary, () => _items = dictionary);
             }
-            else if (b.is_a<Weapon>() && b.key > 0)
+            else if (b is Weapon && b.id > 0)
                 gain_item(b, d, 1, _weapons);
-            else if (b.is_a<RPG.Armor>() && b.key > 0)
+            else if (b is RPG.Armor && b.id > 0)
                 gain_item(b, d, 1, _armors);
-            if (b.is_a<RPG.Item>())
+            if (b is RPG.Item)
             {
-                var key = Globals.item_dictionary.targetTypes.keys;
+                var key = item_targets.targetTypes.keys;
                 // Only items with a target entry in the item dictionary trigger the unlock step.
-                if (!key.Contains(b.key) || !Globals.item_dictionary.target(b.key).HasValue) return;
-                var iid = (int)Globals.item_dictionary.target(b.key);
+                if (!key.Contains(b.id) || !item_targets.target(b.id).HasValue) return;
+                var iid = (int)item_targets.target(b.id);
                 ProcessItemGainUnlock(b, d, iid);
             }
         }
@@ -501,7 +612,7 @@ namespace TallaLor
                 // The unlock list is kept sorted and without duplicates.
                 if (e != -1 && !unlocks.items.Contains(e))
                 {
-                    unlocks.items.add_sorted(e);
+                    unlocks.items = unlocks.items.add_sorted(e);
                     Array.Sort(unlocks.items);
                 }
                 foreach (RPG.Skill n in Globals.game_party.actor(0)._skills.Values)
@@ -533,11 +644,11 @@ namespace TallaLor
         {
             // Members are tried in order of how close their attack (for weapons) or hp (for
             // armour) is to the piece's total stats, closest first.
-            foreach (Game_Actor i in actors.Convert<int, Game_Actor>(a => Globals.game_actors[a]).OrderBy(i =>
+            foreach (Game_Actor i in actors.ConvertAll(a => Globals.game_actors[a]).OrderBy(i =>
              {
-                 return System.Math.Abs((b.type == RPG.Equip.Types.Weapon ? i.atk : i.hp) - (b as RPG.Equip).stats.Sum);
+                 return System.Math.Abs((b is RPG.Weapon ? i.atk : i.hp) - (b as RPG.Equip).param_change);
              }))
-                autoequip_generic(b, 0, i, b.type == RPG.Equip.Types.Weapon ? i.weapon : i.armor, b.type == RPG.Equip.Types.Weapon ? _weapons : _armors);
+                autoequip_generic(b, 0, i, b is RPG.Weapon ? i.weapon : i.armor, b is RPG.Weapon ? _weapons : _armors);
         }
 
         /// <summary>
@@ -554,49 +665,49 @@ namespace TallaLor
                 if (i == null) continue;
                 // No equipment changes are made during battle.
                 if (Globals.scene.scene_type == Scene_Type.BATTLE) break;
-                if (RPG.EquipmentSlot.isArmor(e.equip_slot_types(d)) && b.type == RPG.Equip.Types.Weapon) break;
-                if (RPG.EquipmentSlot.isWeapon(e.equip_slot_types(d)) && b.type == RPG.Equip.Types.Armor) break;
+                if (RPG.EquipmentSlot.isArmor(e.equip_slot_types(d)) && b is RPG.Weapon) break;
+                if (RPG.EquipmentSlot.isWeapon(e.equip_slot_types(d)) && b is RPG.Armor) break;
                 // Marks that auto-equip is in progress; it is cleared before every return path
                 // after this.
-                RPG.Flags.Set("autoequip_noparty", true);
-                if (b.type == RPG.Equip.Types.Weapon)
+                Flags.Set("autoequip_noparty", true);
+                if (b is RPG.Weapon)
                 {
                     if (Weapon.d(Weapon.d(k.Key).etype).type == RPG.EquipmentSlot.Types.OnlyArmor) break;
-                    if (RPG.Flags.Get("weapon_resists_equip_slot_types")) { if (!Weapon.d(Weapon.d(k.Key).etype).equip_slot_types.MatchesIfHasOne(e.equip_slot_types(d))) continue; }
+                    if (Flags.Get("weapon_resists_equip_slot_types")) { if (!Weapon.d(Weapon.d(k.Key).etype).equip_slot_types.MatchesIfHasOne(e.equip_slot_types(d))) continue; }
                     else if (Weapon.d(Weapon.d(k.Key).etype).type != e.equip_slot_types(d)) continue;
                     // A held piece replaces the equipped one only when its stat total is at least
                     // as high.
                     if (e.weapon != null)
-                        if (e.weapon.stats.Sum > Weapon.d(k.Key).stats.Sum) continue;
+                        if (e.weapon.param_change > Database.weapons_data.GetData()[k.Key].param_change) continue;
                     // The new piece is taken from the stock first; if that fails the equipped
                     // piece stays and the stock is unchanged.
                     if (!decrement(j, k.Key, 1)) continue;
                     // The old piece goes back into the party's stock, so the total count of each
                     // piece is kept.
-                    if (e.weapon != null) increment(Globals.game_party._weapons, e.weapon.key, 1);
-                    e.change_equip(d, k.Key);
+                    if (e.weapon != null) increment(Globals.game_party._weapons, e.weapon.id, 1);
+                    e.change_equip_by_id(d, k.Key);
                 }
                 else
                 {
                     if (Armor.d(Armor.d(k.Key).etype).type == RPG.EquipmentSlot.Types.OnlyWeapon) break;
-                    if (RPG.Flags.Get("weapon_resists_equip_slot_types")) { if (!Armor.d(Armor.d(k.Key).etype).equip_slot_types.MatchesIfHasOne(e.equip_slot_types(d))) continue; }
+                    if (Flags.Get("weapon_resists_equip_slot_types")) { if (!Armor.d(Armor.d(k.Key).etype).equip_slot_types.MatchesIfHasOne(e.equip_slot_types(d))) continue; }
                     else if (Armor.d(Armor.d(k.Key).etype).type != e.equip_slot_types(d)) continue;
                     if (e.armor != null)
-                        if (e.armor.stats.Sum > Armor.d(k.Key).stats.Sum) continue;
+                        if (e.armor.param_change > Database.armors_data.GetData()[k.Key].param_change) continue;
                     if (!decrement(j, k.Key, 1)) continue;
-                    if (e.armor != null) increment(Globals.game_party._armors, e.armor.key, 1);
-                    e.change_equip(d, k.Key);
+                    if (e.armor != null) increment(Globals.game_party._armors, e.armor.id, 1);
+                    e.change_equip_by_id(d, k.Key);
                 }
                 // Stops once the actor carries both the piece being placed and the current piece
                 // for the other slot.
-                if (e.weapon_key == (b.type == RPG.Equip.Types.Weapon ? b : i).key &&
-                       e.armor_key == (b.type == RPG.Equip.Types.Armor ? b : i).key) break;
-                RPG.Flags.Set("autoequip_noparty", false);
+                if (e.weapon_key == (b is RPG.Weapon ? b : i).id &&
+                       e.armor_key == (b is RPG.Armor ? b : i).id) break;
+                Flags.Set("autoequip_noparty", false);
                 break;
             }
             // Goes on to the next slot whatever happened in this one.
             autoequip_generic(b, d + 1, e, i, j);
-            RPG.Flags.Set("autoequip_noparty", false);
+            Flags.Set("autoequip_noparty", false);
         }
 
         ////////////////////////////////////////////////////////////////////
@@ -614,6 +725,48 @@ namespace TallaLor
         }
         #endregion
 
+        /// <summary>
+        /// What each item unlocks (its record's unlocks) and, the other way round, which item
+        /// unlocks each target, as parallel key and value lists read from the item records.
+        /// </summary>
+        private sealed class ItemTargets
+        {
+            internal sealed class Map
+            {
+                internal List<int> keys = new List<int>(), values = new List<int>();
+            }
+            internal Map targetTypes = new Map(), reverseTargetType = new Map();
+            internal ItemTargets()
+            {
+                foreach (RPG.Item i in Database.items_data.GetData().Values)
+                {
+                    if (i.unlocks <= 0) continue;
+                    targetTypes.keys.Add(i.id);
+                    targetTypes.values.Add(i.unlocks);
+                    reverseTargetType.keys.Add(i.unlocks);
+                    reverseTargetType.values.Add(i.id);
+                }
+            }
+            /// <summary>
+            /// The item that this item unlocks, null when it unlocks none.
+            /// </summary>
+            internal int? target(int id)
+            {
+                int n = targetTypes.keys.IndexOf(id);
+                return n < 0 ? (int?)null : targetTypes.values[n];
+            }
+            /// <summary>
+            /// The item that unlocks this one, null when none does.
+            /// </summary>
+            internal int? target_type(int id)
+            {
+                int n = reverseTargetType.keys.IndexOf(id);
+                return n < 0 ? (int?)null : reverseTargetType.values[n];
+            }
+        }
+        private static ItemTargets _item_targets;
+        private static ItemTargets item_targets { get { return _item_targets ?? (_item_targets = new ItemTargets()); } }
+
         #region Item, Weapon, Armor Loss
         /// <summary>
         /// Loses the item.
@@ -623,25 +776,25 @@ namespace TallaLor
         public void lose_item(RPG.BaseItem b, int d) { lose_item(b, d, false); }
         public void lose_item(RPG.BaseItem b, int d, bool e)
         {
-            if (b.is_a<RPG.Item>())
+            if (b is RPG.Item)
             {
                 lose_item(b, d, 1, _items);
                 // The lookup direction depends on e and on the sign of d, so the source keys and
                 // the matching targets are read from opposite sides of the item dictionary.
-                var key = e ? (d > 0 ? Globals.item_dictionary.targetTypes.values : Globals.item_dictionary.reverseTargetType.keys) : (d > 0 ? Globals.item_dictionary.targetTypes.keys : Globals.item_dictionary.reverseTargetType.values);
-                var key2 = e ? (d > 0 ? Globals.item_dictionary.targetTypes.keys : Globals.item_dictionary.reverseTargetType.values) : (d > 0 ? Globals.item_dictionary.targetTypes.values : Globals.item_dictionary.reverseTargetType.keys);
+                var key = e ? (d > 0 ? item_targets.targetTypes.values : item_targets.reverseTargetType.keys) : (d > 0 ? item_targets.targetTypes.keys : item_targets.reverseTargetType.values);
+                var key2 = e ? (d > 0 ? item_targets.targetTypes.keys : item_targets.reverseTargetType.values) : (d > 0 ? item_targets.targetTypes.values : item_targets.reverseTargetType.keys);
                 // Goes on only when the item has a target and the matching target is itself among
                 // the keys searched.
-                if (key.Contains(b.key) && key.Contains(key2.ToArray()[key.ToList().IndexOf(b.key)]))
-                    if ((e ? Globals.item_dictionary.target(b.key) : Globals.item_dictionary.target_type(b.key)) != null)
+                if (key.Contains(b.id) && key.Contains(key2.ToArray()[key.ToList().IndexOf(b.id)]))
+                    if ((e ? item_targets.target(b.id) : item_targets.target_type(b.id)) != null)
                     {
                         var d1 = d;
                         int i = 0;
                         while (i < d1)
                         {
-                            if (e ? Globals.item_dictionary.target_type(b.key) != null : Globals.item_dictionary.target(b.key) != null)
+                            if (e ? item_targets.target_type(b.id) != null : item_targets.target(b.id) != null)
                             {
-                                int iid2 = (int)(e ? Globals.item_dictionary.target_type(b.key) : Globals.item_dictionary.target(b.key));
+                                int iid2 = (int)(e ? item_targets.target_type(b.id) : item_targets.target(b.id));
                                 if (unlocks.items.Contains(iid2))
                                 {
                                     // Removes every copy of the target from unlocks by rebuilding
@@ -664,9 +817,9 @@ namespace TallaLor
                         Globals.game_party.autoequip_party();
                     }
             }
-            else if (b.is_a<Weapon>())
+            else if (b is Weapon)
                 lose_item(b, d, 1, _weapons);
-            else if (b.is_a<RPG.Armor>())
+            else if (b is RPG.Armor)
                 lose_item(b, d, 1, _armors);
         }
 
@@ -676,8 +829,8 @@ namespace TallaLor
         private static void gain_item(RPG.BaseItem b, int d, int m, SDictionary<int, int> j, Action f = null)
         {
             int n;
-            j.TryGetValue(b.key, out n);
-            j[b.key] = d > 0 ? System.Math.Min(n + d, m) : System.Math.Max(n + d, 0);
+            j.TryGetValue(b.id, out n);
+            j[b.id] = d > 0 ? System.Math.Min(n + d, m) : System.Math.Max(n + d, 0);
             if (f != null) f();
         }
         private static void lose_item(RPG.BaseItem b, int d, int m, SDictionary<int, int> j) { gain_item(b, -d, m, j); }
@@ -853,24 +1006,75 @@ namespace TallaLor
         public bool hiding { get; }
         public bool hunting { get; }
 
+        /// <summary>
+        /// Keeps one follower for each member after the leader while followers or the caterpillar
+        /// are shown (switches 426 and 415), none otherwise; each follower reloads its sprite, and
+        /// a new one starts on the player's tile.
+        /// </summary>
         public void update_followers()
         {
+            if (followers == null) followers = new List<Game_Follower>();
+            bool show = Globals.game_switches[426] || Globals.game_switches[415];
+            int wanted = show ? System.Math.Max(0, actors.Count - 1) : 0;
+            while (followers.Count > wanted) followers.RemoveAt(followers.Count - 1);
+            for (int i = 0; i < followers.Count; i++) followers[i].actor = i + 1;
+            while (followers.Count < wanted)
+            {
+                Game_Follower f = new Game_Follower(followers.Count + 1);
+                f.moveto(Globals.game_player.x, Globals.game_player.y);
+                followers.Add(f);
+            }
         }
 
+        /// <summary>
+        /// The followers are placed on tile (b, d).
+        /// </summary>
         public void moveto_party(int b, int d)
         {
+            foreach (Game_Follower f in followers)
+                f.moveto(b, d);
         }
 
+        /// <summary>
+        /// Called as the player takes a step: each follower steps onto the tile of the one ahead,
+        /// the last first, and the first onto the tile the player is leaving.
+        /// </summary>
         public void move_party()
         {
+            for (int i = followers.Count - 1; i >= 0; i--)
+            {
+                Game_Character ahead = i == 0 ? (Game_Character)Globals.game_player : followers[i - 1];
+                int tx = i == 0 ? ahead.real_x / 128 : ahead.x;
+                int ty = i == 0 ? ahead.real_y / 128 : ahead.y;
+                Game_Follower f = followers[i];
+                if (tx > f.x) f.turn_right();
+                else if (tx < f.x) f.turn_left();
+                else if (ty > f.y) f.turn_down();
+                else if (ty < f.y) f.turn_up();
+                f.x = tx;
+                f.y = ty;
+            }
         }
 
         public void update_move(int b, object d)
         {
         }
 
+        /// <summary>
+        /// Gives the party each reward of a sidequest: gold, or count of an item, weapon or armour.
+        /// </summary>
         internal void gain_rewards(List<Sidequest_Reward> b)
         {
+            foreach (Sidequest_Reward r in b)
+            {
+                switch (r.type)
+                {
+                    case Sidequest_Reward.RewardType.gold: gain_gold(r.count); break;
+                    case Sidequest_Reward.RewardType.item: gain_item(Database.items_data.GetData()[r.id], r.count); break;
+                    case Sidequest_Reward.RewardType.weapon: gain_item(Database.weapons_data.GetData()[r.id], r.count); break;
+                    case Sidequest_Reward.RewardType.armor: gain_item(Database.armors_data.GetData()[r.id], r.count); break;
+                }
+            }
         }
 
         /// <summary>
@@ -1022,8 +1226,8 @@ namespace TallaLor
             {
                 party.actor(0).flags[0] = party.actor(0).hp;
                 party.actor(0).flags[1] = party.actor(0).mp;
-                party.actor(0).hp = party.actor(0).max_hp;
-                party.actor(0).mp = party.actor(0).max_mp;
+                party.actor(0).hp = party.actor(0).maxhp;
+                party.actor(0).mp = party.actor(0).maxmp;
             }
         }
         #endregion
@@ -1100,5 +1304,13 @@ namespace TallaLor
         #region Skill  Updating
         public SDictionary<int, int> itemMax = new SDictionary<int, int>();
         #endregion
+    }
+
+    /// <summary>
+    /// A change of party that the map scene is asked to show; NONE when there is none.
+    /// </summary>
+    internal enum party_scene_change
+    {
+        NONE,
     }
 }

@@ -31,6 +31,10 @@ namespace TallaLor
         private int rotate_speed;
         public bool fading_in;
         public bool fading_out;
+        /// <summary>
+        /// The map's parallax is drawn in the first, low pass (0) or in the second one (1).
+        /// </summary>
+        public const int DRAW_ORDER_LOW = 0;
         public Game_Picture()
         {
 			this.name = "";
@@ -78,7 +82,32 @@ namespace TallaLor
             this.tone_duration = 0;
             this.rotate_speed = 0;
         }
+        /// <summary>
+        /// Reads what binary_write wrote, field by field.
+        /// </summary>
         public void binary_read(BinaryReader b) {
+            number = b.ReadInt32();
+            name = b.ReadString();
+            origin = b.ReadInt32();
+            x = b.ReadDouble();
+            y = b.ReadDouble();
+            zoom_x = b.ReadSingle();
+            zoom_y = b.ReadSingle();
+            opacity = b.ReadDouble();
+            blend_type = b.ReadInt32();
+            tone = new Color(b.ReadUInt32());
+            angle = b.ReadDouble();
+            duration = b.ReadInt32();
+            target_x = b.ReadDouble();
+            target_y = b.ReadDouble();
+            target_zoom_x = b.ReadSingle();
+            target_zoom_y = b.ReadSingle();
+            target_opacity = b.ReadDouble();
+            tone_target = new Color(b.ReadUInt32());
+            tone_duration = b.ReadInt32();
+            rotate_speed = b.ReadInt32();
+            fading_in = b.ReadBoolean();
+            fading_out = b.ReadBoolean();
 		}
         /// <summary>
         /// Showing resets every target to the shown values, so a following update leaves the
@@ -181,6 +210,28 @@ namespace TallaLor
         }
         public void binary_write(BinaryWriter b)
         {
+            b.Write(number);
+            b.Write(name);
+            b.Write(origin);
+            b.Write(x);
+            b.Write(y);
+            b.Write(zoom_x);
+            b.Write(zoom_y);
+            b.Write(opacity);
+            b.Write(blend_type);
+            b.Write(tone.PackedValue);
+            b.Write(angle);
+            b.Write(duration);
+            b.Write(target_x);
+            b.Write(target_y);
+            b.Write(target_zoom_x);
+            b.Write(target_zoom_y);
+            b.Write(target_opacity);
+            b.Write(tone_target.PackedValue);
+            b.Write(tone_duration);
+            b.Write(rotate_speed);
+            b.Write(fading_in);
+            b.Write(fading_out);
 		}
 	}
 }

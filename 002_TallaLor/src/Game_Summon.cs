@@ -15,7 +15,8 @@ namespace TallaLor
 
         public sealed override int level
         {
-            set { }
+            get { return _level == 0 && summoning_battler != null ? summoning_battler.level : _level; }
+            set { _level = value; }
         }
 
         public Game_Summon(Game_Battler battler, Game_Unit unit) : base(unit)
@@ -157,7 +158,7 @@ namespace TallaLor
             attributes[7] = battler.attributes[7];
             attributes[8] = battler.attributes[8];
             // type is cloned, so the summon's type can change without changing the caster's.
-            type = battler.type.Clone();
+            type = (int[])battler.type.Clone();
             wound = battler.wound;
             wound_turns = battler.wound_turns;
             wound_attacker = battler.wound_attacker;
@@ -182,7 +183,7 @@ namespace TallaLor
             if(summoning_battler.actordata != null)
             {
                 // The AI is picked from the caster's actor data for this summon's enemy ID.
-                ais = summoning_battler.actordata.ais.ai_for(enemy.Id);
+                ais = summoning_battler.actordata.ais.ai_for(enemy.id);
             }
         }
         /// <summary>
@@ -201,7 +202,7 @@ namespace TallaLor
             soulwrath = battler.soulwrath;
             his_restSkill = battler.his_restSkill;
             skill_restCease = battler.skill_restCease;
-            action = new RPG.Action();
+            action = new Game_BattleAction(this);
             qliphoth_power = (int)((battler.qliphoth_power - 0) * 0.1f);
             summoning_battler = battler;
         }
@@ -248,25 +249,26 @@ namespace TallaLor
             }
         }
 
-        internal sealed override int base_mig { get { return enemy.Attribute.MigMod; } }
-        internal sealed override int base_luk { get { return enemy.Attribute.LukMod; } }
-        internal sealed override int base_cha { get { return enemy.Attribute.ChaMod; } }
-        internal sealed override int base_ski { get { return enemy.Attribute.SkiMod; } }
-        internal sealed override int base_hea { get { return enemy.Attribute.HeaMod; } }
-        internal sealed override int base_cons { get { return enemy.Attribute.ConMod; } }
-        internal sealed override int base_rfx { get { return enemy.Attribute.RfxMod; } }
-        internal sealed override int base_agi { get { return enemy.Attribute.AgiMod; } }
+        internal sealed override int base_mig { get { return enemy.might; } }
+        internal sealed override int base_luk { get { return enemy.luck; } }
+        internal sealed override int base_cha { get { return enemy.charisma; } }
+        internal sealed override int base_ski { get { return enemy.skill; } }
+        internal sealed override int base_hea { get { return enemy.health; } }
+        internal sealed override int base_cons { get { return enemy.constitution; } }
+        internal sealed override int base_rfx { get { return enemy.reflex; } }
+        internal sealed override int base_agi { get { return enemy.agility; } }
 
-        internal sealed override int mig { set { base_attribute_mod[Attribute.MIG] = value - enemy.Attribute.MigMod; } }
-        internal sealed override int luk { set { base_attribute_mod[Attribute.LUK] = value - enemy.Attribute.LukMod; } }
-        internal sealed override int cha { set { base_attribute_mod[Attribute.CHA] = value - enemy.Attribute.ChaMod; } }
-        internal sealed override int ski { set { base_attribute_mod[Attribute.SKI] = value - enemy.Attribute.SkiMod; } }
-        internal sealed override int hea { set { base_attribute_mod[Attribute.HEA] = value - enemy.Attribute.HeaMod; } }
-        internal sealed override int cons { set { base_attribute_mod[Attribute.CON] = value - enemy.Attribute.ConMod; } }
-        internal sealed override int rfx { set { base_attribute_mod[Attribute.RFX] = value - enemy.Attribute.RfxMod; } }
-        internal sealed override int agi { set { base_attribute_mod[Attribute.AGI] = value - enemy.Attribute.AgiMod; } }
+        internal sealed override int mig { set { base_attribute_mod[Attribute.MIG] = value - enemy.might; } }
+        internal sealed override int luk { set { base_attribute_mod[Attribute.LUK] = value - enemy.luck; } }
+        internal sealed override int cha { set { base_attribute_mod[Attribute.CHA] = value - enemy.charisma; } }
+        internal sealed override int ski { set { base_attribute_mod[Attribute.SKI] = value - enemy.skill; } }
+        internal sealed override int hea { set { base_attribute_mod[Attribute.HEA] = value - enemy.health; } }
+        internal sealed override int cons { set { base_attribute_mod[Attribute.CON] = value - enemy.constitution; } }
+        internal sealed override int rfx { set { base_attribute_mod[Attribute.RFX] = value - enemy.reflex; } }
+        internal sealed override int agi { set { base_attribute_mod[Attribute.AGI] = value - enemy.agility; } }
         public sealed override void perform_collapse()
         {
+            base.perform_collapse();
         }
         internal sealed override List<int> element_set { get { return enemy.Element_set; } }
         public sealed override IEnumerable<string> tags { get { return enemy.tags; } }

@@ -23,7 +23,33 @@ namespace TallaLor
 
 		public int[] levelup_choice = new int[0];
 
-		public int actor_id = -1;
+		/// <summary>
+		/// Properties of the four armors, written and read with the record.
+		/// </summary>
+		public List<int> armor1_properties = new List<int>();
+
+		public List<int> armor2_properties = new List<int>();
+
+		public List<int> armor3_properties = new List<int>();
+
+		public List<int> armor4_properties = new List<int>();
+
+		/// <summary>
+		/// Maximum HP and MP of the enemy, held like an actor's rather than drawn from the formula.
+		/// </summary>
+		public int _maxhp;
+
+		public int _maxmp;
+
+		public List<int> element_props = new List<int>();
+
+		public List<int> plus_state_props = new List<int>();
+
+		public Game_SuperEnemy(int i, int j, Game_Unit o)
+			: base(i, j, o)
+		{
+		}
+
 		
 		/// <summary>
 		/// The write order must match binary_read exactly: fixed fields, four property counts, the

@@ -19,6 +19,14 @@ namespace TallaLor
         public bool encounter_disabled;
         public int save_count;
         public int version_id;
+        /// <summary>
+        /// The tilted view: sprites lean back (drawn shorter).
+        /// </summary>
+        public bool Slanted;
+        /// <summary>
+        /// The screen in grey tones, for the sprites' grading.
+        /// </summary>
+        public bool Grayscale;
         private BGM _battle_bgm;
         /// <summary>
         /// Maps a player's primary key to the ids of events added for that player.
@@ -53,6 +61,28 @@ namespace TallaLor
             set
             {
 			}
+        }
+        /// <summary>
+        /// Map events taken off their map, kept so an event clone can put them back.
+        /// </summary>
+        public List<Game_Event> archived_events = new List<Game_Event>();
+        /// <summary>
+        /// Marks, in the tutorial, that riches are needed: [0] while none were bought, [1] after.
+        /// </summary>
+        public bool[] riches_activeneeded = new bool[2];
+        /// <summary>
+        /// How many riches have been bought.
+        /// </summary>
+        public int riches_bought;
+        /// <summary>
+        /// The graphic drawn as the airship's shadow, from the system record's airship.
+        /// </summary>
+        public string shadow_character_name = "";
+        public int shadow_character_index;
+        internal void refresh_shadow_graphic(RPG.System system)
+        {
+            shadow_character_name = system.airship.character_name;
+            shadow_character_index = system.airship.character_index;
         }
         public void update()
         {

@@ -30,6 +30,26 @@ namespace TallaLor
 		bool _in_battle;
 		public static string vocab_beta_lang;
 		/// <summary>
+		/// The running game as battle and light code reach it: party, characters, targeting.
+		/// </summary>
+		internal static readonly Game_Shell shell = new Game_Shell();
+		/// <summary>
+		/// The battle's background and floor pictures; a battle with a background builds no map
+		/// tilemap behind it.
+		/// </summary>
+		internal static Sprite battleback_bitmap;
+		internal static Sprite battlefloor_sprite;
+		/// <summary>
+		/// The battle menu on screen ("actors" or "enemies") and its choice, from 1; the pointer
+		/// shows that battler.
+		/// </summary>
+		internal static int current_choice;
+		internal static string current_menu;
+		/// <summary>
+		/// The battler an animation (a summon) applies to.
+		/// </summary>
+		internal static Game_Battler ani_target;
+		/// <summary>
 		/// The highest key code, so per-key arrays have KEYBOARD + 1 entries.
 		/// </summary>
 		internal const Microsoft.Xna.Framework.Input.Keys KEYBOARD = Microsoft.Xna.Framework.Input.Keys.OemClear;

@@ -21,8 +21,6 @@ namespace TallaLor {
         public bool can_lose;
         public bool turn_ending;
         
-        internal Game_Battler forcing_battler;
-        
         internal List<Game_Enemy> enemies;
         
         /// <summary>
@@ -53,6 +51,8 @@ namespace TallaLor {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Game_Troop() {
+            screen = new Game_Screen();
+            interpreter = new Game_Interpreter();
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public sealed override void initialize() {
@@ -111,8 +111,8 @@ namespace TallaLor {
             make_unique_names();
             // Resets tone, flash and shake so screen effects from the previous fight never show at
             // the start of this one.
-            screen.tone_change(new Tone(0, 0, 0, 0), 0);
-            screen.flash_color = new Color(0, 0, 0, 0);
+            screen.start_tone_change(new MyTone(0, 0, 0, 0), 0);
+            screen.start_flash(new MyColor(0, 0, 0, 0), 0);
             screen.shake = 0;
 
             BigNumbersManager.LoadContent();
@@ -130,7 +130,9 @@ namespace TallaLor {
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         void addEnemy(int i, Member member) {
-            Game_Enemy enemy = new Game_Enemy(i, member);
+            Game_Enemy enemy = new Game_Enemy(member.enemy_id, -1, this);
+            enemy.hidden = member.hidden;
+            enemy.immortal = member.immortal;
             enemies.Add(enemy);
         }
         
@@ -145,7 +147,7 @@ namespace TallaLor {
                         count = count > 0 ? -count : 1 - count;
                     }
                 }
-                item.screen_x += x;
+                item.screen_x += (int)x;
             }
         }
         
@@ -174,6 +176,8 @@ namespace TallaLor {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal sealed override void activatePerks() {
+            foreach (var item in enemies)
+                item.activatePerks();
         }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -226,7 +230,7 @@ namespace TallaLor {
             }
 
             // Without enemies the agility average is treated as 0.
-            int team_avg_agi = this.enemies.Any() ? avg_agi : 0;
+            int team_avg_agi = this.enemies.Any() ? average_agi : 0;
             // Loops over a copy of the list, so the live list can change without breaking this
             // iteration.
             foreach (Game_Enemy enemy in new List<Game_Enemy>(this.enemies)) {
@@ -350,7 +354,7 @@ namespace TallaLor {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void setup_battle_event() {
-            interpreter.setup(Database.troops_data.GetData()[troop_id].pages[0].events, 0);
+            interpreter.setup(Database.troops_data.GetData()[troop_id].pages[0].list, 0);
         }
 
         /// <summary>Increase Turn
@@ -362,10 +366,10 @@ namespace TallaLor {
         public void increase_turn() {
             Page[] events = Database.troops_data.GetData()[troop_id].pages;
             foreach (var item in events) {
-                switch (item.condition.turn_enabling) {
+                switch (item.condition.turn_valid) {
                     case true:
                         if(item.condition.turn_a == turn_count)
-                            interpreter.setup(item.events, 0);
+                            interpreter.setup(item.list, 0);
                         break;
                     default:
                         break;
@@ -458,6 +462,30 @@ namespace TallaLor {
 
         #region Unit
 
+        /// <summary>
+        /// Every battler on the troop's side: the enemies, then the summons.
+        /// </summary>
+        IEnumerable<Game_Battler> needToRefreshStats() {
+            foreach (var item in enemies)
+                yield return item;
+            foreach (var item in summons)
+                yield return item;
+        }
+
+        /// <summary>
+        /// Whether type t is b or derives from it.
+        /// </summary>
+        static bool inheritance_test(Type b, Type t) {
+            return b.IsAssignableFrom(t);
+        }
+
+        public sealed override Game_Battler member(int p0) {
+            return enemies[p0];
+        }
+        public sealed override IReadOnlyList<Game_Enemy> members {
+            get { return enemies; }
+        }
+
         public sealed override int max_level {
             get {
                 // Throws when there are no enemies, because Max has no elements to compare.
@@ -470,6 +498,7 @@ namespace TallaLor {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public sealed override void Update() {
+            update();
         }
 
         #endregion

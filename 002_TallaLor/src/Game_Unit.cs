@@ -30,6 +30,10 @@ namespace TallaLor {
 
         public Game_Perks perks = new Game_Perks();
 		public bool preemptive; // sneak attack
+        /// <summary>
+        /// The battler made to act next on this side, if any.
+        /// </summary>
+        internal Game_Battler forcing_battler;
         internal Stack<int[]> resource_changes_to_show = new Stack<int[]>();
         public List<Game_Summon> summons = new List<Game_Summon>();
         /// <summary>
@@ -45,6 +49,10 @@ namespace TallaLor {
         internal abstract void activatePerks();
 		public abstract Game_Battler member(int p0);
 		public abstract int max_level { get; }
+        /// <summary>
+        /// The unit's battlers in order: the party's actors, the troop's enemies.
+        /// </summary>
+        public abstract IReadOnlyList<Game_Battler> members { get; }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
         public Game_Unit() {
@@ -62,27 +70,39 @@ namespace TallaLor {
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void kill() {
+            foreach (Game_Battler m in members)
+                m.hp = 0;
                     }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal virtual void change_resource(int b, int c, bool d) {
+            if (resource_changes_to_show != null)
+                resource_changes_to_show.Push(new[] { b, c });
                     }
         #region Members
 
         #region Team Management
         /// <summary>
-        /// Always returns null in this class, so callers that iterate it need an override.
+        /// The members that are neither hidden nor dead.
         /// </summary>
         internal List<Game_Battler> existing_members
         {
             get {
-                                return null;
+                List<Game_Battler> l = new List<Game_Battler>();
+                foreach (Game_Battler m in members)
+                    if (!m.hidden && !m.dead)
+                        l.Add(m);
+                                return l;
             }
         }
         internal List<Game_Battler> dead_members
         {
             get {
-                                return null;
+                List<Game_Battler> l = new List<Game_Battler>();
+                foreach (Game_Battler m in members)
+                    if (m.dead)
+                        l.Add(m);
+                                return l;
             }
         }
         #region rilasciato 2018-05-23 utilizzata per il fix personalizzato di alcune skill, che davano buff senza ritorno in certi ambiti
@@ -96,17 +116,55 @@ namespace TallaLor {
         #endregion
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void clear_actions() {
+            foreach (Game_Battler m in members)
+                if (m.action != null)
+                    m.action.clear();
                     }
         #region Randomize
         internal Game_Battler random_target {
             get {
-                                return null;
+                List<Game_Battler> l = existing_members;
+                                return l.Count == 0 ? null : l[Globals.rangen.Next(l.Count)];
             }
         }
         internal Game_Battler random_dead_target {
             get {
-                                return null;
+                List<Game_Battler> l = dead_members;
+                                return l.Count == 0 ? null : l[Globals.rangen.Next(l.Count)];
             }
+        }
+        /// <summary>
+        /// A living member picked at random, each weighted by its agility (at least 1).
+        /// </summary>
+        internal Game_Battler agility_rand_member() {
+            List<Game_Battler> l = existing_members;
+            int total = 0;
+            foreach (Game_Battler m in l)
+                total += System.Math.Max(1, m.agi);
+            if (total == 0)
+                return null;
+            int r = Globals.rangen.Next(total);
+            foreach (Game_Battler m in l) {
+                r -= System.Math.Max(1, m.agi);
+                if (r < 0)
+                    return m;
+            }
+            return null;
+        }
+        /// <summary>
+        /// Whether the member at this index is there and alive.
+        /// </summary>
+        internal bool exist(int index) {
+            return index >= 0 && index < members.Count && !members[index].hidden && !members[index].dead;
+        }
+        /// <summary>
+        /// The member at this index if it is alive, else the first living member.
+        /// </summary>
+        internal Game_Battler smooth_target(int index) {
+            if (exist(index))
+                return members[index];
+            List<Game_Battler> l = existing_members;
+            return l.Count == 0 ? null : l[0];
         }
         #endregion
         #region AVGs
@@ -116,13 +174,23 @@ namespace TallaLor {
         /// </summary>
         public float avg_level {
             get {
-                                return 0F;
+                if (members.Count == 0)
+                    return 0F;
+                float sum = 0F;
+                foreach (Game_Battler m in members)
+                    sum += m.level;
+                                return sum / members.Count;
             }
         }
         internal int average_agi
         {
             get {
-                                return 0;
+                if (members.Count == 0)
+                    return 0;
+                int sum = 0;
+                foreach (Game_Battler m in members)
+                    sum += m.agi;
+                                return sum / members.Count;
             }
         }
         #endregion
@@ -133,11 +201,11 @@ namespace TallaLor {
         #region Properties
         #region All Dead / One 
         /// <summary>
-        /// Returns true in this class; Game_Troop adds a check that no summons remain.
+        /// True when no member is left standing; Game_Troop adds a check that no summons remain.
         /// </summary>
         public virtual bool all_dead {
             get {
-                                return true;
+                                return existing_members.Count == 0;
             }
         }
         #endregion
@@ -154,15 +222,21 @@ namespace TallaLor {
         #region 11Apr
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void add_summon(Game_Summon s) {
+            if (!summons.Contains(s))
+                summons.Add(s);
                     }
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void remove_summon(Game_Summon okkio) {
+            summons.Remove(okkio);
                     }
         /// <summary>
         /// Passata la mappa con le variabili base_resources{0} "hp", {1} "mp", {2} "sp", genera quelle special
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void set_base_resources_online_battle(string[] p) {
+            base_resources = new int[p.Length];
+            for (int i = 0; i < p.Length; i++)
+                int.TryParse(p[i], out base_resources[i]);
                     }
         #endregion
     }

@@ -85,6 +85,29 @@ namespace TallaLor {
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void Draw() {
         }
+
+        /// <summary>
+        /// Depth the message is drawn at among the battle sprites.
+        /// </summary>
+        public int z;
+
+        /// <summary>
+        /// True once the message has lived its life.
+        /// </summary>
+        public bool completed {
+            get { return time >= life; }
+        }
+
+        /// <summary>
+        /// One frame of the message, a 60th of a second.
+        /// </summary>
+        internal void update() {
+            Update(1f / 60);
+        }
+
+        internal void Draw(int z) {
+            Draw();
+        }
         #endregion
     }
     #endregion

@@ -22,7 +22,9 @@ namespace TallaLor {
 		}
         public static void LoadInitialTextures() {
 
-           
+			// The windows' skin and number icons, and their font.
+			Window.InvalidateRTs();
+			LoadFont();
 		}
 
 		public static void CreateBlack() {
@@ -162,6 +164,7 @@ namespace TallaLor {
 				scene_stack_push(_new_scene);
 				_new_scene = null;
 			}
+			TallaLor.Input.Update();
 			if (scene != null)
 				scene.Update();
 
@@ -240,7 +243,11 @@ namespace TallaLor {
 
 		public static int maxClassLv = 30;
 
-		public static Game_Classes game_classes;
+		/// <summary>
+		/// Made on first use, once the database can be read.
+		/// </summary>
+		public static Game_Classes game_classes { get { return _game_classes ?? (_game_classes = new Game_Classes()); } set { _game_classes = value; } }
+		static Game_Classes _game_classes;
 
 		public static RPG.Armor[] data_armors;
 
@@ -311,6 +318,8 @@ namespace TallaLor {
             Globals.game_options.large_font = use_larger_font;
             if (last_font_name != font) {
 
+				Fonts.Clear();
+				Fonts.Add(Cache.sysFont2(Vocab.Font_Suffix));
 				last_font_name = font;
             }
         }
@@ -423,9 +432,11 @@ namespace TallaLor {
 			if(scene == null)
 				return;
 			Device.Clear(scene.backColor);
+			Graphics.drawing = true;
 			scene.pre_draw();
 			scene.draw();
 			scene.post_draw();
+			Graphics.drawing = false;
 		}
 
 		internal static void displayNetworkIndicator() {
@@ -436,6 +447,12 @@ namespace TallaLor {
 		}
 
         public static bool UIEnabled;
+		/// <summary>
+		/// The skin of the popup messages, a picture in Graphics/System/Message, and the look of
+		/// the on-screen controls.
+		/// </summary>
+		public static string message_windowskin = "WindowMessage";
+		internal static ControlsTheme selected_controlstheme = ControlsTheme.standard;
 		public static bool Fullscreen_Resolution_locked = false;
 
         internal static void goFullScreen() {
@@ -469,6 +486,13 @@ namespace TallaLor {
 
 			scene_stack.Peek().terminate();
 
+		}
+		/// <summary>
+		/// Disposes the top scene and takes it off the stack, so the scene below is on top again.
+		/// </summary>
+		internal static void scene_stack_pop() {
+			PrepareDispose();
+			scene_stack.Pop().terminate();
 		}
 		static void PrepareDispose() {
 		}

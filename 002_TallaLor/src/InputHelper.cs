@@ -242,6 +242,93 @@ namespace TallaLor {
 			static bool same<T>(IEnumerable<T> a, IEnumerable<T> b) {
 				return a == null || b == null ? a == b : a.SequenceEqual(b);
 			}
+
+			/// <summary>
+			/// True when other holds a different input.
+			/// </summary>
+			public bool check_difference(Recorded_Input other) {
+				return !Equals(other);
+			}
+
+			/// <summary>
+			/// An input with nothing held, its fields set so it can be written.
+			/// </summary>
+			public Recorded_Input setup_from_int() {
+				pressedKeys = new Keys[0];
+				touches = new List<TouchLocation>();
+				analogs = new float[0];
+				buttons = 0;
+				return this;
+			}
+
+			/// <summary>
+			/// Packet number, buttons, then the counted keys, touches (id, x, y, state) and analogs.
+			/// </summary>
+			public void binary_write(System.IO.BinaryWriter writer) {
+				writer.Write(packet_n);
+				writer.Write(buttons);
+				writer.Write(pressedKeys == null ? 0 : pressedKeys.Length);
+				if (pressedKeys != null)
+					foreach (Keys k in pressedKeys)
+						writer.Write((int)k);
+				writer.Write(touches == null ? 0 : touches.Count);
+				if (touches != null)
+					foreach (TouchLocation t in touches) {
+						writer.Write(t.Id);
+						writer.Write(t.Position.X);
+						writer.Write(t.Position.Y);
+						writer.Write((int)t.State);
+					}
+				writer.Write(analogs == null ? 0 : analogs.Length);
+				if (analogs != null)
+					foreach (float a in analogs)
+						writer.Write(a);
+			}
+
+			public void binary_read(System.IO.BinaryReader reader) {
+				packet_n = reader.ReadInt32();
+				buttons = reader.ReadInt64();
+				pressedKeys = new Keys[reader.ReadInt32()];
+				for (int i = 0; i < pressedKeys.Length; i++)
+					pressedKeys[i] = (Keys)reader.ReadInt32();
+				int count = reader.ReadInt32();
+				touches = new List<TouchLocation>(count);
+				for (int i = 0; i < count; i++) {
+					int id = reader.ReadInt32();
+					Vector2 position = new Vector2(reader.ReadSingle(), reader.ReadSingle());
+					touches.Add(new TouchLocation(id, (TouchLocationState)reader.ReadInt32(), position));
+				}
+				analogs = new float[reader.ReadInt32()];
+				for (int i = 0; i < analogs.Length; i++)
+					analogs[i] = reader.ReadSingle();
+			}
+		}
+
+		/// <summary>
+		/// The input a replay plays back; while set, it stands for the devices.
+		/// </summary>
+		internal static Recorded_Input overrided_input;
+
+		/// <summary>
+		/// This frame's keyboard keys, touches and game pad buttons and sticks, as a recording
+		/// keeps them.
+		/// </summary>
+		internal Recorded_Input current_input {
+			get {
+				if (overrided_input != null)
+					return overrided_input;
+				GamePadState pad = GamePad.GetState(PlayerIndex.One);
+				long held = 0;
+				foreach (Buttons b in Enum.GetValues(typeof(Buttons)))
+					if (pad.IsButtonDown(b))
+						held |= (long)(uint)b;
+				return new Recorded_Input {
+					pressedKeys = Keyboard.GetState().GetPressedKeys(),
+					touches = TouchPanel.GetState().ToList(),
+					buttons = held,
+					analogs = new float[] { pad.ThumbSticks.Left.X, pad.ThumbSticks.Left.Y, pad.ThumbSticks.Right.X, pad.ThumbSticks.Right.Y, pad.Triggers.Left, pad.Triggers.Right },
+				};
+			}
 		}
 		#endregion
 		#region 13Abr18

@@ -48,8 +48,8 @@ namespace TallaLor
                     // crossing point and truncated to integer coordinates.
                     line = new Segment(new Point((int)intersection.X, (int)intersection.Y), line.end);
                 }
-                Vector2 linevec = light.sprite.position - new Vector2(line.start.X, line.start.Y);
-                Vector2 v3 = light.sprite.position - new Vector2(line.end.X, line.end.Y);
+                Vector2 linevec = new Vector2(light.sprite.position.X, light.sprite.position.Y) - new Vector2(line.start.X, line.start.Y);
+                Vector2 v3 = new Vector2(light.sprite.position.X, light.sprite.position.Y) - new Vector2(line.end.X, line.end.Y);
                 // Angle swept from start to end as seen from the light, folded into [0, 2π). For
                 // example, -π/2 becomes 3π/2, which is above π, so flip is true and the endpoint
                 // order is reversed.
@@ -192,7 +192,7 @@ namespace TallaLor
             effect.EnableDefaultLighting();
             // Subtracts 50 from each channel before scaling to 0–1. A channel of 255 gives (255 -
             // 50) / 255, about 0.80; a channel of 50 or less gives 0 or below.
-            effect.AmbientLightColor = (-100f * new Vector3(0.5f, 0.5f, 0.5f) + Common.Tools.toVector(lightColor)) / 255f;
+            effect.AmbientLightColor = (-100f * new Vector3(0.5f, 0.5f, 0.5f) + lightColor.ToVector3() * 255f) / 255f;
 
             effect.TextureEnabled = false;
             // Directional Lighting
@@ -236,11 +236,11 @@ namespace TallaLor
                 }
                 catch(Exception e)
                 {
-                    Trace.debug(e.Message, "");
+                    System.Diagnostics.Trace.WriteLine(e.Message);
                     return;
                 }
 
-                Common.Tools.addVector3(ref vp.pos, new Microsoft.Xna.Framework.Vector3(-cameraOrigin.X, -cameraOrigin.Y, PosZ));
+                vp.pos += new Microsoft.Xna.Framework.Vector3(-cameraOrigin.X, -cameraOrigin.Y, PosZ);
 
                 vertex_buffer[i3d++] = vp;
             }
@@ -302,7 +302,7 @@ namespace TallaLor
                     float ye = (int)utp.pos.Z;
                     if (Math.Abs(light.sprite.position.Y - ye) > light.height) continue;
                     int PointZ = Drawing_PosZ;
-                    Common.Tools.addVector3(ref utp.pos, new Microsoft.Xna.Framework.Vector3(cameraOrigin.X, cameraOrigin.Y, -PointZ));
+                    utp.pos += new Microsoft.Xna.Framework.Vector3(cameraOrigin.X, cameraOrigin.Y, -PointZ);
                     Vector3 Zone_Position = utp.pos;
                     // The distance is scaled by 4 and then squared. A point 2 units from the light
                     // gives (4 × 2)² = 64.
@@ -311,9 +311,9 @@ namespace TallaLor
                     // gives (80 - 50) / 60 × 255 = 127.
                     if (distance_from_light > distance_from_light_max)
                     {
-                        colore = new Color((int)Common.Tools.constrain((distance_from_light_max_target - distance_from_light) / (distance_from_light_max_target - distance_from_light_max) * 255, 0, 255),
-                                        (int)Common.Tools.constrain((distance_from_light_max_target - distance_from_light) / (distance_from_light_max_target - distance_from_light_max) * 255, 0, 255),
-                                        (int)Common.Tools.constrain((distance_from_light_max_target - distance_from_light) / (distance_from_light_max_target - distance_from_light_max) * 255, 0, 255),
+                        colore = new Color((int)MathHelper.Clamp((distance_from_light_max_target - distance_from_light) / (distance_from_light_max_target - distance_from_light_max) * 255, 0, 255),
+                                        (int)MathHelper.Clamp((distance_from_light_max_target - distance_from_light) / (distance_from_light_max_target - distance_from_light_max) * 255, 0, 255),
+                                        (int)MathHelper.Clamp((distance_from_light_max_target - distance_from_light) / (distance_from_light_max_target - distance_from_light_max) * 255, 0, 255),
                                         255);
                     }
                     else
@@ -333,5 +333,98 @@ namespace TallaLor
 
         public static int i3d = 0;
         private static Texture2D oldImgTexture;
+
+        /// <summary>
+        /// The top-left of the area the light map covers, in map pixels.
+        /// </summary>
+        static Vector2 cameraOrigin;
+
+        /// <summary>
+        /// Most vertices of one shadow polygon; larger indices wrap round.
+        /// </summary>
+        const int MAX_POLY_VERTS = 64;
+
+        static readonly Dictionary<Vector2, IndexArray> shadowMarkers = new Dictionary<Vector2, IndexArray>();
+        static IndexArray currentlyLeftShadow;
+        static IndexArray currentlyRightShadow;
+        /// <summary>
+        /// The last polygon edge made.
+        /// </summary>
+        static Segment createdPoly;
+        /// <summary>
+        /// Index of each shadow vertex in the vertex list it came from.
+        /// </summary>
+        static readonly Dictionary<Vector3, short> vertexOrigIndices = new Dictionary<Vector3, short>();
+        static readonly List<short> all_short_indexes = new List<short>();
+        static readonly VertexStore vertex_buffer = new VertexStore();
+
+        /// <summary>
+        /// A vertex with its colour; pos is a field so it can be moved in place.
+        /// </summary>
+        struct MyVertexPositionColor
+        {
+            public Vector3 pos;
+            public Color col;
+
+            public MyVertexPositionColor(Vector3 pos, Color col)
+            {
+                this.pos = pos;
+                this.col = col;
+            }
+        }
+
+        /// <summary>
+        /// The vertices of the light's walls and shadows, growing as they are written; Index is the
+        /// next free slot.
+        /// </summary>
+        sealed class VertexStore
+        {
+            public int Index;
+            readonly List<MyVertexPositionColor> vertices = new List<MyVertexPositionColor>();
+
+            public MyVertexPositionColor this[int i]
+            {
+                get
+                {
+                    return vertices[i];
+                }
+                set
+                {
+                    while (vertices.Count <= i)
+                        vertices.Add(new MyVertexPositionColor());
+                    vertices[i] = value;
+                }
+            }
+        }
+
+        enum MarkerType
+        {
+            Added,
+            Repeated,
+            Normal,
+        }
+
+        /// <summary>
+        /// What the shadow outline holds at one hit point: the index it was added at in the vertex
+        /// list (-1 if not added) and how many triangles use it.
+        /// </summary>
+        sealed class IndexArray
+        {
+            public int addedIndex = -1;
+            public int markerCount = 1;
+
+            /// <summary>
+            /// Added at the vertex it was added at, Repeated at a point two triangles share, else
+            /// Normal.
+            /// </summary>
+            public MarkerType getMarkerType(int index)
+            {
+                if (addedIndex == index)
+                    return MarkerType.Added;
+                if (markerCount > 1)
+                    return MarkerType.Repeated;
+                return MarkerType.Normal;
+            }
+        }
     }
 }

@@ -83,7 +83,7 @@ namespace TallaLor
 		internal static SaveBlobParams? last_web_save_date
         {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set { }
+			set { HBTemp.last_web_save_date = value; }
 		}
 		#endregion
 
@@ -137,7 +137,7 @@ namespace TallaLor
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void error_safe_send_corrupted_to_cloud(string content)
 		{
-			if (GUIWindow_GameChoice.instance == null)
+			if (!Globals.game_message.busy)
 				Encryption.SaveFile(local_save_file, Encoding.UTF8.GetBytes(content));
 		}
 
@@ -160,7 +160,7 @@ namespace TallaLor
 			Flags.data_base.data_version = Flags.cur_game_version;
 			if (changed && Flags.data_base.main_actor_id > 0)
 				Flags.data_base.main_actor_id = 3;
-			Data_System.set_default_sound();
+			Globals.game_options.apply();
 
             Flurry.Analytics.iOS.Flurry.LogEvent("GameExonerated");
 
@@ -185,6 +185,12 @@ namespace TallaLor
 					}
 				}
 			}
+			else if (HBTemp.selected_saveslot.HasValue)
+			{
+				// Nessun dato dal server: vale la data del file locale dello slot selezionato.
+				FileInfo f = new FileInfo(local_save_file);
+				HBTemp.local_save_date[HBTemp.selected_saveslot.Value] = f.Exists ? new SaveBlobParams(HBTemp.selected_saveslot.Value, f.Length, f.LastWriteTimeUtc) : (SaveBlobParams?)null;
+			}
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -193,10 +199,10 @@ namespace TallaLor
 			int slot = HBTemp.selected_saveslot ?? 0;
 			for (int i = 0; i < Globals.SLOT_COUNT; i++)
 			{
-				Globals.selected_saveslot = i;
+				HBTemp.selected_saveslot = i;
 				LoadSaveUtilities.ApplySaveTime(null);
 			}
-			Globals.selected_saveslot = slot;
+			HBTemp.selected_saveslot = slot;
 		}
 
 		/// <summary>
@@ -285,7 +291,7 @@ namespace TallaLor
 								string s;
 								if (HBTemp.mayUseWeb() && (HBTemp.hasLocalSaveFile() && HBTemp.hasWebSaveFile())) // solo se non ho superato i 25MB
 								{
-									if (HBTemp.local_save_date[ThreeNode.navto_misc_toplevel] > HBTemp.last_web_save_date.Value.w)
+									if (HBTemp.local_save_date[HBTemp.navto_misc_toplevel] > HBTemp.last_web_save_date.Value.w)
 									{
 										// Local more recent, upload to web
 										user_override_save_direction = 1;
@@ -298,11 +304,11 @@ namespace TallaLor
 											},
 											overwriteSaveChoiceMade);
 									}
-									else if (HBTemp.local_save_date[ThreeNode.navto_misc_toplevel] < HBTemp.last_web_save_date.Value.w)
+									else if (HBTemp.local_save_date[HBTemp.navto_misc_toplevel] < HBTemp.last_web_save_date.Value.w)
 									{
 										// Web more recent, download to local
 										user_override_save_direction = 2;
-										s = Strings.UI.overwrite_with_cloud_saves_confirmation_message + "\n" + Strings.UI.local_saves_time + ": " + HBTemp.local_save_date[ThreeNode.navto_misc_toplevel];
+										s = Strings.UI.overwrite_with_cloud_saves_confirmation_message + "\n" + Strings.UI.local_saves_time + ": " + HBTemp.local_save_date[HBTemp.navto_misc_toplevel];
 										Messages_Manager.EnqueueMessage(new List<string>() { s }, 0, Messages_Manager.CloseMode.UserClose,
 											new string[]
 											{
@@ -378,7 +384,7 @@ namespace TallaLor
 								string s;
 								if (HBTemp.mayUseWeb() && (HBTemp.hasLocalSaveFile() && HBTemp.hasWebSaveFile())) // solo se non ho superato i 25MB
 								{
-									if (HBTemp.local_save_date[ThreeNode.navto_misc_toplevel] > HBTemp.last_web_save_date.Value.w)
+									if (HBTemp.local_save_date[HBTemp.navto_misc_toplevel] > HBTemp.last_web_save_date.Value.w)
 									{
 									// Local more recent, upload to web
 									user_override_save_direction = 1;
@@ -394,13 +400,13 @@ namespace TallaLor
 											},
 											overwriteSaveChoiceMade);
 									}
-									else if (HBTemp.local_save_date[ThreeNode.navto_misc_toplevel] < HBTemp.last_web_save_date.Value.w)
+									else if (HBTemp.local_save_date[HBTemp.navto_misc_toplevel] < HBTemp.last_web_save_date.Value.w)
 									{
 										// Web more recent, download to local
 										user_override_save_direction = 2;
 										string overwrite_with_web_save_confirmation_message =
 											@"Your current save appears to be worse than the one on cloud. Do you wish to overwrite it?";
-										s = overwrite_with_web_save_confirmation_message + "\n" + Strings.UI.local_saves_time + ": " + HBTemp.local_save_date[ThreeNode.navto_misc_toplevel];
+										s = overwrite_with_web_save_confirmation_message + "\n" + Strings.UI.local_saves_time + ": " + HBTemp.local_save_date[HBTemp.navto_misc_toplevel];
 										Messages_Manager.EnqueueMessage(new List<string>() { s }, 0, Messages_Manager.CloseMode.UserClose,
 											new string[]
 											{
@@ -483,10 +489,10 @@ namespace TallaLor
 					if (last_bgm != null && last_bgm.name != "" && last_bgm.name != "None")
 					{
 						bgm.name = last_bgm.name;
-						bgm.play(BGM_PlayType.STOP);
+						bgm.stop();
 						bgm.name = "";
 					}
-					bgm.play(last_bgm.play_type, last_bgm.volume, last_bgm.pitch);
+					new RPG.BGM(bgm.name, last_bgm.volume, last_bgm.pitch).play();
 				}
 
 				if (last_bgs != null)
@@ -495,10 +501,10 @@ namespace TallaLor
 					if (last_bgs != null && last_bgs.name != "" && last_bgs.name != "None")
 					{
 						bgs.name = last_bgs.name;
-						bgs.play(BGS_PlayType.STOP);
+						bgs.stop();
 						bgs.name = "";
 					}
-					bgs.play(last_bgs.play_type, last_bgs.volume, last_bgs.pitch);
+					new RPG.BGS(bgs.name, last_bgs.volume, last_bgs.pitch).play();
 				}
 			}
 
@@ -570,7 +576,7 @@ namespace TallaLor
 			Flags.reset();
 			Curfew.reset();
 
-			Msg.spawn_through_system(Strings.Menu_Commands.Saved, new Action<int>(x => "Loaded".print()));
+			Messages_Manager.EnqueueMessage(new List<string>() { Strings.Menu_Commands.Saved }, 0, Messages_Manager.CloseMode.AutoClose, null, new Action<int>(x => "Loaded".print()));
 			Globals.autosave();
 		}
 
@@ -579,43 +585,45 @@ namespace TallaLor
 		{
 			Globals.rangen = new System.Random((int)DateTime.Now.Ticks);
 
-			Globals.game_switches = new Parallel_Arrays<int, string>(new List<int>[] { null, null }, new List<string>[] { null, null });
-			Globals.game_variables = new Parallel_Arrays<int, int>(new List<int>[] { null, null }, new List<int>[] { null, null });
-			Globals.game_variables.set_value(1, 0, 1);
-			Globals.game_variables.set_value(1, 1, 2);
+			Globals.game_switches = new Game_Switches();
+			Globals.game_variables = new Game_Variables();
+			Globals.game_variables[1] = 1;
+			Globals.game_variables[2] = 2;
 
 			Flags.data_base.main_actor_id = 0;
 			Flags.data_base.listOfferVisible = false;
 
-			Game_Party gp = Globals.game_party.add_actor(1);
-			gp.set_name("[N 1] Lucas");
-			gp.instantiate_to_level(Globals.hero_base_level);
-			gp = Globals.game_party.add_actor(2);
-			gp.set_name("[N 2] Ben");
-			gp.instantiate_to_level(Globals.hero_base_level);
+			Globals.game_party.add_actor(1);
+			Game_Actor gp = Globals.game_actors[1];
+			gp._name = "[N 1] Lucas";
+			gp.change_level(Globals.hero_base_level, false);
+			Globals.game_party.add_actor(2);
+			gp = Globals.game_actors[2];
+			gp._name = "[N 2] Ben";
+			gp.change_level(Globals.hero_base_level, false);
 
-			Globals.battle_system = new Game_System();
-			Globals.battle_system.set_maxed_battle_member_count(6 - (HBTemp.isEducationalGoalOrEvaluationAccount() ? 0 : 0));
-			Globals.battle_system.clear_battle_members();
-			Globals.battle_system.add_battle_member(1);
-			Globals.battle_system.add_battle_member(2);
+			Globals.game_system = new Game_System();
+			Game_Party.MAX_MEMBERS = 6 - (HBTemp.isEducationalGoalOrEvaluationAccount() ? 0 : 0);
+			Globals.game_party.actors.Clear();
+			Globals.game_party.add_actor(1);
+			Globals.game_party.add_actor(2);
 
 			Globals.game_map = new Game_Map();
 
-			Temp_Temporaries.temp_map_width = 0;
-			Temp_Temporaries.temp_map_height = 0;
+			Globals.game_map.width = 0;
+			Globals.game_map.height = 0;
 
 			Flags.clear_flags();
 			Flags.reset();
 			Curfew.reset();
 
-			Globals.picz = new List<Picture>(new Picture[100]);
+			Globals.picz = new List<Game_Picture>(new Game_Picture[100]);
 
 			Globals.game_player.reset();
 			Flags.data_system.reload_tileset_id = false;
 
-			Globals.selected_player_id = IAPManager.pids.UNLIMITED_SAVE;
-			Globals.selected_saveslot = 0;
+			HBTemp.selected_player_id = IAPManager.pids.UNLIMITED_SAVE;
+			HBTemp.selected_saveslot = 0;
 			Globals.encounter_odds = 0;
 			Globals.escape_odds = 0;
 			Globals.victory_reward = 0;
@@ -653,7 +661,7 @@ namespace TallaLor
 			{
 				if (Flags.data_base.main_actor_id <= 0)
 				{
-					Messages_Manager.EnqueueMessage(new List<string>() { Strings.UI_49.I_Is_John_Or_Jane_.replace("{0}", Flags.data_base.player_id) }, 60, Messages_Manager.CloseMode.AutoClose,
+					Messages_Manager.EnqueueMessage(new List<string>() { Strings.UI_49.I_Is_John_Or_Jane_.Replace("{0}", Flags.data_base.player_id) }, 60, Messages_Manager.CloseMode.AutoClose,
 						new string[]
 						{
 								Strings.UI_49.Im_John_,
@@ -663,7 +671,7 @@ namespace TallaLor
 						{
 							Flags.data_base.main_actor_id = id == 1 ? 3 : 4;
 
-							Messages_Manager.EnqueueMessage(new List<string>() { Strings.UI_49.I_See.replace("{0}", Flags.data_base.player_id) }, 60, Messages_Manager.CloseMode.AutoClose,
+							Messages_Manager.EnqueueMessage(new List<string>() { Strings.UI_49.I_See.Replace("{0}", Flags.data_base.player_id) }, 60, Messages_Manager.CloseMode.AutoClose,
 								new string[]
 								{
 									Strings.Menu_Commands.Yes.Replace("\\c[1]", "").Replace("\\c[2]", ""),
@@ -685,7 +693,7 @@ namespace TallaLor
 
 			// Ricarica musica di sistema
 
-			Data_System.set_default_sound();
+			Globals.game_options.apply();
 
 			var keep_music = HBTemp.selected_player_id == IAPManager.pids.UNLIMITED_SAVE;
 			if (keep_music)
@@ -718,7 +726,7 @@ namespace TallaLor
 
 				if (scene != FromScene.Title && scene != FromScene.Menu && Flags.data_system.fading_out)
 				{
-					Graphics.fade_movement *= -1;
+					Globals.Graphics.fade_movement *= -1;
 					Flags.data_system.romu_finished = true;
 				}
 
@@ -744,7 +752,7 @@ namespace TallaLor
 						Iteration.a[Iteration.ssistHelp] = 0;
 						Iteration.s[Iteration.ssistHelp] = 0;
 
-						Globals.game_map.screen = new Screen(Globals.game_map);
+						Globals.game_map.screen = new Game_Screen();
 					}
 				}
 				else
@@ -836,14 +844,14 @@ namespace TallaLor
 				{
 					if (x == 0)
 					{
-						Data_System.set_default_sound();
+						Globals.game_options.apply();
 						HBTemp.prepared_gc_session = new Globals.Impl_Cold_Reboot(null);
 
 						{
 							var hb = HBTemp.prepared_gc_session;
 
 							var ns = HBTemp.navto_misc(HBTemp.navto_misc_toplevel, HBTemp.navto_misc_toplevel);
-							var ns2 = ns.get(Flags.data_system.setupIncompleteAtFirstByte());
+							var ns2 = ns.get_node(Flags.data_system.setupIncompleteAtFirstByte());
 
 							hb.type_of_scene = Flags.data_system.setupIncompleteAtFirstByte();
 
@@ -858,8 +866,8 @@ namespace TallaLor
 
 							hb.for_example_element_id = Flags.world != null ? Flags.world.sst : (-1);
 
-							hb.for_example_controls_type = Globals.selected_controlstheme;
-							hb.for_example_controls_lang = Globals.selected_langid;
+							hb.for_example_controls_type = Globals.Input.favoriteInput;
+							hb.for_example_controls_lang = Vocab.lang;
 
 							HBTemp.game_resumed_from = FromScene.Event;
 
@@ -894,7 +902,7 @@ namespace TallaLor
 					{
 						"Inconsistent save state: local save checked to ffs and invisible to temp and older to backup".print();
 						if (HBTemp.last_web_save_date != null
-						&& HBTemp.local_save_date[ThreeNode.navto_misc_toplevel] < HBTemp.last_web_save_date.Value.w
+						&& HBTemp.local_save_date[HBTemp.navto_misc_toplevel] < HBTemp.last_web_save_date.Value.w
 						&& ffs.LastWriteTimeUtc <= ftmp.LastWriteTimeUtc)
 						{
 							// la copia di backup ? pi? recente del salvataggio principale e della scadenza salvataggio su server
@@ -1036,7 +1044,7 @@ namespace TallaLor
 			ms.Dispose();
 
 			if (Globals.FlagGUIOn)
-				Msg.spawn_through_system("Game Saved", new Action<int>(x => "Saved".print()));
+				Messages_Manager.EnqueueMessage(new List<string>() { "Game Saved" }, 0, Messages_Manager.CloseMode.AutoClose, null, new Action<int>(x => "Saved".print()));
 			else
 				$"Game saved {fn}".print();
 		}
@@ -1134,17 +1142,17 @@ namespace TallaLor
         public static void RestoreBackupSaves(ThreeNode nodeMenu, int activeLevel)
         {
 			List<int> cursors = new List<int>();
-			Func<int, int, int> selectable_id_from = (x, mb) => Math.Sum(mb.between(0, x - 1).Select(y => (long)nodeMenu.get(y).free_cells).ToArray(), (long)x);
+			Func<int, int, int> selectable_id_from = (x, mb) => (int)(mb.between(0, x - 1).Select(y => (long)nodeMenu.get_node(y).free_cells).Sum() + (long)x);
 
 			cursors.Add(selectable_id_from(0, 0));
 			cursors.Add(selectable_id_from(1, 1));
 			cursors.Add(selectable_id_from(2, 3));
 
-			nodeMenu.get(nodeMenu.cursor.index).activateLocationSelection(cursors[nodeMenu.cursor.index]);
+			nodeMenu.get_node(nodeMenu.sub_menu_index).activateLocationSelection(cursors[nodeMenu.sub_menu_index]);
 
 			for (int i = 0; i < Globals.SLOT_COUNT; i++)
 			{
-				Globals.selected_saveslot = i;
+				HBTemp.selected_saveslot = i;
 				LoadSaveUtilities.ApplySaveTime(null);
 			}
 

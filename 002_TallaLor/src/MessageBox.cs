@@ -21,6 +21,14 @@ namespace TallaLor
         /// </summary>
         public float bottom { get; }
         public float right { get; }
+        /// <summary>
+        /// Where the item is drawn on the screen, with which of Globals.Fonts, at what scale and
+        /// layer depth.
+        /// </summary>
+        public Vector2 pos;
+        public int font;
+        public float scale = 1f;
+        public float zOrder;
     }
     public sealed class TextToDraw : MessageItem
     {

@@ -68,7 +68,7 @@ namespace TallaLor
             switch (moveType)
             {
                 case MovementType.FOLLOW_PARENT:
-                     Game_Map.checkZoom(); break;
+                     this.RestorePosition(); break;
                 case MovementType.SURROUND:
                     this.RestorePosition();
                     // Updates at most about 30 times per second; frames that arrive earlier only
@@ -119,7 +119,7 @@ namespace TallaLor
             }
             else
             {
-                Debug.i.debugShow(name); 
+                System.Diagnostics.Debug.WriteLine(name); 
             }
         }
     }

@@ -26,8 +26,7 @@ namespace TallaLor
         internal Game_Party party { get { return Globals.game_party; } }
         #region Get Set
         /// <summary>
-        /// These setters write the current slot only; the arrays must be loaded before use, as the
-        /// default constructor leaves them null.
+        /// These setters write the current slot only.
         /// </summary>
         internal int steps { set { _steps[req_index] = value; } }
         internal int items_obtained { set { _items_obtained[req_index] = value; } }
@@ -43,7 +42,18 @@ namespace TallaLor
         internal long time_spent_in_map { set { _time_spent_in_map[req_index] = value; } }
         #endregion
         #region Constructor/Reader
-        public Party_Stats() { }
+        /// <summary>
+        /// A new record: every statistic at 0 in the one slot that req_index picks.
+        /// </summary>
+        public Party_Stats()
+        {
+            _steps = new int[1]; _items_obtained = new int[1]; _items_used_map = new int[1];
+            _skills_obtained = new int[1]; _skills_used_map = new int[1]; _gold_spent = new int[1];
+            _gold_earned = new int[1]; _battles_fought = new int[1]; _battles_won = new int[1];
+            _battles_fled = new int[1];
+            _time_spent_in_menus = new long[1]; _time_spent_in_dialogues = new long[1];
+            _time_spent_in_battle = new long[1]; _time_spent_in_map = new long[1];
+        }
         public Party_Stats(System.IO.BinaryReader b)
         {
             // The leading version number is read and discarded; the field order must match

@@ -52,7 +52,7 @@ namespace TallaLor
             if (kills.ContainsKey(b))
             {
                 ++kills[b];
-                Game_Followers.start_sidequest(b);
+                Game_Sidequest.activate(b, Globals.game_options._difficulty, true, true);
             }
             // Starts the sidequest again if the name is also a quest, so a name in both maps
             // starts it twice.
@@ -61,7 +61,7 @@ namespace TallaLor
                 var s = quests.ElementAt(i);
                 if (s.Key == b)
                 {
-                    Game_Followers.start_sidequest(b);
+                    Game_Sidequest.activate(b, Globals.game_options._difficulty, true, true);
                     break;
                 }
             }
@@ -79,20 +79,20 @@ namespace TallaLor
             switch (sq.reward_type)
             {
                 case "Weapon":
-                    unlocks.weapons.add_sorted(sq.reward_key);
+                    unlocks.weapons = unlocks.weapons.add_sorted(sq.reward_key);
                     Array.Sort(unlocks.weapons);
                     break;
                 case "Armor":
-                    unlocks.armors.add_sorted(sq.reward_key);
+                    unlocks.armors = unlocks.armors.add_sorted(sq.reward_key);
                     Array.Sort(unlocks.armors);
                     break;
                 case "Skill":
-                    unlocks.skills.add_sorted(sq.reward_key);
+                    unlocks.skills = unlocks.skills.add_sorted(sq.reward_key);
                     Array.Sort(unlocks.skills);
                     break;
                 // An unknown reward type is treated as an item.
                 case "Item": default:
-                    unlocks.items.add_sorted(sq.reward_key);
+                    unlocks.items = unlocks.items.add_sorted(sq.reward_key);
                     Array.Sort(unlocks.items);
                     break;
             }

@@ -3,6 +3,31 @@ namespace TallaLor
     static partial class Paths
     {
         /// <summary>
+        /// Content folders of the system pictures and of the icons.
+        /// </summary>
+        public const string SYSTEM = "Graphics/System";
+        public const string ICONS = "Graphics/Icons";
+
+        /// <summary>
+        /// A picture of the game's content, by its path without extension.
+        /// </summary>
+        public static Microsoft.Xna.Framework.Graphics.Texture2D get_project_grx(string path)
+        {
+            return TextureLoader.LoadTexture_UI(path).Texture;
+        }
+        /// <summary>
+        /// Folder of the save files ("Saves" in the documents), made when missing.
+        /// </summary>
+        public static string SAVES
+        {
+            get
+            {
+                string path = FileManager.DocumentsPath + "Saves";
+                System.IO.Directory.CreateDirectory(path);
+                return path;
+            }
+        }
+        /// <summary>
         /// Content folder of the data files of one language, e.g. "Data/it/".
         /// </summary>
         static string massaggi_path_bin(string lang)

@@ -8,6 +8,10 @@ namespace TallaLor
 {
 	internal sealed class Point_Particle_Generator : Particle_Generator_Base
 	{
+		public Point_Particle_Generator(Sprite s, RPG.Dist d) : base(s, d)
+		{
+		}
+
 		/// <summary>
 		/// Leaves each particle where the base class placed it.
 		/// </summary>

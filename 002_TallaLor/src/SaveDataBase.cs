@@ -35,21 +35,13 @@ namespace TallaLor
                 for (int i = 0; i < lvls.Count; i++) b.Write(lvls[i]);
                 b.Write((long)ticks);
                 b.Write((long)timeplayed);
-                // The fade, volume and looped values are cast to byte, so values above 255 wrap
-                // around.
-                b.Write((byte)last_BGS.fade);
-                b.Write((byte)last_BGS.volume);
-                b.Write((byte)last_BGS.looped);
-                b.Write((int)last_BGS.buzzer);
-                b.Write((byte)last_BGM.fade);
-                b.Write((byte)last_BGM.volume);
-                b.Write((byte)last_BGM.looped);
-                b.Write((int)last_BGM.buzzer);
+                last_BGS.binary_write(b);
+                last_BGM.binary_write(b);
                 b.Write((int)episode);
             }
             catch(Exception e)
             {
-                Trace.error(e.Message, "");
+                FileLogger.Log(e.Message);
             }
 
         }
@@ -57,26 +49,26 @@ namespace TallaLor
         {
             try
             {
-                int count = Binarizator.read_int(b);
+                int count = b.ReadInt32();
                 names = new List<string>();
                 for (int i = 0; i < count; i++) names.Add(b.ReadString());
-                count = Binarizator.read_int(b);
+                count = b.ReadInt32();
                 indxs = new List<int>();
-                for (int i = 0; i < count; i++) indxs.Add(Binarizator.read_int(b));
-                count = Binarizator.read_int(b);
+                for (int i = 0; i < count; i++) indxs.Add(b.ReadInt32());
+                count = b.ReadInt32();
                 lvls = new List<int>();
-                for (int i = 0; i < count; i++) lvls.Add(Binarizator.read_int(b));
+                for (int i = 0; i < count; i++) lvls.Add(b.ReadInt32());
                 ticks = b.ReadInt64();
                 timeplayed = b.ReadInt64();
                 // The BGS and BGM constructors read from the stream themselves, so their byte
                 // layout must match the writes above.
-                last_BGS = new BGS((string) null, b);
-                last_BGM = new BGM((string) null, b);
-                episode = Binarizator.read_int(b);
+                last_BGS = new BGS(b);
+                last_BGM = new BGM(b);
+                episode = b.ReadInt32();
             }
             catch(Exception e)
             {
-                Trace.error(e.Message, "");
+                FileLogger.Log(e.Message);
             }
 
         }

@@ -48,8 +48,17 @@ namespace TallaLor
 
         public bool paused
         {
+            get
+            {
+                return _paused;
+            }
             set
             {
+                _paused = value;
+                if (_paused)
+                    showPauseMenu();
+                else
+                    hidePauseMenu();
             }
         }
 
@@ -66,46 +75,123 @@ namespace TallaLor
 
         void showPauseMenu()
         {
+            if (window_pausemenu == null)
+                createPauseMenu();
+            window_pausemenu.index = 0;
+            window_pausemenu.visible = true;
+            window_pausemenu.active = true;
+            showOverlay();
         }
 
+        /// <summary>
+        /// Leaves this scene and goes back to the one below it on the stack; with refresh the
+        /// scene below is started again so it rebuilds its windows from the current state.
+        /// </summary>
         public void returnToBackGroundScene(bool refresh)
         {
+            Globals.scene_stack_pop();
+            Scene_Base below = Globals.scene;
+            if (below == null)
+                return;
+            below.go_foreground();
+            if (refresh)
+            {
+                below.terminate();
+                below.start();
+            }
         }
 
         void hidePauseMenu()
         {
+            if (window_pausemenu != null)
+            {
+                window_pausemenu.visible = false;
+                window_pausemenu.active = false;
+            }
+            hideOverlay();
         }
 
 
         public void invalidatePauseMenu()
         {
+            if (window_pausemenu != null)
+                window_pausemenu.Dispose();
+            window_pausemenu = null;
         }
 
         public static Texture2D pauseMenuOverlay;
         void createPauseMenu()
         {
+            List<string> entries = new List<string>();
+            List<Action> actions = new List<Action>();
+            entries.Add(Vocab.resume);
+            actions.Add(() => Globals.scene.paused = false);
+            if (savegame_enabled)
+            {
+                entries.Add(Vocab.File);
+                actions.Add(() => Globals.scene.call_scene(new Scene_File(true, FromScene.Pause)));
+            }
+            entries.Add(Vocab.to_title);
+            actions.Add(() =>
+            {
+                Globals.scene.paused = false;
+                Globals.clear_stack();
+                Globals.new_scene = new Scene_Title();
+            });
+            window_pausemenu = new Window_Action(0, entries.ToArray(), actions.ToArray(), w / 2 - 80, h / 2 - 16 * entries.Count, 1);
+            window_pausemenu.visible = false;
+            window_pausemenu.active = false;
+            if (pauseMenuOverlay == null)
+            {
+                pauseMenuOverlay = new Texture2D(Globals.Graphics.spriteBatch.GraphicsDevice, 1, 1);
+                pauseMenuOverlay.SetData(new Color[] { Color.Black });
+            }
         }
 
 
+        /// <summary>
+        /// Puts the scene on top of this one; this one keeps a picture of itself that the new
+        /// scene draws as its background.
+        /// </summary>
         public void call_scene(Scene_Base scene)
         {
+            paused = false;
+            go_background();
+            scene.image = image;
+            Globals.scene_stack_push(scene);
         }
 
         protected void updatePauseMenu()
         {
+            window_pausemenu.Update();
+            // A cancel leaves a negative index: it closes the menu like the resume entry.
+            if (window_pausemenu.index < 0)
+                paused = false;
         }
 
         #region overlays
+        /// <summary>
+        /// Alpha of the dark overlay behind the pause menu; it rises to overlayTarget.
+        /// </summary>
+        float overlayAlpha = 0;
+        float overlayTarget = 0;
+
         private void showOverlay()
         {
+            overlayTarget = 0.6f;
         }
 
         void hideOverlay()
         {
+            overlayTarget = 0;
         }
 
         void updateOverlay()
         {
+            if (overlayAlpha < overlayTarget)
+                overlayAlpha = Math.Min(overlayTarget, overlayAlpha + 0.05f);
+            else if (overlayAlpha > overlayTarget)
+                overlayAlpha = Math.Max(overlayTarget, overlayAlpha - 0.05f);
         }
         #endregion
 
@@ -138,15 +224,47 @@ namespace TallaLor
 
         public void StartTransitionIn()
         {
+            transitioningIn = true;
+            transitioningOut = false;
+            transitionTimer = 0;
+            transitionDelta = startA;
         }
 
         protected void StartTransitionOut()
         {
+            transitioningOut = true;
+            transitioningIn = false;
+            transitionTimer = 0;
+            transitionDelta = targetA;
         }
 
+        /// <summary>
+        /// Steps the running transition by one frame; a transition lasts transitionFrames frames.
+        /// </summary>
         protected void UpdateTransitions()
         {
+            if (!transitioning)
+                return;
+            transitionTimer = Math.Min(1f, transitionTimer + 1f / transitionFrames);
+            if (transitioningIn)
+            {
+                transitionDelta = MathHelper.Lerp(startA, targetA, transitionTimer);
+                if (transitionTimer >= 1f)
+                    transitioningIn = false;
+            }
+            else
+            {
+                transitionDelta = MathHelper.Lerp(targetA, startA, transitionTimer);
+                if (transitionTimer >= 1f)
+                {
+                    transitioningOut = false;
+                    if (onTransitionOutFinished != null)
+                        onTransitionOutFinished();
+                }
+            }
         }
+
+        protected int transitionFrames = 20;
 
         /// <summary>
         /// True while either transition is running. Input handling can check this to ignore taps
@@ -164,11 +282,39 @@ namespace TallaLor
         internal bool returnToMap = false;
         virtual protected void DrawBackTex()
         {
+            if (image != null && !image.IsDisposed)
+                Globals.Graphics.spriteBatch.Draw(image, new Rectangle(0, 0, w, h), Color.White);
         }
         protected Texture2D image;
         internal void drawDarkOverlay()
         {
+            if (overlayAlpha > 0 && pauseMenuOverlay != null)
+                Globals.Graphics.spriteBatch.Draw(pauseMenuOverlay, new Rectangle(0, 0, w, h), Color.White * overlayAlpha);
         }
+
+        /// <summary>
+        /// Size of the screen the scene draws on.
+        /// </summary>
+        public int w
+        {
+            get
+            {
+                return Globals.Graphics.spriteBatch.GraphicsDevice.Viewport.Width;
+            }
+        }
+        public int h
+        {
+            get
+            {
+                return Globals.Graphics.spriteBatch.GraphicsDevice.Viewport.Height;
+            }
+        }
+
+        /// <summary>
+        /// Set for one frame when the back button is pressed and the pause menu did not take it;
+        /// scenes read it to leave or close what is open.
+        /// </summary>
+        protected bool back_pressed;
         /// <summary>
         /// Opens the command window
         /// </summary>
@@ -193,12 +339,41 @@ namespace TallaLor
         /// <summary>
         /// Scene screen update
         /// </summary>
+        /// <summary>
+        /// Update calls since the scene started.
+        /// </summary>
+        protected int UpdateCalls = 0;
+
         virtual public void Update()
         {
+            UpdateCalls++;
+            UpdateTransitions();
+            updateOverlay();
+            back_pressed = false;
+            if (_paused)
+            {
+                updatePauseMenu();
+                return;
+            }
+            if (!transitioning && Input.trigger(RGSS_Keys.B))
+            {
+                if (can_pause)
+                    paused = true;
+                else
+                    back_pressed = true;
+            }
         }
 
+        /// <summary>
+        /// Leaves the scene when the back button was pressed.
+        /// </summary>
         protected void update_return_scene()
         {
+            if (back_pressed)
+            {
+                back_pressed = false;
+                returnScene();
+            }
         }
 
         virtual public void pre_draw() { }
@@ -208,21 +383,189 @@ namespace TallaLor
         /// </summary>
         virtual public void draw()
         {
+            Globals.Graphics.spriteBatch.Begin(SpriteSortMode.FrontToBack, BlendState.AlphaBlend);
+            DrawBackTex();
+            DrawWindows();
+            if (transitioning)
+                Globals.Graphics.spriteBatch.Draw(fadeTexture, new Rectangle(0, 0, w, h), Color.Black * transitionDelta);
+            drawDarkOverlay();
+            if (_paused && window_pausemenu != null)
+                DrawOverlayWindow(window_pausemenu);
+            Globals.Graphics.spriteBatch.End();
+            if (!post_started)
+            {
+                post_started = true;
+                post_start();
+                StartTransitionIn();
+            }
         }
+
+        /// <summary>
+        /// Set once post_start has run, after the first draw.
+        /// </summary>
+        protected bool post_started = false;
 
         virtual public void post_draw()
         {
+            close_scene_update();
         }
+
+        #region closing
+        /// <summary>
+        /// The scene to go to when this one closes; the scene below it means going back to it.
+        /// </summary>
+        protected Scene_Base scene_to_go;
+
+        /// <summary>
+        /// True once the scene has begun to close.
+        /// </summary>
+        protected bool finishScene;
+
+        /// <summary>
+        /// Begins to close the scene with the out-transition; close_scene_update then goes to
+        /// scene_to_go.
+        /// </summary>
+        protected void close_scene()
+        {
+            finishScene = true;
+            StartTransitionOut();
+        }
+
+        /// <summary>
+        /// Goes to scene_to_go once it is set and no out-transition is running.
+        /// </summary>
+        protected void close_scene_update()
+        {
+            if (scene_to_go == null || transitioningOut)
+                return;
+            Scene_Base next = scene_to_go;
+            scene_to_go = null;
+            if (next == Globals.previous_scene)
+                returnToBackGroundScene(false);
+            else
+                Globals.new_scene = next;
+        }
+        #endregion
+
+        #region texts
+        /// <summary>
+        /// The name the player has on the game's server.
+        /// </summary>
+        public string UserDisplayName
+        {
+            get
+            {
+                return UserAccountInfo.UserName;
+            }
+        }
+
+        /// <summary>
+        /// A line of text to write with spriteBatch.Draw_Font1 and then place with draw_centered.
+        /// </summary>
+        protected StringBitmap GetBitmapOfString(string text)
+        {
+            return new StringBitmap(text);
+        }
+
+        protected sealed class StringBitmap
+        {
+            string text;
+            Color color = Color.White;
+            Vector2 offset;
+
+            public StringBitmap(string text)
+            {
+                this.text = text;
+            }
+
+            /// <summary>
+            /// The surface the text is written on: the bitmap itself.
+            /// </summary>
+            public StringBitmap spriteBatch
+            {
+                get
+                {
+                    return this;
+                }
+            }
+
+            /// <summary>
+            /// Writes text in the first font at (x, y) of the bitmap.
+            /// </summary>
+            public void Draw_Font1(int x, int y, string text, Color color)
+            {
+                this.text = text;
+                this.color = color;
+                this.offset = new Vector2(x, y);
+            }
+
+            /// <summary>
+            /// Draws the bitmap's text centred across the rectangle, down by its y.
+            /// </summary>
+            public void draw_centered(int x, int y, int width, int height)
+            {
+                SpriteFont font = Globals.Fonts[0];
+                Vector2 size = font.MeasureString(text);
+                Vector2 position = new Vector2(x + offset.X + (width - size.X) / 2, y + offset.Y + (height - offset.Y - size.Y) / 2);
+                MySpriteBatch batch = Globals.Graphics.spriteBatch;
+                batch.Begin();
+                batch.DrawString(font, text, position, color);
+                batch.End();
+            }
+        }
+        #endregion
+
+        #region threads
+        /// <summary>
+        /// Worker threads started for this scene, e.g. server requests; forgotten when it ends.
+        /// </summary>
+        List<System.Threading.Thread> threads = new List<System.Threading.Thread>();
+
+        public void add_thread(System.Threading.Thread thread)
+        {
+            lock (threads)
+                threads.Add(thread);
+        }
+        #endregion
 
         protected void DrawWindows()
         {
+            foreach (Window win in all_windows)
+            {
+                if (win.visible)
+                    win.Draw();
+            }
         }
+
+        /// <summary>
+        /// A plain texture for the transition fade, made on first use.
+        /// </summary>
+        static Texture2D fadeTexture
+        {
+            get
+            {
+                if (_fadeTexture == null)
+                {
+                    _fadeTexture = new Texture2D(Globals.Graphics.spriteBatch.GraphicsDevice, 1, 1);
+                    _fadeTexture.SetData(new Color[] { Color.White });
+                }
+                return _fadeTexture;
+            }
+        }
+        static Texture2D _fadeTexture;
 
         /// <summary>
         /// Processing when ending scene
         /// </summary>
         virtual public void terminate()
         {
+            if (_paused)
+                paused = false;
+            foreach (Window win in all_windows)
+                win.Dispose();
+            all_windows.Clear();
+            lock (threads)
+                threads.Clear();
         }
 
         #region background
@@ -231,6 +574,10 @@ namespace TallaLor
         /// </summary>
         public void snapshot_for_background()
         {
+            GraphicsDevice device = Globals.Graphics.spriteBatch.GraphicsDevice;
+            RenderTarget2D target = new RenderTarget2D(device, w, h);
+            saveScreenTo(target);
+            image = target;
         }
 
         #region onSaveFile
@@ -247,9 +594,21 @@ namespace TallaLor
 
         virtual protected void saveScreenTo(RenderTarget2D target)
         {
+            GraphicsDevice device = target.GraphicsDevice;
+            device.SetRenderTarget(target);
+            device.Clear(backColor);
+            pre_draw();
+            draw();
+            device.SetRenderTarget(null);
         }
+        /// <summary>
+        /// Back on top of the stack: the picture taken for the scene above is no longer needed.
+        /// </summary>
         public void go_foreground()
         {
+            if (image != null)
+                image.Dispose();
+            image = null;
         }
 
         /// <summary>
@@ -257,10 +616,18 @@ namespace TallaLor
         /// </summary>
         public void go_background()
         {
+            if (image != null)
+                image.Dispose();
+            snapshot_for_background();
         }
 
+        /// <summary>
+        /// Draws a window over the dark overlay, above every window of the scene.
+        /// </summary>
         protected void DrawOverlayWindow(Window win)
         {
+            win.z = 1000;
+            win.Draw();
         }
         #endregion
 

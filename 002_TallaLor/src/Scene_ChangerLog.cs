@@ -5,8 +5,8 @@ using System.Threading;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
-using RPGData;
-using Common_IOS;
+using RPG;
+using Common;
 
 namespace TallaLor
 {
@@ -46,12 +46,8 @@ namespace TallaLor
 						{
 							break;
 						}
-						ProcedureNodeCallback callback = new ProcedureNodeCallback ();
-						callback.target = this;
-						callback.parameter = new string[] { "parseNewLogs", "2"};
-						// Runs parseNewLogs on this worker thread, through the method name passed
-						// as text.
-						callback.call (data.rootNode);
+						// Runs parseNewLogs on this worker thread.
+						parseNewLogs (2);
 					}
 					while(false);
 				}));
@@ -71,6 +67,7 @@ namespace TallaLor
 			variable = new string[0];
 			Texture2D skin = Window.windowskin;
 			log_window = new Window_Command ((int)PorportionValues.Get_StyleUpdates_wX(), (int)PorportionValues.Get_StyleUpdates_hY(), (int)PorportionValues.Get_StyleUpdates_wW(), (int)PorportionValues.Get_StyleUpdates_hW(), skin);
+			all_windows.Add(log_window);
 			// Each entry adds two rows: a heading and a description.
 			for (int i = 0; i < b.Length; i ++)
 			{
@@ -106,14 +103,14 @@ namespace TallaLor
 			{
 				log_window.Update ();
 				
-				if (log_window.Active)
+				if (log_window.active)
 				{
 					
 					//CHIUSURA DELLA FINESTRA	
-					if (back_was_pressed || a_was_pressed)
+					if (back_pressed || a_was_pressed)
 					{
-						CommonContent.Play(CommonContent.Sounds.Cancel);
-						back_was_pressed = false;
+						AudioFile.Sound.play_cancel();
+						back_pressed = false;
 						a_was_pressed = false;
 						GoToNextScene();
 					}
@@ -208,13 +205,13 @@ namespace TallaLor
 			// page 3.
 			if (log_list.Count < count)
 			{
-				Application.net().query_more_logs = true;
+				Net_Change_log.query_more_logs = true;
 
 				download_next_page();
 			}
 			else
 			{
-				Application.net().query_more_logs = false;
+				Net_Change_log.query_more_logs = false;
 				
 				dati_arrivati = true;
 			}

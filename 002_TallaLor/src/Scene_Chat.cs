@@ -4,14 +4,14 @@ using Microsoft.Xna.Framework.Graphics;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.Threading;
-using RPGData;
+using RPG;
 using System.Linq;
 
 namespace TallaLor
 {
 	internal sealed class Scene_Chat : Scene_Base
 	{
-		private Window_Base chat_window;
+		private Window_Command chat_window;
 		public bool showRank = false;
 		private Window_ChatInput input_window;
 		private List <ChatMessage> MessageList;
@@ -30,6 +30,67 @@ namespace TallaLor
 			reg = new Regex(@"\[(?<rank>\d+|Admin)\]\s*(?<text>.*)");
 
 			Refresh ();
+			chat_window = new Window_Command((int)PorportionValues.get_BattleMessages_wX(), (int)PorportionValues.get_BattleMessages_hY(enemy_global_height), (int)PorportionValues.get_BattleMessages_wW(), (int)PorportionValues.get_BattleMessages_hH(enemy_global_height), Color.Black);
+			all_windows.Add(chat_window);
+		}
+
+		/// <summary>
+		/// Height of the band over the top of the screen; the chat is below it.
+		/// </summary>
+		private int enemy_global_height = 0;
+
+		/// <summary>
+		/// The row of the list that was chosen when the input opened; -1 when none.
+		/// </summary>
+		private int previousSelectedIndex = -1;
+
+		/// <summary>
+		/// The pointer and the navigation it gives way to.
+		/// </summary>
+		private MouseCursor cursor
+		{
+			get
+			{
+				return Game1.mouse;
+			}
+		}
+
+		private MouseCursor mouse_cursor
+		{
+			get
+			{
+				return Game1.mouse;
+			}
+		}
+
+		/// <summary>
+		/// Moves the navigation with the arrows: down through the list and past it to the input,
+		/// up back from it.
+		/// </summary>
+		private void gestisci_navigazione(Vector2 origin, UIManager_Screen[] screens)
+		{
+			cursor.gestisci_navigazione(origin, screens);
+			if (Input.repeat(RGSS_Keys.DOWN))
+				y_nav++;
+			else if (Input.repeat(RGSS_Keys.UP) && y_nav > 0)
+				y_nav--;
+		}
+
+		/// <summary>
+		/// The list window, on whose row the input opens; its row is kept until the input closes.
+		/// </summary>
+		private Window_Base gestisciIndici()
+		{
+			previousSelectedIndex = chat_window.selectedIndex;
+			return chat_window;
+		}
+
+		/// <summary>
+		/// The shown lines from first, at most count of them.
+		/// </summary>
+		private List<string> getAllStrings(int first, int count)
+		{
+			return MessageList.Skip(first).Take(count).Select(m => string.Format("{0}: {1}", m.userDisplayName, m.body)).ToList();
 		}
 
 		public sealed override void Update ()
@@ -71,7 +132,7 @@ namespace TallaLor
 				}
 			}
 			if (refreshTimer >= 0)
-				refreshTimer += TallaLor.Game1.card_threads.timeFromLastUpdate;
+				refreshTimer += (int)Globals.ElapsedGameTime.TotalMilliseconds;
 
 			// Polls again every 60 000 ms. refreshTimer is reset to 0 by Refresh.
 			if (refreshTimer >= 60 * 1000)
@@ -82,6 +143,7 @@ namespace TallaLor
 			//Text input
 			if (input_window != null)
 				input_window.Update();
+			update_return_scene();
 		}
 
 		private void StartInput ()
@@ -93,10 +155,10 @@ namespace TallaLor
 
 			// If back was just pressed, a 1x1 dummy window is passed in place of the computed
 			// indexes.
-			if(alreadyPressed[Action.BACK])	input_window = new Window_ChatInput(wX, wY, Math.Abs (wW - wX), Math.Abs (wH - wY), new Window_Base(0, 0, 1, 1), false, 140);
+			if(back_pressed)	input_window = new Window_ChatInput(wX, wY, Math.Abs (wW - wX), Math.Abs (wH - wY), new Window_Base(0, 0, 1, 1), false, 140);
 			else													input_window = new Window_ChatInput(wX, wY, Math.Abs (wW - wX), Math.Abs (wH - wY), gestisciIndici(), false, 140);
 			input_window.onAccept += textInput_window_onAccept;
-			SceneHandler.map_children.Add(input_window);
+			all_windows.Add(input_window);
 		}
 
 		private void textInput_window_onAccept(string name)
@@ -218,6 +280,8 @@ namespace TallaLor
 				return;
 			}
 			// The window is built again on every draw from the current MessageList.
+			all_windows.Remove(chat_window);
+			chat_window.Dispose();
 			chat_window = new Window_Command((int)PorportionValues.get_BattleMessages_wX(), (int)PorportionValues.get_BattleMessages_hY(enemy_global_height), (int)PorportionValues.get_BattleMessages_wW(), (int)PorportionValues.get_BattleMessages_hH(enemy_global_height), Color.Black);
 			chat_window.oli = false;
 			chat_window.dontChangeAppearance = true;
@@ -240,6 +304,7 @@ namespace TallaLor
 				chat_window.changeIndexesFor(true, msg.color, index);
 			}
 			chat_window.Show();
+			all_windows.Add(chat_window);
 
 			base.post_draw();
 		}
@@ -250,20 +315,37 @@ namespace TallaLor
 			{
 				// Closing the input takes priority over leaving the scene. The flag is reset after
 				// a short delay.
-				alreadyPressed[Action.BACK] = true;
+				back_pressed = true;
+				all_windows.Remove(input_window);
 				input_window.Dispose();
 				input_window = null;
-				new General.OnComplet(General.resetAction).delay(Action.BACK, -0.1f);
+				Globals.RunOnNextUpdate(() => back_pressed = false);
 				previousSelectedIndex = -1;
 			}
 			else
 			{
-				base.returnScene();
+				returnToBackGroundScene(false);
 			}
 		}
 
-		private sealed class ChatMessage
+		private sealed class ChatMessage : CheckLora.IChatLine
 		{
+			public string sender
+			{
+				get
+				{
+					return userDisplayName;
+				}
+			}
+
+			public int sender_rank
+			{
+				get
+				{
+					return rank;
+				}
+			}
+
 			public string userDisplayName;
 			public string body;
 			public Color color;

@@ -1,4 +1,5 @@
 using Microsoft.Xna.Framework;
+using RPG;
 
 
 namespace TallaLor
@@ -15,6 +16,8 @@ namespace TallaLor
 		public sealed override void start()
 		{
 			base.start();
+			window_info = new Window_DownloadInfo(new Rectangle(w / 2 - 240, h / 2 - 16, 480, 32));
+			all_windows.Add(window_info);
 			FileLogger.Log("Scene_ContentDownload started - Updater: " + content_updater?.state);
 			// When the updater equals NONE the scene moves on immediately.
 			if (content_updater == ContentUpdater.NONE)
@@ -37,7 +40,8 @@ namespace TallaLor
 			if (content_updater == ContentUpdater.NONE)
 				GoToNextScene();
 			else
-				content_updater.next();
+				content_updater?.next();
+			UpdateWindows();
 		}
 
 		protected sealed override void UpdateLoadingStatus()
@@ -54,10 +58,16 @@ namespace TallaLor
 			FileLogger.Log("Configuration.FirstBuild5_3_2 - " + Configuration.FirstBuild5_5_0);
 
 			DebugLogger.Log("Step 2: Done content");
+			Globals.new_scene = new Scene_ChangerLog();
 		}
 
 		private void UpdateWindows()
 		{
+			if (window_info != null)
+				window_info.Update();
+			// Nothing to follow before post_start has made the updater.
+			if (content_updater == null)
+				return;
 			if (window_info == null || window_info.state_done)
 			{
 				FileLogger.Log($"ERROR: window_info - State done {window_info?.state_done}");

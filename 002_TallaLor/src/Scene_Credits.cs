@@ -1,7 +1,9 @@
 using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Configuration = TallaLor.Region_Config.Configuration;
+using Microsoft.Xna.Framework.Input;
+using RPG;
+using Configuration = TallaLor.Configuration;
 
 namespace TallaLor
 {
@@ -49,9 +51,102 @@ namespace TallaLor
 		{
 		}
 
+		/// <summary>
+		/// Credits that go on to scene_to_go when they end.
+		/// </summary>
+		public Scene_Credits(Scene_Base scene_to_go)
+		{
+			this.scene_to_go_after = scene_to_go;
+		}
+
+		/// <summary>
+		/// Where the credits go when they end; the scene below them when none is given.
+		/// </summary>
+		Scene_Base scene_to_go_after;
+
+		/// <summary>
+		/// Set to go back to the chapter selection instead of scene_to_go.
+		/// </summary>
+		public bool back_to_chapter_select;
+
+		/// <summary>
+		/// Set once the credits are leaving.
+		/// </summary>
+		bool goOut;
+
+		/// <summary>
+		/// Volume of the music behind the credits.
+		/// </summary>
+		float s_background_volume
+		{
+			get
+			{
+				return _s_background_volume;
+			}
+			set
+			{
+				_s_background_volume = value;
+				Globals.game_set.audio.SetBGMVol((int)value);
+			}
+		}
+		float _s_background_volume = 100f;
+
+		/// <summary>
+		/// Opacity of the credit lines and of the title behind them: it rises when the credits
+		/// begin and falls when they leave.
+		/// </summary>
+		readonly CreditsFade creditLines1 = new CreditsFade();
+
+		sealed class CreditsFade
+		{
+			public byte opacity;
+
+			/// <summary>
+			/// The opacity scaled to the range 0..max.
+			/// </summary>
+			public int opacit(int max)
+			{
+				return opacity * max / 255;
+			}
+		}
+
+		/// <summary>
+		/// The batch, view and opacity the credits are drawn with.
+		/// </summary>
+		readonly DrawData data = new DrawData();
+
+		sealed class DrawData
+		{
+			public MySpriteBatch batch
+			{
+				get
+				{
+					return Globals.Graphics.spriteBatch;
+				}
+			}
+
+			public Viewport viewport
+			{
+				set
+				{
+					batch.GraphicsDevice.Viewport = value;
+				}
+			}
+
+			public byte opacity
+			{
+				get
+				{
+					return Globals.Graphics.opacity;
+				}
+			}
+		}
+
 		public sealed override void start()
 		{
 			base.start();
+			if (scene_to_go_after == null)
+				scene_to_go_after = Globals.previous_scene;
 			creditLines = Sprites.Title.credits.Split(new char[]
 			{
 				'\n'
@@ -70,22 +165,23 @@ namespace TallaLor
 			base.Update();
 			// Any exit key, any exit button, or the timer closes the scene; goOut makes sure this
 			// happens only once.
-			if (((Input.Press(new Key[4]
+			if (((Input.Press(new Keys[4]
 			{
-				Key.A,
-				Key.B,
-				Key.LeftAlt,
-				Key.RightAlt
-			}) || Input.Press(new ControllerButton[4]
+				Keys.A,
+				Keys.B,
+				Keys.LeftAlt,
+				Keys.RightAlt
+			}) || Input.Press(new Buttons[4]
 			{
-				ControllerButton.Back,
-				ControllerButton.B,
-				ControllerButton.X,
-				ControllerButton.Start
+				Buttons.Back,
+				Buttons.B,
+				Buttons.X,
+				Buttons.Start
 			})) || t >= 100f) && !goOut)
 			{
 				goOut = true;
-				SoundManager.play_cursor_cancel();
+				scene_to_go = scene_to_go_after;
+				AudioFile.Sound.play_cancel();
 				this.close_scene();
 				// The volume is set to 0 here, then lowered by 5 per frame and kept from going
 				// below zero.
@@ -99,6 +195,7 @@ namespace TallaLor
 					s_background_volume = 0f;
 				}
 			}
+			creditLines1.opacity = (byte)MathHelper.Clamp(creditLines1.opacity + (goOut ? -15 : 15), 0, 255);
 		}
         
 		public sealed override void draw()

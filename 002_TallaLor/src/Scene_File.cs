@@ -39,6 +39,29 @@ namespace TallaLor
 
         public Scene_File(bool b, FromScene from)
         {
+            this.saving = b;
+            this.from = from;
+        }
+
+        /// <summary>
+        /// Windows on one page; the page begins at slot top_row * ROW_WINDOWS.
+        /// </summary>
+        const int ROW_WINDOWS = 5;
+
+        /// <summary>
+        /// The slot under the cursor.
+        /// </summary>
+        int selected_slot
+        {
+            get
+            {
+                return top_row * ROW_WINDOWS + index;
+            }
+        }
+
+        string slot_filename(int slot)
+        {
+            return Path.Combine(Storage_RPG.storage_name(slot), SaveData.filename);
         }
 
         int index;
@@ -56,10 +79,25 @@ namespace TallaLor
         /// </summary>
         public sealed override void start()
         {
+            base.start();
+            item_max = MAX_SAVEFILES;
+            help_window = new Window_Help();
+            help_window.initialize();
+            help_window.set_text(saving ? Vocab.SaveMessage : Vocab.LoadMessage);
+            all_windows.Add(help_window);
+            SelectLatestFileIndex();
+            create_savefile_windows();
+            create_showfileinfo_windows();
         }
 
         void SelectLatestFileIndex()
         {
+            int slot = saving ? Globals.game_temp.last_file_index : latest_file_index;
+            if (slot < 0 || slot >= item_max)
+                slot = 0;
+            top_row = slot / ROW_WINDOWS;
+            index = slot % ROW_WINDOWS;
+            last_index = index;
         }
 
         /// <summary>
@@ -67,14 +105,24 @@ namespace TallaLor
         /// </summary>
         public sealed override void terminate()
         {
+            dispose_item_windows();
+            base.terminate();
         }
 
         protected sealed override void returnScene()
         {
+            if (from == FromScene.Title)
+                Globals.new_scene = new Scene_Title();
+            else
+                returnToBackGroundScene(false);
         }
 
         public sealed override void Update()
         {
+            base.Update();
+            help_window.Update();
+            update_savefile_windows();
+            update_savefile_selection();
         }
 
         /// <summary>
@@ -82,10 +130,20 @@ namespace TallaLor
         /// </summary>
         public void create_savefile_windows()
         {
+            savefile_windows = new List<Window_SaveFile>();
+            for (int i = 0; i < ROW_WINDOWS; i++)
+            {
+                Window_SaveFile window = new Window_SaveFile(i, slot_filename(top_row * ROW_WINDOWS + i), 0);
+                window.selected = i == index;
+                savefile_windows.Add(window);
+                all_windows.Add(window);
+            }
         }
 
         void create_showfileinfo_windows()
         {
+            fileinfo_window = new Window_FileInfo(selected_slot, slot_filename(selected_slot));
+            all_windows.Add(fileinfo_window);
         }
 
         /// <summary>
@@ -93,6 +151,21 @@ namespace TallaLor
         /// </summary>
         public void dispose_item_windows()
         {
+            if (savefile_windows != null)
+            {
+                foreach (Window_SaveFile window in savefile_windows)
+                {
+                    all_windows.Remove(window);
+                    window.Dispose();
+                }
+                savefile_windows = null;
+            }
+            if (fileinfo_window != null)
+            {
+                all_windows.Remove(fileinfo_window);
+                fileinfo_window.Dispose();
+                fileinfo_window = null;
+            }
         }
 
         /// <summary>
@@ -100,6 +173,9 @@ namespace TallaLor
         /// </summary>
         public void update_savefile_windows()
         {
+            foreach (Window_SaveFile window in savefile_windows)
+                window.Update();
+            fileinfo_window.Update();
         }
 
         /// <summary>
@@ -107,10 +183,60 @@ namespace TallaLor
         /// </summary>
         public void update_savefile_selection()
         {
+            if (paused)
+                return;
+            if (Input.trigger(RGSS_Keys.C))
+            {
+                determine_savefile();
+            }
+            else if (back_pressed)
+            {
+                back_pressed = false;
+                AudioFile.Sound.play_cancel();
+                returnScene();
+            }
+            else
+            {
+                last_index = index;
+                int last_row = top_row;
+                if (Input.repeat(RGSS_Keys.DOWN))
+                    cursor_down(Input.trigger(RGSS_Keys.DOWN));
+                if (Input.repeat(RGSS_Keys.UP))
+                    cursor_up(Input.trigger(RGSS_Keys.UP));
+                if (Input.trigger(RGSS_Keys.R))
+                    row_down();
+                if (Input.trigger(RGSS_Keys.L))
+                    row_up();
+                if (index != last_index || top_row != last_row)
+                {
+                    AudioFile.Sound.play_cursor();
+                    if (top_row == last_row)
+                    {
+                        savefile_windows[last_index].selected = false;
+                        savefile_windows[index].selected = true;
+                    }
+                    refreshFileinfos();
+                }
+            }
         }
 
+        /// <summary>
+        /// Shows the slot under the cursor: the page's windows when the page changed, and the
+        /// file info of the slot.
+        /// </summary>
         void refreshFileinfos()
         {
+            last_selected_window_index = selected_slot;
+            if (savefile_windows[index].filename != slot_filename(selected_slot))
+            {
+                dispose_item_windows();
+                create_savefile_windows();
+                create_showfileinfo_windows();
+                return;
+            }
+            all_windows.Remove(fileinfo_window);
+            fileinfo_window.Dispose();
+            create_showfileinfo_windows();
         }
 
 
@@ -119,6 +245,24 @@ namespace TallaLor
         /// </summary>
         public void determine_savefile()
         {
+            string filename = slot_filename(selected_slot);
+            if (saving)
+            {
+                AudioFile.Sound.play_save();
+                save_data(filename);
+            }
+            else
+            {
+                if (!savefile_windows[index].file_exist)
+                {
+                    AudioFile.Sound.play_buzzer();
+                    return;
+                }
+                AudioFile.Sound.play_load();
+                LoadSaveUtilities.load(filename);
+            }
+            Globals.game_temp.last_file_index = selected_slot;
+            returnScene();
         }
 
         /// <summary>
@@ -127,10 +271,21 @@ namespace TallaLor
         /// <param name="wrap">Wraparound allowed flag</param>
         public void cursor_down(bool wrap)
         {
+            if (selected_slot < item_max - 1 || wrap)
+            {
+                if (index < ROW_WINDOWS - 1)
+                    index++;
+                else
+                {
+                    index = 0;
+                    row_down();
+                }
+            }
         }
 
         void row_down()
         {
+            top_row = (top_row + 1) % (item_max / ROW_WINDOWS);
         }
 
         /// <summary>
@@ -139,11 +294,22 @@ namespace TallaLor
         /// <param name="wrap">Wraparound allowed flag</param>
         public void cursor_up(bool wrap)
         {
+            if (selected_slot > 0 || wrap)
+            {
+                if (index > 0)
+                    index--;
+                else
+                {
+                    index = ROW_WINDOWS - 1;
+                    row_up();
+                }
+            }
         }
 
 
         void row_up()
         {
+            top_row = (top_row - 1 + item_max / ROW_WINDOWS) % (item_max / ROW_WINDOWS);
         }
         /// <summary>
         /// Slot with the newest save, or -1 when no slot has a file. The scan runs on a worker
@@ -218,15 +384,18 @@ namespace TallaLor
 
         private static void save_data(string filename)
         {
+            LoadSaveUtilities.save(filename);
         }
 
         public sealed override void draw()
         {
+            base.draw();
         }
 
         bool wait_one_frame_to_load = false;
         protected sealed override void DrawBackTex()
         {
+            base.DrawBackTex();
         }
         public int last_selected_window_index;
         /// <summary>

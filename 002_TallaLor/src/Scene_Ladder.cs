@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using Microsoft.Xna.Framework;
 using RPG;
 
 namespace TallaLor
@@ -29,17 +31,82 @@ namespace TallaLor
 
 		public sealed override void start()
 		{
-			
+			base.start();
+			create_window();
+			aggiorna_classifica(true);
 		}
 
 		public void create_window()
 		{
-			
+			Item_Classifica[] rows = SocialUtilities.classifica == null ? new Item_Classifica[0] : SocialUtilities.classifica.ToArray();
+			log_window = new Window_Ladder(ladderId, rows, 0);
+			user_info_window = new Window_LadderInfo(new Rectangle(0, 0, w / 2, 64));
+			selected_info_window = new Window_LadderInfo(new Rectangle(w / 2, 0, w - w / 2, 64));
+			detail_window = new Window_DetailedSocial(new Rectangle(w / 2, 64, w - w / 2, h - 128));
+			detail_window.visible = false;
+			time_info_window = new Window_Base(new Rectangle(0, h - 64, w, 64));
+			all_windows.Add(log_window);
+			all_windows.Add(user_info_window);
+			all_windows.Add(selected_info_window);
+			all_windows.Add(detail_window);
+			all_windows.Add(time_info_window);
 		}
 
+		/// <summary>
+		/// The player's own ladder row has arrived.
+		/// </summary>
 		private void ladderInfo_onCompleted(string undeterminedstring)
 		{
+			if (string.IsNullOrEmpty(undeterminedstring))
+				return;
+			Globals.RunOnNextUpdate(() => user_info_window.item_classifica = new Item_Classifica(undeterminedstring));
+		}
 
+		/// <summary>
+		/// The windows at the four sides of the ladder: the list, the selected player's detail, the
+		/// player's own row and the row under the cursor.
+		/// </summary>
+		Window ivb_left
+		{
+			get
+			{
+				return log_window;
+			}
+		}
+
+		Window ivb_right
+		{
+			get
+			{
+				return detail_window;
+			}
+		}
+
+		Window ivb_top
+		{
+			get
+			{
+				return user_info_window;
+			}
+		}
+
+		Window ivb_bottom
+		{
+			get
+			{
+				return selected_info_window;
+			}
+		}
+
+		/// <summary>
+		/// Rows of a ladder answer: one ';'-separated row a line.
+		/// </summary>
+		static List<Item_Classifica> parse_classifica(string event_data)
+		{
+			List<Item_Classifica> rows = new List<Item_Classifica>();
+			foreach (string line in event_data.Split(new char[] { '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries))
+				rows.Add(new Item_Classifica(line));
+			return rows;
 		}
 
 		private void classifica_pagina_successiva()
@@ -64,28 +131,69 @@ namespace TallaLor
 			}
 		}
 
+		/// <summary>
+		/// Asks the server for the ladder page at classifica_start: the next one with choice, the
+		/// previous one without.
+		/// </summary>
 		private void aggiorna_classifica(bool choice)
 		{
-			
-			
+			Globals.displayNetworkIndicator();
+			SocialUtilities.request_classifica(Scene_Ladder.classifica_start, choice ? 1 : -1, on_classifica_received);
 		}
 
 		internal void on_classifica_received(string event_data)
 		{
-			
+			Globals.hideNetworkIndicator();
+			if (string.IsNullOrEmpty(event_data))
+				return;
+			List<Item_Classifica> rows = parse_classifica(event_data);
+			Globals.RunOnNextUpdate(() =>
+			{
+				SocialUtilities.classifica = rows;
+				log_window.setup(rows.ToArray());
+				log_window.refresh();
+			});
 		}
 		
+		/// <summary>
+		/// A ladder page around the player's own row: the row under the cursor is the player's.
+		/// </summary>
 		internal void on_classifica_received_centered(string event_data)
 		{
 			DebugLogger.Log("on class recd:");
 			
 			
+			on_classifica_received(event_data);
+			if (string.IsNullOrEmpty(event_data))
+				return;
+			List<Item_Classifica> rows = parse_classifica(event_data);
+			Globals.RunOnNextUpdate(() =>
+			{
+				Item_Classifica own = rows.Find(r => r.display_name == UserAccountInfo.UserName);
+				if (own != null)
+					user_info_window.item_classifica = own;
+			});
 		}
 		
 		private static int classifica_start;
 		public sealed override void Update()
 		{
-			
+			base.Update();
+			log_window.Update();
+			if (Input.trigger(RGSS_Keys.R))
+			{
+				classifica_pagina_successiva();
+				aggiorna_classifica(true);
+			}
+			else if (Input.trigger(RGSS_Keys.L))
+			{
+				classifica_pagina_precedente();
+				aggiorna_classifica(false);
+			}
+			int selected = log_window.index;
+			if (SocialUtilities.classifica != null && selected >= 0 && selected < SocialUtilities.classifica.Count)
+				selected_info_window.item_classifica = SocialUtilities.classifica[selected];
+			update_return_scene();
 		}
 
         

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -24,13 +25,61 @@ namespace TallaLor
 		public int blend_type;
 		
 		public float rotation;
+
+		/// <summary>
+		/// Strength of the hit flash: (0,1] shows it in screen mode 1, [2,3] in mode 2 at HueHit-2.
+		/// </summary>
+		public float HueHit;
+		public float HueHitProper = 1.0f;
+
+		/// <summary>
+		/// The battle's hue turn in degrees (0 to 360), shared by every sprite.
+		/// </summary>
+		public static int BattleHueDegree;
+
+		/// <summary>
+		/// The hues the Lut grading mixes in.
+		/// </summary>
+		public List<float> HuesList = new List<float>();
 		#endregion
 
 		#region Accessors
-		public int angle
+		/// <summary>
+		/// RGSS angle in degrees, kept as the rotation in radians.
+		/// </summary>
+		public float angle
 		{
 			set
 			{
+				rotation = MathHelper.ToRadians(value);
+			}
+		}
+
+		/// <summary>
+		/// x, y and z as one point.
+		/// </summary>
+		public Vector3 position
+		{
+			get
+			{
+				return new Vector3(x, y, z);
+			}
+			set
+			{
+				x = (int)value.X;
+				y = (int)value.Y;
+				z = (int)value.Z;
+			}
+		}
+
+		/// <summary>
+		/// Where the sprite is on the screen: x and y are screen pixels.
+		/// </summary>
+		public Vector2 Screen_Position
+		{
+			get
+			{
+				return new Vector2(x, y);
 			}
 		}
 
@@ -63,6 +112,7 @@ namespace TallaLor
 			set
 			{
 				_mirror = value;
+				_spriteEffect = value ? SpriteEffects.FlipHorizontally : SpriteEffects.None;
 			}
 		}
 
@@ -101,11 +151,13 @@ namespace TallaLor
 		#region Constructors
 
 		public Sprite() {
+			initialize();
 			bitmap = null;
 			_mirror = false;
 		}
 
 		public Sprite(Rectangle b) {
+			initialize(b);
 			bitmap = null;
 			_mirror = false;
 		}
@@ -189,7 +241,7 @@ namespace TallaLor
 
 			// When the slanted view is on, the draw gets an x tilt of 0.78 radians, which is
 			// roughly 45 degrees.
-			if (Framework.System.game_system.Slanted)
+			if (Globals.game_system.Slanted)
 			{
 				x_rotation = 0.78f;
 				y_rotation = 0;
@@ -205,12 +257,12 @@ namespace TallaLor
 
 			// The hue and LUT modes pack different values into the same "hue" vector, and "mto"
 			// selects which mode the shader reads.
-			if (Framework.Graphics.ShaderCanUse == Framework.Graphics.ShaderName.Hue)
+			if (Globals.Graphics.ShaderCanUse == GraphicsManagement.ShaderName.Hue)
 			{
 				shader_position = new Vector3(0, BattleHueDegree, 0);
 				text_func = new Vector3(1, 0, 0);
 			}
-			else if (Framework.Graphics.ShaderCanUse == Framework.Graphics.ShaderName.Lut)
+			else if (Globals.Graphics.ShaderCanUse == GraphicsManagement.ShaderName.Lut)
 			{
 				shader_position = new Vector3(2, HuesList.Count, BattleHueDegree);
 				text_func = new Vector3(0, 1, 0);
@@ -218,7 +270,7 @@ namespace TallaLor
 
 			Vector3 screenEffect;
 
-			if (Framework.System.game_system.Grayscale)
+			if (Globals.game_system.Grayscale)
 			{
 				screenEffect = new Vector3(0, 1, 0);
 			}
@@ -227,12 +279,12 @@ namespace TallaLor
 				screenEffect = new Vector3(0, 0, 0);
 			}
 
-			Framework.Graphics.gradeEffect.Parameters["mto"].SetValue(text_func);
-			Framework.Graphics.gradeEffect.Parameters["hue"].SetValue(shader_position);
-			Framework.Graphics.gradeEffect.Parameters["screenEffect"].SetValue(screenEffect);
-			Framework.Graphics.gradeEffect.Parameters["hue1"].SetValue(1.0f);
-			Framework.Graphics.gradeEffect.Parameters["lut"].SetValue(Framework.Graphics.gradeMap);
-			Framework.Graphics.gradeEffect.Parameters["manip"].SetValue(HuesList.ToArray());
+			Globals.Graphics.gradeEffect.Parameters["mto"].SetValue(text_func);
+			Globals.Graphics.gradeEffect.Parameters["hue"].SetValue(shader_position);
+			Globals.Graphics.gradeEffect.Parameters["screenEffect"].SetValue(screenEffect);
+			Globals.Graphics.gradeEffect.Parameters["hue1"].SetValue(1.0f);
+			Globals.Graphics.gradeEffect.Parameters["lut"].SetValue(Globals.Graphics.gradeMap);
+			Globals.Graphics.gradeEffect.Parameters["manip"].SetValue(HuesList.ToArray());
 
 			// BattleHueDegree advances once per drawn sprite rather than once per frame, cycling
 			// from 0 to 360. With many sprites drawn each frame, the hue cycles faster.
@@ -243,7 +295,7 @@ namespace TallaLor
 			}
 
 
-			Framework.Graphics.spriteBatch.Draw(bitmap, Position + center, location, new Color(255, 255, 255, this._opacity), rotation, center, 0, Graphics.lightlayer, z, x_rotation, y_rotation);
+			Globals.Graphics.spriteBatch.Draw(bitmap, Position + center, location, new Color(255, 255, 255, (int)this._opacity), rotation, center, 0, Globals.Graphics.lightlayer, z, x_rotation, y_rotation);
 		}
 
 		/// <summary>
@@ -275,7 +327,7 @@ namespace TallaLor
 			float x_rotation = 0;
 			float y_rotation = 0;
 
-			if (Framework.System.game_system.Slanted)
+			if (Globals.game_system.Slanted)
 			{
 				x_rotation = 0.78f;
 				y_rotation = 0;
@@ -290,7 +342,7 @@ namespace TallaLor
 			Vector3 text_func = new Vector3(0, 0, 0);
 			Vector3 screenEffect;
 
-			if (Framework.System.game_system.Grayscale)
+			if (Globals.game_system.Grayscale)
 			{
 				screenEffect = new Vector3(0, 1, 0);
 			}
@@ -312,18 +364,18 @@ namespace TallaLor
 			}
 
 
-			Framework.Graphics.gradeEffect.Parameters["mto"].SetValue(text_func);
-			Framework.Graphics.gradeEffect.Parameters["hue"].SetValue(shader_position);
-			Framework.Graphics.gradeEffect.Parameters["screenEffect"].SetValue(screenEffect);
-			Framework.Graphics.gradeEffect.Parameters["hue1"].SetValue(HueHitProper);
-			Framework.Graphics.gradeEffect.Parameters["lut"].SetValue(Framework.Graphics.gradeMap);
+			Globals.Graphics.gradeEffect.Parameters["mto"].SetValue(text_func);
+			Globals.Graphics.gradeEffect.Parameters["hue"].SetValue(shader_position);
+			Globals.Graphics.gradeEffect.Parameters["screenEffect"].SetValue(screenEffect);
+			Globals.Graphics.gradeEffect.Parameters["hue1"].SetValue(HueHitProper);
+			Globals.Graphics.gradeEffect.Parameters["lut"].SetValue(Globals.Graphics.gradeMap);
 
 			if (bitmap != null)
 			{
-				Framework.Graphics.SpriteAdditiveEffect(this);
+				Globals.Graphics.SpriteAdditiveEffect(this);
 				// The destination is twice the cell size, so a 64x64 cell covers 128x128 on
 				// screen.
-				Framework.Graphics.spriteBatch.Draw(bitmap, Framework.Graphics.spriteEffect, new Rectangle(Position.Xi(), Position.Yi(), location.Width * 2, location.Height * 2), location, center, rotation, new Vector2(-32, -32), new Color(255, 255, 255, this._opacity), 0, 0, z, x_rotation, y_rotation);
+				Globals.Graphics.spriteBatch.Draw(bitmap, Globals.Graphics.spriteEffect, new Rectangle(Position.Xi(), Position.Yi(), location.Width * 2, location.Height * 2), location, center, rotation, new Vector2(-32, -32), new Color(255, 255, 255, (int)this._opacity), 0, 0, z, x_rotation, y_rotation);
 				_opacity = 0;
 			}
 		}
@@ -360,7 +412,7 @@ namespace TallaLor
 			float x_rotation = 0;
 			float y_rotation = 0;
 
-			if (Framework.System.game_system.Slanted)
+			if (Globals.game_system.Slanted)
 			{
 				x_rotation = 0.78f;
 				y_rotation = 0;
@@ -375,7 +427,7 @@ namespace TallaLor
 			Vector3 text_func = new Vector3(0, 0, 0);
 			Vector3 screenEffect;
 
-			if (Framework.System.game_system.Grayscale)
+			if (Globals.game_system.Grayscale)
 			{
 				screenEffect = new Vector3(0, 1, 0);
 			}
@@ -393,15 +445,15 @@ namespace TallaLor
 				screenEffect = new Vector3(0, 2, HueHit - 2);
 			}
 
-			Framework.Graphics.gradeEffect.Parameters["mto"].SetValue(text_func);
-			Framework.Graphics.gradeEffect.Parameters["hue"].SetValue(shader_position);
-			Framework.Graphics.gradeEffect.Parameters["screenEffect"].SetValue(screenEffect);
-			Framework.Graphics.gradeEffect.Parameters["hue1"].SetValue(HueHitProper);
-			Framework.Graphics.gradeEffect.Parameters["lut"].SetValue(Framework.Graphics.gradeMap);
+			Globals.Graphics.gradeEffect.Parameters["mto"].SetValue(text_func);
+			Globals.Graphics.gradeEffect.Parameters["hue"].SetValue(shader_position);
+			Globals.Graphics.gradeEffect.Parameters["screenEffect"].SetValue(screenEffect);
+			Globals.Graphics.gradeEffect.Parameters["hue1"].SetValue(HueHitProper);
+			Globals.Graphics.gradeEffect.Parameters["lut"].SetValue(Globals.Graphics.gradeMap);
 
 			if (bitmap != null)
 			{
-				Framework.Graphics.spriteBatch.Draw(bitmap, Position, location, tint, rotation, center, 0, Graphics.lightlayer, z, x_rotation, y_rotation);
+				Globals.Graphics.spriteBatch.Draw(bitmap, Position, location, tint, rotation, center, 0, Globals.Graphics.lightlayer, z, x_rotation, y_rotation);
 			}
 		}
 

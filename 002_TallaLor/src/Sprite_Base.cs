@@ -8,8 +8,8 @@ using Microsoft.Xna.Framework.Graphics;
 namespace TallaLor
 {
     /// <summary>
-    /// Adds animation sprites and a full-screen colour flash to Sprite. Its own Draw override is
-    /// empty, so the base texture draw is bypassed.
+    /// Adds animation sprites and a full-screen colour flash to Sprite. Its own Draw override draws
+    /// the animation sprites only: each subclass draws its own picture.
     /// </summary>
     internal class Sprite_Base : Sprite
     {
@@ -26,6 +26,10 @@ namespace TallaLor
         public Sprite_Base()
         {
 
+        }
+
+        public Sprite_Base(Rectangle viewport) : base(viewport)
+        {
         }
 
         /// <summary>
@@ -75,6 +79,10 @@ namespace TallaLor
         public void start_animation(Animation animation)
         {
             dispose_animation();
+            this.animation = animation;
+            animation_mirror = false;
+            animation_duration = animation.frame_max * 4 + 1;
+            load_animation_bitmap();
 
             // The wrap methods are needed when the camera is not set
             int anim_offset_x = (int)(0);
@@ -99,11 +107,15 @@ namespace TallaLor
         }
 
         /// <summary>
-        /// The mirror argument is accepted but does not change anything here.
+        /// A mirrored animation turns its cells round the origin's vertical line.
         /// </summary>
         public void start_animation(Animation animation, bool mirror)
         {
             dispose_animation();
+            this.animation = animation;
+            animation_mirror = mirror;
+            animation_duration = animation.frame_max * 4 + 1;
+            load_animation_bitmap();
 
             // The wrap methods are needed when the camera is not set
             int anim_offset_x = (int)(0);
@@ -125,8 +137,25 @@ namespace TallaLor
             animation_process_timing(animation.timings[0]);
         }
 
+        /// <summary>
+        /// Gives the sprite and all its animation sprites the sheet name (at hue) as their picture.
+        /// </summary>
+        public void animationChange_all(string name, int hue, Texture2D sheet)
+        {
+            bitmap = sheet;
+            foreach (Sprite animation_sprite in animation_sprites)
+            {
+                animation_sprite.bitmap = sheet;
+            }
+        }
+
+        /// <summary>
+        /// The animation's two sheets from Animations.
+        /// </summary>
         public void load_animation_bitmap()
         {
+            animation_bitmap1 = Cache.LoadGraphic("Animations", animation.animation1_name, true);
+            animation_bitmap2 = Cache.LoadGraphic("Animations", animation.animation2_name, true);
         }
 
         public void dispose_animation()
@@ -136,19 +165,108 @@ namespace TallaLor
                 animation_sprite.dispose();
                 animation_sprites.Remove(animation_sprite);
             }
+            animation = null;
         }
 
+        /// <summary>
+        /// A frame of the animation every 4 updates, with the timings (sound, flash) of that frame;
+        /// at the end the animation goes.
+        /// </summary>
         public void update_animation()
         {
+            if (animation == null)
+                return;
+            animation_duration -= 1;
+            if (animation_duration > 0)
+            {
+                if (animation_duration % 4 == 0)
+                {
+                    int frame_index = animation.frame_max - (animation_duration + 3) / 4;
+                    if (frame_index >= 0 && frame_index < animation.frames.Length)
+                        animation_set_sprites(animation.frames[frame_index]);
+                    foreach (Timing timing in animation.timings)
+                    {
+                        if (timing.frame == frame_index)
+                            animation_process_timing(timing);
+                    }
+                }
+            }
+            else
+            {
+                dispose_animation();
+            }
         }
 
+        /// <summary>
+        /// Lays out the frame's cells (up to 16): pattern (below 100 from the first sheet, a
+        /// 192x192 cell of 5 a row; -1 hides it), x and y from the origin, zoom, angle, mirror,
+        /// opacity and blend.
+        /// </summary>
         public void animation_set_sprites(Frame frame)
         {
+            Table cell_data = frame.cell_data;
+            for (int i = 0; i < frame.cell_max && i < 16; i++)
+            {
+                while (animation_sprites.Count <= i)
+                    animation_sprites.Add(new AnimationCell());
+                AnimationCell sprite = (AnimationCell)animation_sprites[i];
+                int pattern = cell_data[i, 0, 0];
+                if (pattern == -1)
+                {
+                    sprite.visible = false;
+                    continue;
+                }
+                sprite.bitmap = pattern < 100 ? animation_bitmap1 : animation_bitmap2;
+                sprite.visible = true;
+                sprite.src_rect = new Rectangle(pattern % 5 * 192, pattern % 100 / 5 * 192, 192, 192);
+                if (animation_mirror)
+                {
+                    sprite.x = animation_ox - cell_data[i, 1, 0];
+                    sprite.angle = 360 - cell_data[i, 4, 0];
+                    sprite.mirror = cell_data[i, 5, 0] == 0;
+                }
+                else
+                {
+                    sprite.x = animation_ox + cell_data[i, 1, 0];
+                    sprite.angle = cell_data[i, 4, 0];
+                    sprite.mirror = cell_data[i, 5, 0] == 1;
+                }
+                sprite.y = animation_oy + cell_data[i, 2, 0];
+                sprite.z = z + 300 + i;
+                sprite.scale = cell_data[i, 3, 0] / 100f;
+                sprite.opacity = (byte)(cell_data[i, 6, 0] * _opacity / 255);
+                sprite.blend_type = cell_data[i, 7, 0];
+            }
         }
 
+        /// <summary>
+        /// Plays the timing's sound; flash scope 1 flashes the sprite (4 updates a flash frame).
+        /// </summary>
         public void animation_process_timing(Timing timing)
         {
+            if (timing.SE != null)
+                timing.SE.play();
+            if (timing.flash_scope == 1)
+                flash(new Color((int)timing.flash_color.red, (int)timing.flash_color.green, (int)timing.flash_color.blue, (int)timing.flash_color.alpha), timing.flash_duration * 4);
         }
+
+        /// <summary>
+        /// One cell of an animation: part of a sheet, centred on (x, y), zoomed and turned.
+        /// </summary>
+        private sealed class AnimationCell : Sprite
+        {
+            public Rectangle src_rect;
+            public float scale = 1f;
+
+            public override void Draw(int layer)
+            {
+                if (bitmap == null || !visible || _opacity == 0)
+                    return;
+                Globals.Graphics.spriteBatch.Draw(bitmap, new Vector2(x, y), src_rect, new Color(255, 255, 255, (int)_opacity), rotation, new Vector2(96, 96), scale, spriteEffect, 0);
+            }
+        }
+
+        private Animation animation;
 
         public void flash(Color color, int value)
         {
@@ -156,9 +274,9 @@ namespace TallaLor
             this.flash_duration = value;
             // Allocates a texture the size of the client area on every call, and the previous
             // flash texture is not disposed.
-            this.flashTex = new Texture2D(Framework.device, Framework.form.ClientSize.Width, Framework.form.ClientSize.Height);
+            this.flashTex = new Texture2D(Globals.Graphics.spriteBatch.GraphicsDevice, Globals.Graphics.width, Globals.Graphics.height);
             flash_color.A = 255;
-            Color[] data = new Color[Framework.form.ClientSize.Width * Framework.form.ClientSize.Height];
+            Color[] data = new Color[Globals.Graphics.width * Globals.Graphics.height];
             for (int i = 0; i < data.Length; i++)
             {
                 flash_color.A = 255;
@@ -193,8 +311,15 @@ namespace TallaLor
             }
         }
 
+        /// <summary>
+        /// The animation's cell sprites, over the sprite itself.
+        /// </summary>
         public override void Draw(int b)
         {
+            foreach (Sprite animation_sprite in animation_sprites)
+            {
+                animation_sprite.Draw(animation_sprite.z);
+            }
         }
 
         private bool use_sprite;

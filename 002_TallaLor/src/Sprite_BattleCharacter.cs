@@ -70,27 +70,169 @@ namespace TallaLor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Sprite_BattleCharacter(Rectangle viewport, Game_BattleCharacter co, Game_Battler bc) : base(viewport)
 		{
+			battler = bc;
+			initialize(viewport, co);
 		}
 
+		/// <summary>
+		/// The battler drawn from its battler picture, over the whole screen.
+		/// </summary>
+		public Sprite_BattleCharacter(Game_Battler bc) : this(new Rectangle(0, 0, Globals.Graphics.width, Globals.Graphics.height), null, bc)
+		{
+		}
+
+		/// <summary>
+		/// Takes the battle character (a sheet of cells; null draws the battler's own picture),
+		/// links the sprite to its battler and takes the battler's place in its party as idx.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void initialize(Rectangle viewport, Game_BattleCharacter co)
 		{
+			initialize(viewport);
+			character = co;
+			uses_character_graphics = co != null;
+			moving_sprites = new List<Moving_Sprite>();
+			gpm_list = new List<GameplayMessage>();
+			_targets = new List<Sprite_BattleCharacter>();
+			SummonedCharacters = new Dictionary<Game_Summon, Sprite_Base>();
+			character_name = null;
+			if (battler != null)
+			{
+				battler.sprite = this;
+				idx = battler.index;
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override sealed void dispose()
 		{
+			foreach (Moving_Sprite moving_sprite in moving_sprites)
+			{
+				moving_sprite.dispose();
+			}
+			moving_sprites.Clear();
+			foreach (Sprite_Base summon in SummonedCharacters.Values)
+			{
+				summon.dispose();
+			}
+			SummonedCharacters.Clear();
+			if (battler != null && battler.sprite == this)
+			{
+				battler.sprite = null;
+			}
+			base.dispose();
 		}
 
+		/// <summary>
+		/// A new picture when the name changed: the battle character's sheet ("$" names hold one
+		/// character of 3 patterns by 4 directions, others 4 by 2 characters), else the battler's
+		/// picture from Battlers.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void update_bitmap()
 		{
+			string name = uses_character_graphics ? character.character_name : battler.battler_name;
+			int index = uses_character_graphics ? character.character_index : 0;
+			if (name == character_name && index == character_index)
+				return;
+			character_name = name;
+			character_index = index;
+			if (string.IsNullOrEmpty(name))
+			{
+				bitmap = null;
+				return;
+			}
+			if (uses_character_graphics)
+			{
+				bitmap = Cache.Character(name, battler != null ? battler.battler_hue : 0);
+				if (bitmap == null)
+					return;
+				isFullSize = name.StartsWith("$") || name.StartsWith("!$");
+				cw = bitmap.Width / (isFullSize ? 3 : 12);
+				ch = bitmap.Height / (isFullSize ? 4 : 8);
+			}
+			else
+			{
+				bitmap = Cache.LoadGraphic("Battlers", name, true);
+				if (bitmap == null)
+					return;
+				cw = bitmap.Width;
+				ch = bitmap.Height;
+			}
 		}
 
+		/// <summary>
+		/// The cell shown: for a battle character its pattern facing left (enemies) or right
+		/// (actors); a battler picture is shown whole.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void update_src_rect()
 		{
+			if (bitmap == null)
+				return;
+			if (!uses_character_graphics)
+			{
+				src_rect = new Rectangle(0, 0, cw, ch);
+				return;
+			}
+			int index = isFullSize ? 0 : character_index;
+			int pattern = character.pattern < 3 ? character.pattern : 1;
+			int direction = battler is Game_Actor ? 6 : 4;
+			src_rect = new Rectangle((index % 4 * 3 + pattern) * cw, (index / 4 * 4 + (direction - 2) / 2) * ch, cw, ch);
 		}
+
+		/// <summary>
+		/// Places the sprite. order -1 is an actor: it stands at column place (64 pixels each, from
+		/// x 32), its row (y) kept. For an enemy, dims above 0 lays it out: slot is its height in the
+		/// enemy column (a third of it in pixels), place lifts it, order is its index, and every next
+		/// enemy stands a step to the left. With dims 0 the layout stays and the enemy that the
+		/// current choice (place, from 1) points at steps forward.
+		/// </summary>
+		internal void setPos(int slot, int dims, float place, int order)
+		{
+			if (order < 0)
+			{
+				x = (int)place * 64 + 32;
+				return;
+			}
+			idx = order;
+			if (dims > 0)
+			{
+				home_x = Globals.Graphics.width - 96 - order * 48;
+				home_y = 64 + slot / 3 + (int)place;
+				x = home_x;
+				y = home_y;
+			}
+			else
+			{
+				x = (int)place - 1 == idx ? home_x - 16 : home_x;
+				y = home_y;
+			}
+		}
+
+		/// <summary>
+		/// The enemy layout place that setPos keeps.
+		/// </summary>
+		private int home_x;
+		private int home_y;
+		private Rectangle src_rect;
+
+		/// <summary>
+		/// Place of the sprite among its own side (party index, or the enemy's layout index).
+		/// </summary>
+		public int idx;
+		/// <summary>
+		/// Height the enemy sprite rises from.
+		/// </summary>
+		public float startY;
+		/// <summary>
+		/// Frames of the return after an action; from 22 the enemy stops updating.
+		/// </summary>
+		public int return_tick;
+		/// <summary>
+		/// The sprites of the battlers this one summoned.
+		/// </summary>
+		public Dictionary<Game_Summon, Sprite_Base> SummonedCharacters;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void update_src()
@@ -246,7 +388,7 @@ namespace TallaLor
 		public sealed override bool isAnimation
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return base.isAnimation; }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -262,9 +404,33 @@ namespace TallaLor
 		{
 		}
 
+		/// <summary>
+		/// Follows the battler: picture and cell, opacity and blend of the battle character, hidden
+		/// battlers unseen; then the orbiting icons and the summons.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override sealed void update()
 		{
+			base.update();
+			if (battler == null)
+				return;
+			update_bitmap();
+			update_src_rect();
+			if (uses_character_graphics)
+			{
+				opacity = character.opacity;
+				blend_type = character.blend_type;
+			}
+			if (battler.hidden)
+				visible = false;
+			foreach (Moving_Sprite moving_sprite in moving_sprites)
+			{
+				moving_sprite.update((float)Globals.TotalGameTime.TotalSeconds);
+			}
+			foreach (Sprite_Base summon in SummonedCharacters.Values)
+			{
+				summon.update();
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -272,9 +438,26 @@ namespace TallaLor
 		{
 		}
 
+		/// <summary>
+		/// The cell standing on (x, y), centred; mirror turns it round. Then the orbiting icons, the
+		/// summons and the animation.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override sealed void Draw(int layer)
 		{
+			if (bitmap != null && visible && _opacity != 0)
+			{
+				Globals.Graphics.spriteBatch.Draw(bitmap, new Vector2(x, y), src_rect, new Color(255, 255, 255, (int)_opacity), rotation, new Vector2(cw / 2, ch), 1f, spriteEffect, 0);
+			}
+			foreach (Moving_Sprite moving_sprite in moving_sprites)
+			{
+				moving_sprite.Draw(layer);
+			}
+			foreach (Sprite_Base summon in SummonedCharacters.Values)
+			{
+				summon.Draw(summon.z);
+			}
+			base.Draw(layer);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -45,6 +45,7 @@ namespace TallaLor
         }
         public void initialize()
         {
+            UI_Helper.battle_spriteset = this;
             create_action_queue();
             create_viewports();
             create_battleback();
@@ -257,7 +258,7 @@ namespace TallaLor
             pointers = new List<Sprite>() { new Sprite(), new Sprite() };
             foreach (Sprite s in pointers)
             {
-                s.bitmap = Game_Cache.LoadGraphic("System", "Battle_Pointer", true);
+                s.bitmap = Cache.LoadGraphic("System", "Battle_Pointer", true);
             }
         }
         public void dispose()
@@ -274,7 +275,7 @@ namespace TallaLor
         {
             if (Game_Temp.battleback_bitmap != null)
             {
-                Game_Temp.battleback_bitmap.Dispose();
+                Game_Temp.battleback_bitmap.dispose();
                 Game_Temp.battleback_bitmap = null;
             }
         }
@@ -290,7 +291,7 @@ namespace TallaLor
         {
             if (Game_Temp.battlefloor_sprite != null)
             {
-                Game_Temp.battlefloor_sprite.Dispose();
+                Game_Temp.battlefloor_sprite.dispose();
             }
         }
         public void dispose_enemies()
@@ -438,8 +439,8 @@ namespace TallaLor
 
         public void Draw()
         {
-            Framework.Graphics.effect.LightingEnabled = false;
-            Framework.Graphics.effect.AmbientLightColor = new Vector3(1, 1, 1);
+            Globals.Graphics.effect.LightingEnabled = false;
+            Globals.Graphics.effect.AmbientLightColor = new Vector3(1, 1, 1);
 
             if (mapset != null)
             {
@@ -469,13 +470,13 @@ namespace TallaLor
                 if (GlobalFlashDuration > 0)
                 {
                     //Flash, but only for the allocated amount of time
-                    Framework.System.game_screen.DrawFlash(GlobalFlashColor);
+                    Globals.game_set.screen.DrawFlash(GlobalFlashColor);
                     GlobalFlashDuration--;
                 }
                 else
                 {
                     //Finish the flash
-                    Framework.System.game_screen.DrawFlash(GlobalFlashColor);
+                    Globals.game_set.screen.DrawFlash(GlobalFlashColor);
                     GlobalFlash = false;
                     GlobalFlashColor = new Color(255, 255, 255, 255);
                     GlobalFlashDuration = 0;
@@ -690,14 +691,15 @@ namespace TallaLor
             for (int i = 0; i < duration; i++)
             {
                 draw_actors();
-				if(TallaLor.Framework.scene != null && TallaLor.Framework.scene.spriteset != null)
-                	Framework.scene.spriteset.Draw();
+				// The battle scene's spriteset is this one.
+				if(Globals.scene != null)
+                	Draw();
             }
         }
 
         public void display_action_effects(Game_Battler target)
         {
-            display_action_effects(target, Action.anim_uitem);
+            display_action_effects(target, anim_uitem);
         }
 
         public void display_action_effects(Game_Battler target, UsableItem item)
@@ -715,7 +717,7 @@ namespace TallaLor
             if (target.CRITICAL_HIT)
             {
                 string text;
-                if (target.actor)
+                if (target is Game_Actor)
                 {
                     text = "A Critical Hit!!";
                 }
@@ -750,13 +752,13 @@ namespace TallaLor
             if (target.EVADE_HIT)
             {
                 string text;
-                if (!((item is RPG.Skill)) || ((RPG.Skill)item).magical_damage == 0)
+                if (!((item is RPG.Skill)) || ((RPG.Skill)item).physical_attack)
                 {
-                    text = target.name + " evaded the attack!";
+                    text = target.loc_name + " evaded the attack!";
                 }
                 else
                 {
-                    text = target.name + " nulified the magic!";
+                    text = target.loc_name + " nulified the magic!";
                 }
                 target.EVADE_HIT = false;
                 UI_Helper.displayMessage(text);
@@ -768,21 +770,21 @@ namespace TallaLor
         {
             // HP text is shown for living targets and for targets at exactly 0 HP. After showing,
             // the text and amount are cleared so they are not shown again.
-            if ((target.HP_DAMAGE_K != 0) && ((target.is_dead() == false) || (target.hp == 0)))
+            if ((target.hp_damage != 0) && ((target.dead == false) || (target.hp == 0)))
             {
                 UI_Helper.displayMessage(target.HP_DAMAGE_STRING);
                 target.HP_DAMAGE_STRING = null;
-                target.HP_DAMAGE_K = 0;
+                target.hp_damage = 0;
             }
         }
 
         public void display_mp_damage(Game_Battler target, UsableItem item)
         {
-            if (target.MP_DAMAGE_K != 0)
+            if (target.mp_damage != 0)
             {
                 UI_Helper.displayMessage(target.MP_DAMAGE_STRING);
                 target.MP_DAMAGE_STRING = null;
-                target.MP_DAMAGE_K = 0;
+                target.mp_damage = 0;
             }
         }
 
@@ -795,38 +797,38 @@ namespace TallaLor
 
         public void display_added_states(Game_Battler target, UsableItem item)
         {
-            for (int i = 0; i < target.ADDED_STATES.Count; i++)
+            for (int i = 0; i < target._added_states.Count; i++)
             {
-                int num2 = target.ADDED_STATES[i];
+                int num2 = target._added_states[i];
                 // The message comes from the skill entry, not the state entry, and is shown once
                 // per added state that passes the check.
-                if (Gamedata_Skilltable.rpgskill[item.id].reapply.Contains(num2) || target.state_apply[num2])
+                if (Database.skills_data.GetData()[item.id].plus_state_set.Contains(num2) || target.state_apply[num2])
                 {
-                    UI_Helper.displayMessage(target.name + Gamedata_Skilltable.rpgskill[item.id].message1);
+                    UI_Helper.displayMessage(target.loc_name + Database.skills_data.GetData()[item.id].message1);
                 }
             }
         }
 
         public void display_removed_states(Game_Battler target, UsableItem item)
         {
-            for (int i = 0; i < target.REMOVED_STATES.Count; i++)
+            for (int i = 0; i < target._removed_states.Count; i++)
             {
-                int num2 = target.REMOVED_STATES[i];
-                if (Gamedata_Skilltable.state[num2].message1.Trim().Length > 0)
+                int num2 = target._removed_states[i];
+                if (Database.states_data.GetData()[num2].message1.Trim().Length > 0)
                 {
-                    UI_Helper.displayMessage(target.name + Gamedata_Skilltable.state[num2].message1);
+                    UI_Helper.displayMessage(target.loc_name + Database.states_data.GetData()[num2].message1);
                 }
             }
         }
 
         public void display_remained_states(Game_Battler target, UsableItem item)
         {
-            for (int i = 0; i < target.REMAINED_STATES.Count; i++)
+            for (int i = 0; i < target._remained_states.Count; i++)
             {
-                int num2 = target.REMAINED_STATES[i];
-                if (Gamedata_Skilltable.state[num2].message1.Trim().Length > 0)
+                int num2 = target._remained_states[i];
+                if (Database.states_data.GetData()[num2].message1.Trim().Length > 0)
                 {
-                    UI_Helper.displayMessage(target.name + Gamedata_Skilltable.state[num2].message1);
+                    UI_Helper.displayMessage(target.loc_name + Database.states_data.GetData()[num2].message1);
                 }
             }
         }
@@ -860,7 +862,7 @@ namespace TallaLor
         {
             // ---- Determine battle text message here
             string text;
-            if (s.scope == Action.Targeting.Singular)
+            if (s.for_one)
             {
                 text = "Targeting";
             }
@@ -876,9 +878,9 @@ namespace TallaLor
         {
             // ---- Determine battle text message here
             string text;
-            if (s.scope == Action.Targeting.Singular)
+            if (s.for_one)
             {
-                text = "Targeting " + target.name;
+                text = "Targeting " + target.loc_name;
             }
             else
             {
@@ -897,7 +899,7 @@ namespace TallaLor
             Vector2 pos = summonPositions[summoned_battler];
 
             Sprite_BattleCharacter parent = (from sprite in actor_sprites where sprite.battler == appliesToTarget select sprite).First();
-            parent.SummonedCharacters.Add(summoned_battler, Battle.Animation.summonProvider.animationForBattler(summoned_battler, parent, pos));
+            parent.SummonedCharacters.Add(summoned_battler, animationForBattler(summoned_battler, parent, pos));
         }
 
         private void determineSummonStartingPos(Game_Summon summoned_battler, Sprite_BattleCharacter parent, Dictionary<Game_Summon, Vector2> summonPositions, Vector2 newPos)
@@ -917,6 +919,61 @@ namespace TallaLor
                 ((Sprite_Character)finishedSummon).targetPosition = new Vector2(((Sprite_Character)finishedSummon).x, -(Globals.Device.Viewport.Height - 30));
                 parent.SummonedCharacters.Remove(summoned_battler);
             }
+        }
+
+        //--------------------------------------------------------------------------
+        /// <summary>
+        /// The flash over the whole battle: on, its colour, frames left and the frame it began.
+        /// </summary>
+        public bool GlobalFlash;
+        public Color GlobalFlashColor = new Color(255, 255, 255, 255);
+        public int GlobalFlashDuration;
+        public int GlobalFlashInit;
+
+        /// <summary>
+        /// Seconds one update stands for, at 60 updates a second.
+        /// </summary>
+        const float Waypoints = 1 / 60f;
+
+        /// <summary>
+        /// The item of the action whose effects are shown.
+        /// </summary>
+        internal UsableItem anim_uitem;
+
+        /// <summary>
+        /// The sprites from the lowest z to the highest; equal z keep their order.
+        /// </summary>
+        private static List<Sprite_BattleCharacter> SortByZ(List<Sprite_BattleCharacter> sprites)
+        {
+            return sprites.OrderBy(sprite => sprite.z).ToList();
+        }
+
+        /// <summary>
+        /// Where each summon stands: beside the summoner (Game_Temp.ani_target), 48 pixels apart
+        /// to its right, every second one a half step higher.
+        /// </summary>
+        private Dictionary<Game_Summon, Vector2> SummonPositions(Game_Summon[] summons)
+        {
+            Dictionary<Game_Summon, Vector2> positions = new Dictionary<Game_Summon, Vector2>();
+            Sprite_BattleCharacter parent = Game_Temp.ani_target.sprite;
+            for (int i = 0; i < summons.Length; i++)
+            {
+                positions[summons[i]] = new Vector2(parent.x + 48 * (i + 1), parent.y - (i % 2) * 24);
+            }
+            return positions;
+        }
+
+        /// <summary>
+        /// The sprite of a summon, standing at pos in front of its summoner.
+        /// </summary>
+        private static Sprite_Base animationForBattler(Game_Summon summoned_battler, Sprite_BattleCharacter parent, Vector2 pos)
+        {
+            Sprite_BattleCharacter sprite = new Sprite_BattleCharacter(summoned_battler);
+            sprite.x = (int)pos.X;
+            sprite.y = (int)pos.Y;
+            sprite.z = parent.z;
+            sprite.update();
+            return sprite;
         }
     }
 }

@@ -32,7 +32,14 @@ namespace TallaLor
         //--------------------------------------------------------------------------
         public Spriteset_Map()
         {
-
+            create_viewports();
+            create_tilemap();
+            create_parallax();
+            create_characters();
+            create_shadow();
+            create_pictures();
+            create_timer();
+            update();
         }
         public void create_viewports()
         {
@@ -73,15 +80,14 @@ namespace TallaLor
             }
             parallax.initialize(-1000);
             // LoadGraphic is called even when parallax_name is null.
-            parallax.WrappedBitmap = Game_Cache.LoadGraphic("Parallaxes", parallax_name, true);
+            parallax.WrappedBitmap = Cache.LoadGraphic("Parallaxes", parallax_name, true);
         }
 
         public void create_characters()
         {
             character_sprites = new List<Sprite_Character>();
-            // The player is registered first, then every event whose first parameter is not -1.
-            // Only the handler's get() result is added to the list.
-            Spriteset_Event_Handler.set(new Sprite_Character(Game_Player.Instance));
+            // The player is added first, then every event whose first parameter is not -1.
+            character_sprites.Add(new Sprite_Character(Globals.game_player));
             foreach (Game_Event event_ in Globals.game_map.events.Values)
             {
                 // The type test only filters out nulls here, since the loop variable is already a
@@ -90,13 +96,10 @@ namespace TallaLor
                 {
                     if (event_.parameters != null && event_.parameters.Length > 0 && event_.parameters[0] != -1)
                     {
-                        Spriteset_Event_Handler.set(new Sprite_Character(event_));
+                        character_sprites.Add(new Sprite_Character(event_));
                     }
                 }
             }
-            // Event sprites reach character_sprites only through what
-            // Spriteset_Event_Handler.get() returns.
-            character_sprites.Add(Spriteset_Event_Handler.get());
             cloned_sprites = new List<Sprite_EventClone>();
             foreach (Game_EventClone fake in Globals.game_map.eventClones.Values)
             {
@@ -169,7 +172,7 @@ namespace TallaLor
         {
             foreach (Sprite_Picture picture_sprite in picture_sprites)
             {
-                picture_sprite.Dispose();
+                picture_sprite.dispose();
             }
             picture_sprites.Clear();
         }
@@ -225,7 +228,7 @@ namespace TallaLor
             {
                 if (picture_sprite.isAnimation == false)
                 {
-                    picture_sprite.Dispose();
+                    picture_sprite.dispose();
                     picture_sprites.Remove(picture_sprite);
                 }
                 else

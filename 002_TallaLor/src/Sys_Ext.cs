@@ -43,6 +43,20 @@ namespace TallaLor
 			// Adds the item to the front of the list, shifting the others up by one.
 			list.Insert(0, item);
 		}
+		
+		/// <summary>
+		/// A copy of the sorted array with the value put in its place.
+		/// </summary>
+		public static int[] add_sorted(this int[] array, int value)
+		{
+			int[]					result		= new int[array.Length + 1];
+			int						at			= Array.BinarySearch(array, value);
+			if (at < 0) at = ~at;
+			Array.Copy(array, 0, result, 0, at);
+			result[at] = value;
+			Array.Copy(array, at, result, at + 1, array.Length - at);
+			return result;
+		}
 	}
 	#endregion
 }

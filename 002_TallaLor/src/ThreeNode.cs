@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-using RPG.UI;
-using RPGMath;
+using RPG;
+using Common;
 using Microsoft.Xna.Framework.Input;
-using Project1;
+using TallaLor;
 using Microsoft.Xna.Framework;
 using System.Runtime.CompilerServices;
 
@@ -37,8 +37,13 @@ namespace TallaLor
 #else
 [MethodImpl(MethodImplOptions.AggressiveInlining)]
 #endif
+            get
+            {
+                return _sub_menu_index;
+            }
             set
             {
+                _sub_menu_index = value;
             }
         }
 
@@ -78,6 +83,76 @@ namespace TallaLor
 #endif
         public ThreeNode(object value , Scene_NewInterface.DrawHandler method, Scene_NewInterface.ActionHandler action_method)
         {
+            id = ++last_id;
+            SetValue(value);
+            SetDraw(method);
+            SetAction(action_method);
+        }
+
+        /// <summary>
+        /// A node whose value, drawing and action are set later by the page that derives from it.
+        /// </summary>
+        public ThreeNode() : this(null, null, null)
+        {
+        }
+
+        /// <summary>
+        /// Draws the node at (x, y); set through the constructor or SetDraw.
+        /// </summary>
+        public Scene_NewInterface.DrawHandler draw_method;
+
+        /// <summary>
+        /// A node with no children to open: choosing it runs its action.
+        /// </summary>
+        public bool leaf;
+
+        /// <summary>
+        /// 255 is fully shown; lowered while the menu fades.
+        /// </summary>
+        public byte opacity = 255;
+
+        /// <summary>
+        /// The node's opacity scaled to the range 0..max.
+        /// </summary>
+        internal int opacit(int max)
+        {
+            return opacity * max / 255;
+        }
+
+        /// <summary>
+        /// The child at index, or null past the end.
+        /// </summary>
+        internal ThreeNode get_node(int index)
+        {
+            if (index < 0 || index >= children.Count)
+                return null;
+            return children[index];
+        }
+
+        /// <summary>
+        /// Cells of the fixed-size sub menu that no child takes.
+        /// </summary>
+        internal int free_cells
+        {
+            get { return Math.Max(0, subMenuFixedSize - children.Count); }
+        }
+
+        /// <summary>
+        /// Selects the entry at index of this node's sub menu.
+        /// </summary>
+        internal void activateLocationSelection(int index)
+        {
+            sub_menu_index = index;
+            selected = true;
+        }
+
+        /// <summary>
+        /// Runs the node's action for the child chosen at index.
+        /// </summary>
+        protected virtual void action(ThreeNode b, int d)
+        {
+            if (action_method != null)
+                action_method(b, d);
         }
 #if DEBUG
 [MethodImpl (MethodImplOptions.NoInlining)]
@@ -86,6 +161,8 @@ namespace TallaLor
 #endif
         protected void SetValue(object value)
         {
+            this.value = value;
+            this.name = value == null ? null : value.ToString();
         }
 #if DEBUG
 [MethodImpl (MethodImplOptions.NoInlining)]
@@ -94,6 +171,7 @@ namespace TallaLor
 #endif
         protected void SetDraw(Scene_NewInterface.DrawHandler method)
         {
+            this.draw_method = method;
         }
 #if DEBUG
 [MethodImpl (MethodImplOptions.NoInlining)]
@@ -102,6 +180,7 @@ namespace TallaLor
 #endif
         protected void SetAction(Scene_NewInterface.ActionHandler action_method)
         {
+            this.action_method = action_method;
         }
 #if DEBUG
 [MethodImpl (MethodImplOptions.NoInlining)]
@@ -118,6 +197,8 @@ namespace TallaLor
 #endif
         internal void add_child(ThreeNode child)
         {
+            child.parent = this;
+            children.Add(child);
         }
 #if DEBUG
 [MethodImpl (MethodImplOptions.NoInlining)]
@@ -126,6 +207,9 @@ namespace TallaLor
 #endif
         internal void Swap(ThreeNode node, int first_index, int second_index)
         {
+            ThreeNode first = node.children[first_index];
+            node.children[first_index] = node.children[second_index];
+            node.children[second_index] = first;
         }
 #if DEBUG
 [MethodImpl (MethodImplOptions.NoInlining)]
@@ -134,6 +218,9 @@ namespace TallaLor
 #endif
         internal void populate(Scene_NewInterface scene)
         {
+            clear();
+            if (on_populate != null)
+                on_populate(this);
         }
 #if DEBUG
 [MethodImpl (MethodImplOptions.NoInlining)]
@@ -142,6 +229,11 @@ namespace TallaLor
 #endif
         internal void clear()
         {
+            foreach (ThreeNode child in children)
+                child.parent = null;
+            children.Clear();
+            _sub_menu_index = 0;
+            sub_menu_top_row = 0;
         }
 
     }

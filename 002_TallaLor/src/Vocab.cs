@@ -40,6 +40,7 @@ namespace TallaLor
                 safeSetFirstValue(value, "game_service", ref game_service[0]);
                 Vocab.game_service = game_service[0];
                 Update(value);
+                Strings.Update(value);
             }
         }
         public static string game_service;
@@ -175,6 +176,7 @@ namespace TallaLor
             safeSetFirstValue(value, "shop_how_can_i_help_you", ref shop_how_can_i_help_you);
             safeSetFirstValue(value, "shop_buy_format", ref shop_buy_format);
             safeSetFirstValue(value, "pow_healing_skill", ref pow_healing_skill);
+            safeSetFirstValue(value, "master_selection2", ref master_selection2);
             safeSetFirstValue(value, "pow_special_attack", ref pow_special_attack);
             safeSetFirstValue(value, "clchange_unlocked_powers", ref clchange_unlocked_powers);
             safeSetFirstValue(value, "clchange_equipped", ref clchange_equipped);
@@ -359,6 +361,10 @@ namespace TallaLor
         public static string class_newslot_format;
         public static string[] class_slot_types;
         public static string skillaunch;
+        /// <summary>
+        /// Text between an actor's name and the skill it learns on a level-up.
+        /// </summary>
+        public static string master_selection2;
         public static string skillfail;
         public static string specific_costumes;
         public static string generic_costumes;

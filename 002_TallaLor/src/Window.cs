@@ -34,7 +34,7 @@ namespace TallaLor {
 
 		#region RT
 
-		internal byte cursorAlpha;
+		internal int cursorAlpha;
 		protected int t;
 		private static Texture2D _gradient;
 		internal Color fontColor;
@@ -92,19 +92,33 @@ namespace TallaLor {
 			this._z = 100;
 			this._color = new Color(0, 0, 0, 0);
 			this._backColor = new Color(192, 192, 192,128);
+			// Windows start open and fully drawn, as in RGSS, with the cursor colour that the
+			// cursor_rect setter gives.
+			this._openness = 255;
+			this.cursorAlpha = 255;
+			this.cursorColor = new Color(Color.SkyBlue.ToVector4() / 40 + Color.WhiteSmoke.ToVector4() / 3);
 		}
 		public virtual void initialize(Rectangle r) {
 			t = 0;
+			this.x = r.X;
+			this.y = r.Y;
+			this.width = r.Width;
+			this.height = r.Height;
+			// The size the window opens to.
+			this.viewport.oWidth = r.Width;
+			this.viewport.oHeight = r.Height;
 		}
 		public virtual void Dispose() {
 		}
 		#region various window UI & properties configuration
 
-		public Rectangle cursor_rect {
+		private Rect _cursor_rect = new Rect();
+		public Rect cursor_rect {
+			get => this._cursor_rect;
 			set {
-				// Setting Rectangle.Empty hides the cursor; any other rectangle shows it, but the
-				// rectangle's position and size are not stored here.
-				hideCursor = value == Rectangle.Empty;
+				// An empty rectangle hides the cursor; any other rectangle shows it.
+				hideCursor = value.is_empty;
+				this._cursor_rect = value;
 				// Outside combat the cursor color is recomputed on every set; in combat it is kept
 				// once assigned, so a color set during battle survives later cursor moves.
 				if (!Globals.game_temp.in_battle || cursorColor == default(Color))
@@ -119,26 +133,27 @@ namespace TallaLor {
 			if (currLeft == b) return;
 			int currTop = this.viewport.y;
 			int diffTop = d - currTop;
-			this.current_X = (currLeft += diffLeft);
-			this.current_Y = (currTop += diffTop);
+			this.x = (currLeft += diffLeft);
+			this.y = (currTop += diffTop);
 		}
 		public Point topLeftPoint {
 			set {
-				current_X=(int)value.X;
-				current_Y=(int)value.Y;
+				x=(int)value.X;
+				y=(int)value.Y;
 			}
 		}
-		public int z { set => this._z = value ; }
-		public byte opacity { set => this._color.A = value; }
-		public byte back_opacity { set => this._backColor.A = value;}
+		public int z { get => this._z; set => this._z = value ; }
+		public byte opacity { get => this._color.A; set => this._color.A = value; }
+		public byte back_opacity { get => this._backColor.A; set => this._backColor.A = value;}
 		public int openness {
+			get => this._openness;
 			set {
 				// Openness is clamped to 0..255; in Normal transition mode the clamped value also
 				// becomes the viewport width.
 				value = (int)MathHelper.Clamp(value, 0, 255);
 				_openness = value;
 				if (this.transitionBehav == TransitionBehaviour.Normal) {
-					this.current_Width = value;
+					this.width = value;
 				}
 			}
 		}
@@ -179,11 +194,11 @@ namespace TallaLor {
 					if (this.visible && this.active && openSpeed < 0xFF) {
 						// The byte cast wraps any size above 255, so animated sizes must stay
 						// within a byte.
-						current_Width= (byte)MathHelper.Clamp(viewport.oWidth + openSpeed, viewport.width, viewport.oWidth);
-						current_Height = (byte)MathHelper.Clamp(viewport.oHeight + openSpeed, viewport.height, viewport.oHeight);
+						width= (byte)MathHelper.Clamp(viewport.oWidth + openSpeed, viewport.width, viewport.oWidth);
+						height = (byte)MathHelper.Clamp(viewport.oHeight + openSpeed, viewport.height, viewport.oHeight);
 					} else if (!this.visible && closeDecrement>= 0) {
-						current_Width=(byte) MathHelper.Clamp(viewport.width - closeDecrement, viewport.oWidth, viewport.width);
-						current_Height = (byte)MathHelper.Clamp(viewport.height - closeDecrement, viewport.oHeight, viewport.height);
+						width=(byte) MathHelper.Clamp(viewport.width - closeDecrement, viewport.oWidth, viewport.width);
+						height = (byte)MathHelper.Clamp(viewport.height - closeDecrement, viewport.oHeight, viewport.height);
 					}
 				if (!this.hideCursor)
 					this.cursorAlpha = PathFinder.cos_wave(this.t);
@@ -208,13 +223,13 @@ namespace TallaLor {
 			int TransitionOpening = (_openness / g) * g;
 			g = 128;
 			src = new Rectangle(0, 0, TransitionOpening, viewport.height);
-			Graphics.spritebatch.Draw(gradient, pos, src, this._backColor, 0, Vector2.Zero, SpriteEffects.None, this.layer_gradient);
+			Globals.Graphics.spriteBatch.Draw(gradient, pos, src, this._backColor, 0, Vector2.Zero, SpriteEffects.None, this.layer_gradient);
 
 			// The windowskin source y is the rounded openness mod 128 and its height is the
 			// openness mod 128. For example openness 100 gives y 96 and height 100.
 			src = new Rectangle(96, TransitionOpening%g, 32, _openness%g);
 			// background Windowskin
-			Graphics.spritebatch.Draw(windowskin, pos, src, _color, 0, Vector2.Zero, SpriteEffects.None, this.layer_content);
+			Globals.Graphics.spriteBatch.Draw(windowskin, pos, src, _color, 0, Vector2.Zero, SpriteEffects.None, this.layer_content);
 		}
 
 		internal void Draw_Border() {
@@ -222,18 +237,18 @@ namespace TallaLor {
 			// The border extends 2 pixels past the viewport on every side.
 			pos = new Rectangle(viewport.x - 2,  viewport.y - 2, viewport.width + 4, viewport.height + 4);
 			src = new Rectangle(64, 0, 32, 32);
-			Graphics.spritebatch.Draw(windowskin, pos, src, borderColor, 0, Vector2.Zero, SpriteEffects.None, this.layer_border);
+			Globals.Graphics.spriteBatch.Draw(windowskin, pos, src, borderColor, 0, Vector2.Zero, SpriteEffects.None, this.layer_border);
 		}
 
 		internal void Draw_Cursor(float y_plus) {
 			Rectangle src,pos;
-			// The cursor rectangle is offset by ox/oy inside the window and padded by 2 pixels on
-			// each side.
-			pos = new Rectangle(viewport.x+viewport.ox - 2, viewport.y+viewport.oy - 2, viewport.oWidth + 4, viewport.oHeight + 4);
+			// The cursor rectangle is placed inside the window and padded by 2 pixels on each side.
+			if (cursor_rect.is_empty) return;
+			pos = new Rectangle(viewport.x+cursor_rect.x - 2, viewport.y+cursor_rect.y - 2, cursor_rect.width + 4, cursor_rect.height + 4);
 			src = new Rectangle(64, 32, 32, 32);
 			var col = this.cursorColor;
-			col.A = cursorAlpha;
-			Graphics.spritebatch.Draw(windowskin, pos, src,col,
+			col.A = (byte)cursorAlpha;
+			Globals.Graphics.spriteBatch.Draw(windowskin, pos, src,col,
 				0, Vector2.Zero, SpriteEffects.None, this.layer_cursor);
 			
 		}
@@ -243,8 +258,8 @@ namespace TallaLor {
 		public static Color normalFontColor { set => Window._fontColor = value; }
 
 		public Point target { set {
-				current_X = (int)value.X;
-				current_Y = ((int)value.Y);
+				x = (int)value.X;
+				y = ((int)value.Y);
 			}
 		}
 
@@ -254,28 +269,34 @@ namespace TallaLor {
 			// targets are rebuilt.
 			if (Window.windowskin != null && !Window.windowskin.IsDisposed)
 				Window.windowskin.Dispose();
-			Window.windowskin = Resources.LoadTexture("Windowskin_Std");
-			Window.iconNumbers=Resources.LoadTexture("Manager/BPG_Icon_Numero");
+			Window.windowskin = TextureLoader.LoadTexture_UI("Windowskin_Std").Texture;
+			Window.iconNumbers=TextureLoader.LoadTexture_UI("Manager/BPG_Icon_Numero").Texture;
 		}
 		#endregion
 		#region default get;set; & ViewportCommand
 
-		public int current_X {
+		public int x {
+			get => this.viewport.x;
 			set => this.viewport.x = value;
 		}
-		public int current_Y {
+		public int y {
+			get => this.viewport.y;
 			set => this.viewport.y = value;
 		}
-		public int cursor_X {
+		public int ox {
+			get => this.viewport.ox;
 			set => this.viewport.ox = value;
 		}
-		public int cursor_Y {
+		public int oy {
+			get => this.viewport.oy;
 			set => this.viewport.oy = value;
 		}
-		public int current_Height {
+		public int height {
+			get => this.viewport.height;
 			set => this.viewport.height = value;
 		}
-		public int current_Width {
+		public int width {
+			get => this.viewport.width;
 			set => this.viewport.width = value;
 		}
 		public int cursor_Height {
@@ -284,6 +305,31 @@ namespace TallaLor {
 		public int cursor_Width {
 			set => this.viewport.oWidth = value;
 		}
+		/// <summary>
+		/// The window's place and size, its contents' scroll (ox, oy) and the size it opens to.
+		/// </summary>
+		internal readonly Window_Viewport viewport = new Window_Viewport();
+
+		/// <summary>
+		/// Opening takes 8 frames and closing 16 for windows narrower than 255.
+		/// </summary>
+		protected float GetActiveOpenningSpeed() {
+			return Math.Max(1, viewport.oWidth / 8f);
+		}
+		protected float GetActiveClosingSpeed() {
+			return Math.Max(1, viewport.oWidth / 16f);
+		}
 		#endregion
+	}
+
+	internal sealed class Window_Viewport {
+		public int x;
+		public int y;
+		public int width;
+		public int height;
+		public int ox;
+		public int oy;
+		public int oWidth;
+		public int oHeight;
 	}
 }

@@ -39,10 +39,12 @@ namespace TallaLor
         #region constructors
 
         public Window_Base() : base() {
-            base.initialize(new Rectangle(0, 0, 64, 64));
+            this.initialize(new Rectangle(0, 0, 64, 64));
         }
         public Window_Base(Rectangle r) : base() {
-            base.initialize(r);
+            this.initialize(r);
+        }
+        public Window_Base(int x, int y, int width, int height) : this(new Rectangle(x, y, width, height)) {
         }
         #endregion
 
@@ -61,16 +63,52 @@ namespace TallaLor
         public void create_contents() {
             // The window is taken off the screen stack while its text list is replaced, then put
             // back, so the stack never holds it with a stale list.
-            bool mustAdd = guis.BitmapList.screen_stack.Contains(this);
+            bool mustAdd = Globals.floating_windows.Contains(this);
             if (mustAdd)
-                guis.BitmapList.RemoveBitmap(this);
+                Globals.floating_windows.Remove(this);
             textToDraw = new List<MessageItem>();
+            this.contents = new Bitmap(this.contents_width, this.height - 32);
             if (mustAdd)
-                guis.BitmapList.Add(this);
+                Globals.floating_windows.Add(this);
         }
+        public void create_contents(int contents_width) {
+            this.create_contents();
+            this.contents.width = contents_width;
+        }
+        private Bitmap _contents;
+        /// <summary>
+        /// The window's drawing surface, drawn at the window's place less ox and oy.
+        /// </summary>
+        public Bitmap contents {
+            get => this._contents;
+            set {
+                this._contents = value;
+                if (value != null)
+                    value.owner = this;
+            }
+        }
+        /// <summary>
+        /// What the window draws its items with: its surface.
+        /// </summary>
+        public Bitmap Renderer => this.contents;
+        /// <summary>
+        /// Width left for contents inside the 16 pixel padding on each side.
+        /// </summary>
+        public int contents_width => this.width - 32;
         #region update & draw
         public override void Update() {
                 base.Update();               // Window::Update();
+            // An opening window grows to full openness and a closing one shrinks to none, 48 a
+            // frame.
+            if (this.opening) {
+                this.openness += 48;
+                if (this.openness == 255)
+                    this.opening = false;
+            } else if (this.closing) {
+                this.openness -= 48;
+                if (this.openness == 0)
+                    this.closing = false;
+            }
         }
         private Color shadow_color;
         #region transition
@@ -139,7 +177,7 @@ namespace TallaLor
             dest.Width *= scale.X;
             dest.Height*=scale.Y;
             var rect = new Rectangle(14 * 19, 10 * 30, 16, 12);
-            Graphics.spritebatch.Draw(ranks, dest, rect, col, 0, Vector2.Zero, SpriteEffects.None, layer_cursor * 10);
+            Globals.Graphics.spriteBatch.Draw(ranks, dest, rect, col, 0, Vector2.Zero, SpriteEffects.None, layer_cursor * 10);
         }
         public void draw_resource_icon(int icon_index, int x, int y, bool overlay) {
             // The icon sheet is 30 icons per row of 19x20 cells. For example index 65 maps to (95,
@@ -164,6 +202,20 @@ namespace TallaLor
             this.draw_face(face_name, face_index, new Rectangle(this.contents_x + x, this.contents_y + y, 96, 96), Color.White * (this.cursorAlpha / 255f * 0.5f + 0.5f), b);
         }
         public void draw_face(string face_name, int face_index, Rectangle rect) {
+            this.draw_face(face_name, face_index, rect, Color.White * (this.cursorAlpha / 255f), false);
+        }
+        /// <summary>
+        /// Draws face face_index (4 a row, 96x96 each) of Graphics/Faces/face_name into rect of
+        /// the contents; mirrored when flip is set.
+        /// </summary>
+        public void draw_face(string face_name, int face_index, Rectangle rect, Color color, bool flip) {
+            Texture2D bitmap = RPG.Cache.LoadGraphic("Faces", face_name, true);
+            if (bitmap == null)
+                return;
+            Rectangle src = new Rectangle(face_index % 4 * 96, face_index / 4 * 96, 96, 96);
+            float depth = this.layer_faces;
+            Action<Vector2> draw = o => Globals.Graphics.spriteBatch.Draw(bitmap, new Rectangle((int)o.X + rect.X, (int)o.Y + rect.Y, rect.Width, rect.Height), src, color, 0, Vector2.Zero, flip ? SpriteEffects.FlipHorizontally : SpriteEffects.None, depth);
+            this.contents.put(draw);
         }
         public void draw_classcharacter(string face_name, int face_index, int x, int y) {
             this.draw_face(face_name, face_index, new Rectangle((x),(y),48,48), 
@@ -198,7 +250,7 @@ namespace TallaLor
         }
         public void draw_actor_state(Game_Battler b, int x, int y, int width) {
             foreach (RPG.State state in Database.states_data.GetData().Values) {
-                if (state != null && b.state_ex[state.id] > 0)
+                if (state != null && b.state(state.id))
                     this.draw_state_tokens(b, x, y, width, state);
             }
         }
@@ -209,7 +261,7 @@ namespace TallaLor
                 this.draw_icon(122, x += 24, y, true);
             if (state.passive_state) return;
             I18N.String stateName = state.name;
-            stateName.SetArgs("duration", b.state_ex[state.id].ToString() );
+            stateName.SetArgs("duration", b.status_turns[state.id].ToString() );
             this.draw_text_blt(x + 24, y, width, 24, desc_getname(stateName.ToString()), this.system_color, RGSS_VAChar.Left,true);
         }
         // draw parameters with icon & bonus/malus color 
@@ -220,7 +272,7 @@ namespace TallaLor
             // difference uses the power-up color.
             int change = b.act_changes[i_par] - b.actor.base_equip_change[i_par];
             IconColor = change > 0 ? this.power_up_color : change < 0 ? this.power_down_color : this.normal_color;
-            this.draw_text_blt(x, y, width, 24, b.data.Param_name(i_par), IconColor, RGSS_VAChar.Left, true);
+            this.draw_text_blt(x, y, width, 24, Vocab.parameter_names[i_par], IconColor, RGSS_VAChar.Left, true);
             this.draw_text_blt(x + 128, y, 48, 24, "[icon_eqpar_" + (par+i_par).ToString() + "]", normal_color, RGSS_VAChar.Right, true);
             this.draw_text(x + 128, y, 48, 24, RegExp.Exp("[icon_eqpar", "").ToString(), normal_color, RGSS_VAChar.Right);
         }
@@ -235,7 +287,7 @@ namespace TallaLor
 
         internal void draw_actor_state_compact_on_selection(int actorCmdX, int actorCmdY, Game_Actor actor) {
             draw_text_blt(actorCmdX + 32, actorCmdY + 10, 72, 24, actor.name, Color.Wheat);
-            draw_text_blt(actorCmdX + 32, actorCmdY + 24, 72, 24, actor.active_title, Color.Wheat);
+            draw_text_blt(actorCmdX + 32, actorCmdY + 24, 72, 24, actor.class_name, Color.Wheat);
             int frame = 0;
             // The HP frame thresholds are 0, below 20%, 50%, 90% and 99% of max, using integer
             // math. For example maxhp 50 and hp 9 gives 50*20/100 = 10, so frame 4.
@@ -268,6 +320,13 @@ namespace TallaLor
             this.draw_actor_state_compact(actorCmdX, actorCmdY, actor); 
             this.DrawActorEXPt(actor, actorCmdX + 89, row_y, row_height);   
     }
+        /// <summary>
+        /// The actor's experience against what the next level needs, e.g. "120/300".
+        /// </summary>
+        internal void DrawActorEXPt(Game_Actor actor, int x, int y, int height) {
+            int next = actor.level + 1 < actor.exp_list.Length ? actor.exp_list[actor.level + 1] : actor.exp;
+            this.draw_text(x, y, 120, height, actor.exp + "/" + next, this.normal_color, RGSS_VAChar.Right);
+        }
         internal void draw_actor_state_super_compact(int actorCmdX,int actorCmdY,Game_Actor actor) {
             draw_actor_name(actor, actorCmdX + 32, actorCmdY + 0, 72);
             draw_actor_class(actor, actorCmdX + 32, actorCmdY + 14);
@@ -304,6 +363,18 @@ namespace TallaLor
             this.draw_gauge(x, y, width, actor.mp_rate(), this.mp_gauge_color1, this.mp_gauge_color2);
         }
 
+        /// <summary>
+        /// A gauge from color1 to color2, filled by rate (0 to 1), under a text line at (x, y).
+        /// </summary>
+        public void draw_gauge(int x, int y, int width, float rate, Color color1, Color color2) {
+            int fill = (int)(width * MathHelper.Clamp(rate, 0, 1));
+            int gauge_y = y + Window_Base.WLH - 8;
+            this.contents.layer = this.layer_gauge1;
+            this.contents.fill_rect(x, gauge_y, width, 6, this.gauge_back_color);
+            this.contents.layer = this.layer_gauge2;
+            this.contents.fill_rect(x, gauge_y, fill / 2, 6, color1);
+            this.contents.fill_rect(x + fill / 2, gauge_y, fill - fill / 2, 6, color2);
+        }
         public void draw_generic_gauge(int x, int y, int width, int current, int max, int gBackColor, int width_of_gauge) {
         }
         public void draw_generic_gauge(int x, int y, int width, int current, int max, int gBackColor, int width_of_gauge, bool noBorders) {
@@ -377,7 +448,7 @@ namespace TallaLor
         public void draw_scrolling_item_name(RPG.BaseItem item, int x, int y, bool enabled, int width) {
             this.draw_scrolling_item_name(item, x, y, enabled, width, 0);
         }
-        public void draw_item_name(RPG.BaseItem item, int x, int y, bool enabled, int width, int overrideXOffset) {
+        public void draw_scrolling_item_name(RPG.BaseItem item, int x, int y, bool enabled, int width, int overrideXOffset) {
             if (item == null)
                 return;
             Color col = enabled ? new Color(255, 255, 255, this.cursorAlpha) : new Color(255, 255, 0, this.cursorAlpha);
@@ -401,18 +472,110 @@ namespace TallaLor
         internal void draw_scrolling_text_now(int text_width, int x, int y, int text_align, string text, int xOffset, int YOffset, int word_x, int word_y, int width_available) {
             draw_scrolling_text_blt(this.textToDraw, x, y, text_width, WLH, text,xOffset,YOffset,word_x,word_y,width_available, this.fontColor, text_align);
         }
+        /// <summary>
+        /// Colour of the text drawn by the helpers that take none.
+        /// </summary>
+        public Color echo = Color.White;
+        public void draw_text(int x, int y, int width, int height, string text) {
+            this.draw_text(x, y, width, height, text, this.normal_color);
+        }
+        public void draw_text(int x, int y, int width, int height, string text, Color color) {
+            this.draw_text(x, y, width, height, text, color, RGSS_VAChar.Left);
+        }
+        public void draw_text(int x, int y, int width, int height, string text, Color color, int align) {
+            this.draw_text(x, y, width, height, text, color, align, false);
+        }
+        /// <summary>
+        /// Text in a box of the contents, aligned; with shadow, the shadow colour is drawn one
+        /// pixel down and right first.
+        /// </summary>
+        public void draw_text(int x, int y, int width, int height, string text, Color color, int align, bool shadow) {
+            this.contents.layer = this.layer_text;
+            if (shadow)
+                this.contents.draw_text(x + 1, y + 1, width, height, text, align, this.shadow_color);
+            this.contents.draw_text(x, y, width, height, text, align, color);
+        }
+        public void draw_text(Rectangle rect, string text, int align) {
+            this.draw_text(rect.X, rect.Y, rect.Width, rect.Height, text, this.normal_color, align);
+        }
+        /// <summary>
+        /// A mark (e.g. a triangle) followed by the text, in one box.
+        /// </summary>
+        public void draw_text(Rectangle rect, string mark, string text, Color color, int align) {
+            this.draw_text(rect.X, rect.Y, rect.Width, rect.Height, mark + text, color, align);
+        }
+        public void draw_text_blt(int x, int y, int width, int height, string text, Color color) {
+            this.draw_text(x, y, width, height, text, color);
+        }
+        public void draw_text_blt(int x, int y, int width, int height, string text, Color color, int align, bool shadow) {
+            this.draw_text(x, y, width, height, text, color, align, shadow);
+        }
+        /// <summary>
+        /// Adds the text to a list of texts kept and drawn each frame (DrawText), aligned in the
+        /// box at (x, y) of the window.
+        /// </summary>
+        internal void draw_text_blt(List<MessageItem> list, int x, int y, int width, int height, string text, Color color, int align) {
+            if (string.IsNullOrEmpty(text))
+                return;
+            Vector2 size = Globals.Fonts[0].MeasureString(text);
+            float left = align == RGSS_VAChar.Center ? (width - size.X) / 2 : align == RGSS_VAChar.Right ? width - size.X : 0;
+            list.Add(new TextToDraw { text = text, color = color, pos = new Vector2(this.x + this.contents_x + x + left, this.y + this.contents_y + y + (height - size.Y) / 2), zOrder = this.layer_text });
+        }
+        /// <summary>
+        /// As draw_text_blt, for a word of a text that scrolls: the word sits at (word_x, word_y)
+        /// of the text, which is scrolled by (xOffset, YOffset); a word outside width_available is
+        /// left out.
+        /// </summary>
+        internal void draw_scrolling_text_blt(List<MessageItem> list, int x, int y, int width, int height, string text, int xOffset, int YOffset, int word_x, int word_y, int width_available, Color color, int align) {
+            int at = word_x - xOffset;
+            if (at < 0 || at > width_available)
+                return;
+            this.draw_text_blt(list, x + at, y + word_y - YOffset, width, height, text, color, align);
+        }
+        /// <summary>
+        /// A rectangle of the contents from (x, y), width wide, down to y_end, in the font colour.
+        /// </summary>
+        internal void draw_rect(int x, int y, int width, int y_end, float layer) {
+            this.contents.layer = layer;
+            this.contents.fill_rect(x, y, width, y_end - y, this.fontColor);
+        }
+        /// <summary>
+        /// The text with its name codes filled in: \N[n] the name of actor n, \V[n] the value of
+        /// variable n.
+        /// </summary>
+        internal string desc_getname(string text) {
+            if (text == null)
+                return null;
+            text = System.Text.RegularExpressions.Regex.Replace(text, @"\\[Vv]\[(\d+)\]", m => Globals.game_variables[int.Parse(m.Groups[1].Value)].ToString());
+            return System.Text.RegularExpressions.Regex.Replace(text, @"\\[Nn]\[(\d+)\]", m => Globals.game_actors[int.Parse(m.Groups[1].Value)].name);
+        }
+        /// <summary>
+        /// Sets the window's kept text: at most max_lines lines of it, one a row, aligned.
+        /// </summary>
+        internal void set_xkas(string text, int max_lines, int align) {
+            this.textToDraw.Clear();
+            if (text == null)
+                return;
+            string[] lines = text.Split('\n');
+            for (int i = 0; i < lines.Length && i < max_lines; i++)
+                this.draw_text_now(this.contents.width, 0, i * WLH, align, lines[i]);
+        }
+        internal Rectangle CreateRect(int x, int y, int width, int height) {
+            return new Rectangle(x, y, width, height);
+        }
         #region draw()
         public override void Draw() {
             this.DrawBackGround();
             this.Draw_Cursor(contents_y);
+            this.contents.Draw();
             this.DrawText();
         }
         #endregion
         public void DrawText() {
             if (this.viewport != null)
-                foreach (MessageItem toDraw in this.textToDraw)
+                foreach (TextToDraw toDraw in this.textToDraw.OfType<TextToDraw>())
                 {
-                    Graphics.spritebatch.DrawString(Resources.FONT_LIST[toDraw.font], toDraw.text, toDraw.pos, toDraw.color * (this.cursorAlpha / 255f), 0,
+                    Globals.Graphics.spriteBatch.DrawString(Globals.Fonts[toDraw.font], toDraw.text, toDraw.pos, toDraw.color * (this.cursorAlpha / 255f), 0,
                         Vector2.Zero, toDraw.scale,
                       SpriteEffects.None, toDraw.zOrder);
                 }
@@ -429,8 +592,8 @@ namespace TallaLor
         }
         internal void DisegnaIconaClick(int id_iconaDaDisegnare, int toBlink) {
             Rectangle r = new Rectangle(id_iconaDaDisegnare % 30 *19, id_iconaDaDisegnare/30*20, 19, 20);
-            Graphics.spritebatch.Draw(iconNumbers, new Vector2(toBlink%30*19, toBlink/30*14), r, this.normal_color, 
-                0, Vector2.Zero, SpriteEffects.None, 0.9875f);
+            Globals.Graphics.spriteBatch.Draw(iconNumbers, new Vector2(toBlink%30*19, toBlink/30*14), r, this.normal_color, 
+                0, Vector2.Zero, 1f, SpriteEffects.None, 0.9875f);
         }
 
         internal void draw_scrollbar(int text_x_offset, int text_start_y, int i, int scroll_index, int text_per_page, int lengthtot)

@@ -26,7 +26,7 @@ namespace TallaLor {
 		public sealed override void set_text(string b, int d) {
 			// The text is redrawn only when the alignment byte differs from the current one, so
 			// the same alignment with a new string keeps the old text.
-			if ((byte)d != text_align) {
+			if ((byte)d != align) {
 				this.contents.clear();
 				this.set_xkas(b, 2, d);
 			}
@@ -43,7 +43,7 @@ namespace TallaLor {
 		}
 
 		public void set_skill(Game_Battler b, RPG.Skill d) {
-				set_text(desc_getname(d.Full_Description), d.text_align);
+				set_text(desc_getname(d.description), d.text_align);
 			set_battler(b);
 			}
 		#endregion

@@ -23,6 +23,29 @@ namespace TallaLor
         private List<string> characters_names;
         private List<int> characters_indxs;
         private List<int> characters_lvls;
+        private GameData game_data;
+        /// <summary>
+        /// Blank face and mini sprite textures drawn for each party member.
+        /// </summary>
+        private Texture2D IMG_Faceset, IMG_Mini;
+        /// <summary>
+        /// The panel is drawn only while it previews a slot.
+        /// </summary>
+        public bool preview = true;
+
+        private long total_sec
+        {
+            get { return this.game_data.total_sec; }
+        }
+
+        /// <summary>
+        /// Holds the scroll of the contents inside them.
+        /// </summary>
+        private void validateScrollingValues()
+        {
+            this.ox = (int)MathHelper.Clamp(this.ox, 0, Math.Max(0, this.contents.width - this.contents_width));
+            this.oy = (int)MathHelper.Clamp(this.oy, 0, Math.Max(0, this.contents.height - (this.height - 32)));
+        }
 
         public Window_FileInfo(int index, string c_name)
         {
@@ -41,7 +64,7 @@ namespace TallaLor
             this.characters_names = new List<string>();
             this.characters_indxs = new List<int>();
             this.characters_lvls = new List<int>();
-            Player.installFont(ref this.contents);
+            Player.installFont(this.contents);
             // Runs after the lists exist because load_gamedata clears and fills them.
             load_Base();
         }
@@ -69,7 +92,7 @@ namespace TallaLor
             if (pic != null)
                 dispose_pic();
             // An empty pic_path means no picture, and Draw then falls back to a windowskin tile.
-            pic = game_data.pic_path != "" ? TextureManager.load(game_data.pic_path) : null;
+            pic = game_data.pic_path != "" ? TextureLoader.LoadTexture_UI(game_data.pic_path).Texture : null;
 
             // Width of the lead character's name plus 34 px; used as the horizontal step between
             // party entries.
@@ -94,8 +117,8 @@ namespace TallaLor
         {
             // Blank 48x48 and 18x30 textures; created once per load_Base and drawn per party
             // member.
-            IMG_Faceset = new Texture2D(EDGraphics.spriteBatch.GraphicsDevice, 8 * 6, 8 * 6);
-            IMG_Mini = new Texture2D(EDGraphics.spriteBatch.GraphicsDevice, 3 * 6, 5 * 6);
+            IMG_Faceset = new Texture2D(Globals.Graphics.spriteBatch.GraphicsDevice, 8 * 6, 8 * 6);
+            IMG_Mini = new Texture2D(Globals.Graphics.spriteBatch.GraphicsDevice, 3 * 6, 5 * 6);
 
             this.file_exist = File.Exists(this.filename);
 
@@ -127,10 +150,10 @@ namespace TallaLor
                 default: src = new Rectangle(192, 0, 64, 64); break;
             }
             Rectangle rect = new Rectangle(0, 0, 480, 400);
-            EDPlayer Renderer = EDPlayer.getInstance();
+            Bitmap Renderer = this.Renderer;
             Renderer.drawDim(false);
             this.validateScrollingValues();
-            EDGraphics.invalidateCanvas();
+            this.contents.clear();
             if (this.file_exist)
             {
                 if (this.pic != null)
@@ -146,7 +169,7 @@ namespace TallaLor
                 }
                 else
                 {
-                    Renderer.drawImageWithOpacityAndScroll(this.windowskin, 255, teleportationX: 0, teleportationY: 0, sourceRect: src);
+                    Renderer.drawImageWithOpacityAndScroll(Window.windowskin, 255, teleportationX: 0, teleportationY: 0, sourceRect: src);
                 }
                 draw_party_characters(this.contents_x + 8, this.contents_y - 10);
                 draw_playtime(this.contents_x, this.contents_y, this.contents_width, 2);
@@ -158,10 +181,10 @@ namespace TallaLor
             const float Dx = 34.0f;
             for (var i = 0; i < characters_names.Count; i++)
             {
-                Renderer.drawText(characters_names[i], x + Dx, y + 48);
+                Renderer.drawText(characters_names[i], (int)(x + Dx), y + 48);
                 Renderer.drawImage(IMG_Faceset, x + (int)Dx, y + 100);
                 Renderer.drawImage(IMG_Mini, x + (int)Dx - 42, y + 100);
-                Renderer.drawText(characters_lvls[i].ToString(), x + 65 + Dx, y + 18, 8);
+                Renderer.drawText(characters_lvls[i].ToString(), (int)(x + 65 + Dx), y + 18, 8);
                 // Each entry advances by 34 plus the lead name width, so all columns share one
                 // spacing.
                 x += (int)(Dx + name_width);
@@ -183,13 +206,13 @@ namespace TallaLor
             base.Update();
             // Inactive panels ignore input; any held direction key reloads the slot data.
             if (!this.active) return;
-            else if (Input.repeat(Key.Up))
+            else if (Input.repeat(RGSS_Keys.UP))
                 load_gamedata();
-            else if (Input.repeat(Key.Left))
+            else if (Input.repeat(RGSS_Keys.LEFT))
                 load_gamedata();
-            else if (Input.repeat(Key.Down))
+            else if (Input.repeat(RGSS_Keys.DOWN))
                 load_gamedata();
-            else if (Input.repeat(Key.Right))
+            else if (Input.repeat(RGSS_Keys.RIGHT))
                 load_gamedata();
         }
     }

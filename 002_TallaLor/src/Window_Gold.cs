@@ -18,8 +18,14 @@ namespace TallaLor
 
 		internal int close_timer;
 
+		/// <summary>
+		/// Width of the gold window.
+		/// </summary>
+		internal const int width_window_gold = 160;
+
 		public Window_Gold()
 		{
+			this.items = new List<int>();
 		}
 
 		public void initialize(int pitem_num, int pitem_max)
@@ -32,13 +38,23 @@ namespace TallaLor
 			base.Update();
 		}
 
+		/// <summary>
+		/// The party's gold with its unit, and under it the names of the items added.
+		/// </summary>
 		public sealed override void Draw()
 		{
+			this.DrawBackGround();
+			this.draw_text(0, 0, this.contents_width, Window_Base.WLH, Globals.game_party.gold + " " + Vocab.gold, this.normal_color, RGSS_VAChar.Right);
+			for (int i = 0; i < this.items.Count; i++)
+				this.draw_item_name(Database.items_data.GetData()[this.items[i]], 0, (i + 1) * Window_Base.WLH);
 		}
         
+		/// <summary>
+		/// Adds an item (by id) to the ones shown.
+		/// </summary>
 		internal void add(int p0)
 		{
-
+			this.items.Add(p0);
 		}
 
 		public sealed override void close()

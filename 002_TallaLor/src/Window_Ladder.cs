@@ -28,15 +28,103 @@ namespace TallaLor
 		public int num_compLadderSilver;
 		public int num_compLadderGold;
 
+		/// <summary>
+		/// The point of the ladder's texts put at their positions.
+		/// </summary>
+		public ReferencePoint Align;
+
+		/// <summary>
+		/// The frame of the window: its border, the margin of the skin inside it, and the gap
+		/// left at the middle between the position and the name columns.
+		/// </summary>
+		private int border_size = 16;
+		private int windowskin_margin = 4;
+		private int CenterMargin = 32;
+
+		/// <summary>
+		/// The middle of the window, where the name column starts.
+		/// </summary>
+		private int x_middle
+		{
+			get { return this.width / 2; }
+		}
+
+		/// <summary>
+		/// The window on the screen.
+		/// </summary>
+		private Rectangle pageWnd
+		{
+			get { return new Rectangle(this.x, this.y, this.width, this.height); }
+		}
+
+		/// <summary>
+		/// Draws the rows again.
+		/// </summary>
+		private void refresh()
+		{
+			this.contents.clear();
+			for (int i = 0; i < item_max; i++)
+				draw_item(i);
+		}
+
+		/// <summary>
+		/// The frame of the skin's cursor around a box of the contents.
+		/// </summary>
+		private void draw_wnd_sel(Rectangle r)
+		{
+			this.contents.blt(r.X, r.Y, Window.windowskin, new Rectangle(64, 32, 32, 32), this.layer_cursor, Globals.tone_neutral);
+		}
+
+		/// <summary>
+		/// Text in the contents with its reference point at position.
+		/// </summary>
+		private void draw_xly(string text, Vector2 position, ReferencePoint reference, Color tint)
+		{
+			int w = (int)this.contents.MeasureString(text).X;
+			int h = WLH;
+			int left = (int)position.X;
+			int top = (int)position.Y;
+			switch (reference)
+			{
+			case ReferencePoint.Up:
+			case ReferencePoint.MidUp:
+			case ReferencePoint.Down:
+				left -= w / 2;
+				break;
+			case ReferencePoint.Right:
+				left -= w;
+				break;
+			case ReferencePoint.MidLeft:
+				top -= h / 2;
+				break;
+			}
+			if (reference == ReferencePoint.Down)
+				top -= h;
+			this.contents.draw_text(left, top, w + 1, h, text, RGSS_VAChar.Left, tint);
+		}
+
+		/// <summary>
+		/// Text as draw_xly puts it, cut to end before x limit; with ellipsis a cut text ends in
+		/// "...".
+		/// </summary>
+		private void draw_up_to(string text, Vector2 position, ReferencePoint reference, Color tint, float limit, bool ellipsis)
+		{
+			string shown = text ?? "";
+			float room = reference == ReferencePoint.Right ? limit : limit - position.X;
+			while (shown.Length > 0 && this.contents.MeasureString(shown + (ellipsis && shown != text ? "..." : "")).X > room)
+				shown = shown.Substring(0, shown.Length - 1);
+			draw_xly(ellipsis && shown != text ? shown + "..." : shown, position, reference, tint);
+		}
+
 		public Window_Ladder(int ladderId, Item_Classifica[] ladder, int contextualIndex)
 		{
 			Align = ReferencePoint.MidUp;
 			initialize(ladderId,ladder);
 			// Keeps the selected row in view by starting the page six rows above it, once the
 			// index is past 6.
-			if (contextualIndex > 6) index_page_contextualize = contextualIndex - 6;
-			else index_page_contextualize = 0;
-			Index = contextualIndex;
+			if (contextualIndex > 6) top_row = contextualIndex - 6;
+			else top_row = 0;
+			index = contextualIndex;
 			refresh();
 		}
 
@@ -47,7 +135,7 @@ namespace TallaLor
 			setup(ladder);
 			// initialize sets Index to 10, and the constructor then replaces it with
 			// contextualIndex.
-			Index = 10;
+			index = 10;
 		}
 
 		public sealed override void Update()
@@ -101,7 +189,7 @@ namespace TallaLor
 			// highlight frame.
 			int faceIndex = itemData.posizione == SocialUtilities.posInLadder ? 0 : 1;
 
-			if (index == Index)
+			if (index == this.index)
 			{
 				DebugLogger.Log("drawing the selecter:" + index.ToStringInvariant());
 			}

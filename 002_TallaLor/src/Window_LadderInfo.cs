@@ -12,6 +12,7 @@ namespace TallaLor
 		{
 			set
 			{
+				_item_classifica = value;
 			}
 		}
 
@@ -24,7 +25,7 @@ namespace TallaLor
 			this.item_classifica = new Item_Classifica(data);
 		}
 
-		public Window_LadderInfo(Rectangle p0)
+		public Window_LadderInfo(Rectangle p0) : base(p0)
 		{
 		}
 

@@ -68,9 +68,9 @@ namespace TallaLor
         public void initialize(bool small)
         {
             base.initialize(new Rectangle(0, 0, 480, 140));
-            // Matches any character followed by a slash and "s"; update_message uses it to size
-            // escape tokens.
-            this.getChar = new Regex(@"./s", RegexOptions.Compiled);
+            // Matches the escape token at the start of the text, a backslash and one character or
+            // one of the word codes; update_message uses it to size escape tokens.
+            this.getChar = new Regex(@"^\\(shake|time|.)", RegexOptions.Compiled | RegexOptions.Singleline);
             this.opacity = 255;
             dimBackground = null;
             this.active = false;
@@ -83,11 +83,11 @@ namespace TallaLor
             this.show_fast = false;
             this.line_show_fast = false;
             // Pause skipping follows HardMenu on touch devices and is always off otherwise.
-            this.pause_skip = Player.touch_active ? Player.HardMenu : false;
+            this.pause_skip = Player.touch_active ? Globals.Input.touchMainMenu : false;
             this.gold_window = null;
             // Touch choices are enabled only when the screen is not exactly 480x320.
-            this.touchable = Player.touch_active ? Graphics.width != 480 || Graphics.height != 320 : false;
-            this.touches_indexes = Player.touch_active ? new Dictionary<int, int>(4, new Player.IntEqual()) : null;
+            this.touchable = Player.touch_active ? Globals.Graphics.width != 480 || Globals.Graphics.height != 320 : false;
+            this.touches_indexes = Player.touch_active ? new Dictionary<int, int>(4, EqualityComparer<int>.Default) : null;
             this.confirmed_via_touch = false;
             this.big_choices = small;
             this.help_window = null;
@@ -125,6 +125,9 @@ namespace TallaLor
         public override void Update()
         {
             base.Update();
+            // A message waiting in Globals.game_message is taken up once the window is free.
+            if (!visible && Globals.game_message.busy)
+                start_game_message();
             if (visible)
             {
                 // line_count is raised each frame until it reaches MAX_LINE, which keeps @continue
@@ -143,7 +146,7 @@ namespace TallaLor
                 // A picture blitted into the contents is dropped once the player cancels, opens
                 // the menu or presses X during a pause.
                 if (@continue && contents.blt_picture != null &&
-                    (Input.repeat(Key.Cancel) || Input.repeat(Key.OpenMenu) || Input.repeat(Key.X)))
+                    (Input.repeat(RGSS_Keys.B) || Input.repeat(RGSS_Keys.B) || Input.repeat(RGSS_Keys.X)))
                 {
                     contents.blt_picture.Dispose();
                     contents.blt_picture = null;
@@ -152,13 +155,6 @@ namespace TallaLor
             }
             else
                 update_translation();
-            // The shared dim texture is disposed on every update, so create_back_sprite must
-            // rebuild it before it is needed again.
-            if (Window_Message.dimBackground != null)
-            {
-                Window_Message.dimBackground.Dispose();
-                Window_Message.dimBackground = null;
-            }
         }
         #endregion
         #region update_translation
@@ -225,23 +221,23 @@ namespace TallaLor
                 default:
                     // Rebuilt only when missing or when the viewport width changed since it was
                     // made.
-                    if(dimBackground == null || dimBackground.Width != Graphics.vw)
+                    if(dimBackground == null || dimBackground.Width != Globals.Graphics.vw)
                     {
                         dimBackground?.Dispose();
                         dimBackground = null;
-                        dimBackground = new Texture2D(EDGraphics.spriteBatch.GraphicsDevice, Graphics.vw, Graphics.height);
+                        dimBackground = new Texture2D(Globals.Graphics.spriteBatch.GraphicsDevice, Globals.Graphics.vw, Globals.Graphics.height);
                         Texture2D img = null;
 
                         FormulaManager.Area area = unifiedDimension;
-                        int height = Graphics.height;
+                        int height = Globals.Graphics.height;
                         EventScene evtscn = Globals.game_map.setBackdropArgs();
                         if (evtscn is EventScene_CustomMapBackdrop)
                         {
                             EventScene_CustomMapBackdrop custom_backlding = (EventScene_CustomMapBackdrop)evtscn;
-                            img = TextureManager.load(custom_backlding.asset_name);
+                            img = TextureLoader.LoadTexture_UI(custom_backlding.asset_name).Texture;
                             if (custom_backlding.repeat)
                             {
-                                area.width = Graphics.vw;
+                                area.width = Globals.Graphics.vw;
                                 area.nParallaxX = custom_backlding.scroll_mod;
                                 area.usesScrollRateX = true;
                             }
@@ -254,9 +250,9 @@ namespace TallaLor
                         {
                             // Copies the backdrop in strips of at most the screen height; the loop
                             // stops when height reaches 0.
-                            for (int i = 0; i < Graphics.vh && height > 0; i += height)
+                            for (int i = 0; i < Globals.Graphics.vh && height > 0; i += height)
                             {
-                                area.height = height = Math.Min(Graphics.height, Graphics.height - i);
+                                area.height = height = Math.Min(Globals.Graphics.height, Globals.Graphics.height - i);
                                 dimBackground.SetData(img.save(0, 0, area, true), 0, img.Width * area.height);
                             }
                             // The source image is disposed once its pixels have been copied.
@@ -355,6 +351,9 @@ namespace TallaLor
         #region update_back_sprite
         public void update_back_sprite()
         {
+            // Keeps the dim texture in step with the background (made again when the screen
+            // width changed).
+            create_back_sprite();
         }
         #endregion
 
@@ -385,7 +384,7 @@ namespace TallaLor
                             break;
                     }
                 }
-                else if (Input.trigger(Key.Cancel))
+                else if (Input.trigger(RGSS_Keys.B))
                 {
                     // Cancel speeds up the text unless pause skipping is set.
                     if (!pause_skip)
@@ -456,14 +455,17 @@ namespace TallaLor
         public void new_page()
         {
             this.contents.clear();
+            this.pieces.Clear();
+            this.pen_x = 0;
+            this.pen_line = 0;
             // -1 means no choice is highlighted on a fresh page.
             this.index = -1;
             this.windowskin = Player.windowskin;
             this.line_count = 0;
             this.line_show_fast = false;
-            this.pause_skip = Player.touch_active ? Player.HardMenu : false;
+            this.pause_skip = Player.touch_active ? Globals.Input.touchMainMenu : false;
             // Touch tracking is recreated per page so old choice hits do not carry over.
-            this.touches_indexes = Player.touch_active ? new Dictionary<int, int>(4, new Player.IntEqual()) : null;
+            this.touches_indexes = Player.touch_active ? new Dictionary<int, int>(4, EqualityComparer<int>.Default) : null;
             this.confirmed_via_touch = false;
         }
         #endregion
@@ -487,6 +489,7 @@ namespace TallaLor
                 line_count += 1;
             }
             this.nextLine = true;
+            this.next_pen_line();
             // A 4-frame wait after each line break; nextLine ends the character loop for this
             // frame.
             this.wait_count = 4;
@@ -509,9 +512,9 @@ namespace TallaLor
                 case 0:
                     // The old skin is disposed before loading the message skin to avoid leaking
                     // the texture.
-                    if (!this.windowskin.isDisposed)
+                    if (this.windowskin != Player.windowskin && !this.windowskin.IsDisposed)
                         this.windowskin.Dispose();
-                    this.windowskin = TextureManager.load(@"Graphics/System/WindowMessage");
+                    this.windowskin = TextureLoader.LoadTexture_UI(@"Graphics/System/WindowMessage").Texture;
                     this.width = 480;
                     this.height = 140;
                     this.x = 0;
@@ -519,9 +522,9 @@ namespace TallaLor
                     break;
                 // middle
                 case 1:
-                    if (!this.windowskin.isDisposed)
+                    if (this.windowskin != Player.windowskin && !this.windowskin.IsDisposed)
                         this.windowskin.Dispose();
-                    this.windowskin = TextureManager.load(@"Graphics/System/WindowMessage");
+                    this.windowskin = TextureLoader.LoadTexture_UI(@"Graphics/System/WindowMessage").Texture;
                     this.width = 480;
                     this.height = 140;
                     this.x = 0;
@@ -548,6 +551,7 @@ namespace TallaLor
             }
             // Contents bitmap is the window minus a 20 px side border and 16 px top and bottom.
             this.contents = new Bitmap(this.width - 40, this.height - 32);
+            this.showMessageBlocking = Player.messageBlockedPositions.Count;
             this.visible = true;
             this.line_count = 0;
             this.line_show_fast = false;
@@ -573,9 +577,12 @@ namespace TallaLor
                     {
                         this.wait_count -= 1;
                     }
-                    // Consumes characters until a line break or wait sets nextLine or the text
-                    // runs out.
-                    while (!(this.nextLine))
+                    // A line break or wait is over once its wait has run out.
+                    else
+                        this.nextLine = false;
+                    // Consumes characters until a line break or wait sets nextLine, a letter sets
+                    // a wait (unless shown fast) or the text runs out.
+                    while (!(this.nextLine) && (this.wait_count == 0 || this.show_fast))
                     {
                         // Get next text character
                         if (RPG.Actor.lut_but_50 != null && RPG.Actor.lut_but_50.Length == 0)
@@ -620,11 +627,11 @@ namespace TallaLor
                                 this.wait_count = 20;
                                 break;
                             case @"\shake": // Horizontal vibration
-                                game_data.screen_shake_re(4, 2);
+                                Globals.game_set.screen.start_shake(4, 2, 2);
                                 this.wait_count = 2;
                                 break;
                             case @"\time": // Display playtime
-                                Graphics.update();
+                                Globals.Graphics.Update();
                                 this.nextLine = true;
                                 draw_playtime(contents.text_draw_x, contents.text_draw_y, this.contents.width - 8 - 80, 2);
                                 break;
@@ -667,7 +674,7 @@ namespace TallaLor
                                 else
                                     this.draw_text(c);
                                 // If wait time is not 0
-                                this.wait_count = BaseGraphics.fast_forward_mode ? 0 : Actor.text_speed;
+                                this.wait_count = Globals.Input.turbo ? 0 : Actor.text_speed;
                                 break;
                         }
                     }
@@ -703,6 +710,7 @@ namespace TallaLor
             dispose_back_sprite();
             // Cleared again even though dispose_back_sprite already set it to null.
             Window_Message.dimBackground = null;
+            wait_for_close();
         }
         #endregion
 
@@ -750,7 +758,7 @@ namespace TallaLor
         public void input_pause()
         {
             // Skipping modes drop the pause without waiting for input.
-            if (Actor.isSkipping || Player.esper_replacer_enabled)
+            if (Actor.isSkipping || Globals.Input.turbo)
                 this.pause = false;
             else if (Player.touch_active && (confirmed_via_touch = touch_available))
             {
@@ -764,7 +772,7 @@ namespace TallaLor
                     touchedResponseAt(-480, -320);
                 }
             }
-            else if (Input.trigger(Key.Confirm, 300) || Input.trigger(Key.Cancel))
+            else if (Input.trigger(RGSS_Keys.C, 300) || Input.trigger(RGSS_Keys.B))
                 touchedResponse();
         }
 
@@ -780,7 +788,7 @@ namespace TallaLor
                 return;
             int choiceID = -1;
             touchedResponseAt();
-            if (confirmed_via_touch && Input.triggerState != BaseInput.TouchState.None)
+            if (confirmed_via_touch && Input.triggerState != TouchState.None)
             {
                 const int LeftEntryWidth = (int)TouchConfigureLevel.BoundingWidth;
                 // The tracked choice is the mode-shift index while a key repeats, else the last
@@ -864,9 +872,411 @@ namespace TallaLor
         // Draw in frame
         public override void Draw()
         {
+            // The dim background lies behind the window, over the screen's width.
+            if (dimBackground != null && !dimBackground.IsDisposed)
+                Globals.Graphics.spriteBatch.Draw(dimBackground, new Rectangle(0, this.y, Globals.Graphics.vw, this.height), null, Color.White, 0, Vector2.Zero, SpriteEffects.None, this.layer_gradient);
+            // The message's own skin stands in for the shared one while the window is drawn.
+            Texture2D shared = Window.windowskin;
+            if (this.windowskin != null && !this.windowskin.IsDisposed)
+                Window.windowskin = this.windowskin;
+            base.Draw();
+            Window.windowskin = shared;
             this.contents.clear();
             this.px = this.line_count;
             this.draw_text_partial(this.text);
+        }
+        #endregion
+        #region message state
+        /// <summary>
+        /// The message's own skin, drawn in place of the shared one; Player.windowskin is the
+        /// shared one and is never disposed here.
+        /// </summary>
+        private new Texture2D windowskin;
+        /// <summary>
+        /// The number input window, also under the name the level-up display uses.
+        /// </summary>
+        internal NumberSpriteWindow numberSpriteWindow;
+        internal NumberSpriteWindow _numberInput
+        {
+            get { return numberSpriteWindow; }
+            set { numberSpriteWindow = value; }
+        }
+        /// <summary>
+        /// The map's parallax area the dim background is cut from.
+        /// </summary>
+        private FormulaManager.Area unifiedDimension;
+        /// <summary>
+        /// True from the start of a message until its text has all been shown.
+        /// </summary>
+        public bool message_waiting;
+        /// <summary>
+        /// Pause seconds of the message taken up last; -1 before the first.
+        /// </summary>
+        private int lastWait = -1;
+        /// <summary>
+        /// How many message positions were blocked when the window was last placed.
+        /// </summary>
+        private int showMessageBlocking;
+        /// <summary>
+        /// Where each choice is in the contents; null while no choices are offered.
+        /// </summary>
+        private Rectangle[] choice_element_rect;
+        /// <summary>
+        /// True while a direction key is held down past its first press.
+        /// </summary>
+        private bool repeatingKey;
+        private int last_index = -1;
+        private int last_ignore_mode_shift = -1;
+        private object last_context;
+        /// <summary>
+        /// Lines of the page drawn, as counted when drawing.
+        /// </summary>
+        private int px;
+        /// <summary>
+        /// True while the choices of the message are offered.
+        /// </summary>
+        private bool choosing;
+        /// <summary>
+        /// Frames left before an auto-closing message closes; -1 while not counting.
+        /// </summary>
+        private int close_timer = -1;
+        /// <summary>
+        /// What the page shows so far: each letter, code output or choice with its place.
+        /// </summary>
+        private readonly List<MessagePiece> pieces = new List<MessagePiece>();
+        private int pen_x;
+        private int pen_line;
+
+        private sealed class MessagePiece
+        {
+            public int x, y, width, align;
+            public string text;
+            public Color color;
+        }
+
+        /// <summary>
+        /// The id of the translation the texts are shown in.
+        /// </summary>
+        private int requireTranslationID()
+        {
+            return StringData.translation_id(StringData.cur_lang);
+        }
+
+        private Rectangle game_screen
+        {
+            get { return Player.game_screen; }
+        }
+
+        /// <summary>
+        /// Touch answers the message only on a touch screen and off the plain 480x320 one.
+        /// </summary>
+        private bool touch_available
+        {
+            get { return Player.touch_active && touchable; }
+        }
+
+        /// <summary>
+        /// Takes up the message waiting in Globals.game_message: its place, background and text.
+        /// </summary>
+        private void start_game_message()
+        {
+            Game_Message message = Globals.game_message;
+            this.background = message.background;
+            this.position = message.position;
+            this.lastWait = message.pause_seconds;
+            this.choosing = false;
+            this.close_timer = -1;
+            this.pause = false;
+            this.show_fast = false;
+            this.wait_count = 0;
+            this.nextLine = false;
+            if (this.windowskin == null)
+                this.windowskin = Player.windowskin;
+            new_page();
+            reset_window();
+            start_message();
+            create_back_sprite();
+            this.message_waiting = true;
+            Globals.game_map.message_waiting = 1;
+            Globals.game_map.message_window_showing = true;
+            this.active = true;
+        }
+
+        /// <summary>
+        /// The text of the message, its lines joined by line feeds, with its value codes replaced.
+        /// </summary>
+        private string getText()
+        {
+            return replace_text(string.Join("\n", Globals.game_message.texts));
+        }
+
+        /// <summary>
+        /// Shows more text at once: after what the open message still has to show, or as a new
+        /// message when none is open.
+        /// </summary>
+        internal void add_instant_text(string more)
+        {
+            if (this.visible)
+                this.text += more;
+            else
+                Globals.game_message.texts.Add(more);
+        }
+
+        /// <summary>
+        /// The text with its value codes replaced: \V[n] by variable n, \N[n] by the name of
+        /// actor n.
+        /// </summary>
+        internal string replace_text(string source)
+        {
+            string result = Regex.Replace(source, @"\\V\[(\d+)\]", m => Globals.game_variables[int.Parse(m.Groups[1].Value)].ToString());
+            return Regex.Replace(result, @"\\N\[(\d+)\]", m =>
+            {
+                Game_Actor actor = Globals.game_actors[int.Parse(m.Groups[1].Value)];
+                return actor != null ? actor.name : "";
+            });
+        }
+
+        /// <summary>
+        /// Takes the whole text the page shows; update_message draws it a letter or code at a time.
+        /// </summary>
+        private void setSizeCompleteText(string complete)
+        {
+            this.text = complete;
+            this.pieces.Clear();
+            this.pen_x = 0;
+            this.pen_line = 0;
+        }
+
+        /// <summary>
+        /// The colour the next letters are drawn in; null for the normal colour.
+        /// </summary>
+        private void change_color(Color? color)
+        {
+            this.fontColor = color ?? this.normal_color;
+        }
+
+        /// <summary>
+        /// Draws one letter (or a run of them) at the pen and moves the pen past it; a character
+        /// effect draws it in the system colour.
+        /// </summary>
+        private void draw_text(string c)
+        {
+            int w = (int)this.contents.MeasureString(c).X;
+            this.pieces.Add(new MessagePiece { x = pen_x, y = pen_line * WLH, width = w + 1, align = RGSS_VAChar.Left, text = c, color = EDFont.NCcharacterEffect ? this.system_color : this.fontColor });
+            this.pen_x += w;
+            this.contents.text_draw_x = this.pen_x;
+            this.contents.text_draw_y = this.pen_line * WLH;
+        }
+
+        /// <summary>
+        /// The pen goes to the start of the next line.
+        /// </summary>
+        private void next_pen_line()
+        {
+            this.pen_x = 0;
+            this.pen_line += 1;
+            this.contents.text_draw_x = 0;
+            this.contents.text_draw_y = this.pen_line * WLH;
+        }
+
+        /// <summary>
+        /// The time played so far, as h:mm:ss, in the box at (x, y).
+        /// </summary>
+        private void draw_playtime(int x, int y, int width, int align)
+        {
+            TimeSpan played = DateTime.Now - Globals.campaign_start_time;
+            string time = string.Format("{0}:{1:00}:{2:00}", (int)played.TotalHours, played.Minutes, played.Seconds);
+            this.pieces.Add(new MessagePiece { x = x, y = y, width = width, align = align, text = time, color = this.fontColor });
+        }
+
+        /// <summary>
+        /// Draws what the page shows so far, up to line px, and the pause arrow while the rest
+        /// of the text waits for the player.
+        /// </summary>
+        private void draw_text_partial(string rest)
+        {
+            foreach (MessagePiece piece in this.pieces)
+                if (piece.y / WLH <= Math.Max(this.px, this.pen_line))
+                    this.contents.draw_text(piece.x, piece.y, piece.width, WLH, piece.text, piece.align, piece.color);
+            this.contents.text_draw_x = this.pen_x;
+            this.contents.text_draw_y = this.pen_line * WLH;
+            if (this.pause && !this.choosing && rest.Length > 0)
+                draw_continuation_arrow(255);
+        }
+
+        /// <summary>
+        /// The column of a choice.
+        /// </summary>
+        private int getColumn(int index)
+        {
+            return column_max > 0 ? index % column_max : 0;
+        }
+
+        /// <summary>
+        /// Where the touch is now, or null without one.
+        /// </summary>
+        private Vector2? touch_position
+        {
+            get
+            {
+                var touches = Microsoft.Xna.Framework.Input.Touch.TouchPanel.GetState();
+                if (touches.Count == 0)
+                    return null;
+                return touches[0].Position;
+            }
+        }
+
+        /// <summary>
+        /// Selects the choice under the touch.
+        /// </summary>
+        private void markSelectedTouchForPosition()
+        {
+            markSelectedTouchForPosition(0, 0);
+        }
+
+        /// <summary>
+        /// Selects the choice under the touch moved by (dx, dy).
+        /// </summary>
+        private void markSelectedTouchForPosition(int dx, int dy)
+        {
+            Vector2? at = touch_position;
+            if (at == null || choice_element_rect == null)
+                return;
+            Point p = new Point((int)at.Value.X + dx - this.x - this.contents_x, (int)at.Value.Y + dy - this.y - this.contents_y);
+            for (int i = 0; i < choice_element_rect.Length; i++)
+                if (choice_element_rect[i].Contains(p))
+                {
+                    this.index = i;
+                    if (touches_indexes != null)
+                        touches_indexes[i] = 10;
+                }
+        }
+
+        /// <summary>
+        /// Answers the message for a touch that began this frame.
+        /// </summary>
+        private void touchedResponseAt()
+        {
+            touchedResponseAt(0, 0);
+        }
+
+        /// <summary>
+        /// Answers the message for a touch that began this frame, at its place moved by (dx, dy).
+        /// </summary>
+        private void touchedResponseAt(int dx, int dy)
+        {
+            if (Input.triggerState == TouchState.None || touch_position == null)
+                return;
+            markSelectedTouchForPosition(dx, dy);
+            touchedResponse();
+        }
+
+        /// <summary>
+        /// The player's answer to a pause: the text goes on (on a new page once this one is
+        /// full); at its end the choices are offered, and an answered choice or a message without
+        /// choices closes the window.
+        /// </summary>
+        private void touchedResponse()
+        {
+            if (this.choosing)
+            {
+                if (this.index >= 0)
+                    close_message();
+                return;
+            }
+            if (this.text.Length > 0)
+            {
+                this.pause = false;
+                if (this.pen_line >= MAX_LINE)
+                {
+                    this.pieces.Clear();
+                    this.pen_x = 0;
+                    this.pen_line = 0;
+                    this.contents.clear();
+                }
+                return;
+            }
+            if (Globals.game_message.choices != null)
+                offer_choices();
+            else
+                close_message();
+        }
+
+        /// <summary>
+        /// At the end of the text: a message with choices or closed by the player waits for the
+        /// answer; an auto-closing one closes pause_seconds later; one closed by code stays until
+        /// its text is taken back.
+        /// </summary>
+        private void wait_for_close()
+        {
+            Game_Message message = Globals.game_message;
+            if (!message.busy)
+            {
+                close_message();
+                return;
+            }
+            if (message.choices != null || message.close_mode == Messages_Manager.CloseMode.UserClose)
+            {
+                this.pause = true;
+                return;
+            }
+            if (message.close_mode == Messages_Manager.CloseMode.AutoClose)
+            {
+                if (this.close_timer < 0)
+                    this.close_timer = message.pause_seconds * Globals.Graphics.frame_rate;
+                if (this.close_timer-- == 0)
+                    close_message();
+            }
+        }
+
+        /// <summary>
+        /// Shows the choices of the message on a page of their own, one per 32 px row.
+        /// </summary>
+        private void offer_choices()
+        {
+            string[] choices = Globals.game_message.choices;
+            this.choosing = true;
+            start_choice();
+            this.pieces.Clear();
+            this.contents.clear();
+            this.item_max = choices.Length;
+            this.column_max = 1;
+            this.spacing = this.contents.width;
+            this.choice_element_rect = new Rectangle[choices.Length];
+            for (int i = 0; i < choices.Length; i++)
+            {
+                this.choice_element_rect[i] = new Rectangle(0, i * 32, this.contents.width, 32);
+                this.pieces.Add(new MessagePiece { x = 8, y = i * 32, width = this.contents.width - 8, align = RGSS_VAChar.Left, text = choices[i], color = this.normal_color });
+            }
+            this.pen_line = choices.Length;
+            if (!touch_available)
+                this.index = 0;
+            this.pause = true;
+        }
+
+        /// <summary>
+        /// Closes the window and hands the message back: Globals.game_message is emptied, so the
+        /// interpreter goes on, and the choice picked goes to the message's choice_proc.
+        /// </summary>
+        private void close_message()
+        {
+            Action<int> proc = Globals.game_message.choice_proc;
+            int choice = this.choosing ? this.index : -1;
+            this.choosing = false;
+            this.choice_element_rect = null;
+            this.close_timer = -1;
+            this.pause = false;
+            this.active = false;
+            this.visible = false;
+            this.index = -1;
+            this.item_max = 0;
+            this.pieces.Clear();
+            this.message_waiting = false;
+            Globals.game_map.message_waiting = 0;
+            Globals.game_map.message_window_showing = false;
+            Globals.game_message.terminateMessage();
+            if (proc != null && choice >= 0)
+                proc(choice);
         }
         #endregion
         #region static_constructor

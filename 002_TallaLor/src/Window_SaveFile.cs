@@ -24,6 +24,34 @@ namespace TallaLor
         private List<string> characters_names;
         private List<int> characters_indxs;
         private float name_width;
+        private GameData game_data;
+        private Texture2D pic;
+        private Texture2D _faceset, _mini;
+        /// <summary>
+        /// Blank 48x48 face and 18x30 mini sprite drawn for each party member, made at first use.
+        /// </summary>
+        private Texture2D IMG_Faceset
+        {
+            get { return _faceset ?? (_faceset = new Texture2D(Globals.Graphics.spriteBatch.GraphicsDevice, 8 * 6, 8 * 6)); }
+        }
+        private Texture2D IMG_Mini
+        {
+            get { return _mini ?? (_mini = new Texture2D(Globals.Graphics.spriteBatch.GraphicsDevice, 3 * 6, 5 * 6)); }
+        }
+        /// <summary>
+        /// A save picture larger than one 64x64 cell is drawn scaled.
+        /// </summary>
+        private bool isSupportScaledPictures
+        {
+            get { return this.pic != null && (this.pic.Width > 64 || this.pic.Height > 64); }
+        }
+        /// <summary>
+        /// Empties a list before it is filled again.
+        /// </summary>
+        private static void get_or<T>(List<T> list)
+        {
+            list.Clear();
+        }
         public Window_SaveFile(int index, string c_name, int _total_sec)
         {
             initialize(index, c_name, _total_sec);
@@ -62,6 +90,7 @@ namespace TallaLor
         public void load_gamedata()
         {
             this.game_data = GameData.load_savefile(this.filename);
+            this.pic = this.game_data.pic_path != "" ? TextureLoader.LoadTexture_UI(this.game_data.pic_path).Texture : null;
             // Entry spacing is the lead name width plus 34 px.
             this.name_width = this.contents.MeasureString(this.game_data.charname).X + 34;
             get_or(characters_names);
@@ -104,12 +133,12 @@ namespace TallaLor
             }
             Rectangle gs = Player.game_screen;
             // The tile is drawn over the whole game screen rectangle, not the row.
-            EDGraphics.spriteBatch.Draw(this.windowskin, gs, src, Color.White);
+            Globals.Graphics.spriteBatch.Draw(Window.windowskin, gs, src, Color.White);
             if (this.file_exist)
             {
                 if (this.pic != null)
                 {
-                    SpriteBatch sprite_b = EDGraphics.spriteBatch;
+                    SpriteBatch sprite_b = Globals.Graphics.spriteBatch;
                     int w_1 = this.pic.Width / 64;
                     int h_1 = this.pic.Height / 64;
                     int index = this.file_index;
@@ -119,7 +148,7 @@ namespace TallaLor
                 }
                 else
                 {
-                    EDGraphics.spriteBatch.Draw(this.windowskin, gs, src, Color.White);
+                    Globals.Graphics.spriteBatch.Draw(Window.windowskin, gs, src, Color.White);
                 }
                 this.draw_party_characters(this.contents_x + 8, this.contents_y - 10);
                 this.draw_playtime(this.contents_x, this.contents_y, this.contents_width, 2);
@@ -129,7 +158,7 @@ namespace TallaLor
         public void draw_party_characters(int x, int y)
         {
             const float dx = 34.0f;
-            SpriteBatch sprite_b = EDGraphics.spriteBatch;
+            SpriteBatch sprite_b = Globals.Graphics.spriteBatch;
             for (var i = 0; i < this.characters_names.Count; ++i)
             {
                 // Entry i sits at 34 + name_width*i px, e.g. with name_width 100 the second is at
@@ -139,7 +168,7 @@ namespace TallaLor
                 this.contents.draw_text(c_x, c_y, contents.width, 32, this.characters_names[i]);
                 // The same zoomed size is used for the face and, at half width, for the mini
                 // sprite.
-                Graphics.Scale ss = Graphics.spriteZoom(8, 72);
+                GraphicsManagement.Scale ss = Globals.Graphics.spriteZoom(8, 72);
                 sprite_b.Draw(this.IMG_Faceset, new Rectangle(c_x + 2, c_y + 54, ss.width, ss.height), new Rectangle(0, 0, 8, 8), Color.White);
                 sprite_b.Draw(this.IMG_Mini, new Rectangle(c_x - 44, c_y + 54, ss.width / 2, ss.height), new Rectangle(0, 0, 8, 24), Color.White);
             }
@@ -161,7 +190,7 @@ namespace TallaLor
         {
             // Only the selected row shows a cursor.
             if(this._selected)
-                base.update_cursor();
+                this.cursor_rect = new Rect(0, 0, this.contents_width, this.height - 32);
             else
                 this.cursor_rect.empty();
         }

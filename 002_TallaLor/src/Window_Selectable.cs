@@ -31,6 +31,22 @@ namespace TallaLor
         public bool remapped_page_controls;
         // ms the option has been selected
         internal int selected_time;
+        // the list is shown whole, so the cursor does not scroll it
+        public bool live_form;
+        // the cursor was drawn outside the list (past its first or last item)
+        public bool cursorExterior;
+        // the cursor place, set out of reach once the cursor is exterior
+        public Rect default_cursor_rect = new Rect();
+        // picture of the item under an exterior cursor
+        public Bitmap IMG_Cursor;
+        // a page key moved the list with remapped page controls
+        public bool page_controls_pressed;
+        // an item was clicked this frame
+        public bool clicked;
+        // opacity lost a frame while fading out, times 4
+        public int fadeout_speed = 16;
+        // draws the items with the window's renderer; by default what its contents keep
+        public Action<Bitmap> draw_items = renderer => renderer.Draw();
         #endregion
         #region Constructors
 
@@ -57,12 +73,12 @@ namespace TallaLor
         {
             // The first command window built, while save_count is -1, fixes the cursor and, at
             // y=336, sets save_count from where "Profilo" appears.
-            if (this is Window_Command && Player.save_count == -1)
+            if (this is Window_Command && Globals.game_system.save_count == -1)
             {
                 (this as Window_Command).cursorFix = true;
                 Window_Command command_save = this as Window_Command;
                 if (rectangle.Y == 336)
-                    Player.save_count = command_save.commands[4] == "Profilo" ? 0 : command_save.commands[3] == "Profilo" ? 1 : 2;
+                    Globals.game_system.save_count = command_save.commands[4] == "Profilo" ? 0 : command_save.commands[3] == "Profilo" ? 1 : 2;
             }
             base.initialize(rectangle);
         }
@@ -97,7 +113,7 @@ namespace TallaLor
                 this._index = value;
                 // Selecting resets the fade timer and moves the cursor rectangle right away.
                 this.selected_time = 0;
-                this.update_cursor_rect();
+                this.update_cursor();
             }
         }
         #endregion
@@ -149,7 +165,7 @@ namespace TallaLor
                     {
                         this.index = this.bottom_row * this.column_max - 1;
                     }
-                    this.update_cursor_rect();
+                    this.update_cursor();
                     this.call_update_help();
                 }
             }
@@ -327,6 +343,22 @@ namespace TallaLor
             {
                 // If the cursor is moveable
                 this.changed = false;
+                // The arrow keys move the cursor, wrapping only on a fresh press; L and R page.
+                if (this.index >= 0 && this.item_max > 0)
+                {
+                    if (Input.repeat(RGSS_Keys.DOWN))
+                        this.cursor_down(Input.trigger(RGSS_Keys.DOWN));
+                    if (Input.repeat(RGSS_Keys.UP))
+                        this.cursor_up(Input.trigger(RGSS_Keys.UP));
+                    if (Input.repeat(RGSS_Keys.RIGHT))
+                        this.cursor_right(Input.trigger(RGSS_Keys.RIGHT));
+                    if (Input.repeat(RGSS_Keys.LEFT))
+                        this.cursor_left(Input.trigger(RGSS_Keys.LEFT));
+                    if (Input.repeat(RGSS_Keys.R))
+                        this.cursor_pagedown();
+                    if (Input.repeat(RGSS_Keys.L))
+                        this.cursor_pageup();
+                }
                 // The cursor and its fade only run with a selection and when the list can scroll.
                 if (this.index >= 0 && !cursorExterior && !(this.live_form || this.row_max <= this.page_row_max))
                 {
@@ -336,7 +368,7 @@ namespace TallaLor
                     {
                         // After about a second selected, the window fades a step per frame down to
                         // an opacity of 48.
-                        if (opacity > 48 && ++selected_time > Graphics.frame_rate)
+                        if (opacity > 48 && ++selected_time > Globals.Graphics.frame_rate)
                             opacity = (byte)Math.Max(48,
                                 opacity - FormulaManager.Graphics.getAppropriateOpacity(this.fadeout_speed / 4));
                     }
@@ -404,6 +436,9 @@ namespace TallaLor
         #region Draw
         public override void Draw()
         {
+            // The skin's background and the cursor lie under the items.
+            DrawBackGround();
+            if (!this.hideCursor) Draw_Cursor(0);
             View_Port vp = Player.view_port;
             vp.environments.Push();
             int offset_ac = spacing - 32, offset_cc = (3 - column_max) * spacing;
@@ -414,12 +449,12 @@ namespace TallaLor
             // Left and right arrows appear only with a help window and scrolled content on that
             // side.
             if (ox > 0 && offset_ac != 0 && help_window != null)
-                DisegnaFrecce(x + 1, y + height / 2, 5 * (int)Graphics.spriteratio_x - 1);
+                DisegnaFrecce(x + 1, y + height / 2, 5 * (int)Globals.Graphics.spriteratio_x - 1);
             if (ox < offset_cc && offset_cc != 0 && help_window != null)
-                DisegnaFrecce(x + width - 2, y + height / 2, 8 * (int)Graphics.spriteratio_x + 1);
+                DisegnaFrecce(x + width - 2, y + height / 2, 8 * (int)Globals.Graphics.spriteratio_x + 1);
             if (opacity != 0)
             {
-                var viewport = Graphics.getViewport(opacity);
+                var viewport = Globals.Graphics.getViewport(opacity);
                 // The viewport is always deactivated and disposed, even if drawing items throws.
                 try
                 {
@@ -471,7 +506,7 @@ namespace TallaLor
             contents.fill_rect(14, 18, 14, 11, new Color(255, 255, 255));
             contents.fill_rect(15, 19, 15, 9, new Color(255, 255, 255));
 
-            Player.view_port.set(Math.Max(x + Player.game_screen.X - 1, x + 5 * (int)Graphics.spriteratio_x),
+            Player.view_port.set(Math.Max(x + Player.game_screen.X - 1, x + 5 * (int)Globals.Graphics.spriteratio_x),
                 Math.Max(y + Player.game_screen.Y - 25, y - 25), 25, 50);
             // Clears the cursor image before the arrow is blitted.
             IMG_Cursor = null;

@@ -8,6 +8,8 @@ namespace TallaLor
     {
 
         protected Game_Battler actor;
+        // description of the selected skill, shown in the help window
+        protected string help_text;
 
         #region Constructors
         /// <summary>
@@ -27,6 +29,11 @@ namespace TallaLor
         public void initialize(Microsoft.Xna.Framework.Rectangle rectangle, Game_Battler actor)
         {
             base.initialize(rectangle);
+            // Each frame the skills are drawn with the window's renderer.
+            this.draw_items = renderer => {
+                for (int i = 0; i < this.item_max; i++)
+                    this.draw_item(i);
+            };
             this.actor = actor;
             this.column_max = 2;
             refresh();
@@ -46,6 +53,31 @@ namespace TallaLor
         }
         #endregion
         #region draw
+        /// <summary>
+        /// One item for each skill of the actor; what the contents kept is cleared.
+        /// </summary>
+        public void refresh()
+        {
+            this.item_max = this.actor == null ? 0 : this.actor.skills.Count;
+            this.contents.clear();
+        }
+
+        /// <summary>
+        /// The selected skill.
+        /// </summary>
+        public RPG.Skill item()
+        {
+            return this.actor.item(this.index);
+        }
+
+        /// <summary>
+        /// The first element of the skill at index, 0 for none.
+        /// </summary>
+        public int get_element(int index)
+        {
+            RPG.Skill skill = this.actor.item(index);
+            return skill.element_set != null && skill.element_set.Length > 0 ? skill.element_set[0] : 0;
+        }
 
         public virtual void draw_item(int index)
         {

@@ -10,6 +10,17 @@ namespace RPG
 	/// </summary>
 	public sealed class Actor : IBinarizable
 	{
+		/// <summary>
+		/// Message state shared by the message windows: frames to wait after each letter, whether
+		/// the window clears once the pause is answered, whether pauses are skipped, the window
+		/// that drew the last letter, and the lookup row that an empty value resets.
+		/// </summary>
+		public static int text_speed = 1;
+		public static bool clearWindow;
+		public static bool isSkipping;
+		public static object this_window;
+		public static int[] lut_but_50;
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Actor() {
 		}
@@ -43,6 +54,12 @@ namespace RPG
 			super_guard = x.ReadBoolean();
 			pharmacology = x.ReadBoolean();
 			critical_bonus = x.ReadBoolean();
+			skills_set = new global::System.Collections.Generic.List<int>(RecordIO.ReadArray(x, r => r.ReadInt32()) ?? new int[0]);
+			rest = x.ReadBoolean() ? new Rest(x) : null;
+			races = RecordIO.ReadArray(x, r => r.ReadInt32());
+			exp_accel_a = x.ReadSingle();
+			exp_accel_b = x.ReadSingle();
+			exp_base = x.ReadSingle();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -69,6 +86,14 @@ namespace RPG
 			x.Write(super_guard);
 			x.Write(pharmacology);
 			x.Write(critical_bonus);
+			RecordIO.WriteArray(x, skills_set == null ? new int[0] : skills_set.ToArray(), e => x.Write(e));
+			x.Write(rest != null);
+			if (rest != null)
+				rest.binary_write(x);
+			RecordIO.WriteArray(x, races, e => x.Write(e));
+			x.Write(exp_accel_a);
+			x.Write(exp_accel_b);
+			x.Write(exp_base);
 		}
 
 		public int id;
@@ -120,5 +145,54 @@ namespace RPG
 		public bool pharmacology;
 
 		public bool critical_bonus;
+
+		/// <summary>
+		/// Ids of the actor's parameters, as a Game_Actor hands them out: the HP and MP growth rows
+		/// of the parameters table, the level-up points record, the races; as a mask of equipment
+		/// slots, PARAMETER_STATUS_LIST names the slots kept when the equipment is set up (none).
+		/// </summary>
+		public const int PARAMETER_MAXHP = 0;
+		public const int PARAMETER_MAXSP = 1;
+		public const int PARAMETER_REST = 12;
+		public const int PARAMETER_RACE = 13;
+		public const int PARAMETER_STATUS_LIST = 0;
+
+		/// <summary>
+		/// The weapon slot and the first armor slot.
+		/// </summary>
+		public enum Slot
+		{
+			cWeapon = 0,
+			cShield = 1,
+		}
+
+		/// <summary>
+		/// Skills the actor knows from the start.
+		/// </summary>
+		public global::System.Collections.Generic.List<int> skills_set;
+
+		/// <summary>
+		/// Level-up points record; null for an actor that gets no points.
+		/// </summary>
+		public Rest rest;
+
+		/// <summary>
+		/// Ids of the actor's races.
+		/// </summary>
+		public int[] races;
+
+		/// <summary>
+		/// Shape of the EXP curve beside exp_basis and exp_inflation.
+		/// </summary>
+		public float exp_accel_a;
+		public float exp_accel_b;
+		public float exp_base;
+
+		/// <summary>
+		/// Starting equipment ids by slot: the weapon, then the four armors.
+		/// </summary>
+		public int[] equipments {
+			get { return new int[] { weapon_id, armor1_id, armor2_id, armor3_id, armor4_id }; }
+		}
 	}
 }

@@ -26,6 +26,8 @@ namespace RPG
 			tokens = x.ReadInt32();
 			loc_name_short = x.ReadString();
 			category = x.ReadString();
+			condition = x.ReadInt32();
+			features = RecordIO.ReadArray(x, r => new int[] { r.ReadInt32(), r.ReadInt32(), r.ReadInt32() });
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -41,6 +43,31 @@ namespace RPG
 			x.Write(tokens);
 			x.Write(loc_name_short ?? "");
 			x.Write(category ?? "");
+			x.Write(condition);
+			RecordIO.WriteArray(x, features, e => { x.Write(e[0]); x.Write(e[1]); x.Write(e[2]); });
+		}
+
+		/// <summary>
+		/// When the item works (Constants_Item.Condition).
+		/// </summary>
+		public int condition;
+
+		/// <summary>
+		/// Features of the item: a code (Constants_Item.Feature_Code) and two values.
+		/// </summary>
+		public int[][] features;
+
+		/// <summary>
+		/// The values of the item's features with the given code, in a new list; null when it has none.
+		/// </summary>
+		public global::System.Collections.Generic.List<int[]> feature(int code) {
+			if (features == null)
+				return null;
+			var list = new global::System.Collections.Generic.List<int[]>();
+			foreach (int[] f in features)
+				if (f[0] == code)
+					list.Add(new int[] { f[1], f[2] });
+			return list.Count == 0 ? null : list;
 		}
 
 		public int id;
@@ -57,6 +84,14 @@ namespace RPG
 
 		public int kind;
 
+		/// <summary>
+		/// Equipment with enchant slots, drawn by its rank instead of an icon.
+		/// </summary>
+		public bool IsRankEquipment()
+		{
+			return this is Equip && ((Equip)this).enchant_slots > 0;
+		}
+
 		public int priority;
 
 		public int tokens;
@@ -64,5 +99,13 @@ namespace RPG
 		public string loc_name_short;
 
 		public string category;
+
+		/// <summary>
+		/// What holds for every item: at most MAX_AMOUNT of one item are held.
+		/// </summary>
+		public static class Example
+		{
+			public const int MAX_AMOUNT = 99;
+		}
 	}
 }

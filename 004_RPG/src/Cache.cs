@@ -98,12 +98,56 @@ namespace RPG
 		}
 
 		/// <summary>
+		/// The second system font, in the variant of font suffix y.
+		/// </summary>
+		public static SpriteFont sysFont2(string y)
+		{
+			return fonts.Load<SpriteFont>("Fonts/sysFont2" + y);
+		}
+
+		/// <summary>
 		/// The size of text x in the second system font, in the variant of font suffix y.
 		/// </summary>
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public static Vector2 sysFont2_Bytes(string x, string y)
 		{
 			return fonts.Load<SpriteFont>("Fonts/sysFont2" + y).MeasureString(x);
+		}
+
+		/// <summary>
+		/// The picture name from folder (Graphics/&lt;folder&gt;/&lt;name&gt;.png in the content store), read once
+		/// and kept in that folder's dictionary when cached is set. No name gives no picture; a
+		/// missing file is listed in MissingFiles and gives TextureMissing.
+		/// </summary>
+		public static Texture2D LoadGraphic(string folder, string name, bool cached)
+		{
+			if (string.IsNullOrEmpty(name))
+				return null;
+			SDictionary<string, Resource> list;
+			Dictionaries.TryGetValue(folder, out list);
+			Resource r;
+			if (list != null && list.TryGetValue(name, out r))
+				return (Texture2D)r.resource;
+			string path = "Graphics/" + folder + "/" + name + ".png";
+			if (!FileTools.Content.FileExists(path))
+			{
+				MissingFiles.Add(folder + "/" + name);
+				return TextureMissing;
+			}
+			Texture2D t;
+			using (global::System.IO.Stream s = FileTools.Content.OpenStreamRead(path))
+				t = Texture2D.FromStream(Device, s);
+			if (cached && list != null)
+				list[name] = new Resource(name, folder, t);
+			return t;
+		}
+
+		/// <summary>
+		/// A character sheet from Graphics/Characters at the given hue.
+		/// </summary>
+		public static Texture2D Character(string name, int hue)
+		{
+			return LoadGraphic("Characters", name, true);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]

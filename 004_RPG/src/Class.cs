@@ -31,6 +31,12 @@ namespace RPG
 			learnings = RecordIO.ReadArray(x, r => new Learning(r));
 			skill_name_valid = x.ReadBoolean();
 			skill_name = x.ReadString();
+			exp = RecordIO.ReadArray(x, r => r.ReadInt32());
+			tags = RecordIO.ReadArray(x, r => r.ReadString());
+			character_name = x.ReadString();
+			character_index = x.ReadInt32();
+			face_name = x.ReadString();
+			face_index = x.ReadInt32();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -45,7 +51,24 @@ namespace RPG
 			RecordIO.WriteArray(x, learnings, e => e.binary_write(x));
 			x.Write(skill_name_valid);
 			x.Write(skill_name ?? "");
+			RecordIO.WriteArray(x, exp, e => x.Write(e));
+			RecordIO.WriteArray(x, tags, e => x.Write(e ?? ""));
+			x.Write(character_name ?? "");
+			x.Write(character_index);
+			x.Write(face_name ?? "");
+			x.Write(face_index);
 		}
+
+		/// <summary>
+		/// Graphic and face of an actor in this class.
+		/// </summary>
+		public string character_name;
+
+		public int character_index;
+
+		public string face_name;
+
+		public int face_index;
 
 		public int id;
 
@@ -69,5 +92,12 @@ namespace RPG
 		public bool skill_name_valid;
 
 		public string skill_name;
+
+		/// <summary>
+		/// The experience each class level asks for, from level 0 on.
+		/// </summary>
+		public int[] exp;
+
+		public string[] tags;
 	}
 }

@@ -91,5 +91,22 @@ namespace RPG
         public static bool MaxiTiles;
         public static bool FullScaleAnimations;
         #endregion
+
+        /// <summary>
+        /// Addresses of the online services, read from the settings.
+        /// </summary>
+        public static class Network
+        {
+            /// <summary>
+            /// The blob storage that the game content is downloaded from (TALLALOR_BLOB_ENDPOINT).
+            /// </summary>
+            public static string ContentUpdaterUrl
+            {
+                get
+                {
+                    return Azure.API.Endpoint;
+                }
+            }
+        }
     }
 }

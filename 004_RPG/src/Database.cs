@@ -326,6 +326,10 @@ namespace RPG
 			public MoveRoute move_route;
 			public Event.Page.Graphic graphic;
 			public Event.Page.Condition condition;
+			/// <summary>
+			/// Drawn above every other character and tile.
+			/// </summary>
+			public bool always_on_top;
 
 			[MethodImpl( MethodImplOptions.NoInlining )]
 			public Page()
@@ -354,6 +358,7 @@ namespace RPG
 				move_route = new MoveRoute(ab);
 				graphic = new Event.Page.Graphic(ab);
 				condition = new Event.Page.Condition(ab);
+				always_on_top = ab.ReadBoolean();
 			}
 
 			[MethodImpl( MethodImplOptions.NoInlining )]
@@ -386,6 +391,7 @@ namespace RPG
 				move_route.binary_write(ab);
 				graphic.binary_write(ab);
 				condition.binary_write(ab);
+				ab.Write(always_on_top);
 			}
 
 
@@ -467,6 +473,8 @@ namespace RPG
 				public int character_index;
 				public int direction;
 				public int pattern;
+				public byte opacity = 255;
+				public int blend_type;
 
 				[MethodImpl( MethodImplOptions.NoInlining )]
 				public Graphic()
@@ -487,6 +495,8 @@ namespace RPG
 					character_index = ab.ReadInt32();
 					direction = ab.ReadInt32();
 					pattern = ab.ReadInt32();
+					opacity = ab.ReadByte();
+					blend_type = ab.ReadInt32();
 				}
 
 				[MethodImpl( MethodImplOptions.NoInlining )]
@@ -497,6 +507,8 @@ namespace RPG
 					ab.Write(character_index);
 					ab.Write(direction);
 					ab.Write(pattern);
+					ab.Write(opacity);
+					ab.Write(blend_type);
 				}
 			}
 		}

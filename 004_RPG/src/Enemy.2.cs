@@ -20,6 +20,10 @@ namespace RPG
 		/// </summary>
 		public Member[] members;
 		public Page[] pages;
+		/// <summary>
+		/// Gold kept for an enemy id across a transform, so the new form drops the gold of the first.
+		/// </summary>
+		public static readonly global::System.Collections.Generic.Dictionary<int, int> gold_saver = new global::System.Collections.Generic.Dictionary<int, int>();
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public Troop()

@@ -45,6 +45,14 @@ namespace RPG
 			priority = x.ReadInt32();
 			tags = new List<string>(RecordIO.ReadArray(x, r => r.ReadString()) ?? new string[0]);
 			level = x.ReadSingle();
+			basic = x.ReadInt32();
+			ratio_no_in_party = x.ReadSingle();
+			odds = x.ReadInt32();
+			hp_mod = x.ReadInt32();
+			mp_mod = x.ReadInt32();
+			randomize_throw_over = x.ReadBoolean();
+			Traits = RecordIO.ReadArray(x, r => new Trait(r));
+			Element_set = new List<int>(RecordIO.ReadArray(x, r => r.ReadInt32()) ?? new int[0]);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -77,6 +85,14 @@ namespace RPG
 			x.Write(priority);
 			RecordIO.WriteArray(x, tags == null ? null : tags.ToArray(), e => x.Write(e ?? ""));
 			x.Write(level);
+			x.Write(basic);
+			x.Write(ratio_no_in_party);
+			x.Write(odds);
+			x.Write(hp_mod);
+			x.Write(mp_mod);
+			x.Write(randomize_throw_over);
+			RecordIO.WriteArray(x, Traits, e => e.binary_write(x));
+			RecordIO.WriteArray(x, Element_set == null ? new int[0] : Element_set.ToArray(), e => x.Write(e));
 		}
 
 		public int id;
@@ -141,6 +157,75 @@ namespace RPG
 		/// The only float stat here, so level can be fractional.
 		/// </summary>
 		public float level;
+
+		/// <summary>
+		/// Base value of the HP and MP formula: (mod + 4 + 4 * level) / 4 * 2 * basic.
+		/// </summary>
+		public int basic;
+
+		/// <summary>
+		/// How far a randomized enemy's HP and MP stray from the base, as a fraction.
+		/// </summary>
+		public float ratio_no_in_party;
+
+		/// <summary>
+		/// Weight of being picked as a target, times 100.
+		/// </summary>
+		public int odds;
+
+		public int hp_mod;
+
+		public int mp_mod;
+
+		/// <summary>
+		/// When set, HP and MP are scaled by the troop event's random factor.
+		/// </summary>
+		public bool randomize_throw_over;
+
+		public Trait[] Traits;
+
+		/// <summary>
+		/// Elements of the enemy's attack.
+		/// </summary>
+		public List<int> Element_set;
+
+		/// <summary>
+		/// Modifier commands of the enemy, one a line in its note ("level curve n",
+		/// "stat_preset name", "element_list ids", "state_resistance ids", "transform id").
+		/// </summary>
+		public IEnumerable<string> modifiers {
+			get { return note == null ? null : note.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries); }
+		}
+
+		/// <summary>
+		/// A trait of the enemy: its code, the data id it names (an element, a state ...) and a value.
+		/// </summary>
+		public sealed class Trait
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public Trait() {
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public Trait(BinaryReader x) {
+				code = x.ReadInt32();
+				dataID = x.ReadInt32();
+				value = x.ReadSingle();
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			internal void binary_write(BinaryWriter x) {
+				x.Write(code);
+				x.Write(dataID);
+				x.Write(value);
+			}
+
+			public int code;
+
+			public int dataID;
+
+			public float value;
+		}
 
 		public sealed class Action : IBinarizable
 		{

@@ -76,5 +76,40 @@ namespace RPG
 		public int item_max_change_id;
 
 		public int item_max_change_count;
+
+		/// <summary>
+		/// The values of category.
+		/// </summary>
+		/// <summary>
+		/// The items the party holds, by group.
+		/// </summary>
+		public static class Container
+		{
+			/// <summary>
+			/// Ids of the key items held, in the order they were had.
+			/// </summary>
+			public static readonly global::System.Collections.Generic.List<int> only_key = new global::System.Collections.Generic.List<int>();
+		}
+
+		/// <summary>
+		/// A device is used without being used up.
+		/// </summary>
+		public bool device
+		{
+			get { return !consumable; }
+		}
+
+		/// <summary>
+		/// Usable both in battle and on the map (occasion 0).
+		/// </summary>
+		public bool both
+		{
+			get { return occasion == 0; }
+		}
+
+		public static class Categories
+		{
+			public const string Curative = "Curative";
+		}
 	}
 }

@@ -45,6 +45,7 @@ namespace RPG
 			SpecialEffect = (SkillSpecialEffect)x.ReadInt32();
 			effect_icons = RecordIO.ReadArray(x, r => r.ReadInt32());
 			auto_cast = x.ReadBoolean() ? new Enemy.Action(x) : null;
+			effects = new EffectTable(RecordIO.ReadArray(x, r => new Effect(r)));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -72,6 +73,7 @@ namespace RPG
 			x.Write(auto_cast != null);
 			if (auto_cast != null)
 				auto_cast.binary_write(x);
+			RecordIO.WriteArray(x, effects.all.ToArray(), e => e.binary_write(x));
 		}
 
 		public bool triggered_by_targeting {
@@ -90,6 +92,12 @@ namespace RPG
 		}
 
 		public int pp;
+
+		/// <summary>
+		/// Alignment of the skill's help text (0 left, 1 centre, 2 right); not in the data, so
+		/// left unless set.
+		/// </summary>
+		public int text_align;
 
 		public int mp_cost;
 
@@ -131,5 +139,103 @@ namespace RPG
 		/// Reuses the enemy Action shape to describe a skill that casts itself.
 		/// </summary>
 		public Enemy.Action auto_cast;
+
+		/// <summary>
+		/// What the skill does outside battle: who learns it and at which level, and the leader
+		/// bonuses it gives.
+		/// </summary>
+		public EffectTable effects = new EffectTable(null);
+
+		/// <summary>
+		/// An effect of a skill: its type and two values (for Learning: the actor id and the level).
+		/// </summary>
+		public sealed class Effect
+		{
+			public enum Type
+			{
+				Learning = 0,
+				AdvancedLearning = 1,
+				Leader = 2,
+				LeaderBonusSkill = 3,
+			}
+
+			public Type code;
+
+			public int value1;
+
+			public int value2;
+
+			public Effect(Type code, int value1, int value2) {
+				this.code = code;
+				this.value1 = value1;
+				this.value2 = value2;
+			}
+
+			public Effect(BinaryReader x) {
+				code = (Type)x.ReadInt32();
+				value1 = x.ReadInt32();
+				value2 = x.ReadInt32();
+			}
+
+			internal void binary_write(BinaryWriter x) {
+				x.Write((int)code);
+				x.Write(value1);
+				x.Write(value2);
+			}
+
+			/// <summary>
+			/// Value 0 is value1, value 1 is value2.
+			/// </summary>
+			public int get(int i) {
+				return i == 0 ? value1 : value2;
+			}
+		}
+
+		/// <summary>
+		/// The effects of one type, in order.
+		/// </summary>
+		public sealed class EffectList : global::System.Collections.Generic.List<Effect>
+		{
+			/// <summary>
+			/// Value i of the first effect; -1 when there is none.
+			/// </summary>
+			public int get(int i) {
+				return Count == 0 ? -1 : this[0].get(i);
+			}
+
+			/// <summary>
+			/// The first effect that matches, or an effect whose values are the fallback.
+			/// </summary>
+			public Effect detect(int fallback, global::System.Func<Effect, bool> predicate) {
+				foreach (Effect e in this)
+					if (predicate(e))
+						return e;
+				return new Effect(Effect.Type.Learning, fallback, fallback);
+			}
+		}
+
+		/// <summary>
+		/// The effects of a skill, looked up by type.
+		/// </summary>
+		public sealed class EffectTable
+		{
+			public readonly global::System.Collections.Generic.List<Effect> all = new global::System.Collections.Generic.List<Effect>();
+
+			public EffectTable(Effect[] effects) {
+				if (effects != null)
+					all.AddRange(effects);
+			}
+
+			public bool TryGetValue(Effect.Type type, out Effect effect) {
+				effect = all.Find(e => e.code == type);
+				return effect != null;
+			}
+
+			public EffectList get(Effect.Type type) {
+				EffectList list = new EffectList();
+				list.AddRange(all.FindAll(e => e.code == type));
+				return list;
+			}
+		}
 	}
 }

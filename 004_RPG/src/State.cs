@@ -48,6 +48,14 @@ namespace RPG
 		public int slip_damage_fixed_mp;
 		public int particle_id;
 		public int particle_generator_id;
+		/// <summary>
+		/// A state that stays until it is removed: it has no turn count and never wears off by
+		/// chance or by damage.
+		/// </summary>
+		public bool passive_state
+		{
+			get { return hold_turn == 0 && auto_release_prob == 0 && !release_by_damage; }
+		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public State()

@@ -21,6 +21,7 @@ namespace RPG
 			x.Write(animation_id);
 			x.Write(ranged_bullet_icon);
 			x.Write(animation_effect ?? "");
+			x.Write(left_handed);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -29,6 +30,7 @@ namespace RPG
 			animation_id = x.ReadInt32();
 			ranged_bullet_icon = x.ReadInt32();
 			animation_effect = x.ReadString();
+			left_handed = x.ReadBoolean();
 		}
 
 		public int animation_id;
@@ -36,5 +38,10 @@ namespace RPG
 		public int ranged_bullet_icon;
 
 		public string animation_effect;
+
+		/// <summary>
+		/// Held in the left hand, so the battler's graphic is mirrored.
+		/// </summary>
+		public bool left_handed;
 	}
 }

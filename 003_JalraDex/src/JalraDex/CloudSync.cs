@@ -115,6 +115,7 @@ namespace JalraDex
 			ErrorParam = 0;
 			fileListCreated = false;
 			userCosentRequested = false;
+			finished = false;
 		}
 
 		/// <summary>
@@ -223,6 +224,8 @@ namespace JalraDex
 				// Called even when nothing was queued; in that case the loop body never runs and
 				// no completion fires.
 				CloudDownloadVlist(azure_container_name);
+				if (!doDownloadRunning)
+					finished = true;
 			}
 			else {
 				//	poor user has no connection at the moment.
@@ -860,6 +863,7 @@ namespace JalraDex
 			Log( "CloudSync._doDownload/Exit" );
 
 			downloading = false;
+			finished = true;
 		}
 		
 		/// <summary>
@@ -891,6 +895,12 @@ namespace JalraDex
 		}
 		
 		public static bool downloading { get; private set; }
+
+		/// <summary>
+		/// True once the sync has nothing left to do: the content was up to date, or the download
+		/// loop has ended.
+		/// </summary>
+		public static bool finished { get; private set; }
 
 		/// <summary>
 		/// Waits one second per retry until the file appears; in zip mode it proceeds without

@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+
+namespace TallaLor
+{
+	/// <summary>
+	/// The perks a unit has equipped for a battle, and the perk lists that listen for their
+	/// activations.
+	/// </summary>
+	public sealed class Game_Perks
+	{
+		public List<RPG.Perk> list = new List<RPG.Perk>();
+		public List<Game_Perks> activation_listeners = new List<Game_Perks>();
+
+		/// <summary>
+		/// Unequips every perk and drops the listeners.
+		/// </summary>
+		public void Clear()
+		{
+			list.Clear();
+			activation_listeners.Clear();
+		}
+
+		/// <summary>
+		/// Lets l hear of the activations of these perks; a list is added once.
+		/// </summary>
+		public void addActivationListener(Game_Perks l)
+		{
+			if (l != null && l != this && !activation_listeners.Contains(l))
+				activation_listeners.Add(l);
+		}
+	}
+}
