@@ -11,16 +11,12 @@ namespace TallaLor
 		}
 
 		/// <summary>
-		/// The sound of a cancel.
+		/// The name may be given as a path ("Audio/SE/Cursor.wav"); the sound manager looks the
+		/// bare name up in Audio/SE.
 		/// </summary>
-		public static void onCancelEvent()
-		{
-			se_play("Cancel");
-		}
-
 		public static void se_play(string name, int volume, int pitch)
 		{
-			new RPG.AudioFile(name, volume, pitch).play();
+			new RPG.AudioFile(System.IO.Path.GetFileNameWithoutExtension(name), volume, pitch).play();
 		}
 	}
 }

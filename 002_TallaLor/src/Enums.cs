@@ -175,6 +175,7 @@ namespace TallaLor
 		D2_NewVictory,
 		Startup,
 		TITLE,
+		Victory_Online,
 	}
 
 	public enum Screen_Type

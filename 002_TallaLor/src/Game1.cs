@@ -47,6 +47,17 @@ namespace TallaLor {
 		/// </summary>
 		internal static int _temporary_component_bottom;
 
+		/// <summary>
+		/// The batch the rank animation of the online arena is drawn with.
+		/// </summary>
+		internal static MySpriteBatch _trm
+		{
+			get
+			{
+				return Globals.Graphics.spriteBatch;
+			}
+		}
+
 		public static bool ExitRequested = false;
 
 		static int resume_timer = 0;

@@ -7,5 +7,11 @@ namespace TallaLor
 	{
 		public const string CHAT_FAIL_POST = "The message could not be sent.";
 		public const string CHAT_WAIT_NEWMESSAGES = "Waiting for new messages...";
+		public const string VICTORY_ON_ARENA_ATTACK = "Victory in the arena against an opponent of rank ";
+		/// <summary>
+		/// _AS_ is replaced by the rank points before the battle, _AA_ by the points won.
+		/// </summary>
+		public const string VICTORY_ON_ARENA_RP_MESSAGE = "Rank points: _AS_ + _AA_";
+		public const string VICTORY_ON_LEADER = "Ladder position: ";
 	}
 }

@@ -453,6 +453,45 @@ namespace TallaLor
         /// Replaces the equipment indicated by the equip_type argument with the item indicated by item_id.
         /// </summary>
         /// <param name="equip_type">0: Weapon, 1: Shield, 2: Helmet, 3: Body Armor, 4: Accessory</param>
+        /// <summary>
+        /// What the equipment worn adds to each attribute slot (each piece's param_change at its
+        /// param_index).
+        /// </summary>
+        public int[] base_equip_change
+        {
+            get
+            {
+                int[] changes = new int[9];
+                for (int i = 0; i < stats.equipment.m_slots; i++)
+                {
+                    RPG.Equip equip = stats.equipment[i].item as RPG.Equip;
+                    if (equip != null && equip.param_index >= 0 && equip.param_index < changes.Length)
+                        changes[equip.param_index] += equip.param_change;
+                }
+                return changes;
+            }
+        }
+
+        /// <summary>
+        /// For each element, how many pieces of the equipment worn hold it.
+        /// </summary>
+        public int[] base_equip_res_change
+        {
+            get
+            {
+                int[] changes = new int[Database.system_data.GetData().elements.Length];
+                for (int i = 0; i < stats.equipment.m_slots; i++)
+                {
+                    RPG.Equip equip = stats.equipment[i].item as RPG.Equip;
+                    if (equip != null && equip.element_set != null)
+                        foreach (int e in equip.element_set)
+                            if (e >= 0 && e < changes.Length)
+                                changes[e]++;
+                }
+                return changes;
+            }
+        }
+
         public void change_equip_by_id(int equip_type, int item_id)
         {
             change_equip_by_id(equip_type, item_id, false);

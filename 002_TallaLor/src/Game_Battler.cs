@@ -723,6 +723,40 @@ namespace TallaLor {
 		}
 
 		/// <summary>
+		/// What each attribute slot stands over its base value now (plus, by slot).
+		/// </summary>
+		public int[] act_changes {
+			get {
+				int[] changes = new int[9];
+				for (int slot = 1; slot < changes.Length; slot++)
+					changes[slot] = plus(slot);
+				return changes;
+			}
+		}
+
+		/// <summary>
+		/// For each element, how many of the battler's states hold it.
+		/// </summary>
+		public int[] act_res_changes {
+			get {
+				int[] changes = new int[Database.system_data.GetData().elements.Length];
+				foreach (RPG.State st in states)
+					if (st.element_set != null)
+						foreach (int e in st.element_set)
+							if (e >= 0 && e < changes.Length)
+								changes[e]++;
+				return changes;
+			}
+		}
+
+		/// <summary>
+		/// The battler as an actor; null for the other battlers.
+		/// </summary>
+		public Game_Actor actor {
+			get { return this as Game_Actor; }
+		}
+
+		/// <summary>
 		/// The skill at place index of the battler's skill list (a skill window's item).
 		/// </summary>
 		public RPG.Skill item(int index) {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using MusicMaster;
 
 namespace TallaLor
 {
@@ -61,6 +60,9 @@ namespace TallaLor
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Procedure(string _name)
 		{
+			id_proc = ++last_id;
+			name = _name;
+			state = ProcedureState.Idle;
 		}
         #endregion
 
@@ -70,17 +72,57 @@ namespace TallaLor
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void add_steps(IEnumerable<ProcedureNode> _steps)
 		{
+			// each step follows the last one added
+			foreach (ProcedureNode step in _steps)
+			{
+				node_added(step);
+				if (last_node == null)
+					base_node = step;
+				else
+					last_node.add_child(step);
+				last_node = step;
+			}
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void set_current(string naam)
         {
+			// the next steps are added after the named one, as a branch of it
+			last_node = allNodes[naam];
         }
 
         // Run the stuff
         [MethodImpl(MethodImplOptions.NoInlining)]
 		public void run()
 		{
+			aborted = 0;
+			started = 0;
+			terminated = 0;
+			output_data = null;
+			success = false;
+			state = ProcedureState.Running;
+			if (input_data == null)
+				input_data = new ProcedureData();
+			if (base_node == null)
+			{
+				success = true;
+				end();
+				return;
+			}
+			base_node.execute(input_data);
+		}
+
+		// the data of the step that ended the chain, handed to the callback
+		ProcedureData output_data;
+
+		// no step left running: the procedure ends and tells its callback
+		private void end()
+		{
+			state = aborted > 0 ? ProcedureState.TerminatedAborted : ProcedureState.Terminated;
+			if (aborted > 0)
+				success = false;
+			if (callback != null)
+				callback(success, output_data ?? input_data);
 		}
 
         // dopo che un nodo chiama il procedure callback viene condotta un'analisi, se non sono rimasti step terminati alla fine
@@ -89,16 +131,29 @@ namespace TallaLor
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void one_aborted()
 		{
+			aborted++;
+			state = ProcedureState.Aborting;
+			if (started == terminated + aborted)
+				end();
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void one_started()
 		{
+			started++;
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void one_terminated(bool success, ProcedureData data)
 		{
+			terminated++;
+			if (output_data == null)
+			{
+				this.success = success;
+				output_data = data;
+			}
+			if (started == terminated + aborted)
+				end();
 		}
         #endregion
 
@@ -106,11 +161,16 @@ namespace TallaLor
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void node_added(ProcedureNode nodo)
 		{
+			nodo.master_proc = this;
+			allNodes[nodo.name] = nodo;
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void set_last_node_icons(int icon_on_start, int icon_on_fail, int icon_on_success)
 		{
+			last_node.icon_on_start = icon_on_start;
+			last_node.icon_on_fail = icon_on_fail;
+			last_node.icon_on_success = icon_on_success;
 		}
         #endregion
 
@@ -167,13 +227,13 @@ namespace TallaLor
             public int id_proc
 			{
                 [MethodImpl(MethodImplOptions.NoInlining)]
-                get;
+                get { return _master_proc == null ? 0 : _master_proc.id_proc; }
 			}
 
-            private Procedure master_proc
+            internal Procedure master_proc
 			{
                 [MethodImpl(MethodImplOptions.NoInlining)]
-                set { }
+                set { _master_proc = value; }
             }
             #endregion
 
@@ -182,6 +242,12 @@ namespace TallaLor
             [MethodImpl(MethodImplOptions.NoInlining)]
             public ProcedureNode(string _name, ProcedureMethod pm, Procedure procedura_di_partenza)
 			{
+				id_node = ++last_id;
+				name = _name;
+				procedureMethod = pm;
+				children = new List<ProcedureNode>();
+				if (procedura_di_partenza != null)
+					procedura_di_partenza.node_added(this);
 			}
             #endregion
 
@@ -191,24 +257,105 @@ namespace TallaLor
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal void add_child(ProcedureNode padre)
 			{
+				padre.parent = this;
+				children.Add(padre);
 			}
 			
 			// execute this node
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal void execute(ProcedureData b)
 			{
+				// a node queued for the game's update runs there with the data it was given
+				if (queued_data != null)
+				{
+					b = queued_data;
+					queued_data = null;
+					execute(b, false);
+					return;
+				}
+				if (nodeStart == NodeStart.OnUpdate)
+				{
+					queued_data = b;
+					lock (Globals.update_critical_procNodes)
+						Globals.update_critical_procNodes.Enqueue(this);
+					return;
+				}
+				if (nodeStart == NodeStart.OnResume)
+				{
+					// run when the game comes back to the foreground
+					on_resume_delegate = () => execute(b, false);
+					Globals.on_resume_procNodes.Enqueue(on_resume_delegate);
+					return;
+				}
+				execute(b, false);
 			}
+
+			// the data a queued node is run with
+			ProcedureData queued_data;
 			
 			// call explicitly
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal void execute(ProcedureData b, bool aborted)
 			{
+				_master_proc.one_started();
+				if (aborted || _master_proc.state == ProcedureState.Aborting)
+				{
+					_master_proc.one_aborted();
+					return;
+				}
+				if (b == null)
+					b = new ProcedureData();
+				input = b;
+				b.stepName = name;
+				b.stepId = id_node;
+				b.procName = _master_proc.name;
+				b.procId = _master_proc.id_proc;
+				if (procedureMethod == null)
+				{
+					on_method_completed(true, b);
+					return;
+				}
+				procedureMethod(b, on_method_completed);
 			}
+
+			// the data this node was run with
+			ProcedureData input;
 
 			// this is callallbackkato, let the node know it has finished its work
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private void on_method_completed(bool success, ProcedureData dati_passati)
 			{
+				if (dati_passati == null)
+					dati_passati = input;
+				// the condition decides whether the chain goes on; without one, only a success goes on
+				bool go_on = Condition != null ? Condition(success, dati_passati) : success;
+				if (!go_on || children.Count == 0)
+				{
+					_master_proc.one_terminated(success, dati_passati);
+					return;
+				}
+				// the children are counted as started before this one ends, so the procedure stays open
+				foreach (ProcedureNode child in children)
+					child.hold();
+				_master_proc.terminated++;
+				foreach (ProcedureNode child in children)
+					child.execute_held(dati_passati);
+			}
+
+			bool held;
+
+			private void hold()
+			{
+				held = true;
+				_master_proc.one_started();
+			}
+
+			private void execute_held(ProcedureData b)
+			{
+				// already counted as started by hold
+				_master_proc.started--;
+				held = false;
+				execute(b);
 			}
             #endregion
 

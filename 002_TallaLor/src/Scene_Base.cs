@@ -515,6 +515,48 @@ namespace TallaLor
         }
         #endregion
 
+        #region music and screens
+        /// <summary>
+        /// Set once the scene's music has begun to fade out for the scene's end.
+        /// </summary>
+        public bool finishJingles;
+
+        /// <summary>
+        /// Fades the music and the background sounds out.
+        /// </summary>
+        protected void fadeOutBgs()
+        {
+            finishJingles = true;
+            global::RPG.AudioFile.Sound.bgm_fade(1000);
+            global::RPG.AudioFile.Sound.stop_BGS(true);
+        }
+
+        /// <summary>
+        /// Forgets the scene to go to, so that a new one can be set.
+        /// </summary>
+        protected void Reset_nextScene()
+        {
+            scene_to_go = null;
+        }
+
+        /// <summary>
+        /// The screen the scene is shown on now: screen_type, or the one changed to.
+        /// </summary>
+        public Screen_Type current_screen
+        {
+            get
+            {
+                return changed_screen ?? screen_type;
+            }
+        }
+        Screen_Type? changed_screen;
+
+        protected void changeScreen(Screen_Type screen)
+        {
+            changed_screen = screen;
+        }
+        #endregion
+
         #region threads
         /// <summary>
         /// Worker threads started for this scene, e.g. server requests; forgotten when it ends.

@@ -151,7 +151,6 @@ namespace TallaLor
 			{
 				SocialUtilities.classifica = rows;
 				log_window.setup(rows.ToArray());
-				log_window.refresh();
 			});
 		}
 		

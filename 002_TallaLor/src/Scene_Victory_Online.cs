@@ -2,8 +2,8 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using RPGData;
-using Common_IOS;
+using RPG;
+using Common;
 
 namespace TallaLor
 {
@@ -40,6 +40,22 @@ namespace TallaLor
 			{
 				return Screen_Type.SCREEN_UP;
 			}
+		}
+
+		public sealed override Scene_Type scene_type
+		{
+			get
+			{
+				return Scene_Type.Victory_Online;
+			}
+		}
+
+		/// <summary>
+		/// The server has answered the ranked result: the victory can be shown.
+		/// </summary>
+		private void vittoriaOnline()
+		{
+			is_ready_for_online_victory = true;
 		}
 
 		public Scene_Victory_Online()
@@ -151,11 +167,11 @@ namespace TallaLor
 				}
 			}
 
-			backGroundColor = new Color(0, 0, 0, 225);
+			backColor = new Color(0, 0, 0, 225);
 			// A negative value from draw_on_screen_arena makes the background lighter, with alpha
 			// 200 instead of 225.
 			if (WLH < 0)
-				backGroundColor = new Color(0, 0, 0, 200);
+				backColor = new Color(0, 0, 0, 200);
 
 			base.post_draw();
 		}
@@ -220,7 +236,7 @@ namespace TallaLor
 			BattleEngine.BattleContainer.Victory_result_destroy ();
 			Globals.reset_resize();
 			Globals.displayNetworkIndicator();
-			_scene_to_go = Globals.previous_scene;
+			scene_to_go = Globals.previous_scene;
 		}
 
 		protected sealed override void returnScene()

@@ -517,7 +517,7 @@ namespace TallaLor
         internal void draw_text_blt(List<MessageItem> list, int x, int y, int width, int height, string text, Color color, int align) {
             if (string.IsNullOrEmpty(text))
                 return;
-            Vector2 size = Globals.Fonts[0].MeasureString(text);
+            Vector2 size = this.contents.MeasureString(text);
             float left = align == RGSS_VAChar.Center ? (width - size.X) / 2 : align == RGSS_VAChar.Right ? width - size.X : 0;
             list.Add(new TextToDraw { text = text, color = color, pos = new Vector2(this.x + this.contents_x + x + left, this.y + this.contents_y + y + (height - size.Y) / 2), zOrder = this.layer_text });
         }
