@@ -111,6 +111,11 @@ namespace Foundation
 			Synchronize();
 		}
 
+		public void SetInt(int value, string defaultName)
+		{
+			SetString(value.ToString(System.Globalization.CultureInfo.InvariantCulture), defaultName);
+		}
+
 		public string StringForKey(string defaultName)
 		{
 			string value;

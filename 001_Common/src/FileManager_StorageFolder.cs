@@ -38,7 +38,7 @@ public sealed partial class FileManager_StorageFolder : FileManager
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static string documents()
 	{
-		return Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+		return Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.Create);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

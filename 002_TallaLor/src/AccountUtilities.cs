@@ -1,12 +1,9 @@
 using RPG;
 using RPG.UI;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Png;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input.Touch;
-using RPGMath;
 
-using Project1;
 using System.Security.Cryptography;
 using RPGData;
 using System.Runtime.CompilerServices;

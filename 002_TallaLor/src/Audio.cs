@@ -5,6 +5,14 @@ namespace TallaLor
 	/// </summary>
 	internal static class Audio
 	{
+		/// <summary>
+		/// The cancel sound, played when something is cancelled.
+		/// </summary>
+		public static void onCancelEvent()
+		{
+			se_play("Cancel");
+		}
+
 		public static void se_play(string name)
 		{
 			se_play(name, 100, 100);

@@ -27,5 +27,20 @@ namespace TallaLor
 		/// Height of one row of the ladder.
 		/// </summary>
 		public static int SocialWindowGridItemHeight = 40;
+
+		/// <summary>
+		/// The smart windows: their height, the height of a text row, the pictures of their
+		/// arrows and faces, and the colours of the equipment kinds and of an equipment change.
+		/// </summary>
+		public static int DefaultWindowHeight = 96;
+		public static int SmartWindowTextHeight = 24;
+		public static string ExtendedArrow = "Graphics/System/ExtendedArrow";
+		public static string boy_portrait_faces_dir = "Graphics/Faces";
+		public static Microsoft.Xna.Framework.Color EquipChangeColor = Microsoft.Xna.Framework.Color.LightGoldenrodYellow;
+		public static Microsoft.Xna.Framework.Color weapon_color = Microsoft.Xna.Framework.Color.IndianRed;
+		public static Microsoft.Xna.Framework.Color shield_color = Microsoft.Xna.Framework.Color.SteelBlue;
+		public static Microsoft.Xna.Framework.Color head_color = Microsoft.Xna.Framework.Color.Goldenrod;
+		public static Microsoft.Xna.Framework.Color chest_color = Microsoft.Xna.Framework.Color.SeaGreen;
+		public static Microsoft.Xna.Framework.Color accessory_color = Microsoft.Xna.Framework.Color.MediumPurple;
 	}
 }

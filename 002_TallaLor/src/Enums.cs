@@ -61,6 +61,21 @@ namespace TallaLor
 		public int ranking_points;
 
 		/// <summary>
+		/// Of a ranked battle sent to the server: the file it is kept in, the battle's spin-up id,
+		/// the damage dealt, the actor that represented the player and the opponent's name.
+		/// </summary>
+		public string save_filename;
+		public string hashSpinUpId;
+		public int damageDealt;
+		public int representative;
+		public string opponent;
+
+		public BattleResult Clone()
+		{
+			return (BattleResult)MemberwiseClone();
+		}
+
+		/// <summary>
 		/// The opponent of a ranked battle.
 		/// </summary>
 		public sealed class Opponent

@@ -36,12 +36,12 @@ namespace TallaLor
 		}
 
 		/// <summary>
-		/// The summary of save slot of the player playing, or null when the slot holds no save.
+		/// The summary of the save in a slot of the file screen, or null when it holds none.
 		/// The texts of a summary are kept as written, whatever the language asked for.
 		/// </summary>
 		public static GameData get_data(int slot, string format)
 		{
-			string filename = Paths.SAVES + "/" + HBTemp.selected_player_id + "-" + slot + ".sav";
+			string filename = System.IO.Path.Combine(Storage_RPG.storage_name(slot), SaveData.filename);
 			if (!System.IO.File.Exists(filename))
 				return null;
 			return load_savefile(filename);

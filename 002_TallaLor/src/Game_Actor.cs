@@ -473,6 +473,30 @@ namespace TallaLor
         }
 
         /// <summary>
+        /// What the piece in an equipment slot, or all the equipment worn, adds to attack (the
+        /// ATK attribute slot, 2), magic (INT, 4) and defence (DEF, 3).
+        /// </summary>
+        internal int attackattribute(RPG.EquipType slot) { return equip_attribute(slot, 2); }
+        internal int attackattribute() { return base_equip_change[2]; }
+        internal int magicattribute(RPG.EquipType slot) { return equip_attribute(slot, 4); }
+        internal int magicattribute() { return base_equip_change[4]; }
+        internal int defenceattribute() { return base_equip_change[3]; }
+
+        private int equip_attribute(RPG.EquipType slot, int attribute)
+        {
+            RPG.Equip equip = stats.equipment[(int)slot].item as RPG.Equip;
+            return equip != null && equip.param_index == attribute ? equip.param_change : 0;
+        }
+
+        /// <summary>
+        /// The width of the icon drawn before the actor's texts.
+        /// </summary>
+        internal int IconWidth
+        {
+            get { return 24; }
+        }
+
+        /// <summary>
         /// For each element, how many pieces of the equipment worn hold it.
         /// </summary>
         public int[] base_equip_res_change

@@ -925,7 +925,7 @@ namespace TallaLor
             // whenever time is a multiple of 60.
             if (Globals.Graphics.frame_count % 60 * 30 == 0) update_followers();
             foreach (int i in actors)
-                Globals.game_actors[i].Update();
+                Globals.game_actors[i].update();
             // A pending scene change is cleared each update.
             party_scene_change scene = (party_scene_change)Flags.Get("party_scene_change");
             if (scene != party_scene_change.NONE)
@@ -1275,7 +1275,7 @@ namespace TallaLor
             for (int i = 0; i < party.actors.Count; i++)
             {
                 actor(i).restoreForOnlineBattle();
-                if (actor(i).death_state != Game_Actor.Survivability.DEAD)
+                if (!actor(i).dead)
                 {
                     actor(i).hp = stored_hp_for_online_battle[i];
                     actor(i).mp = stored_mp_for_online_battle[i];

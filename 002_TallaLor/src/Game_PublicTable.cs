@@ -1,5 +1,6 @@
 /// <summary>
-/// Public leaderboard row. The constructor ignores data, so every field keeps its default.
+/// Public leaderboard row, parsed from the server's ';'-separated row: name, party level, ladder
+/// position, win/loss ratio, class preview (comma list), rank.
 /// </summary>
 internal sealed class Game_PublicTable
 {
@@ -12,5 +13,12 @@ internal sealed class Game_PublicTable
 
     public Game_PublicTable(string data)
     {
+        string[] fields = data.Split(';');
+        display_name = fields[0];
+        party_level = System.Convert.ToInt32(fields[1]);
+        ladder = System.Convert.ToInt32(fields[2]);
+        win_loss_ratio = System.Convert.ToSingle(fields[3], System.Globalization.CultureInfo.InvariantCulture);
+        class_preview = System.Array.ConvertAll(fields[4].Split(','), System.Convert.ToInt32);
+        rank = System.Convert.ToInt32(fields[5]);
     }
 }

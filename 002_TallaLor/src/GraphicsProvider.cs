@@ -59,6 +59,25 @@ namespace TallaLor
 		}
 
 		/// <summary>
+		/// Text in a colour with its reference point at position.
+		/// </summary>
+		public static void DrawText(string text, Vector2 position, ReferencePoint reference, Color color)
+		{
+			draw_xly_color(text ?? "", position, reference, Vector2.Zero, color);
+		}
+
+		/// <summary>
+		/// The menu font's small text: the text last given to it and its size in pixels.
+		/// </summary>
+		public sealed class PoorFont
+		{
+			public string PoorText = "";
+			public int SizePoorText = 16;
+		}
+
+		public static readonly PoorFont DefaultFont = new PoorFont();
+
+		/// <summary>
 		/// The point of a text of that size that the reference names.
 		/// </summary>
 		static Vector2 reference_origin(ReferencePoint reference, Vector2 measure)

@@ -719,7 +719,7 @@ namespace TallaLor
 			HBTemp.flags_reinstated = true;
 			FromScene scene = FromScene.NotSet;
 			Cold_Reboot crbt = null;
-			Scene_Base scn = null;
+			Scene_Map scn = null;
 			if (Flags.bgm_skip_play == 0 && Flags.small_gui == null)
 			{
 				scene = HBTemp.game_resumed_from;
@@ -1087,55 +1087,6 @@ namespace TallaLor
 
 			Globals.game_player.jump_waver = 0.001;
 			Globals.game_player.jump_target = new Vector2(sx, sy);
-		}
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void fix_secrets_variables_to_selfswitches_d2()
-        {
-			for (int i = 1; i <= 30; i++)
-			{
-				var elements = new List<Game_Event>(Globals.game_map.events.Values);
-				foreach (Game_Event ev in elements)
-				{
-					if (ev.conditions.list[0].cont == 12 && ev.conditions.list[0].variable_id == i)
-                    {
-						if (ev.page() != null)
-						{
-							ev.page().condition.param[0, 0] = 0;
-							ev.page().condition.self_sw_cond = Cond_Type.SelfSwitch;
-
-							if (ev.list() == null)
-							{
-								ev.conditions.list[0].param[0, 0] = 0;
-
-								int cnt = Globals.game_map.events.Count;
-								var cex = ev.page().list;
-
-								Globals.game_map.events.Remove(i);
-								cex.Insert(0, new Event_Command(111)
-								{ method = new int[] { 0, ev.conditions.list[0].sw == SelfSwitch.s_D2 ? 1 : 16, 0, 0, i, 0 } });
-
-								cex.Insert(1, new Event_Command(602)
-								{ method = new int[] { 0, ev.conditions.list[0].sw == SelfSwitch.s_D2 ? 1 : 16, 1, 0, 0, 0 } });
-
-								cex.Add(new Event_Command(0)
-								{ method = new int[] { 0, 0, 0, 0, 0, 0 } });
-
-								Globals.game_map.events.Add(i, new Game_Event(cnt + 1, ev.size, ev.character_name, ev.character_hue, ev.position, ev.drawing_fixation, ev.moveroute)
-								{
-									moveroute = ev.moveroute,
-									list = cex,
-									condition = ev.page().condition,
-									enabled_condition = ev.enabled_condition,
-									graphic = ev.page().graphic,
-									trigger = ev.page().trigger,
-									interpret = ev.interpret
-								});
-							}
-						}
-					}
-				}
-			}
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]

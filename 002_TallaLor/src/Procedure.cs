@@ -147,11 +147,9 @@ namespace TallaLor
         public void one_terminated(bool success, ProcedureData data)
 		{
 			terminated++;
-			if (output_data == null)
-			{
-				this.success = success;
-				output_data = data;
-			}
+			// the step that ends the chain hands its result on
+			this.success = success;
+			output_data = data;
 			if (started == terminated + aborted)
 				end();
 		}
@@ -282,9 +280,13 @@ namespace TallaLor
 				}
 				if (nodeStart == NodeStart.OnResume)
 				{
-					// run when the game comes back to the foreground
-					on_resume_delegate = () => execute(b, false);
-					Globals.on_resume_procNodes.Enqueue(on_resume_delegate);
+					// run once, when the game comes back to the foreground
+					on_resume_delegate = () =>
+					{
+						ApplicationUtilities.Resumed -= on_resume_delegate;
+						execute(b, false);
+					};
+					ApplicationUtilities.Resumed += on_resume_delegate;
 					return;
 				}
 				execute(b, false);
@@ -297,7 +299,11 @@ namespace TallaLor
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal void execute(ProcedureData b, bool aborted)
 			{
-				_master_proc.one_started();
+				// a held child was counted as started by hold
+				if (held)
+					held = false;
+				else
+					_master_proc.one_started();
 				if (aborted || _master_proc.state == ProcedureState.Aborting)
 				{
 					_master_proc.one_aborted();
@@ -352,9 +358,6 @@ namespace TallaLor
 
 			private void execute_held(ProcedureData b)
 			{
-				// already counted as started by hold
-				_master_proc.started--;
-				held = false;
 				execute(b);
 			}
             #endregion

@@ -16,6 +16,30 @@ namespace TallaLor
         }
 
         /// <summary>
+        /// The data of a server reply: its text.
+        /// </summary>
+        public ProcedureData(string text)
+        {
+            this.text = text;
+        }
+
+        /// <summary>
+        /// The text of a server reply, or the text typed in a question box.
+        /// </summary>
+        internal string text;
+
+        /// <summary>
+        /// Further texts of a reply (a guest's name and password).
+        /// </summary>
+        internal string temp_data;
+        internal string data3;
+
+        /// <summary>
+        /// The index of the choice picked in a question box: 0 for OK or Yes, 1 for No.
+        /// </summary>
+        internal int how_answered;
+
+        /// <summary>
         /// The results of a step, numbered from 1; getObject() is the first one, null when absent.
         /// </summary>
         internal object getObject()

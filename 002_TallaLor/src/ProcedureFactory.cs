@@ -11,7 +11,7 @@ namespace TallaLor
 	/// A procedure step receives data and must call the callback with success and its output.
 	/// </summary>
 	public delegate void ProcedureMethod(ProcedureData data, ProcedureNodeCallback callback);
-	public delegate void ProcedureNodeCallback(bool success, ProcedureData data);
+	public delegate void ProcedureNodeCallback(bool success, ProcedureData data = null);
 	public delegate void ProcedureCallback(bool success, ProcedureData data);
 	/// <summary>
 	/// Decides from a step's result whether to go on.
@@ -43,8 +43,8 @@ namespace TallaLor.Factories
 			// The ordering by property is lost by the keying below; reverse negates the key, so
 			// for values 3 and 5 it ranks 5 first.
 			foreach (var each in Globals.game_map.events.Values
-															.having(x => filter(x))
-															.orderly(x => reverse ? -property(x) : property(x)))
+															.Where(x => filter(x))
+															.OrderBy(x => reverse ? -property(x) : property(x)))
 			{
 				// Events sharing an id overwrite each other, so the last one ordered wins.
 				buff[each.id] = each;

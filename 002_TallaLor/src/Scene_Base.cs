@@ -557,6 +557,23 @@ namespace TallaLor
         }
         #endregion
 
+        #region online procedures
+        /// <summary>
+        /// Set when the player asks to cancel the battle procedure running for this scene.
+        /// </summary>
+        public bool battle_procedure_cancel_requested;
+
+        /// <summary>
+        /// Set once the scene's procedure has gone through to its end.
+        /// </summary>
+        public bool full_process_has_terminated;
+
+        /// <summary>
+        /// Scenes that may break into this scene's initialization, e.g. with a new-mail popup.
+        /// </summary>
+        public List<Scene_Base> scenes_which_can_interrupt_initialization = new List<Scene_Base>();
+        #endregion
+
         #region threads
         /// <summary>
         /// Worker threads started for this scene, e.g. server requests; forgotten when it ends.

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using Microsoft.Xna.Framework.Graphics;
-using Configuration = TallaLor.Region_Config.Configuration;
+using Configuration = TallaLor.Configuration;
 using Directory = System.IO.Directory;
 using Path = System.IO.Path;
 using System.Linq;
@@ -15,7 +15,7 @@ namespace TallaLor
 		{
 			set
 			{
-				PreferencesProvider.SetInt("RANK", value);
+				Foundation.NSUserDefaults.StandardUserDefaults.SetInt(value, "RANK");
 			}
 		}
 
@@ -57,7 +57,7 @@ namespace TallaLor
 					{
 						new QuestionBoxProcedureNode("This doesn't look like an adventurer name to me", new Action<string>((string lol) =>
 						{
-							(data.instance.selected_window as LadderUI.Window_InputText).clear();
+							QuestionBoxProcedureNode.selected_window.clear();
 							return;
 						})).execute();
 						return;
@@ -88,7 +88,7 @@ namespace TallaLor
 					{
 						new QuestionBoxProcedureNode("This doesn't look like an adventurer name to me", new Action<string>((string lol) =>
 						{
-							(data.instance.selected_window as LadderUI.Window_InputText).clear();
+							QuestionBoxProcedureNode.selected_window.clear();
 							return;
 						})).execute();
 						return;
@@ -113,7 +113,7 @@ namespace TallaLor
 						case "1":
 							new QuestionBoxProcedureNode("Invalid data for a resource" + Environment.NewLine + "please try again", new Action<string>((string lol) =>
 							{
-								(data.instance.selected_window as LadderUI.Window_InputText).clear();
+								QuestionBoxProcedureNode.selected_window.clear();
 								return;
 							})).execute();
 							break;
@@ -121,7 +121,7 @@ namespace TallaLor
 						case "2":
 							new QuestionBoxProcedureNode("Invalid response from the server," + Environment.NewLine + "please try again", new Action<string>((string lol) =>
 							{
-								(data.instance.selected_window as LadderUI.Window_InputText).clear();
+								QuestionBoxProcedureNode.selected_window.clear();
 								return;
 							})).execute();
 							break;
@@ -129,7 +129,7 @@ namespace TallaLor
 						case "3":
 							new QuestionBoxProcedureNode("Internal server error"  + Environment.NewLine + "please try again", new Action<string>((string lol) =>
 							{
-								(data.instance.selected_window as LadderUI.Window_InputText).clear();
+								QuestionBoxProcedureNode.selected_window.clear();
 								return;
 							})).execute();
 							break;
@@ -137,7 +137,7 @@ namespace TallaLor
 						case "4":
 							new QuestionBoxProcedureNode("Connection issues fount,"  + Environment.NewLine + "please try again", new Action<string>((string lol) =>
 							{
-								(data.instance.selected_window as LadderUI.Window_InputText).clear();
+								QuestionBoxProcedureNode.selected_window.clear();
 								return;
 							})).execute();
 							break;
@@ -159,7 +159,7 @@ namespace TallaLor
 					{
 						new QuestionBoxProcedureNode("This doesn't look like an adventurer name to me",new Action<string>((string lol) =>
 						{
-							(data.instance.selected_window as LadderUI.Window_InputText).clear();
+							QuestionBoxProcedureNode.selected_window.clear();
 							return;
 						})).execute();
 						return;
@@ -169,7 +169,7 @@ namespace TallaLor
 					{
 						new QuestionBoxProcedureNode("Don't add yourself!", new Action<string>((string lol) =>
 						{
-							(data.instance.selected_window as LadderUI.Window_InputText).clear();
+							QuestionBoxProcedureNode.selected_window.clear();
 							return;
 						})).execute();
 						return;
@@ -214,6 +214,7 @@ namespace TallaLor
 			{
 				if (status != 0)
 				{
+					d(false, b);
 					return;
 				}
 				// The response is one feedback per line, split on Environment.NewLine; empty
@@ -243,6 +244,7 @@ namespace TallaLor
 						});
 					}
 				}
+				d(true, b);
 			}).execute();
 		}
 
@@ -252,6 +254,7 @@ namespace TallaLor
 			{
 				if (status != 0)
 				{
+					d(false, b);
 					return;
 				}
 				string[] lines = result.Split(new string[]
@@ -272,8 +275,8 @@ namespace TallaLor
 					{
 						","
 					}, StringSplitOptions.None);
-					// Every entry is stored as IncomingRequest, whatever its real state.
-					FriendConnection item = new FriendConnection(array[0], FriendConnection.ConnectionType.IncomingRequest, Convert.ToInt32(array[1]));
+					// Each line is name, rank and the connection type.
+					FriendConnection item = new FriendConnection(array[0], (FriendConnection.ConnectionType)Convert.ToInt32(array[2]), Convert.ToInt32(array[1]));
 					// Only the first line for a given name is kept; later duplicates are dropped.
 					if (!senderRequestList.Contains(array[0]))
 					{
@@ -281,6 +284,7 @@ namespace TallaLor
 						senderRequestList.Add(array[0]);
 					}
 				});
+				d(true, b);
 			}).execute();
 		}
 
@@ -343,9 +347,8 @@ namespace TallaLor
 				{
 					return;
 				}
-				// Looks for the user's own name followed by ",1" and a bare '\n' in the raw
-				// response.
-				if (result.Contains(UserAccountInfo.UserName + "," + "1" + "\n"))
+				// Looks for the line of a request from nameToInteract to the user: name, rank, type 0.
+				if (Array.Exists(result.Split('\n'), line => line.StartsWith(SocialUtilities.nameToInteract + ",") && line.EndsWith("," + (int)FriendConnection.ConnectionType.IncomingRequest)))
 				{
 					ServerHelper.method(new Router_UserAction(8, 0, 0, 0, UserAccountInfo.UserName, SocialUtilities.nameToInteract),delegate(string result1, string actionName1, int status1)
                     {
@@ -391,7 +394,7 @@ namespace TallaLor
 				}
 				// Same check as accettaRichiesta: only with a matching pending-request line is the
 				// request declined through action 7.
-				if (result.Contains(UserAccountInfo.UserName + "," + "1" + "\n"))
+				if (Array.Exists(result.Split('\n'), line => line.StartsWith(SocialUtilities.nameToInteract + ",") && line.EndsWith("," + (int)FriendConnection.ConnectionType.IncomingRequest)))
 				{
 					ServerHelper.method(new Router_UserAction(7, 0, 0, 0, UserAccountInfo.UserName, SocialUtilities.nameToInteract), delegate(string result1, string actionName1, int status1)
 				    {
@@ -427,7 +430,7 @@ namespace TallaLor
 			}).execute();
 		}
 		
-		internal static void send_battle_result(BattleResult result, Game_BattleRecording recording)
+		internal static void send_battle_result(BattleResult result, Game_Gameplay_Recording recording)
 		{
 			long hashCode = 0;
 			// GetHashCode gives an int, widened to long; it names the local save file and is sent
@@ -445,8 +448,8 @@ namespace TallaLor
 			FileManager.register_online_battle_result(result2);
 			FileManager.save_user_data();
 				
-			BattleResult battleResultClone;
-			string battleFilenameClone;
+			SocialUtilities.battleResultClone = result2;
+			SocialUtilities.battleFilenameClone = fileName;
 			
 			FileLogger.Log("Spinup Id" + result.hashSpinUpId);
 			var iAsyncResult =
@@ -532,6 +535,8 @@ namespace TallaLor
 
 		private static void send_battle_result_TryAgain(BattleResult b, string d)
 		{
+			// the result is sent again, kept in its file again
+			send_battle_result(b, null);
 		}
 
 		private static void onBattleResultResponseReceived(string roba)
@@ -768,9 +773,9 @@ namespace TallaLor
 			// costume, [8] difficulty, [9] milliseconds, [13] equipment, [24] actor offset, [25]
 			// map id.
 			opponentName = s.Split(new char[] { ';' })[4];
-			((BattleMapScene)Globals.scene).FirstPlayerRepresentative = s.Split(new char[] { ';' })[5].ToInt32();
-			((BattleMapScene)Globals.scene).FirstPlayerSpinupID = s.Split(new char[] { ';' })[6];
-			((BattleMapScene)Globals.scene).FirstPlayerCostumeID = s.Split(new char[] { ';' })[7].ToInt32();
+			NetRival.FirstPlayerRepresentative = s.Split(new char[] { ';' })[5].ToInt32();
+			NetRival.FirstPlayerSpinupID = s.Split(new char[] { ';' })[6];
+			NetRival.FirstPlayerCostumeID = s.Split(new char[] { ';' })[7].ToInt32();
 			GeneralUtilities.DifficultyMultiplier = s.Split(new char[] { ';' })[8].Replace(";", ",").ToDouble();
 			GeneralUtilities.MilliSeconds = s.Split(new char[] { ';' })[9].ToInt32();
 			int num2 = s.Split(new char[] { ';' })[0].ToInt32();
@@ -866,9 +871,9 @@ namespace TallaLor
 			}
 			string s = response.text;
 			opponentName = s.Split(new char[] { ';' })[4];
-			((BattleMapScene)Globals.scene).FirstPlayerRepresentative = s.Split(new char[] { ';' })[5].ToInt32();
-			((BattleMapScene)Globals.scene).FirstPlayerSpinupID = s.Split(new char[] { ';' })[6];
-			((BattleMapScene)Globals.scene).FirstPlayerCostumeID = s.Split(new char[] { ';' })[7].ToInt32();
+			NetRival.FirstPlayerRepresentative = s.Split(new char[] { ';' })[5].ToInt32();
+			NetRival.FirstPlayerSpinupID = s.Split(new char[] { ';' })[6];
+			NetRival.FirstPlayerCostumeID = s.Split(new char[] { ';' })[7].ToInt32();
 			GeneralUtilities.DifficultyMultiplier = s.Split(new char[] { ';' })[8].Replace(";", ",").ToDouble();
 			GeneralUtilities.MilliSeconds = s.Split(new char[] { ';' })[9].ToInt32();
 			int num2 = s.Split(new char[] { ';' })[0].ToInt32();
@@ -926,7 +931,7 @@ namespace TallaLor
 					// guests get "none" encrypted, and their password comes from data3.
 					text = CryptoService.instance.encrypt(userName);
 					string s = text;
-					int character_index = dhero.character_index;
+					int character_index = Globals.game_party.members[0].character_index;
 					
 					UserAccountInfo.UserLogged = true;
 					UserAccountInfo.UserName = userName;
@@ -938,7 +943,7 @@ namespace TallaLor
 				else
 				{
 					string userName = response.temp_data;
-					int character_index = dhero.character_index;
+					int character_index = Globals.game_party.members[0].character_index;
 					
 					UserAccountInfo.UserLogged = true;
 					UserAccountInfo.UserName = userName;
@@ -950,10 +955,10 @@ namespace TallaLor
 				// The checksum is regenerated after the account fields change and saved under the
 				// key "PADDING".
 				CryptoService.instance.generateChecksum();
-				PreferencesProvider.SetString("PADDING", CryptoService.instance.checksum);
+				Foundation.NSUserDefaults.StandardUserDefaults.SetString(CryptoService.instance.checksum, "PADDING");
 				SocialUtilities.clearAccountNetData();
 				SocialUtilities.downloadRankData(); //scarica i dati di rank dell'utente
-				FlurryManager.logEvent("User","Registered-"+UserAccountInfo.UserType);
+				Flurry.Analytics.iOS.Flurry.LogEvent("User", new Dictionary<string, string> { { "User", "Registered-"+UserAccountInfo.UserType } });
 				return;
 			}
 			else

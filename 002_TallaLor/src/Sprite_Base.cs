@@ -272,8 +272,9 @@ namespace TallaLor
         {
             this.flash_color = color;
             this.flash_duration = value;
-            // Allocates a texture the size of the client area on every call, and the previous
-            // flash texture is not disposed.
+            // Allocates a texture the size of the client area on every call; the previous one is
+            // freed.
+            if (this.flashTex != null) this.flashTex.Dispose();
             this.flashTex = new Texture2D(Globals.Graphics.spriteBatch.GraphicsDevice, Globals.Graphics.width, Globals.Graphics.height);
             flash_color.A = 255;
             Color[] data = new Color[Globals.Graphics.width * Globals.Graphics.height];
@@ -294,12 +295,11 @@ namespace TallaLor
         {
             if (this.flash_duration > 0)
             {
-                // Alpha is multiplied by roughly the remaining duration and then cast to byte. For
-                // example, A 255 with 10 frames left gives 255 * 9.9, which the cast wraps rather
-                // than clamps.
+                // Alpha loses a share of 1/duration each frame. For example, A 255 with 10 frames
+                // left gives 255 * 0.9.
                 var d = 1.0f / flash_duration;
 
-                flash_color.A = (byte)(flash_color.A * (flash_duration - d));
+                flash_color.A = (byte)(flash_color.A * (1 - d));
                 Color[] data = new Color[flashTex.Width * flashTex.Height];
                 for (int i = 0; i < data.Length; i++)
                 {
@@ -312,13 +312,18 @@ namespace TallaLor
         }
 
         /// <summary>
-        /// The animation's cell sprites, over the sprite itself.
+        /// The animation's cell sprites, over the sprite itself, then the screen flash while it
+        /// lasts.
         /// </summary>
         public override void Draw(int b)
         {
             foreach (Sprite animation_sprite in animation_sprites)
             {
                 animation_sprite.Draw(animation_sprite.z);
+            }
+            if (flash_duration > 0 && flashTex != null)
+            {
+                Globals.Graphics.spriteBatch.Draw(flashTex, Vector2.Zero, Color.White);
             }
         }
 

@@ -245,17 +245,63 @@ namespace TallaLor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void start_animation(AnimatiOne an, List<Sprite_BattleCharacter> _targets, int repeat)
 		{
+			this._targets = _targets;
+			running_animation = an;
+			animation_repeat = repeat;
+			animation_home = new Vector3(x, y, z);
+			animation_time = 0;
+			running_events = new List<AnimationEvent>();
+			PrepareEvent(an.events, 0);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void start_animation(AnimatiOne an, List<Sprite_BattleCharacter> _targets)
 		{
+			start_animation(an, _targets, 1);
 		}
 
+		/// <summary>
+		/// Copies the sequence's events, idle, their times moved by TimeOffset seconds.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void PrepareEvent(List<AnimationEvent> events, int TimeOffset)
 		{
+			foreach (AnimationEvent evt in events)
+			{
+				AnimationEvent copy = new AnimationEvent();
+				copy.keyname = evt.keyname;
+				copy.name = evt.name;
+				copy.startTime = evt.startTime + TimeOffset;
+				copy.endTime = evt.endTime + TimeOffset;
+				copy.type = evt.type;
+				copy.state = EventState.Idle;
+				copy.startPosRelativeTo = evt.startPosRelativeTo;
+				copy.endPosRelativeTo = evt.endPosRelativeTo;
+				copy.startRot = evt.startRot;
+				copy.endRot = evt.endRot;
+				copy.animationIndex = evt.animationIndex;
+				copy.damageMultiplier = evt.damageMultiplier;
+				copy.targetIndex = evt.targetIndex;
+				copy.zoom = evt.zoom;
+				running_events.Add(copy);
+			}
 		}
+
+		/// <summary>
+		/// The battle sequence being played, its events, the seconds since it began, the times it
+		/// is still to play and where the sprite stood when it began.
+		/// </summary>
+		private AnimatiOne running_animation;
+		private List<AnimationEvent> running_events;
+		private float animation_time;
+		private int animation_repeat;
+		private Vector3 animation_home;
+		/// <summary>
+		/// The move under way: from, to, and the event that drives it.
+		/// </summary>
+		private Vector3 move_from;
+		private Vector3 move_to;
+		private AnimationEvent move_event;
 
 		/// <summary>
 		/// Static, so it can read and change only the events list and its arguments, never this
@@ -282,18 +328,68 @@ namespace TallaLor
 		private void PrepareExplosionWave(List<AnimationEvent> events, int TimeOffset)
 		{
 		}
+		/// <summary>
+		/// A 60th of a second of the sequence: events start at their start time and end at their end
+		/// time, a move goes on between the two; when every event is over the sequence ends.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void follow_events()
 		{
+			animation_time += 1f / 60;
+			bool running = false;
+			foreach (AnimationEvent evt in running_events)
+			{
+				if (evt.state == EventState.Idle && animation_time >= evt.startTime)
+				{
+					evt.state = EventState.Running;
+					start_animation_event(evt);
+				}
+				if (evt.state == EventState.Running)
+				{
+					if (evt == move_event)
+					{
+						float length = evt.endTime - evt.startTime;
+						float t = length <= 0 ? 1 : MathHelper.Clamp((animation_time - evt.startTime) / length, 0, 1);
+						position = Vector3.Lerp(move_from, move_to, t);
+					}
+					if (animation_time >= evt.endTime)
+					{
+						evt.state = EventState.Terminated;
+						end_animation_event(evt);
+					}
+				}
+				if (evt.state != EventState.Terminated)
+					running = true;
+			}
+			if (!running)
+				end_animation();
 		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void end_animation_event(AnimationEvent evt)
 		{
+			if (evt == move_event)
+			{
+				position = move_to;
+				move_event = null;
+			}
+			if (evt.type == EventType.StartEvade)
+			{
+				foreach (Sprite_BattleCharacter target in _targets)
+					target.x -= target.battler is Game_Actor ? -16 : 16;
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void start_animation_event(AnimationEvent evt)
 		{
+			switch (evt.type)
+			{
+				case EventType.Move: ProcessMove(evt); break;
+				case EventType.Return: ProcessReturn(evt); break;
+				case EventType.DealDamage: ProcessDealDamage(); break;
+				case EventType.StartEvade: ProcessStartEvade(); break;
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -312,13 +408,30 @@ namespace TallaLor
 		}
 
 
+		/// <summary>
+		/// The targets step back 16 pixels until the event ends.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ProcessStartEvade()
 		{
+			foreach (Sprite_BattleCharacter target in _targets)
+				target.x += target.battler is Game_Actor ? -16 : 16;
 		}
+
+		/// <summary>
+		/// The hit lands: the action's effects on each target, then the further effects.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ProcessDealDamage()
 		{
+			foreach (Sprite_BattleCharacter target in _targets)
+			{
+				if (action1EffectsProc != null)
+					action1EffectsProc(target.battler);
+				if (action2EffectsProc != null)
+					foreach (dealDamageDelegate effect in action2EffectsProc)
+						effect(target.battler);
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -336,14 +449,27 @@ namespace TallaLor
 		{
 		}
 
+		/// <summary>
+		/// Goes back to where the sequence began, by the event's end.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ProcessReturn(AnimationEvent frame)
 		{
+			move_from = position;
+			move_to = animation_home;
+			move_event = frame;
 		}
 
+		/// <summary>
+		/// Goes to the place the event names (its end reference), by the event's end.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ProcessMove(AnimationEvent frame)
 		{
+			move_from = position;
+			move_to = position;
+			ChangeRef(ref move_to, frame.endPosRelativeTo, frame);
+			move_event = frame;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -363,14 +489,57 @@ namespace TallaLor
 		/// This overload picks its reference through a RelativeTo value instead of a target list.
 		/// Like the first, it writes into the caller's vector.
 		/// </summary>
+		/// <summary>
+		/// Hero: where the sequence began; Target: in front of the event's target (48 pixels
+		/// towards this side); TargetParty: in front of the middle of the targets; others leave
+		/// the vector as it is.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ChangeRef(ref Vector3 vector, RelativeTo reltt, AnimationEvent frame)
 		{
+			int facing = battler is Game_Actor ? 1 : -1;
+			switch (reltt)
+			{
+				case RelativeTo.Hero:
+					vector = animation_home;
+					break;
+				case RelativeTo.Target:
+					if (_targets.Count > 0)
+					{
+						Sprite_BattleCharacter target = _targets[Math.Min(Math.Max(frame.targetIndex, 0), _targets.Count - 1)];
+						vector = new Vector3(target.x + 48 * facing, target.y, z);
+					}
+					break;
+				case RelativeTo.TargetParty:
+					if (_targets.Count > 0)
+					{
+						Vector3 sum = Vector3.Zero;
+						foreach (Sprite_BattleCharacter target in _targets)
+							sum += new Vector3(target.x, target.y, 0);
+						vector = new Vector3(sum.X / _targets.Count + 48 * facing, sum.Y / _targets.Count, z);
+					}
+					break;
+			}
 		}
 
+		/// <summary>
+		/// The sequence is over: again while repeats are left, else the sprite stands where it
+		/// began.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void end_animation()
 		{
+			if (--animation_repeat > 0)
+			{
+				animation_time = 0;
+				running_events.Clear();
+				PrepareEvent(running_animation.events, 0);
+				return;
+			}
+			running_events = null;
+			running_animation = null;
+			move_event = null;
+			position = animation_home;
 		}
 		#endregion Public Methods
 
@@ -388,7 +557,7 @@ namespace TallaLor
 		public sealed override bool isAnimation
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get { return base.isAnimation; }
+			get { return base.isAnimation || running_events != null; }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -430,6 +599,10 @@ namespace TallaLor
 			foreach (Sprite_Base summon in SummonedCharacters.Values)
 			{
 				summon.update();
+			}
+			if (running_events != null)
+			{
+				follow_events();
 			}
 		}
 

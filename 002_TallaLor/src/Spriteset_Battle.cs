@@ -92,7 +92,7 @@ namespace TallaLor
             int tempSum = 0;
             int beginPos = 0;
             // With fewer than 3 enemies, beginPos goes negative. For example, 1 enemy gives -2, so
-            // idxArray[i + beginPos] would index below zero.
+            // it takes slot i - beginPos = 2, the middle one.
             if (enemies.Count < 3)
                 beginPos = enemies.Count - 3;
 
@@ -135,7 +135,7 @@ namespace TallaLor
             for (int i = 0; i < enemies.Count; i++)
             {
                 // With 5 slots, at most 5 enemies fit here, and GetRange supplies at most 4.
-                int yPosI = idxArray[i + beginPos];
+                int yPosI = idxArray[i - beginPos];
 
                 if (yPosI < 0)
                 {
@@ -503,8 +503,8 @@ namespace TallaLor
         private void update_pointer(List<Game_Battler> battlers)
         {
             // A positive current_choice overrides the active actor. The index is 1-based, hence
-            // the decrement below. A choice of 0 with no active actor gives -1 and would throw.
-            int this_idx = active_character != null ? active_character.idx : 0;
+            // the decrement below; the active actor (or the first) counts from 1 as well.
+            int this_idx = active_character != null ? active_character.idx + 1 : 1;
             if (Game_Temp.current_choice > 0)
             {
                 this_idx = Game_Temp.current_choice;

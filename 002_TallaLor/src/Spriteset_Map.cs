@@ -138,6 +138,7 @@ namespace TallaLor
         {
             if (tilemap != null)
             {
+                tilemap.Dispose();
                 tilemap = null;
             }
         }
@@ -195,6 +196,9 @@ namespace TallaLor
         {
             oX = Globals.game_map.display_x;
             oY = Globals.game_map.display_y;
+            // No tilemap is built behind a battle background.
+            if (tilemap != null)
+                tilemap.Update();
         }
 
         public void update_parallax()

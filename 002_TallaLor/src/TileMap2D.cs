@@ -128,7 +128,7 @@ namespace TallaLor
 				if (waterfall)
 					drawVariantX(SheetA(0), ref r, ref r2, shape, bx, true, layer, by + anim);
 				else
-					drawVariantX(SheetA(0), ref r, ref r2, shape, kind < 2 ? bx + anim * 2 : bx, false, layer, by);
+					drawVariantX(SheetA(0), ref r, ref r2, shape, kind < 2 || kind >= 4 ? bx + anim * 2 : bx, false, layer, by);
 			}
 			else if (kind < 48)
 			{

@@ -8,5 +8,14 @@ namespace TallaLor
 		public static bool UserLogged;
 		public static string UserName;
 		public static bool IsGuest;
+		/// <summary>
+		/// "R" for a registered account, "G" for a guest; the encrypted character and password; the
+		/// role-play class; the currency won online.
+		/// </summary>
+		public static string UserType;
+		public static string UserCharacter;
+		public static int UserRoleplayClass;
+		public static string UserEncryptedPassword;
+		public static int SoftCurrency;
 	}
 }

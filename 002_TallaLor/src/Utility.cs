@@ -24,6 +24,14 @@ namespace TallaLor
 			return text == other_text && number == other_number;
 		}
 
+		/// <summary>
+		/// Index of the first item that matches, -1 when none does.
+		/// </summary>
+		internal static int index_of<T>(List<T> items, Predicate<T> match)
+		{
+			return items.FindIndex(match);
+		}
+
 		internal static void for_each<T>(IEnumerable<T> items, Action<T> action)
 		{
 			foreach (T item in items)

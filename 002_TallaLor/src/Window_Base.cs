@@ -95,6 +95,10 @@ namespace TallaLor
         /// Width left for contents inside the 16 pixel padding on each side.
         /// </summary>
         public int contents_width => this.width - 32;
+        /// <summary>
+        /// Width of the text in the contents' font.
+        /// </summary>
+        public int text_width(string text) => (int)this.contents.MeasureString(text ?? "").X;
         #region update & draw
         public override void Update() {
                 base.Update();               // Window::Update();
@@ -673,7 +677,11 @@ namespace TallaLor
                 draw_segno_spunta(new Vector2(x/16, y/16), Color.White);
         }
 
+        /// <summary>
+        /// The result icon, icon number index, at (x, y).
+        /// </summary>
         internal void draw_battleResultIcon(int x, int y, int index, bool win) {
+            this.draw_icon(index, x, y, !win);
         }
         #endregion
 

@@ -57,6 +57,8 @@ namespace TallaLor {
 			drawBattlerInfo();
 				this.draw_battleResultIcon(0, 32, 0, false);
 			drawSkillInfo();
+			// The skill text that set_text keeps.
+			this.DrawText();
 		}
 
 		private void drawBattlerInfo() {

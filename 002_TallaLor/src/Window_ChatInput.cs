@@ -67,6 +67,15 @@ namespace TallaLor
 			}
 		}
 
+		/// <summary>
+		/// Empties the typed text.
+		/// </summary>
+		public void clear()
+		{
+			text = "";
+			dirty = true;
+		}
+
 		void stop_listening()
 		{
 			if (listening)

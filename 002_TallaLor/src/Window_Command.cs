@@ -157,6 +157,8 @@ namespace TallaLor {
             this.item_max = list.Length;
             this.top_row = start / numberOfCols;
             this.padding = padding;
+            // No item is suggested, as after setup.
+            this.suggested_item = -1;
             this.index = index;
         }
 
@@ -275,7 +277,14 @@ namespace TallaLor {
 			}
 		}
 
+		/// <summary>
+		/// The arrow at x suggestedPos of the suggested item's row, when an item is suggested.
+		/// </summary>
 		private void draw_suggestion_arrow(int suggestedPos) {
+			if (this.suggested_item < 0)
+				return;
+			Rectangle rect = this.item_rect_for_text(this.suggested_item);
+			this.contents.blt(suggestedPos, rect.Y, this.arrow, this.arrow.Bounds, this.layer_icons, Globals.tone_neutral);
 		}
         #endregion dray & requests forwarding from ex_stage: seek
         public override void Dispose() {

@@ -140,11 +140,15 @@ namespace TallaLor
 
 		public sealed override void Update()
 		{
+			// The cursor moves over the rows.
+			base.Update();
 		}
 
 		public sealed override void Draw()
 		{
-			
+			// The window with its rows, then the column headers over them.
+			base.Draw();
+			draw_headers();
 		}
 
 

@@ -31,7 +31,18 @@ namespace TallaLor
 
 		public sealed override void Draw()
 		{
-			
+			// The row's position, name and points, and under them the player's party level and
+			// wins to losses.
+			this.contents.clear();
+			if (_item_classifica != null)
+			{
+				this.contents.draw_text(0, 0, 48, WLH, _item_classifica.posizione.ToString(), RGSS_VAChar.Right);
+				this.contents.draw_text(56, 0, this.contents.width - 136, WLH, _item_classifica.display_name);
+				this.contents.draw_text(this.contents.width - 80, 0, 80, WLH, _item_classifica.punti.ToString(), RGSS_VAChar.Right);
+			}
+			if (user_public_table != null)
+				this.contents.draw_text(0, WLH, this.contents.width, WLH, "Lv " + user_public_table.party_level + "   W/L " + user_public_table.win_loss_ratio.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
+			base.Draw();
 		}
 	}
 }

@@ -893,7 +893,7 @@ namespace TallaLor
         /// </summary>
         private new Texture2D windowskin;
         /// <summary>
-        /// The number input window, also under the name the level-up display uses.
+        /// The number input window, also under the name dispose_number_input_window uses.
         /// </summary>
         internal NumberSpriteWindow numberSpriteWindow;
         internal NumberSpriteWindow _numberInput
@@ -946,6 +946,11 @@ namespace TallaLor
         private readonly List<MessagePiece> pieces = new List<MessagePiece>();
         private int pen_x;
         private int pen_line;
+        /// <summary>
+        /// How many lines of Globals.game_message the window took up; lines added after them
+        /// are left for the next message.
+        /// </summary>
+        private int taken_lines;
 
         private sealed class MessagePiece
         {
@@ -981,6 +986,7 @@ namespace TallaLor
         private void start_game_message()
         {
             Game_Message message = Globals.game_message;
+            this.taken_lines = message.texts.Count;
             this.background = message.background;
             this.position = message.position;
             this.lastWait = message.pause_seconds;
@@ -1008,18 +1014,6 @@ namespace TallaLor
         private string getText()
         {
             return replace_text(string.Join("\n", Globals.game_message.texts));
-        }
-
-        /// <summary>
-        /// Shows more text at once: after what the open message still has to show, or as a new
-        /// message when none is open.
-        /// </summary>
-        internal void add_instant_text(string more)
-        {
-            if (this.visible)
-                this.text += more;
-            else
-                Globals.game_message.texts.Add(more);
         }
 
         /// <summary>
@@ -1255,8 +1249,9 @@ namespace TallaLor
         }
 
         /// <summary>
-        /// Closes the window and hands the message back: Globals.game_message is emptied, so the
-        /// interpreter goes on, and the choice picked goes to the message's choice_proc.
+        /// Closes the window and hands the message back: Globals.game_message is emptied (but
+        /// for lines added since it was taken up), so the interpreter goes on, and the choice
+        /// picked goes to the message's choice_proc.
         /// </summary>
         private void close_message()
         {
@@ -1268,13 +1263,17 @@ namespace TallaLor
             this.pause = false;
             this.active = false;
             this.visible = false;
-            this.index = -1;
+            // Set without the cursor sound of the index setter, as nothing is selected any more.
+            this._index = -1;
             this.item_max = 0;
             this.pieces.Clear();
             this.message_waiting = false;
             Globals.game_map.message_waiting = 0;
             Globals.game_map.message_window_showing = false;
+            List<string> texts = Globals.game_message.texts;
+            List<string> later = texts.GetRange(Math.Min(taken_lines, texts.Count), Math.Max(0, texts.Count - taken_lines));
             Globals.game_message.terminateMessage();
+            Globals.game_message.texts.AddRange(later);
             if (proc != null && choice >= 0)
                 proc(choice);
         }

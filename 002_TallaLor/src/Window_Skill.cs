@@ -58,7 +58,7 @@ namespace TallaLor
         /// </summary>
         public void refresh()
         {
-            this.item_max = this.actor == null ? 0 : this.actor.skills.Count;
+            this.item_max = this.actor.skills.Count;
             this.contents.clear();
         }
 

@@ -9,6 +9,123 @@ namespace TallaLor
 	{
 		public float content_layer { get; }
 
+		/// <summary>
+		/// What the smart windows share: the header text and the switch picture.
+		/// </summary>
+		internal sealed class CommonData
+		{
+			public string poortext = "";
+			public Toggle texture_toggle = new Toggle();
+		}
+
+		private CommonData common_data = new CommonData();
+
+		/// <summary>
+		/// The menus' fading: no menu is drawn darker than PREFERRED_FADE_VALUE.
+		/// </summary>
+		private static class config
+		{
+			public const int PREFERRED_FADE_VALUE = 96;
+		}
+
+		/// <summary>
+		/// The frame and the text places of the window; vertical_simple lays the stat line out
+		/// beside the text instead of under it.
+		/// </summary>
+		private int screen_tile;
+		private int border_size = 16;
+		private int windowskin_margin = 4;
+		private int left_text_margin = 8;
+		private int width_margin = 12;
+		private int y_margin = 8;
+		private int default_font_size = 16;
+		private bool vertical_simple;
+
+		/// <summary>
+		/// Icons of the frames of the equipment kinds.
+		/// </summary>
+		private const int icon_frame_weapon = 18, icon_frame_shield = 19, icon_frame_head_pinkie = 20, icon_frame_chest = 21, icon_frame_accessory = 22;
+
+		/// <summary>
+		/// The window's top on the screen, where its lines start.
+		/// </summary>
+		private int global_wnd_y0
+		{
+			get { return this.y; }
+		}
+
+		/// <summary>
+		/// Places the window and keeps the screen tile it is for.
+		/// </summary>
+		public void initialize(Rectangle r, int pscreen_tile)
+		{
+			this.screen_tile = pscreen_tile;
+			this.initialize(r);
+		}
+
+		/// <summary>
+		/// The skin's background over the window less the outer margins (left, top, right,
+		/// bottom), tinted; inner gives the margins of its border inside that.
+		/// </summary>
+		private void draw_wnd(Vector4 outer, Vector4 inner, Color tint)
+		{
+			Rectangle box = new Rectangle(this.x + (int)outer.X, this.y + (int)outer.Y, this.width - (int)(outer.X + outer.Z), this.height - (int)(outer.Y + outer.W));
+			Globals.Graphics.spriteBatch.Draw(Window.windowskin, box, new Rectangle(0, 0, 64, 64), tint, 0, Vector2.Zero, SpriteEffects.None, this.layer_gradient);
+			Rectangle border = new Rectangle(box.X + (int)inner.X, box.Y + (int)inner.Y, box.Width - (int)(inner.X + inner.Z), box.Height - (int)(inner.Y + inner.W));
+			Globals.Graphics.spriteBatch.Draw(Window.windowskin, border, new Rectangle(64, 0, 32, 32), tint, 0, Vector2.Zero, SpriteEffects.None, this.layer_border);
+		}
+
+		/// <summary>
+		/// A box inside the window (outer margins), in the colour, with the icon at its left
+		/// and the text after it (inner margins).
+		/// </summary>
+		private void draw_inner_wnd(string text, int icon, Vector4 outer, Vector4 inner, Color color)
+		{
+			int w = this.contents.width - (int)(outer.X + outer.Z);
+			int h = Configuration.SmartWindowTextHeight + (int)(inner.Y + inner.W);
+			this.contents.fill_rect((int)outer.X, (int)outer.Y, w, h, color * 0.5f);
+			this.draw_icon(icon, (int)(outer.X + inner.X), (int)(outer.Y + inner.Y));
+			this.contents.draw_text((int)(outer.X + inner.X) + 24, (int)(outer.Y + inner.Y), w - (int)(inner.X + inner.Z) - 24, Configuration.SmartWindowTextHeight, text);
+		}
+
+		/// <summary>
+		/// Puts one of two words into the text: the first when the condition holds.
+		/// </summary>
+		private void draw_contextual_word(string when_true, string when_false, bool condition, ref string text)
+		{
+			text = condition ? when_true : when_false;
+		}
+
+		/// <summary>
+		/// The item's icon at the left of the text line, over a box in the colour.
+		/// </summary>
+		private void draw_contextual_icon(BaseItem item, Color color)
+		{
+			this.contents.fill_rect(left_text_margin - 2, 0, 28, 28, color * 0.5f);
+			this.draw_icon(item.icon_index, left_text_margin, 2);
+		}
+
+		/// <summary>
+		/// Text of the window, as GraphicsProvider puts it, from the window's place.
+		/// </summary>
+		private void draw_xly_color(string text, Vector2 position, ReferencePoint reference, Vector2 offset, Color color, Color shadow)
+		{
+			GraphicsProvider.draw_xly_color(text, position + new Vector2(this.x, this.y), reference, offset, color, shadow);
+		}
+
+		/// <summary>
+		/// A picture (with face_index -1 the whole of it, else face face_index of 96x96 faces
+		/// four a row) at position of the window, scaled, turned by rotation degrees, tinted,
+		/// mirrored with flip, drawn on layer (0 the faces' layer).
+		/// </summary>
+		private void draw_face(string faces_dir, Texture2D picture, int face_index, float scale, int rotation, Color tint, Vector2 position, bool flip, int layer)
+		{
+			if (picture == null)
+				return;
+			Rectangle? src = face_index < 0 ? (Rectangle?)null : new Rectangle(face_index % 4 * 96, face_index / 4 * 96, 96, 96);
+			Globals.Graphics.spriteBatch.Draw(picture, position + new Vector2(this.x, this.y), src, tint, MathHelper.ToRadians(rotation), Vector2.Zero, scale, flip ? SpriteEffects.FlipHorizontally : SpriteEffects.None, layer == 0 ? this.layer_faces : layer);
+		}
+
 		public Window_Smart()
 		{
 
@@ -101,7 +218,7 @@ namespace TallaLor
 			string text = p6 + " ATK        " + p7 + " MAG        " + p8 + " DEF";
 			if (p1.Type == EquipType.WEAPON)
 			{
-				int num5 = (int)Utility.dot(v, v2);
+				int num5 = (int)Vector4.Dot(v, v2);
 				int x = left_text_margin + p0.IconWidth + base.text_width(contextual_string + contextual_string2);
 				int y = 0;
 				if (!vertical_simple)

@@ -70,6 +70,13 @@ namespace RPG
 			return list.Count == 0 ? null : list;
 		}
 
+		/// <summary>
+		/// The kind of equipment the item is: a weapon, or the armour of its kind (kind + 1).
+		/// </summary>
+		public EquipType Type {
+			get { return this is Weapon ? EquipType.WEAPON : (EquipType)(kind + 1); }
+		}
+
 		public int id;
 
 		public string name;

@@ -53,6 +53,7 @@ namespace RPG
 			randomize_throw_over = x.ReadBoolean();
 			Traits = RecordIO.ReadArray(x, r => new Trait(r));
 			Element_set = new List<int>(RecordIO.ReadArray(x, r => r.ReadInt32()) ?? new int[0]);
+			boss = x.ReadBoolean();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -93,9 +94,15 @@ namespace RPG
 			x.Write(randomize_throw_over);
 			RecordIO.WriteArray(x, Traits, e => e.binary_write(x));
 			RecordIO.WriteArray(x, Element_set == null ? new int[0] : Element_set.ToArray(), e => x.Write(e));
+			x.Write(boss);
 		}
 
 		public int id;
+
+		/// <summary>
+		/// A boss enemy: a troop tells fewer of the same name apart by letters.
+		/// </summary>
+		public bool boss;
 
 		public string name;
 

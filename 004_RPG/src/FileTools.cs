@@ -39,6 +39,8 @@ namespace RPG
         /// </summary>
         public static void setSaveManager( FileManager manager )
         {
+            _saves = manager;
+            _zipSaves = new ZipManager_SharpZipLib( manager );
         }
 
 
@@ -47,6 +49,8 @@ namespace RPG
         /// </summary>
         public static void setContentManager( FileManager manager )
         {
+            _content = manager;
+            _zipContent = new ZipManager_SharpZipLib( manager );
         }
 
         /// <summary>
@@ -63,6 +67,9 @@ namespace RPG
 
         public static void Init( string path )
         {
+            setContentManager( new FileManager_StorageFolder( path, false ) );
+            setSaveManager( new FileManager_StorageFolder( FileManager_StorageFolder.documents(), true ) );
+            initialized = true;
         }
 
         /// <summary>
@@ -70,6 +77,12 @@ namespace RPG
         /// </summary>
         public static void Init( SaveMethod method )
         {
+            setContentManager( new FileManager_StorageFolder( global::System.IO.Path.Combine( global::System.AppContext.BaseDirectory, "Content" ), false ) );
+            if (method == SaveMethod.ISOLATEDSTORAGE)
+                setSaveManager( new FileManager_IsolatedStorage() );
+            else
+                setSaveManager( new FileManager_StorageFolder( FileManager_StorageFolder.documents(), true ) );
+            initialized = true;
         }
 
         static string name;

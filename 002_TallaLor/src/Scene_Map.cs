@@ -1,0 +1,118 @@
+using Microsoft.Xna.Framework;
+
+namespace TallaLor
+{
+	/// <summary>
+	/// The map screen the game is played on: the map with its characters and events, the message
+	/// window and the minimap; the pause menu opens on it, with a save.
+	/// </summary>
+	internal sealed class Scene_Map : Scene_Base
+	{
+		/// <summary>
+		/// The map screen in use, null when there is none.
+		/// </summary>
+		internal static Scene_Map instance;
+
+		/// <summary>
+		/// Left by a game loaded while this map was shown, for when the map comes back: the action
+		/// to run then, the scene the game was resumed from, and where the player was (map id, x,
+		/// y).
+		/// </summary>
+		internal System.Action callbackAfterReturn;
+		internal FromScene fromSceneCardinalAction;
+		internal int[] globalMapReturnHistoryHelper;
+
+		Spriteset_Map spriteset;
+		internal Window_Message message_window;
+		Sprite_Minimap minimap;
+
+		public Scene_Map()
+		{
+			can_pause = true;
+		}
+
+		public sealed override Scene_Type scene_type
+		{
+			get
+			{
+				return Scene_Type.Map;
+			}
+		}
+
+		public sealed override Screen_Type screen_type
+		{
+			get
+			{
+				return Screen_Type.GamePlayScreen;
+			}
+		}
+
+		public sealed override void start()
+		{
+			base.start();
+			instance = this;
+			spriteset = new Spriteset_Map();
+			message_window = new Window_Message();
+			all_windows.Add(message_window);
+		}
+
+		public sealed override void Update()
+		{
+			base.Update();
+			if (paused)
+				return;
+			if (callbackAfterReturn != null)
+			{
+				System.Action callback = callbackAfterReturn;
+				callbackAfterReturn = null;
+				callback();
+			}
+			Globals.game_map.update();
+			spriteset.update();
+			message_window.Update();
+			if (minimap != null)
+				minimap.update();
+		}
+
+		public sealed override void terminate()
+		{
+			close_minimap();
+			spriteset.Dispose();
+			if (instance == this)
+				instance = null;
+			base.terminate();
+		}
+
+		/// <summary>
+		/// The map is left only through the pause menu.
+		/// </summary>
+		protected sealed override void returnScene()
+		{
+		}
+
+		/// <summary>
+		/// Closes the minimap if it is open.
+		/// </summary>
+		internal void close_minimap()
+		{
+			if (minimap == null)
+				return;
+			minimap.dispose();
+			minimap = null;
+		}
+
+		/// <summary>
+		/// Swaps the party members at the two places (-1 for none) and shows the new leader.
+		/// </summary>
+		internal void party_scene_change(int first, int second)
+		{
+			var actors = Globals.game_party.actors;
+			if (first < 0 || second < 0 || first >= actors.Count || second >= actors.Count)
+				return;
+			int actor = actors[first];
+			actors[first] = actors[second];
+			actors[second] = actor;
+			Globals.game_player.refresh();
+		}
+	}
+}
