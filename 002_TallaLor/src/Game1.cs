@@ -171,8 +171,37 @@ namespace TallaLor {
             Globals.game_options.Dispose_Save();
 		}
 
+		/// <summary>
+		/// Runs inside base.Initialize, once the graphics device exists: the stores, the caches, the
+		/// sound, the language, the saved options, the fonts and the first scene.
+		/// </summary>
 		protected override void LoadContent() {
 			base.LoadContent();
+
+			Globals.DeviceManager = graphics;
+			Globals.Device = GraphicsDevice;
+			Globals.Content = new MyContentManager(Services) { RootDirectory = Content.RootDirectory };
+			spriteBatch = Globals.Graphics.spriteBatch;
+
+			FileTools.Init(System.IO.Path.Combine(AppContext.BaseDirectory, Content.RootDirectory));
+			Cache.initialize(new GameServices { GraphicsDevice = GraphicsDevice, graphics = graphics, spriteBatch = spriteBatch, contentManager = Content }, spriteBatch);
+			AudioFile.Sound = new SoundManager();
+
+			// The language of the culture when its dictionary is there, else English.
+			Common.LocalDictionary.Set_Language_Code(Globals.original_culture.ToString());
+			string code = Common.LocalDictionary.Language_Code;
+			Vocab.lang = FileTools.Content.FileExists(Common.LocalDictionary.path_character + code + ".lcf") ? code : "en";
+			Vocab.Load();
+
+			if (FileTools.Saves.FileExists(Game_Options.OPTIONS_FILE))
+				using (var reader = new System.IO.BinaryReader(FileTools.Saves.OpenStreamRead(Game_Options.OPTIONS_FILE)))
+					Globals.game_options.binary_read(reader);
+			Globals.game_options.applyVolumes();
+
+			Globals.Initialize(true);
+			Globals.CreateBlack();
+			Globals.LoadInitialTextures();
+			Globals.scene_stack_push(new Scene_ContentDownload());
 		}
 
 		protected override void UnloadContent() {
@@ -261,6 +290,8 @@ namespace TallaLor {
 				}
 
             }
+
+            AudioFile.Sound.update((float)gameTime.ElapsedGameTime.TotalSeconds);
 
             // Drawing happens here, once per update_internal, not in Draw.
             DoDraw();

@@ -13,5 +13,9 @@ namespace TallaLor
 		/// </summary>
 		public const string VICTORY_ON_ARENA_RP_MESSAGE = "Rank points: _AS_ + _AA_";
 		public const string VICTORY_ON_LEADER = "Ladder position: ";
+		/// <summary>
+		/// Heading of the popup that shows a new mail.
+		/// </summary>
+		public const string MESSAGE_NEW = "New message";
 	}
 }

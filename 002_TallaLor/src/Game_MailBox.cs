@@ -6,18 +6,21 @@ using RPGData;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
-using Common_IOS;
 
 namespace TallaLor
 {
 	public sealed partial class Game_MailBox : IBinarizable
 	{
 		/// <summary>
-		/// Stored as DateTime ticks, and read and written through IOPlus as a single long.
+		/// Stored as DateTime ticks, and read and written as a single long.
 		/// </summary>
 		public long last_refresh_timestamp_utc;	//datetime.Ticks
 		public List<Net_Mail> all_mail;
 		Window_InstantMessage instantMessaggeWindow	= null;
+		/// <summary>
+		/// Ids of the mails already shown in the new-mail popup.
+		/// </summary>
+		HashSet<long> mail_instant_window_sent = new HashSet<long>();
 		
 		public Game_MailBox()
 		{
@@ -45,16 +48,16 @@ namespace TallaLor
 
 		public void binary_write (BinaryWriter b)
 		{
-			IOPlus.WriteArcLong(b, last_refresh_timestamp_utc);
-			CommonMethods.WriteList_IBinarizable(all_mail, b);
+			b.Write(last_refresh_timestamp_utc);
+			all_mail.binary_write(b);
 		}
 		
 		public void binary_read (BinaryReader b)
 		{
-			last_refresh_timestamp_utc = IOPlus.ReadArcLong(b);
+			last_refresh_timestamp_utc = b.ReadInt64();
 			// The list is refilled in place, so all_mail must already be non-null when this runs.
 			// The sort is reapplied because the stored order is not trusted.
-			CommonMethods.ReadList_IBinarizable(all_mail, b);
+			all_mail.Clear(); all_mail.AddRange(b.ReadList<Net_Mail>());
 			if(all_mail != null && all_mail.Count > 0)	all_mail = all_mail.OrderBy(o => o.sendingTimeUTC).ThenBy(o => !o.read).ToList();
 		}
 
@@ -96,7 +99,7 @@ namespace TallaLor
 
 			if (d != null)
 			{
-				d(b);
+				d(true, b);
 			}
 		}		
 		

@@ -55,6 +55,14 @@ namespace TallaLor
 		}
 
 		/// <summary>
+		/// Adds a line telling what the party gained (experience, equipment) to the lines shown.
+		/// </summary>
+		public void experienceText(string text)
+		{
+			add_instant_text(text);
+		}
+
+		/// <summary>
 		/// Empties the message; the next one waits for the player unless setText says otherwise.
 		/// </summary>
 		public void terminateMessage()

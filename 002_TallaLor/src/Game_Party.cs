@@ -194,9 +194,10 @@ namespace TallaLor
             _armors.binary_write(b);
             actor_members.ToList().ForEach(a => a.binary_write(b));
             quest_logs.binary_write(b);
-            // Presence flag that binary_read checks before reading an unlocks block.
-            b.Write(unlocks != null);
-            if (unlocks != null)
+            // Presence flag that binary_read checks before reading an unlocks block; unlocks still
+            // new (null arrays) write none and read back as new.
+            b.Write(unlocks != null && unlocks.isLegal);
+            if (unlocks != null && unlocks.isLegal)
                 unlocks.binary_write(b);
             // Stats are always written, so a save from this code always takes the newer branch on
             // load; stats must not be null here.

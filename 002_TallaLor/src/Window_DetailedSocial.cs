@@ -32,7 +32,7 @@ namespace TallaLor
         /// </summary>
         Color disabledAchiColor;
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public Window_DetailedSocial(Rectangle r)
+        public Window_DetailedSocial(Rectangle r) : base(r)
         {
             
         }

@@ -231,6 +231,8 @@ namespace TallaLor
 		{
 			items = v;
 			item_max = items.Length;
+			// The rows of the new page are drawn at once.
+			refresh();
 		}
 	}
 }

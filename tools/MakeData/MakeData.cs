@@ -1,4 +1,6 @@
 // Generator of the game's data files (Content/Data): builds the records and writes them with their own binary_write.
+// Compiled only by MakeData.csproj (MAKEDATA), so the tree of the game keeps a single entry point.
+#if MAKEDATA
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -680,3 +682,4 @@ namespace MakeData
 		#endregion
 	}
 }
+#endif
