@@ -115,11 +115,12 @@ namespace TallaLor
 		/// <summary>
 		/// Rows of the ladder sent for one page.
 		/// </summary>
-		public const int LADDER_PAGE = 10;
+		public const int LADDER_PAGE = 15;
 
 		public sealed class Account
 		{
 			public string name;
+			public string display_name;
 			public string email;
 			public byte[] salt;
 			public byte[] password_hash;
@@ -256,6 +257,40 @@ namespace TallaLor
 		}
 
 		/// <summary>
+		/// Requests sent to the game's support: the sender's mail address and the text.
+		/// </summary>
+		public static readonly List<KeyValuePair<string, string>> support_requests = new List<KeyValuePair<string, string>>();
+
+		/// <summary>
+		/// Files a request to the support from the account with this mail; false when no account has it.
+		/// </summary>
+		public static bool support_request(string email, string text)
+		{
+			lock (serverLock)
+			{
+				if (account_of_email(email) == null)
+					return false;
+				support_requests.Add(new KeyValuePair<string, string>(email, text));
+				return true;
+			}
+		}
+
+		/// <summary>
+		/// Saves the account's display name; false when the account is unknown or the name empty.
+		/// </summary>
+		public static bool set_display_name(string name, string display_name)
+		{
+			lock (serverLock)
+			{
+				Account account;
+				if (name == null || string.IsNullOrEmpty(display_name) || !accounts.TryGetValue(name, out account))
+					return false;
+				account.display_name = display_name;
+				return true;
+			}
+		}
+
+		/// <summary>
 		/// Puts a mail in the receiver's box; its id, or -1 when the receiver is unknown.
 		/// </summary>
 		public static long send_mail(string sender, string receiver, string subject, string body)
@@ -380,8 +415,9 @@ namespace TallaLor
 		}
 
 		/// <summary>
-		/// Rows of the ladder "position;wins;name;losses;points;rank", one a line: a page from the
-		/// position asked for (direction -1 the page before it), or the rows around a position.
+		/// Rows of the ladder "position;wins;name;losses;points;rank", one a line: the page from the
+		/// start asked for (counted from 0; the client has already moved it in the direction it pages
+		/// to), or the rows around a position (the mirror, and how many below and above it).
 		/// </summary>
 		static string ladder_page(Router_UserAction request)
 		{
@@ -395,11 +431,8 @@ namespace TallaLor
 			}
 			else
 			{
-				int from = request.arg_int(1);
-				if (request.arg_int(2) < 0)
-					from -= LADDER_PAGE;
-				first = from;
-				last = from + LADDER_PAGE - 1;
+				first = request.arg_int(1) + 1;
+				last = first + LADDER_PAGE - 1;
 			}
 			StringBuilder answer = new StringBuilder();
 			for (int position = Math.Max(1, first); position <= last && position <= rows.Count; position++)
@@ -538,8 +571,9 @@ namespace TallaLor
 
 		/// <summary>
 		/// 26 comma fields: [0] rank points, [1] rank, [2] wins, [3] losses, [4] currency, [10]
-		/// ladder position, [20] -1 when banned, [22] points of the next rank, [23] of this rank,
-		/// [24] of the rank before, [25] "wins;losses;battles;name;last opponent;0".
+		/// ladder position, [20] -1 when banned, [22] points where the rank after next begins, [23]
+		/// where this rank began, [24] where the next rank begins, [25]
+		/// "wins;losses;battles;name;last opponent;0".
 		/// </summary>
 		static string rank_data(Account me)
 		{
@@ -554,9 +588,9 @@ namespace TallaLor
 			fields[4] = me.soft_currency.ToString(CultureInfo.InvariantCulture);
 			fields[10] = position_of(me.name).ToString(CultureInfo.InvariantCulture);
 			fields[20] = me.banned ? "-1" : "0";
-			fields[22] = ((rank + 1) * RANK_STEP).ToString(CultureInfo.InvariantCulture);
+			fields[22] = ((rank + 2) * RANK_STEP).ToString(CultureInfo.InvariantCulture);
 			fields[23] = (rank * RANK_STEP).ToString(CultureInfo.InvariantCulture);
-			fields[24] = (Math.Max(1, rank - 1) * RANK_STEP).ToString(CultureInfo.InvariantCulture);
+			fields[24] = ((rank + 1) * RANK_STEP).ToString(CultureInfo.InvariantCulture);
 			fields[25] = me.wins + ";" + me.losses + ";" + (me.wins + me.losses) + ";" + me.name + ";" + me.last_opponent + ";0";
 			return string.Join(",", fields);
 		}

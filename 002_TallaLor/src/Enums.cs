@@ -191,6 +191,9 @@ namespace TallaLor
 		Startup,
 		TITLE,
 		Victory_Online,
+		Messages,
+		SocialResult,
+		THREE_OPP_SELECTION,
 	}
 
 	public enum Screen_Type

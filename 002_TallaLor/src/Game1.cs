@@ -256,6 +256,7 @@ namespace TallaLor {
 
         internal void update_internal(GameTime gameTime)
         {
+            Globals.ElapsedGameTime = gameTime.ElapsedGameTime;
             while (uiThreadActions.Count > 0)
             {
                 var act = uiThreadActions.Dequeue();

@@ -328,6 +328,167 @@ namespace TallaLor
         }
 
         /// <summary>
+        /// Hate that the actor draws when its damage hook makes it a taunter.
+        /// </summary>
+        public int hate;
+
+        /// <summary>
+        /// Values kept aside while the actor is in an online battle: [0] its HP, [1] its MP.
+        /// </summary>
+        public int[] flags = new int[2];
+
+        /// <summary>
+        /// How the actor stands in an online battle: 3 for a leader whose HP and MP are kept in
+        /// flags and refilled for the fight.
+        /// </summary>
+        public int battle_status_identifier;
+
+        /// <summary>
+        /// The states the actor had when an online battle started.
+        /// </summary>
+        private List<int> states_before_online_battle;
+
+        /// <summary>
+        /// The skills the actor holds, by id.
+        /// </summary>
+        internal SDictionary<int, RPG.Skill> _skills
+        {
+            get
+            {
+                SDictionary<int, RPG.Skill> held = new SDictionary<int, RPG.Skill>();
+                SDictionary<int, RPG.Skill> data = Database.skills_data.GetData();
+                foreach (int id in skills)
+                {
+                    RPG.Skill skill;
+                    if (data.TryGetValue(id, out skill))
+                        held[id] = skill;
+                }
+                return held;
+            }
+        }
+
+        /// <summary>
+        /// The weapon worn, or null.
+        /// </summary>
+        internal RPG.Equip weapon
+        {
+            get { return stats.equipment[0].item as RPG.Equip; }
+        }
+
+        /// <summary>
+        /// The first armour worn (slots 1 to 4), or null.
+        /// </summary>
+        internal RPG.Equip armor
+        {
+            get
+            {
+                for (int i = 1; i < stats.equipment.m_slots; i++)
+                {
+                    RPG.Equip equip = stats.equipment[i].item as RPG.Equip;
+                    if (equip != null)
+                        return equip;
+                }
+                return null;
+            }
+        }
+
+        internal int weapon_key
+        {
+            get { return weapon == null ? 0 : weapon.id; }
+        }
+
+        internal int armor_key
+        {
+            get { return armor == null ? 0 : armor.id; }
+        }
+
+        /// <summary>
+        /// The kind of equipment that the slot takes: slots follow the order of RPG.EquipType.
+        /// </summary>
+        internal RPG.EquipType equip_slot_types(int slot)
+        {
+            return (RPG.EquipType)slot;
+        }
+
+        /// <summary>
+        /// Changes a resource of the actor by the amount, kept within 0 and its maximum: 0 its HP,
+        /// 1 its MP.
+        /// </summary>
+        internal void change_resource(int resource, int amount, bool show)
+        {
+            if (resource == 0)
+                hp = Math.Max(0, Math.Min(maxhp, hp + amount));
+            else if (resource == 1)
+                mp = Math.Max(0, Math.Min(maxmp, mp + amount));
+        }
+
+        /// <summary>
+        /// The item skills that the actor holds.
+        /// </summary>
+        internal int usable_items()
+        {
+            return _skills.Values.Count(s => s.is_item_skill());
+        }
+
+        /// <summary>
+        /// Keeps the actor's states when an online battle starts; restoreForOnlineBattle puts
+        /// them back after it.
+        /// </summary>
+        internal void storeForOnlineBattle()
+        {
+            states_before_online_battle = new List<int>(_states);
+        }
+
+        internal void restoreForOnlineBattle()
+        {
+            if (states_before_online_battle == null)
+                return;
+            foreach (int state_id in new List<int>(_states))
+                if (!states_before_online_battle.Contains(state_id))
+                    remove_state(state_id);
+            foreach (int state_id in states_before_online_battle)
+                if (!_states.Contains(state_id))
+                    add_state(state_id);
+            states_before_online_battle = null;
+        }
+
+        /// <summary>
+        /// The actor's looks: the costumes it can wear.
+        /// </summary>
+        internal Actor_Graphics Graphics()
+        {
+            return new Actor_Graphics();
+        }
+
+        /// <summary>
+        /// The looks that the data offers an actor: each class's own graphic as costume 0 of the
+        /// class and the class's costumes from 1 on, keyed by class id * 100 + costume number.
+        /// </summary>
+        public sealed class Actor_Graphics
+        {
+            public readonly Costumes costumes = new Costumes();
+
+            public Actor_Graphics()
+            {
+                foreach (RPG.Class c in Database.classes_data.GetData().Values)
+                {
+                    costumes.items[c.id * 100] = c.character_name ?? "";
+                    if (c.costumes != null)
+                        for (int n = 1; n <= c.costumes.Length; n++)
+                            costumes.items[c.id * 100 + n] = c.costumes[n - 1];
+                }
+            }
+
+            /// <summary>
+            /// Character sheet names by costume key.
+            /// </summary>
+            public sealed class Costumes
+            {
+                public readonly Dictionary<int, string> items = new Dictionary<int, string>();
+            }
+        }
+
+        /// <summary>
         /// The actor's stats: current HP and MP, the maxima and the attributes, grown by level from
         /// the actor's parameters table (rows: maxhp, maxsp, mig, luk, cha, ski, hea, cons, rfx, agi,
         /// mag, spd) and by level-up points, with the equipment.

@@ -529,7 +529,7 @@ namespace TallaLor
                 item = Database.weapons_data.GetData()[item_id];
             else
                 item = Database.armors_data.GetData()[item_id];
-            change_equip(item, test);
+            change_equip(equip_type, item, test);
         }
         public void change_equip(RPG.BaseItem item, bool test)
         {

@@ -122,5 +122,22 @@ namespace TallaLor
 			if (parallax_loop_y)
 				parallax_y	+= parallax_sy * 4;
 		}
+		
+		/// <summary>
+		/// The gold that the day's battle of each troop level is worth: the gold of the enemy of
+		/// that level (troop levels run over the enemies, the last one being the last boss).
+		/// </summary>
+		internal static int[] dailyBattleRewards
+		{
+			get
+			{
+				var enemies	= Database.enemies_data.GetData();
+				int[] rewards	= new int[enemies.Count + 1];
+				foreach (var e in enemies)
+					if (e.Key >= 0 && e.Key < rewards.Length)
+						rewards[e.Key]	= e.Value.gold;
+				return rewards;
+			}
+		}
 	}
 }

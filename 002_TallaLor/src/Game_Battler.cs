@@ -627,6 +627,23 @@ namespace TallaLor {
 			_states.Sort((a, b) => Database.states_data.GetData()[b].priority.CompareTo(Database.states_data.GetData()[a].priority));
 		}
 
+		/// <summary>
+		/// Tells by state id whether the state holds on the battler (applied and not taken away).
+		/// </summary>
+		public StateApplied state_apply {
+			get { return new StateApplied(this); }
+		}
+
+		public struct StateApplied {
+			private readonly Game_Battler battler;
+			public StateApplied(Game_Battler battler) {
+				this.battler = battler;
+			}
+			public bool this[int state_id] {
+				get { return battler.state(state_id); }
+			}
+		}
+
 		public void remove_state(int state_id) {
 			if (!state(state_id))
 				return;
@@ -1058,6 +1075,152 @@ namespace TallaLor {
 			ether_bullet = ether;
 			angels_bullet = angels;
 		}
+		#endregion
+
+		#region Perks
+		/// <summary>
+		/// The perks the battler has equipped for the battle.
+		/// </summary>
+		public Game_Perks perks = new Game_Perks();
+
+		/// <summary>
+		/// Names of the equipped perks switched off for this battle.
+		/// </summary>
+		internal HashSet<string> ineffective_perks = new HashSet<string>();
+
+		/// <summary>
+		/// The perks already activated in this battle; a perk takes effect once.
+		/// </summary>
+		internal List<RPG.Perk> activated_perks = new List<RPG.Perk>();
+
+		/// <summary>
+		/// What the activated perks gave: maximum HP and MP, and the state resistances they added.
+		/// </summary>
+		private int perk_maxhp_bonus, perk_maxmp_bonus;
+		private List<int> perk_state_resistance = new List<int>();
+
+		/// <summary>
+		/// Equips the battler for a new battle: what the perks of the last one gave is taken back,
+		/// it takes the perks of its unit into its own list, and every perk is effective and not
+		/// yet activated.
+		/// </summary>
+		internal void equipPerks() {
+			maxhp_plus -= perk_maxhp_bonus;
+			maxmp_plus -= perk_maxmp_bonus;
+			perk_maxhp_bonus = perk_maxmp_bonus = 0;
+			foreach (int state_id in perk_state_resistance)
+				state_resistance.Remove(state_id);
+			perk_state_resistance.Clear();
+			if (friends_unit != null)
+				foreach (RPG.Perk p in friends_unit.perks.list)
+					if (!perks.list.Contains(p))
+						perks.list.Add(p);
+			ineffective_perks.Clear();
+			activated_perks.Clear();
+		}
+
+		/// <summary>
+		/// The leader's first pass: its perks are equipped before the others switch off the
+		/// leader-only ones.
+		/// </summary>
+		internal void equipPerks1() {
+			equipPerks();
+		}
+
+		/// <summary>
+		/// Switches the named perks on or off for this battle.
+		/// </summary>
+		internal void switch_perk_effective(bool effective, params string[] names) {
+			foreach (string n in names) {
+				if (effective)
+					ineffective_perks.Remove(n);
+				else
+					ineffective_perks.Add(n);
+			}
+		}
+
+		/// <summary>
+		/// The equipped perks that are switched on.
+		/// </summary>
+		internal IEnumerable<RPG.Perk> effective_perks {
+			get {
+				foreach (RPG.Perk p in perks.list)
+					if (!ineffective_perks.Contains(p.name))
+						yield return p;
+			}
+		}
+
+		/// <summary>
+		/// Before activation: the perks of the opponents' battlers listen for the activations of
+		/// this battler's perks.
+		/// </summary>
+		internal void preActivatePerks_step1() {
+			if (opponents_unit != null)
+				foreach (Game_Battler b in opponents_unit.members)
+					perks.addActivationListener(b.perks);
+		}
+
+		/// <summary>
+		/// First pass: each effective perk not yet activated takes effect on the battler (state
+		/// immunities join its resistances, resource perks raise its maximum HP and MP).
+		/// </summary>
+		internal void activatePerks() {
+			foreach (RPG.Perk p in new List<RPG.Perk>(effective_perks)) {
+				if (activated_perks.Contains(p))
+					continue;
+				activated_perks.Add(p);
+				if (p.effects == null)
+					continue;
+				foreach (RPG.Perk.PerkEffect e in p.effects) {
+					switch (e.type) {
+						case RPG.Perk.EffectType.StateImmunity:
+							foreach (int state_id in e.parameters)
+								if (!state_resistance.Contains(state_id)) {
+									state_resistance.Add(state_id);
+									perk_state_resistance.Add(state_id);
+								}
+							break;
+						case RPG.Perk.EffectType.Resources:
+							if (e.parameters.Length > 0) {
+								maxhp_plus += e.parameters[0];
+								perk_maxhp_bonus += e.parameters[0];
+								perk_hp_gain += e.parameters[0];
+							}
+							if (e.parameters.Length > 1) {
+								maxmp_plus += e.parameters[1];
+								perk_maxmp_bonus += e.parameters[1];
+								perk_mp_gain += e.parameters[1];
+							}
+							break;
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// HP and MP that the resource perks added to the maxima, not yet given to the battler.
+		/// </summary>
+		private int perk_hp_gain, perk_mp_gain;
+
+		/// <summary>
+		/// Second pass, once every battler of the unit has had the first: a living battler gains
+		/// the HP and MP that the perks added to its maxima.
+		/// </summary>
+		internal void activatePerks2() {
+			if (!dead) {
+				hp = Math.Min(maxhp, hp + perk_hp_gain);
+				mp = Math.Min(maxmp, mp + perk_mp_gain);
+			}
+			perk_hp_gain = perk_mp_gain = 0;
+		}
+
+		/// <summary>
+		/// A hook that tells, when the battler is hit, whether it draws the attacks (Taunter) and
+		/// with which aggro and hate; null when the battler has none.
+		/// </summary>
+		internal delegate bool DamageHook(out int aggro, out int hate);
+		internal DamageHook getOnDMG;
+		internal int _aggro;
 		#endregion
 
 		#region IBinarizable

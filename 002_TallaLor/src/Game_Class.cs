@@ -319,7 +319,7 @@ namespace TallaLor
                 }
                 // The skill is added to the inventory whatever the popup outcome was.
                 _skillsInventory.Add(v);
-                AbilityEditorScene.instance.create_skill_list();
+                Globals.scene.create_skill_list();
             }
             else
             {
@@ -333,7 +333,7 @@ namespace TallaLor
                     }
                     Popup.currentPopups += -1;
                     OtherLog.input(actor, "learn_skill", 6, null);
-                    Popup.list_with_priority.Insert(Popup.list_with_priority.Count, Database.skills_data.GetData()[v].name + " " + RPG.Data.Data_Strings.Status_Strings[8]);
+                    Popup.list_with_priority.Insert(Popup.list_with_priority.Count, Database.skills_data.GetData()[v].name + " " + Vocab.clchange_equipped);
                     return;
                 }
 				
@@ -342,7 +342,7 @@ namespace TallaLor
 				{
 					Popup.currentPopups += -1;
                     OtherLog.input(actor, "learn_skill", 7, null);
-                    Popup.list_with_priority.Insert(Popup.list_with_priority.Count, ""+Database.skills_data.GetData()[v].name + " " + RPG.Data.Data_Strings.Status_Strings[8]);
+                    Popup.list_with_priority.Insert(Popup.list_with_priority.Count, ""+Database.skills_data.GetData()[v].name + " " + Vocab.clchange_equipped);
 					return;
 				}
 
@@ -397,7 +397,7 @@ namespace TallaLor
         internal void discard_equip(RPG.BaseItem item)
         {
             _skillsInventory.Remove(item.id);
-            AbilityEditorScene.instance.create_skill_list();
+            Globals.scene.create_skill_list();
             foreach (Slot u in all_slots)
             {
                 if (u.skill == item.id)

@@ -341,6 +341,33 @@ namespace TallaLor
         /// </summary>
         public bool friend_team;
         /// <summary>
+        /// The class id of an enemy that plays no actor.
+        /// </summary>
+        internal const int no_class_id = 0;
+        /// <summary>
+        /// The class the enemy fights with: for an enemy that plays an actor (actor_id), that
+        /// actor's class, with the actor as external_id; a plain enemy has no_class_id.
+        /// </summary>
+        internal Enemy_Class classe
+        {
+            get
+            {
+                RPG.Actor actor;
+                return Database.actors_data.GetData().TryGetValue(actor_id, out actor)
+                    ? new Enemy_Class(actor.class_id, actor_id) : new Enemy_Class(no_class_id, actor_id);
+            }
+        }
+        internal struct Enemy_Class
+        {
+            public readonly int id;
+            public readonly int external_id;
+            public Enemy_Class(int id, int external_id)
+            {
+                this.id = id;
+                this.external_id = external_id;
+            }
+        }
+        /// <summary>
         /// The data name, shared by the enemies of the same kind.
         /// </summary>
         internal string basename

@@ -128,6 +128,7 @@ namespace TallaLor
 					});
 			instantMessaggeWindow.change_heading_text_options(b.sender_DN);
 			instantMessaggeWindow.change_MAIN_text_options(b.subject);
+			Globals.scene.all_windows.Add(instantMessaggeWindow);
 			Globals.scene.scenes_which_can_interrupt_initialization.Add(Globals.scene as Scene_Base); 
 		}
 		

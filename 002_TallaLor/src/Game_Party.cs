@@ -484,11 +484,11 @@ namespace TallaLor
         public void increase_steps()
         {
             // How the step counter grows depends on the current stat value: at 2 it gains one, at
-            // 5 it gains RPG.Sprite.move_count.
+            // 5 it gains the number of moves queued for the party's characters.
             if (stats._steps[stats.req_index] == 2)
                 ++steps;
             else if (stats._steps[stats.req_index] == 5)
-                steps += RPG.Sprite.move_count;
+                steps += move_list.Count;
             // This stat counter stops one below int.MaxValue, so it cannot wrap to negative.
             ++stats._steps[stats.req_index];
             if (stats._steps[stats.req_index] == int.MaxValue) --stats._steps[stats.req_index];
@@ -635,10 +635,26 @@ namespace TallaLor
         ////////////////////////////////////////////////////////////////////
 
         /// <summary>
-        /// auto_ equip
+        /// auto_ equip: puts the item in the item slot of the first member whose class has one
+        /// free, unless a member carries it already; only an item that is also an item skill
+        /// (same id) fits a slot.
         /// </summary>
         private void autoEquip(RPG.Item b)
         {
+            RPG.Skill skill;
+            if (!Database.skills_data.GetData().TryGetValue(b.id, out skill) || !skill.is_item_skill())
+                return;
+            foreach (Game_Actor a in actor_members)
+                if (a.game_class.item_power_slots.Any(s => s.skill == b.id))
+                    return;
+            foreach (Game_Actor a in actor_members)
+            {
+                if (a.game_class.item_power_slots.Any(s => s.unlocked && s.skill == 0))
+                {
+                    a.game_class.equip_skill(a.actor_id, b.id, Game_Class.Slot.Type.Item);
+                    return;
+                }
+            }
         }
 
         private void autoEquip(RPG.Equip b)
@@ -647,7 +663,7 @@ namespace TallaLor
             // armour) is to the piece's total stats, closest first.
             foreach (Game_Actor i in actors.ConvertAll(a => Globals.game_actors[a]).OrderBy(i =>
              {
-                 return System.Math.Abs((b is RPG.Weapon ? i.atk : i.hp) - (b as RPG.Equip).param_change);
+                 return System.Math.Abs((b is RPG.Weapon ? i.attackattribute() : i.hp) - (b as RPG.Equip).param_change);
              }))
                 autoequip_generic(b, 0, i, b is RPG.Weapon ? i.weapon : i.armor, b is RPG.Weapon ? _weapons : _armors);
         }
@@ -666,16 +682,16 @@ namespace TallaLor
                 if (i == null) continue;
                 // No equipment changes are made during battle.
                 if (Globals.scene.scene_type == Scene_Type.BATTLE) break;
-                if (RPG.EquipmentSlot.isArmor(e.equip_slot_types(d)) && b is RPG.Weapon) break;
-                if (RPG.EquipmentSlot.isWeapon(e.equip_slot_types(d)) && b is RPG.Armor) break;
+                if (RPG.EquipSlot.isArmor(e.equip_slot_types(d)) && b is RPG.Weapon) break;
+                if (RPG.EquipSlot.isWeapon(e.equip_slot_types(d)) && b is RPG.Armor) break;
                 // Marks that auto-equip is in progress; it is cleared before every return path
                 // after this.
                 Flags.Set("autoequip_noparty", true);
                 if (b is RPG.Weapon)
                 {
-                    if (Weapon.d(Weapon.d(k.Key).etype).type == RPG.EquipmentSlot.Types.OnlyArmor) break;
-                    if (Flags.Get("weapon_resists_equip_slot_types")) { if (!Weapon.d(Weapon.d(k.Key).etype).equip_slot_types.MatchesIfHasOne(e.equip_slot_types(d))) continue; }
-                    else if (Weapon.d(Weapon.d(k.Key).etype).type != e.equip_slot_types(d)) continue;
+                    if (RPG.EquipSlot.isArmor(Database.weapons_data.GetData()[k.Key].Type)) break;
+                    if (Flags.Get("weapon_resists_equip_slot_types")) { if (!RPG.EquipSlot.isWeapon(e.equip_slot_types(d))) continue; }
+                    else if (Database.weapons_data.GetData()[k.Key].Type != e.equip_slot_types(d)) continue;
                     // A held piece replaces the equipped one only when its stat total is at least
                     // as high.
                     if (e.weapon != null)
@@ -690,9 +706,9 @@ namespace TallaLor
                 }
                 else
                 {
-                    if (Armor.d(Armor.d(k.Key).etype).type == RPG.EquipmentSlot.Types.OnlyWeapon) break;
-                    if (Flags.Get("weapon_resists_equip_slot_types")) { if (!Armor.d(Armor.d(k.Key).etype).equip_slot_types.MatchesIfHasOne(e.equip_slot_types(d))) continue; }
-                    else if (Armor.d(Armor.d(k.Key).etype).type != e.equip_slot_types(d)) continue;
+                    if (RPG.EquipSlot.isWeapon(Database.armors_data.GetData()[k.Key].Type)) break;
+                    if (Flags.Get("weapon_resists_equip_slot_types")) { if (!RPG.EquipSlot.isArmor(e.equip_slot_types(d))) continue; }
+                    else if (Database.armors_data.GetData()[k.Key].Type != e.equip_slot_types(d)) continue;
                     if (e.armor != null)
                         if (e.armor.param_change > Database.armors_data.GetData()[k.Key].param_change) continue;
                     if (!decrement(j, k.Key, 1)) continue;
@@ -722,7 +738,7 @@ namespace TallaLor
         }
         private static void addEquipText(string b)
         {
-            Globals.game_message.experienceText(string.Format(Terms.EQUIPPED, b));
+            Globals.game_message.experienceText(string.Format(Vocab.clchange_equipped_format, b));
         }
         #endregion
 
@@ -1126,17 +1142,21 @@ namespace TallaLor
 
         /// <summary>
         /// Yields the actors in party order, so members read and write their data in that order.
+        /// Each one fights on the party's side.
         /// </summary>
         private IEnumerable<Game_Actor> actor_members
         {
             get
             {
                 for (int i = 0; i < actors.Count; ++i)
+                {
+                    Globals.game_actors[actors[i]].friends_unit = this;
                     yield return Globals.game_actors[actors[i]];
+                }
             }
         }
 
-        internal IEnumerable<int> _itemSkillsInventory { get { return actors.SelectMany(i => Globals.game_actors[i]._skills.Keys.SmartForEachIndexForKVP((i2, skill) => ((skill as RPG.Skill).is_item_skill()) ? i2 : -1)); } }
+        internal IEnumerable<int> _itemSkillsInventory { get { return actors.SelectMany(i => Globals.game_actors[i]._skills.Select(kv => ((kv.Value as RPG.Skill).is_item_skill()) ? kv.Key : -1)); } }
 
         #region Item
         /// <summary>

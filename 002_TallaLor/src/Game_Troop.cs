@@ -115,7 +115,9 @@ namespace TallaLor {
             screen.start_flash(new MyColor(0, 0, 0, 0), 0);
             screen.shake = 0;
 
-            BigNumbersManager.LoadContent();
+            // The number graphics drawn in battle, loaded once.
+            if (Window.iconNumbers == null || Window.iconNumbers.IsDisposed)
+                Window.iconNumbers = TextureLoader.LoadTexture_UI("Manager/BPG_Icon_Numero").Texture;
             
             LETTER_TABLE = Database.enemy_letters_data.GetData();
         }
@@ -305,7 +307,7 @@ namespace TallaLor {
 					for (int j = enemies.Count; --j >= 0;) {
 						var e = enemies[j];
 						var b_level = e.isEnemyEnhanced ? e.level / 1.3F : e.level;
-						if (e is Game_Enemy && e.basename == enemy.basename && e.is_boss == 0 && ((e.classe.id == SauceRoleManager.plugin_class_id) == (enemy.classe.id == SauceRoleManager.plugin_class_id)) && b_level >= (enemy.isEnemyEnhanced ? enemy.level / 1.3F : enemy.level) - 0f) {
+						if (e is Game_Enemy && e.basename == enemy.basename && e.is_boss == 0 && ((e.classe.id == Game_Enemy.no_class_id) == (enemy.classe.id == Game_Enemy.no_class_id)) && b_level >= (enemy.isEnemyEnhanced ? enemy.level / 1.3F : enemy.level) - 0f) {
 							// Takes letters from index 70 downward and gives e the first one no
 							// other enemy's random name matches.
 							for (var k = angelo_id; --k >= 0;) {
@@ -334,7 +336,7 @@ namespace TallaLor {
             }
 
             foreach (var item in needToRefreshStats())
-                item.max_hp = item.maxhp;
+                item.maxhp = item.maxhp;
         }
 
         #endregion
@@ -426,7 +428,7 @@ namespace TallaLor {
                     return 0; // In training non si prendono soldi
                 // Gold is 12% of the daily reward per kill, damped by the kill count. With 10
                 // kills and a reward of 100: 10*100*0.12/1.3 ≈ 92.
-                return (int)Math.Round(TroopInfo.monsters_killed * Game_Battle.dailyBattleRewards[Globals.game_party.troop_level] * 0.12 / (1 + (TroopInfo.monsters_killed * 0.03)));
+                return (int)Math.Round(TroopInfo.monsters_killed * Game_Battle.dailyBattleRewards[TroopInfo.level] * 0.12 / (1 + (TroopInfo.monsters_killed * 0.03)));
             } }
         #endregion
         

@@ -105,6 +105,17 @@ namespace TallaLor {
                                 return l;
             }
         }
+        /// <summary>
+        /// Activates the perks of the members: their first pass, and the second too when both is
+        /// set. A perk takes effect once a battle, so a repeated call changes nothing.
+        /// </summary>
+        internal void y_activate(bool both) {
+            foreach (Game_Battler m in members)
+                m.activatePerks();
+            if (both)
+                foreach (Game_Battler m in members)
+                    m.activatePerks2();
+        }
         #region rilasciato 2018-05-23 utilizzata per il fix personalizzato di alcune skill, che davano buff senza ritorno in certi ambiti
         [MethodImpl(MethodImplOptions.NoInlining)]
 		internal void preActivatePerks_step2() {

@@ -164,6 +164,17 @@ namespace TallaLor {
 				scene_stack_push(_new_scene);
 				_new_scene = null;
 			}
+			// The actions queued by RunOnNextUpdate run now, on the game thread.
+			Action[] next_update_actions;
+			lock (update_critical_actions) {
+				next_update_actions = update_critical_actions.ToArray();
+				update_critical_actions.Clear();
+			}
+			foreach (Action action in next_update_actions)
+				action();
+			// The next queued message to the player goes to the message window.
+			if (!game_message.busy)
+				Messages_Manager.Update();
 			TallaLor.Input.Update();
 			if (scene != null)
 				scene.Update();

@@ -137,14 +137,38 @@ namespace TallaLor
         {
             this.parent = parent;
             stars = new List<Moving_Sprite>();
-        }
-     
-        public void update(float gameTimeTotalSeconds)
-        {
+            icon_indx = default_icon_indx;
+            tail_length = (int)(8 * tailMult) + 1;
         }
 
+        /// <summary>
+        /// Where the parent was at the last updates, newest first; the first is the icon itself.
+        /// </summary>
+        private List<Vector2> tail = new List<Vector2>();
+        private int tail_length;
+
+        public void update(float gameTimeTotalSeconds)
+        {
+            tail.Insert(0, parent.Screen_Position);
+            if (tail.Count > tail_length)
+                tail.RemoveAt(tail.Count - 1);
+        }
+
+        /// <summary>
+        /// The icon (24x24, 16 a row of System/Iconset) at each place of the tail, fading out
+        /// towards its end, turned as the parent is.
+        /// </summary>
         public void draw()
         {
+            Texture2D iconset = Cache.LoadGraphic("System", "Iconset", true);
+            if (iconset == null)
+                return;
+            Rectangle src = new Rectangle(icon_indx % 16 * 24, icon_indx / 16 * 24, 24, 24);
+            for (int i = tail.Count - 1; i >= 0; i--)
+            {
+                int alpha = 255 * (tail.Count - i) / tail.Count;
+                Globals.Graphics.spriteBatch.Draw(iconset, tail[i], src, new Color(255, 255, 255, alpha), parent.rotation, new Vector2(12, 12), 1f, SpriteEffects.None, 0);
+            }
         }
 
         internal void dispose()

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using System.Threading;
 
 namespace TallaLor
 {
@@ -26,8 +25,8 @@ namespace TallaLor
 		static int last_index;
 
 		/// <summary>
-		/// Hands the lines from senders of at least rankFilter (0 for all) to callback on a worker
-		/// thread, one "index TAB stamp TAB [rank] name:text" a line.
+		/// Hands the lines from senders of at least rankFilter (0 for all) to callback on the
+		/// game's next update, one "index TAB stamp TAB [rank] name:text" a line.
 		/// </summary>
 		public static void getChatMessages(Action<string> callback, int rankFilter)
 		{
@@ -43,7 +42,7 @@ namespace TallaLor
 				}
 			}
 			string response = answer.ToString();
-			ThreadPool.QueueUserWorkItem(e => callback(response));
+			Globals.RunOnNextUpdate(() => callback(response));
 		}
 
 		/// <summary>

@@ -2,17 +2,9 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Threading;
 
-using GameData;
 using TallaLor;
 
-using Code;
-using Code.Azure;
-using Code.Profile;
-
-using MusicMaster;
-
 using Foundation;
-using HockeyApp;
 
 namespace TallaLor
 {
@@ -34,7 +26,7 @@ namespace TallaLor
                 data = Config.Save();
                 if (data != null)
                 {
-                    string path = Utils.azureDataFolder + DungeonGame.save_path + "Savegame_" + (GameManager.slot + Config.MAX_USER_SLOT) + ".nsg";
+                    string path = Utils.azureDataFolder + DungeonGame.save_path + "Savegame_" + ((HBTemp.selected_saveslot ?? 0) + Config.MAX_USER_SLOT) + ".nsg";
                     Utils.Save_compressed(data, path);
                 }
             }
@@ -44,7 +36,7 @@ namespace TallaLor
             {
                 //player data loading routine
                 byte[] data = null;
-                string path = Utils.azureDataFolder + DungeonGame.save_path + "Savegame_" + (GameManager.slot + Config.MAX_USER_SLOT) + ".nsg";
+                string path = Utils.azureDataFolder + DungeonGame.save_path + "Savegame_" + ((HBTemp.selected_saveslot ?? 0) + Config.MAX_USER_SLOT) + ".nsg";
                 data = Utils.Load_compressed(path);
                 Config.Load(data);
             }
@@ -86,6 +78,7 @@ namespace TallaLor
 
             var email = def.StringForKey("email_res");
             AzureManager.AzureManagerUploadMail(email);
+            d(true);
         }
 
 
@@ -133,6 +126,11 @@ namespace TallaLor
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void User_RecoverSessionData(ProcedureData b, ProcedureNodeCallback d)
         {
+            // the account last logged in, as User_Login kept it
+            NSUserDefaults def = NSUserDefaults.StandardUserDefaults;
+            b["user"] = def.StringForKey(Utils.Username);
+            b["pass"] = def.StringForKey("pass_res");
+            d(b["user"] != null && b["pass"] != null, b);
         }
 
 
@@ -150,7 +148,7 @@ namespace TallaLor
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void controllaErroreSalvaDisplayName(string b, ProcedureData d, ProcedureNodeCallback e)
         {
-            string pj = Config.DisplayName + ",playerjson";
+            string pj = UserAccountInfo.DisplayName + ",playerjson";
             AzureManager.AzureManegerCall_SaveQueryDll("playername/save", pj, "none", delegate (string result)
             {
                 string ritorno = AzureManager.controllaErroreCompleto(result);
@@ -175,7 +173,7 @@ namespace TallaLor
 
             NSUserDefaults def = NSUserDefaults.StandardUserDefaults;
             def.SetString(username, Utils.Username);
-            Config.Username = username;
+            UserAccountInfo.UserName = username;
 
             def.SetString(pass, "pass_res");
             b["hpass"] = pass;
@@ -198,7 +196,7 @@ namespace TallaLor
 
                         if ("display_name_null_error_1" == msg)
                         {
-                            controllaErroreSalvaDisplayName(null, b, (suc) => { e_showstuff_pre(msg, suc, d); });
+                            controllaErroreSalvaDisplayName(null, b, (suc, data) => { e_showstuff_pre(msg, suc, d); });
                             return;
                         }
 
@@ -227,6 +225,15 @@ namespace TallaLor
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void User_LogOut(ProcedureData b, ProcedureNodeCallback d)
         {
+            // the session ends and is no more recovered
+            NSUserDefaults def = NSUserDefaults.StandardUserDefaults;
+            def.SetString(null, Utils.Username);
+            def.SetString(null, "pass_res");
+            UserAccountInfo.UserLogged = false;
+            UserAccountInfo.UserName = null;
+            UserAccountInfo.IsGuest = false;
+            SocialUtilities.clearAccountNetData();
+            d(true, b);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -331,7 +338,7 @@ namespace TallaLor
         private static void Save_SupportSend(ProcedureData b, ProcedureNodeCallback d)
         {
             string email = (string)b["email"];
-            AzureManager.AzureManagerSupportRequestSave_ARM(GameManager.slot, email, b,
+            AzureManager.AzureManagerSupportRequestSave_ARM(HBTemp.selected_saveslot ?? 0, email, b,
                 delegate(bool success)
                 {
                     d(success);

@@ -24,6 +24,22 @@ namespace TallaLor
         }
 
         /// <summary>
+        /// The value under the key, null when the data has none.
+        /// </summary>
+        public new object this[string key]
+        {
+            get
+            {
+                object o;
+                return TryGetValue(key, out o) ? o : null;
+            }
+            set
+            {
+                base[key] = value;
+            }
+        }
+
+        /// <summary>
         /// The text of a server reply, or the text typed in a question box.
         /// </summary>
         internal string text;

@@ -73,8 +73,16 @@ namespace TallaLor
             }
         }
 
+        /// <summary>
+        /// Whether the shared pause menu was made with the save entry.
+        /// </summary>
+        static bool pausemenu_with_save;
+
         void showPauseMenu()
         {
+            // The menu is made again for a scene that differs in offering a save.
+            if (window_pausemenu != null && pausemenu_with_save != savegame_enabled)
+                invalidatePauseMenu();
             if (window_pausemenu == null)
                 createPauseMenu();
             window_pausemenu.index = 0;
@@ -138,6 +146,7 @@ namespace TallaLor
                 Globals.clear_stack();
                 Globals.new_scene = new Scene_Title();
             });
+            pausemenu_with_save = savegame_enabled;
             window_pausemenu = new Window_Action(0, entries.ToArray(), actions.ToArray(), w / 2 - 80, h / 2 - 16 * entries.Count, 1);
             window_pausemenu.visible = false;
             window_pausemenu.active = false;
@@ -337,13 +346,13 @@ namespace TallaLor
         }
 
         /// <summary>
-        /// Scene screen update
-        /// </summary>
-        /// <summary>
         /// Update calls since the scene started.
         /// </summary>
         protected int UpdateCalls = 0;
 
+        /// <summary>
+        /// Scene screen update
+        /// </summary>
         virtual public void Update()
         {
             UpdateCalls++;
@@ -383,7 +392,7 @@ namespace TallaLor
         /// </summary>
         virtual public void draw()
         {
-            Globals.Graphics.spriteBatch.Begin(SpriteSortMode.FrontToBack, BlendState.AlphaBlend);
+            Globals.Graphics.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
             DrawBackTex();
             DrawWindows();
             if (transitioning)
@@ -627,6 +636,23 @@ namespace TallaLor
                 threads.Clear();
         }
 
+        /// <summary>
+        /// The skills that the scene has set for the actor it edits, not yet saved; a scene that
+        /// edits no skills has none.
+        /// </summary>
+        internal virtual List<int> saveSkills()
+        {
+            return new List<int>();
+        }
+
+        /// <summary>
+        /// Builds the list of skills that the scene shows again, after one was learned or
+        /// discarded; a scene that shows none has nothing to build.
+        /// </summary>
+        internal virtual void create_skill_list()
+        {
+        }
+
         #region background
         /// <summary>
         /// Sets the screen as the world on the screen when pausing and used for other save
@@ -675,9 +701,11 @@ namespace TallaLor
         /// </summary>
         public void go_background()
         {
-            if (image != null)
-                image.Dispose();
+            // The picture in use is drawn into the new one before it is let go.
+            Texture2D old = image;
             snapshot_for_background();
+            if (old != null)
+                old.Dispose();
         }
 
         /// <summary>

@@ -818,7 +818,19 @@ namespace TallaLor
 		
 		public static void clearAccountNetData()
 		{
-			
+			// what the server told of the previous account is dropped
+			friendsList = null;
+			feedbackList = null;
+			classifica = null;
+			nameToInteract = null;
+			opponentName = null;
+			posInLadder = 0;
+			RankPoint = 0;
+			rpo = 0;
+			RP_Original = 0;
+			ActualRankLimit = 0;
+			NextRankLimit = 0;
+			previousRankLimit = 0;
 		}
 		
 		internal static void get_user_public_table(string name, Action<string> selectOnFinish)

@@ -373,6 +373,13 @@ namespace TallaLor
 				position = move_to;
 				move_event = null;
 			}
+			Moving_Sprite icon;
+			if (event_icons.TryGetValue(evt, out icon))
+			{
+				icon.dispose();
+				moving_sprites.Remove(icon);
+				event_icons.Remove(evt);
+			}
 			if (evt.type == EventType.StartEvade)
 			{
 				foreach (Sprite_BattleCharacter target in _targets)
@@ -389,6 +396,7 @@ namespace TallaLor
 				case EventType.Return: ProcessReturn(evt); break;
 				case EventType.DealDamage: ProcessDealDamage(); break;
 				case EventType.StartEvade: ProcessStartEvade(); break;
+				case EventType.WeaponDisplay: ProcessWeaponDisplay(evt); break;
 			}
 		}
 
@@ -397,9 +405,13 @@ namespace TallaLor
 		{
 		}
 
+		/// <summary>
+		/// The item or skill the coming sequence uses: its icon is the one shown.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void setup_animation(UsableItem ua)
 		{
+			inuse_icon_index = ua.icon_index;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -439,10 +451,32 @@ namespace TallaLor
 		{
 		}
 
+		/// <summary>
+		/// The icon in use circles the battler with a trail: from startRot degrees, turning to
+		/// endRot by the event's end; it goes when the event ends.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ProcessWeaponDisplay(AnimationEvent frame)
 		{
+			float length = frame.endTime - frame.startTime;
+			float speed = length <= 0 ? 0 : (frame.endRot - frame.startRot) / length;
+			Moving_Sprite icon = new Moving_Sprite(frame.name, new Vector3(x + 32, y - ch / 2, z + 1), frame.startRot, speed);
+			icon.moveType = MovementType.SURROUND;
+			icon.posType = PositionType.WALK;
+			icon.parent = this;
+			icon.trail = new StarTrailGenerator(icon, 1f, weapon_icon_index);
+			moving_sprites.Add(icon);
+			event_icons[frame] = icon;
 		}
+
+		/// <summary>
+		/// The icons that weapon display events put up, by event.
+		/// </summary>
+		private Dictionary<AnimationEvent, Moving_Sprite> event_icons = new Dictionary<AnimationEvent, Moving_Sprite>();
+		/// <summary>
+		/// Seconds the orbiting icons have turned for.
+		/// </summary>
+		private float moving_time;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ProcessWeaponAttack(AnimationEvent frame)
@@ -551,7 +585,7 @@ namespace TallaLor
 		public int weapon_icon_index
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return inuse_icon_index; }
 		}
 
 		public sealed override bool isAnimation
@@ -592,9 +626,10 @@ namespace TallaLor
 			}
 			if (battler.hidden)
 				visible = false;
+			moving_time += 1f / 60;
 			foreach (Moving_Sprite moving_sprite in moving_sprites)
 			{
-				moving_sprite.update((float)Globals.TotalGameTime.TotalSeconds);
+				moving_sprite.update(moving_time);
 			}
 			foreach (Sprite_Base summon in SummonedCharacters.Values)
 			{

@@ -57,6 +57,23 @@ namespace TallaLor
 			Array.Copy(array, at, result, at + 1, array.Length - at);
 			return result;
 		}
+		
+		/// <summary>
+		/// Calls the action with each key and its value.
+		/// </summary>
+		public static void keysAndValuesDo<T1, T2>(this IDictionary<T1, T2> dictionary, Action<T1, T2> action)
+		{
+			foreach (KeyValuePair<T1, T2> pair in dictionary)
+				action(pair.Key, pair.Value);
+		}
+		
+		/// <summary>
+		/// An element picked at random, or the type's default when there is none.
+		/// </summary>
+		public static T GetRandom<T>(this IList<T> list)
+		{
+			return list == null || list.Count == 0 ? default(T) : list[Globals.rangen.Next(list.Count)];
+		}
 	}
 	#endregion
 }

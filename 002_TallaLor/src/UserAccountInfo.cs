@@ -17,5 +17,9 @@ namespace TallaLor
 		public static int UserRoleplayClass;
 		public static string UserEncryptedPassword;
 		public static int SoftCurrency;
+		/// <summary>
+		/// The name the other players see.
+		/// </summary>
+		public static string DisplayName;
 	}
 }

@@ -14,6 +14,7 @@ namespace TallaLor
 
 		public Window_DownloadInfo(Rectangle rectangle) : base(rectangle)
 		{
+			set_text("");
 		}
 
 		public void update_info(string info)

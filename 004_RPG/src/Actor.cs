@@ -60,6 +60,7 @@ namespace RPG
 			exp_accel_a = x.ReadSingle();
 			exp_accel_b = x.ReadSingle();
 			exp_base = x.ReadSingle();
+			names = RecordIO.ReadArray(x, r => r.ReadString()) ?? new string[0];
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -94,6 +95,7 @@ namespace RPG
 			x.Write(exp_accel_a);
 			x.Write(exp_accel_b);
 			x.Write(exp_base);
+			RecordIO.WriteArray(x, names, e => x.Write(e ?? ""));
 		}
 
 		public int id;
@@ -187,6 +189,11 @@ namespace RPG
 		public float exp_accel_a;
 		public float exp_accel_b;
 		public float exp_base;
+
+		/// <summary>
+		/// Names the actor goes by; an enemy that plays the actor is named with one of them.
+		/// </summary>
+		public string[] names = new string[0];
 
 		/// <summary>
 		/// Starting equipment ids by slot: the weapon, then the four armors.

@@ -37,6 +37,7 @@ namespace RPG
 			character_index = x.ReadInt32();
 			face_name = x.ReadString();
 			face_index = x.ReadInt32();
+			costumes = RecordIO.ReadArray(x, r => r.ReadString()) ?? new string[0];
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -57,6 +58,7 @@ namespace RPG
 			x.Write(character_index);
 			x.Write(face_name ?? "");
 			x.Write(face_index);
+			RecordIO.WriteArray(x, costumes, e => x.Write(e ?? ""));
 		}
 
 		/// <summary>
@@ -99,5 +101,11 @@ namespace RPG
 		public int[] exp;
 
 		public string[] tags;
+
+		/// <summary>
+		/// Character sheets of the costumes that an actor of the class can wear: costume n (from 1)
+		/// is costumes[n - 1].
+		/// </summary>
+		public string[] costumes = new string[0];
 	}
 }

@@ -20,6 +20,10 @@ namespace RPG
 			/// A feature that turns a skill into another: its values are the old and the new skill id.
 			/// </summary>
 			public const int Feature_Skill_Change = 1;
+			/// <summary>
+			/// An ingredient of the item: its value is the id of an item it is made from.
+			/// </summary>
+			public const int Feature_Recipe = 2;
 		}
 	}
 }

@@ -46,6 +46,17 @@ namespace RPG
 				item = value ?? None.Empty;
 		}
 
+		/// <summary>
+		/// Whether a slot or item of the kind takes armour (anything but the weapon).
+		/// </summary>
+		public static bool isArmor(EquipType type) {
+			return type != EquipType.WEAPON;
+		}
+
+		public static bool isWeapon(EquipType type) {
+			return type == EquipType.WEAPON;
+		}
+
 		public void block() {
 			blocked = true;
 		}

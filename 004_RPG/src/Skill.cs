@@ -86,6 +86,25 @@ namespace RPG
 			get { return slot == 2; }
 		}
 
+		/// <summary>
+		/// A skill that goes in the item slot of a class (slot 3), held and used up like an item.
+		/// </summary>
+		public bool is_item_skill() {
+			return slot == 3;
+		}
+
+		/// <summary>
+		/// The ids of the items the skill is made from (its recipe features); empty when none.
+		/// </summary>
+		public global::System.Collections.Generic.List<int> recipe() {
+			var ids = new global::System.Collections.Generic.List<int>();
+			var parts = feature(Constants_Item.Feature_Code.Feature_Recipe);
+			if (parts != null)
+				foreach (int[] p in parts)
+					ids.Add(p[0]);
+			return ids;
+		}
+
 		public bool no_hate {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get { return (SpecialEffect & SkillSpecialEffect.NoHate) != 0; }
