@@ -25,7 +25,7 @@ namespace GameKit
 	public class GKAchievement : NSObject
 	{
 		// Game Center's record: the highest percentage reported per identifier.
-		static readonly Dictionary<string, double> reported = new Dictionary<string, double>();
+		internal static readonly Dictionary<string, double> reported = new Dictionary<string, double>();
 
 		public GKAchievement(string identifier) { Identifier = identifier; }
 

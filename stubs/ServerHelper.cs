@@ -347,6 +347,18 @@ namespace TallaLor
 			return Math.Max(1, points / RANK_STEP);
 		}
 
+		/// <summary>
+		/// The rank of the account, 0 when there is no such account.
+		/// </summary>
+		public static int rank_of_account(string name)
+		{
+			lock (serverLock)
+			{
+				Account account;
+				return name != null && accounts.TryGetValue(name, out account) ? rank_of(account.rank_points) : 0;
+			}
+		}
+
 		static string ladder_row(Account account, int position)
 		{
 			return position + ";" + account.wins + ";" + account.name + ";" + account.losses + ";" + account.rank_points + ";" + rank_of(account.rank_points);

@@ -635,7 +635,7 @@ namespace TallaLor
             {
                 int level;
                 // Finds the first level whose threshold is above the EXP.
-                for (level = 1; exp >= exp_list[level]; level++) { }
+                for (level = 1; this.exp >= exp_list[level]; level++) { }
                 if (last_level < level)
                 {
                     // The new level is capped below max_level before it is recorded.
@@ -752,6 +752,8 @@ namespace TallaLor
                 else
                 {
                     int[] old = (int[])levelup_choice.Clone();
+                    // The levels replayed below take the plain path; the choices come back from old.
+                    levelup_choice[0] = -1;
 
                     var exp_array = RPG.Rest.exp_table;
                     for (int i = 0, j = 0; i < exp_array.Length; i++)
@@ -773,7 +775,7 @@ namespace TallaLor
                     change_level(level, show);
                     for (int i = 0; i < 8; i++)
                     {
-                        if (old[i] >= 0)
+                        if (old[i] >= 2)
                             levelup_choice[i] = rst.param_plus[old[i] - 2];
                         else
                             levelup_choice[i] = old[i];

@@ -20,6 +20,10 @@ namespace TallaLor {
     /// </summary>
     private RPG.Event eve;
     /// <summary>
+    /// Whether the map draws the event, as its record says.
+    /// </summary>
+    public bool toDraw { get { return eve != null && eve.toDraw; } }
+    /// <summary>
     /// The page in use, so a refresh that picks it again leaves the running event alone.
     /// </summary>
     private RPG.Event.Page page;

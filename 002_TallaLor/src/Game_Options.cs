@@ -39,10 +39,10 @@ namespace TallaLor
         /// </summary>
         public static string[] fontNames = new string[] {"Cordia New", "Browallia New", "Traditional Arabic", "Plain", "Groovy", "Edgy", "Retro", "Casual", "Scifi" };
         /// <summary>
-        /// Must be assigned before CursorIndex or cursor_name is used; both index into it, and
-        /// CursorIndex divides by its length.
+        /// The cursors to choose from; CursorIndex and cursor_name index into it, and CursorIndex
+        /// divides by its length. The game has the one system cursor.
         /// </summary>
-        public static string[] cursor_names;
+        public static string[] cursor_names = { "Default" };
         public int _fontIndex = 0, _cursorIndex = 0;
         /// <summary>
         /// Stores the raw value; wrapping happens only when fontName reads it, so _fontIndex may

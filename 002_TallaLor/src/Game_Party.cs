@@ -524,10 +524,10 @@ namespace TallaLor
                         autoEquip(Database.items_data.GetData()[k.Key]);
             }
             // Equips only weapons and armour of which at least one is held.
-            foreach (KeyValuePair<int, int> k in _weapons)
+            foreach (KeyValuePair<int, int> k in _weapons.ToList())
                 if (has_weapon(k.Key, 1))
                     autoEquip(Database.weapons_data.GetData()[k.Key]);
-            foreach (KeyValuePair<int, int> k in _armors)
+            foreach (KeyValuePair<int, int> k in _armors.ToList())
                 if (has_armor(k.Key, 1))
                     autoEquip(Database.armors_data.GetData()[k.Key]);
         }

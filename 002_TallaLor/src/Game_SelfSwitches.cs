@@ -57,6 +57,7 @@ namespace TallaLor
 		
         public void binary_write(BinaryWriter b)
         {
+			_data.binary_write(b);
         }
         /// <summary>
         /// Rebuilds the dictionary keeping only true entries, so the "missing means off" rule holds
@@ -73,6 +74,7 @@ namespace TallaLor
 		
         public void binary_read(BinaryReader b)
         {
+			_data = b.binary_read(() => new SelfSwitchKey(b), () => b.ReadBoolean());
         }
     }
 }

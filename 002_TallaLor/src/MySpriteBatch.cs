@@ -32,6 +32,12 @@ namespace TallaLor
 		Effect beginEffect;
 		Matrix? beginTransformMatrix;
 
+		/// <summary>
+		/// The windows draw at layer depths of z times 1 to 1.9 (100 to 190 for z 100), past the
+		/// 0..1 that the device clips to, so the batches draw with depth clipping off.
+		/// </summary>
+		static readonly RasterizerState unclipped = new RasterizerState { DepthClipEnable = false };
+
 		public MySpriteBatch(GraphicsDevice graphicsDevice)
 			: base(graphicsDevice)
 		{
@@ -48,18 +54,18 @@ namespace TallaLor
         {
             // The draw count restarts on every Begin, so End reports calls made in one batch only.
             count = 0;
-            SetBeginState(SpriteSortMode.Deferred, null, null, null, null, null, null);
+            SetBeginState(SpriteSortMode.Deferred, null, null, null, unclipped, null, null);
             // With the renderer off, Begin and End skip the base calls, so no batch is opened or
             // closed.
-            if (RENDERER_ACTIVE == true) base.Begin();
+            if (RENDERER_ACTIVE == true) base.Begin(SpriteSortMode.Deferred, null, null, null, unclipped);
         }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
         public new void Begin(SpriteSortMode sortMode, BlendState blendState)
         {
             count = 0;
-            SetBeginState(sortMode, blendState, null, null, null, null, null);
-            if (RENDERER_ACTIVE == true) base.Begin(sortMode, blendState);
+            SetBeginState(sortMode, blendState, null, null, unclipped, null, null);
+            if (RENDERER_ACTIVE == true) base.Begin(sortMode, blendState, null, null, unclipped);
         }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -75,12 +75,7 @@ namespace TallaLor
 		/// </summary>
 		static int sender_rank(string sender)
 		{
-			List<Item_Classifica> ladder = SocialUtilities.classifica;
-			if (ladder != null)
-				foreach (Item_Classifica row in ladder)
-					if (row.display_name == sender)
-						return row.rank;
-			return 0;
+			return GameServer.rank_of_account(sender);
 		}
 	}
 }

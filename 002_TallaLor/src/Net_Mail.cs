@@ -1,3 +1,4 @@
+// Stand-in for the game server's mail service (Net_Mail's sending and the mails downloaded): the mails are kept by GameServer in stubs/ServerHelper.cs.
 using System;
 using System.Collections.Generic;
 using System.IO;

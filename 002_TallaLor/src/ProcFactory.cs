@@ -346,52 +346,6 @@ namespace TallaLor
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void Save_NewGamePlus(ProcedureData b, ProcedureNodeCallback d)
-        {
-            //.save json
-            Drawings sk_new = new Drawings();
-            Player p_new = new Player();
-            Messages i_new = new Messages();
-            World w_new = new World();
-            Purchases purchases_new = new Purchases();
-
-            sk_new.new_game_plus();
-
-            p_new.money = Player.Instance.MoneyAtTheStartOfTheNGPlusRun;
-            p_new.MoneyAtTheStartOfTheNGPlusRun = Player.Instance.MoneyAtTheStartOfTheNGPlusRun;
-            int bitwiseOperationValue = World.Instance.get_bitwise_operation_value();
-            float bitwiseOperationPercentage = World.Instance.get_bitwise_operation_percentage();
-            w_new.new_game_plus(ref bitwiseOperationValue, ref bitwiseOperationPercentage);
-            i_new.new_game_plus();
-            purchases_new.MANA_IGNORE = Purchases.Instance.store_mana;
-            purchases_new.store_mana = Purchases.Instance.store_mana;
-
-            String path = Utils.getDocumentsFolder() + Player.getSaveFolder(-1);
-            String fullpath = path + "save_n.json";
-            Utils.SaveJson(Config.ToNelloJSON_Interval(Drawings.Instance, Player.Instance, Messages.Instance, World.Instance, Purchases.Instance,
-               sk_new, p_new, i_new, w_new, purchases_new), fullpath);
-
-            path = Utils.getDocumentsFolder() + Player.getSaveFolder(-1);
-            fullpath = path + "save_n_complete.json";
-            Utils.SaveJson(Config.ToNelloJSON_Complete(Drawings.Instance, Player.Instance, Messages.Instance, World.Instance, Purchases.Instance,
-               sk_new, p_new, i_new, w_new, purchases_new), fullpath);
-
-
-            //crocial to LOAD Drawings routine
-            Handle_NG_in_Drawings.doit = true;
-
-            // REMEMBER
-            // NEW_GAME_PLUS is stored with json in another class
-            String save_n_complete = Utils.getDocumentsFolder() + Player.getSaveFolder(-1) + "save_n_complete.json";
-
-            // Player loads again the json, which as all the real stuff
-            Player.connected_with_server_file = false;
-            Player.Load(0, save_n_complete, false);  
-
-            d(true);
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void changeLog_TotalRequest(int b, int d, int e, Action<string> i)
         {
             AzureManager.AzureManagerDownloadFeedback(b, d);

@@ -101,10 +101,25 @@ namespace TallaLor
 	}
 
 	/// <summary>
-	/// The music of the online screens.
+	/// The sounds and the music of the online and start-up screens.
 	/// </summary>
 	internal static class CommonContent
 	{
+		internal enum Sounds
+		{
+			Cancel,
+		}
+
+		public static void Play(Sounds sound)
+		{
+			switch (sound)
+			{
+			case Sounds.Cancel:
+				AudioFile.Sound.play_cancel();
+				break;
+			}
+		}
+
 		internal static class Bgm
 		{
 			/// <summary>

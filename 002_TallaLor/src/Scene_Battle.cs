@@ -32,6 +32,7 @@ namespace TallaLor
 			base.start();
 			Globals.game_temp.in_battle = true;
 			spriteset = new Spriteset_Battle();
+			spriteset.initialize();
 		}
 
 		public sealed override void Update()

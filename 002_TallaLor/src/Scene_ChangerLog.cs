@@ -109,7 +109,7 @@ namespace TallaLor
 					//CHIUSURA DELLA FINESTRA	
 					if (back_pressed || a_was_pressed)
 					{
-						AudioFile.Sound.play_cancel();
+						CommonContent.Play(CommonContent.Sounds.Cancel);
 						back_pressed = false;
 						a_was_pressed = false;
 						GoToNextScene();

@@ -239,7 +239,13 @@ namespace TallaLor
 					color = Color.OrangeRed;
 				}
 
-				ChatMessage message = new ChatMessage(content[0], content[1], stamp, index);
+				// a line already shown is not added again
+				if (MessageList.Exists(m => m.index == index))
+					continue;
+				int rank;
+				int.TryParse(reg.Match(parts[2]).Groups["rank"].Value, out rank);
+				ChatMessage message = new ChatMessage(content[0], content[1], stamp, rank);
+				message.index = index;
 				message.color = color;
 				MessageList.Insert (0, message);
 
@@ -350,6 +356,7 @@ namespace TallaLor
 			public string body;
 			public Color color;
 			public int rank;
+			public int index;
 			private long _timestamp;
 			public long timeStamp
 			{

@@ -181,7 +181,7 @@ namespace TallaLor
 			{
 				goOut = true;
 				scene_to_go = scene_to_go_after;
-				AudioFile.Sound.play_cancel();
+				SoundManager.play_cursor_cancel();
 				this.close_scene();
 				// The volume is set to 0 here, then lowered by 5 per frame and kept from going
 				// below zero.

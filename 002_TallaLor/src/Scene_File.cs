@@ -133,7 +133,8 @@ namespace TallaLor
             savefile_windows = new List<Window_SaveFile>();
             for (int i = 0; i < ROW_WINDOWS; i++)
             {
-                Window_SaveFile window = new Window_SaveFile(i, slot_filename(top_row * ROW_WINDOWS + i), 0);
+                string filename = slot_filename(top_row * ROW_WINDOWS + i);
+                Window_SaveFile window = new Window_SaveFile(i, filename, (int)GameData.load_savefile(filename).total_sec);
                 window.selected = i == index;
                 savefile_windows.Add(window);
                 all_windows.Add(window);
@@ -382,9 +383,13 @@ namespace TallaLor
             }
         }
 
+        /// <summary>
+        /// Saves the game, with the summary that the file windows show beside it.
+        /// </summary>
         private static void save_data(string filename)
         {
             LoadSaveUtilities.save(filename);
+            GameData.write_savefile(filename);
         }
 
         public sealed override void draw()

@@ -34,6 +34,7 @@ namespace TallaLor
 			base.start();
 			create_window();
 			aggiorna_classifica(true);
+			SocialUtilities.request_SpecificClassifica(SocialUtilities.posInLadder, 0, 0, ladderInfo_onCompleted);
 		}
 
 		public void create_window()

@@ -74,6 +74,25 @@ namespace TallaLor
 				minimap.update();
 		}
 
+		/// <summary>
+		/// The map under the windows: the parallax behind, the tiles, the characters, the
+		/// parallax in front.
+		/// </summary>
+		public sealed override void draw()
+		{
+			spriteset.pre_draw();
+			spriteset.draw(null);
+			MySpriteBatch batch = Globals.Graphics.spriteBatch;
+			batch.Begin();
+			spriteset.DrawParallax(true);
+			if (spriteset.tilemap != null)
+				spriteset.tilemap.DrawNoLight();
+			spriteset.DrawNoLight();
+			spriteset.DrawParallax(false);
+			batch.End();
+			base.draw();
+		}
+
 		public sealed override void terminate()
 		{
 			close_minimap();

@@ -467,9 +467,10 @@ namespace TallaLor
 
 						FileLogger.Log("Battle Result response from server: " + data4);
 
-						// Only the first comma field of the reply is read; it is the currency
-						// added to SoftCurrency and saved at once.
+						// The reply's first field is the currency, added to SoftCurrency and saved
+						// at once; the second the rank points gained.
 						doomstonesGained = Convert.ToInt32(info[0]);
+						pointGained = Convert.ToInt32(info[1]);
 
 						UserAccountInfo.SoftCurrency += doomstonesGained;
 						FileManager.save_user_data();

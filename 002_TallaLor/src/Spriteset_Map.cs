@@ -86,7 +86,7 @@ namespace TallaLor
         public void create_characters()
         {
             character_sprites = new List<Sprite_Character>();
-            // The player is added first, then every event whose first parameter is not -1.
+            // The player is added first, then every event whose record is marked to be drawn.
             character_sprites.Add(new Sprite_Character(Globals.game_player));
             foreach (Game_Event event_ in Globals.game_map.events.Values)
             {
@@ -94,7 +94,7 @@ namespace TallaLor
                 // Game_Event.
                 if (event_ != null && event_ is Game_Event)
                 {
-                    if (event_.parameters != null && event_.parameters.Length > 0 && event_.parameters[0] != -1)
+                    if (event_.toDraw)
                     {
                         character_sprites.Add(new Sprite_Character(event_));
                     }

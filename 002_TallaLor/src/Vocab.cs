@@ -252,6 +252,11 @@ namespace TallaLor
             safeSetFirstValue(value, "soc_message_sentence2", ref soc_message_sentence2);
             safeSetFirstValue(value, "soc_message_sentence3", ref soc_message_sentence3);
             safeSetFirstValue(value, "soc_manage_messages", ref soc_manage_messages);
+            safeSetFirstValue(value, "credits", ref credits);
+            safeSetFirstValue(value, "shutdown", ref shutdown);
+            safeSetFirstValue(value, "to_title", ref to_title);
+            safeSetFirstValue(value, "resume", ref resume);
+            safeSetFirstValue(value, "File", ref File);
 			RPG.Cache.initDoom2_outtaBitmap();
         }
         public static object Register_Message;

@@ -204,6 +204,14 @@ namespace RPG
         {
         }
 
+        /// <summary>
+        /// The cancel sound of the cursor, on the shared sound manager.
+        /// </summary>
+        public static void play_cursor_cancel()
+        {
+            AudioFile.Sound.play_cancel();
+        }
+
         public void play_save()
         {
         }

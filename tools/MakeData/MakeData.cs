@@ -258,12 +258,20 @@ namespace MakeData
 				new RPG.Actor { id = 1, name = "Aldo", class_id = 1, initial_level = 1, exp_basis = 25, exp_inflation = 35,
 					character_name = "Actor1", character_index = 0, face_name = "Actor1", face_index = 0,
 					parameters = Parameters(120, 20, 14, 12, 8, 10), weapon_id = 1, armor1_id = 0, armor2_id = 0, armor3_id = 1, armor4_id = 0,
-					skills_set = new List<int> { 1 }, races = new[] { 0 }, exp_accel_a = 1f, exp_accel_b = 1f, exp_base = 1f },
+					skills_set = new List<int> { 1 }, races = new[] { 0 }, exp_accel_a = 1f, exp_accel_b = 1f, exp_base = 1f, rest = LevelUpPoints() },
 				new RPG.Actor { id = 2, name = "Lia", class_id = 2, initial_level = 1, exp_basis = 25, exp_inflation = 35,
 					character_name = "Actor1", character_index = 1, face_name = "Actor1", face_index = 1,
 					parameters = Parameters(90, 45, 9, 9, 15, 12), weapon_id = 2, armor1_id = 0, armor2_id = 2, armor3_id = 0, armor4_id = 0,
-					skills_set = new List<int> { 2 }, races = new[] { 0 }, exp_accel_a = 1f, exp_accel_b = 1f, exp_base = 1f }
+					skills_set = new List<int> { 2 }, races = new[] { 0 }, exp_accel_a = 1f, exp_accel_b = 1f, exp_base = 1f, rest = LevelUpPoints() }
 			};
+		}
+
+		/// <summary>
+		/// Level-up points: one point for a one-level gain, two for more; the choices raise HP, MP or damage.
+		/// </summary>
+		static Rest LevelUpPoints()
+		{
+			return new Rest { param_plus = new[] { 1, 2, (int)Rest.Type.HP, (int)Rest.Type.SP, (int)Rest.Type.Damage }, chosen_leveling = new int[0] };
 		}
 
 		/// <summary>
@@ -361,7 +369,7 @@ namespace MakeData
 				id = id, name = name, position = 0, weapon_set = weapons, armor_set = armors,
 				element_ranks = new Table(4), state_ranks = new Table(3),
 				learnings = new[] { Read(r => new Learning(r), w => { w.Write(1); w.Write(skill_id); }) },
-				skill_name_valid = false, skill_name = "", exp = new int[0], tags = new string[0],
+				skill_name_valid = false, skill_name = "", exp = Array.ConvertAll(new int[31], level => 40), tags = new string[0],
 				character_name = "Actor1", character_index = id - 1, face_name = "Actor1", face_index = id - 1
 			};
 		}
@@ -529,6 +537,11 @@ namespace MakeData
 			one("soc_message_sentence2", "Well played!");
 			one("soc_message_sentence3", "Let's play again!");
 			one("soc_manage_messages", "Manage messages");
+			one("credits", "Credits");
+			one("shutdown", "Shutdown");
+			one("to_title", "To Title");
+			one("resume", "Resume");
+			one("File", "Save");
 
 			add("Scopes", Scopes);
 			add("achi", new[] { "First steps", "Elder's word", "Slime hunter" });
