@@ -16,6 +16,11 @@ namespace TallaLor
 		public const int MAX_USER_SLOT = Globals.SLOT_COUNT;
 
 		/// <summary>
+		/// The account name last given to the login.
+		/// </summary>
+		public static string Username;
+
+		/// <summary>
 		/// The live game, packed as a save file.
 		/// </summary>
 		public static byte[] Save()

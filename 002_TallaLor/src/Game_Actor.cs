@@ -634,8 +634,8 @@ namespace TallaLor
             if (rst != null && rst.param_plus != null)
             {
                 int level;
-                // Finds the first level whose threshold is above the EXP.
-                for (level = 1; this.exp >= exp_list[level]; level++) { }
+                // Finds the highest level whose threshold the EXP reaches.
+                for (level = 1; this.exp >= exp_list[level + 1]; level++) { }
                 if (last_level < level)
                 {
                     // The new level is capped below max_level before it is recorded.
@@ -649,7 +649,7 @@ namespace TallaLor
                     levelup_points += (int)rst.param_plus[0];
                 }
             }
-            change_level(last_level, is_show);
+            change_level(_level = last_level, is_show);
             #endregion
         }
         public void fix_exp_to_level()
@@ -752,8 +752,6 @@ namespace TallaLor
                 else
                 {
                     int[] old = (int[])levelup_choice.Clone();
-                    // The levels replayed below take the plain path; the choices come back from old.
-                    levelup_choice[0] = -1;
 
                     var exp_array = RPG.Rest.exp_table;
                     for (int i = 0, j = 0; i < exp_array.Length; i++)
@@ -775,7 +773,7 @@ namespace TallaLor
                     change_level(level, show);
                     for (int i = 0; i < 8; i++)
                     {
-                        if (old[i] >= 2)
+                        if (old[i] >= 0)
                             levelup_choice[i] = rst.param_plus[old[i] - 2];
                         else
                             levelup_choice[i] = old[i];

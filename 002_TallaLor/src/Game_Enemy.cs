@@ -407,6 +407,7 @@ namespace TallaLor
             enemy_id = i;
             _level = (int)enemy.level;
             _gold = enemy.gold;
+            battler_name = enemy.battler_name;
         }
         /// <summary>
         /// Brings the threat of the living heroes back to a 0..100 scale: when the entries add up

@@ -96,6 +96,7 @@ namespace TallaLor {
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void setup(int b) {
+            clear();
             troop_id = b;
             RPG.Troop troop = Database.troops_data.GetData()[troop_id];
             for (int i = 0; i < troop.members.Length; ++i) {

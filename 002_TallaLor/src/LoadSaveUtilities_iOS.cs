@@ -588,6 +588,8 @@ namespace TallaLor
 			Globals.game_switches = new Game_Switches();
 			Globals.game_variables = new Game_Variables();
 			Globals.game_self_switches = new Game_SelfSwitches();
+			Globals.game_actors = new Game_Actors();
+			Globals.game_party.initialize();
 			Globals.game_variables[1] = 1;
 			Globals.game_variables[2] = 2;
 

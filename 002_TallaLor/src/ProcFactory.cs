@@ -173,7 +173,7 @@ namespace TallaLor
 
             NSUserDefaults def = NSUserDefaults.StandardUserDefaults;
             def.SetString(username, Utils.Username);
-            UserAccountInfo.UserName = username;
+            Config.Username = username;
 
             def.SetString(pass, "pass_res");
             b["hpass"] = pass;

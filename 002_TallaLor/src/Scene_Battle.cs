@@ -47,13 +47,13 @@ namespace TallaLor
 		}
 
 		/// <summary>
-		/// The battle ends when one side has nobody left standing.
+		/// The battle ends when one side has nobody left standing (the troop's summons count).
 		/// </summary>
 		void judge_win_loss()
 		{
 			if (Globals.game_party.existing_members.Count == 0)
 				end_battle(new Scene_Gameover());
-			else if (Globals.game_troop.existing_members.Count == 0)
+			else if (Globals.game_troop.all_dead)
 			{
 				Game_Actor[] members = new System.Collections.Generic.List<Game_Actor>(Globals.game_party.members).ToArray();
 				for (int i = 0; i < members.Length && i < D2_Scene_NewVictory.Exp_GainedTot.Length; i++)

@@ -263,7 +263,10 @@ namespace TallaLor
                 LoadSaveUtilities.load(filename);
             }
             Globals.game_temp.last_file_index = selected_slot;
-            returnScene();
+            if (saving)
+                returnScene();
+            else
+                Globals.new_scene = new Scene_Map();
         }
 
         /// <summary>

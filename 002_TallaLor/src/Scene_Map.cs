@@ -68,6 +68,9 @@ namespace TallaLor
 				callback();
 			}
 			Globals.game_map.update();
+			// An encounter has set up the troop: the battle opens over the map.
+			if (Globals.game_temp.in_battle)
+				Globals.scene_stack_push(new Scene_Battle());
 			spriteset.update();
 			message_window.Update();
 			if (minimap != null)
@@ -89,6 +92,8 @@ namespace TallaLor
 				spriteset.tilemap.DrawNoLight();
 			spriteset.DrawNoLight();
 			spriteset.DrawParallax(false);
+			// The screen's fade darkens the map, under the windows.
+			Globals.game_map.screen.DrawFlash(Color.Black * ((255 - Globals.game_map.screen.brightness) / 255f));
 			batch.End();
 			base.draw();
 		}

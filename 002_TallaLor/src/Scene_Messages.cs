@@ -38,7 +38,7 @@ namespace TallaLor
 				lines[i] = (mails[i].read ? "  " : "* ") + mails[i].sender_DN + ": " + mails[i].subject;
 			body_window = new Window_Help(new Rectangle(0, 0, w, 64));
 			body_window.set_text("");
-			list_window = new Window_Command(new Rectangle(0, 64, w, h - 64), lines, 0, 0, 1);
+			list_window = new Window_Command(new Rectangle(0, 64, w, h - 64), lines, mails.Count > 0 ? 0 : -1, 0, 1);
 			all_windows.Add(body_window);
 			all_windows.Add(list_window);
 		}

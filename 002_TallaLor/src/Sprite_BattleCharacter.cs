@@ -624,6 +624,9 @@ namespace TallaLor
 				opacity = character.opacity;
 				blend_type = character.blend_type;
 			}
+			// A battler picture shows whole again each frame, as DrawAdditive spends the opacity.
+			else
+				opacity = 255;
 			if (battler.hidden)
 				visible = false;
 			moving_time += 1f / 60;

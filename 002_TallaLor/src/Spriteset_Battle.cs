@@ -81,9 +81,9 @@ namespace TallaLor
 
             //Copying from RM2k source
             Game_Party party = (Game_Party)Globals.game_party;
-            // Battlers 4..7 of the battle party are the enemies. GetRange throws if the party list
-            // has fewer than 8 entries.
-            List<Game_Battler> enemies = party.battlers.GetRange(4, 4);
+            // The enemies follow the party's MAX_MEMBERS slots of the battle party; four of them
+            // are shown.
+            List<Game_Battler> enemies = party.battlers.GetRange(Game_Party.MAX_MEMBERS, 4);
             int flipFlag = 0;
 
             // The slot table is built from consecutive differences of these heights. Each step

@@ -89,6 +89,7 @@ namespace TallaLor {
 		#endregion
 		public Window() {
 			visible = true;
+			active = true;
 			this._z = 100;
 			this._color = new Color(0, 0, 0, 0);
 			this._backColor = new Color(192, 192, 192,128);

@@ -279,10 +279,11 @@ namespace TallaLor
             if (this.top_row + this.page_row_max < this.row_max)
             {
                 Audio.se_play(@"Audio/SE/Cursor.wav", 100, 100);
+                // Move the cursor by the same amount, before the scroll, which would pull it into
+                // the new page first
+                this.index = Math.Min(this.item_max - 1, this.index + this.page_row_max * this.column_max);
                 // Scroll down from high order for the number of pages
                 this.top_row += this.page_row_max;
-                // Move the cursor by the same amount
-                this.index = Math.Min(this.item_max - 1, this.index + this.page_row_max * this.column_max);
                 if (remapped_page_controls)
                     page_controls_pressed = true;
             }
@@ -316,10 +317,10 @@ namespace TallaLor
             if (this.top_row > 0)
             {
                 Audio.se_play(@"Audio/SE/Cursor.wav", 100, 100);
+                // To the cursor by the same amount, before the scroll
+                this.index = Math.Max(0, this.index - this.page_row_max * this.column_max);
                 // Scroll up from low order for the number of pages
                 this.top_row -= this.page_row_max;
-                // To the cursor by the same amount
-                this.index = Math.Max(0, this.index - this.page_row_max * this.column_max);
                 if (remapped_page_controls)
                     page_controls_pressed = true;
             }

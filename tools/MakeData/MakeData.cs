@@ -30,7 +30,7 @@ namespace MakeData
 			foreach (string scope in Scopes)
 				WriteBlankPng(content, "Graphics/Emoji/" + scope, 25, 25);
 			foreach (KeyValuePair<string, int[]> picture in Pictures)
-				WriteBlankPng(content, picture.Key, picture.Value[0], picture.Value[1]);
+				WriteBlankPng(content, picture.Key, picture.Value[0], picture.Value[1], picture.Key == "Windowskin_Std" ? (byte)255 : (byte)0);
 			Console.WriteLine("Data written to " + Path.GetFullPath(content));
 		}
 
@@ -267,11 +267,11 @@ namespace MakeData
 		}
 
 		/// <summary>
-		/// Level-up points: one point for a one-level gain, two for more; the choices raise HP, MP or damage.
+		/// Levels that EXP raises: no level-up points to spend (none for a one-level gain, none for more).
 		/// </summary>
 		static Rest LevelUpPoints()
 		{
-			return new Rest { param_plus = new[] { 1, 2, (int)Rest.Type.HP, (int)Rest.Type.SP, (int)Rest.Type.Damage }, chosen_leveling = new int[0] };
+			return new Rest { param_plus = new[] { 0, 0 }, chosen_leveling = new int[0] };
 		}
 
 		/// <summary>
@@ -301,8 +301,16 @@ namespace MakeData
 				drop_items = new[] { Read(r => new RPG.Enemy.DropItem(r), w => { w.Write(1); w.Write(1); w.Write(1); w.Write(50); w.Write(1); }) },
 				element_ranks = new Table(4), state_resists = new int[0], actions = new[] { Attack() },
 				note = "", weapon = 0, priority = 0, tags = new List<string>(), level = 1f, basic = 0,
-				ratio_no_in_party = 0f, odds = 0, hp_mod = 0, mp_mod = 0, Traits = new RPG.Enemy.Trait[0], Element_set = new List<int>()
+				ratio_no_in_party = 0f, odds = 0, hp_mod = 0, mp_mod = 0, Traits = EnemyTraits(), Element_set = new List<int>()
 			};
+		}
+
+		/// <summary>
+		/// Four traits; the fourth names the element (Fire) that raises an enemy's threat more.
+		/// </summary>
+		static RPG.Enemy.Trait[] EnemyTraits()
+		{
+			return new[] { new RPG.Enemy.Trait(), new RPG.Enemy.Trait(), new RPG.Enemy.Trait(), new RPG.Enemy.Trait { dataID = 1 } };
 		}
 
 		static RPG.Enemy[] MakeEnemies()
@@ -635,9 +643,11 @@ namespace MakeData
 		};
 
 		/// <summary>
-		/// A fully transparent RGBA PNG of the given size, at name + ".png" in the content folder.
+		/// A fully transparent RGBA PNG of the given size, at name + ".png" in the content folder; with
+		/// fill 255 it is white instead, as the standard window skin, whose parts (cursor, border,
+		/// background) the windows draw tinted.
 		/// </summary>
-		static void WriteBlankPng(string content, string name, int width, int height)
+		static void WriteBlankPng(string content, string name, int width, int height, byte fill = 0)
 		{
 			string path = Path.Combine(content, name + ".png");
 			Directory.CreateDirectory(Path.GetDirectoryName(path));
@@ -652,7 +662,7 @@ namespace MakeData
 				using (ZLibStream z = new ZLibStream(pixels, CompressionLevel.Optimal, true))
 					for (int y = 0; y < height; y++) {
 						z.WriteByte(0);
-						z.Write(new byte[width * 4], 0, width * 4);
+						z.Write(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Repeat(fill, width * 4)), 0, width * 4);
 					}
 				Chunk(w, "IDAT", pixels.ToArray());
 				Chunk(w, "IEND", new byte[0]);

@@ -1,0 +1,246 @@
+// Jobs 16 (command and selection windows) and 17 (drawing: what the scenes draw reaching the screen,
+// the map, the battle, the fades), through the title, the map and the battle as the game runs them.
+// Job 20 has no test: no line of the game starts a gameplay recording; the light map is turned
+// on nowhere either.
+using System.Linq;
+using System.Reflection;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using TallaLor;
+using Xunit;
+
+[Collection("Game")]
+public class WindowDrawTests
+{
+	readonly GameFixture game;
+
+	public WindowDrawTests(GameFixture game)
+	{
+		this.game = game;
+	}
+
+	/// <summary>
+	/// The keys down in this frame and up in the last, as the keyboard reading leaves them.
+	/// </summary>
+	static void Press(params Keys[] keys)
+	{
+		var f = BindingFlags.NonPublic | BindingFlags.Static;
+		typeof(TallaLor.Input).GetField("old_keys", f).SetValue(null, new KeyboardState());
+		typeof(TallaLor.Input).GetField("now_keys", f).SetValue(null, new KeyboardState(keys));
+		int[] held = (int[])typeof(TallaLor.Input).GetField("held_frames", f).GetValue(null);
+		for (int i = 0; i < held.Length; i++)
+			held[i] = TallaLor.Input.press((RGSS_Keys)i) ? 1 : 0;
+	}
+
+	/// <summary>
+	/// A frame of the game, its picture made by Globals.Draw as for the screen.
+	/// </summary>
+	static Color[] Screen(out int width)
+	{
+		Globals.Update();
+		GraphicsDevice d = Globals.Graphics.spriteBatch.GraphicsDevice;
+		width = d.Viewport.Width;
+		using (var t = new RenderTarget2D(d, width, d.Viewport.Height))
+		{
+			d.SetRenderTarget(t);
+			Globals.Draw();
+			d.SetRenderTarget(null);
+			var px = new Color[t.Width * t.Height];
+			t.GetData(px);
+			return px;
+		}
+	}
+
+	static int Lit(Color[] px, int width, Rectangle r)
+	{
+		int n = 0;
+		for (int y = r.Top; y < r.Bottom; y++)
+			for (int x = r.Left; x < r.Right; x++)
+				if (px[y * width + x].R + px[y * width + x].G + px[y * width + x].B > 0)
+					n++;
+		return n;
+	}
+
+	/// <summary>
+	/// A white picture, for art that the repo has only as blank placeholders or not at all.
+	/// </summary>
+	static Texture2D White(int width, int height)
+	{
+		var t = new Texture2D(Globals.Graphics.spriteBatch.GraphicsDevice, width, height);
+		t.SetData(Enumerable.Repeat(Color.White, width * height).ToArray());
+		return t;
+	}
+
+	Window_Action Title()
+	{
+		Globals.new_scene = new Scene_Title();
+		game.Frames(13);
+		return Globals.scene.all_windows.OfType<Window_Action>().Single();
+	}
+
+	[Fact]
+	public void Title_DownAndConfirm_ChoosesContinue()
+	{
+		Window_Action menu = Title();
+		Press(Keys.Down);
+		Globals.scene.Update();
+		Assert.Equal(1, menu.index);
+		Press(Keys.Enter);
+		Globals.scene.Update();
+		Press();
+		Assert.IsType<Scene_File>(Globals.new_scene);
+		Globals.new_scene = null;
+	}
+
+	[Fact]
+	public void Title_WindowReachesTheScreen()
+	{
+		Window_Action menu = Title();
+		int w;
+		Color[] px = Screen(out w);
+		var box = new Rectangle(menu.x, menu.y, menu.width, menu.height);
+		Assert.True(Lit(px, w, box) > box.Width * box.Height / 4, "the window's box is black");
+		Assert.Equal(0, Lit(px, w, new Rectangle(0, 0, w, box.Top - 2)));
+		var last = new Rectangle(box.X + 200, box.Y + 3 * Window_Base.WLH, 16, Window_Base.WLH);
+		Assert.Equal(0, Lit(px, w, last));
+		menu.cursor_up(true);
+		Assert.Equal(16 * Window_Base.WLH, Lit(Screen(out w), w, last));
+	}
+
+	[Fact]
+	public void Cursor_WrapsOnlyWhenAsked_InRowsAndColumns()
+	{
+		var list = new Window_Command(0, new[] { "a", "b", "c", "d", "e" }, 0, 0, 1);
+		list.cursor_up(false);
+		Assert.Equal(0, list.index);
+		list.cursor_up(true);
+		Assert.Equal(4, list.index);
+		list.cursor_down(false);
+		Assert.Equal(4, list.index);
+		list.cursor_down(true);
+		Assert.Equal(0, list.index);
+		var grid = new Window_Command(0, new[] { "a", "b", "c", "d", "e" }, 0, 0, 2);
+		grid.cursor_down(false);
+		grid.cursor_right(false);
+		Assert.Equal(3, grid.index);
+		grid.cursor_down(false);
+		Assert.Equal(3, grid.index);
+		grid.cursor_up(true);
+		grid.cursor_left(false);
+		Assert.Equal(0, grid.index);
+		grid.cursor_left(true);
+		Assert.Equal(4, grid.index);
+	}
+
+	[Fact]
+	public void Paging_MovesCursorAndListOnePage()
+	{
+		string[] ten = Enumerable.Range(0, 10).Select(i => "item " + i).ToArray();
+		var list = new Window_Command(new Rectangle(0, 0, 320, 30 + 2 * Window_Base.WLH), ten, 1, 0, 1);
+		Assert.Equal(2, list.page_row_max);
+		list.cursor_pagedown();
+		Assert.Equal(new[] { 2, 3 }, new[] { list.top_row, list.index });
+		list.cursor_pageup();
+		Assert.Equal(new[] { 0, 1 }, new[] { list.top_row, list.index });
+		list.top_row = 8;
+		list.cursor_pagedown();
+		Assert.Equal(new[] { 8, 9 }, new[] { list.top_row, list.index });
+	}
+
+	[Fact]
+	public void Decision_SkipsDisabled_CancelKeepsTheItem()
+	{
+		int ran = -1;
+		var menu = new Window_Action(1, new[] { "a", "b" }, new System.Action[] { () => ran = 0, () => ran = 1 }, 0, 0, 1);
+		menu.enabledChoices[1] = false;
+		Press(Keys.Enter);
+		menu.Update();
+		Assert.Equal(new[] { -1, 1 }, new[] { ran, menu.index });
+		Press(Keys.Escape);
+		menu.Update();
+		Press();
+		Assert.Equal(new[] { -(2 + 1), 1 }, new[] { menu.index, menu.current_Item });
+		var list = new Window_Command(0, new[] { "a", "b" }, 0, 0, 1);
+		Press(Keys.Enter);
+		list.Update();
+		Press();
+		Assert.Equal(new[] { -(1 + 0), 0 }, new[] { list.index, list.current_Item });
+	}
+
+	[Fact]
+	public void Map_DrawsThePlayerWhereHeStands_UntilTheScreenFadesOut()
+	{
+		var sheet = White(384, 256);
+		RPG.Cache.Characters["Actor1"] = new RPG.Resource("Actor1", "Characters", sheet);
+		try
+		{
+			Globals.game_message.terminateMessage();
+			LoadSaveUtilities.start_new_game();
+			Globals.new_scene = new Scene_Map();
+			game.Frames(3);
+			Game_Player p = Globals.game_player;
+			int w;
+			Color[] px = Screen(out w);
+			var player = new Rectangle(p.screen_x - 8, p.screen_y - 24, 16, 16);
+			Assert.True(Lit(px, w, player) > 128, "no player at " + p.screen_x + "," + p.screen_y);
+			Globals.game_map.screen.start_fadeout(30);
+			for (int i = 0; i < 30; i++)
+				Globals.game_map.screen.update();
+			Assert.Equal(0, Lit(Screen(out w), w, player));
+		}
+		finally
+		{
+			RPG.Cache.Characters.Remove("Actor1");
+			sheet.Dispose();
+		}
+	}
+
+	[Fact]
+	public void Battle_DrawsEachEnemyAtItsSprite()
+	{
+		var picture = White(64, 64);
+		RPG.Cache.Battlers["Slime"] = new RPG.Resource("Slime", "Battlers", picture);
+		RPG.Cache.Battlers["Bat"] = new RPG.Resource("Bat", "Battlers", picture);
+		try
+		{
+			LoadSaveUtilities.start_new_game();
+			Globals.game_troop.initialize();
+			Globals.game_troop.setup(1);
+			Globals.new_scene = new Scene_Battle();
+			game.Frames(3);
+			int w;
+			Color[] px = Screen(out w);
+			var shown = UI_Helper.battle_spriteset.enemy_sprites.Where(s => s.battler != null).ToList();
+			Assert.Equal(new[] { "Slime", "Slime", "Bat" }, shown.Select(s => s.battler.battler_name));
+			Assert.All(shown, s => Assert.Equal(16, Lit(px, w, new Rectangle(s.x - 2, s.y - 2, 4, 4))));
+		}
+		finally
+		{
+			Globals.game_temp.in_battle = false;
+			Globals.new_scene = new Scene_Title();
+			RPG.Cache.Battlers.Remove("Slime");
+			RPG.Cache.Battlers.Remove("Bat");
+			picture.Dispose();
+		}
+	}
+
+	[Fact]
+	public void Fades_RunTheirFrames_TurnAround_WaitFirst()
+	{
+		GraphicsManagement g = Globals.Graphics;
+		void Frames(int n) { for (int i = 0; i < n; i++) g.Update(); }
+		g.fadeout(10);
+		Frames(5);
+		Assert.Equal(new[] { 127, 0 }, new[] { (int)g.fadeAmount, g.can_pause ? 1 : 0 });
+		g.fade_movement *= -1;
+		Frames(5);
+		Assert.Equal(0, g.fade_movement);
+		g.fadein(4);
+		g.wait(3);
+		Frames(3);
+		Assert.Equal(4, g.fadeTimer);
+		Frames(4);
+		Assert.True(g.can_pause);
+	}
+}
