@@ -253,6 +253,20 @@ public class StartTests
 	}
 
 	[Fact]
+	public void TheFrameLoopRunsQueuedSteps_ATemporaryLeaderOneStepEachFrame()
+	{
+		LoadSaveUtilities.start_new_game();
+		Game_Party party = Globals.game_party;
+		int first = party.actors[0], second = party.actors[1];
+		party.set_temp_leader(0, 1);
+		Globals.Update();
+		Assert.Equal(new[] { second, first }, party.actors.Take(2));
+		Assert.Equal(first, At.actor_id_to_set);
+		Globals.Update();
+		Assert.Equal(-1, At.actor_id_to_set);
+	}
+
+	[Fact]
 	public void TextsComeFromTheDictionaryOfTheLanguage()
 	{
 		var en = new Common.LocalDictionary(new BinaryReader(FileTools.Content.OpenStreamRead("Data/en.lcf")));

@@ -72,6 +72,28 @@ public class WindowDrawTests
 		return t;
 	}
 
+	/// <summary>
+	/// A tileset's B sheet (512 x 512) with only the tile of the given id in the first row coloured.
+	/// </summary>
+	static Texture2D SheetB(int id, Color color)
+	{
+		var t = new Texture2D(Globals.Graphics.spriteBatch.GraphicsDevice, 512, 512);
+		t.SetData(Enumerable.Range(0, 512 * 512).Select(i => i / 512 < 32 && i % 512 / 32 == id ? color : Color.Transparent).ToArray());
+		return t;
+	}
+
+	/// <summary>
+	/// A new game on its first map.
+	/// </summary>
+	Game_Player NewMap()
+	{
+		Globals.game_message.terminateMessage();
+		LoadSaveUtilities.start_new_game();
+		Globals.new_scene = new Scene_Map();
+		game.Frames(3);
+		return Globals.game_player;
+	}
+
 	Window_Action Title()
 	{
 		Globals.new_scene = new Scene_Title();
@@ -197,6 +219,63 @@ public class WindowDrawTests
 	}
 
 	[Fact]
+	public void Map_DrawsItsTiles_AndThePlayerScrollsWithThem()
+	{
+		var sheet = SheetB(4, Color.White);
+		RPG.Cache.Tilesets["World_B"] = new RPG.Resource("World_B", "Tilesets", sheet);
+		try
+		{
+			Game_Player p = NewMap();
+			var offsets = new System.Collections.Generic.List<int[]>();
+			foreach (Point at in new[] { new Point(5, 2), new Point(7, 4) })
+			{
+				p.moveto(at.X, at.Y);
+				int w;
+				Color[] px = Screen(out w);
+				// The village's path: column 7, rows 1 to 8, the one lit thing on the screen.
+				var lit = Enumerable.Range(0, px.Length).Where(i => px[i].R > 0).ToList();
+				int left = lit.Min(i => i % w), top = lit[0] / w;
+				Assert.True(top > 0 && lit.Count == 32 * (System.Math.Min(px.Length / w, top + 8 * 32) - top), "path at " + left + "," + top);
+				offsets.Add(new[] { p.screen_x - left - (at.X - 7) * 32, p.screen_y - top - (at.Y - 1) * 32 });
+			}
+			Assert.Equal(offsets[0], offsets[1]);
+		}
+		finally
+		{
+			RPG.Cache.Tilesets.Remove("World_B");
+			sheet.Dispose();
+		}
+	}
+
+	[Fact]
+	public void Map_ATileMarkedOver_ShowsOverThePlayerUnderIt()
+	{
+		var sheet = SheetB(3, Color.Red);
+		var actor = White(384, 256);
+		RPG.Cache.Tilesets["World_B"] = new RPG.Resource("World_B", "Tilesets", sheet);
+		RPG.Cache.Characters["Actor1"] = new RPG.Resource("Actor1", "Characters", actor);
+		try
+		{
+			Game_Player p = NewMap();
+			// The village's tree top (id 3, passage flag 0x10) on tile 2,2, at 64,64 on the unscrolled screen.
+			p.moveto(2, 2);
+			int w;
+			Color[] px = Screen(out w);
+			var both = Rectangle.Intersect(new Rectangle(p.screen_x - 16, p.screen_y - 32, 32, 32), new Rectangle(64, 64, 32, 32));
+			Assert.False(both.IsEmpty);
+			// The tile's red (dimmed by the screen's fade-in), none of the player's white.
+			Assert.All(Enumerable.Range(both.Top, both.Height).SelectMany(y => Enumerable.Range(both.Left, both.Width).Select(x => px[y * w + x])), c => Assert.True(c.R > 0 && c.G == 0));
+		}
+		finally
+		{
+			RPG.Cache.Tilesets.Remove("World_B");
+			RPG.Cache.Characters.Remove("Actor1");
+			sheet.Dispose();
+			actor.Dispose();
+		}
+	}
+
+	[Fact]
 	public void Battle_DrawsEachEnemyAtItsSprite()
 	{
 		var picture = White(64, 64);
@@ -223,6 +302,47 @@ public class WindowDrawTests
 			RPG.Cache.Battlers.Remove("Bat");
 			picture.Dispose();
 		}
+	}
+
+	[Fact]
+	public void Battle_ShowsItsTextForASecond()
+	{
+		try
+		{
+			LoadSaveUtilities.start_new_game();
+			Globals.game_troop.initialize();
+			Globals.game_troop.setup(1);
+			Globals.new_scene = new Scene_Battle();
+			game.Frames(3);
+			int w;
+			var top = new Rectangle(Globals.Graphics.width / 2 - 80, 16, 160, 32);
+			int before = Lit(Screen(out w), w, top);
+			UI_Helper.displayMessage("Targeting");
+			Assert.True(Lit(Screen(out w), w, top) > before + 20, "no text drawn");
+			game.Frames(50);
+			Assert.True(UI_Helper.battle_spriteset.hasMessages);
+			game.Frames(10);
+			Assert.False(UI_Helper.battle_spriteset.hasMessages);
+		}
+		finally
+		{
+			Globals.game_temp.in_battle = false;
+			Globals.new_scene = new Scene_Title();
+		}
+	}
+
+	[Fact]
+	public void FileScreen_CursorPlaysTheSoundTheDataNames()
+	{
+		FieldInfo volume = typeof(RPG.SoundManager).GetField("SEvolume", BindingFlags.NonPublic | BindingFlags.Instance);
+		var files = new Scene_File(false, FromScene.Title);
+		Globals.scene_stack_push(files);
+		volume.SetValue(RPG.AudioFile.Sound, 0f);
+		Press(Keys.Down);
+		files.Update();
+		Press();
+		Assert.Equal(RPG.SoundManager.system_sound_data[0].volume / 100f, (float)volume.GetValue(RPG.AudioFile.Sound));
+		Globals.new_scene = new Scene_Title();
 	}
 
 	[Fact]

@@ -43,6 +43,7 @@ namespace TallaLor
 				return;
 			using (BinaryReader r = new BinaryReader(FileTools.Content.OpenStreamRead(Paths.data))) {
 				system_data.value = new RPG.System(r);
+				SoundManager.system_sound_data = system_data.value.sounds;
 				common_events_data.value = by_id(RecordIO.ReadArray(r, x => new CommonEvent(x)), e => e.id);
 				maps_data.value = by_id(RecordIO.ReadArray(r, x => new Map(x)), m => m.map_id);
 				actors_data.value = by_id(RecordIO.ReadArray(r, x => new RPG.Actor(x)), a => a.id);

@@ -164,8 +164,8 @@ namespace TallaLor
             get { return stats.hp; }
             set
             {
-                // Save hp.
-                stats.hp = value;
+                // Save hp, within 0..maxhp, with the death state at 0.
+                base.hp = value;
             }
         }
 

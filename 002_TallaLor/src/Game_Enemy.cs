@@ -213,6 +213,7 @@ namespace TallaLor
         }
         public sealed override void execute_damage(Game_Battler b)
         {
+            base.execute_damage(b);
             // Threat rises by 120 instead of 100 when the party has the element of the fourth
             // trait.
             add_hate(b.index, Globals.PartyHaveElement((int)enemy.Traits[3].dataID) ? 120 : 100);

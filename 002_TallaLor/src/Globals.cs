@@ -172,6 +172,7 @@ namespace TallaLor {
 			}
 			foreach (Action action in next_update_actions)
 				action();
+			CoroutineManager.Update();
 			// The next queued message to the player goes to the message window.
 			if (!game_message.busy)
 				Messages_Manager.Update();

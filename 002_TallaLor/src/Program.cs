@@ -2,7 +2,7 @@ namespace TallaLor
 {
 	using System;
 	using System.IO;
-	
+	using System.Linq;
 	
 	using System.Xml.XPath;
 	using System.Xml.Serialization;
@@ -367,7 +367,7 @@ namespace TallaLor
 						
 						if (exception.InnerException.Data != null && exception.InnerException.Data.Count > 0)
 						{
-							line			= exception.InnerException.Data[0].ToString();
+							line			= exception.InnerException.Data.Values.Cast<object>().First().ToString();
 							
 							// Only the first data entry is logged, cut to 80 characters.
 							if (line.Length < 80)
@@ -418,7 +418,7 @@ namespace TallaLor
 					}
 					if (exception.Data != null && exception.Data.Count > 0)
 					{
-						line			= exception.Data[0].ToString();
+						line			= exception.Data.Values.Cast<object>().First().ToString();
 						
 						if (line.Length < 80)
 						{
@@ -457,7 +457,7 @@ namespace TallaLor
 						}
 						if (exception.InnerException.Data != null && exception.InnerException.Data.Count > 0)
 						{
-							writer.WriteLine(exception.InnerException.Data[0].ToString());
+							writer.WriteLine(exception.InnerException.Data.Values.Cast<object>().First().ToString());
 						}
 					}
 					if (exception.Message != null && exception.Message != string.Empty)
@@ -470,7 +470,7 @@ namespace TallaLor
 					}
 					if (exception.Data != null && exception.Data.Count > 0)
 					{
-						writer.WriteLine(exception.Data[0].ToString());
+						writer.WriteLine(exception.Data.Values.Cast<object>().First().ToString());
 					}
 					
 					writer.Close();

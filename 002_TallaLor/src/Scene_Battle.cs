@@ -33,6 +33,181 @@ namespace TallaLor
 			Globals.game_temp.in_battle = true;
 			spriteset = new Spriteset_Battle();
 			spriteset.initialize();
+			var terms = Database.system_data.GetData().terms;
+			command_window = new Window_Action(0, new string[] { terms.attack, terms.guard, terms.skill }, new System.Action[] { command_attack, command_guard, command_skill }, 0, h - 160, 1);
+			help_window = new Window_Help(new Rectangle(0, 0, w, 64));
+			message_window = new Window_BattleMessage();
+			all_windows.Add(command_window);
+			all_windows.Add(help_window);
+			all_windows.Add(message_window);
+			foreach (Game_Battler b in Globals.game_party.members)
+				b.on_battle_start();
+			foreach (Game_Battler b in Globals.game_troop.members)
+				b.on_battle_start();
+			Globals.game_troop.setup_battle_event();
+			start_turn();
+		}
+
+		Window_Action command_window;
+		Window_Skill skill_window;
+		Window_Help help_window;
+		Window_BattleMessage message_window;
+		/// <summary>
+		/// The party member choosing a command (-1 while the turn's actions run), the battlers
+		/// still to act this turn in order, and the frames left to read what happened.
+		/// </summary>
+		int actor_index;
+		System.Collections.Generic.List<Game_Battler> action_battlers = new System.Collections.Generic.List<Game_Battler>();
+		int wait_count;
+
+		Game_Battler active_actor
+		{
+			get { return Globals.game_party.members[actor_index]; }
+		}
+
+		/// <summary>
+		/// A turn begins: the troop counts it (and runs its turn's events), the party's
+		/// timed states count down, and the first member who can move chooses.
+		/// </summary>
+		void start_turn()
+		{
+			Globals.game_troop.increase_turn();
+			foreach (Game_Battler b in Globals.game_party.existing_members)
+				b.on_turn_start();
+			actor_index = -1;
+			next_actor();
+		}
+
+		/// <summary>
+		/// The next member who can move chooses; after the last, the enemies choose from their
+		/// records and everyone acts by agility.
+		/// </summary>
+		void next_actor()
+		{
+			do
+				actor_index++;
+			while (actor_index < Globals.game_party.members.Count && !active_actor.movable);
+			if (actor_index < Globals.game_party.members.Count)
+			{
+				command_window.active = command_window.visible = true;
+				command_window.index = 0;
+				help_window.set_text(active_actor.loc_name);
+				return;
+			}
+			actor_index = -1;
+			command_window.active = command_window.visible = false;
+			action_battlers.Clear();
+			foreach (Game_Enemy e in Globals.game_troop.existing_members)
+			{
+				if (e.movable)
+					e.action.decide_random_target(enemy_action(e));
+			}
+			action_battlers.AddRange(Globals.game_party.existing_members);
+			action_battlers.AddRange(Globals.game_troop.existing_members);
+			foreach (Game_Battler b in action_battlers)
+			{
+				b.action.speed = b.agi;
+				b.guarding = b.action.guard;
+			}
+			action_battlers.Sort((a, b) => b.action.speed.CompareTo(a.action.speed));
+		}
+
+		/// <summary>
+		/// One of the enemy's actions, each as likely as its rating.
+		/// </summary>
+		static RPG.Enemy.Action enemy_action(Game_Enemy e)
+		{
+			int total = 0;
+			foreach (RPG.Enemy.Action a in e.enemy.actions)
+				total += a.rating;
+			int r = Globals.rangen.Next(total);
+			foreach (RPG.Enemy.Action a in e.enemy.actions)
+			{
+				r -= a.rating;
+				if (r < 0)
+					return a;
+			}
+			return e.enemy.actions[0];
+		}
+
+		void command_attack()
+		{
+			active_actor.action.set_attack();
+			active_actor.action.decide_last_target();
+			next_actor();
+		}
+
+		void command_guard()
+		{
+			active_actor.action.set_guard();
+			next_actor();
+		}
+
+		/// <summary>
+		/// The skill window opens on the actor's skills; a usable one chosen is the action.
+		/// </summary>
+		void command_skill()
+		{
+			if (skill_window == null)
+			{
+				skill_window = new Window_Skill(0, 64, h - 224, 2, active_actor);
+				all_windows.Add(skill_window);
+			}
+			skill_window.setup(active_actor);
+			skill_window.index = 0;
+			skill_window.active = skill_window.visible = true;
+			command_window.active = false;
+		}
+
+		void update_skill_selection()
+		{
+			skill_window.Update();
+			if (Input.trigger(RGSS_Keys.B))
+				command_window.active = true;
+			else if (Input.trigger(RGSS_Keys.C) && skill_window.index >= 0 && active_actor.skill_can_use(skill_window.item().id))
+			{
+				active_actor.action.set_skill(skill_window.item().id);
+				active_actor.action.decide_last_target();
+				next_actor();
+			}
+			else
+				return;
+			skill_window.active = skill_window.visible = false;
+		}
+
+		/// <summary>
+		/// The next battler acts: an attack or skill on its target (a skill for friends on
+		/// itself), a guard; what happened is shown.
+		/// </summary>
+		void execute_action(Game_Battler battler)
+		{
+			Game_BattleAction action = battler.action;
+			if (!battler.movable || !action.valid)
+				return;
+			action.prepare();
+			if (action.guard)
+			{
+				help_window.set_text(battler.loc_name + " guards.");
+				return;
+			}
+			Game_Battler target = action.target != null && action.target.exist ? action.target : battler.opponents_unit.smooth_target(action.target_index);
+			if (action.isSkill)
+			{
+				RPG.Skill skill = Database.skills_data.GetData()[action.skill_id];
+				if (!battler.skill_can_use(skill.id))
+					return;
+				battler.mp -= skill.mp_cost;
+				if (skill.scope >= 7)
+					target = battler;
+				target.make_damage(skill.base_damage + (int)(skill.atk_f * battler.make_obj_damage_value(target)), skill.name);
+			}
+			else if (action.attack && target != null)
+				target.execute_damage(battler);
+			else
+				return;
+			target.perform_collapse();
+			help_window.set_text(target.HP_DAMAGE_STRING);
+			wait_count = 30;
 		}
 
 		public sealed override void Update()
@@ -43,13 +218,38 @@ namespace TallaLor
 			Globals.game_battle.update();
 			Globals.game_troop.update();
 			spriteset.update(null, null);
-			judge_win_loss();
+			message_window.Update();
+			if (wait_count > 0)
+			{
+				wait_count--;
+				return;
+			}
+			if (Globals.game_troop.interpreter.running || Globals.game_message.busy || judge_win_loss())
+				return;
+			if (skill_window != null && skill_window.active)
+				update_skill_selection();
+			else if (actor_index >= 0)
+			{
+				command_window.Update();
+				// There is no going back from a command: a cancel leaves the choice open.
+				if (command_window.index < 0)
+					command_window.index = 0;
+			}
+			else if (action_battlers.Count > 0)
+			{
+				Game_Battler battler = action_battlers[0];
+				action_battlers.RemoveAt(0);
+				execute_action(battler);
+			}
+			else
+				start_turn();
 		}
 
 		/// <summary>
-		/// The battle ends when one side has nobody left standing (the troop's summons count).
+		/// The battle ends when one side has nobody left standing (the troop's summons count);
+		/// true once it has.
 		/// </summary>
-		void judge_win_loss()
+		bool judge_win_loss()
 		{
 			if (Globals.game_party.existing_members.Count == 0)
 				end_battle(new Scene_Gameover());
@@ -64,6 +264,9 @@ namespace TallaLor
 				D2_Scene_NewVictory.Gold_Gained = Globals.game_troop.gold_total;
 				end_battle(new D2_Scene_NewVictory(false));
 			}
+			else
+				return false;
+			return true;
 		}
 
 		void end_battle(Scene_Base next)

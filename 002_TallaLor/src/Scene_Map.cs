@@ -78,8 +78,8 @@ namespace TallaLor
 		}
 
 		/// <summary>
-		/// The map under the windows: the parallax behind, the tiles, the characters, the
-		/// parallax in front.
+		/// The map under the windows: the parallax behind, the tiles, the characters, the tiles
+		/// over them, the parallax in front.
 		/// </summary>
 		public sealed override void draw()
 		{
@@ -91,6 +91,8 @@ namespace TallaLor
 			if (spriteset.tilemap != null)
 				spriteset.tilemap.DrawNoLight();
 			spriteset.DrawNoLight();
+			if (spriteset.tilemap != null)
+				spriteset.tilemap.DrawOver();
 			spriteset.DrawParallax(false);
 			// The screen's fade darkens the map, under the windows.
 			Globals.game_map.screen.DrawFlash(Color.Black * ((255 - Globals.game_map.screen.brightness) / 255f));

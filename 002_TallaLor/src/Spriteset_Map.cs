@@ -60,8 +60,16 @@ namespace TallaLor
             tilemap = tile;
         }
 
+        /// <summary>
+        /// The sheets of the map's tileset (the one whose passages are in use), from
+        /// Graphics/Tilesets.
+        /// </summary>
         private static void PrepareBitmapTiles(bool use_cache)
         {
+            tilemap_names = Database.system_data.GetData().tileset_names[Globals.game_variables.passages_index];
+            Globals.tsbitmaps = new Texture2D[tilemap_names.Length];
+            for (int i = 0; i < tilemap_names.Length; i++)
+                Globals.tsbitmaps[i] = Cache.LoadGraphic("Tilesets", tilemap_names[i], use_cache);
         }
 
         public void create_parallax()

@@ -353,7 +353,16 @@ namespace TallaLor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void DrawNoLight()
 		{
-			DrawTiles();
+			DrawTiles(false);
+		}
+
+		/// <summary>
+		/// The tiles that show over the characters, drawn after them.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void DrawOver()
+		{
+			DrawTiles(true);
 		}
 		#endregion Public Methods
 
@@ -398,11 +407,12 @@ namespace TallaLor
 
 		/// <summary>
 		/// Every layer of the tiles on the screen, lowest first, from the map's display position (in
-		/// 1/128 tile). Tiles marked to show over the characters (passage flag 0x10) get the front
-		/// layer depth. A looping map repeats; outside a map that does not loop nothing is drawn.
+		/// 1/128 tile): only the tiles marked to show over the characters (passage flag 0x10, the
+		/// front layer depth) when over_characters is set, else only the others. A looping map
+		/// repeats; outside a map that does not loop nothing is drawn.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void DrawTiles()
+		private void DrawTiles(bool over_characters)
 		{
 			if (map == null || map.data == null)
 				return;
@@ -437,6 +447,8 @@ namespace TallaLor
 						if (id == 0)
 							continue;
 						bool over = passages != null && id < passages.sizex && (passages[id, 0, 0] & 0x10) != 0;
+						if (over != over_characters)
+							continue;
 						float layer = over ? 0f : 1f - (z + 1) / (float)(map.layers + 1);
 						Rectangle r = new Rectangle(viewport.X + tx * size - ox, viewport.Y + ty * size - oy, size, size);
 						Rectangle r2 = Rectangle.Empty;
@@ -510,7 +522,8 @@ namespace TallaLor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void DrawLight()
 		{
-			DrawTiles();
+			DrawTiles(false);
+			DrawTiles(true);
 			Autolight_Settings settings = Globals.AutolightSettings;
 			Color darkness = settings != null ? settings.darknessColor : Color.FromNonPremultiplied(128, 128, 128, 128);
 			Globals.Graphics.spriteBatch.Draw(Globals.Graphics.pixel, viewport, darkness);

@@ -257,6 +257,8 @@ namespace TallaLor
             safeSetFirstValue(value, "to_title", ref to_title);
             safeSetFirstValue(value, "resume", ref resume);
             safeSetFirstValue(value, "File", ref File);
+            safeSetFirstValue(value, "SaveMessage", ref SaveMessage);
+            safeSetFirstValue(value, "LoadMessage", ref LoadMessage);
 			RPG.Cache.initDoom2_outtaBitmap();
         }
         public static object Register_Message;

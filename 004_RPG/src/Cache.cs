@@ -31,6 +31,7 @@ namespace RPG
 		public static SDictionary<string, Resource> Animations = new SDictionary<string, Resource>();
 		public static SDictionary<string, Resource> Battlers   = new SDictionary<string, Resource>();
 		public static SDictionary<string, Resource> Parallaxes = new SDictionary<string, Resource>();
+		public static SDictionary<string, Resource> Tilesets   = new SDictionary<string, Resource>();
 		public static SDictionary<string, Resource> flashTextures = new SDictionary<string, Resource>();
 		public static SDictionary<string, Resource> Fonts      = new SDictionary<string, Resource>();
 		public static SDictionary<string, Resource> SElist     = new SDictionary<string, Resource>();
@@ -52,6 +53,7 @@ namespace RPG
 			{ "Faces", Faces },
 			{ "Characters", Characters },
 			{ "Parallaxes", Parallaxes },
+			{ "Tilesets", Tilesets },
 			{ "Pictures", Pictures },
 			{ "flashTextures", flashTextures },
 			{ "Systems", Systems },
@@ -86,6 +88,8 @@ namespace RPG
 			Device = x.GraphicsDevice;
 			SpriteBatch = y;
 			fonts = new ContentManager(x.contentManager.ServiceProvider, x.contentManager.RootDirectory);
+			// What a missing picture gives: one blank pixel.
+			TextureMissing = new Texture2D(Device, 1, 1);
 		}
 
 		/// <summary>

@@ -184,24 +184,40 @@ namespace RPG
         }
 
         #region System Sounds
-        private void play_system_sound(string filename)
+        /// <summary>
+        /// The system sounds that the game's data names (RPG.System.sounds), set when the data is
+        /// read, in the order of RPG Maker VX: 0 cursor, 1 decision, 2 cancel, 3 buzzer, 4 equip,
+        /// 5 save, 6 load, 7 battle start, 8 escape, 9 enemy attack, 10 enemy damage, 11 enemy
+        /// collapse, 12 actor damage, 13 actor collapse, 14 recovery, 15 miss, 16 evasion, 17 shop,
+        /// 18 use item, 19 use skill.
+        /// </summary>
+        public static AudioFile[] system_sound_data;
+
+        private void play_system_sound(int index)
         {
+            AudioFile cue = system_sound_data != null && index < system_sound_data.Length ? system_sound_data[index] : null;
+            if (cue != null && !string.IsNullOrEmpty(cue.name))
+                play_SE(cue.name, cue.volume, cue.pitch);
         }
 
         public void play_cursor()
         {
+            play_system_sound(0);
         }
 
         public void play_decision()
         {
+            play_system_sound(1);
         }
 
         public void play_buzzer()
         {
+            play_system_sound(3);
         }
 
         public void play_cancel()
         {
+            play_system_sound(2);
         }
 
         /// <summary>
@@ -214,50 +230,62 @@ namespace RPG
 
         public void play_save()
         {
+            play_system_sound(5);
         }
 
         public void play_load()
         {
+            play_system_sound(6);
         }
 
         public void play_actor_collapse()
         {
+            play_system_sound(13);
         }
 
         public void play_enemy_collapse()
         {
+            play_system_sound(11);
         }
 
         public void play_escape()
         {
+            play_system_sound(8);
         }
 
         public void play_evasion()
         {
+            play_system_sound(16);
         }
 
         public void play_actor_damage()
         {
+            play_system_sound(12);
         }
 
         public void play_enemy_damage()
         {
+            play_system_sound(10);
         }
 
         public void play_recovery()
         {
+            play_system_sound(14);
         }
 
         public void play_battle_start()
         {
+            play_system_sound(7);
         }
 
         public void play_use_skill()
         {
+            play_system_sound(19);
         }
 
         public void play_shop()
         {
+            play_system_sound(17);
         }
         #endregion
 

@@ -59,7 +59,8 @@ namespace MakeData
 
 		/// <summary>
 		/// Tile ids of the one tileset: 1 grass, 2 wall (blocks every way), 3 tree top (drawn over
-		/// the characters), 4 path. Their passage flags are the system's passages table.
+		/// the characters), 4 path, all on its B sheet. Their passage flags are the system's passages
+		/// table.
 		/// </summary>
 		const short GRASS = 1, WALL = 2, TREE_TOP = 3, PATH = 4;
 
@@ -81,6 +82,7 @@ namespace MakeData
 			s.switches = new[] { "", "Met the elder", "Counter on", "", "", "", "", "", "", "", "" };
 			s.variables = new[] { "", "Talks with the elder", "Counter", "", "", "", "", "", "", "", "" };
 			s.passages = new[] { MakePassages() };
+			s.tileset_names = new[] { new[] { "", "", "", "", "", "World_B", "", "", "" } };
 			s.boat = new RPG.System.Vehicle { character_name = "", bgm = new BGM() };
 			s.ship = new RPG.System.Vehicle { character_name = "", bgm = new BGM() };
 			s.airship = new RPG.System.Vehicle { character_name = "", bgm = new BGM() };
@@ -88,7 +90,7 @@ namespace MakeData
 			s.battle_bgm = new BGM("Battle", 100, 100);
 			s.battle_end_me = new ME();
 			s.gameover_me = new ME();
-			s.sounds = new AudioFile[0];
+			s.sounds = Array.ConvertAll(new[] { "Cursor", "Decision", "Cancel", "Buzzer", "Equip", "Save", "Load", "BattleStart", "Escape", "EnemyAttack", "EnemyDamage", "EnemyCollapse", "ActorDamage", "ActorCollapse", "Recovery", "Miss", "Evasion", "Shop", "UseItem", "UseSkill" }, n => new AudioFile(n, 80, 100));
 			s.test_battlers = new RPG.System.TestBattler[0];
 			s.test_troop_id = 1;
 			s.start_map_id = 1;
@@ -550,6 +552,8 @@ namespace MakeData
 			one("to_title", "To Title");
 			one("resume", "Resume");
 			one("File", "Save");
+			one("SaveMessage", "Save to which file?");
+			one("LoadMessage", "Load which file?");
 
 			add("Scopes", Scopes);
 			add("achi", new[] { "First steps", "Elder's word", "Slime hunter" });
@@ -630,7 +634,8 @@ namespace MakeData
 		/// <summary>
 		/// The pictures that the UI loads by a fixed name and cannot do without, with their sizes:
 		/// window skins (32-pixel parts), the icon sheet (32-pixel icons, 16 a row), the number
-		/// sheet (30 digits of 19 x 14 a row), the online status icons (24 pixels) and the arrow.
+		/// sheet (30 digits of 19 x 14 a row), the online status icons (24 pixels), the arrow and the
+		/// tileset's B sheet (32-pixel tiles, two halves of 8 x 16).
 		/// </summary>
 		static readonly Dictionary<string, int[]> Pictures = new Dictionary<string, int[]> {
 			{ "Windowskin_Std", new[] { 128, 128 } },
@@ -639,6 +644,7 @@ namespace MakeData
 			{ "Graphics/System/IconSet", new[] { 512, 512 } },
 			{ "Graphics/System/ExtendedArrow", new[] { 32, 32 } },
 			{ "Graphics/Icons/OnlineStatus", new[] { 96, 24 } },
+			{ "Graphics/Tilesets/World_B", new[] { 512, 512 } },
 			{ "Manager/BPG_Icon_Numero", new[] { 570, 56 } }
 		};
 

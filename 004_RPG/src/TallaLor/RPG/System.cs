@@ -41,6 +41,7 @@ namespace RPG
 			battler_name = x.ReadString();
 			battler_hue = x.ReadInt32();
 			edit_map_id = x.ReadInt32();
+			tileset_names = RecordIO.ReadArray(x, r => RecordIO.ReadArray(r, q => q.ReadString()));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -67,6 +68,7 @@ namespace RPG
 			x.Write(battler_name ?? "");
 			x.Write(battler_hue);
 			x.Write(edit_map_id);
+			RecordIO.WriteArray(x, tileset_names, v => RecordIO.WriteArray(x, v, n => x.Write(n ?? "")));
 		}
 
 		public string game_title;
@@ -82,6 +84,12 @@ namespace RPG
 		public string[] variables;
 
 		public ShortTable[] passages;
+
+		/// <summary>
+		/// The sheet names of each tileset (Graphics/Tilesets), A1 to A5 then B to E, beside its
+		/// passages table; an empty name for a sheet the tileset lacks.
+		/// </summary>
+		public string[][] tileset_names;
 
 		/// <summary>
 		/// Boat, ship and airship share one Vehicle shape, each with its own start map and
