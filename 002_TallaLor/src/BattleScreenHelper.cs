@@ -16,7 +16,7 @@ namespace TallaLor
     public static class BattleScreenHelper
     {
         /// <summary>
-        /// The color is stored premultiplied; TransparentBlack means no flash is showing.
+        /// The color is stored premultiplied; Transparent means no flash is showing.
         /// </summary>
         public static Color premultiplied_flash_color = Color.Transparent;
         private static int flash_duration = 0;

@@ -461,10 +461,6 @@ namespace TallaLor {
 			hp += value;
 		}
 
-		public void gain_mp(int value) {
-			mp += value;
-		}
-
 		public bool dead {
 			get { return !hidden && hp == 0 && !immortal; }
 		}

@@ -52,15 +52,8 @@ namespace TallaLor
 		}
 
 		/// <summary>
-		/// Mails a new password to the account, named or found by its mail address.
+		/// Mails a new password to the account found by its mail address.
 		/// </summary>
-		internal static Procedure reset_password(string user, ProcedureCallback callback)
-		{
-			ProcedureData data = new ProcedureData();
-			data["user"] = user;
-			return start("reset_password", data, callback, User_ResetPassword);
-		}
-
 		internal static Procedure reset_password_by_email(string email, ProcedureCallback callback)
 		{
 			ProcedureData data = new ProcedureData();
@@ -81,16 +74,6 @@ namespace TallaLor
 			ProcedureData data = new ProcedureData();
 			data["friendname"] = friendname;
 			return start("send_friend_request", data, callback, Frinds_SendRequest);
-		}
-
-		/// <summary>
-		/// Drops the request or the friendship with the player of that name.
-		/// </summary>
-		internal static Procedure delete_friend_request(string friendaccount, ProcedureCallback callback)
-		{
-			ProcedureData data = new ProcedureData();
-			data["friendaccount"] = friendaccount;
-			return start("delete_friend_request", data, callback, Frinds_DeleteRequest);
 		}
 
 		/// <summary>

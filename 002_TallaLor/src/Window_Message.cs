@@ -82,7 +82,7 @@ namespace TallaLor
             this.position = 2;
             this.show_fast = false;
             this.line_show_fast = false;
-            // Pause skipping follows HardMenu on touch devices and is always off otherwise.
+            // Pause skipping follows the touch main menu on touch devices and is always off otherwise.
             this.pause_skip = Player.touch_active ? Globals.Input.touchMainMenu : false;
             this.gold_window = null;
             // Touch choices are enabled only when the screen is not exactly 480x320.
