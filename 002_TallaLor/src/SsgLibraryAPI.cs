@@ -1,3 +1,4 @@
+// Stand-in for the SsgLibrary cloud-save service: the calls that hand on the game's ProcedureData; the blobs are kept by the service part in stubs/SsgLibraryAPI.cs.
 using System;
 using System.IO;
 using TallaLor;
