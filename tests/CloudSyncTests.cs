@@ -106,6 +106,12 @@ public class CloudSyncTests : IDisposable
 		Assert.Equal(new[] { "a.txt" }, CloudSync.updated_file_names.ToArray());
 		Assert.Equal(5, CloudSync.totalDownloadSize);
 		Assert.DoesNotContain("/client-demo/b.txt", requests);
+		// The version is recorded once installed, so the next start fetches no list.
+		WaitFor(() => CloudSync.finished);
+		int asked = requests.Count;
+		Start();
+		WaitFor(() => CloudSync.finished);
+		Assert.DoesNotContain("/client-demo/vlist/demo.vlist", requests.Skip(asked));
 	}
 
 	[Fact]

@@ -862,6 +862,8 @@ namespace JalraDex
 			}
 			Log( "CloudSync._doDownload/Exit" );
 
+			// The version now installed, so the next start compares against it.
+			WriteLocalVersion();
 			downloading = false;
 			finished = true;
 		}
