@@ -140,6 +140,29 @@ public class PartyBattleTests
 	}
 
 	[Fact]
+	public void LevelUpPoints_ALevelChangeAfterPointsWereGiven_ReplaysTheLevelsAndEnds()
+	{
+		Game_Actor lia = Party.actor(1);
+		Rest rest = Database.actors_data.GetData()[2].rest;
+		int[] plus = rest.param_plus;
+		// A point for a one-level gain, two for more, to spend on HP.
+		rest.param_plus = new[] { 1, 2, (int)Rest.Type.HP };
+		try
+		{
+			lia.gain_exp(lia.exp_list[2], false);
+			lia.gain_exp(lia.exp_list[4] - lia.exp, false);
+			Assert.Equal(4, lia.level);
+			lia.level_down();
+			Assert.Equal(3, lia.level);
+			Assert.True(lia.levelup_points >= 0);
+		}
+		finally
+		{
+			rest.param_plus = plus;
+		}
+	}
+
+	[Fact]
 	public void Troop_ANewEncounterHoldsOnlyItsMembers_AndAStandingSummonKeepsTheBattleOn()
 	{
 		Globals.game_troop.setup(1);

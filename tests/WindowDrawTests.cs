@@ -161,13 +161,28 @@ public class WindowDrawTests
 		string[] ten = Enumerable.Range(0, 10).Select(i => "item " + i).ToArray();
 		var list = new Window_Command(new Rectangle(0, 0, 320, 30 + 2 * Window_Base.WLH), ten, 1, 0, 1);
 		Assert.Equal(2, list.page_row_max);
+		list.cursor_down(false);
+		Assert.Equal(new[] { 1, 2 }, new[] { list.top_row, list.index });
 		list.cursor_pagedown();
-		Assert.Equal(new[] { 2, 3 }, new[] { list.top_row, list.index });
+		Assert.Equal(new[] { 3, 4 }, new[] { list.top_row, list.index });
 		list.cursor_pageup();
-		Assert.Equal(new[] { 0, 1 }, new[] { list.top_row, list.index });
+		Assert.Equal(new[] { 1, 2 }, new[] { list.top_row, list.index });
 		list.top_row = 8;
 		list.cursor_pagedown();
 		Assert.Equal(new[] { 8, 9 }, new[] { list.top_row, list.index });
+		// The page is drawn in the window, a text on each of its two rows.
+		Title();
+		Press();
+		Globals.scene.all_windows.Add(list);
+		int w;
+		Color[] px = Screen(out w);
+		Globals.scene.all_windows.Remove(list);
+		Assert.All(new[] { 0, 1 }, row =>
+		{
+			var band = Enumerable.Range(row * Window_Base.WLH, Window_Base.WLH).SelectMany(y => Enumerable.Range(0, list.width).Select(x => (int)px[y * w + x].R)).ToList();
+			int back = band.GroupBy(r => r).OrderByDescending(g => g.Count()).First().Key;
+			Assert.True(band.Count(r => r > back + 20) > 20, "no text on row " + row);
+		});
 	}
 
 	[Fact]
@@ -272,6 +287,28 @@ public class WindowDrawTests
 			RPG.Cache.Characters.Remove("Actor1");
 			sheet.Dispose();
 			actor.Dispose();
+		}
+	}
+
+	[Fact]
+	public void Map_DrawsAnEventsTileGraphic()
+	{
+		var sheet = SheetB(6, Color.White);
+		RPG.Cache.Tilesets["World_B"] = new RPG.Resource("World_B", "Tilesets", sheet);
+		try
+		{
+			NewMap();
+			// The sign, given a page graphic of tile 6, which no tile of the map uses.
+			Game_Event sign = Globals.game_map.events[2];
+			sign.tile_id = 6;
+			game.Frames(1);
+			int w;
+			Assert.True(Lit(Screen(out w), w, new Rectangle(sign.screen_x - 16, sign.screen_y - 32, 32, 32)) > 512, "no tile at the sign");
+		}
+		finally
+		{
+			RPG.Cache.Tilesets.Remove("World_B");
+			sheet.Dispose();
 		}
 	}
 

@@ -752,6 +752,8 @@ namespace TallaLor
                 else
                 {
                     int[] old = (int[])levelup_choice.Clone();
+                    // The choices are taken back while the levels are replayed.
+                    levelup_choice = new int[] { -1, -1, -1, -1, -1, -1, -1, -1 };
 
                     var exp_array = RPG.Rest.exp_table;
                     for (int i = 0, j = 0; i < exp_array.Length; i++)
@@ -762,7 +764,7 @@ namespace TallaLor
                         // level.
                         if (j < old.Length && old[j] == i)
                         {
-                            levelup_points--;
+                            levelup_points++;
                             j++;
                         }
                     }
@@ -773,7 +775,7 @@ namespace TallaLor
                     change_level(level, show);
                     for (int i = 0; i < 8; i++)
                     {
-                        if (old[i] >= 0)
+                        if (old[i] >= 2)
                             levelup_choice[i] = rst.param_plus[old[i] - 2];
                         else
                             levelup_choice[i] = old[i];

@@ -130,7 +130,14 @@ namespace TallaLor
 			tile_id = character.tile_id;
 			character_name = character.character_name;
 			character_index = character.character_index;
-			if (tile_id > 0 || string.IsNullOrEmpty(character_name))
+			if (tile_id > 0)
+			{
+				// A tile of the B to E sheets, one sheet a 256 ids, as the map draws it.
+				bitmap = Globals.tsbitmaps[5 + tile_id / 256];
+				cw = ch = 32;
+				return;
+			}
+			if (string.IsNullOrEmpty(character_name))
 			{
 				bitmap = null;
 				return;
@@ -151,6 +158,11 @@ namespace TallaLor
 		{
 			if (bitmap == null)
 				return;
+			if (tile_id > 0)
+			{
+				src_rect = new Rectangle((tile_id % 8 + tile_id % 256 / 128 * 8) * 32, tile_id % 128 / 8 * 32, 32, 32);
+				return;
+			}
 			int index = isFullSize ? 0 : character_index;
 			int pattern = character.pattern < 3 ? character.pattern : 1;
 			int sx = (index % 4 * 3 + pattern) * cw;

@@ -220,6 +220,11 @@ namespace TallaLor {
                 this.cursor_rect.empty();
                 return;
             }
+            // A row off the page scrolls the list to it.
+            if (this.index / this.column_max < this.top_row)
+                this.top_row = this.index / this.column_max;
+            if (this.index / this.column_max > this.bottom_row)
+                this.bottom_row = this.index / this.column_max;
             Rectangle rect = this.item_rect_for_text(this.index);
             this.cursor_rect.x = rect.X;
             this.cursor_rect.y = rect.Y;

@@ -33,6 +33,8 @@ namespace TallaLor
         internal int selected_time;
         // the list is shown whole, so the cursor does not scroll it
         public bool live_form;
+        // the first row shown
+        int _top_row;
         // the cursor was drawn outside the list (past its first or last item)
         public bool cursorExterior;
         // the cursor place, set out of reach once the cursor is exterior
@@ -135,8 +137,7 @@ namespace TallaLor
         {
             get
             {
-                // The scroll offset is stored in pixels; one row equals spacing.
-                return this.ox / this.spacing;
+                return this._top_row;
             }
             set
             {
@@ -151,10 +152,10 @@ namespace TallaLor
                 {
                     value = 0;
                 }
-                // Only a real scroll moves ox and pulls the index back into the visible rows.
-                if (ox != value * spacing)
+                // Only a real scroll pulls the index back into the visible rows.
+                if (this._top_row != value)
                 {
-                    this.ox = value * spacing;
+                    this._top_row = value;
                     // Display flags from high order
                     this.pause = false;
                     if (this.index < this.top_row * this.column_max)
@@ -280,8 +281,8 @@ namespace TallaLor
             {
                 Audio.se_play(@"Audio/SE/Cursor.wav", 100, 100);
                 // Move the cursor by the same amount, before the scroll, which would pull it into
-                // the new page first
-                this.index = Math.Min(this.item_max - 1, this.index + this.page_row_max * this.column_max);
+                // the new page first; set as is, so that it does not scroll the list itself
+                this._index = Math.Min(this.item_max - 1, this.index + this.page_row_max * this.column_max);
                 // Scroll down from high order for the number of pages
                 this.top_row += this.page_row_max;
                 if (remapped_page_controls)
@@ -317,8 +318,8 @@ namespace TallaLor
             if (this.top_row > 0)
             {
                 Audio.se_play(@"Audio/SE/Cursor.wav", 100, 100);
-                // To the cursor by the same amount, before the scroll
-                this.index = Math.Max(0, this.index - this.page_row_max * this.column_max);
+                // To the cursor by the same amount, before the scroll, set as is
+                this._index = Math.Max(0, this.index - this.page_row_max * this.column_max);
                 // Scroll up from low order for the number of pages
                 this.top_row -= this.page_row_max;
                 if (remapped_page_controls)
