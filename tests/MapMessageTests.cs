@@ -184,7 +184,8 @@ public class MapMessageTests
 	{
 		Scene_Map scene = NewGameOnMap();
 		Window_Message w = scene.message_window;
-		Messages_Manager.EnqueueMessage(new List<string> { "Saved." }, 1, Messages_Manager.CloseMode.AutoClose);
+		// A "!" in the text is a letter, not the wait code "\\!".
+		Messages_Manager.EnqueueMessage(new List<string> { "Saved! Done." }, 1, Messages_Manager.CloseMode.AutoClose);
 		Globals.game_map.interpreter.setup(new List<EventCommand> {
 			new EventCommand { code = 101, parameters = new object[] { "", 0, 0, 2 } },
 			new EventCommand { code = 401, parameters = new object[] { "Next." } },
@@ -192,7 +193,7 @@ public class MapMessageTests
 		}, 0);
 		game.Frames(3);
 		Assert.True(w.visible);
-		Assert.Equal(new[] { "Saved." }, Globals.game_message.texts);
+		Assert.Equal(new[] { "Saved! Done." }, Globals.game_message.texts);
 		for (int i = 0; i < 200 && !Globals.game_message.texts.Contains("Next."); i++)
 			game.Frames(1);
 		Assert.Equal(new[] { "Next." }, Globals.game_message.texts);

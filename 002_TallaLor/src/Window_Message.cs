@@ -638,13 +638,13 @@ namespace TallaLor
                             case "\a": // Character
                                 EDFont.NCcharacterEffect = true;
                                 break;
-                            case @"|": // Waiting for key input
+                            case @"\|": // Waiting for key input
                                 this.show_fast = false;
                                 this.pause = true;
                                 break;
-                            // Like "|" but also asks for the window to be cleared once input
+                            // Like "\|" but also asks for the window to be cleared once input
                             // arrives.
-                            case @"!":  // Waiting for key input WITH clear wind option afterwards
+                            case @"\!":  // Waiting for key input WITH clear wind option afterwards
                                 this.show_fast = false;
                                 this.wait_count = 0;
                                 this.pause = true;
