@@ -186,6 +186,41 @@ public class WindowDrawTests
 	}
 
 	[Fact]
+	public void Paging_SkillAndLadderRowsFollowTheTopRow()
+	{
+		LoadSaveUtilities.start_new_game();
+		Game_Actor actor = Globals.game_actors[1];
+		actor.skills.Clear();
+		actor.skills.AddRange(Enumerable.Repeat(1, 12));
+		var skills = new Window_Skill(0, 240, 200, 2, actor);
+		skills.index = 0;
+		skills.cursor_pagedown();
+		Assert.Equal(2, skills.top_row);
+		// Twenty rows, one named; the page starts six rows above the named row.
+		var rows = Enumerable.Range(1, 20).Select(i => new Item_Classifica(i + ";;" + (i == 13 ? "MMMMMMMM" : "") + ";;0;0")).ToArray();
+		var ladder = new Window_Ladder(0, rows, 12);
+		ladder.width = 640;
+		// Items are drawn at a window opacity that no scene gives these two.
+		skills.opacity = ladder.opacity = 255;
+		ladder.setup(rows);
+		Title();
+		Press();
+		Globals.scene.all_windows.Add(skills);
+		Globals.scene.all_windows.Add(ladder);
+		int w;
+		Color[] px = Screen(out w);
+		Globals.scene.all_windows.Remove(skills);
+		Globals.scene.all_windows.Remove(ladder);
+		// The skills' page: four rows of 32 px from the top, none below them.
+		Assert.True(Lit(px, w, new Rectangle(0, 244, 64, 24)) > 20, "no skill on the first row");
+		Assert.Equal(0, Lit(px, w, new Rectangle(0, 244 + 4 * 32, 64, 58)));
+		// The named row is the seventh of the ladder's page.
+		Assert.True(Lit(px, w, new Rectangle(330, 36 + 6 * 40 - 10, 100, 24)) > 20, "own row not in view");
+		skills.setup(actor);
+		Assert.Equal(0, skills.top_row);
+	}
+
+	[Fact]
 	public void Decision_SkipsDisabled_CancelKeepsTheItem()
 	{
 		int ran = -1;

@@ -184,7 +184,7 @@ namespace TallaLor
 			if (index >= items.Length)
 				return;
 			
-			int y = 32 + 4 + index * Configuration.SocialWindowGridItemHeight + (int) oy;
+			int y = 32 + 4 + (index - top_row) * Configuration.SocialWindowGridItemHeight + (int) oy;
 			int x = border_size + windowskin_margin;
 			Rectangle r = new Rectangle(x, y, Configuration.SocialWindowGridItemHeight, Configuration.SocialWindowGridItemHeight);
 			var itemData = (Item_Classifica) items[index];

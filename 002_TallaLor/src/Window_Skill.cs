@@ -29,9 +29,9 @@ namespace TallaLor
         public void initialize(Microsoft.Xna.Framework.Rectangle rectangle, Game_Battler actor)
         {
             base.initialize(rectangle);
-            // Each frame the skills are drawn with the window's renderer.
+            // Each frame the skills of the page are drawn with the window's renderer.
             this.draw_items = renderer => {
-                for (int i = 0; i < this.item_max; i++)
+                for (int i = this.top_row * this.column_max; i < System.Math.Min(this.item_max, (this.bottom_row + 1) * this.column_max); i++)
                     this.draw_item(i);
             };
             this.actor = actor;
@@ -44,6 +44,7 @@ namespace TallaLor
         // Setup
         public virtual void setup(Game_Battler actor)
         {
+            this.top_row = 0;
             this.actor = actor;
             this.index = -1;
             refresh();
@@ -83,7 +84,7 @@ namespace TallaLor
         {
             int num = get_element(index);
             // Row and column both use spacing, so cells are square spacing-sized blocks.
-            int y = index / this.column_max * this.spacing + 4;
+            int y = (index / this.column_max - this.top_row) * this.spacing + 4;
             int x = index % this.column_max * this.spacing;
             Renderer.drawText(this.actor.item(index).name, x, y);
             Renderer.drawText(num.ToString(), x + 48, y + 24, 8);
