@@ -151,6 +151,8 @@ namespace TallaLor
 			if (skill_window == null)
 			{
 				skill_window = new Window_Skill(0, 64, h - 224, 2, active_actor);
+				// A selectable window draws its items only when opaque.
+				skill_window.opacity = 255;
 				all_windows.Add(skill_window);
 			}
 			skill_window.setup(active_actor);
