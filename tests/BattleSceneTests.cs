@@ -6,6 +6,7 @@ using System.Reflection;
 using Microsoft.Xna.Framework.Input;
 using TallaLor;
 using Xunit;
+using static GameFixture;
 
 [Collection("Game")]
 public class BattleSceneTests
@@ -60,19 +61,6 @@ public class BattleSceneTests
 		Assert.True(party.members.Sum(a => a.hp) < hp);
 		game.Frames(200);
 		Assert.Equal(exp + gain, party.actor(0).exp);
-	}
-
-	/// <summary>
-	/// The keys down in this frame and up in the last, as the keyboard reading leaves them.
-	/// </summary>
-	static void Press(params Keys[] keys)
-	{
-		var f = BindingFlags.NonPublic | BindingFlags.Static;
-		typeof(Input).GetField("old_keys", f).SetValue(null, new KeyboardState());
-		typeof(Input).GetField("now_keys", f).SetValue(null, new KeyboardState(keys));
-		int[] held = (int[])typeof(Input).GetField("held_frames", f).GetValue(null);
-		for (int i = 0; i < held.Length; i++)
-			held[i] = Input.press((RGSS_Keys)i) ? 1 : 0;
 	}
 
 	[Fact]

@@ -1,11 +1,38 @@
 // One game for the tests that go through the program: Game1 made and run as Program.FinishedLaunching
 // does, a frame at a time under Xvfb, so its start set-up has run before the first test.
 using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using Microsoft.Xna.Framework.Input;
 using TallaLor;
 using Xunit;
 
 // The game's state is static (Globals), so no two tests run at once.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class TestHome
+{
+	/// <summary>
+	/// Before any test runs, the home (where the game finds its Documents folder and its
+	/// ~/.local/share) is a fresh temporary folder of this run, so that the tests leave the user's
+	/// own files as they were. The test host may end before a run could remove its own folder, so
+	/// each run removes those of earlier runs whose process has ended (and an old one of its own id).
+	/// </summary>
+	[ModuleInitializer]
+	internal static void Use()
+	{
+		foreach (string old in Directory.GetDirectories(Path.GetTempPath(), "tallalor-tests-*"))
+			if (int.TryParse(Path.GetFileName(old).Substring("tallalor-tests-".Length), out int pid) && (pid == Environment.ProcessId || !Directory.Exists("/proc/" + pid)))
+				Directory.Delete(old, true);
+		string home = Path.Combine(Path.GetTempPath(), "tallalor-tests-" + Environment.ProcessId);
+		// As in a user's home, ~/.local/share is there (GetFolderPath gives "" for a missing one).
+		Directory.CreateDirectory(Path.Combine(home, ".local", "share"));
+		Environment.SetEnvironmentVariable("HOME", home);
+		foreach (string v in new[] { "XDG_DATA_HOME", "XDG_CONFIG_HOME", "XDG_DOCUMENTS_DIR" })
+			Environment.SetEnvironmentVariable(v, null);
+	}
+}
 
 public sealed class GameFixture : IDisposable
 {
@@ -13,6 +40,9 @@ public sealed class GameFixture : IDisposable
 
 	public GameFixture()
 	{
+		// One update for each frame, however slow the machine: a fixed time step would catch up
+		// a late frame with more updates.
+		Game.IsFixedTimeStep = false;
 		Game.RunOneFrame();
 	}
 
@@ -23,6 +53,19 @@ public sealed class GameFixture : IDisposable
 	{
 		for (int i = 0; i < n; i++)
 			Game.RunOneFrame();
+	}
+
+	/// <summary>
+	/// The keys down in this frame and up in the last, as the keyboard reading leaves them.
+	/// </summary>
+	public static void Press(params Keys[] keys)
+	{
+		var f = BindingFlags.NonPublic | BindingFlags.Static;
+		typeof(Input).GetField("old_keys", f).SetValue(null, new KeyboardState());
+		typeof(Input).GetField("now_keys", f).SetValue(null, new KeyboardState(keys));
+		int[] held = (int[])typeof(Input).GetField("held_frames", f).GetValue(null);
+		for (int i = 0; i < held.Length; i++)
+			held[i] = Input.press((RGSS_Keys)i) ? 1 : 0;
 	}
 
 	public void Dispose()

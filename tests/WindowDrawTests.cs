@@ -9,6 +9,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using TallaLor;
 using Xunit;
+using static GameFixture;
 
 [Collection("Game")]
 public class WindowDrawTests
@@ -18,19 +19,6 @@ public class WindowDrawTests
 	public WindowDrawTests(GameFixture game)
 	{
 		this.game = game;
-	}
-
-	/// <summary>
-	/// The keys down in this frame and up in the last, as the keyboard reading leaves them.
-	/// </summary>
-	static void Press(params Keys[] keys)
-	{
-		var f = BindingFlags.NonPublic | BindingFlags.Static;
-		typeof(TallaLor.Input).GetField("old_keys", f).SetValue(null, new KeyboardState());
-		typeof(TallaLor.Input).GetField("now_keys", f).SetValue(null, new KeyboardState(keys));
-		int[] held = (int[])typeof(TallaLor.Input).GetField("held_frames", f).GetValue(null);
-		for (int i = 0; i < held.Length; i++)
-			held[i] = TallaLor.Input.press((RGSS_Keys)i) ? 1 : 0;
 	}
 
 	/// <summary>
