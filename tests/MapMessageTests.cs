@@ -251,4 +251,19 @@ public class MapMessageTests
 		Assert.False(villager.move_route_forcing);
 		Assert.Same(own, villager.move_route);
 	}
+
+	[Fact]
+	public void ADiagonalStepNeverEndsInAWall()
+	{
+		NewGameOnMap();
+		Game_Player player = Globals.game_player;
+		// Facing down, a step forward goes up and right: below the top wall it is not taken.
+		player.moveto(2, 1);
+		player.turn_down();
+		player.move_forward();
+		Assert.Equal(new[] { 2, 1 }, new[] { player.x, player.y });
+		player.moveto(5, 5);
+		player.move_forward();
+		Assert.Equal(new[] { 6, 4 }, new[] { player.x, player.y });
+	}
 }

@@ -906,12 +906,12 @@ namespace TallaLor {
       }
     }
     public virtual void move_lower_left() {
-      // A diagonal step succeeds if either of its two straight directions is passable. The real
-      // position is then offset by 4 units toward the open side.
+      // A diagonal step is taken only when the tile it lands on can be entered through one of the
+      // two tiles beside it. The real position is then offset by 4 units toward the open side.
       if (x == 0 && !Globals.game_map.HorizontalLoop || y == Globals.game_map.height && Globals.game_map.VerticalLoop) {
         return;
       }
-      if (passable(x, y, 2) || passable(x, y, 4)) {
+      if (passable(x, y, 2) && passable(x, y + 1, 4) || passable(x, y, 4) && passable(x - 1, y, 2)) {
         if (passable(x, y, 2) == true && passable(x, y + 1, 4) == true) {
           real_x += 4;
         }
@@ -935,7 +935,7 @@ namespace TallaLor {
       if (x == Globals.game_map.width - 1 && !Globals.game_map.HorizontalLoop || y == Globals.game_map.height && Globals.game_map.VerticalLoop) {
         return;
       }
-      if (passable(x, y, 2) || passable(x, y, 6)) {
+      if (passable(x, y, 2) && passable(x, y + 1, 6) || passable(x, y, 6) && passable(x + 1, y, 2)) {
         if (passable(x, y, 2) == true && passable(x + 1, y + 1, 8) == true) {
           real_y -= 4;
         }
@@ -957,7 +957,7 @@ namespace TallaLor {
       if (x == 0 && !Globals.game_map.HorizontalLoop || y == 0 && Globals.game_map.VerticalLoop) {
         return;
       }
-      if (passable(x, y, 4) || passable(x, y, 8)) {
+      if (passable(x, y, 4) && passable(x - 1, y, 8) || passable(x, y, 8) && passable(x, y - 1, 4)) {
         if (passable(x, y, 4) == true && passable(x - 1, y - 1, 2) == true) {
           real_y += 4;
         }
@@ -979,7 +979,7 @@ namespace TallaLor {
       if (x == Globals.game_map.width && !Globals.game_map.HorizontalLoop || y == 0 && Globals.game_map.VerticalLoop) {
         return;
       }
-      if (passable(x, y, 6) || passable(x, y, 8)) {
+      if (passable(x, y, 6) && passable(x + 1, y, 8) || passable(x, y, 8) && passable(x, y - 1, 6)) {
         if (passable(x, y, 8) == true && passable(x + 1, y - 1, 4) == true) {
           real_x -= 4;
         }
