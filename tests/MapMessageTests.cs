@@ -266,4 +266,17 @@ public class MapMessageTests
 		player.move_forward();
 		Assert.Equal(new[] { 6, 4 }, new[] { player.x, player.y });
 	}
+
+	[Fact]
+	public void TheGatesRouteGivesBackThePlayersSpeedAndFrequency()
+	{
+		NewGameOnMap();
+		Game_Player player = Globals.game_player;
+		int[] before = { player.move_speed, player.move_frequency };
+		player.moveto(12, 5);
+		player.move_right();
+		game.Frames(40);
+		Assert.Equal(2, Globals.game_map._map_id);
+		Assert.Equal(before, new[] { player.move_speed, player.move_frequency });
+	}
 }

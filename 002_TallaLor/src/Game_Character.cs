@@ -42,6 +42,8 @@ namespace TallaLor {
     internal int move_frequency;
     internal int move_route_index;
     internal int original_move_route_index;
+    internal int original_move_speed;
+    internal int original_move_frequency;
     internal bool walk_anime;
     internal bool step_anime;
     internal bool direction_fix;
@@ -199,13 +201,16 @@ namespace TallaLor {
       }
     }
     /// <summary>
-    /// The route in use is stashed only on the first forcing, so a second forced route does not
-    /// overwrite the one to go back to. Forced routes always run at speed 4, frequency 6.
+    /// The route in use, its speed and frequency are stashed only on the first forcing, so a second
+    /// forced route does not overwrite the ones to go back to. Forced routes run at speed 4,
+    /// frequency 6.
     /// </summary>
     public void force_move_route(RPG.MoveRoute b) {
       if (original_move_route == null) {
         original_move_route_index = move_route_index;
         original_move_route = this.move_route;
+        original_move_speed = move_speed;
+        original_move_frequency = move_frequency;
       }
       this.move_route = b;
       move_route_index = 0;
@@ -711,7 +716,7 @@ namespace TallaLor {
         move_route_index = i + 1;
       }
       // At the end a repeating route starts over, and a forced route gives back the one it
-      // replaced.
+      // replaced, with its speed and frequency.
       if (move_route_index >= list.Count) {
         if (move_route.repeat) {
           move_route_index = 0;
@@ -719,6 +724,8 @@ namespace TallaLor {
           move_route_forcing = false;
           move_route = original_move_route;
           move_route_index = original_move_route_index;
+          move_speed = original_move_speed;
+          move_frequency = original_move_frequency;
           original_move_route = null;
         }
         stop_count = 0;
@@ -1370,6 +1377,8 @@ namespace TallaLor {
         var route = new RPG.MoveRoute();
         route.binary_read(b);
         original_move_route = route;
+        original_move_speed = b.ReadInt32();
+        original_move_frequency = b.ReadInt32();
       } else {
         original_move_route = null;
       }
@@ -1432,6 +1441,8 @@ namespace TallaLor {
       } else {
         b.Write(true);
         original_move_route.binary_write(b);
+        b.Write(original_move_speed);
+        b.Write(original_move_frequency);
       }
       b.Write(priority_type);
       b.Write(through);
