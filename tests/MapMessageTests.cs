@@ -279,4 +279,22 @@ public class MapMessageTests
 		Assert.Equal(2, Globals.game_map._map_id);
 		Assert.Equal(before, new[] { player.move_speed, player.move_frequency });
 	}
+
+	[Fact]
+	public void TheGatesRouteWalksThePlayerAStepForward()
+	{
+		NewGameOnMap();
+		Game_Player player = Globals.game_player;
+		player.moveto(5, 5);
+		player.turn_up();
+		Globals.game_map.events[4].start();
+		// One step of the game at a time, so that the step is seen before the transfer.
+		bool stepped = false;
+		for (int i = 0; i < 60 && Globals.game_map._map_id == 1; i++) {
+			Globals.Update();
+			stepped |= player.x == 4 && player.y == 4;
+		}
+		Assert.True(stepped);
+		Assert.Equal(new[] { 2, 1, 4 }, new[] { Globals.game_map._map_id, player.x, player.y });
+	}
 }

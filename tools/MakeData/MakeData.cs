@@ -214,7 +214,7 @@ namespace MakeData
 					Command(0, 0)));
 			m.events[4] = NewEvent(4, "Gate", 13, 5,
 				Page(1, "", 0, null, null,
-					Command(205, 0, -1, Route(false, true, Move(19), Move(0))),
+					Command(205, 0, -1, Route(false, true, Move(12), Move(0))),
 					Command(201, 0, 0, 2, 1, 4, 6),
 					Command(0, 0)));
 			return m;
