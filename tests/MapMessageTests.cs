@@ -2,6 +2,7 @@
 // of a new game, as the title's New Game enters it.
 using System.Collections.Generic;
 using System.Reflection;
+using Microsoft.Xna.Framework.Input;
 using RPG;
 using TallaLor;
 using Xunit;
@@ -296,5 +297,22 @@ public class MapMessageTests
 		}
 		Assert.True(stepped);
 		Assert.Equal(new[] { 2, 1, 4 }, new[] { Globals.game_map._map_id, player.x, player.y });
+	}
+
+	[Fact]
+	public void ReturnThatResumesFromThePauseMenuDoesNotTalkToTheElder()
+	{
+		Scene_Map scene = NewGameOnMap();
+		Game_Player player = Globals.game_player;
+		player.moveto(4, 4);
+		player.turn_up();
+		scene.paused = true;
+		GameFixture.Press(Keys.Enter);
+		scene.Update();
+		GameFixture.Press();
+		Assert.False(scene.paused);
+		game.Frames(2);
+		Assert.False(Globals.game_map.interpreter.running);
+		Assert.False(Globals.game_message.busy);
 	}
 }

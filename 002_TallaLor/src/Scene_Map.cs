@@ -58,8 +58,10 @@ namespace TallaLor
 
 		public sealed override void Update()
 		{
+			// The key that closes the pause menu is not seen again by the map in the same frame.
+			bool was_paused = paused;
 			base.Update();
-			if (paused)
+			if (paused || was_paused)
 				return;
 			if (callbackAfterReturn != null)
 			{
