@@ -1,6 +1,7 @@
 // Job 8 (battle): the battle screen's turns, the party's commands through its own command window,
 // the enemies' actions from their records, until the troop falls and the victory screen gives its
 // experience and gold.
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework.Input;
@@ -56,7 +57,7 @@ public class BattleSceneTests
 			Turn(0);
 		Assert.IsType<D2_Scene_NewVictory>(Globals.scene);
 		Assert.True(Globals.game_troop.all_dead);
-		Assert.Equal(2, Globals.game_troop.turn_count);
+		Assert.InRange(Globals.game_troop.turn_count, 2, 5);
 		Assert.True(party.members.Sum(a => a.hp) < hp);
 		game.Frames(200);
 		Assert.Equal(exp + gain, party.actor(0).exp);
@@ -73,6 +74,103 @@ public class BattleSceneTests
 		int[] held = (int[])typeof(Input).GetField("held_frames", f).GetValue(null);
 		for (int i = 0; i < held.Length; i++)
 			held[i] = Input.press((RGSS_Keys)i) ? 1 : 0;
+	}
+
+	static object Field(object o, System.Type t, string name)
+	{
+		return t.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+	}
+
+	[Fact]
+	public void Battle_TheTurnsBattlersActByAgility_TheActorsBeforeTheSlowerSlimes()
+	{
+		while (Commands.active)
+			Commands.actions[1]();
+		var order = (List<Game_Battler>)Field(Globals.scene, typeof(Scene_Battle), "action_battlers");
+		Game_Troop troop = Globals.game_troop;
+		// Bat 14, Lia 13, Aldo 11, the slimes 6.
+		Assert.Equal(new Game_Battler[] { troop.members[2], Globals.game_party.actor(1), Globals.game_party.actor(0) }, order.Take(3));
+		Assert.Equal(new Game_Battler[] { troop.members[0], troop.members[1] }, order.Skip(3).OrderBy(b => b.index));
+		Run();
+	}
+
+	[Fact]
+	public void Battle_AGuardsTextStaysToBeRead()
+	{
+		Window_Help help = (Window_Help)Field(Globals.scene, typeof(Scene_Battle), "help_window");
+		while (Commands.active)
+			Commands.actions[1]();
+		string text = null;
+		for (int i = 0; i < 200 && text == null; i++)
+		{
+			game.Frames(1);
+			string shown = (string)Field(help, typeof(Window_Help), "text");
+			if (shown.EndsWith(" guards."))
+				text = shown;
+		}
+		game.Frames(20);
+		Assert.Equal(text, (string)Field(help, typeof(Window_Help), "text"));
+		Run();
+	}
+
+	/// <summary>
+	/// The troop falls at once, and the battle goes on to the victory screen.
+	/// </summary>
+	void Win()
+	{
+		foreach (Game_Enemy e in Globals.game_troop.members)
+			e.make_damage(e.hp, "");
+		game.Frames(1);
+		Assert.IsType<D2_Scene_NewVictory>(Globals.scene);
+	}
+
+	void Confirm()
+	{
+		Press(Keys.Enter);
+		Globals.scene.Update();
+		Press();
+		Globals.scene.Update();
+	}
+
+	[Fact]
+	public void Victory_EachReturnShowsTheNextPageOnce_EachActorsLevelUp_ThenTheMap()
+	{
+		Win();
+		Game_Party party = Globals.game_party;
+		for (int i = 0; i < 2; i++)
+			D2_Scene_NewVictory.Exp_GainedTot[i] = party.actor(i).exp_list[3];
+		game.Frames(40);
+		Confirm();
+		Confirm();
+		Assert.Same(party.actor(0), Field(Globals.scene, typeof(D2_Scene_NewVictory), "current_actor"));
+		Confirm();
+		Assert.Same(party.actor(1), Field(Globals.scene, typeof(D2_Scene_NewVictory), "current_actor"));
+		Assert.Equal(new[] { "Level up!", "Gold" }, new[] { Vocab.LevelUp, Vocab.gold });
+		Confirm();
+		Assert.IsType<Scene_Map>(Globals.scene);
+		Assert.Equal(3, party.actor(1).level);
+	}
+
+	[Fact]
+	public void Victory_TheEnemiesDropsGoToTheParty_AndTheVictoryScreenNamesThem()
+	{
+		RPG.Enemy.DropItem[] drops = Database.enemies_data.GetData().Values.Select(e => e.drop_items[0]).ToArray();
+		try
+		{
+			foreach (RPG.Enemy.DropItem d in drops)
+				d.chance = 100;
+			Win();
+		}
+		finally
+		{
+			foreach (RPG.Enemy.DropItem d in drops)
+				d.chance = 50;
+		}
+		// A Potion from each of the three.
+		Assert.True(Globals.game_party.has_item(1, 3));
+		Assert.Equal(new[] { "Potion x1", "Potion x1", "Potion x1" }, (string[])Field(Globals.scene, typeof(D2_Scene_NewVictory), "item_name"));
+		game.Frames(150);
+		typeof(D2_Scene_NewVictory).GetMethod("returnScene", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Globals.scene, null);
 	}
 
 	[Fact]

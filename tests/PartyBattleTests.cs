@@ -111,6 +111,17 @@ public class PartyBattleTests
 		Assert.Equal(0f, slime.hate[0]);
 	}
 
+	[Fact]
+	public void Enemy_HasTheHpOfItsRecord_ASlimeTakesTwoBlowsOfLia()
+	{
+		Globals.game_troop.setup(1);
+		Game_Enemy slime = Globals.game_troop.members[0];
+		slime.execute_damage(Party.actor(1));
+		Assert.False(slime.dead);
+		slime.execute_damage(Party.actor(1));
+		Assert.True(slime.dead);
+	}
+
 	// Faults in the rules these rest on.
 
 	[Fact]

@@ -113,7 +113,7 @@ namespace TallaLor
                 gestisci_passaggiLvUp();
                 break;
             case Passage_Type.ConfirmLevelup:
-                passaggio_completato = true;
+                Esci();
                 break;
             }
         }
@@ -360,11 +360,9 @@ namespace TallaLor
         /// </summary>
         private void gestisci_passaggiLvUp()
         {
-            if (current_actor != null && !_go_to_end && current_actor_id >= 0)
-            {
-                if (!Input.trigger(RGSS_Keys.C))
-                    return;
-            }
+            // The next actor is shown once confirm (gestione_input) asks for the end of this page.
+            if (current_actor_id >= 0 && !_go_to_end)
+                return;
             go_to_end = false;
             do
                 current_actor_id++;
@@ -410,7 +408,7 @@ namespace TallaLor
         private Window_Base right_window;
         
         //fine fase
-        string[] item_name;
+        internal string[] item_name;
         int[] g_lvUp_to_visualize = new int[4];
         public int percorso_scelto;
 

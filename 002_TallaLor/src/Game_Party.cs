@@ -1084,13 +1084,23 @@ namespace TallaLor
         {
             foreach (Sidequest_Reward r in b)
             {
-                switch (r.type)
-                {
-                    case Sidequest_Reward.RewardType.gold: gain_gold(r.count); break;
-                    case Sidequest_Reward.RewardType.item: gain_item(Database.items_data.GetData()[r.id], r.count); break;
-                    case Sidequest_Reward.RewardType.weapon: gain_item(Database.weapons_data.GetData()[r.id], r.count); break;
-                    case Sidequest_Reward.RewardType.armor: gain_item(Database.armors_data.GetData()[r.id], r.count); break;
-                }
+                if (r.type == Sidequest_Reward.RewardType.gold)
+                    gain_gold(r.count);
+                else
+                    gain_item(reward_item(r), r.count);
+            }
+        }
+
+        /// <summary>
+        /// The item, weapon or armour that a reward of one of those kinds names.
+        /// </summary>
+        internal static RPG.BaseItem reward_item(Sidequest_Reward r)
+        {
+            switch (r.type)
+            {
+                case Sidequest_Reward.RewardType.item: return Database.items_data.GetData()[r.id];
+                case Sidequest_Reward.RewardType.weapon: return Database.weapons_data.GetData()[r.id];
+                default: return Database.armors_data.GetData()[r.id];
             }
         }
 

@@ -431,6 +431,20 @@ namespace TallaLor {
                 // kills and a reward of 100: 10*100*0.12/1.3 ≈ 92.
                 return (int)Math.Round(TroopInfo.monsters_killed * Game_Battle.dailyBattleRewards[TroopInfo.level] * 0.12 / (1 + (TroopInfo.monsters_killed * 0.03)));
             } }
+        /// <summary>
+        /// The drops of the fallen enemies: each drop is tried times_chance times, and each try won
+        /// (chance in 100) gives times_item of the item, weapon or armour that its kind (1, 2, 3)
+        /// and item_id name.
+        /// </summary>
+        internal List<Sidequest_Reward> make_drop_items() {
+            List<Sidequest_Reward> drops = new List<Sidequest_Reward>();
+            foreach (Game_Enemy e in dead_members)
+                foreach (Enemy.DropItem d in e.enemy.drop_items ?? new Enemy.DropItem[0])
+                    for (int i = 0; i < d.times_chance; i++)
+                        if (d.kind > 0 && Globals.rangen.Next(100) < d.chance)
+                            drops.Add(new Sidequest_Reward((Sidequest_Reward.RewardType)d.kind, d.times_item, d.item_id, 0));
+            return drops;
+        }
         #endregion
         
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -190,6 +190,7 @@ namespace TallaLor
 			if (action.guard)
 			{
 				help_window.set_text(battler.loc_name + " guards.");
+				wait_count = 30;
 				return;
 			}
 			Game_Battler target = action.target != null && action.target.exist ? action.target : battler.opponents_unit.smooth_target(action.target_index);
@@ -264,7 +265,10 @@ namespace TallaLor
 					D2_Scene_NewVictory.Exp_Gained[i] = Globals.game_troop.exp_total;
 				}
 				D2_Scene_NewVictory.Gold_Gained = Globals.game_troop.gold_total;
-				end_battle(new D2_Scene_NewVictory(false));
+				// The enemies' drops go to the party, and the victory screen names them.
+				System.Collections.Generic.List<Sidequest_Reward> drops = Globals.game_troop.make_drop_items();
+				Globals.game_party.gain_rewards(drops);
+				end_battle(new D2_Scene_NewVictory(false) { item_name = drops.ConvertAll(d => string.Format(Vocab.resources_drop_format, Game_Party.reward_item(d).loc_name, d.count)).ToArray() });
 			}
 			else
 				return false;

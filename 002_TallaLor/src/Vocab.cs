@@ -259,6 +259,8 @@ namespace TallaLor
             safeSetFirstValue(value, "File", ref File);
             safeSetFirstValue(value, "SaveMessage", ref SaveMessage);
             safeSetFirstValue(value, "LoadMessage", ref LoadMessage);
+            safeSetFirstValue(value, "LevelUp", ref LevelUp);
+            safeSetFirstValue(value, "gold", ref gold);
 			RPG.Cache.initDoom2_outtaBitmap();
         }
         public static object Register_Message;

@@ -244,13 +244,18 @@ namespace MakeData
 			return m;
 		}
 
-		static Table Parameters(int hp, int mp, int atk, int def, int spi, int agi)
+		/// <summary>
+		/// An actor's parameters by level 0 to 10, in the rows that its stats read (maxhp, maxsp, mig,
+		/// luk, cha, ski, hea, cons, rfx, agi, mag, spd): HP, MP, might, agility and magic grow by a
+		/// tenth a level, the others stay at 5 (speed at 0).
+		/// </summary>
+		static Table Parameters(int hp, int mp, int mig, int agi, int mag)
 		{
-			int[] base_values = { hp, mp, atk, def, spi, agi, 95, 5 };
+			int[] base_values = { hp, mp, mig, 5, 5, 5, 5, 5, 5, agi, mag, 0 };
 			Table t = new Table(base_values.Length, 11);
 			for (int p = 0; p < base_values.Length; p++)
 				for (int level = 0; level < 11; level++)
-					t[p, level, 0] = p < 6 ? base_values[p] + base_values[p] * level / 10 : base_values[p];
+					t[p, level, 0] = p < 3 || p > 8 ? base_values[p] + base_values[p] * level / 10 : base_values[p];
 			return t;
 		}
 
@@ -259,11 +264,11 @@ namespace MakeData
 			return new[] {
 				new RPG.Actor { id = 1, name = "Aldo", class_id = 1, initial_level = 1, exp_basis = 25, exp_inflation = 35,
 					character_name = "Actor1", character_index = 0, face_name = "Actor1", face_index = 0,
-					parameters = Parameters(120, 20, 14, 12, 8, 10), weapon_id = 1, armor1_id = 0, armor2_id = 0, armor3_id = 1, armor4_id = 0,
+					parameters = Parameters(120, 20, 14, 10, 8), weapon_id = 1, armor1_id = 0, armor2_id = 0, armor3_id = 1, armor4_id = 0,
 					skills_set = new List<int> { 1 }, races = new[] { 0 }, exp_accel_a = 1f, exp_accel_b = 1f, exp_base = 1f, rest = LevelUpPoints() },
 				new RPG.Actor { id = 2, name = "Lia", class_id = 2, initial_level = 1, exp_basis = 25, exp_inflation = 35,
 					character_name = "Actor1", character_index = 1, face_name = "Actor1", face_index = 1,
-					parameters = Parameters(90, 45, 9, 9, 15, 12), weapon_id = 2, armor1_id = 0, armor2_id = 2, armor3_id = 0, armor4_id = 0,
+					parameters = Parameters(90, 45, 9, 12, 15), weapon_id = 2, armor1_id = 0, armor2_id = 2, armor3_id = 0, armor4_id = 0,
 					skills_set = new List<int> { 2 }, races = new[] { 0 }, exp_accel_a = 1f, exp_accel_b = 1f, exp_base = 1f, rest = LevelUpPoints() }
 			};
 		}
@@ -294,6 +299,10 @@ namespace MakeData
 			return new RPG.Enemy.Action { kind = 0, basic = 0, skill_id = 0, rating = 5 };
 		}
 
+		/// <summary>
+		/// An enemy of level 1 whose HP and MP are about its health: the formula (mod + 4 + 4 * level)
+		/// / 4 * 2 * basic gives 4 * basic at level 1 with no modifier.
+		/// </summary>
 		static RPG.Enemy MakeEnemy(int id, string name, int might, int health, int agility, int exp, int gold)
 		{
 			return new RPG.Enemy {
@@ -302,7 +311,7 @@ namespace MakeData
 				exp = exp, gold = gold,
 				drop_items = new[] { Read(r => new RPG.Enemy.DropItem(r), w => { w.Write(1); w.Write(1); w.Write(1); w.Write(50); w.Write(1); }) },
 				element_ranks = new Table(4), state_resists = new int[0], actions = new[] { Attack() },
-				note = "", weapon = 0, priority = 0, tags = new List<string>(), level = 1f, basic = 0,
+				note = "", weapon = 0, priority = 0, tags = new List<string>(), level = 1f, basic = health / 4,
 				ratio_no_in_party = 0f, odds = 0, hp_mod = 0, mp_mod = 0, Traits = EnemyTraits(), Element_set = new List<int>()
 			};
 		}
@@ -554,6 +563,8 @@ namespace MakeData
 			one("File", "Save");
 			one("SaveMessage", "Save to which file?");
 			one("LoadMessage", "Load which file?");
+			one("LevelUp", "Level up!");
+			one("gold", "Gold");
 
 			add("Scopes", Scopes);
 			add("achi", new[] { "First steps", "Elder's word", "Slime hunter" });
