@@ -103,6 +103,58 @@ public class MapMessageTests
 		Assert.False(Globals.game_switches[2]);
 	}
 
+	/// <summary>
+	/// The characters that the map screen draws.
+	/// </summary>
+	static List<Game_Character> Drawn(Scene_Map scene)
+	{
+		var f = BindingFlags.NonPublic | BindingFlags.Instance;
+		object spriteset = typeof(Scene_Map).GetField("spriteset", f).GetValue(scene);
+		var sprites = (List<Sprite_Character>)typeof(Spriteset_Map).GetField("character_sprites", f).GetValue(spriteset);
+		return sprites.ConvertAll(s => s.character);
+	}
+
+	static List<Game_Character> OnMap()
+	{
+		var all = new List<Game_Character> { Globals.game_player };
+		all.AddRange(Globals.game_map.events.Values);
+		return all;
+	}
+
+	[Fact]
+	public void ATransferOrALoadDrawsTheNewMapsPeople()
+	{
+		Scene_Map scene = NewGameOnMap();
+		Assert.Equal(OnMap(), Drawn(scene));
+		Globals.game_player.reserve_transfer(2, 1, 4, 6);
+		game.Frames(1);
+		Assert.Equal(2, Globals.game_map._map_id);
+		Assert.Equal(OnMap(), Drawn(scene));
+
+		string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "map-" + System.Guid.NewGuid().ToString("N"));
+		try
+		{
+			LoadSaveUtilities.save(file);
+			Globals.game_player.reserve_transfer(1, 12, 5, 4);
+			game.Frames(1);
+			LoadSaveUtilities.load(file);
+			game.Frames(1);
+			Assert.Equal(2, Globals.game_map._map_id);
+			Assert.Equal(OnMap(), Drawn(scene));
+		}
+		finally
+		{
+			System.IO.File.Delete(file);
+			System.IO.File.Delete(file + ".bak");
+			// The notes that the load queued are not left to the tests after this one.
+			for (int i = 0; i < 4; i++)
+			{
+				Messages_Manager.Update();
+				Messages_Manager.TerminateMessage();
+			}
+		}
+	}
+
 	[Fact]
 	public void PassabilityAndTheVillagersRoute()
 	{

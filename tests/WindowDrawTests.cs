@@ -285,15 +285,78 @@ public class WindowDrawTests
 				// The village's path: column 7, rows 1 to 8, the one lit thing on the screen.
 				var lit = Enumerable.Range(0, px.Length).Where(i => px[i].R > 0).ToList();
 				int left = lit.Min(i => i % w), top = lit[0] / w;
-				Assert.True(top > 0 && lit.Count == 32 * (System.Math.Min(px.Length / w, top + 8 * 32) - top), "path at " + left + "," + top);
-				offsets.Add(new[] { p.screen_x - left - (at.X - 7) * 32, p.screen_y - top - (at.Y - 1) * 32 });
+				// The 427 x 240 view fills the window: tiles of 64 px.
+				Assert.True(top > 0 && lit.Count == 64 * (System.Math.Min(px.Length / w, top + 8 * 64) - top), "path at " + left + "," + top);
+				offsets.Add(new[] { p.screen_x - left - (at.X - 7) * 64, p.screen_y - top - (at.Y - 1) * 64 });
 			}
+			// The player stands on his tile: his foot point is its bottom middle.
+			Assert.Equal(new[] { 32, 64 }, offsets[0]);
 			Assert.Equal(offsets[0], offsets[1]);
 		}
 		finally
 		{
 			RPG.Cache.Tilesets.Remove("World_B");
 			sheet.Dispose();
+		}
+	}
+
+	[Fact]
+	public void Message_IsABoxAtTheBottomOverTheMap_WithItsLinesInIt()
+	{
+		var sheet = SheetB(4, Color.White);
+		RPG.Cache.Tilesets["World_B"] = new RPG.Resource("World_B", "Tilesets", sheet);
+		try
+		{
+			NewMap();
+			Window_Message message = Scene_Map.instance.message_window;
+			Globals.game_message.setText(new System.Collections.Generic.List<string> { "MMMM" }, 0, Messages_Manager.CloseMode.UserClose);
+			game.Frames(30);
+			int w;
+			Color[] px = Screen(out w);
+			int h = px.Length / w;
+			var box = new Rectangle(message.x, message.y, message.width, message.height);
+			Assert.True(box.Top > h / 2 && box.Bottom <= h && box.Left >= 0 && box.Right <= w, "box at " + box);
+			// The village's path (column 7) shows above the box and is covered by it.
+			var path = new Rectangle(7 * 64 + 8, 0, 48, box.Top);
+			Assert.Equal(path.Width * path.Height, Lit(px, w, path));
+			Assert.Equal(0, Lit(px, w, new Rectangle(path.X, box.Y + Window_Base.WLH + 8, path.Width, box.Height - Window_Base.WLH - 16)));
+			// The line is drawn in the box's first row.
+			Assert.True(Lit(px, w, new Rectangle(box.X, box.Y, 64, Window_Base.WLH)) > 40, "no text in the box");
+		}
+		finally
+		{
+			Globals.game_message.terminateMessage();
+			game.Frames(2);
+			RPG.Cache.Tilesets.Remove("World_B");
+			sheet.Dispose();
+		}
+	}
+
+	[Fact]
+	public void FileScreen_EachSlotIsItsOwnBox_UnderTheHelpText()
+	{
+		// The skin's slot tiles are white, as the placeholder skin is.
+		var skin = White(256, 128);
+		Texture2D shared = Window.windowskin;
+		Window.windowskin = skin;
+		try
+		{
+			Globals.new_scene = new Scene_File(false, FromScene.Title);
+			game.Frames(2);
+			int w;
+			Color[] px = Screen(out w);
+			var slots = Globals.scene.all_windows.OfType<Window_SaveFile>().ToList();
+			Assert.Equal(5, slots.Count);
+			Assert.All(slots, s => Assert.Equal(s.width * s.height, Lit(px, w, new Rectangle(s.x, s.y, s.width, s.height))));
+			// Beside the slots the screen stays dark, and the help text is seen above them.
+			Assert.Equal(0, Lit(px, w, new Rectangle(slots[0].width, slots[0].y, w - slots[0].width, px.Length / w - slots[0].y)));
+			Assert.True(Lit(px, w, new Rectangle(0, 0, slots[0].width, slots[0].y)) > 100, "no help text");
+		}
+		finally
+		{
+			Window.windowskin = shared;
+			Globals.new_scene = new Scene_Title();
+			skin.Dispose();
 		}
 	}
 
@@ -307,11 +370,11 @@ public class WindowDrawTests
 		try
 		{
 			Game_Player p = NewMap();
-			// The village's tree top (id 3, passage flag 0x10) on tile 2,2, at 64,64 on the unscrolled screen.
+			// The village's tree top (id 3, passage flag 0x10) on tile 2,2, at 128,128 on the unscrolled screen.
 			p.moveto(2, 2);
 			int w;
 			Color[] px = Screen(out w);
-			var both = Rectangle.Intersect(new Rectangle(p.screen_x - 16, p.screen_y - 32, 32, 32), new Rectangle(64, 64, 32, 32));
+			var both = Rectangle.Intersect(new Rectangle(p.screen_x - 32, p.screen_y - 64, 64, 64), new Rectangle(128, 128, 64, 64));
 			Assert.False(both.IsEmpty);
 			// The tile's red (dimmed by the screen's fade-in), none of the player's white.
 			Assert.All(Enumerable.Range(both.Top, both.Height).SelectMany(y => Enumerable.Range(both.Left, both.Width).Select(x => px[y * w + x])), c => Assert.True(c.R > 0 && c.G == 0));

@@ -111,7 +111,7 @@ namespace TallaLor {
     /// Screen y of the feet of a character standing still on tile (x, y).
     /// </summary>
     protected int game_character_screen_y(int x, int y) {
-      return Communicate.ConvertSize(y * 32 + 32 - Globals.game_map.display_y / 4 + 19);
+      return Communicate.ConvertSize(y * 32 + 32 - Globals.game_map.display_y / 4);
     }
     /// <summary>
     /// Every field gets its default, so a new character faces down (2), stands still, and its
@@ -273,14 +273,14 @@ namespace TallaLor {
     }
     public int screen_x {
       // real_x/4 gives 32 pixels per tile before ConvertSize. For example, real_x 384 with
-      // display_x 0 gives 96+16+12 = 124.
-      get { return Communicate.ConvertSize(real_x / 4 + 16 - Globals.game_map.display_x / 4 + 12); }
+      // display_x 0 gives 96+16 = 112, the middle of the tile.
+      get { return Communicate.ConvertSize(real_x / 4 + 16 - Globals.game_map.display_x / 4); }
     }
     public virtual int screen_y {
       get {
         // The base is the foot position. A jump only subtracts lift from it, so the shadow tile
         // stays the same.
-        int n = Communicate.ConvertSize(real_y / 4 + 32 - Globals.game_map.display_y / 4 + 19);
+        int n = Communicate.ConvertSize(real_y / 4 + 32 - Globals.game_map.display_y / 4);
         // if jumping, add in jump height
         if (jumping) {
           int xfactor = (x * 128 - Globals.game_map.display_x) / 32;

@@ -1,4 +1,5 @@
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 
 namespace TallaLor
 {
@@ -23,6 +24,10 @@ namespace TallaLor
 		internal int[] globalMapReturnHistoryHelper;
 
 		Spriteset_Map spriteset;
+		/// <summary>
+		/// The map whose tiles and characters the spriteset draws.
+		/// </summary>
+		int spriteset_map_id;
 		internal Window_Message message_window;
 		Sprite_Minimap minimap;
 
@@ -51,7 +56,7 @@ namespace TallaLor
 		{
 			base.start();
 			instance = this;
-			spriteset = new Spriteset_Map();
+			create_spriteset();
 			message_window = new Window_Message();
 			all_windows.Add(message_window);
 		}
@@ -71,6 +76,13 @@ namespace TallaLor
 			// An encounter has set up the troop: the battle opens over the map.
 			if (Globals.game_temp.in_battle)
 				Globals.scene_stack_push(new Scene_Battle());
+			// A transfer or a load has changed the map: its own tiles and characters are drawn.
+			if (spriteset_map_id != Globals.game_map._map_id)
+			{
+				spriteset.Dispose();
+				spriteset.dispose_tilemap();
+				create_spriteset();
+			}
 			spriteset.update();
 			message_window.Update();
 			if (minimap != null)
@@ -86,7 +98,8 @@ namespace TallaLor
 			spriteset.pre_draw();
 			spriteset.draw(null);
 			MySpriteBatch batch = Globals.Graphics.spriteBatch;
-			batch.Begin();
+			// Tiles and characters are scaled up: each source pixel stays sharp, no neighbour bleeds in.
+			batch.Begin(SpriteSortMode.Deferred, null, SamplerState.PointClamp, null, null, null, Matrix.Identity);
 			spriteset.DrawParallax(true);
 			if (spriteset.tilemap != null)
 				spriteset.tilemap.DrawNoLight();
@@ -114,6 +127,12 @@ namespace TallaLor
 		/// </summary>
 		protected sealed override void returnScene()
 		{
+		}
+
+		void create_spriteset()
+		{
+			spriteset = new Spriteset_Map();
+			spriteset_map_id = Globals.game_map._map_id;
 		}
 
 		/// <summary>

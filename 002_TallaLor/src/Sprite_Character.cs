@@ -194,7 +194,7 @@ namespace TallaLor
 				if (balloon_duration > 0)
 				{
 					balloon_sprite.x = x;
-					balloon_sprite.y = y - ch;
+					balloon_sprite.y = y - Communicate.ConvertSize(ch);
 					balloon_sprite.z = z + 200;
 				}
 				else
@@ -229,14 +229,16 @@ namespace TallaLor
 		{
 			if (bitmap != null && visible && _opacity != 0)
 			{
-				// The sheet cell stands on the character's foot point, centred.
-				Globals.Graphics.spriteBatch.Draw(bitmap, new Vector2(x - cw / 2, y - ch), src_rect, new Color(255, 255, 255, (int)_opacity));
+				// The sheet cell stands on the character's foot point, centred, at the map's scale.
+				int w = Communicate.ConvertSize(cw), h = Communicate.ConvertSize(ch);
+				Globals.Graphics.spriteBatch.Draw(bitmap, new Rectangle(x - w / 2, y - h, w, h), src_rect, new Color(255, 255, 255, (int)_opacity));
 			}
 			if (balloon_sprite != null && balloon_sprite.bitmap != null)
 			{
 				int frame = 7 - Math.Max((balloon_duration - BALLOON_WAIT) / 8, 0);
 				Rectangle balloon_rect = new Rectangle(frame * 32, (balloon_id - 1) * 32, 32, 32);
-				Globals.Graphics.spriteBatch.Draw(balloon_sprite.bitmap, new Vector2(balloon_sprite.x - 16, balloon_sprite.y - 32), balloon_rect, Color.White);
+				int size = Communicate.ConvertSize(32);
+				Globals.Graphics.spriteBatch.Draw(balloon_sprite.bitmap, new Rectangle(balloon_sprite.x - size / 2, balloon_sprite.y - size, size, size), balloon_rect, Color.White);
 			}
 			base.Draw(layer);
 		}

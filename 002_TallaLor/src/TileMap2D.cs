@@ -284,6 +284,8 @@ namespace TallaLor
 		public TileMap2D(Rectangle viewport)
 		{
 			this.viewport = viewport;
+			// The 240 pixel high view of the map (Game_Map.set_display_pos) fills the viewport.
+			tileSize_destination = tileSize_source * viewport.Height / 240;
 			drawMode = DrawMode.noFramebuffers;
 			tileColor = Color.White;
 			maxAnimations = 3;

@@ -530,6 +530,14 @@ namespace TallaLor
                     this.x = 0;
                     this.y = 88;
                     break;
+                // lower: a box along the bottom of the screen, over the map
+                case 2:
+                    this.windowskin = Player.windowskin;
+                    this.width = Globals.Graphics.width;
+                    this.height = 140;
+                    this.x = 0;
+                    this.y = Globals.Graphics.height - this.height - 8;
+                    break;
                 default:
                     this.windowskin = Player.windowskin;
                     // Full-screen layout is 640x480 offset by -80 so the visible 480x320 area is

@@ -83,6 +83,7 @@ namespace TallaLor
                 {
                     Field.setupNoLag(this.isSupportScaledPictures);
                     this._selected = value;
+                    update_cursor();
                 }
             }
         }
@@ -131,9 +132,10 @@ namespace TallaLor
                     src = new Rectangle(192, 0, 64, 64);
                     break;
             }
-            Rectangle gs = Player.game_screen;
-            // The tile is drawn over the whole game screen rectangle, not the row.
+            // The tile is drawn over the slot's own row, the cursor over it when it is chosen.
+            Rectangle gs = new Rectangle(this.x, this.y, this.width, this.height);
             Globals.Graphics.spriteBatch.Draw(Window.windowskin, gs, src, Color.White);
+            this.Draw_Cursor(0);
             if (this.file_exist)
             {
                 if (this.pic != null)
