@@ -3,6 +3,7 @@
 // experience and gold.
 using System.Linq;
 using System.Reflection;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using TallaLor;
 using Xunit;
@@ -95,5 +96,35 @@ public class BattleSceneTests
 		lucas.hp = 1;
 		Turn(0);
 		Assert.IsType<Scene_Gameover>(Globals.scene);
+	}
+
+	[Fact]
+	public void Battle_ShowsEachMemberAtHisSprite_AndHisNameHpAndMp()
+	{
+		var picture = WindowDrawTests.White(384, 256);
+		RPG.Cache.Characters["Actor1"] = new RPG.Resource("Actor1", "Characters", picture);
+		try
+		{
+			// The battle begins again from the map, its sprites taking the picture.
+			Globals.scene_stack_pop();
+			game.Frames(3);
+			int w;
+			Color[] px = WindowDrawTests.Screen(out w);
+			var shown = UI_Helper.battle_spriteset.actor_sprites.Where(s => s.battler != null).ToList();
+			Assert.Equal(Globals.game_party.members.Count, shown.Count);
+			Assert.All(shown, s => Assert.Equal(16, WindowDrawTests.Lit(px, w, new Rectangle(s.x, s.y, 4, 4))));
+			// Each member's column of the status window is drawn on, the fourth (no member) is not.
+			Window_BattleStatus status = Globals.scene.all_windows.OfType<Window_BattleStatus>().Single();
+			int column = (status.width - 32) / 4;
+			int[] lit = Enumerable.Range(0, 4).Select(i => WindowDrawTests.Lit(px, w, new Rectangle(status.x + i * column, status.y, column, status.height - 32))).ToArray();
+			Assert.All(shown, s => Assert.True(lit[s.idx] > lit[3] + 200, string.Join(" ", lit)));
+		}
+		finally
+		{
+			Globals.game_temp.in_battle = false;
+			Globals.scene_stack_pop();
+			RPG.Cache.Characters.Remove("Actor1");
+			picture.Dispose();
+		}
 	}
 }

@@ -36,7 +36,7 @@ public class WindowDrawTests
 	/// <summary>
 	/// A frame of the game, its picture made by Globals.Draw as for the screen.
 	/// </summary>
-	static Color[] Screen(out int width)
+	internal static Color[] Screen(out int width)
 	{
 		Globals.Update();
 		GraphicsDevice d = Globals.Graphics.spriteBatch.GraphicsDevice;
@@ -52,7 +52,7 @@ public class WindowDrawTests
 		}
 	}
 
-	static int Lit(Color[] px, int width, Rectangle r)
+	internal static int Lit(Color[] px, int width, Rectangle r)
 	{
 		int n = 0;
 		for (int y = r.Top; y < r.Bottom; y++)
@@ -65,7 +65,7 @@ public class WindowDrawTests
 	/// <summary>
 	/// A white picture, for art that the repo has only as blank placeholders or not at all.
 	/// </summary>
-	static Texture2D White(int width, int height)
+	internal static Texture2D White(int width, int height)
 	{
 		var t = new Texture2D(Globals.Graphics.spriteBatch.GraphicsDevice, width, height);
 		t.SetData(Enumerable.Repeat(Color.White, width * height).ToArray());

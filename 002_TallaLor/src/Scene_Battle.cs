@@ -37,7 +37,9 @@ namespace TallaLor
 			command_window = new Window_Action(0, new string[] { terms.attack, terms.guard, terms.skill }, new System.Action[] { command_attack, command_guard, command_skill }, 0, h - 160, 1);
 			help_window = new Window_Help(new Rectangle(0, 0, w, 64));
 			message_window = new Window_BattleMessage();
+			status_window = new Window_BattleStatus(command_window.width, h - 160, w - command_window.width, 160);
 			all_windows.Add(command_window);
+			all_windows.Add(status_window);
 			all_windows.Add(help_window);
 			all_windows.Add(message_window);
 			foreach (Game_Battler b in Globals.game_party.members)
@@ -52,6 +54,7 @@ namespace TallaLor
 		Window_Skill skill_window;
 		Window_Help help_window;
 		Window_BattleMessage message_window;
+		Window_BattleStatus status_window;
 		/// <summary>
 		/// The party member choosing a command (-1 while the turn's actions run), the battlers
 		/// still to act this turn in order, and the frames left to read what happened.

@@ -75,9 +75,10 @@ namespace TallaLor
 		}
 
 		/// <summary>
-		/// The battler drawn from its battler picture, over the whole screen.
+		/// The battler over the whole screen, drawn from its battler picture; an actor from the
+		/// character sheet that his data names.
 		/// </summary>
-		public Sprite_BattleCharacter(Game_Battler bc) : this(new Rectangle(0, 0, Globals.Graphics.width, Globals.Graphics.height), null, bc)
+		public Sprite_BattleCharacter(Game_Battler bc) : this(new Rectangle(0, 0, Globals.Graphics.width, Globals.Graphics.height), bc is Game_Actor ? new Game_BattleCharacter(((Game_Actor)bc).character_name, ((Game_Actor)bc).character_index) : null, bc)
 		{
 		}
 
