@@ -31,13 +31,17 @@ public class BattleSceneTests
 	}
 
 	/// <summary>
-	/// Each member's command is given as the window's decision calls it; frames run until the
-	/// party chooses again or the battle is over.
+	/// Each member's command is given as the window's decision calls it, on the first target
+	/// pointed at; frames run until the party chooses again or the battle is over.
 	/// </summary>
 	void Turn(int command)
 	{
 		while (Globals.scene is Scene_Battle && Commands.active)
+		{
 			Commands.actions[command]();
+			if (Game_Temp.current_menu != null)
+				Key(Keys.Enter);
+		}
 		Run();
 	}
 
@@ -76,6 +80,16 @@ public class BattleSceneTests
 			held[i] = Input.press((RGSS_Keys)i) ? 1 : 0;
 	}
 
+	/// <summary>
+	/// A key pressed for one update of the scene.
+	/// </summary>
+	static void Key(Keys key)
+	{
+		Press(key);
+		Globals.scene.Update();
+		Press();
+	}
+
 	[Fact]
 	public void Battle_AGuardHalvesEachBlow_ASkillCostsItsMpAndAddsItsPower_AFallenPartyEndsTheGame()
 	{
@@ -86,9 +100,8 @@ public class BattleSceneTests
 		Assert.Equal(lucas.maxhp - (11 + 11 + 15), lucas.hp);
 		Commands.actions[2]();
 		game.Frames(1);
-		Press(Keys.Enter);
-		Globals.scene.Update();
-		Press();
+		Key(Keys.Enter);
+		Key(Keys.Enter);
 		Run();
 		// Strike: 4 MP, its 30 on top of the attack (4 * 15 - 2 * 5).
 		Assert.Equal(lucas.maxmp - 4, lucas.mp);
@@ -126,5 +139,37 @@ public class BattleSceneTests
 			RPG.Cache.Characters.Remove("Actor1");
 			picture.Dispose();
 		}
+	}
+
+	[Fact]
+	public void Battle_AttackPointsAtTheEnemyChosen_HealAtTheAllyChosen_CancelGoesBack()
+	{
+		Game_Actor aldo = Globals.game_party.actor(0), lia = Globals.game_party.actor(1);
+		Game_Battler first = Globals.game_troop.members[0], second = Globals.game_troop.members[1];
+		Commands.actions[0]();
+		Key(Keys.Down);
+		Key(Keys.Enter);
+		Assert.Same(second, aldo.action.target);
+		Commands.actions[0]();
+		Key(Keys.Escape);
+		Assert.True(Commands.active);
+		Commands.actions[2]();
+		game.Frames(1);
+		Key(Keys.Enter);
+		Key(Keys.Down);
+		Key(Keys.Up);
+		Key(Keys.Enter);
+		Assert.Same(aldo, lia.action.target);
+		aldo.hp = aldo.maxhp - 60;
+		int mp = lia.mp;
+		for (int i = 0; i < 400 && lia.mp == mp; i++)
+			game.Frames(1);
+		// Heal's 40 HP go to Aldo.
+		Assert.Equal(-40, aldo.hp_damage);
+		Run();
+		Assert.True(second.hp < second.maxhp);
+		Assert.Equal(first.maxhp, first.hp);
+		Globals.game_temp.in_battle = false;
+		Globals.scene_stack_pop();
 	}
 }

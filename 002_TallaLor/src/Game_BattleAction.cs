@@ -66,6 +66,7 @@ namespace TallaLor
 			// -1 means no target chosen. Each set_* method clears first, so a stale target never
 			// carries over.
 			target_index	= -1;
+			target			= null;
 		}
 		
 		

@@ -136,8 +136,7 @@ namespace TallaLor
 		void command_attack()
 		{
 			active_actor.action.set_attack();
-			active_actor.action.decide_last_target();
-			next_actor();
+			start_target_selection("enemies");
 		}
 
 		void command_guard()
@@ -171,9 +170,15 @@ namespace TallaLor
 				command_window.active = true;
 			else if (Input.trigger(RGSS_Keys.C) && skill_window.index >= 0 && active_actor.skill_can_use(skill_window.item().id))
 			{
-				active_actor.action.set_skill(skill_window.item().id);
-				active_actor.action.decide_last_target();
-				next_actor();
+				RPG.Skill skill = skill_window.item();
+				active_actor.action.set_skill(skill.id);
+				if (skill.need_selection)
+					start_target_selection(skill.for_opponent ? "enemies" : "actors");
+				else
+				{
+					active_actor.action.decide_last_target();
+					next_actor();
+				}
 			}
 			else
 				return;
@@ -181,8 +186,61 @@ namespace TallaLor
 		}
 
 		/// <summary>
-		/// The next battler acts: an attack or skill on its target (a skill for friends on
-		/// itself), a guard; what happened is shown.
+		/// The spriteset's pointer picks the action's target among the standing enemies or party
+		/// members (Game_Temp.current_menu); Game_Temp.current_choice is its place, from 1.
+		/// </summary>
+		void start_target_selection(string menu)
+		{
+			command_window.active = false;
+			Game_Temp.current_menu = menu;
+			Game_Temp.current_choice = target_place(target_unit.existing_members[0]);
+			spriteset.show_pointer = true;
+		}
+
+		Game_Unit target_unit
+		{
+			get { return Game_Temp.current_menu == "enemies" ? (Game_Unit)Globals.game_troop : Globals.game_party; }
+		}
+
+		int target_place(Game_Battler b)
+		{
+			return new System.Collections.Generic.List<Game_Battler>(target_unit.members).IndexOf(b) + 1;
+		}
+
+		/// <summary>
+		/// The arrows move the pointer over the standing targets; a decision makes the one
+		/// pointed at the action's target, a cancel goes back to the commands.
+		/// </summary>
+		void update_target_selection()
+		{
+			System.Collections.Generic.List<Game_Battler> targets = target_unit.existing_members;
+			int i = System.Math.Max(0, targets.IndexOf(target_unit.members[Game_Temp.current_choice - 1]));
+			bool decided = Input.trigger(RGSS_Keys.C);
+			if (!decided && !Input.trigger(RGSS_Keys.B))
+			{
+				if (Input.repeat(RGSS_Keys.DOWN) || Input.repeat(RGSS_Keys.RIGHT))
+					i = (i + 1) % targets.Count;
+				else if (Input.repeat(RGSS_Keys.UP) || Input.repeat(RGSS_Keys.LEFT))
+					i = (i + targets.Count - 1) % targets.Count;
+				Game_Temp.current_choice = target_place(targets[i]);
+				return;
+			}
+			Audio.se_play(decided ? "Decision" : "Cancel");
+			Game_Temp.current_menu = null;
+			Game_Temp.current_choice = 0;
+			spriteset.show_pointer = false;
+			if (decided)
+			{
+				active_actor.action.target = targets[i];
+				next_actor();
+			}
+			else
+				command_window.active = true;
+		}
+
+		/// <summary>
+		/// The next battler acts: an attack or skill on its target (a skill for friends on the
+		/// chosen friend, else on itself), a guard; what happened is shown.
 		/// </summary>
 		void execute_action(Game_Battler battler)
 		{
@@ -202,7 +260,7 @@ namespace TallaLor
 				if (!battler.skill_can_use(skill.id))
 					return;
 				battler.mp -= skill.mp_cost;
-				if (skill.scope >= 7)
+				if (skill.scope >= 7 && target != action.target)
 					target = battler;
 				target.make_damage(skill.base_damage + (int)(skill.atk_f * battler.make_obj_damage_value(target)), skill.name);
 			}
@@ -233,6 +291,8 @@ namespace TallaLor
 				return;
 			if (skill_window != null && skill_window.active)
 				update_skill_selection();
+			else if (Game_Temp.current_menu != null)
+				update_target_selection();
 			else if (actor_index >= 0)
 			{
 				command_window.Update();
