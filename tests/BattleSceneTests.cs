@@ -172,4 +172,18 @@ public class BattleSceneTests
 		Globals.game_temp.in_battle = false;
 		Globals.scene_stack_pop();
 	}
+
+	[Fact]
+	public void Battle_AFallenEnemyCollapses_AndIsNoLongerDrawn()
+	{
+		Game_Battler first = Globals.game_troop.members[0];
+		for (int turn = 0; turn < 5 && !first.dead; turn++)
+			Turn(0);
+		game.Frames(1);
+		Assert.True(first.dead);
+		Assert.False(first.collapse);
+		Assert.All(Globals.game_troop.members, e => Assert.Equal(!e.dead, e.sprite.visible));
+		Globals.game_temp.in_battle = false;
+		Globals.scene_stack_pop();
+	}
 }

@@ -375,7 +375,13 @@ namespace TallaLor
 
             foreach (var item in enemy_sprites)
             {
-                item.visible = true;
+                // A fallen enemy is no longer drawn: its collapse starts when it falls.
+                item.visible = item.battler == null || !item.battler.dead;
+                if (item.battler != null && item.battler.collapse)
+                {
+                    item.battler.collapse = false;
+                    Collapse(item);
+                }
             }
 
             foreach (Sprite_BattleCharacter sprite_battleCharacter in enemy_sprites)
