@@ -196,9 +196,9 @@ namespace TallaLor
 				x = (int)place * 64 + 32;
 				return;
 			}
-			idx = order;
 			if (dims > 0)
 			{
+				idx = order;
 				home_x = Globals.Graphics.width - 96 - order * 48;
 				home_y = 64 + slot / 3 + (int)place;
 				x = home_x;

@@ -393,7 +393,8 @@ namespace TallaLor
                     // strike.
                     if (action_queue.air_strike_status != "Active")
                     {
-                        sprite_battleCharacter.setPos(this_idx, 0, Game_Temp.current_choice, 0);
+                        // Only while an enemy is being chosen does the one pointed at step forward.
+                        sprite_battleCharacter.setPos(this_idx, 0, Game_Temp.current_menu == "enemies" ? Game_Temp.current_choice : 0, 0);
                     }
                     sprite_battleCharacter.update();
                 }
