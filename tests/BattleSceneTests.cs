@@ -4,6 +4,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using TallaLor;
 using Xunit;
@@ -32,13 +33,17 @@ public class BattleSceneTests
 	}
 
 	/// <summary>
-	/// Each member's command is given as the window's decision calls it; frames run until the
-	/// party chooses again or the battle is over.
+	/// Each member's command is given as the window's decision calls it, on the first target
+	/// pointed at; frames run until the party chooses again or the battle is over.
 	/// </summary>
 	void Turn(int command)
 	{
 		while (Globals.scene is Scene_Battle && Commands.active)
+		{
 			Commands.actions[command]();
+			if (Game_Temp.current_menu != null)
+				Key(Keys.Enter);
+		}
 		Run();
 	}
 
@@ -161,6 +166,16 @@ public class BattleSceneTests
 		typeof(D2_Scene_NewVictory).GetMethod("returnScene", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Globals.scene, null);
 	}
 
+	/// <summary>
+	/// A key pressed for one update of the scene.
+	/// </summary>
+	static void Key(Keys key)
+	{
+		Press(key);
+		Globals.scene.Update();
+		Press();
+	}
+
 	[Fact]
 	public void Battle_AGuardHalvesEachBlow_ASkillCostsItsMpAndAddsItsPower_AFallenPartyEndsTheGame()
 	{
@@ -171,9 +186,8 @@ public class BattleSceneTests
 		Assert.Equal(lucas.maxhp - (11 + 11 + 15), lucas.hp);
 		Commands.actions[2]();
 		game.Frames(1);
-		Press(Keys.Enter);
-		Globals.scene.Update();
-		Press();
+		Key(Keys.Enter);
+		Key(Keys.Enter);
 		Run();
 		// Strike: 4 MP, its 30 on top of the attack (4 * 15 - 2 * 5).
 		Assert.Equal(lucas.maxmp - 4, lucas.mp);
@@ -181,5 +195,81 @@ public class BattleSceneTests
 		lucas.hp = 1;
 		Turn(0);
 		Assert.IsType<Scene_Gameover>(Globals.scene);
+	}
+
+	[Fact]
+	public void Battle_ShowsEachMemberAtHisSprite_AndHisNameHpAndMp()
+	{
+		var picture = WindowDrawTests.White(384, 256);
+		RPG.Cache.Characters["Actor1"] = new RPG.Resource("Actor1", "Characters", picture);
+		try
+		{
+			// The battle begins again from the map, its sprites taking the picture.
+			Globals.scene_stack_pop();
+			game.Frames(3);
+			int w;
+			Color[] px = WindowDrawTests.Screen(out w);
+			var shown = UI_Helper.battle_spriteset.actor_sprites.Where(s => s.battler != null).ToList();
+			Assert.Equal(Globals.game_party.members.Count, shown.Count);
+			Assert.All(shown, s => Assert.Equal(16, WindowDrawTests.Lit(px, w, new Rectangle(s.x, s.y, 4, 4))));
+			// Each member's column of the status window is drawn on, the fourth (no member) is not.
+			Window_BattleStatus status = Globals.scene.all_windows.OfType<Window_BattleStatus>().Single();
+			int column = (status.width - 32) / 4;
+			int[] lit = Enumerable.Range(0, 4).Select(i => WindowDrawTests.Lit(px, w, new Rectangle(status.x + i * column, status.y, column, status.height - 32))).ToArray();
+			Assert.All(shown, s => Assert.True(lit[s.idx] > lit[3] + 200, string.Join(" ", lit)));
+		}
+		finally
+		{
+			Globals.game_temp.in_battle = false;
+			Globals.scene_stack_pop();
+			RPG.Cache.Characters.Remove("Actor1");
+			picture.Dispose();
+		}
+	}
+
+	[Fact]
+	public void Battle_AttackPointsAtTheEnemyChosen_HealAtTheAllyChosen_CancelGoesBack()
+	{
+		Game_Actor aldo = Globals.game_party.actor(0), lia = Globals.game_party.actor(1);
+		Game_Battler first = Globals.game_troop.members[0], second = Globals.game_troop.members[1];
+		Commands.actions[0]();
+		Key(Keys.Down);
+		Key(Keys.Enter);
+		Assert.Same(second, aldo.action.target);
+		Commands.actions[0]();
+		Key(Keys.Escape);
+		Assert.True(Commands.active);
+		Commands.actions[2]();
+		game.Frames(1);
+		Key(Keys.Enter);
+		Key(Keys.Down);
+		Key(Keys.Up);
+		Key(Keys.Enter);
+		Assert.Same(aldo, lia.action.target);
+		aldo.hp = aldo.maxhp - 60;
+		int mp = lia.mp;
+		for (int i = 0; i < 400 && lia.mp == mp; i++)
+			game.Frames(1);
+		// Heal's 40 HP go to Aldo.
+		Assert.Equal(-40, aldo.hp_damage);
+		Run();
+		Assert.True(second.hp < second.maxhp);
+		Assert.Equal(first.maxhp, first.hp);
+		Globals.game_temp.in_battle = false;
+		Globals.scene_stack_pop();
+	}
+
+	[Fact]
+	public void Battle_AFallenEnemyCollapses_AndIsNoLongerDrawn()
+	{
+		Game_Battler first = Globals.game_troop.members[0];
+		for (int turn = 0; turn < 5 && !first.dead; turn++)
+			Turn(0);
+		game.Frames(1);
+		Assert.True(first.dead);
+		Assert.False(first.collapse);
+		Assert.All(Globals.game_troop.members, e => Assert.Equal(!e.dead, e.sprite.visible));
+		Globals.game_temp.in_battle = false;
+		Globals.scene_stack_pop();
 	}
 }

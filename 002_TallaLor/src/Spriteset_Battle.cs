@@ -375,7 +375,13 @@ namespace TallaLor
 
             foreach (var item in enemy_sprites)
             {
-                item.visible = true;
+                // A fallen enemy is no longer drawn: its collapse starts when it falls.
+                item.visible = item.battler == null || !item.battler.dead;
+                if (item.battler != null && item.battler.collapse)
+                {
+                    item.battler.collapse = false;
+                    Collapse(item);
+                }
             }
 
             foreach (Sprite_BattleCharacter sprite_battleCharacter in enemy_sprites)
@@ -387,7 +393,8 @@ namespace TallaLor
                     // strike.
                     if (action_queue.air_strike_status != "Active")
                     {
-                        sprite_battleCharacter.setPos(this_idx, 0, Game_Temp.current_choice, 0);
+                        // Only while an enemy is being chosen does the one pointed at step forward.
+                        sprite_battleCharacter.setPos(this_idx, 0, Game_Temp.current_menu == "enemies" ? Game_Temp.current_choice : 0, 0);
                     }
                     sprite_battleCharacter.update();
                 }
