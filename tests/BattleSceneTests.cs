@@ -65,7 +65,7 @@ public class BattleSceneTests
 	/// <summary>
 	/// The keys down in this frame and up in the last, as the keyboard reading leaves them.
 	/// </summary>
-	static void Press(params Keys[] keys)
+	internal static void Press(params Keys[] keys)
 	{
 		var f = BindingFlags.NonPublic | BindingFlags.Static;
 		typeof(Input).GetField("old_keys", f).SetValue(null, new KeyboardState());

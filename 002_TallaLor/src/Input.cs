@@ -64,11 +64,12 @@ namespace TallaLor
 		}
 
 		/// <summary>
-		/// Buttons outside RGSS's set: Zoom is the Tab key.
+		/// Buttons outside RGSS's set: Zoom is the Tab key, Menu (the main menu) the M key.
 		/// </summary>
 		internal static class Button
 		{
 			public static readonly Held Zoom = new Held(Keys.Tab);
+			public static readonly Held Menu = new Held(Keys.M);
 
 			internal sealed class Held
 			{
@@ -82,6 +83,14 @@ namespace TallaLor
 				public bool held
 				{
 					get { return now_keys.IsKeyDown(key); }
+				}
+
+				/// <summary>
+				/// True on the frame the key goes down.
+				/// </summary>
+				public bool trigger
+				{
+					get { return now_keys.IsKeyDown(key) && !old_keys.IsKeyDown(key); }
 				}
 			}
 		}

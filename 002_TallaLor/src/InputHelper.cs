@@ -140,10 +140,14 @@ namespace TallaLor {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void clear() {
         }
+        /// <summary>
+        /// True on the frame the main-menu button is touched or its key (Input.Button.Menu) goes
+        /// down.
+        /// </summary>
         public bool touchMainMenu
         {
             get {
-                return false;
+                return _touchMainMenu || Input.Button.Menu.trigger;
             }
         }
         #endregion

@@ -5,7 +5,33 @@ namespace TallaLor
 {
     sealed class Node_ActorPowers : Node_Menu
     {
-        private Game_Actor actor;
+        internal Game_Actor actor;
+
+        /// <summary>
+        /// A party member on the powers page: his name, class and MP.
+        /// </summary>
+        public Node_ActorPowers(Game_Actor actor)
+        {
+            this.actor = actor;
+            SetValue(actor.name);
+            SetDraw(draw_actor);
+            on_populate = on_populate_actor;
+        }
+
+        void draw_actor(int x, int y, ThreeNode b)
+        {
+            Window_Smart wnd = Window_Smart.current;
+            wnd.draw_actor_name(actor, x, y, 160);
+            wnd.draw_actor_class(actor, x + 170, y);
+            wnd.draw_actor_mp(actor, x + 300, y, 150);
+        }
+
+        /// <summary>
+        /// The member's power slots, by kind.
+        /// </summary>
+        private void on_populate_actor(ThreeNode b)
+        {
+        }
         
         /// <summary>
         /// Nested and sealed, so this node is reachable only inside Node_ActorPowers and cannot be

@@ -1,3 +1,4 @@
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace TallaLor
@@ -9,5 +10,21 @@ namespace TallaLor
 	{
 		private Texture2D menuIcons;
 		private int icon_id;
+
+		/// <summary>
+		/// A page of the main menu: its icon, then its name.
+		/// </summary>
+		public Node_Menu_MainMenu(string name, int icon_id)
+		{
+			SetValue(name);
+			SetDraw(draw_entry);
+			this.icon_id = icon_id;
+		}
+
+		void draw_entry(int x, int y, ThreeNode b)
+		{
+			Window_Smart.current.draw_icon(icon_id, x, y);
+			Window_Smart.current.draw_text(x + 28, y, 300, Window_Base.WLH, name, enabled ? Color.White : Color.Gray);
+		}
 	}
 }

@@ -32,6 +32,14 @@ namespace TallaLor
         /// menu. It starts at 0.
         /// </summary>
         public static int current_sorting_mode = 0;
+
+        /// <summary>
+        /// The social page of the main menu; on_populate_social puts its entries in.
+        /// </summary>
+        public Node_Menu_Social() : base(Vocab.mm_social, 11)
+        {
+            on_populate = on_populate_social;
+        }
         /// <summary>
         /// NoInlining keeps this method from being inlined by the JIT, so it stays its own call and
         /// stack frame. The same attribute is used on every method in these files.

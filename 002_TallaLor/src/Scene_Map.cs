@@ -67,6 +67,12 @@ namespace TallaLor
 				callbackAfterReturn = null;
 				callback();
 			}
+			// The main menu opens over the map, unless an event runs or the menu is disabled.
+			if (Globals.Input.touchMainMenu && !Globals.game_system.menu_disabled && !Globals.game_map.interpreter.running && !Globals.game_message.busy)
+			{
+				call_scene(new Scene_MainMenu());
+				return;
+			}
 			Globals.game_map.update();
 			// An encounter has set up the troop: the battle opens over the map.
 			if (Globals.game_temp.in_battle)

@@ -69,7 +69,10 @@ namespace TallaLor
 #else
 [MethodImpl(MethodImplOptions.AggressiveInlining)]
 #endif
-            get;
+            get
+            {
+                return get_node(sub_menu_index);
+            }
         }
 
         public bool stackChildsBelow = false;
@@ -153,6 +156,14 @@ namespace TallaLor
         {
             if (action_method != null)
                 action_method(b, d);
+        }
+
+        /// <summary>
+        /// The node is chosen in the sub menu of parent, at index: its action runs.
+        /// </summary>
+        internal void choose(ThreeNode parent, int index)
+        {
+            action(parent, index);
         }
 #if DEBUG
 [MethodImpl (MethodImplOptions.NoInlining)]

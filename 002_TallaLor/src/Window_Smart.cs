@@ -143,9 +143,99 @@ namespace TallaLor
 			this.initialize(new Rectangle(10+Window_Gold.width_window_gold+10, 10, GeneralUtilities.core_width - 40-(Window_Gold.width_window_gold+30), Configuration.DefaultWindowHeight), pscreen_tile);
 		}
 
+		/// <summary>
+		/// The node whose children the window lists, under the node's name; null lists nothing.
+		/// </summary>
+		internal ThreeNode node;
+
+		/// <summary>
+		/// The window drawing its rows now: the nodes' draw handlers draw into it.
+		/// </summary>
+		internal static Window_Smart current;
+
+		/// <summary>
+		/// Top of the first row, under the header.
+		/// </summary>
+		private const int header_height = 44;
+
+		/// <summary>
+		/// Height of a child's row: its own item height, else a text line.
+		/// </summary>
+		private static int row_height(ThreeNode child)
+		{
+			return child.sub_menu_item_height > 0 ? child.sub_menu_item_height : Window_Base.WLH + 4;
+		}
+
+		/// <summary>
+		/// Keeps the selected row in view (scrolling the node's top row) and puts the cursor on it.
+		/// </summary>
 		public sealed override void Update()
 		{
 			base.Update();
+			if (node == null)
+				return;
+			int index = node.sub_menu_index;
+			node.sub_menu_content_height = 0;
+			node.sub_menu_above_height = 0;
+			for (int i = 0; i < node.children.Count; i++)
+			{
+				if (i < index)
+					node.sub_menu_above_height += row_height(node.children[i]);
+				node.sub_menu_content_height += row_height(node.children[i]);
+			}
+			if (index < node.sub_menu_top_row)
+				node.sub_menu_top_row = Math.Max(0, index);
+			int view = this.height - header_height - border_size;
+			ThreeNode selected = node.sub_menu_selected_node;
+			while (selected != null && node.sub_menu_top_row < index && node.sub_menu_above_height - above(node.sub_menu_top_row) + row_height(selected) > view)
+				node.sub_menu_top_row++;
+			node.sub_menu_depth = 0;
+			for (int i = node.sub_menu_top_row, y = 0; i < node.children.Count && y + row_height(node.children[i]) <= view; y += row_height(node.children[i++]))
+				node.sub_menu_depth++;
+			this.cursor_rect = selected == null ? new Rect() : new Rect(border_size, header_height + node.sub_menu_above_height - above(node.sub_menu_top_row), this.width - border_size * 2, row_height(selected));
+		}
+
+		/// <summary>
+		/// Height of the node's rows before the index.
+		/// </summary>
+		private int above(int index)
+		{
+			int y = 0;
+			for (int i = 0; i < index && i < node.children.Count; i++)
+				y += row_height(node.children[i]);
+			return y;
+		}
+
+		/// <summary>
+		/// The window, then the node's header and the rows in view: each child drawn by its draw
+		/// handler, or as its name (grey when it cannot be chosen).
+		/// </summary>
+		public sealed override void Draw()
+		{
+			base.Draw();
+			if (node == null)
+				return;
+			common_data.poortext = node.name;
+			if (node.children.Count > 0)
+				this.Draw(0, 0, node);
+			else
+				GraphicsProvider.DrawText(common_data.poortext, new Vector2(border_size + 50 * 0.675f, 10 + global_wnd_y0), ReferencePoint.UpLeft, Color.White);
+			// The rows lie on a dark panel under the header, over the frame, with the cursor.
+			this.contents.fill_rect(border_size / 2, header_height - 4, this.width - border_size, this.height - header_height - border_size / 2, new Color(0, 0, 0, 200));
+			this.Draw_Cursor(0);
+			current = this;
+			int y = header_height;
+			for (int i = node.sub_menu_top_row; i < node.sub_menu_top_row + node.sub_menu_depth && i < node.children.Count; i++)
+			{
+				ThreeNode child = node.children[i];
+				int x = border_size + left_text_margin + (child is Node_Menu ? ((Node_Menu)child).padding : 0);
+				if (child.draw_method != null)
+					child.draw_method(x, y, child);
+				else
+					this.draw_text(x, y, this.contents_width - x, Window_Base.WLH, child.name, child.enabled ? this.normal_color : Color.Gray);
+				y += row_height(child);
+			}
+			current = null;
 		}
 
 		public sealed override void Dispose()
