@@ -30,8 +30,13 @@ public class MenuTests
 		get { return ((Scene_MainMenu)Globals.scene).window.node; }
 	}
 
+	static string[] Names
+	{
+		get { return Shown.children.Select(c => c.name).ToArray(); }
+	}
+
 	[Fact]
-	public void MenuKeyOpensTheMenu_StatusShowsTheParty_BackClosesStepByStep()
+	public void MenuKey_StatusOfTheParty_HealPutInASlotAndTakenOut_HealUsedOnAnAlly_BackStepByStep()
 	{
 		Globals.game_message.terminateMessage();
 		Globals.game_temp.in_battle = false;
@@ -39,19 +44,56 @@ public class MenuTests
 		Globals.new_scene = new Scene_Map();
 		game.Frames(2);
 		Key(Keys.M);
-		Scene_MainMenu menu = Assert.IsType<Scene_MainMenu>(Globals.scene);
+		Assert.IsType<Scene_MainMenu>(Globals.scene);
 		game.Frames(25);
-		Assert.Equal(new[] { "Status", "Powers", "Social", "Log" }, Shown.children.Select(c => c.name));
+		Assert.Equal(new[] { "Status", "Powers", "Social", "Log" }, Names);
 
+		// Status: a row per member; one chosen shows his description.
 		Key(Keys.Enter);
-		Assert.Equal(new[] { "Aldo", "Lia" }, Shown.children.Select(c => c.name));
+		Assert.Equal(new[] { "Aldo", "Lia" }, Names);
+		Key(Keys.Enter);
+		Assert.Equal(new[] { "Aldo" }, Names);
 		game.Frames(1);
 		Key(Keys.Escape);
+		Key(Keys.Escape);
+
+		// Powers: Lia's active slots; Heal goes into the first and out again.
+		Game_Actor aldo = Globals.game_party.actor(0), lia = Globals.game_party.actor(1);
 		Key(Keys.Down);
+		Key(Keys.Enter);
+		Key(Keys.Down);
+		Key(Keys.Enter);
+		Assert.Equal(new[] { "Active", "Passive", "Item", "Heal" }, Names);
+		Key(Keys.Enter);
+		Assert.Equal(12, Shown.children.Count);
+		Key(Keys.Enter);
+		Assert.Equal(new[] { "Heal" }, Names);
+		Key(Keys.Enter);
+		Assert.Equal(new[] { 1, 2 }, new[] { lia.game_class.power_slots_used_active, lia.game_class.active_power_slots[0].skill });
+		Key(Keys.Enter);
+		Assert.Equal(new[] { 0, 0 }, new[] { lia.game_class.power_slots_used_active, lia.game_class.active_power_slots[0].skill });
+		Key(Keys.Escape);
+		Key(Keys.Escape);
+
+		// Heal used on Aldo: his HP up by its power, Lia's MP down by its cost.
+		aldo.hp -= 50;
+		int mp = lia.mp;
+		Key(Keys.Up);
+		Key(Keys.Enter);
+		Assert.Equal(new[] { "Aldo", "Lia" }, Shown.children.Select(c => ((Game_Actor)c.value).name));
+		Key(Keys.Enter);
+		Assert.Equal(new[] { aldo.maxhp - 10, mp - 6 }, new[] { aldo.hp, lia.mp });
+
+		// Social opens, empty here; back goes step by step to the map.
+		Key(Keys.Escape);
+		Key(Keys.Escape);
+		Key(Keys.Escape);
+		Assert.Equal(new[] { "Status", "Powers", "Social", "Log" }, Names);
 		Key(Keys.Down);
 		Key(Keys.Enter);
 		Assert.IsType<Node_Menu_Social>(Shown);
 		Key(Keys.Escape);
+		Assert.IsType<Scene_MainMenu>(Globals.scene);
 		Key(Keys.Escape);
 		Assert.IsType<Scene_Map>(Globals.scene);
 	}

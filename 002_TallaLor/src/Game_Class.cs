@@ -234,6 +234,7 @@ namespace TallaLor
             int last_max_hp = actor.maxhp;
             int last_max_mp = actor.maxmp;
             cLevel = i;
+            unlock_slots();
             OtherLog.special = "level";
             OtherLog.input(actor, "level", 0, null);
             OtherLog.special = "";
@@ -337,8 +338,8 @@ namespace TallaLor
                     return;
                 }
 				
-				// A skill that is already equipped is reported and not equipped again.
-				if (_skills.Contains(v))
+				// A skill that is already in a slot is reported and not equipped again.
+				if (all_slots.Any(x => x.skill == v))
 				{
 					Popup.currentPopups += -1;
                     OtherLog.input(actor, "learn_skill", 7, null);
@@ -365,7 +366,8 @@ namespace TallaLor
                 empty_slot.unlocked = true;
                 if (_skillsInventory.Contains(v))
                     _skillsInventory.Remove(v);
-                _skills.Add(v);
+                if (!_skills.Contains(v))
+                    _skills.Add(v);
                 Popup.currentPopups += -1;
                 OtherLog.input(actor, "learn_skill", 1, new KeyValuePair<int, int>[] { new KeyValuePair<int, int>(0, v) });
                 Popup.list_with_priority.Insert(Popup.list_with_priority.Count, Popup.random_hit_message(Popup.messages.Hit_skill));
@@ -442,6 +444,19 @@ namespace TallaLor
             item_power_slots = new List<Slot>{
                 new Slot(Slot.Type.Item, 1)
             };
+            unlock_slots();
+        }
+
+        /// <summary>
+        /// Opens the slots whose level the class has reached.
+        /// </summary>
+        void unlock_slots()
+        {
+            foreach (Slot u in all_slots)
+            {
+                if (u.level_to_unlock <= cLevel)
+                    u.unlocked = true;
+            }
         }
 
         #region The class as its actor sees it

@@ -25,11 +25,20 @@ namespace TallaLor
         }
 
         /// <summary>
-        /// Takes a ThreeNode, so the refresh is scoped to the node it is given.
+        /// Takes a ThreeNode, so the refresh is scoped to the node it is given: the cure skills
+        /// of a member's powers are grey when he cannot use them now (too little MP, or he
+        /// cannot move).
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void refreshCureSkillsEnabledState(ThreeNode b)
         {
+            Game_Actor actor = ((Node_ActorPowers)b).actor;
+            foreach (ThreeNode node in b.children)
+            {
+                RPG.Skill skill = node.value as RPG.Skill;
+                if (skill != null)
+                    node.enabled = actor.skill_can_use(skill.id);
+            }
         }
 
     }

@@ -446,7 +446,8 @@ namespace TallaLor
             this.draw_text(x + 24 + (item.IsRankEquipment()?12:0), y, 200, 24, item.ToString(), enabled?normal_color: Color.DarkGray);
         }
         private void draw_baseitem_icon(RPG.BaseItem item, int x, int y, bool enabled) {
-            this.draw_icon(18 + (item is RPG.Skill ? 0 : (item as RPG.Item).device? 4 : (item as RPG.Item).both?2:0), x, y, false);
+            // Skills and equipment have the plain frame; items the device or the both frame.
+            this.draw_icon(18 + (!(item is RPG.Item) ? 0 : (item as RPG.Item).device? 4 : (item as RPG.Item).both?2:0), x, y, false);
             this.draw_icon(item.icon_index, x + 2, y + 2, false);
         }
         public void draw_scrolling_item_name(RPG.BaseItem item, int x, int y, bool enabled, int width) {

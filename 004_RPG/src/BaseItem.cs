@@ -92,6 +92,14 @@ namespace RPG
 		public int kind;
 
 		/// <summary>
+		/// The item's name, as the windows write it (draw_item_name).
+		/// </summary>
+		public override string ToString()
+		{
+			return name;
+		}
+
+		/// <summary>
 		/// Equipment with enchant slots, drawn by its rank instead of an icon.
 		/// </summary>
 		public bool IsRankEquipment()
