@@ -1,0 +1,100 @@
+// Job 11 (main menu from the map): the menu key on the map opens Scene_MainMenu, whose tree of
+// pages Window_Smart lists; back closes it one level at a time.
+using System.Linq;
+using Microsoft.Xna.Framework.Input;
+using TallaLor;
+using Xunit;
+
+[Collection("Game")]
+public class MenuTests
+{
+	readonly GameFixture game;
+
+	public MenuTests(GameFixture game)
+	{
+		this.game = game;
+	}
+
+	/// <summary>
+	/// The keys go down for one update of the scene on top, then up.
+	/// </summary>
+	static void Key(params Keys[] keys)
+	{
+		GameFixture.Press(keys);
+		Globals.scene.Update();
+		GameFixture.Press();
+	}
+
+	static ThreeNode Shown
+	{
+		get { return ((Scene_MainMenu)Globals.scene).window.node; }
+	}
+
+	static string[] Names
+	{
+		get { return Shown.children.Select(c => c.name).ToArray(); }
+	}
+
+	[Fact]
+	public void MenuKey_StatusOfTheParty_HealPutInASlotAndTakenOut_HealUsedOnAnAlly_BackStepByStep()
+	{
+		Globals.game_message.terminateMessage();
+		Globals.game_temp.in_battle = false;
+		LoadSaveUtilities.start_new_game();
+		Globals.new_scene = new Scene_Map();
+		game.Frames(2);
+		Key(Keys.M);
+		Assert.IsType<Scene_MainMenu>(Globals.scene);
+		game.Frames(25);
+		Assert.Equal(new[] { "Status", "Powers", "Social", "Log" }, Names);
+
+		// Status: a row per member; one chosen shows his description.
+		Key(Keys.Enter);
+		Assert.Equal(new[] { "Aldo", "Lia" }, Names);
+		Key(Keys.Enter);
+		Assert.Equal(new[] { "Aldo" }, Names);
+		game.Frames(1);
+		Key(Keys.Escape);
+		Key(Keys.Escape);
+
+		// Powers: Lia's active slots; Heal goes into the first and out again.
+		Game_Actor aldo = Globals.game_party.actor(0), lia = Globals.game_party.actor(1);
+		Key(Keys.Down);
+		Key(Keys.Enter);
+		Key(Keys.Down);
+		Key(Keys.Enter);
+		Assert.Equal(new[] { "Active", "Passive", "Item", "Heal" }, Names);
+		Key(Keys.Enter);
+		Assert.Equal(12, Shown.children.Count);
+		Key(Keys.Enter);
+		Assert.Equal(new[] { "Heal" }, Names);
+		Key(Keys.Enter);
+		Assert.Equal(new[] { 1, 2 }, new[] { lia.game_class.power_slots_used_active, lia.game_class.active_power_slots[0].skill });
+		Key(Keys.Enter);
+		Assert.Equal(new[] { 0, 0 }, new[] { lia.game_class.power_slots_used_active, lia.game_class.active_power_slots[0].skill });
+		Key(Keys.Escape);
+		Key(Keys.Escape);
+
+		// Heal used on Aldo: his HP up by its power, Lia's MP down by its cost.
+		aldo.hp -= 50;
+		int mp = lia.mp;
+		Key(Keys.Up);
+		Key(Keys.Enter);
+		Assert.Equal(new[] { "Aldo", "Lia" }, Shown.children.Select(c => ((Game_Actor)c.value).name));
+		Key(Keys.Enter);
+		Assert.Equal(new[] { aldo.maxhp - 10, mp - 6 }, new[] { aldo.hp, lia.mp });
+
+		// Social opens, empty here; back goes step by step to the map.
+		Key(Keys.Escape);
+		Key(Keys.Escape);
+		Key(Keys.Escape);
+		Assert.Equal(new[] { "Status", "Powers", "Social", "Log" }, Names);
+		Key(Keys.Down);
+		Key(Keys.Enter);
+		Assert.IsType<Node_Menu_Social>(Shown);
+		Key(Keys.Escape);
+		Assert.IsType<Scene_MainMenu>(Globals.scene);
+		Key(Keys.Escape);
+		Assert.IsType<Scene_Map>(Globals.scene);
+	}
+}
