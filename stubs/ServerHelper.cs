@@ -161,6 +161,10 @@ namespace TallaLor
 		static readonly List<FeedbackEntry> feedbacks = new List<FeedbackEntry>();
 		static readonly List<Mail> mails = new List<Mail>();
 		static readonly HashSet<string> recorded_battles = new HashSet<string>();
+		/// <summary>
+		/// The input recordings sent with the ranked results, by "user.battle id".
+		/// </summary>
+		static readonly Dictionary<string, byte[]> battle_recordings = new Dictionary<string, byte[]>();
 		static long last_mail_id;
 
 		public static string action_name(int action)
@@ -175,7 +179,9 @@ namespace TallaLor
 			case 8: return "friend_accept";
 			case 9: return "post_message";
 			case 10: return "battle_result";
+			case 11: return "battle_recording";
 			case 20: return "challenger_data";
+			case 21: return "three_opponents";
 			case 29: return "public_table";
 			case 111: return "rank_data";
 			default: return "action_" + action;
@@ -403,8 +409,12 @@ namespace TallaLor
 					return post_message(request, user);
 				case 10:
 					return battle_result(request, me);
+				case 11:
+					return battle_recording(request, me);
 				case 20:
 					return challenger_data(request.arg(1));
+				case 21:
+					return three_opponents(me);
 				case 111:
 					return rank_data(me);
 				default:
@@ -554,6 +564,53 @@ namespace TallaLor
 			me.representative = request.arg_int(5);
 			me.last_opponent = request.arg(6);
 			return currency + "," + points + "," + me.rank_points;
+		}
+
+		/// <summary>
+		/// Keeps the input recording (base64) of a ranked battle whose result was recorded, once:
+		/// "0", or "1" when there is no such result, it already has one or the data is not base64.
+		/// </summary>
+		static string battle_recording(Router_UserAction request, Account me)
+		{
+			string key = me.name + "." + request.arg(1);
+			byte[] data;
+			if (!recorded_battles.Contains(key) || battle_recordings.ContainsKey(key))
+				return INVALID_DATA;
+			try
+			{
+				data = Convert.FromBase64String(request.arg(2));
+			}
+			catch (FormatException)
+			{
+				return INVALID_DATA;
+			}
+			if (data.Length == 0)
+				return INVALID_DATA;
+			battle_recordings[key] = data;
+			return OK;
+		}
+
+		/// <summary>
+		/// The recording kept for the user's ranked battle with that id, null when none.
+		/// </summary>
+		public static byte[] recording_of(string name, string battle_id)
+		{
+			lock (serverLock)
+			{
+				byte[] data;
+				return battle_recordings.TryGetValue(name + "." + battle_id, out data) ? data : null;
+			}
+		}
+
+		/// <summary>
+		/// The three players nearest to the user in rank points (the user left out), one name a line.
+		/// </summary>
+		static string three_opponents(Account me)
+		{
+			StringBuilder answer = new StringBuilder();
+			foreach (Account other in ladder().Where(x => x != me).OrderBy(x => Math.Abs(x.rank_points - me.rank_points)).ThenBy(x => x.name, StringComparer.Ordinal).Take(3))
+				answer.Append(other.name).Append(Environment.NewLine);
+			return answer.ToString();
 		}
 
 		/// <summary>

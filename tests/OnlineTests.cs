@@ -1,5 +1,7 @@
 // Social (ladder, friends, feedback, ranked results), chat, mailbox and the account procedures,
-// through the game's own code against the server stand-in (stubs/ServerHelper.cs).
+// through the game's own code against the server stand-in (stubs/ServerHelper.cs); the ladder with
+// the ranked battle (job 13), the chat (14) and the mailbox (15) entered over the map as an entry
+// of the menu opens them, played with their keys and left with the back key.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -28,6 +30,7 @@ public sealed class OnlineTests : IDisposable
 	/// </summary>
 	public void Dispose()
 	{
+		Game_Troop.is_challenge = false;
 		ProcFactory.logout(null);
 		foreach (string name in made)
 			foreach (string file in Directory.GetFiles(FileManager.battle_history_dir, name + ".*"))
@@ -88,6 +91,38 @@ public sealed class OnlineTests : IDisposable
 		return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
 	}
 
+	/// <summary>
+	/// A new game on its map, from which the menu's entries open the social screens.
+	/// </summary>
+	Scene_Base Map()
+	{
+		Globals.game_temp.in_battle = false;
+		while (Globals.previous_scene != null)
+			Globals.scene_stack_pop();
+		LoadSaveUtilities.start_new_game();
+		Show(new Scene_Map());
+		return Globals.scene;
+	}
+
+	/// <summary>
+	/// The screen opened over the one on top, as a menu entry opens it, once it has faded in.
+	/// </summary>
+	void Open(Scene_Base scene)
+	{
+		Globals.scene.call_scene(scene);
+		game.Frames(22);
+	}
+
+	/// <summary>
+	/// The keys pressed in one frame of the screen on top, then released.
+	/// </summary>
+	void Key(params Keys[] keys)
+	{
+		WindowDrawTests.Press(keys);
+		Globals.scene.Update();
+		game.Frames(2);
+	}
+
 	[Fact]
 	public void AccountProcedures_RegisterLoginResetLogoutSession()
 	{
@@ -118,23 +153,17 @@ public sealed class OnlineTests : IDisposable
 	}
 
 	[Fact]
-	public void Ladder_ShowsTheServerRowsByPoints()
+	public void PublicTable_GivesTheLadderPositionAndWinRatio()
 	{
-		string low = Account("low");
 		string high = Account("high");
 		SocialUtilities.send_battle_result(new BattleResult(BattleResult.Reasons.NONE) { damageDealt = 5000, hashSpinUpId = "s" }, null);
-		SocialUtilities.downloadRankData();
-		Show(new Scene_Ladder());
-		Assert.Equal(Scene_Type.LADDER, Globals.scene.scene_type);
-		var rows = SocialUtilities.classifica;
-		// the player's own row at the top
-		Assert.Equal(high, ((Item_Classifica)Field(Field(Globals.scene, "user_info_window"), "_item_classifica")).display_name);
-		Assert.True(rows.FindIndex(r => r.display_name == high) < rows.FindIndex(r => r.display_name == low));
-		Assert.Equal(1500, rows.Find(r => r.display_name == high).punti);
-		Assert.Equal(rows.Count, ((Window_Ladder)Field(Globals.scene, "log_window")).item_max);
+		List<Item_Classifica> rows = null;
+		SocialUtilities.request_classifica(0, 1, data => rows = data.Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries).Select(r => new Item_Classifica(r)).ToList());
+		Item_Classifica row = rows.Find(r => r.display_name == high);
+		Assert.Equal(1500, row.punti);
 		Game_PublicTable table = null;
 		SocialUtilities.get_user_public_table(high, data => table = new Game_PublicTable(data));
-		Assert.Equal(rows.FindIndex(r => r.display_name == high) + 1, table.ladder);
+		Assert.Equal(row.posizione, table.ladder);
 		Assert.Equal(1f, table.win_loss_ratio);
 	}
 
@@ -158,6 +187,9 @@ public sealed class OnlineTests : IDisposable
 	public void Friends_RequestAcceptDeclineRemove()
 	{
 		string a = Account("fa"), c = Account("fc"), b = Account("fb");
+		// a game on its map, as the social screens are reached from it
+		LoadSaveUtilities.start_new_game();
+		Show(new Scene_Map());
 		Login(a, "pw");
 		ProcFactory.send_friend_request(b, null);
 		Login(c, "pw");
@@ -270,7 +302,7 @@ public sealed class OnlineTests : IDisposable
 		Assert.Equal("1", answer);
 
 		Login(to, "pw");
-		Show(new Scene_Messages());
+		Show(new Scene_Title());
 		int windows = Globals.scene.all_windows.Count;
 		bool ok = false;
 		ProcFactory.download_mails((s, d) => ok = s);
@@ -284,5 +316,166 @@ public sealed class OnlineTests : IDisposable
 		Globals.game_mailbox.readMail(got);
 		ProcFactory.download_mails(null);
 		Assert.True(Globals.game_mailbox.all_mail.Single(m => m.id_message == mail.id_message).read);
+	}
+
+	static List<Item_Classifica> Rows
+	{
+		get { return ((Window_Ladder)Field(Globals.scene, "log_window")).items.Cast<Item_Classifica>().ToList(); }
+	}
+
+	[Fact]
+	public void Ladder_PagesItsRows_ThreeOpponents_RankedBattleSendsResultAndRecording()
+	{
+		for (int i = 0; i < 16; i++)
+			Account("lad");
+		string me = Account("ranked");
+		Scene_Base map = Map();
+		Open(new Scene_Ladder());
+		Assert.IsType<Scene_Ladder>(Globals.scene);
+		Assert.Equal(1, Rows[0].posizione);
+		Assert.Equal(15, Rows.Count);
+		// the rows of the next page, and back
+		Key(Keys.PageDown);
+		Assert.Equal(16, Rows[0].posizione);
+		Key(Keys.PageUp);
+		Assert.Equal(1, Rows[0].posizione);
+		// the cursor moves over the rows, the page scrolls to it
+		var list = (Window_Ladder)Field(Globals.scene, "log_window");
+		for (int i = 0; i < 9; i++)
+			Key(Keys.Down);
+		Assert.Equal(9, list.index);
+		Assert.True(list.top_row > 0);
+
+		// the challenge: three opponents, none the player
+		Key(Keys.Enter);
+		Assert.IsType<Scene_ThreeOppSelection>(Globals.scene);
+		Assert.Equal(3, SocialUtilities.opponentNameList.Count);
+		Assert.DoesNotContain(me, SocialUtilities.opponentNameList);
+		string opponent = SocialUtilities.opponentNameList[0];
+		Key(Keys.Enter);
+		Assert.Contains("You will face " + opponent, string.Join(" ", Globals.game_message.texts));
+		// the box on the screen takes the confirm key: the battle begins
+		Key(Keys.Enter);
+		Assert.IsType<Scene_Battle>(Globals.scene);
+		Game_Enemy rival = Globals.game_troop.members.Single();
+		Assert.Equal(opponent, rival.name);
+		Assert.Equal((int)(Globals.game_actors[1].maxhp * 1.2), rival.maxhp);
+
+		int currency = UserAccountInfo.SoftCurrency;
+		var commands = (Window_Action)Field(Globals.scene, "command_window");
+		for (int i = 0; i < 2000 && Globals.scene is Scene_Battle; i++)
+		{
+			if (commands.active)
+				commands.actions[0]();
+			game.Frames(1);
+		}
+		game.Frames(2);
+		// the result sent, its answer shown, the currency and rank points of the server's answer
+		// a won battle shows its victory over the result: the first back key shows the points
+		// counted, the second leaves it
+		bool won = Globals.game_troop.all_dead;
+		Assert.Equal(won, Globals.scene is Scene_Victory_Online);
+		if (won)
+		{
+			game.Frames(20);
+			Key(Keys.Escape);
+			Key(Keys.Escape);
+		}
+		Assert.IsType<Scene_SocialResult>(Globals.scene);
+		int damage = rival.maxhp - rival.hp;
+		Assert.True(damage > 0);
+		Assert.Equal(currency + damage / 100, UserAccountInfo.SoftCurrency);
+		Assert.Equal(damage / 10, SocialUtilities.pointGained);
+		Assert.Equal(GameServer.START_POINTS + damage / 10, SocialUtilities.RankPoint);
+		// the recording went with it: the battle's frames, its input changes
+		string file = Path.GetFileName(Directory.GetFiles(FileManager.battle_history_dir, me + ".*").Single());
+		byte[] recording = GameServer.recording_of(me, file.Split('.')[1]);
+		Assert.NotNull(recording);
+		using (BinaryReader reader = new BinaryReader(new MemoryStream(recording)))
+		{
+			reader.ReadBoolean();
+			Assert.Equal(1, reader.ReadInt32());
+			Assert.True(reader.ReadInt32() > 10);
+			reader.ReadInt32();
+			Assert.True(reader.BaseStream.Length - reader.BaseStream.Position >= 8);
+		}
+		Assert.Null(Game_Gameplay_Recording.Instance);
+
+		// back to the ladder with the new points, and from it to the screen it was opened from
+		game.Frames(20);
+		Key(Keys.Escape);
+		Assert.IsType<Scene_Ladder>(Globals.scene);
+		game.Frames(20);
+		Assert.Equal(GameServer.START_POINTS + damage / 10, ((Item_Classifica)Field(Field(Globals.scene, "user_info_window"), "_item_classifica")).punti);
+		Key(Keys.Escape);
+		Assert.Same(map, Globals.scene);
+	}
+
+	[Fact]
+	public void FriendChallenge_StartsTheRankedBattleAgainstHim()
+	{
+		string friend = Account("friend");
+		Account("challenger");
+		Map();
+		SocialUtilities.StartRankedBattle(friend);
+		game.Frames(1);
+		Assert.Contains("You will face " + friend, string.Join(" ", Globals.game_message.texts));
+		Answer(0);
+		game.Frames(2);
+		Assert.IsType<Scene_Battle>(Globals.scene);
+		Assert.Equal(friend, Globals.game_troop.members.Single().name);
+		Assert.NotNull(Game_Gameplay_Recording.Instance);
+		Globals.game_temp.in_battle = false;
+	}
+
+	[Fact]
+	public void Chat_LinesWithTheSendersRank_TypedLinePosted()
+	{
+		string other = Account("talker");
+		Net_Chat.sendChatMessage("hi all");
+		string me = Account("chatter");
+		Scene_Base map = Map();
+		Scene_Chat chat = new Scene_Chat { showRank = true };
+		Open(chat);
+		Func<List<string>> shown = () =>
+		{
+			game.Frames(1);
+			return ((Window_Command)Field(chat, "chat_window")).commands.ToList();
+		};
+		Assert.Contains("[2] " + other + ": hi all", shown());
+		// down past the lines opens the input; the line typed is posted
+		for (int i = 0; i < 40 && Field(chat, "input_window") == null; i++)
+			Key(Keys.Down);
+		Assert.NotNull(Field(chat, "input_window"));
+		Type("hello there");
+		Assert.True(SpinWait.SpinUntil(() => shown().Contains("[2] " + me + ": hello there"), 5000));
+		// back closes the input, then the chat
+		Key(Keys.Escape);
+		Assert.Null(Field(chat, "input_window"));
+		Key(Keys.Escape);
+		Assert.Same(map, Globals.scene);
+	}
+
+	[Fact]
+	public void Mailbox_DownloadsTheMails_ReadOnesLoseTheirMark()
+	{
+		string to = Account("to");
+		string from = Account("from");
+		Globals.game_mailbox.SendMail(new Net_Mail { receiver_DN = to, subject = "first", body = "one" }, r => { });
+		Globals.game_mailbox.SendMail(new Net_Mail { receiver_DN = to, subject = "second", body = "two" }, r => { });
+		Login(to, "pw");
+		Scene_Base map = Map();
+		Open(new Scene_Messages());
+		Func<string[]> lines = () => ((Window_Command)Field(Globals.scene, "list_window")).commands;
+		Assert.Contains("* " + from + ": first", lines());
+		Assert.Contains("* " + from + ": second", lines());
+		int row = Array.IndexOf(lines(), "* " + from + ": first");
+		while (((Window_Command)Field(Globals.scene, "list_window")).index < row)
+			Key(Keys.Down);
+		Key(Keys.Enter);
+		Assert.Contains("  " + from + ": first", lines());
+		Assert.Contains("* " + from + ": second", lines());
+		Key(Keys.Escape);
+		Assert.Same(map, Globals.scene);
 	}
 }

@@ -1,7 +1,6 @@
 // Jobs 16 (command and selection windows) and 17 (drawing: what the scenes draw reaching the screen,
 // the map, the battle, the fades), through the title, the map and the battle as the game runs them.
-// Job 20 has no test: no line of the game starts a gameplay recording; the light map is turned
-// on nowhere either.
+// Job 20 has no test: the light map is turned on nowhere.
 using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
@@ -23,7 +22,7 @@ public class WindowDrawTests
 	/// <summary>
 	/// The keys down in this frame and up in the last, as the keyboard reading leaves them.
 	/// </summary>
-	static void Press(params Keys[] keys)
+	internal static void Press(params Keys[] keys)
 	{
 		var f = BindingFlags.NonPublic | BindingFlags.Static;
 		typeof(TallaLor.Input).GetField("old_keys", f).SetValue(null, new KeyboardState());
@@ -200,13 +199,16 @@ public class WindowDrawTests
 		var rows = Enumerable.Range(1, 20).Select(i => new Item_Classifica(i + ";;" + (i == 13 ? "MMMMMMMM" : "") + ";;0;0")).ToArray();
 		var ladder = new Window_Ladder(0, rows, 12);
 		ladder.width = 640;
+		// the height Scene_Ladder gives it: seven rows of the page
+		ladder.height = 352;
 		// Items are drawn at a window opacity that no scene gives these two.
 		skills.opacity = ladder.opacity = 255;
 		ladder.setup(rows);
 		Title();
 		Press();
-		Globals.scene.all_windows.Add(skills);
+		// the skills over the ladder, which is as tall as the scene makes it
 		Globals.scene.all_windows.Add(ladder);
+		Globals.scene.all_windows.Add(skills);
 		int w;
 		Color[] px = Screen(out w);
 		Globals.scene.all_windows.Remove(skills);

@@ -64,6 +64,8 @@ namespace TallaLor
         public Game_Gameplay_Recording()
         {
             seed = (int)DateTime.Now.Millisecond;
+            // the frames are kept in memory until they are sent or written
+            frames = new Queue<Recorded_Frame>();
         }
         public Game_Gameplay_Recording(int transition)
         {
@@ -236,6 +238,19 @@ namespace TallaLor
             while (rframess.Count > 0)
             {
                 writer.Write((Int64)rframess.Dequeue().frame);
+            }
+        }
+
+        /// <summary>
+        /// The recording as binary_write writes it, in base64, as it is sent to the server.
+        /// </summary>
+        internal string to_base64()
+        {
+            using (MemoryStream stream = new MemoryStream())
+            {
+                using (BinaryWriter writer = new BinaryWriter(stream))
+                    binary_write(writer);
+                return Convert.ToBase64String(stream.ToArray());
             }
         }
 

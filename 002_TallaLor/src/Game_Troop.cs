@@ -355,9 +355,17 @@ namespace TallaLor {
 
         #region Battle 
 
+        /// <summary>
+        /// The battle event pages of the troop; a challenge's troop, the opponent's actors, has none.
+        /// </summary>
+        Page[] pages {
+            get { return is_challenge ? new Page[0] : Database.troops_data.GetData()[troop_id].pages; }
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void setup_battle_event() {
-            interpreter.setup(Database.troops_data.GetData()[troop_id].pages[0].list, 0);
+            if (pages.Length > 0)
+                interpreter.setup(pages[0].list, 0);
         }
 
         /// <summary>Increase Turn
@@ -367,7 +375,7 @@ namespace TallaLor {
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void increase_turn() {
-            Page[] events = Database.troops_data.GetData()[troop_id].pages;
+            Page[] events = pages;
             foreach (var item in events) {
                 switch (item.condition.turn_valid) {
                     case true:
@@ -455,8 +463,35 @@ namespace TallaLor {
         
         #region Challenge
 
+        /// <summary>
+        /// The database enemy whose record (picture, actions) an online opponent's actors fight
+        /// with; their names, HP and MP are their own.
+        /// </summary>
+        const int challenger_enemy_id = 1;
+
+        /// <summary>
+        /// The troop of a ranked battle: the opponent's actors (NetRival), made stronger by the
+        /// difficulty his public data gives.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void start_challenge() {
+            clear();
+            is_challenge = true;
+            friend_name = SocialUtilities.opponentName;
+            foreach (Game_Actor actor in NetRival.members) {
+                Game_SuperEnemy enemy = new Game_SuperEnemy(challenger_enemy_id, -1, this);
+                enemy.actor_id = actor.id;
+                enemy.character_name = actor.character_name;
+                enemy.character_index = actor.character_index;
+                enemy.original_name = enemy.original_loc_name = friend_name;
+                enemy._maxhp = (int)(actor.maxhp * GeneralUtilities.DifficultyMultiplier);
+                enemy._maxmp = actor.maxmp;
+                enemy.recover_all();
+                enemies.Add(enemy);
+            }
+            screen.start_tone_change(new MyTone(0, 0, 0, 0), 0);
+            screen.start_flash(new MyColor(0, 0, 0, 0), 0);
+            screen.shake = 0;
         }
 
         #endregion

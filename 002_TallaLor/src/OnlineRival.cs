@@ -31,6 +31,10 @@ namespace TallaLor
 		public static int FirstPlayerRepresentative;
 		public static string FirstPlayerSpinupID;
 		public static int FirstPlayerCostumeID;
+		/// <summary>
+		/// The opponent's rank, as his public data tells it.
+		/// </summary>
+		public static int FirstPlayerRank;
 
 		/// <summary>
 		/// The opponent's actors become the actors given; with an index, only that one of them.

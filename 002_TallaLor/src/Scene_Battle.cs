@@ -45,6 +45,13 @@ namespace TallaLor
 			foreach (Game_Battler b in Globals.game_troop.members)
 				b.on_battle_start();
 			Globals.game_troop.setup_battle_event();
+			// A ranked battle's input is recorded from its start, its random numbers from the
+			// recording's seed.
+			if (Game_Troop.is_challenge)
+			{
+				Game_Gameplay_Recording.Create();
+				Globals.rangen = new System.Random(Game_Gameplay_Recording.Instance.seed);
+			}
 			start_turn();
 		}
 
@@ -217,6 +224,8 @@ namespace TallaLor
 			base.Update();
 			if (paused)
 				return;
+			if (Game_Troop.is_challenge && Game_Gameplay_Recording.Instance != null)
+				Game_Gameplay_Recording.Instance.record(Globals.Input);
 			Globals.game_battle.update();
 			Globals.game_troop.update();
 			spriteset.update(null, null);
@@ -253,7 +262,9 @@ namespace TallaLor
 		/// </summary>
 		bool judge_win_loss()
 		{
-			if (Globals.game_party.existing_members.Count == 0)
+			if (Game_Troop.is_challenge && (Globals.game_party.existing_members.Count == 0 || Globals.game_troop.all_dead))
+				end_ranked_battle(Globals.game_troop.all_dead);
+			else if (Globals.game_party.existing_members.Count == 0)
 				end_battle(new Scene_Gameover());
 			else if (Globals.game_troop.all_dead)
 			{
@@ -269,6 +280,33 @@ namespace TallaLor
 			else
 				return false;
 			return true;
+		}
+
+		/// <summary>
+		/// A ranked battle has ended: its result (the damage dealt to the opponent) is sent to the
+		/// server with the battle's recording, and the server's answer is shown; the party leaves
+		/// it unharmed.
+		/// </summary>
+		void end_ranked_battle(bool won)
+		{
+			Globals.game_temp.in_battle = false;
+			Game_Troop.is_challenge = false;
+			int damage = 0;
+			foreach (Game_Enemy e in Globals.game_troop.members)
+				damage += e.maxhp - e.hp;
+			foreach (Game_Battler b in Globals.game_party.members)
+				b.recover_all();
+			BattleResult result = new BattleResult(BattleResult.Reasons.NONE)
+			{
+				damageDealt = damage,
+				hashSpinUpId = Game_Gameplay_Recording.Instance.seed.ToString(System.Globalization.CultureInfo.InvariantCulture),
+				representative = Globals.game_party.members[0].id,
+				opponent = SocialUtilities.opponentName,
+				difficulty_rank = NetRival.FirstPlayerRank,
+			};
+			Scene_Victory_Online.result = won ? result : null;
+			SocialUtilities.send_battle_result(result, Game_Gameplay_Recording.Instance);
+			Game_Gameplay_Recording.Instance = null;
 		}
 
 		void end_battle(Scene_Base next)

@@ -34,6 +34,8 @@ namespace TallaLor
 			base.start();
 			create_window();
 			aggiorna_classifica(true);
+			// the player's own rank data, for his row
+			SocialUtilities.downloadRankData();
 			SocialUtilities.request_SpecificClassifica(SocialUtilities.posInLadder, 0, 0, ladderInfo_onCompleted);
 		}
 
@@ -41,6 +43,13 @@ namespace TallaLor
 		{
 			Item_Classifica[] rows = SocialUtilities.classifica == null ? new Item_Classifica[0] : SocialUtilities.classifica.ToArray();
 			log_window = new Window_Ladder(ladderId, rows, 0);
+			// the list on the left under the player's own row, its rows drawn and chosen
+			log_window.initialize(new Rectangle(0, 64, w / 2, h - 128));
+			log_window.opacity = 255;
+			log_window.active = true;
+			// the rows come from the server page by page: the list keeps its opacity
+			log_window.live_form = true;
+			log_window.setup(rows);
 			user_info_window = new Window_LadderInfo(new Rectangle(0, 0, w / 2, 64));
 			selected_info_window = new Window_LadderInfo(new Rectangle(w / 2, 0, w - w / 2, 64));
 			detail_window = new Window_DetailedSocial(new Rectangle(w / 2, 64, w - w / 2, h - 128));
@@ -51,6 +60,8 @@ namespace TallaLor
 			all_windows.Add(selected_info_window);
 			all_windows.Add(detail_window);
 			all_windows.Add(time_info_window);
+			message_window = new Window_MenuMessage(w, h);
+			all_windows.Add(message_window);
 		}
 
 		/// <summary>
@@ -112,14 +123,11 @@ namespace TallaLor
 
 		private void classifica_pagina_successiva()
 		{
-			// Pages are 15 rows long; the start is clamped so the last page is full. With 40
-			// entries, 30 becomes 25.
+			// Pages are 15 rows long; a page shorter than that is the last one, and the start
+			// stays on it.
+			if (SocialUtilities.classifica != null && SocialUtilities.classifica.Count < 15)
+				return;
 			Scene_Ladder.classifica_start += 15;
-			if (Scene_Ladder.classifica_start > SocialUtilities.classifica.Count - 15)
-			{
-				// With fewer than 15 entries this makes the start negative.
-				Scene_Ladder.classifica_start = SocialUtilities.classifica.Count - 15;
-			}
 		}
 
 		private void classifica_pagina_precedente()
@@ -146,12 +154,19 @@ namespace TallaLor
 		{
 			Globals.hideNetworkIndicator();
 			if (string.IsNullOrEmpty(event_data))
+			{
+				// past the last row: the page shown stays the last one
+				if (Scene_Ladder.classifica_start > 0)
+					Scene_Ladder.classifica_start -= 15;
 				return;
+			}
 			List<Item_Classifica> rows = parse_classifica(event_data);
 			Globals.RunOnNextUpdate(() =>
 			{
 				SocialUtilities.classifica = rows;
+				log_window.top_row = 0;
 				log_window.setup(rows.ToArray());
+				log_window.index = 0;
 			});
 		}
 		
@@ -179,7 +194,14 @@ namespace TallaLor
 		public sealed override void Update()
 		{
 			base.Update();
-			log_window.Update();
+			// a box on screen takes the keys until it is answered
+			bool box = Globals.game_message.busy;
+			message_window.Update();
+			if (box)
+				return;
+			// the page keys page the server's ladder, not the rows of the window
+			if (!Input.press(RGSS_Keys.R) && !Input.press(RGSS_Keys.L))
+				log_window.Update();
 			if (Input.trigger(RGSS_Keys.R))
 			{
 				classifica_pagina_successiva();
@@ -190,6 +212,9 @@ namespace TallaLor
 				classifica_pagina_precedente();
 				aggiorna_classifica(false);
 			}
+			// the confirm key challenges: the three opponents of a ranked battle
+			else if (Input.trigger(RGSS_Keys.C))
+				SocialUtilities.request3opponents_versioned();
 			int selected = log_window.index;
 			if (SocialUtilities.classifica != null && selected >= 0 && selected < SocialUtilities.classifica.Count)
 				selected_info_window.item_classifica = SocialUtilities.classifica[selected];
@@ -221,9 +246,8 @@ namespace TallaLor
 
 		protected sealed override void returnScene()
 		{
-			// Returning from the ladder always goes to the title scene.
-			Globals.new_scene = new Scene_Title();
-			FileLogger.Log(Globals.new_scene.ToString());
+			// back to the scene the ladder was opened from
+			returnToBackGroundScene(false);
 		}
 
 		private Window_Ladder log_window;
@@ -235,6 +259,11 @@ namespace TallaLor
 		private Window_DetailedSocial detail_window;
 
 		private Window_Base time_info_window;
+
+		/// <summary>
+		/// Shows the boxes of the server's answers.
+		/// </summary>
+		private Window_MenuMessage message_window;
 
 		public static int ladderId = 0;
 

@@ -72,6 +72,8 @@ namespace TallaLor
 			base.Update();
 
 			gestione_input();
+			// once left, back to the scene under the victory
+			close_scene_update();
 
 
 			if (is_ready_for_online_victory)

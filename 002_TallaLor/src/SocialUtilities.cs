@@ -474,8 +474,24 @@ namespace TallaLor
 
 						UserAccountInfo.SoftCurrency += doomstonesGained;
 						FileManager.save_user_data();
+						// the battle's input goes with its result
+						if (recording != null)
+							ServerHelper.method(new Router_UserAction(11, 0, 0, 0, UserAccountInfo.UserName, Convert.ToString(hashCode), recording.to_base64()), text => onGameRecordingSent(result, text));
+						// the rank points and the ladder position after the result; the points
+						// before it stay for the victory's count
+						int before = rpo;
+						downloadRankData();
+						rpo = before;
 	                    
 						Globals.new_scene = new Scene_SocialResult(-1); 
+						// a won ranked battle shows its victory over the result
+						if (Scene_Victory_Online.result != null)
+						{
+							Scene_Victory_Online.result.ranking_points = pointGained;
+							Scene_Victory_Online.result.oppo = new BattleResult.Opponent { rp_on_victory = pointGained };
+							Scene_Victory_Online.communication_success = true;
+							Globals.RunOnNextUpdate(() => Globals.scene_stack_push(new Scene_Victory_Online()));
+						}
 						return;
 					}
 					// Statuses 1 and 3 show a retry prompt whose refusal warns that no currency
@@ -743,6 +759,8 @@ namespace TallaLor
 			GeneralUtilities.DifficultyMultiplier = 3.0;
 			GeneralUtilities.use_map_file = false;
 
+			// the rank points before the battle, which its result counts from
+			downloadRankData();
 			downloadChallegerData(name);
 		}
 
@@ -780,6 +798,7 @@ namespace TallaLor
 			GeneralUtilities.DifficultyMultiplier = s.Split(new char[] { ';' })[8].Replace(";", ",").ToDouble();
 			GeneralUtilities.MilliSeconds = s.Split(new char[] { ';' })[9].ToInt32();
 			int num2 = s.Split(new char[] { ';' })[0].ToInt32();
+			NetRival.FirstPlayerRank = s.Split(new char[] { ';' })[1].ToInt32();
 			GeneralUtilities.dSceneStart = (int)Scene_Type.BATTLE;
 			// A pending resolution change is applied before the battle assets are loaded.
 			if (ScreenResolution.Next != ScreenResolution.Current)
@@ -808,13 +827,19 @@ namespace TallaLor
 					" maneuvers in the Ladder Menu only after the battle is over."
 			}),new Action<int>((x) =>
 			{
+				Globals.game_troop.start_challenge();
 				Globals.new_scene = new Scene_Battle();
 			})).execute();
 		}
 	
+		/// <summary>
+		/// The ranked battle against the player of that name (a friend challenged): his public data
+		/// is downloaded and the battle begins against it.
+		/// </summary>
 		public static void StartRankedBattle(string d)
 		{
-			
+			opponentName = d;
+			on_challenger_received(d);
 		}
 		
 		public static void clearAccountNetData()
@@ -839,9 +864,13 @@ namespace TallaLor
 			ServerHelper.method(new Router_UserAction(29, 0, 0, 0, name, UserAccountInfo.UserName), selectOnFinish);
 		}
 
+		/// <summary>
+		/// Asks the server for the three opponents of a ranked battle; their choice follows.
+		/// </summary>
 		internal static void request3opponents_versioned()
 		{
-
+			Globals.displayNetworkIndicator();
+			ServerHelper.method(new Router_UserAction(21, 0, 0, 0, UserAccountInfo.UserName), namesReceived);
 		}
 		
 		internal static void resetopponents()
@@ -854,9 +883,19 @@ namespace TallaLor
 
 		}
 	
+		/// <summary>
+		/// The server's opponents, one name a line.
+		/// </summary>
 		internal static void namesReceived(string data)
 		{
-
+			Globals.hideNetworkIndicator();
+			List<string> names = new List<string>((data ?? "").Split(new char[] { '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries));
+			if (names.Count == 0)
+			{
+				new QuestionBoxProcedureNode("No opponent is available now." + Environment.NewLine + "Please try again later").execute();
+				return;
+			}
+			names3opp_completed(true, names);
 		}
 
 		private static void names3opp_completed(bool result, List<string> response)

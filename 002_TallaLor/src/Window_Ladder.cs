@@ -138,10 +138,39 @@ namespace TallaLor
 			index = 10;
 		}
 
+		/// <summary>
+		/// Rows that fit in the window under the headers.
+		/// </summary>
+		public sealed override int page_row_max
+		{
+			get { return Math.Max(1, (this.height - 36) / Configuration.SocialWindowGridItemHeight); }
+		}
+
 		public sealed override void Update()
 		{
-			// The cursor moves over the rows.
+			// The cursor moves over the rows; a row off the page scrolls the list to it.
 			base.Update();
+			int top = top_row;
+			if (index >= 0 && index < top_row)
+				top_row = index;
+			else if (index > bottom_row)
+				bottom_row = index;
+			if (top != top_row)
+				refresh();
+		}
+
+		/// <summary>
+		/// The cursor covers the selected row.
+		/// </summary>
+		public sealed override void update_cursor()
+		{
+			base.update_cursor();
+			if (index < 0)
+				return;
+			cursor_rect.x = 0;
+			cursor_rect.y = 32 + (index - top_row) * Configuration.SocialWindowGridItemHeight;
+			cursor_rect.width = this.width - 32;
+			cursor_rect.height = Configuration.SocialWindowGridItemHeight;
 		}
 
 		public sealed override void Draw()
@@ -180,8 +209,8 @@ namespace TallaLor
 
 		public void draw_item(int index)
 		{
-			// Indexes past the end of the list are ignored.
-			if (index >= items.Length)
+			// Indexes past the end of the list, and rows off the page, are ignored.
+			if (index >= items.Length || index < top_row || index >= top_row + page_row_max)
 				return;
 			
 			int y = 32 + 4 + (index - top_row) * Configuration.SocialWindowGridItemHeight + (int) oy;
