@@ -158,6 +158,10 @@ namespace TallaLor
 		/// </summary>
 		static readonly HashSet<Tuple<string, string>> requests = new HashSet<Tuple<string, string>>();
 		static readonly HashSet<Tuple<string, string>> friendships = new HashSet<Tuple<string, string>>();
+		/// <summary>
+		/// Players blocked as (who blocks, whom): their requests to the one who blocks are refused.
+		/// </summary>
+		static readonly HashSet<Tuple<string, string>> blocks = new HashSet<Tuple<string, string>>();
 		static readonly List<FeedbackEntry> feedbacks = new List<FeedbackEntry>();
 		static readonly List<Mail> mails = new List<Mail>();
 		static readonly HashSet<string> recorded_battles = new HashSet<string>();
@@ -175,6 +179,10 @@ namespace TallaLor
 			case 8: return "friend_accept";
 			case 9: return "post_message";
 			case 10: return "battle_result";
+			case 11: return "feedback_like";
+			case 12: return "friend_block";
+			case 13: return "friend_unblock";
+			case 14: return "account_delete";
 			case 20: return "challenger_data";
 			case 29: return "public_table";
 			case 111: return "rank_data";
@@ -219,6 +227,19 @@ namespace TallaLor
 				if (name == null || !accounts.TryGetValue(name, out account))
 					return false;
 				return CryptographicOperations.FixedTimeEquals(account.password_hash, hash(account.salt, password));
+			}
+		}
+
+		/// <summary>
+		/// Why the login is refused, null when the account exists and the password is its own.
+		/// </summary>
+		public static string login_error(string name, string password)
+		{
+			lock (serverLock)
+			{
+				if (name == null || !accounts.ContainsKey(name))
+					return "No account is named " + name;
+				return login(name, password) ? null : "Wrong password for " + name;
 			}
 		}
 
@@ -403,6 +424,14 @@ namespace TallaLor
 					return post_message(request, user);
 				case 10:
 					return battle_result(request, me);
+				case 11:
+					return feedback_like(user, request.arg_int(1));
+				case 12:
+					return friend_block(user, request.arg(1));
+				case 13:
+					return blocks.Remove(Tuple.Create(user, request.arg(1))) ? OK : INVALID_DATA;
+				case 14:
+					return account_delete(user);
 				case 20:
 					return challenger_data(request.arg(1));
 				case 111:
@@ -454,7 +483,7 @@ namespace TallaLor
 
 		/// <summary>
 		/// One connection of the user a line: name, rank, type (0 request to the user, 1 request of
-		/// the user, 2 friends).
+		/// the user, 2 friends, 3 blocked by the user).
 		/// </summary>
 		static string friend_list(string user)
 		{
@@ -472,12 +501,15 @@ namespace TallaLor
 				if (other != null)
 					answer.Append(other).Append(',').Append(rank_of(accounts[other].rank_points)).Append(",2").Append(Environment.NewLine);
 			}
+			foreach (Tuple<string, string> block in blocks)
+				if (block.Item1 == user && accounts.ContainsKey(block.Item2))
+					answer.Append(block.Item2).Append(',').Append(rank_of(accounts[block.Item2].rank_points)).Append(",3").Append(Environment.NewLine);
 			return answer.ToString();
 		}
 
 		static string friend_request(string user, string other)
 		{
-			if (other == user || !accounts.ContainsKey(other) || friendships.Contains(pair(user, other)))
+			if (other == user || !accounts.ContainsKey(other) || friendships.Contains(pair(user, other)) || blocks.Contains(Tuple.Create(other, user)))
 				return INVALID_DATA;
 			// a request crossing one of the other player's makes them friends
 			if (requests.Remove(Tuple.Create(other, user)))
@@ -505,6 +537,39 @@ namespace TallaLor
 			if (!requests.Remove(Tuple.Create(other, user)))
 				return INVALID_DATA;
 			friendships.Add(pair(user, other));
+			return OK;
+		}
+
+		/// <summary>
+		/// Refuses the other player's request and blocks his next ones.
+		/// </summary>
+		static string friend_block(string user, string other)
+		{
+			if (!accounts.ContainsKey(other))
+				return INVALID_DATA;
+			requests.Remove(Tuple.Create(other, user));
+			blocks.Add(Tuple.Create(user, other));
+			return OK;
+		}
+
+		/// <summary>
+		/// The user likes a feedback once.
+		/// </summary>
+		static string feedback_like(string user, int id)
+		{
+			FeedbackEntry entry = feedbacks.Find(f => f.id == id);
+			return entry != null && entry.likes.Add(user) ? OK : INVALID_DATA;
+		}
+
+		/// <summary>
+		/// Deletes the user's account with its requests, friendships and blocks.
+		/// </summary>
+		static string account_delete(string user)
+		{
+			accounts.Remove(user);
+			requests.RemoveWhere(r => r.Item1 == user || r.Item2 == user);
+			friendships.RemoveWhere(f => f.Item1 == user || f.Item2 == user);
+			blocks.RemoveWhere(b => b.Item1 == user || b.Item2 == user);
 			return OK;
 		}
 

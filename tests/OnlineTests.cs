@@ -1,4 +1,4 @@
-// Social (ladder, friends, feedback, ranked results), chat, mailbox and the account procedures,
+// Social (ladder, ranked results), chat, mailbox and the account procedures,
 // through the game's own code against the server stand-in (stubs/ServerHelper.cs).
 using System;
 using System.Collections;
@@ -24,11 +24,16 @@ public sealed class OnlineTests : IDisposable
 	}
 
 	/// <summary>
-	/// Logs out and drops the ranked results kept for the accounts made.
+	/// Logs out, drops the ranked results kept for the accounts made and the boxes left to show.
 	/// </summary>
 	public void Dispose()
 	{
 		ProcFactory.logout(null);
+		for (int i = 0; i < 4; i++)
+		{
+			Messages_Manager.Update();
+			Messages_Manager.TerminateMessage();
+		}
 		foreach (string name in made)
 			foreach (string file in Directory.GetFiles(FileManager.battle_history_dir, name + ".*"))
 				File.Delete(file);
@@ -59,28 +64,6 @@ public sealed class OnlineTests : IDisposable
 			Globals.scene_stack_pop();
 		Globals.new_scene = scene;
 		game.Frames(2);
-	}
-
-	/// <summary>
-	/// Picks the choice of the box on screen, as the message window hands it on.
-	/// </summary>
-	void Answer(int choice)
-	{
-		game.Frames(1);
-		Action<int> proc = Globals.game_message.choice_proc;
-		Assert.NotNull(proc);
-		Globals.game_message.terminateMessage();
-		proc(choice);
-	}
-
-	/// <summary>
-	/// Types the text and Enter into the game's window, as the keyboard does.
-	/// </summary>
-	void Type(string text)
-	{
-		MethodInfo raise = typeof(GameWindow).GetMethod("OnTextInput", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-		foreach (TextInputEventArgs e in text.Select(c => new TextInputEventArgs(c, Keys.None)).Append(new TextInputEventArgs('\r', Keys.Enter)))
-			raise.Invoke(game.Game.Window, raise.GetParameters().Length == 1 ? new object[] { e } : new object[] { game.Game.Window, e });
 	}
 
 	static object Field(object o, string name)
@@ -155,56 +138,6 @@ public sealed class OnlineTests : IDisposable
 	}
 
 	[Fact]
-	public void Friends_RequestAcceptDeclineRemove()
-	{
-		string a = Account("fa"), c = Account("fc"), b = Account("fb");
-		Login(a, "pw");
-		ProcFactory.send_friend_request(b, null);
-		Login(c, "pw");
-		Globals.game_message.terminateMessage();
-		SocialUtilities.InsertNameForSendRequest(new ProcedureData(), (s, d) => { });
-		game.Frames(1);
-		Type(b);
-		game.Frames(1);
-		Assert.Contains("request to " + b, string.Join(" ", Globals.game_message.texts));
-		Answer(0);
-		Login(b, "pw");
-
-		Globals.game_message.terminateMessage();
-		SocialUtilities.nameToInteract = a;
-		SocialUtilities.accettaRichiesta(null, null);
-		Answer(0);
-		SocialUtilities.nameToInteract = c;
-		SocialUtilities.declinaRichiesta(null, null);
-		Answer(0);
-		SocialUtilities.parse_friend_list(new ProcedureData(), (s, d) => { });
-		Assert.Equal(new[] { a }, SocialUtilities.friendsList.Select(f => f.name));
-		Assert.Equal(FriendConnection.ConnectionType.Friendship, SocialUtilities.friendsList[0].type);
-		SocialUtilities.InsertTextForSendMessage(new ProcedureData(), (s, d) => { });
-		game.Frames(1);
-		Type("hi friend");
-		Answer(0);
-		Assert.Equal("hi friend", GameServer.mails_of(a).Single().body);
-
-		// declining again: no request left, the player is told so
-		SocialUtilities.declinaRichiesta(null, null);
-		game.Frames(1);
-		Assert.Contains("didn't send you", string.Join(" ", Globals.game_message.texts));
-		Answer(0);
-
-		// removing: No keeps the friend, Yes removes
-		SocialUtilities.nameToInteract = a;
-		SocialUtilities.rimuoviAmico(null, null);
-		Answer(1);
-		SocialUtilities.parse_friend_list(new ProcedureData(), (s, d) => { });
-		Assert.Single(SocialUtilities.friendsList);
-		SocialUtilities.rimuoviAmico(null, null);
-		Answer(0);
-		SocialUtilities.parse_friend_list(new ProcedureData(), (s, d) => { });
-		Assert.Empty(SocialUtilities.friendsList);
-	}
-
-	[Fact]
 	public void ProcedureSteps_AFailedStepEndsTheChainUnlessTheSequenceGoesOn()
 	{
 		var ran = new List<string>();
@@ -217,19 +150,6 @@ public sealed class OnlineTests : IDisposable
 			}.Append((s, d) => ran.Add(s ? "ok" : "failed")).execute();
 		}
 		Assert.Equal(new[] { "fail", "failed", "fail", "next", "ok" }, ran);
-	}
-
-	[Fact]
-	public void Feedback_TypedTextIsPostedAndListed()
-	{
-		Account("fb");
-		bool done = false;
-		SocialUtilities.InsertFeedbackText(new ProcedureData(), (s, d) => done = s);
-		game.Frames(1);
-		Type("more maps, please");
-		Assert.True(done);
-		SocialUtilities.parse_feedback_list(new ProcedureData(), (s, d) => { });
-		Assert.Contains(SocialUtilities.feedbackList, f => f.testo == "more maps  please" && !f.liked);
 	}
 
 	[Fact]

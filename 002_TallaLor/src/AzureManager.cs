@@ -72,17 +72,33 @@ namespace TallaLor
 		}
 
 		/// <summary>
-		/// Logs in: true when the password is the account's own.
+		/// Registers the account with its name, mail address and password; on failure the data
+		/// gets the error.
 		/// </summary>
-		internal static void AzureManagerReq_ARM(string username, string pass, Action<bool> callback)
+		internal static void AzureManagerReq_Register_ARM(string user, string email, string hpass, ProcedureData b, Action<bool> callback)
 		{
-			bool success = GameServer.login(username, pass);
+			bool success = GameServer.register(user, email, hpass) == GameServer.OK;
+			if (!success)
+				b[ERROR] = "The name " + user + " cannot be registered";
+			callback(success);
+		}
+
+		/// <summary>
+		/// Logs in: true when the password is the account's own; else the data gets the server's
+		/// reason.
+		/// </summary>
+		internal static void AzureManagerReq_ARM(string username, string pass, Action<bool> callback, ProcedureData b = null)
+		{
+			string error = GameServer.login_error(username, pass);
+			bool success = error == null;
 			if (success)
 			{
 				UserAccountInfo.UserLogged = true;
 				UserAccountInfo.UserName = username;
 				UserAccountInfo.IsGuest = false;
 			}
+			else if (b != null)
+				b[ERROR] = error;
 			callback(success);
 		}
 
@@ -173,6 +189,18 @@ namespace TallaLor
 		internal static void AzureManagerRemoveToFriendRequests(string friendaccount, ProcedureData b, ProcedureNodeCallback d)
 		{
 			ServerHelper.method(new Router_UserAction(7, 0, 0, 0, UserAccountInfo.UserName, friendaccount), (result, actionName, status) =>
+			{
+				d(status == 0 && result == GameServer.OK, b);
+			});
+		}
+
+		/// <summary>
+		/// An action of the user on the server about a target (a friend, a feedback), with its
+		/// argument: success when the server answers OK.
+		/// </summary>
+		internal static void AzureManagerUserAction(int action, object target, object argument, ProcedureData b, ProcedureNodeCallback d)
+		{
+			ServerHelper.method(new Router_UserAction(action, 0, 0, target, UserAccountInfo.UserName, argument), (result, actionName, status) =>
 			{
 				d(status == 0 && result == GameServer.OK, b);
 			});

@@ -112,6 +112,18 @@ namespace TallaLor
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void User_Register_NoBrowser(ProcedureData b, ProcedureNodeCallback d)
         {
+            string user = (string)b["user"];
+            string email = (string)b["email"];
+            string hpass = (string)b["hpass"];
+
+            AzureManager.AzureManagerReq_Register_ARM(user, email, hpass, b,
+                delegate (bool success)
+                {
+                    if (success)
+                        d(true);
+                    else
+                        e_showstuff((string)b["error_message"], d);
+                });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -203,7 +215,7 @@ namespace TallaLor
                         // Ho riscontrato degli errori...account non recuperabile ecc....
                         e_showstuff(msg, d);
                     }
-                }); 
+                }, b); 
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -348,18 +360,45 @@ namespace TallaLor
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void changeLog_TotalRequest(int b, int d, int e, Action<string> i)
         {
-            AzureManager.AzureManagerDownloadFeedback(b, d);
+            // page b of the change log into SocialUtilities.changeLogList; i gets the count of all entries
+            Net_Change_log.request_change_logs(b);
+            ProcedureNode query = new ProcedureNode();
+            query.Add(Net_Change_log.SCREEN_COUNT, Net_Change_log.POST_COUNT);
+            query.Add(Net_Change_log.SCREEN_CHANGE_LOGS, Net_Change_log.POST_CHANGE_LOGS, null, (logs) =>
+            {
+                SocialUtilities.changeLogList = new System.Collections.Generic.List<Game_ChangeLog>();
+                foreach (ProcedureNode entry in logs.Children())
+                {
+                    int id = 0, category = 0;
+                    string content = "";
+                    foreach (ProcedureNode field in entry.Children())
+                    {
+                        if (field.Key == Net_Change_log.POST_CHANGE_LOG_ID)
+                            id = int.Parse(field.Data);
+                        else if (field.Key == Net_Change_log.POST_CHANGE_LOG_CATEGORY)
+                            category = int.Parse(field.Data);
+                        else if (field.Key == Net_Change_log.POST_CONTENT)
+                            content = field.Data;
+                    }
+                    SocialUtilities.changeLogList.Add(new Game_ChangeLog(id, (Game_ChangeLog.Category)category, content));
+                }
+            });
+            ProcedureData data = Net_Change_log.parse_change_logs(query, null);
+            i(new ProcedureResult(data).get_success() ? data.firstNode().Data : null);
+            data.destroy();
+            query.destroy();
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void Feedback_TotalRequest(ProcedureData b, ProcedureNodeCallback d)
         {
-            d(true);
+            AzureManager.AzureManagerDownloadFeedback((int)b["first"], (int)b["count"]);
+            d(SocialUtilities.feedbackList != null, b);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void Feedback_like(ProcedureData b, ProcedureNodeCallback d)
         {
-            d(true);
+            AzureManager.AzureManagerUserAction(11, 0, b["feedback_id"], b, d);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void Feedback_send(ProcedureData b, ProcedureNodeCallback d)
@@ -370,13 +409,15 @@ namespace TallaLor
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void Friends_UnlockUser(ProcedureData b, ProcedureNodeCallback d)
         {
-            d(true);
+            AzureManager.AzureManagerUserAction(13, 0, b["friendaccount"], b, d);
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void Friends_RefuseLockInRequest(ProcedureData b, ProcedureNodeCallback d)
         {
             string friendid = (string)b["friendaccount"];
+
+            AzureManager.AzureManagerUserAction(12, 0, friendid, b, d);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void Frinds_TotalListRequest(ProcedureData b, ProcedureNodeCallback d)
@@ -402,25 +443,25 @@ namespace TallaLor
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void Frinds_AcceptReq(ProcedureData b, ProcedureNodeCallback d)
         {
-            d (true);
+            AzureManager.AzureManagerUserAction(8, 0, b["friendaccount"], b, d);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void Friends_DeclineReq(ProcedureData b, ProcedureNodeCallback d)
         {
-            d(true);
+            Frinds_DeleteRequest(b, d);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void Friends_Remove(ProcedureData b, ProcedureNodeCallback d)
         {
-            d(true);
+            Frinds_DeleteRequest(b, d);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void sendFriend(ProcedureData b, ProcedureNodeCallback d)
         {
-            d(true);
+            AzureManager.AzureManagerUserAction(9, b["friendaccount"], b["text"], b, d);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void Game_RequestPurchases(ProcedureData b, ProcedureNodeCallback d)

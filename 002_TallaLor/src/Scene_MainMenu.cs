@@ -15,6 +15,8 @@ namespace TallaLor
 		/// </summary>
 		internal ThreeNode root;
 		internal Window_Smart window;
+		Window_Message message_window;
+		bool was_blocked;
 
 		public sealed override Scene_Type scene_type
 		{
@@ -38,6 +40,8 @@ namespace TallaLor
 			window = new Window_Smart();
 			window.initialize(new Rectangle(10, 10, w - 20, h - 20), 0);
 			all_windows.Add(window);
+			message_window = new Window_Message();
+			all_windows.Add(message_window);
 			root = new ThreeNode("Menu", window.Draw, null);
 			root.add_child(new Node_Menu_Status());
 			root.add_child(new Node_Menu_Powers());
@@ -60,8 +64,14 @@ namespace TallaLor
 		public sealed override void Update()
 		{
 			base.Update();
-			window.Update();
-			if (transitioning)
+			// A message, or a window over the menu (a text to type), takes the keys, also on the
+			// frame it closes.
+			bool blocked = Globals.game_message.busy || all_windows.Count > 2;
+			foreach (Window w in all_windows.ToArray())
+				w.Update();
+			bool ignore = blocked || was_blocked;
+			was_blocked = blocked;
+			if (transitioning || ignore)
 				return;
 			if (Input.repeat(RGSS_Keys.DOWN))
 				move(1);

@@ -1006,7 +1006,8 @@ namespace TallaLor
 		{
 			IncomingRequest,
 			OutgoingRequest,
-			Friendship
+			Friendship,
+			Blocked
 		}
 		public int rank;
 		public FriendConnection(string pname, FriendConnection.ConnectionType pt, int pr)

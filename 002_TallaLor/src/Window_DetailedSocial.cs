@@ -39,6 +39,9 @@ namespace TallaLor
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void setup(string displayName)
         {
+            clear();
+            display_name = displayName;
+            richiedi_dati(displayName);
         }
         /// <summary>
         /// Takes the player's name, as setup does with displayName.
@@ -46,10 +49,25 @@ namespace TallaLor
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void richiedi_dati(string name)
         {
+            SocialUtilities.get_user_public_table(name, show_data);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void show_data(string name)
         {
+            // the server's public row of the player; empty when the server does not know him
+            comunication_error = string.IsNullOrEmpty(name);
+            if (!comunication_error)
+            {
+                Game_PublicTable table = new Game_PublicTable(name);
+                display_name = table.display_name;
+                positionInLadder = table.ladder;
+                rank = table.rank;
+                party_level = table.party_level;
+                class_preview = table.class_preview;
+            }
+            data_ready = !comunication_error;
+            create_contents();
+            DrawStats(0, 0);
         }
         /// <summary>
         /// Internal, so other classes in the assembly can reset the window between players.
@@ -57,15 +75,28 @@ namespace TallaLor
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void clear()
         {
+            data_ready = false;
+            comunication_error = false;
+            display_name = null;
+            class_preview = null;
+            create_contents();
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public sealed override void Update()
         {
+            base.Update();
+            // a confirm or back key closes the window
+            if (Input.trigger(RGSS_Keys.C) || Input.trigger(RGSS_Keys.B))
+            {
+                Globals.scene.all_windows.Remove(this);
+                Dispose();
+            }
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         public sealed override void Draw()
         {
+            base.Draw();
         }
 
         /// <summary>
@@ -88,8 +119,15 @@ namespace TallaLor
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void DrawStats(int baseX, int baseY)
         {
-            
-        }
+            if (comunication_error)
+            {
+                draw_text(baseX, baseY, contents_width, WLH, "The server does not know " + display_name);
+                return;
+            }
+            draw_text(baseX, baseY, contents_width, WLH, display_name, system_color);
+            draw_text(baseX, baseY + WLH, contents_width, WLH, "Rank: " + rank);
+            draw_text(baseX, baseY + WLH * 2, contents_width, WLH, "Ladder position: " + positionInLadder);
+                    }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void DrawPerks(int baseX, int baseY)
         {

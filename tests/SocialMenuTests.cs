@@ -1,0 +1,263 @@
+// Job 11's Social page (issue 21): account, friends, feedback, change log and game slots, chosen in
+// the main menu's own entries against the server stand-in (stubs/ServerHelper.cs).
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using SsgLibrary;
+using TallaLor;
+using Xunit;
+
+[Collection("Game")]
+public sealed class SocialMenuTests : IDisposable
+{
+	readonly GameFixture game;
+	readonly string cloud = Path.Combine(Path.GetTempPath(), "ssg-" + Guid.NewGuid().ToString("N"));
+
+	public SocialMenuTests(GameFixture game)
+	{
+		this.game = game;
+		SsgLibraryAPI.StoreFolder = cloud;
+	}
+
+	/// <summary>
+	/// Logs out, closes the menu back to the map.
+	/// </summary>
+	public void Dispose()
+	{
+		Globals.game_message.terminateMessage();
+		ProcFactory.logout(null);
+		while (Globals.scene is Scene_MainMenu)
+			Globals.scene_stack_pop();
+		game.Frames(1);
+		if (Directory.Exists(cloud))
+			Directory.Delete(cloud, true);
+		foreach (string f in Directory.GetFiles(Paths.SAVES, IAPManager.pids.UNLIMITED_SAVE + "-*"))
+			File.Delete(f);
+	}
+
+	static string Unique(string name)
+	{
+		return name + Guid.NewGuid().ToString("N").Substring(0, 6);
+	}
+
+	/// <summary>
+	/// An account on the server, logged in (what a test needs before its own path).
+	/// </summary>
+	static string LoggedIn(string name)
+	{
+		name = Unique(name);
+		GameServer.register(name, name + "@mail", "pw");
+		ProcFactory.login(name, "pw", null);
+		return name;
+	}
+
+	static ThreeNode Shown
+	{
+		get { return ((Scene_MainMenu)Globals.scene).window.node; }
+	}
+
+	static string[] Names
+	{
+		get { return Shown.children.Select(c => c.name).ToArray(); }
+	}
+
+	static void Key(params Keys[] keys)
+	{
+		BattleSceneTests.Press(keys);
+		Globals.scene.Update();
+		BattleSceneTests.Press();
+	}
+
+	/// <summary>
+	/// From the map: the menu key, then the Social page.
+	/// </summary>
+	void OpenSocial()
+	{
+		Globals.game_message.terminateMessage();
+		Globals.game_temp.in_battle = false;
+		LoadSaveUtilities.start_new_game();
+		Globals.new_scene = new Scene_Map();
+		game.Frames(2);
+		Key(Keys.M);
+		game.Frames(25);
+		Choose("Social");
+	}
+
+	/// <summary>
+	/// Moves the cursor down to the entry of that name and confirms it.
+	/// </summary>
+	void Choose(string name)
+	{
+		game.Frames(1);
+		int index = Array.IndexOf(Names, name);
+		Assert.True(index >= 0, name + " is not in " + string.Join(", ", Names));
+		for (int i = 0; i < Names.Length && Shown.sub_menu_index != index; i++)
+			Key(Keys.Down);
+		Key(Keys.Enter);
+	}
+
+	void Back()
+	{
+		game.Frames(1);
+		Key(Keys.Escape);
+	}
+
+	/// <summary>
+	/// Types the text and Enter into the text input that the menu shows, as the keyboard does.
+	/// </summary>
+	void Type(string text)
+	{
+		game.Frames(1);
+		Assert.Contains(Globals.scene.all_windows, w => w is Window_ChatInput);
+		MethodInfo raise = typeof(GameWindow).GetMethod("OnTextInput", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+		foreach (TextInputEventArgs e in text.Select(c => new TextInputEventArgs(c, Keys.None)).Append(new TextInputEventArgs('\r', Keys.Enter)))
+			raise.Invoke(game.Game.Window, raise.GetParameters().Length == 1 ? new object[] { e } : new object[] { game.Game.Window, e });
+	}
+
+	/// <summary>
+	/// The box that the menu shows next, answered with its first choice (OK or Yes).
+	/// </summary>
+	string Told()
+	{
+		for (int i = 0; i < 5 && !Globals.game_message.busy; i++)
+			game.Frames(1);
+		string text = string.Join(" ", Globals.game_message.texts);
+		Action<int> proc = Globals.game_message.choice_proc;
+		Assert.NotNull(proc);
+		Globals.game_message.terminateMessage();
+		proc(0);
+		return text;
+	}
+
+	[Fact]
+	public void Account_RegisterLogOutAndIn_AWrongPasswordIsRefusedWithTheServersReason()
+	{
+		string name = Unique("hero");
+		OpenSocial();
+		Assert.False(Shown.children.Single(c => c.name == "Friends").enabled);
+		Choose("Account");
+		Choose("Create an account");
+		Type(name);
+		Type("secret");
+		Assert.Contains("Welcome, " + name, Told());
+		Assert.True(UserAccountInfo.UserLogged);
+		Assert.IsType<Node_Menu_Social>(Shown);
+		Assert.True(Shown.children.Single(c => c.name == "Friends").enabled);
+
+		Choose("Account");
+		Assert.Contains("Signed in as " + name, Names);
+		Choose("Log out");
+		Assert.False(UserAccountInfo.UserLogged);
+		Choose("Account");
+		Choose("Log in as " + name);
+		Type("wrong");
+		Assert.Equal("Wrong password for " + name, Told());
+		Assert.False(UserAccountInfo.UserLogged);
+		Choose("Log in as " + name);
+		Type("secret");
+		game.Frames(1);
+		Assert.True(UserAccountInfo.UserLogged);
+		Assert.Equal(name, UserAccountInfo.UserName);
+	}
+
+	[Fact]
+	public void Friends_RequestAcceptedByTheOther_SeenWithHisDetails_AndMailed()
+	{
+		string other = LoggedIn("other");
+		string me = LoggedIn("me");
+		OpenSocial();
+		Choose("Friends");
+		Choose("Send a friend request");
+		Type(other);
+		Assert.Equal("Your request to " + other + " has been sent!", Told());
+		Assert.Equal(new[] { "Your requests", other + " (rank 2)" }, Names.Skip(2));
+
+		ProcFactory.login(other, "pw", null);
+		Back();
+		Choose("Friends");
+		Choose(me + " (rank 2)");
+		Choose("Accept");
+		Assert.Equal("Now you are friends with " + me + "!", Told());
+		Assert.Equal(new[] { "Friends", me + " (rank 2)" }, Names.Skip(2));
+
+		Choose(me + " (rank 2)");
+		Choose("Details");
+		Window_DetailedSocial details = Globals.scene.all_windows.OfType<Window_DetailedSocial>().Single();
+		Assert.True(details.data_ready);
+		Assert.Equal(me, details.display_name);
+		Assert.Equal(2, details.rank);
+		Key(Keys.Enter);
+		Assert.DoesNotContain(details, Globals.scene.all_windows);
+		Choose("Send a mail");
+		Type("see you");
+		Assert.Equal("Your mail to " + me + " has been sent!", Told());
+		Assert.Equal("see you", GameServer.mails_of(me).Single().body);
+	}
+
+	[Fact]
+	public void Feedback_PostedListedAndLiked_AnEmptyOneIsNotPosted()
+	{
+		LoggedIn("critic");
+		string text = Unique("more maps");
+		OpenSocial();
+		Choose("Feedback");
+		Choose("Write a feedback");
+		Type("");
+		Assert.Equal("Nothing has been posted.", Told());
+		Choose("Write a feedback");
+		Type(text);
+		Assert.Equal("Thank you, your feedback has been posted!", Told());
+		// the newest on the last page
+		while (Names.Contains("Next page"))
+			Choose("Next page");
+		Choose(text + " (0 likes)");
+		Assert.Equal("You like this feedback.", Told());
+		Assert.Contains(text + " (1 likes, yours too)", Names);
+	}
+
+	[Fact]
+	public void ChangeLog_TheServersEntriesPageByPage()
+	{
+		string path = global::FileManager.DocumentsPath + "changelog.txt";
+		byte[] before = File.Exists(path) ? File.ReadAllBytes(path) : null;
+		try
+		{
+			File.WriteAllLines(path, Enumerable.Range(1, 12).Select(i => i + "\t1\tChange " + i));
+			OpenSocial();
+			Choose("Change log");
+			Assert.Equal(Enumerable.Range(1, 10).Select(i => "Change " + i).Append("Next page"), Names);
+			Choose("Next page");
+			Assert.Equal(new[] { "Change 11", "Change 12", "Previous page" }, Names);
+		}
+		finally
+		{
+			if (before != null)
+				File.WriteAllBytes(path, before);
+			else
+				File.Delete(path);
+		}
+	}
+
+	[Fact]
+	public void GameSlots_TheSlotUploadedShowsTheServicesDate()
+	{
+		LoggedIn("saver");
+		OpenSocial();
+		LoadSaveUtilities.save(LoadSaveUtilities.local_save_file);
+		// the note of the save is not waited for
+		Messages_Manager.Update();
+		Messages_Manager.TerminateMessage();
+		Choose("Account");
+		Choose("Game slots");
+		Assert.Equal("Slot 1: not uploaded", Names[0]);
+		Choose("Slot 1: not uploaded");
+		Assert.False(Shown.children.Single(c => c.name == "Download").enabled);
+		Choose("Upload");
+		SaveBlobParams date = SsgLibraryAPI.save_times(IAPManager.pids.UNLIMITED_SAVE).Single();
+		Assert.Equal("Slot 1 uploaded " + date + ".", Told());
+		Assert.Equal("Slot 1: uploaded " + date, Names[0]);
+	}
+}
