@@ -152,7 +152,8 @@ public sealed class SocialMenuTests : IDisposable
 		Choose("Log out");
 		Assert.False(UserAccountInfo.UserLogged);
 		Choose("Account");
-		Choose("Log in as " + name);
+		Choose("Log in to another account");
+		Type(name);
 		Type("wrong");
 		Assert.Equal("Wrong password for " + name, Told());
 		Assert.False(UserAccountInfo.UserLogged);

@@ -159,6 +159,7 @@ namespace TallaLor
             addNodeToCurrent(new ThreeNode("Signed in as " + UserAccountInfo.UserName, null, null) { selectable = false });
             addNodeToCurrent(entry("Log out", (p, i) => ProcFactory.logout((success, data) => refresh(this))));
             addNodeToCurrent(entry("Log in to another account", (p, i) => ChangeAccount(p.children[i])));
+            last_node_created.value = null;
             addNodeToCurrent(page("Game slots", on_populate_game_slots));
             addNodeToCurrent(entry("Delete this account", (p, i) => DeleteAccount(p)));
         }
@@ -257,6 +258,7 @@ namespace TallaLor
                 last_node_created.value = name;
             }
             addNodeToCurrent(entry("Log in to another account", (p, i) => ChangeAccount(p.children[i])));
+            last_node_created.value = null;
             addNodeToCurrent(entry("Create an account", (p, i) => CreateAccount(p)));
             addNodeToCurrent(entry("Create an account with e-mail", (p, i) => CreateAccountPlus(p)));
             addNodeToCurrent(entry("Register with your e-mail", (p, i) => RegisterAccount(p)));
