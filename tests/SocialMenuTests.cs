@@ -23,11 +23,15 @@ public sealed class SocialMenuTests : IDisposable
 	}
 
 	/// <summary>
-	/// Logs out, closes the menu back to the map.
+	/// Drops the boxes left to show, logs out, closes the menu back to the map.
 	/// </summary>
 	public void Dispose()
 	{
-		Globals.game_message.terminateMessage();
+		for (int i = 0; i < 4; i++)
+		{
+			Messages_Manager.Update();
+			Messages_Manager.TerminateMessage();
+		}
 		ProcFactory.logout(null);
 		while (Globals.scene is Scene_MainMenu)
 			Globals.scene_stack_pop();
@@ -247,10 +251,6 @@ public sealed class SocialMenuTests : IDisposable
 	{
 		LoggedIn("saver");
 		OpenSocial();
-		LoadSaveUtilities.save(LoadSaveUtilities.local_save_file);
-		// the note of the save is not waited for
-		Messages_Manager.Update();
-		Messages_Manager.TerminateMessage();
 		Choose("Account");
 		Choose("Game slots");
 		Assert.Equal("Slot 1: not uploaded", Names[0]);
@@ -258,7 +258,11 @@ public sealed class SocialMenuTests : IDisposable
 		Assert.False(Shown.children.Single(c => c.name == "Download").enabled);
 		Choose("Upload");
 		SaveBlobParams date = SsgLibraryAPI.save_times(IAPManager.pids.UNLIMITED_SAVE).Single();
-		Assert.Equal("Slot 1 uploaded " + date + ".", Told());
+		// the game is saved in the slot first, with its note when the game shows one
+		string told = Told();
+		if (told == "Game Saved")
+			told = Told();
+		Assert.Equal("Slot 1 uploaded " + date + ".", told);
 		Assert.Equal("Slot 1: uploaded " + date, Names[0]);
 	}
 }

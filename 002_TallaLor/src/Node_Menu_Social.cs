@@ -140,8 +140,9 @@ namespace TallaLor
         [MethodImpl(MethodImplOptions.NoInlining)]
         void startDetailWindow(ThreeNode b)
         {
-            // over the menu until a key closes it
-            Window_DetailedSocial window = new Window_DetailedSocial(new Rectangle(40, 40, Globals.Graphics.width - 80, 200));
+            // beside the entries, as the ladder places it, until a key closes it
+            int w = Globals.Graphics.width, h = Globals.Graphics.height;
+            Window_DetailedSocial window = new Window_DetailedSocial(new Rectangle(w / 2, 64, w - w / 2, h - 128));
             window.setup(friend_name(b));
             Globals.scene.all_windows.Add(window);
         }
@@ -663,23 +664,19 @@ namespace TallaLor
         }
 
         /// <summary>
-        /// Uploads the slot's save to the save service, or downloads it from there into the
-        /// slot, as the file screen's save service does; the slots are listed again.
+        /// Saves the game in the slot and uploads it to the save service, or downloads the slot's
+        /// save from there, through the save service's steps; the slots are listed again.
         /// </summary>
         void on_game_slot(ThreeNode slots, int slot, bool upload)
         {
             int? selected = HBTemp.selected_saveslot;
             HBTemp.selected_saveslot = slot;
             if (upload)
-            {
-                if (HBTemp.hasLocalSaveFile())
+                ProcFactory.upload_save((success, data) =>
                 {
-                    LoadSaveUtilities.update_cloud_save();
-                    tell("Slot " + (slot + 1) + " uploaded " + HBTemp.local_save_date[slot] + ".");
-                }
-                else
-                    tell("Slot " + (slot + 1) + " has no save to upload.");
-            }
+                    SaveBlobParams[] dates = data.getObject() as SaveBlobParams[];
+                    tell(success ? "Slot " + (slot + 1) + " uploaded " + dates[0] + "." : "Slot " + (slot + 1) + " could not be uploaded: " + data["error_message"]);
+                });
             else
                 AzureManager.AzureManagerGetSave_ARM((success) => tell(success ? "Slot " + (slot + 1) + " downloaded; load it from the file screen." : "Slot " + (slot + 1) + " could not be downloaded."));
             HBTemp.selected_saveslot = selected;

@@ -151,6 +151,15 @@ namespace TallaLor
 		}
 
 		/// <summary>
+		/// Saves the game in the selected slot and uploads it to the save service; the data gets
+		/// the dates of the player's saves there, the uploaded one first.
+		/// </summary>
+		internal static Procedure upload_save(ProcedureCallback callback)
+		{
+			return start("upload_save", new ProcedureData(), callback, Save_Send);
+		}
+
+		/// <summary>
 		/// Downloads the player's mails into the mailbox.
 		/// </summary>
 		internal static Procedure download_mails(ProcedureCallback callback)
