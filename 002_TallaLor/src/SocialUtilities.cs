@@ -476,7 +476,7 @@ namespace TallaLor
 						FileManager.save_user_data();
 						// the battle's input goes with its result
 						if (recording != null)
-							ServerHelper.method(new Router_UserAction(11, 0, 0, 0, UserAccountInfo.UserName, Convert.ToString(hashCode), recording.to_base64()), text => onGameRecordingSent(result, text));
+							ServerHelper.method(new Router_UserAction(15, 0, 0, 0, UserAccountInfo.UserName, Convert.ToString(hashCode), recording.to_base64()), text => onGameRecordingSent(result, text));
 						// the rank points and the ladder position after the result; the points
 						// before it stay for the victory's count
 						int before = rpo;
@@ -1045,7 +1045,8 @@ namespace TallaLor
 		{
 			IncomingRequest,
 			OutgoingRequest,
-			Friendship
+			Friendship,
+			Blocked
 		}
 		public int rank;
 		public FriendConnection(string pname, FriendConnection.ConnectionType pt, int pr)
