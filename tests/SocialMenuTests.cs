@@ -195,7 +195,7 @@ public sealed class SocialMenuTests : IDisposable
 		Assert.Equal(me, details.display_name);
 		Assert.Equal(2, details.rank);
 		Key(Keys.Enter);
-		Assert.DoesNotContain(details, Globals.scene.all_windows);
+		Assert.False(details.visible);
 		Choose("Send a mail");
 		Type("see you");
 		Assert.Equal("Your mail to " + me + " has been sent!", Told());

@@ -144,6 +144,7 @@ namespace TallaLor
             int w = Globals.Graphics.width, h = Globals.Graphics.height;
             Window_DetailedSocial window = new Window_DetailedSocial(new Rectangle(w / 2, 64, w - w / 2, h - 128));
             window.setup(friend_name(b));
+            Globals.scene.all_windows.RemoveAll(old => old is Window_DetailedSocial);
             Globals.scene.all_windows.Add(window);
         }
 

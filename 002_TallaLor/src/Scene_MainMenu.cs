@@ -66,7 +66,7 @@ namespace TallaLor
 			base.Update();
 			// A message, or a window over the menu (a text to type), takes the keys, also on the
 			// frame it closes.
-			bool blocked = Globals.game_message.busy || all_windows.Count > 2;
+			bool blocked = Globals.game_message.busy || all_windows.FindIndex(2, w => w.visible) >= 0;
 			foreach (Window w in all_windows.ToArray())
 				w.Update();
 			bool ignore = blocked || was_blocked;

@@ -85,12 +85,9 @@ namespace TallaLor
         public sealed override void Update()
         {
             base.Update();
-            // a confirm or back key closes the window
-            if (Input.trigger(RGSS_Keys.C) || Input.trigger(RGSS_Keys.B))
-            {
-                Globals.scene.all_windows.Remove(this);
-                Dispose();
-            }
+            // a confirm or back key hides the window shown
+            if (visible && (Input.trigger(RGSS_Keys.C) || Input.trigger(RGSS_Keys.B)))
+                visible = false;
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
