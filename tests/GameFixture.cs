@@ -2,8 +2,10 @@
 // does, a frame at a time under Xvfb, so its start set-up has run before the first test.
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using TallaLor;
 using Xunit;
@@ -66,6 +68,16 @@ public sealed class GameFixture : IDisposable
 		int[] held = (int[])typeof(Input).GetField("held_frames", f).GetValue(null);
 		for (int i = 0; i < held.Length; i++)
 			held[i] = Input.press((RGSS_Keys)i) ? 1 : 0;
+	}
+
+	/// <summary>
+	/// Types the text and Enter into the game's window, as the keyboard does.
+	/// </summary>
+	public void Type(string text)
+	{
+		MethodInfo raise = typeof(GameWindow).GetMethod("OnTextInput", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+		foreach (TextInputEventArgs e in text.Select(c => new TextInputEventArgs(c, Keys.None)).Append(new TextInputEventArgs('\r', Keys.Enter)))
+			raise.Invoke(Game.Window, raise.GetParameters().Length == 1 ? new object[] { e } : new object[] { Game.Window, e });
 	}
 
 	public void Dispose()

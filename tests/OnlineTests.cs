@@ -69,6 +69,18 @@ public sealed class OnlineTests : IDisposable
 		game.Frames(2);
 	}
 
+	/// <summary>
+	/// The box on the screen answered with the choice, as its window does.
+	/// </summary>
+	void Answer(int choice)
+	{
+		game.Frames(1);
+		Action<int> proc = Globals.game_message.choice_proc;
+		Assert.NotNull(proc);
+		Globals.game_message.terminateMessage();
+		proc(choice);
+	}
+
 	static object Field(object o, string name)
 	{
 		return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
@@ -366,7 +378,7 @@ public sealed class OnlineTests : IDisposable
 		for (int i = 0; i < 40 && Field(chat, "input_window") == null; i++)
 			Key(Keys.Down);
 		Assert.NotNull(Field(chat, "input_window"));
-		Type("hello there");
+		game.Type("hello there");
 		Assert.True(SpinWait.SpinUntil(() => shown().Contains("[2] " + me + ": hello there"), 5000));
 		// back closes the input, then the chat
 		Key(Keys.Escape);

@@ -70,9 +70,9 @@ public sealed class SocialMenuTests : IDisposable
 
 	static void Key(params Keys[] keys)
 	{
-		BattleSceneTests.Press(keys);
+		GameFixture.Press(keys);
 		Globals.scene.Update();
-		BattleSceneTests.Press();
+		GameFixture.Press();
 	}
 
 	/// <summary>
@@ -116,9 +116,7 @@ public sealed class SocialMenuTests : IDisposable
 	{
 		game.Frames(1);
 		Assert.Contains(Globals.scene.all_windows, w => w is Window_ChatInput);
-		MethodInfo raise = typeof(GameWindow).GetMethod("OnTextInput", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-		foreach (TextInputEventArgs e in text.Select(c => new TextInputEventArgs(c, Keys.None)).Append(new TextInputEventArgs('\r', Keys.Enter)))
-			raise.Invoke(game.Game.Window, raise.GetParameters().Length == 1 ? new object[] { e } : new object[] { game.Game.Window, e });
+		game.Type(text);
 	}
 
 	/// <summary>
