@@ -1,7 +1,7 @@
 // Social (ladder, ranked results), chat, mailbox and the account procedures,
 // through the game's own code against the server stand-in (stubs/ServerHelper.cs); the ladder with
-// the ranked battle (job 13), the chat (14) and the mailbox (15) entered over the map as an entry
-// of the menu opens them, played with their keys and left with the back key.
+// the ranked battle (job 13), the chat (14) and the mailbox (15) chosen on the menu's Social page,
+// played with their keys and left with the back key.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -69,18 +69,6 @@ public sealed class OnlineTests : IDisposable
 		game.Frames(2);
 	}
 
-	/// <summary>
-	/// The box on the screen answered with the choice, as its window does.
-	/// </summary>
-	void Answer(int choice)
-	{
-		game.Frames(1);
-		Action<int> proc = Globals.game_message.choice_proc;
-		Assert.NotNull(proc);
-		Globals.game_message.terminateMessage();
-		proc(choice);
-	}
-
 	static object Field(object o, string name)
 	{
 		return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
@@ -100,12 +88,24 @@ public sealed class OnlineTests : IDisposable
 	}
 
 	/// <summary>
-	/// The screen opened over the one on top, as a menu entry opens it, once it has faded in.
+	/// From the map, the menu key, then the Social page's entry of that name, once its screen has
+	/// faded in; gives the menu, to which the screen goes back.
 	/// </summary>
-	void Open(Scene_Base scene)
+	Scene_Base Open(string entry)
 	{
-		Globals.scene.call_scene(scene);
+		Key(Keys.M);
+		game.Frames(25);
+		Scene_MainMenu menu = (Scene_MainMenu)Globals.scene;
+		foreach (string name in new[] { "Social", entry })
+		{
+			ThreeNode shown = menu.window.node;
+			int index = shown.children.FindIndex(c => c.name == name);
+			while (shown.sub_menu_index != index)
+				Key(Keys.Down);
+			Key(Keys.Enter);
+		}
 		game.Frames(22);
+		return menu;
 	}
 
 	/// <summary>
@@ -258,8 +258,8 @@ public sealed class OnlineTests : IDisposable
 		for (int i = 0; i < 16; i++)
 			Account("lad");
 		string me = Account("ranked");
-		Scene_Base map = Map();
-		Open(new Scene_Ladder());
+		Map();
+		Scene_Base menu = Open("Ladder");
 		Assert.IsType<Scene_Ladder>(Globals.scene);
 		Assert.Equal(1, Rows[0].posizione);
 		Assert.Equal(15, Rows.Count);
@@ -339,24 +339,7 @@ public sealed class OnlineTests : IDisposable
 		game.Frames(20);
 		Assert.Equal(GameServer.START_POINTS + damage / 10, ((Item_Classifica)Field(Field(Globals.scene, "user_info_window"), "_item_classifica")).punti);
 		Key(Keys.Escape);
-		Assert.Same(map, Globals.scene);
-	}
-
-	[Fact]
-	public void FriendChallenge_StartsTheRankedBattleAgainstHim()
-	{
-		string friend = Account("friend");
-		Account("challenger");
-		Map();
-		SocialUtilities.StartRankedBattle(friend);
-		game.Frames(1);
-		Assert.Contains("You will face " + friend, string.Join(" ", Globals.game_message.texts));
-		Answer(0);
-		game.Frames(2);
-		Assert.IsType<Scene_Battle>(Globals.scene);
-		Assert.Equal(friend, Globals.game_troop.members.Single().name);
-		Assert.NotNull(Game_Gameplay_Recording.Instance);
-		Globals.game_temp.in_battle = false;
+		Assert.Same(menu, Globals.scene);
 	}
 
 	[Fact]
@@ -365,9 +348,9 @@ public sealed class OnlineTests : IDisposable
 		string other = Account("talker");
 		Net_Chat.sendChatMessage("hi all");
 		string me = Account("chatter");
-		Scene_Base map = Map();
-		Scene_Chat chat = new Scene_Chat { showRank = true };
-		Open(chat);
+		Map();
+		Scene_Base menu = Open("Chat");
+		Scene_Chat chat = (Scene_Chat)Globals.scene;
 		Func<List<string>> shown = () =>
 		{
 			game.Frames(1);
@@ -384,7 +367,7 @@ public sealed class OnlineTests : IDisposable
 		Key(Keys.Escape);
 		Assert.Null(Field(chat, "input_window"));
 		Key(Keys.Escape);
-		Assert.Same(map, Globals.scene);
+		Assert.Same(menu, Globals.scene);
 	}
 
 	[Fact]
@@ -395,8 +378,8 @@ public sealed class OnlineTests : IDisposable
 		Globals.game_mailbox.SendMail(new Net_Mail { receiver_DN = to, subject = "first", body = "one" }, r => { });
 		Globals.game_mailbox.SendMail(new Net_Mail { receiver_DN = to, subject = "second", body = "two" }, r => { });
 		Login(to, "pw");
-		Scene_Base map = Map();
-		Open(new Scene_Messages());
+		Map();
+		Scene_Base menu = Open("Mail");
 		Func<string[]> lines = () => ((Window_Command)Field(Globals.scene, "list_window")).commands;
 		Assert.Contains("* " + from + ": first", lines());
 		Assert.Contains("* " + from + ": second", lines());
@@ -407,6 +390,6 @@ public sealed class OnlineTests : IDisposable
 		Assert.Contains("  " + from + ": first", lines());
 		Assert.Contains("* " + from + ": second", lines());
 		Key(Keys.Escape);
-		Assert.Same(map, Globals.scene);
+		Assert.Same(menu, Globals.scene);
 	}
 }

@@ -167,7 +167,7 @@ public sealed class SocialMenuTests : IDisposable
 	}
 
 	[Fact]
-	public void Friends_RequestAcceptedByTheOther_SeenWithHisDetails_AndMailed()
+	public void Friends_RequestAcceptedByTheOther_SeenWithHisDetails_Mailed_AndChallenged()
 	{
 		string other = LoggedIn("other");
 		string me = LoggedIn("me");
@@ -198,6 +198,16 @@ public sealed class SocialMenuTests : IDisposable
 		Type("see you");
 		Assert.Equal("Your mail to " + me + " has been sent!", Told());
 		Assert.Equal("see you", GameServer.mails_of(me).Single().body);
+
+		// the challenge: the ranked battle against his public data
+		Choose("Challenge");
+		Assert.StartsWith("You will face " + me + ".", Told());
+		game.Frames(2);
+		Assert.IsType<Scene_Battle>(Globals.scene);
+		Assert.Equal(me, Globals.game_troop.members.Single().name);
+		Assert.NotNull(Game_Gameplay_Recording.Instance);
+		Globals.game_temp.in_battle = false;
+		Game_Troop.is_challenge = false;
 	}
 
 	[Fact]

@@ -73,12 +73,8 @@ namespace TallaLor
             foreach (ThreeNode online in new ThreeNode[] {
                 amiciNode,
                 entry("Ladder", (p, i) => Globals.scene.call_scene(new Scene_Ladder())),
-                entry("Chat", (p, i) => Globals.scene.call_scene(new Scene_Chat())),
-                entry("Mail", (p, i) =>
-                {
-                    Globals.scene.call_scene(new Scene_Messages());
-                    ProcFactory.download_mails(null);
-                }),
+                entry("Chat", (p, i) => Globals.scene.call_scene(new Scene_Chat { showRank = true })),
+                entry("Mail", (p, i) => Globals.scene.call_scene(new Scene_Messages())),
                 feedbackNode })
             {
                 online.enabled = logged;
