@@ -166,16 +166,6 @@ public class BattleSceneTests
 		typeof(D2_Scene_NewVictory).GetMethod("returnScene", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Globals.scene, null);
 	}
 
-	/// <summary>
-	/// A key pressed for one update of the scene.
-	/// </summary>
-	static void Key(Keys key)
-	{
-		Press(key);
-		Globals.scene.Update();
-		Press();
-	}
-
 	[Fact]
 	public void Battle_AGuardHalvesEachBlow_ASkillCostsItsMpAndAddsItsPower_AFallenPartyEndsTheGame()
 	{

@@ -71,6 +71,56 @@ public sealed class GameFixture : IDisposable
 	}
 
 	/// <summary>
+	/// The keys go down for one update of the scene on top, then up.
+	/// </summary>
+	public static void Key(params Keys[] keys)
+	{
+		Press(keys);
+		Globals.scene.Update();
+		Press();
+	}
+
+	/// <summary>
+	/// The node whose children the main menu lists, and their names.
+	/// </summary>
+	internal static ThreeNode Shown
+	{
+		get { return ((Scene_MainMenu)Globals.scene).window.node; }
+	}
+
+	public static string[] Names
+	{
+		get { return Shown.children.Select(c => c.name).ToArray(); }
+	}
+
+	/// <summary>
+	/// A new game on its map, then the menu key, once the menu has faded in.
+	/// </summary>
+	public void OpenMenu()
+	{
+		Globals.game_message.terminateMessage();
+		Globals.game_temp.in_battle = false;
+		LoadSaveUtilities.start_new_game();
+		Globals.new_scene = new Scene_Map();
+		Frames(2);
+		Key(Keys.M);
+		Frames(25);
+	}
+
+	/// <summary>
+	/// Moves the menu's cursor down to the entry of that name and confirms it.
+	/// </summary>
+	public void Choose(string name)
+	{
+		Frames(1);
+		int index = Array.IndexOf(Names, name);
+		Assert.True(index >= 0, name + " is not in " + string.Join(", ", Names));
+		for (int i = 0; i < Names.Length && Shown.sub_menu_index != index; i++)
+			Key(Keys.Down);
+		Key(Keys.Enter);
+	}
+
+	/// <summary>
 	/// Types the text and Enter into the game's window, as the keyboard does.
 	/// </summary>
 	public void Type(string text)

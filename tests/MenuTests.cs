@@ -4,6 +4,7 @@ using System.Linq;
 using Microsoft.Xna.Framework.Input;
 using TallaLor;
 using Xunit;
+using static GameFixture;
 
 [Collection("Game")]
 public class MenuTests
@@ -15,37 +16,11 @@ public class MenuTests
 		this.game = game;
 	}
 
-	/// <summary>
-	/// The keys go down for one update of the scene on top, then up.
-	/// </summary>
-	static void Key(params Keys[] keys)
-	{
-		GameFixture.Press(keys);
-		Globals.scene.Update();
-		GameFixture.Press();
-	}
-
-	static ThreeNode Shown
-	{
-		get { return ((Scene_MainMenu)Globals.scene).window.node; }
-	}
-
-	static string[] Names
-	{
-		get { return Shown.children.Select(c => c.name).ToArray(); }
-	}
-
 	[Fact]
 	public void MenuKey_StatusOfTheParty_HealPutInASlotAndTakenOut_HealUsedOnAnAlly_BackStepByStep()
 	{
-		Globals.game_message.terminateMessage();
-		Globals.game_temp.in_battle = false;
-		LoadSaveUtilities.start_new_game();
-		Globals.new_scene = new Scene_Map();
-		game.Frames(2);
-		Key(Keys.M);
+		game.OpenMenu();
 		Assert.IsType<Scene_MainMenu>(Globals.scene);
-		game.Frames(25);
 		Assert.Equal(new[] { "Status", "Powers", "Social", "Log" }, Names);
 
 		// Status: a row per member; one chosen shows his description.

@@ -95,15 +95,9 @@ public sealed class OnlineTests : IDisposable
 	{
 		Key(Keys.M);
 		game.Frames(25);
-		Scene_MainMenu menu = (Scene_MainMenu)Globals.scene;
-		foreach (string name in new[] { "Social", entry })
-		{
-			ThreeNode shown = menu.window.node;
-			int index = shown.children.FindIndex(c => c.name == name);
-			while (shown.sub_menu_index != index)
-				Key(Keys.Down);
-			Key(Keys.Enter);
-		}
+		Scene_Base menu = Globals.scene;
+		game.Choose("Social");
+		game.Choose(entry);
 		game.Frames(22);
 		return menu;
 	}

@@ -9,6 +9,7 @@ using Microsoft.Xna.Framework.Input;
 using SsgLibrary;
 using TallaLor;
 using Xunit;
+using static GameFixture;
 
 [Collection("Game")]
 public sealed class SocialMenuTests : IDisposable
@@ -58,49 +59,13 @@ public sealed class SocialMenuTests : IDisposable
 		return name;
 	}
 
-	static ThreeNode Shown
-	{
-		get { return ((Scene_MainMenu)Globals.scene).window.node; }
-	}
-
-	static string[] Names
-	{
-		get { return Shown.children.Select(c => c.name).ToArray(); }
-	}
-
-	static void Key(params Keys[] keys)
-	{
-		GameFixture.Press(keys);
-		Globals.scene.Update();
-		GameFixture.Press();
-	}
-
 	/// <summary>
 	/// From the map: the menu key, then the Social page.
 	/// </summary>
 	void OpenSocial()
 	{
-		Globals.game_message.terminateMessage();
-		Globals.game_temp.in_battle = false;
-		LoadSaveUtilities.start_new_game();
-		Globals.new_scene = new Scene_Map();
-		game.Frames(2);
-		Key(Keys.M);
-		game.Frames(25);
-		Choose("Social");
-	}
-
-	/// <summary>
-	/// Moves the cursor down to the entry of that name and confirms it.
-	/// </summary>
-	void Choose(string name)
-	{
-		game.Frames(1);
-		int index = Array.IndexOf(Names, name);
-		Assert.True(index >= 0, name + " is not in " + string.Join(", ", Names));
-		for (int i = 0; i < Names.Length && Shown.sub_menu_index != index; i++)
-			Key(Keys.Down);
-		Key(Keys.Enter);
+		game.OpenMenu();
+		game.Choose("Social");
 	}
 
 	void Back()
@@ -140,8 +105,8 @@ public sealed class SocialMenuTests : IDisposable
 		string name = Unique("hero");
 		OpenSocial();
 		Assert.False(Shown.children.Single(c => c.name == "Friends").enabled);
-		Choose("Account");
-		Choose("Create an account");
+		game.Choose("Account");
+		game.Choose("Create an account");
 		Type(name);
 		Type("secret");
 		Assert.Contains("Welcome, " + name, Told());
@@ -149,17 +114,17 @@ public sealed class SocialMenuTests : IDisposable
 		Assert.IsType<Node_Menu_Social>(Shown);
 		Assert.True(Shown.children.Single(c => c.name == "Friends").enabled);
 
-		Choose("Account");
+		game.Choose("Account");
 		Assert.Contains("Signed in as " + name, Names);
-		Choose("Log out");
+		game.Choose("Log out");
 		Assert.False(UserAccountInfo.UserLogged);
-		Choose("Account");
-		Choose("Log in to another account");
+		game.Choose("Account");
+		game.Choose("Log in to another account");
 		Type(name);
 		Type("wrong");
 		Assert.Equal("Wrong password for " + name, Told());
 		Assert.False(UserAccountInfo.UserLogged);
-		Choose("Log in as " + name);
+		game.Choose("Log in as " + name);
 		Type("secret");
 		game.Frames(1);
 		Assert.True(UserAccountInfo.UserLogged);
@@ -172,35 +137,35 @@ public sealed class SocialMenuTests : IDisposable
 		string other = LoggedIn("other");
 		string me = LoggedIn("me");
 		OpenSocial();
-		Choose("Friends");
-		Choose("Send a friend request");
+		game.Choose("Friends");
+		game.Choose("Send a friend request");
 		Type(other);
 		Assert.Equal("Your request to " + other + " has been sent!", Told());
 		Assert.Equal(new[] { "Your requests", other + " (rank 2)" }, Names.Skip(2));
 
 		ProcFactory.login(other, "pw", null);
 		Back();
-		Choose("Friends");
-		Choose(me + " (rank 2)");
-		Choose("Accept");
+		game.Choose("Friends");
+		game.Choose(me + " (rank 2)");
+		game.Choose("Accept");
 		Assert.Equal("Now you are friends with " + me + "!", Told());
 		Assert.Equal(new[] { "Friends", me + " (rank 2)" }, Names.Skip(2));
 
-		Choose(me + " (rank 2)");
-		Choose("Details");
+		game.Choose(me + " (rank 2)");
+		game.Choose("Details");
 		Window_DetailedSocial details = Globals.scene.all_windows.OfType<Window_DetailedSocial>().Single();
 		Assert.True(details.data_ready);
 		Assert.Equal(me, details.display_name);
 		Assert.Equal(2, details.rank);
 		Key(Keys.Enter);
 		Assert.False(details.visible);
-		Choose("Send a mail");
+		game.Choose("Send a mail");
 		Type("see you");
 		Assert.Equal("Your mail to " + me + " has been sent!", Told());
 		Assert.Equal("see you", GameServer.mails_of(me).Single().body);
 
 		// the challenge: the ranked battle against his public data
-		Choose("Challenge");
+		game.Choose("Challenge");
 		Assert.StartsWith("You will face " + me + ".", Told());
 		game.Frames(2);
 		Assert.IsType<Scene_Battle>(Globals.scene);
@@ -216,17 +181,17 @@ public sealed class SocialMenuTests : IDisposable
 		LoggedIn("critic");
 		string text = Unique("more maps");
 		OpenSocial();
-		Choose("Feedback");
-		Choose("Write a feedback");
+		game.Choose("Feedback");
+		game.Choose("Write a feedback");
 		Type("");
 		Assert.Equal("Nothing has been posted.", Told());
-		Choose("Write a feedback");
+		game.Choose("Write a feedback");
 		Type(text);
 		Assert.Equal("Thank you, your feedback has been posted!", Told());
 		// the newest on the last page
 		while (Names.Contains("Next page"))
-			Choose("Next page");
-		Choose(text + " (0 likes)");
+			game.Choose("Next page");
+		game.Choose(text + " (0 likes)");
 		Assert.Equal("You like this feedback.", Told());
 		Assert.Contains(text + " (1 likes, yours too)", Names);
 	}
@@ -240,9 +205,9 @@ public sealed class SocialMenuTests : IDisposable
 		{
 			File.WriteAllLines(path, Enumerable.Range(1, 12).Select(i => i + "\t1\tChange " + i));
 			OpenSocial();
-			Choose("Change log");
+			game.Choose("Change log");
 			Assert.Equal(Enumerable.Range(1, 10).Select(i => "Change " + i).Append("Next page"), Names);
-			Choose("Next page");
+			game.Choose("Next page");
 			Assert.Equal(new[] { "Change 11", "Change 12", "Previous page" }, Names);
 		}
 		finally
@@ -259,12 +224,12 @@ public sealed class SocialMenuTests : IDisposable
 	{
 		LoggedIn("saver");
 		OpenSocial();
-		Choose("Account");
-		Choose("Game slots");
+		game.Choose("Account");
+		game.Choose("Game slots");
 		Assert.Equal("Slot 1: not uploaded", Names[0]);
-		Choose("Slot 1: not uploaded");
+		game.Choose("Slot 1: not uploaded");
 		Assert.False(Shown.children.Single(c => c.name == "Download").enabled);
-		Choose("Upload");
+		game.Choose("Upload");
 		SaveBlobParams date = SsgLibraryAPI.save_times(IAPManager.pids.UNLIMITED_SAVE).Single();
 		// the game is saved in the slot first, with its note when the game shows one
 		string told = Told();
