@@ -60,13 +60,24 @@ public class WindowDrawTests
 	}
 
 	/// <summary>
-	/// A tileset's B sheet (512 x 512) with only the tile of the given id in the first row coloured.
+	/// A tileset's B sheet (512 x 512) with only the tile of the given id in the first row coloured,
+	/// in the picture cache as World_B.
 	/// </summary>
 	static Texture2D SheetB(int id, Color color)
 	{
 		var t = new Texture2D(Globals.Graphics.spriteBatch.GraphicsDevice, 512, 512);
 		t.SetData(Enumerable.Range(0, 512 * 512).Select(i => i / 512 < 32 && i % 512 / 32 == id ? color : Color.Transparent).ToArray());
+		RPG.Cache.Tilesets["World_B"] = new RPG.Resource("World_B", "Tilesets", t);
 		return t;
+	}
+
+	/// <summary>
+	/// The sheet out of the picture cache again.
+	/// </summary>
+	static void Drop(Texture2D sheet)
+	{
+		RPG.Cache.Tilesets.Remove("World_B");
+		sheet.Dispose();
 	}
 
 	/// <summary>
@@ -262,7 +273,6 @@ public class WindowDrawTests
 	public void Map_DrawsItsTiles_AndThePlayerScrollsWithThem()
 	{
 		var sheet = SheetB(4, Color.White);
-		RPG.Cache.Tilesets["World_B"] = new RPG.Resource("World_B", "Tilesets", sheet);
 		try
 		{
 			Game_Player p = NewMap();
@@ -285,8 +295,7 @@ public class WindowDrawTests
 		}
 		finally
 		{
-			RPG.Cache.Tilesets.Remove("World_B");
-			sheet.Dispose();
+			Drop(sheet);
 		}
 	}
 
@@ -294,7 +303,6 @@ public class WindowDrawTests
 	public void Message_IsABoxAtTheBottomOverTheMap_WithItsLinesInIt()
 	{
 		var sheet = SheetB(4, Color.White);
-		RPG.Cache.Tilesets["World_B"] = new RPG.Resource("World_B", "Tilesets", sheet);
 		try
 		{
 			NewMap();
@@ -317,8 +325,7 @@ public class WindowDrawTests
 		{
 			Globals.game_message.terminateMessage();
 			game.Frames(2);
-			RPG.Cache.Tilesets.Remove("World_B");
-			sheet.Dispose();
+			Drop(sheet);
 		}
 	}
 
@@ -355,7 +362,6 @@ public class WindowDrawTests
 	{
 		var sheet = SheetB(3, Color.Red);
 		var actor = White(384, 256);
-		RPG.Cache.Tilesets["World_B"] = new RPG.Resource("World_B", "Tilesets", sheet);
 		RPG.Cache.Characters["Actor1"] = new RPG.Resource("Actor1", "Characters", actor);
 		try
 		{
@@ -371,9 +377,8 @@ public class WindowDrawTests
 		}
 		finally
 		{
-			RPG.Cache.Tilesets.Remove("World_B");
+			Drop(sheet);
 			RPG.Cache.Characters.Remove("Actor1");
-			sheet.Dispose();
 			actor.Dispose();
 		}
 	}
@@ -382,7 +387,6 @@ public class WindowDrawTests
 	public void Map_DrawsAnEventsTileGraphic()
 	{
 		var sheet = SheetB(6, Color.White);
-		RPG.Cache.Tilesets["World_B"] = new RPG.Resource("World_B", "Tilesets", sheet);
 		try
 		{
 			NewMap();
@@ -395,8 +399,7 @@ public class WindowDrawTests
 		}
 		finally
 		{
-			RPG.Cache.Tilesets.Remove("World_B");
-			sheet.Dispose();
+			Drop(sheet);
 		}
 	}
 
