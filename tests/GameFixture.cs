@@ -58,11 +58,13 @@ public sealed class GameFixture : IDisposable
 	}
 
 	/// <summary>
-	/// The keys down in this frame and up in the last, as the keyboard reading leaves them.
+	/// The keys down in this frame and up in the last, as the keyboard reading leaves them, each
+	/// press as long after the last as a player's.
 	/// </summary>
 	public static void Press(params Keys[] keys)
 	{
 		var f = BindingFlags.NonPublic | BindingFlags.Static;
+		Array.Clear((DateTime[])typeof(Input).GetField("accepted_at", f).GetValue(null));
 		typeof(Input).GetField("old_keys", f).SetValue(null, new KeyboardState());
 		typeof(Input).GetField("now_keys", f).SetValue(null, new KeyboardState(keys));
 		int[] held = (int[])typeof(Input).GetField("held_frames", f).GetValue(null);
@@ -121,13 +123,39 @@ public sealed class GameFixture : IDisposable
 	}
 
 	/// <summary>
-	/// Types the text and Enter into the game's window, as the keyboard does.
+	/// Types the text, and Enter unless not sent, into the game's window, as the keyboard does.
 	/// </summary>
-	public void Type(string text)
+	public void Type(string text, bool send = true)
 	{
 		MethodInfo raise = typeof(GameWindow).GetMethod("OnTextInput", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-		foreach (TextInputEventArgs e in text.Select(c => new TextInputEventArgs(c, Keys.None)).Append(new TextInputEventArgs('\r', Keys.Enter)))
+		foreach (TextInputEventArgs e in text.Select(c => new TextInputEventArgs(c, Keys.None)).Concat(send ? new[] { new TextInputEventArgs('\r', Keys.Enter) } : new TextInputEventArgs[0]))
 			raise.Invoke(Game.Window, raise.GetParameters().Length == 1 ? new object[] { e } : new object[] { Game.Window, e });
+	}
+
+	/// <summary>
+	/// Waits for the next message that stops for the player, then answers it through the scene's
+	/// message window with the key at each stop (Enter takes the first choice, Escape the last).
+	/// Gives the lines of its text that the window showed at its stops.
+	/// </summary>
+	public string Answer(Keys key)
+	{
+		Window_Message window = Globals.scene.all_windows.OfType<Window_Message>().Single();
+		FieldInfo pieces = typeof(Window_Message).GetField("pieces", BindingFlags.NonPublic | BindingFlags.Instance);
+		FieldInfo choosing = typeof(Window_Message).GetField("choosing", BindingFlags.NonPublic | BindingFlags.Instance);
+		var lines = new System.Collections.Generic.List<string>();
+		for (int i = 0; i < 600 && (lines.Count == 0 || Globals.game_message.busy); i++)
+		{
+			Frames(1);
+			if (!window.pause || !Globals.game_message.busy)
+				continue;
+			// the choices, once offered, are no line of the text
+			if (!(bool)choosing.GetValue(window))
+				lines.AddRange(((System.Collections.IEnumerable)pieces.GetValue(window)).Cast<object>().GroupBy(p => p.GetType().GetField("y").GetValue(p))
+					.Select(line => string.Concat(line.Select(p => p.GetType().GetField("text").GetValue(p)))).Where(line => !lines.Contains(line)).ToList());
+			Key(key);
+		}
+		Assert.False(Globals.game_message.busy);
+		return string.Join("\n", lines);
 	}
 
 	public void Dispose()

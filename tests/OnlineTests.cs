@@ -276,9 +276,9 @@ public sealed class OnlineTests : IDisposable
 		Assert.DoesNotContain(me, SocialUtilities.opponentNameList);
 		string opponent = SocialUtilities.opponentNameList[0];
 		Key(Keys.Enter);
-		Assert.Contains("You will face " + opponent, string.Join(" ", Globals.game_message.texts));
 		// the box on the screen takes the confirm key: the battle begins
-		Key(Keys.Enter);
+		Assert.Contains("You will face " + opponent, game.Answer(Keys.Enter));
+		game.Frames(1);
 		Assert.IsType<Scene_Battle>(Globals.scene);
 		Game_Enemy rival = Globals.game_troop.members.Single();
 		Assert.Equal(opponent, rival.name);

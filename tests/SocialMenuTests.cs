@@ -77,26 +77,19 @@ public sealed class SocialMenuTests : IDisposable
 	/// <summary>
 	/// Types the text and Enter into the text input that the menu shows, as the keyboard does.
 	/// </summary>
-	void Type(string text)
+	void Type(string text, bool send = true)
 	{
 		game.Frames(1);
 		Assert.Contains(Globals.scene.all_windows, w => w is Window_ChatInput);
-		game.Type(text);
+		game.Type(text, send);
 	}
 
 	/// <summary>
-	/// The box that the menu shows next, answered with its first choice (OK or Yes).
+	/// The text of the box that the menu shows next, answered with its first choice (OK or Yes).
 	/// </summary>
 	string Told()
 	{
-		for (int i = 0; i < 5 && !Globals.game_message.busy; i++)
-			game.Frames(1);
-		string text = string.Join(" ", Globals.game_message.texts);
-		Action<int> proc = Globals.game_message.choice_proc;
-		Assert.NotNull(proc);
-		Globals.game_message.terminateMessage();
-		proc(0);
-		return text;
+		return game.Answer(Keys.Enter);
 	}
 
 	[Fact]
@@ -107,7 +100,13 @@ public sealed class SocialMenuTests : IDisposable
 		Assert.False(Shown.children.Single(c => c.name == "Friends").enabled);
 		game.Choose("Account");
 		game.Choose("Create an account");
-		Type(name);
+		// the letters show in the input as they are typed, with the caret
+		Type(name, false);
+		game.Frames(1);
+		TextToDraw typed = Globals.scene.all_windows.OfType<Window_ChatInput>().Single().textToDraw.OfType<TextToDraw>().Single();
+		Assert.Equal(name + "_", typed.text);
+		Assert.Equal(255, typed.color.A);
+		game.Type("");
 		Type("secret");
 		Assert.Contains("Welcome, " + name, Told());
 		Assert.True(UserAccountInfo.UserLogged);
@@ -129,6 +128,22 @@ public sealed class SocialMenuTests : IDisposable
 		game.Frames(1);
 		Assert.True(UserAccountInfo.UserLogged);
 		Assert.Equal(name, UserAccountInfo.UserName);
+	}
+
+	[Fact]
+	public void Account_TheQuestionOfDeletingItFitsItsBox_BackKeepsTheAccount()
+	{
+		string name = LoggedIn("keeper");
+		OpenSocial();
+		game.Choose("Account");
+		game.Choose("Delete this account");
+		string asked = game.Answer(Keys.Escape);
+		Assert.Equal("Are you sure you want to delete the account\n" + name + "? It cannot be undone.", asked);
+		Bitmap box = Globals.scene.all_windows.OfType<Window_Message>().Single().contents;
+		Assert.All(asked.Split('\n'), line => Assert.True(box.MeasureString(line).X <= box.width, line));
+		game.Frames(2);
+		Assert.True(UserAccountInfo.UserLogged);
+		Assert.Contains("Signed in as " + name, Names);
 	}
 
 	[Fact]
@@ -231,11 +246,7 @@ public sealed class SocialMenuTests : IDisposable
 		Assert.False(Shown.children.Single(c => c.name == "Download").enabled);
 		game.Choose("Upload");
 		SaveBlobParams date = SsgLibraryAPI.save_times(IAPManager.pids.UNLIMITED_SAVE).Single();
-		// the game is saved in the slot first, with its note when the game shows one
-		string told = Told();
-		if (told == "Game Saved")
-			told = Told();
-		Assert.Equal("Slot 1 uploaded " + date + ".", told);
+		Assert.Equal("Slot 1 uploaded " + date + ".", Told());
 		Assert.Equal("Slot 1: uploaded " + date, Names[0]);
 	}
 }

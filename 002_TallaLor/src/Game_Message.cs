@@ -20,6 +20,10 @@ namespace TallaLor
 		public Messages_Manager.CloseMode close_mode = Messages_Manager.CloseMode.UserClose;
 		public string[] choices;
 		public Action<int> choice_proc;
+		/// <summary>
+		/// Counts the messages set: the window shows a new one in place of the one it took up.
+		/// </summary>
+		public int serial;
 
 		public bool busy {
 			get { return texts.Count > 0; }
@@ -32,6 +36,7 @@ namespace TallaLor
 		public void setText(List<string> text, int pause_seconds, Messages_Manager.CloseMode closeMode)
 		{
 			terminateMessage();
+			serial++;
 			texts.AddRange(text);
 			this.pause_seconds = pause_seconds;
 			close_mode = closeMode;

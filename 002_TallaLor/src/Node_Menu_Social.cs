@@ -399,7 +399,7 @@ namespace TallaLor
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InsertNameForRequest()
         {
-            ask("Insert the name of the friend you want to add to your friend list:", 32, name => ProcFactory.send_friend_request(name, on_friendRequestSent));
+            ask("Insert the name of the friend you want to add" + Environment.NewLine + "to your friend list:", 32, name => ProcFactory.send_friend_request(name, on_friendRequestSent));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -418,7 +418,7 @@ namespace TallaLor
         private void removeFriend(ThreeNode b)
         {
             string name = friend_name(b);
-            new QuestionBoxProcedureNode("Are you sure you want to remove " + name + " from your friend list?", true, (int yes) =>
+            new QuestionBoxProcedureNode("Are you sure you want to remove " + name + Environment.NewLine + "from your friend list?", true, (int yes) =>
             {
                 if (yes == 1)
                     ProcFactory.friend_action(ProcFactory.FriendStep.Remove, name, on_friend_changed("{0} is no more your friend.", "{0} is not your friend."));
@@ -429,7 +429,7 @@ namespace TallaLor
         private void sendMessageFriend(ThreeNode b)
         {
             string name = friend_name(b);
-            ask("Insert your mail to " + name + " here (max 80 characters):", 80, text => ProcFactory.send_friend_mail(name, text, on_sendMessageFriend_completed));
+            ask("Insert your mail to " + name + Environment.NewLine + "here (max 80 characters):", 80, text => ProcFactory.send_friend_mail(name, text, on_sendMessageFriend_completed));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -460,7 +460,7 @@ namespace TallaLor
         private void DeleteAccount(ThreeNode b)
         {
             string name = UserAccountInfo.UserName;
-            new QuestionBoxProcedureNode("Are you sure you want to delete the account " + name + "? It cannot be undone.", true, (int yes) =>
+            new QuestionBoxProcedureNode("Are you sure you want to delete the account" + Environment.NewLine + name + "? It cannot be undone.", true, (int yes) =>
             {
                 if (yes != 1)
                     return;
@@ -520,7 +520,7 @@ namespace TallaLor
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void RegisterAccount(ThreeNode b)
         {
-            ask("Insert your e-mail address, the name of your account:", 64, email =>
+            ask("Insert your e-mail address," + Environment.NewLine + "the name of your account:", 64, email =>
                 ask("Insert its password:", 32, pass => ProcFactory.register(email, pass, register_terminated)));
         }
 
@@ -534,7 +534,7 @@ namespace TallaLor
         private void register_terminated(bool b, ProcedureData d)
         {
             if (!b)
-                tell("The account " + d["email"] + " could not be registered.");
+                tell("The account " + d["email"] + Environment.NewLine + "could not be registered.");
             register_terminated_NoBrowser(b, d);
         }
 
@@ -577,7 +577,7 @@ namespace TallaLor
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void recoverAccountComplete(bool b, ProcedureData d)
         {
-            tell(b ? "A new password has been mailed to the account of " + d["email"] + "." : "No account has the e-mail address " + d["email"] + ".");
+            tell(b ? "A new password has been mailed to" + Environment.NewLine + "the account of " + d["email"] + "." : "No account has the e-mail address" + Environment.NewLine + d["email"] + ".");
         }
 
         /// <summary>
@@ -672,7 +672,7 @@ namespace TallaLor
                 ProcFactory.upload_save((success, data) =>
                 {
                     SaveBlobParams[] dates = data.getObject() as SaveBlobParams[];
-                    tell(success ? "Slot " + (slot + 1) + " uploaded " + dates[0] + "." : "Slot " + (slot + 1) + " could not be uploaded: " + data["error_message"]);
+                    tell(success ? "Slot " + (slot + 1) + " uploaded " + dates[0] + "." : "Slot " + (slot + 1) + " could not be uploaded:" + Environment.NewLine + data["error_message"]);
                 });
             else
                 AzureManager.AzureManagerGetSave_ARM((success) => tell(success ? "Slot " + (slot + 1) + " downloaded; load it from the file screen." : "Slot " + (slot + 1) + " could not be downloaded."));

@@ -60,7 +60,7 @@ namespace TallaLor
 			all_windows.Add(selected_info_window);
 			all_windows.Add(detail_window);
 			all_windows.Add(time_info_window);
-			message_window = new Window_MenuMessage(w, h);
+			message_window = new Window_Message();
 			all_windows.Add(message_window);
 		}
 
@@ -263,7 +263,7 @@ namespace TallaLor
 		/// <summary>
 		/// Shows the boxes of the server's answers.
 		/// </summary>
-		private Window_MenuMessage message_window;
+		private Window_Message message_window;
 
 		public static int ladderId = 0;
 

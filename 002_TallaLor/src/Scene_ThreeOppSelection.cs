@@ -12,7 +12,7 @@ namespace TallaLor
 		/// <summary>
 		/// Shows the boxes of the challenge (the opponent faced, the server's errors).
 		/// </summary>
-		Window_MenuMessage message_window;
+		Window_Message message_window;
 
 		public sealed override Scene_Type scene_type
 		{
@@ -36,7 +36,7 @@ namespace TallaLor
 			string[] names = SocialUtilities.opponentNameList == null ? new string[0] : SocialUtilities.opponentNameList.ToArray();
 			opponents_window = new Window_Command(new Rectangle(w / 2 - 160, h / 2 - 64, 320, 128), names, 0, 0, 1);
 			all_windows.Add(opponents_window);
-			message_window = new Window_MenuMessage(w, h);
+			message_window = new Window_Message();
 			all_windows.Add(message_window);
 		}
 

@@ -35,6 +35,7 @@ namespace TallaLor
 			initialize(new Rectangle(x, y, width, height));
 			this.parent_window = parent;
 			this.max_length = max_length;
+			this.fontColor = normal_color;
 			this.active = true;
 			Game1.Instance1.Window.TextInput += on_text_input;
 			listening = true;

@@ -125,8 +125,9 @@ namespace TallaLor
         public override void Update()
         {
             base.Update();
-            // A message waiting in Globals.game_message is taken up once the window is free.
-            if (!visible && Globals.game_message.busy)
+            // A message waiting in Globals.game_message is taken up once the window is free, or
+            // at once when it was set in place of the one showing.
+            if (Globals.game_message.busy && (!visible || taken_serial != Globals.game_message.serial))
                 start_game_message();
             if (visible)
             {
@@ -781,7 +782,12 @@ namespace TallaLor
                 }
             }
             else if (Input.trigger(RGSS_Keys.C, 300) || Input.trigger(RGSS_Keys.B))
+            {
+                // Back on a question answers its last choice (No).
+                if (this.choosing && Input.trigger(RGSS_Keys.B))
+                    this.index = this.item_max - 1;
                 touchedResponse();
+            }
         }
 
         public void closeMessageEvt()
@@ -959,6 +965,7 @@ namespace TallaLor
         /// are left for the next message.
         /// </summary>
         private int taken_lines;
+        private int taken_serial;
 
         private sealed class MessagePiece
         {
@@ -995,6 +1002,7 @@ namespace TallaLor
         {
             Game_Message message = Globals.game_message;
             this.taken_lines = message.texts.Count;
+            this.taken_serial = message.serial;
             this.background = message.background;
             this.position = message.position;
             this.lastWait = message.pause_seconds;
