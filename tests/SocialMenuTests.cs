@@ -220,10 +220,11 @@ public sealed class SocialMenuTests : IDisposable
 	}
 
 	[Fact]
-	public void GameSlots_TheSlotUploadedShowsTheServicesDate()
+	public void GameSlots_TheSlotUploadedShowsTheServicesDate_DownloadedItIsLoaded()
 	{
 		LoggedIn("saver");
 		OpenSocial();
+		Globals.game_player.moveto(3, 4);
 		game.Choose("Account");
 		game.Choose("Game slots");
 		Assert.Equal("Slot 1: not uploaded", Names[0]);
@@ -237,5 +238,16 @@ public sealed class SocialMenuTests : IDisposable
 			told = Told();
 		Assert.Equal("Slot 1 uploaded " + date + ".", told);
 		Assert.Equal("Slot 1: uploaded " + date, Names[0]);
+
+		// walked away, the download brings the player back where the slot was saved
+		Globals.game_player.moveto(1, 1);
+		game.Choose("Slot 1: uploaded " + date);
+		game.Choose("Download");
+		// the load first asks for the hero when the game has none
+		told = Told();
+		if (told == "Are you John or Jane?")
+			told = Told();
+		Assert.Equal("Slot 1 downloaded and loaded.", told);
+		Assert.Equal(new[] { 3, 4 }, new[] { Globals.game_player.x, Globals.game_player.y });
 	}
 }

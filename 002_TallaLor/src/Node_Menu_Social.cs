@@ -662,7 +662,7 @@ namespace TallaLor
 
         /// <summary>
         /// Saves the game in the slot and uploads it to the save service, or downloads the slot's
-        /// save from there, through the save service's steps; the slots are listed again.
+        /// save from there and loads it, through the save service's steps; the slots are listed again.
         /// </summary>
         void on_game_slot(ThreeNode slots, int slot, bool upload)
         {
@@ -675,7 +675,12 @@ namespace TallaLor
                     tell(success ? "Slot " + (slot + 1) + " uploaded " + dates[0] + "." : "Slot " + (slot + 1) + " could not be uploaded: " + data["error_message"]);
                 });
             else
-                AzureManager.AzureManagerGetSave_ARM((success) => tell(success ? "Slot " + (slot + 1) + " downloaded; load it from the file screen." : "Slot " + (slot + 1) + " could not be downloaded."));
+                AzureManager.AzureManagerGetSave_ARM((success) =>
+                {
+                    if (success)
+                        LoadSaveUtilities.load_game_slot(slot);
+                    tell(success ? "Slot " + (slot + 1) + " downloaded and loaded." : "Slot " + (slot + 1) + " could not be downloaded.");
+                });
             HBTemp.selected_saveslot = selected;
             refresh(slots);
         }
