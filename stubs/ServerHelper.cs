@@ -264,8 +264,8 @@ namespace TallaLor
 		}
 
 		/// <summary>
-		/// Gives the account a new password and mails it to the account's address; false when the
-		/// account is unknown.
+		/// Gives the account a new password and e-mails it to the account, on the console; false when
+		/// the account is unknown.
 		/// </summary>
 		public static bool reset_password(string name)
 		{
@@ -278,7 +278,7 @@ namespace TallaLor
 				RandomNumberGenerator.Fill(random);
 				string password = Convert.ToBase64String(random);
 				account.password_hash = hash(account.salt, password);
-				send_mail("server", name, "Password reset", "Your new password: " + password);
+				Console.WriteLine("E-mail to " + name + ": Password reset, your new password: " + password);
 				return true;
 			}
 		}

@@ -125,11 +125,16 @@ public sealed class OnlineTests : IDisposable
 		Assert.False(Login("x" + mail, "secret"));
 		Assert.Equal(mail, UserAccountInfo.UserName);
 
+		// the reset e-mail is read on the console, without logging in
+		TextWriter output = Console.Out;
+		StringWriter console = new StringWriter();
+		Console.SetOut(console);
 		ProcFactory.reset_password_by_email(mail, (success, data) => ok = success);
+		Console.SetOut(output);
 		Assert.True(ok);
 		Assert.False(Login(mail, "secret"));
-		string sent = GameServer.mails_of(mail).Last().body;
-		Assert.True(Login(mail, sent.Substring(sent.IndexOf(": ") + 2)));
+		string sent = console.ToString().Trim();
+		Assert.True(Login(mail, sent.Substring(sent.LastIndexOf(": ") + 2)));
 		UserAccountInfo.UserLogged = false;
 		ProcFactory.recover_session((success, data) => ok = success);
 		Assert.True(ok && UserAccountInfo.UserLogged);
