@@ -255,7 +255,7 @@ public sealed class SocialMenuTests : IDisposable
 		game.Choose("Slot 1: uploaded " + date);
 		game.Choose("Download");
 		// the load first asks for the hero when the game has none
-		told = Told();
+		string told = Told();
 		if (told == "Are you John or Jane?")
 			told = Told();
 		Assert.Equal("Slot 1 downloaded and loaded.", told);
