@@ -527,7 +527,7 @@ namespace TallaLor
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void reset_pass_completed(bool b, ProcedureData d)
         {
-            tell(b ? "A new password has been mailed to the account " + d["user"] + "." : "No account is named " + d["user"] + ".");
+            tell(b ? "A new password has been mailed to" + Environment.NewLine + "the account " + d["user"] + "." : "No account is named " + d["user"] + ".");
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
