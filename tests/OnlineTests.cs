@@ -337,6 +337,27 @@ public sealed class OnlineTests : IDisposable
 	}
 
 	[Fact]
+	public void Ladder_APageThatFits_TheCursorMovesDownItsRows_EachNameOnItsRanksLine()
+	{
+		Account("fit");
+		Map();
+		Open("Ladder");
+		// the server's answer: a page of three rows, all in view
+		((Scene_Ladder)Globals.scene).on_classifica_received("1;;ann;;900;0\n2;;ben;;800;0\n3;;cid;;700;0");
+		game.Frames(1);
+		Key(Keys.Down);
+		var list = (Window_Ladder)Field(Globals.scene, "log_window");
+		Assert.Equal(1, list.index);
+		Assert.Equal("ben", ((Item_Classifica)Field(Field(Globals.scene, "selected_info_window"), "_item_classifica")).display_name);
+		// the yellow of the names and of the ranks under the headers, row under row, at one height
+		int w;
+		Color[] px = WindowDrawTests.Screen(out w);
+		Func<int, int, double> height = (left, right) => Enumerable.Range(list.y + 48, list.height - 48)
+			.SelectMany(y => Enumerable.Range(list.x + left, right - left).Where(x => px[y * w + x].R > px[y * w + x].B + 100).Select(x => y)).Average();
+		Assert.InRange(height(list.width / 2 - 16, list.width / 2 + 80) - height(100, 167), -10, 10);
+	}
+
+	[Fact]
 	public void Chat_LinesWithTheSendersRank_TypedLinePosted()
 	{
 		string other = Account("talker");

@@ -216,7 +216,7 @@ public class WindowDrawTests
 		Assert.True(Lit(px, w, new Rectangle(0, 244, 64, 24)) > 20, "no skill on the first row");
 		Assert.Equal(0, Lit(px, w, new Rectangle(0, 244 + 4 * 32, 64, 58)));
 		// The named row is the seventh of the ladder's page.
-		Assert.True(Lit(px, w, new Rectangle(330, 36 + 6 * 40 - 10, 100, 24)) > 20, "own row not in view");
+		Assert.True(Lit(px, w, new Rectangle(330, 48 + 6 * 40, 100, 40)) > 20, "own row not in view");
 		skills.setup(actor);
 		Assert.Equal(0, skills.top_row);
 	}

@@ -86,7 +86,8 @@ namespace TallaLor
 			{
 			case ReferencePoint.Up:
 			case ReferencePoint.MidUp:
-				return new Vector2(measure.X / 2, 0);
+				// the text stands on the point, centred: the ladder's headers over its rows
+				return new Vector2(measure.X / 2, measure.Y);
 			case ReferencePoint.MidLeft:
 				return new Vector2(0, measure.Y / 2);
 			case ReferencePoint.Right:

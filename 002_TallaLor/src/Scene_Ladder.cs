@@ -47,8 +47,6 @@ namespace TallaLor
 			log_window.initialize(new Rectangle(0, 64, w / 2, h - 128));
 			log_window.opacity = 255;
 			log_window.active = true;
-			// the rows come from the server page by page: the list keeps its opacity
-			log_window.live_form = true;
 			log_window.setup(rows);
 			user_info_window = new Window_LadderInfo(new Rectangle(0, 0, w / 2, 64));
 			selected_info_window = new Window_LadderInfo(new Rectangle(w / 2, 0, w - w / 2, 64));

@@ -76,7 +76,9 @@ namespace TallaLor
 		}
 
 		/// <summary>
-		/// Text in the contents with its reference point at position.
+		/// Text in the contents with its reference point at position: Up, MidUp and Down centre it
+		/// there, Right ends it there; Down and Right end its line at position's y, so that a row's
+		/// rank and points stand beside its name, which begins there.
 		/// </summary>
 		private void draw_xly(string text, Vector2 position, ReferencePoint reference, Color tint)
 		{
@@ -94,11 +96,8 @@ namespace TallaLor
 			case ReferencePoint.Right:
 				left -= w;
 				break;
-			case ReferencePoint.MidLeft:
-				top -= h / 2;
-				break;
 			}
-			if (reference == ReferencePoint.Down)
+			if (reference == ReferencePoint.Down || reference == ReferencePoint.Right)
 				top -= h;
 			this.contents.draw_text(left, top, w + 1, h, text, RGSS_VAChar.Left, tint);
 		}
@@ -143,7 +142,7 @@ namespace TallaLor
 		/// </summary>
 		public sealed override int page_row_max
 		{
-			get { return Math.Max(1, (this.height - 36) / Configuration.SocialWindowGridItemHeight); }
+			get { return Math.Max(1, (this.height - 52) / Configuration.SocialWindowGridItemHeight); }
 		}
 
 		public sealed override void Update()
@@ -168,7 +167,7 @@ namespace TallaLor
 			if (index < 0)
 				return;
 			cursor_rect.x = 0;
-			cursor_rect.y = 32 + (index - top_row) * Configuration.SocialWindowGridItemHeight;
+			cursor_rect.y = 48 + (index - top_row) * Configuration.SocialWindowGridItemHeight;
 			cursor_rect.width = this.width - 32;
 			cursor_rect.height = Configuration.SocialWindowGridItemHeight;
 		}
@@ -195,7 +194,8 @@ namespace TallaLor
 				y1 += 14;
 			}
 
-			GraphicsProvider.draw_xly_color("Position", new Vector2(pageWnd.Left + 21f, pageWnd.Top + y1 + 12f), ReferencePoint.Up, new Vector2(0f, 0f), Color.LightGoldenrodYellow);
+			// "Position" centred far enough in to be seen whole, left of the name header
+			GraphicsProvider.draw_xly_color("Position", new Vector2(pageWnd.Left + 66f, pageWnd.Top + y1 + 12f), ReferencePoint.Up, new Vector2(0f, 0f), Color.LightGoldenrodYellow);
 			if (GeneralUtilities.renderMenusToggle == 256)
 			{
 				GraphicsProvider.draw_xly_color("Adventurer Name", new Vector2(cX + 32f, pageWnd.Top + y1 + 28f), ReferencePoint.Up, new Vector2(0f, 0f), Color.LightGoldenrodYellow);
@@ -213,7 +213,8 @@ namespace TallaLor
 			if (index >= items.Length || index < top_row || index >= top_row + page_row_max)
 				return;
 			
-			int y = 32 + 4 + (index - top_row) * Configuration.SocialWindowGridItemHeight + (int) oy;
+			// The rows start under the lower line of the headers, which ends at 48.
+			int y = 48 + 4 + (index - top_row) * Configuration.SocialWindowGridItemHeight + (int) oy;
 			int x = border_size + windowskin_margin;
 			Rectangle r = new Rectangle(x, y, Configuration.SocialWindowGridItemHeight, Configuration.SocialWindowGridItemHeight);
 			var itemData = (Item_Classifica) items[index];
@@ -260,6 +261,9 @@ namespace TallaLor
 		{
 			items = v;
 			item_max = items.Length;
+			// The list keeps its opacity and its cursor moves: Window_Selectable fades a list
+			// longer than its page unless it is live, and fixes the cursor of a live one that fits.
+			live_form = row_max > page_row_max;
 			// The rows of the new page are drawn at once.
 			refresh();
 		}
