@@ -1,5 +1,6 @@
 // Job 11 (main menu from the map): the menu key on the map opens Scene_MainMenu, whose tree of
 // pages Window_Smart lists; back closes it one level at a time.
+using System.IO;
 using System.Linq;
 using Microsoft.Xna.Framework.Input;
 using TallaLor;
@@ -71,5 +72,18 @@ public class MenuTests
 		Assert.IsType<Scene_MainMenu>(Globals.scene);
 		Key(Keys.Escape);
 		Assert.IsType<Scene_Map>(Globals.scene);
+	}
+
+	[Fact]
+	public void Log_WithNoLogLines_ShowsAnEmptyPage()
+	{
+		game.OpenMenu();
+		File.Delete(global::FileManager.DocumentsPath + "log.txt");
+		game.Choose("Log");
+		game.Frames(2);
+		Assert.IsType<Scene_Log>(Globals.scene);
+		Assert.Equal(0, Globals.scene.all_windows.OfType<Window_Command>().Single().size());
+		Key(Keys.Escape);
+		Key(Keys.Escape);
 	}
 }

@@ -119,7 +119,8 @@ namespace TallaLor
                 all_windows.Remove(log_window);
                 log_window.Dispose();
             }
-            log_window = new Window_Command(new Rectangle(0, 0, w, h), lines.ToArray(), 0, 0, 1);
+            // An empty log is an empty page, with no line under the cursor.
+            log_window = new Window_Command(new Rectangle(0, 0, w, h), lines.ToArray(), lines.Count > 0 ? 0 : -1, 0, 1);
             all_windows.Add(log_window);
         }
 
