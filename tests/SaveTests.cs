@@ -2,8 +2,11 @@
 // and 19 (push channel registration), through the game's own code.
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using GameKit;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using SsgLibrary;
 using TallaLor;
 using UIKit;
@@ -77,6 +80,37 @@ public sealed class SaveTests : IDisposable
 		AssertState(123, 42, true);
 		game.Frames(1);
 		Assert.IsType<Scene_Map>(Globals.scene);
+	}
+
+	[Fact]
+	public void FileScreen_TheCursorIsSeenOnASavedSlot()
+	{
+		Globals.game_temp.last_file_index = SLOT;
+		var saving = new Scene_File(true, FromScene.Pause);
+		Globals.scene_stack_push(saving);
+		saving.determine_savefile();
+		// a dark skin whose cursor tile alone is red
+		var skin = new Texture2D(Globals.Graphics.spriteBatch.GraphicsDevice, 256, 128);
+		skin.SetData(Enumerable.Range(0, 256 * 128).Select(i => i % 256 / 32 == 2 && i / 256 / 32 == 1 ? Color.Red : Color.Black).ToArray());
+		Texture2D shared = Window.windowskin;
+		Window.windowskin = skin;
+		try
+		{
+			Globals.new_scene = new Scene_File(false, FromScene.Title);
+			game.Frames(20);
+			Window_SaveFile chosen = Globals.scene.all_windows.OfType<Window_SaveFile>().Single(s => !s.cursor_rect.is_empty);
+			Assert.True(chosen.file_exist);
+			int w;
+			Color[] px = WindowDrawTests.Screen(out w);
+			// the cursor's red over the slot's dark tile and its lines
+			Assert.True(Enumerable.Range(chosen.y, chosen.height).Sum(y => Enumerable.Range(chosen.x, chosen.width).Count(x => px[y * w + x].R > px[y * w + x].G + 20)) > chosen.width, "no cursor on the saved slot");
+		}
+		finally
+		{
+			Window.windowskin = shared;
+			Globals.new_scene = new Scene_Title();
+			skin.Dispose();
+		}
 	}
 
 	[Fact]

@@ -132,10 +132,9 @@ namespace TallaLor
                     src = new Rectangle(192, 0, 64, 64);
                     break;
             }
-            // The tile is drawn over the slot's own row, the cursor over it when it is chosen.
+            // The tile is drawn over the slot's own row.
             Rectangle gs = new Rectangle(this.x, this.y, this.width, this.height);
             Globals.Graphics.spriteBatch.Draw(Window.windowskin, gs, src, Color.White);
-            this.Draw_Cursor(0);
             if (this.file_exist)
             {
                 if (this.pic != null)
@@ -152,6 +151,12 @@ namespace TallaLor
                 {
                     Globals.Graphics.spriteBatch.Draw(Window.windowskin, gs, src, Color.White);
                 }
+            }
+            // The cursor over a saved slot's picture or tile too, under its lines, when the slot
+            // is chosen.
+            this.Draw_Cursor(0);
+            if (this.file_exist)
+            {
                 this.draw_party_characters(this.contents_x + 8, this.contents_y - 10);
                 this.draw_playtime(this.contents_x, this.contents_y, this.contents_width, 2);
             }
