@@ -2,6 +2,8 @@
 // pages Window_Smart lists; back closes it one level at a time.
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using TallaLor;
 using Xunit;
@@ -84,6 +86,22 @@ public class MenuTests
 		Assert.IsType<Scene_Log>(Globals.scene);
 		Assert.Equal(0, Globals.scene.all_windows.OfType<Window_Command>().Single().size());
 		Key(Keys.Escape);
+		Key(Keys.Escape);
+	}
+
+	[Fact]
+	public void Log_BackToTheMenu_TheMapStaysBehindIt()
+	{
+		game.OpenMenu();
+		Scene_Base menu = Globals.scene;
+		FieldInfo image = typeof(Scene_Base).GetField("image", BindingFlags.Instance | BindingFlags.NonPublic);
+		var map = (Texture2D)image.GetValue(menu);
+		game.Choose("Log");
+		game.Frames(20);
+		Key(Keys.Escape);
+		Assert.Same(menu, Globals.scene);
+		Assert.Same(map, image.GetValue(menu));
+		Assert.False(map.IsDisposed);
 		Key(Keys.Escape);
 	}
 }

@@ -687,13 +687,19 @@ namespace TallaLor
             device.SetRenderTarget(null);
         }
         /// <summary>
-        /// Back on top of the stack: the picture taken for the scene above is no longer needed.
+        /// The picture the scene drew behind itself before it went to the background.
+        /// </summary>
+        Texture2D behind;
+
+        /// <summary>
+        /// Back on top of the stack: the picture taken for the scene above is no longer needed,
+        /// and the scene's own background comes back.
         /// </summary>
         public void go_foreground()
         {
             if (image != null)
                 image.Dispose();
-            image = null;
+            image = behind;
         }
 
         /// <summary>
@@ -701,11 +707,10 @@ namespace TallaLor
         /// </summary>
         public void go_background()
         {
-            // The picture in use is drawn into the new one before it is let go.
-            Texture2D old = image;
+            // The picture in use is kept for the return; the new one, of this scene over it, is
+            // for the scene above.
+            behind = image;
             snapshot_for_background();
-            if (old != null)
-                old.Dispose();
         }
 
         /// <summary>
