@@ -1,6 +1,9 @@
 // Job 11 (main menu from the map): the menu key on the map opens Scene_MainMenu, whose tree of
 // pages Window_Smart lists; back closes it one level at a time.
+using System.IO;
 using System.Linq;
+using System.Reflection;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using TallaLor;
 using Xunit;
@@ -71,5 +74,34 @@ public class MenuTests
 		Assert.IsType<Scene_MainMenu>(Globals.scene);
 		Key(Keys.Escape);
 		Assert.IsType<Scene_Map>(Globals.scene);
+	}
+
+	[Fact]
+	public void Log_WithNoLogLines_ShowsAnEmptyPage()
+	{
+		game.OpenMenu();
+		File.Delete(global::FileManager.DocumentsPath + "log.txt");
+		game.Choose("Log");
+		game.Frames(2);
+		Assert.IsType<Scene_Log>(Globals.scene);
+		Assert.Equal(0, Globals.scene.all_windows.OfType<Window_Command>().Single().size());
+		Key(Keys.Escape);
+		Key(Keys.Escape);
+	}
+
+	[Fact]
+	public void Log_BackToTheMenu_TheMapStaysBehindIt()
+	{
+		game.OpenMenu();
+		Scene_Base menu = Globals.scene;
+		FieldInfo image = typeof(Scene_Base).GetField("image", BindingFlags.Instance | BindingFlags.NonPublic);
+		var map = (Texture2D)image.GetValue(menu);
+		game.Choose("Log");
+		game.Frames(20);
+		Key(Keys.Escape);
+		Assert.Same(menu, Globals.scene);
+		Assert.Same(map, image.GetValue(menu));
+		Assert.False(map.IsDisposed);
+		Key(Keys.Escape);
 	}
 }
