@@ -86,8 +86,7 @@ namespace TallaLor
 			{
 			case ReferencePoint.Up:
 			case ReferencePoint.MidUp:
-				// the text stands on the point, centred: the ladder's headers over its rows
-				return new Vector2(measure.X / 2, measure.Y);
+				return new Vector2(measure.X / 2, 0);
 			case ReferencePoint.MidLeft:
 				return new Vector2(0, measure.Y / 2);
 			case ReferencePoint.Right:

@@ -194,17 +194,18 @@ namespace TallaLor
 				y1 += 14;
 			}
 
-			// "Position" centred far enough in to be seen whole, left of the name header
-			GraphicsProvider.draw_xly_color("Position", new Vector2(pageWnd.Left + 66f, pageWnd.Top + y1 + 12f), ReferencePoint.Up, new Vector2(0f, 0f), Color.LightGoldenrodYellow);
+			// The headers stand on their points, over the rows; "Position" is centred far enough in
+			// to be seen whole, left of the name header.
+			GraphicsProvider.draw_xly_color("Position", new Vector2(pageWnd.Left + 66f, pageWnd.Top + y1 + 12f), ReferencePoint.Down, new Vector2(0f, 0f), Color.LightGoldenrodYellow);
 			if (GeneralUtilities.renderMenusToggle == 256)
 			{
-				GraphicsProvider.draw_xly_color("Adventurer Name", new Vector2(cX + 32f, pageWnd.Top + y1 + 28f), ReferencePoint.Up, new Vector2(0f, 0f), Color.LightGoldenrodYellow);
+				GraphicsProvider.draw_xly_color("Adventurer Name", new Vector2(cX + 32f, pageWnd.Top + y1 + 28f), ReferencePoint.Down, new Vector2(0f, 0f), Color.LightGoldenrodYellow);
 			}
 			else
 			{
-				GraphicsProvider.draw_xly_color("Adventurer Name", new Vector2(cX + 32f, pageWnd.Top + y1 + 12f), ReferencePoint.Up, new Vector2(0f, 0f), Color.LightGoldenrodYellow);
+				GraphicsProvider.draw_xly_color("Adventurer Name", new Vector2(cX + 32f, pageWnd.Top + y1 + 12f), ReferencePoint.Down, new Vector2(0f, 0f), Color.LightGoldenrodYellow);
 			}
-			GraphicsProvider.draw_xly_color("Rank Points", new Vector2(pageWnd.Right - 130f, pageWnd.Top + y2 + 28f), ReferencePoint.Up, new Vector2(0f, 0f), Color.LightGoldenrodYellow);
+			GraphicsProvider.draw_xly_color("Rank Points", new Vector2(pageWnd.Right - 130f, pageWnd.Top + y2 + 28f), ReferencePoint.Down, new Vector2(0f, 0f), Color.LightGoldenrodYellow);
 		}
 
 		public void draw_item(int index)
