@@ -77,27 +77,17 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Log_WithNoLogLines_ShowsAnEmptyPage()
-	{
-		game.OpenMenu();
-		File.Delete(global::FileManager.DocumentsPath + "log.txt");
-		game.Choose("Log");
-		game.Frames(2);
-		Assert.IsType<Scene_Log>(Globals.scene);
-		Assert.Equal(0, Globals.scene.all_windows.OfType<Window_Command>().Single().size());
-		Key(Keys.Escape);
-		Key(Keys.Escape);
-	}
-
-	[Fact]
-	public void Log_BackToTheMenu_TheMapStaysBehindIt()
+	public void Log_WithNoLogLines_ShowsAnEmptyPage_BackTheMapStaysBehindTheMenu()
 	{
 		game.OpenMenu();
 		Scene_Base menu = Globals.scene;
 		FieldInfo image = typeof(Scene_Base).GetField("image", BindingFlags.Instance | BindingFlags.NonPublic);
 		var map = (Texture2D)image.GetValue(menu);
+		File.Delete(global::FileManager.DocumentsPath + "log.txt");
 		game.Choose("Log");
 		game.Frames(20);
+		Assert.IsType<Scene_Log>(Globals.scene);
+		Assert.Equal(0, Globals.scene.all_windows.OfType<Window_Command>().Single().size());
 		Key(Keys.Escape);
 		Assert.Same(menu, Globals.scene);
 		Assert.Same(map, image.GetValue(menu));
