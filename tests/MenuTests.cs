@@ -3,6 +3,7 @@
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using TallaLor;
@@ -77,21 +78,44 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Log_WithNoLogLines_ShowsAnEmptyPage_BackTheMapStaysBehindTheMenu()
+	public void Log_WithNoLogLines_ShowsAnEmptyPage_OnAPictureOfTheMenu_BackTheMapStaysBehindTheMenu()
 	{
 		game.OpenMenu();
 		Scene_Base menu = Globals.scene;
 		FieldInfo image = typeof(Scene_Base).GetField("image", BindingFlags.Instance | BindingFlags.NonPublic);
 		var map = (Texture2D)image.GetValue(menu);
 		File.Delete(global::FileManager.DocumentsPath + "log.txt");
-		game.Choose("Log");
-		game.Frames(20);
-		Assert.IsType<Scene_Log>(Globals.scene);
-		Assert.Equal(0, Globals.scene.all_windows.OfType<Window_Command>().Single().size());
+		game.Choose("Status");
 		Key(Keys.Escape);
-		Assert.Same(menu, Globals.scene);
-		Assert.Same(map, image.GetValue(menu));
-		Assert.False(map.IsDisposed);
+		for (int i = 0; i < 3; i++)
+			Key(Keys.Down);
+		int w;
+		Color[] before = WindowDrawTests.Screen(out w);
+		for (int trip = 0; trip < 3; trip++)
+		{
+			game.Choose("Log");
+			game.Frames(20);
+			Assert.IsType<Scene_Log>(Globals.scene);
+			Assert.Equal(0, Globals.scene.all_windows.OfType<Window_Command>().Single().size());
+			// the page stands on the menu as it was drawn: its rows' names above the cursor
+			var picture = (Texture2D)image.GetValue(Globals.scene);
+			var shown = new Color[picture.Width * picture.Height];
+			picture.GetData(shown);
+			var rows = new Rectangle(20, 50, 300, 80);
+			Assert.Equal(Region(before, w, rows), Region(shown, w, rows));
+			Key(Keys.Escape);
+			Assert.Same(menu, Globals.scene);
+			Assert.Same(map, image.GetValue(menu));
+			Assert.False(map.IsDisposed);
+		}
+		// the map behind the menu is as bright as before the round trips
+		var body = new Rectangle(400, 200, 300, 200);
+		Assert.Equal(Region(before, w, body), Region(WindowDrawTests.Screen(out w), w, body));
 		Key(Keys.Escape);
+	}
+
+	static Color[] Region(Color[] px, int width, Rectangle r)
+	{
+		return Enumerable.Range(r.Top, r.Height).SelectMany(y => px.Skip(y * width + r.Left).Take(r.Width)).ToArray();
 	}
 }

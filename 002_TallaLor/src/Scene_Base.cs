@@ -682,8 +682,12 @@ namespace TallaLor
             GraphicsDevice device = target.GraphicsDevice;
             device.SetRenderTarget(target);
             device.Clear(backColor);
+            // The windows draw into the picture as they do on the screen.
+            bool drawing = Globals.Graphics.drawing;
+            Globals.Graphics.drawing = true;
             pre_draw();
             draw();
+            Globals.Graphics.drawing = drawing;
             device.SetRenderTarget(null);
         }
         /// <summary>
