@@ -363,6 +363,28 @@ public sealed class OnlineTests : IDisposable
 	}
 
 	[Fact]
+	public void Ladder_TheChosenRowsPanel_HalfCoversTheMenuWithItsGrey_ItsTextOnTop()
+	{
+		Account("panel");
+		Map();
+		Open("Ladder");
+		((Scene_Ladder)Globals.scene).on_classifica_received("1;;ann;;900;0");
+		game.Frames(1);
+		var panel = (Window_Base)Field(Globals.scene, "selected_info_window");
+		Assert.Equal("ann", ((Item_Classifica)Field(panel, "_item_classifica")).display_name);
+		int w;
+		panel.visible = false;
+		Color[] behind = WindowDrawTests.Screen(out w);
+		panel.visible = true;
+		Color[] px = WindowDrawTests.Screen(out w);
+		var top = Enumerable.Range(panel.y, 32).Select(y => y * w);
+		// the back colour (192, alpha 128) at the top of the window, where the name leaves a gap
+		Assert.All(top.Select(y => y + panel.x + 250), i => Assert.InRange(px[i].G, 96 + behind[i].G / 2 - 3, 96 + behind[i].G / 2 + 3));
+		// the white letters of the name and points, over it
+		Assert.Equal(255, top.SelectMany(y => Enumerable.Range(y + panel.x, panel.width)).Max(i => px[i].G));
+	}
+
+	[Fact]
 	public void Chat_LinesWithTheSendersRank_TypedLinePosted()
 	{
 		string other = Account("talker");

@@ -224,7 +224,8 @@ namespace TallaLor {
 			int TransitionOpening = (_openness / g) * g;
 			g = 128;
 			src = new Rectangle(0, 0, TransitionOpening, viewport.height);
-			Globals.Graphics.spriteBatch.Draw(gradient, pos, src, this._backColor, 0, Vector2.Zero, SpriteEffects.None, this.layer_gradient);
+			// The back colour's alpha is how much it covers; the sprite batch blends premultiplied.
+			Globals.Graphics.spriteBatch.Draw(gradient, pos, src, Color.FromNonPremultiplied(this._backColor.ToVector4()), 0, Vector2.Zero, SpriteEffects.None, this.layer_gradient);
 
 			// The windowskin source y is the rounded openness mod 128 and its height is the
 			// openness mod 128. For example openness 100 gives y 96 and height 100.

@@ -31,9 +31,10 @@ namespace TallaLor
 
 		public sealed override void Draw()
 		{
-			// The row's position, name and points, and under them the player's party level and
-			// wins to losses.
+			// Over the window, the row's position, name and points, and under them the player's
+			// party level and wins to losses.
 			this.contents.clear();
+			base.Draw();
 			if (_item_classifica != null)
 			{
 				this.contents.draw_text(0, 0, 48, WLH, _item_classifica.posizione.ToString(), RGSS_VAChar.Right);
@@ -42,7 +43,6 @@ namespace TallaLor
 			}
 			if (user_public_table != null)
 				this.contents.draw_text(0, WLH, this.contents.width, WLH, "Lv " + user_public_table.party_level + "   W/L " + user_public_table.win_loss_ratio.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
-			base.Draw();
 		}
 	}
 }
