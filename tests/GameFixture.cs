@@ -123,12 +123,13 @@ public sealed class GameFixture : IDisposable
 	}
 
 	/// <summary>
-	/// Types the text, and Enter unless not sent, into the game's window, as the keyboard does.
+	/// Types the text (\b a Backspace), and Enter unless not sent, into the game's window, as the
+	/// keyboard does.
 	/// </summary>
 	public void Type(string text, bool send = true)
 	{
 		MethodInfo raise = typeof(GameWindow).GetMethod("OnTextInput", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-		foreach (TextInputEventArgs e in text.Select(c => new TextInputEventArgs(c, Keys.None)).Concat(send ? new[] { new TextInputEventArgs('\r', Keys.Enter) } : new TextInputEventArgs[0]))
+		foreach (TextInputEventArgs e in text.Select(c => new TextInputEventArgs(c, c == '\b' ? Keys.Back : Keys.None)).Concat(send ? new[] { new TextInputEventArgs('\r', Keys.Enter) } : new TextInputEventArgs[0]))
 			raise.Invoke(Game.Window, raise.GetParameters().Length == 1 ? new object[] { e } : new object[] { Game.Window, e });
 	}
 

@@ -37,7 +37,7 @@ namespace TallaLor
 		/// The keyboard keys of each RGSS button.
 		/// </summary>
 		static readonly Keys[][] rgss_keys = new Keys[][] {
-			new[] { Keys.Escape, Keys.X, Keys.Back },	// B
+			new[] { Keys.Escape, Keys.X },	// B
 			new[] { Keys.Enter, Keys.Space, Keys.Z },	// C
 			new[] { Keys.Down },
 			new[] { Keys.Up },

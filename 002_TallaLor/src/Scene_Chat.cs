@@ -152,6 +152,12 @@ namespace TallaLor
 			var wY = (int)PorportionValues.get_BattleMessages_hY (enemy_global_height);
 			var wW = (int)PorportionValues.get_BattleMessages_wW ();
 			var wH = (int)PorportionValues.get_BattleMessages_hH (enemy_global_height);
+			// The input of the line sent before gives way to the new one.
+			if (input_window != null)
+			{
+				all_windows.Remove(input_window);
+				input_window.Dispose();
+			}
 
 			// If back was just pressed, a 1x1 dummy window is passed in place of the computed
 			// indexes.
@@ -286,6 +292,8 @@ namespace TallaLor
 				return;
 			}
 			// The window is built again on every draw from the current MessageList.
+			// The new list takes the old one's place, under the input that shares its rectangle.
+			int place = all_windows.IndexOf(chat_window);
 			all_windows.Remove(chat_window);
 			chat_window.Dispose();
 			chat_window = new Window_Command((int)PorportionValues.get_BattleMessages_wX(), (int)PorportionValues.get_BattleMessages_hY(enemy_global_height), (int)PorportionValues.get_BattleMessages_wW(), (int)PorportionValues.get_BattleMessages_hH(enemy_global_height), Color.Black);
@@ -310,7 +318,7 @@ namespace TallaLor
 				chat_window.changeIndexesFor(true, msg.color, index);
 			}
 			chat_window.Show();
-			all_windows.Add(chat_window);
+			all_windows.Insert(Math.Max(0, place), chat_window);
 
 			base.post_draw();
 		}
