@@ -141,7 +141,6 @@ public sealed class GameFixture : IDisposable
 	public string Answer(Keys key)
 	{
 		Window_Message window = Globals.scene.all_windows.OfType<Window_Message>().Single();
-		FieldInfo pieces = typeof(Window_Message).GetField("pieces", BindingFlags.NonPublic | BindingFlags.Instance);
 		FieldInfo choosing = typeof(Window_Message).GetField("choosing", BindingFlags.NonPublic | BindingFlags.Instance);
 		var lines = new System.Collections.Generic.List<string>();
 		for (int i = 0; i < 600 && (lines.Count == 0 || Globals.game_message.busy); i++)
@@ -151,12 +150,22 @@ public sealed class GameFixture : IDisposable
 				continue;
 			// the choices, once offered, are no line of the text
 			if (!(bool)choosing.GetValue(window))
-				lines.AddRange(((System.Collections.IEnumerable)pieces.GetValue(window)).Cast<object>().GroupBy(p => p.GetType().GetField("y").GetValue(p))
-					.Select(line => string.Concat(line.Select(p => p.GetType().GetField("text").GetValue(p)))).Where(line => !lines.Contains(line)).ToList());
+				lines.AddRange(MessageLines().Where(line => !lines.Contains(line)).ToList());
 			Key(key);
 		}
 		Assert.False(Globals.game_message.busy);
 		return string.Join("\n", lines);
+	}
+
+	/// <summary>
+	/// The lines of text that the scene's message window shows now.
+	/// </summary>
+	public static System.Collections.Generic.List<string> MessageLines()
+	{
+		Window_Message window = Globals.scene.all_windows.OfType<Window_Message>().Single();
+		object pieces = typeof(Window_Message).GetField("pieces", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
+		return ((System.Collections.IEnumerable)pieces).Cast<object>().GroupBy(p => p.GetType().GetField("y").GetValue(p))
+			.Select(line => string.Concat(line.Select(p => p.GetType().GetField("text").GetValue(p)))).ToList();
 	}
 
 	public void Dispose()

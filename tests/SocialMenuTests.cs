@@ -154,6 +154,10 @@ public sealed class SocialMenuTests : IDisposable
 		OpenSocial();
 		game.Choose("Friends");
 		game.Choose("Send a friend request");
+		// the prompt shows both its lines while the name is typed
+		for (int i = 0; i < 300 && MessageLines().LastOrDefault() != "to your friend list:"; i++)
+			game.Frames(1);
+		Assert.Equal(new[] { "Insert the name of the friend you want to add", "to your friend list:" }, MessageLines());
 		Type(other);
 		Assert.Equal("Your request to " + other + " has been sent!", Told());
 		Assert.Equal(new[] { "Your requests", other + " (rank 2)" }, Names.Skip(2));

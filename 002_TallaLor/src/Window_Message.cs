@@ -476,14 +476,15 @@ namespace TallaLor
         public void new_line()
         {
             // Reaching the line limit pauses; the last allowed line also pauses right after it is
-            // counted.
-            if (line_count >= MAX_LINE)
+            // counted. A message closed by code (the prompt of a text input) shows all its lines.
+            bool waits = Globals.game_message.close_mode != Messages_Manager.CloseMode.CodeClose;
+            if (line_count >= MAX_LINE && waits)
             {
                 this.pause = true;
             }
             if (line_count < MAX_LINE)
             {
-                if (line_count == MAX_LINE - 1)
+                if (line_count == MAX_LINE - 1 && waits)
                 {
                     this.pause = true;
                 }
