@@ -294,7 +294,6 @@ namespace TallaLor
 			// The window is built again on every draw from the current MessageList.
 			// The new list takes the old one's place, under the input that shares its rectangle.
 			int place = all_windows.IndexOf(chat_window);
-			all_windows.Remove(chat_window);
 			chat_window.Dispose();
 			chat_window = new Window_Command((int)PorportionValues.get_BattleMessages_wX(), (int)PorportionValues.get_BattleMessages_hY(enemy_global_height), (int)PorportionValues.get_BattleMessages_wW(), (int)PorportionValues.get_BattleMessages_hH(enemy_global_height), Color.Black);
 			chat_window.oli = false;
@@ -318,7 +317,7 @@ namespace TallaLor
 				chat_window.changeIndexesFor(true, msg.color, index);
 			}
 			chat_window.Show();
-			all_windows.Insert(Math.Max(0, place), chat_window);
+			all_windows[place] = chat_window;
 
 			base.post_draw();
 		}
