@@ -124,7 +124,7 @@ public sealed class GameFixture : IDisposable
 
 	/// <summary>
 	/// Types the text (\b a Backspace), and Enter unless not sent, into the game's window, as the
-	/// keyboard does.
+	/// keyboard's text only: a key it holds meanwhile is pressed apart.
 	/// </summary>
 	public void Type(string text, bool send = true)
 	{

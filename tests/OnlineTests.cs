@@ -405,12 +405,15 @@ public sealed class OnlineTests : IDisposable
 		Assert.NotNull(Field(chat, "input_window"));
 		game.Type("hello there");
 		Assert.True(SpinWait.SpinUntil(() => shown().Contains("[2] " + me + ": hello there"), 5000));
-		// the next line's input, drawn over the list: Backspace takes back a letter, it stays open
-		game.Type("abcd\b", false);
+		// the next line's input, drawn over the list: an x typed with its key held (the back key)
+		// is a letter, Backspace takes back a letter, and it stays open
+		game.Type("fox", false);
+		Key(Keys.X);
+		game.Type("y\b", false);
 		Key(Keys.Back);
 		shown();
 		var input = chat.all_windows.OfType<Window_ChatInput>().Single();
-		Assert.Equal("abc_", input.textToDraw.OfType<TextToDraw>().Single().text);
+		Assert.Equal("fox_", input.textToDraw.OfType<TextToDraw>().Single().text);
 		Assert.True(chat.all_windows.IndexOf(input) > chat.all_windows.IndexOf((Window)Field(chat, "chat_window")));
 		// back closes the input, then the chat
 		Key(Keys.Escape);

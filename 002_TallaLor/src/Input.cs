@@ -82,7 +82,7 @@ namespace TallaLor
 
 				public bool held
 				{
-					get { return now_keys.IsKeyDown(key); }
+					get { return down(key); }
 				}
 
 				/// <summary>
@@ -90,7 +90,7 @@ namespace TallaLor
 				/// </summary>
 				public bool trigger
 				{
-					get { return now_keys.IsKeyDown(key) && !old_keys.IsKeyDown(key); }
+					get { return down(key) && !old_keys.IsKeyDown(key); }
 				}
 			}
 		}
@@ -116,10 +116,20 @@ namespace TallaLor
 			return false;
 		}
 
+		/// <summary>
+		/// True while the key is held as a game button: the keys that type letters and the space
+		/// only type while the scene on top has a text input open.
+		/// </summary>
+		static bool down(Keys k)
+		{
+			return now_keys.IsKeyDown(k) && !((k == Keys.Space || k >= Keys.A && k <= Keys.Z) && Globals.scene != null
+				&& Globals.scene.all_windows.Exists(w => w.active && w is Window_ChatInput && ((Window_ChatInput)w).listening));
+		}
+
 		internal static bool press(RGSS_Keys button)
 		{
 			foreach (Keys k in rgss_keys[(int)button])
-				if (now_keys.IsKeyDown(k)) return true;
+				if (down(k)) return true;
 			return false;
 		}
 
@@ -129,7 +139,7 @@ namespace TallaLor
 		internal static bool trigger(RGSS_Keys button)
 		{
 			foreach (Keys k in rgss_keys[(int)button])
-				if (now_keys.IsKeyDown(k) && !old_keys.IsKeyDown(k)) return true;
+				if (down(k) && !old_keys.IsKeyDown(k)) return true;
 			return false;
 		}
 

@@ -16,7 +16,7 @@ namespace TallaLor
 		readonly Window_Base parent_window;
 		readonly int max_length;
 		string text = "";
-		bool listening;
+		internal bool listening;
 		bool dirty = true;
 
 		/// <summary>
