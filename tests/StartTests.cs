@@ -170,6 +170,24 @@ public class StartTests
 	}
 
 	[Fact]
+	public void FullscreenHidesTheStatusBarAgainAndWindowedStaysWindowed()
+	{
+		UIKit.UIApplication app = UIKit.UIApplication.SharedApplication;
+		try {
+			Globals.game_options.Fullscreen = true;
+			app.StatusBarHidden = false;
+			game.Frames(1);
+			Assert.True(app.StatusBarHidden);
+			Globals.game_options.Fullscreen = false;
+			game.Frames(1);
+			Assert.False(Globals.Fullscreen_Resolution_locked);
+		} finally {
+			Globals.game_options = new Game_Options();
+			Globals.goWindowed();
+		}
+	}
+
+	[Fact]
 	public void AnEscapingExceptionIsWrittenToTheCrashLog()
 	{
 		// The program started with a home whose options file is cut short: its start fails.

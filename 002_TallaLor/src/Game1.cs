@@ -242,9 +242,8 @@ namespace TallaLor {
 				}
 			}
 
-			// Reapplies the locked fullscreen state when the status bar has reappeared. When
-			// unlocked, equality with false also calls goFullScreen.
-			if (UIApplication.SharedApplication.StatusBarHidden == Globals.Fullscreen_Resolution_locked)
+			// Reapplies the locked fullscreen state when the status bar has reappeared.
+			if (Globals.Fullscreen_Resolution_locked && !UIApplication.SharedApplication.StatusBarHidden)
 				Globals.goFullScreen();
 
 			if (doUpdate) {
