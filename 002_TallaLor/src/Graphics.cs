@@ -28,8 +28,8 @@ namespace TallaLor
 			get
 			{
 				// Rises from 0 to 255 as the fade-out timer advances. When not fading out the
-				// value is 255. A zero fade length would divide by zero.
-				if (fadingOut) return (byte)(255 * fadeTimer / fadeLenght);
+				// value is 255, as it is for a zero fade length, which has no frames to run.
+				if (fadingOut && fadeLenght > 0) return (byte)(255 * fadeTimer / fadeLenght);
 				
 				return 0xFF;
 			}
@@ -109,7 +109,7 @@ namespace TallaLor
 		
 		internal void wait(int duration)
 		{
-			waiting			= true;
+			waiting			= duration > 0;
 			waitTimer		= duration;
 		}
 		
@@ -335,13 +335,14 @@ namespace TallaLor
 		{
 			// Draws the texture straight to the back buffer, then restores whichever target was
 			// active before.
+			RenderTarget2D	previousTarget	= currentTarget;
 			SetRenderTarget(null);
 			
 			spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend, SamplerState.AnisotropicClamp, DepthStencilState.Default, RasterizerState.CullCounterClockwise);
 			spriteBatch.Draw((Texture2D)texture, Microsoft.Xna.Framework.Vector2.Zero, Microsoft.Xna.Framework.Color.White);
 			spriteBatch.End();
 			
-			SetRenderTarget(currentTarget);
+			SetRenderTarget(previousTarget);
 		}
 		
 		
