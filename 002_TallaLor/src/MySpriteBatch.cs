@@ -13,7 +13,7 @@ namespace TallaLor
 	public sealed partial class MySpriteBatch : SpriteBatch
 	{
 		/// <summary>
-		/// Off, Begin, End and the shader draws make no batch: nothing reaches the device.
+		/// Off, Begin, End and the draws make no batch: nothing reaches the device.
 		/// </summary>
 		public static bool RENDERER_ACTIVE = true;
 
@@ -107,7 +107,7 @@ namespace TallaLor
         {
             try
             {
-                base.Draw(texture, destinationRectangle, color);
+                if (RENDERER_ACTIVE == true) base.Draw(texture, destinationRectangle, color);
             }
             catch (Exception exc)
             {
@@ -126,7 +126,7 @@ namespace TallaLor
         {
             try
             {
-                base.Draw(texture, position, color);
+                if (RENDERER_ACTIVE == true) base.Draw(texture, position, color);
             }
             catch (Exception exc)
             {
@@ -141,7 +141,7 @@ namespace TallaLor
         {
             try
             {
-                base.Draw(texture, destinationRectangle, sourceRectangle, color);
+                if (RENDERER_ACTIVE == true) base.Draw(texture, destinationRectangle, sourceRectangle, color);
             }
             catch (Exception exc)
             {
@@ -157,7 +157,7 @@ namespace TallaLor
         {
             try
             {
-                base.Draw(texture, position, sourceRectangle, color);
+                if (RENDERER_ACTIVE == true) base.Draw(texture, position, sourceRectangle, color);
             }
             catch (Exception exc)
             {
@@ -173,7 +173,7 @@ namespace TallaLor
         {
             try
             {
-                base.Draw(texture, destinationRectangle, sourceRectangle, color, rotation, origin, effects, layerDepth);
+                if (RENDERER_ACTIVE == true) base.Draw(texture, destinationRectangle, sourceRectangle, color, rotation, origin, effects, layerDepth);
             }
             catch (Exception exc)
             {
@@ -189,7 +189,7 @@ namespace TallaLor
         {
             try
             {
-                base.Draw(texture, position, sourceRectangle, color, rotation, origin, scale, effects, layerDepth);
+                if (RENDERER_ACTIVE == true) base.Draw(texture, position, sourceRectangle, color, rotation, origin, scale, effects, layerDepth);
             }
             catch (Exception exc)
             {
@@ -205,7 +205,7 @@ namespace TallaLor
         {
             try
             {
-                base.Draw(texture, position, sourceRectangle, color, rotation, origin, scale, effects, layerDepth);
+                if (RENDERER_ACTIVE == true) base.Draw(texture, position, sourceRectangle, color, rotation, origin, scale, effects, layerDepth);
             }
             catch (Exception exc)
             {
@@ -224,7 +224,7 @@ namespace TallaLor
         {
             try
             {
-                base.DrawString(spriteFont, text, position, color);
+                if (RENDERER_ACTIVE == true) base.DrawString(spriteFont, text, position, color);
             }
             catch (Exception exc)
             {
@@ -239,7 +239,7 @@ namespace TallaLor
         {
             try
             {
-                base.DrawString(spriteFont, text, position, color, rotation, origin, scale, effects, layerDepth);
+                if (RENDERER_ACTIVE == true) base.DrawString(spriteFont, text, position, color, rotation, origin, scale, effects, layerDepth);
             }
             catch (Exception exc)
             {
