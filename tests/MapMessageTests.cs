@@ -115,6 +115,20 @@ public class MapMessageTests
 		return sprites.ConvertAll(s => s.character);
 	}
 
+	[Fact]
+	public void APictureShownOnTheMapAfterItsFirstFramesHasItsSprite()
+	{
+		Scene_Map scene = NewGameOnMap();
+		game.Frames(2);
+		Globals.game_set.screen.pictures[0].show("Sunset", 0, 10, 20, 100, 100, 255, 0);
+		game.Frames(1);
+		var f = BindingFlags.NonPublic | BindingFlags.Instance;
+		object spriteset = typeof(Scene_Map).GetField("spriteset", f).GetValue(scene);
+		var pictures = (List<Sprite_Picture>)typeof(Spriteset_Map).GetField("picture_sprites", f).GetValue(spriteset);
+		Globals.game_set.screen.pictures[0].erase();
+		Assert.True(pictures.Count == 50 && pictures[0].visible);
+	}
+
 	static List<Game_Character> OnMap()
 	{
 		var all = new List<Game_Character> { Globals.game_player };

@@ -233,20 +233,11 @@ namespace TallaLor
         }
         public void update_pictures()
         {
-            // This iterates over a copy because the list is modified during the loop. A picture
-            // with no running animation is disposed and removed for good, so pictures created
-            // without an animation vanish on the first update.
+            // Each of the 50 pictures follows its Game_Picture, shown or not, until the map's
+            // sprites are disposed.
             foreach (Sprite_Picture picture_sprite in picture_sprites.ToArray())
             {
-                if (picture_sprite.isAnimation == false)
-                {
-                    picture_sprite.dispose();
-                    picture_sprites.Remove(picture_sprite);
-                }
-                else
-                {
-                    picture_sprite.update();
-                }
+                picture_sprite.update();
             }
         }
 
