@@ -262,4 +262,16 @@ public class BattleSceneTests
 		Globals.game_temp.in_battle = false;
 		Globals.scene_stack_pop();
 	}
+
+	[Fact]
+	public void Battle_ACriticalHitsTextStaysWhileTheBattleWaits()
+	{
+		Game_Battler first = Globals.game_troop.members[0];
+		first.CRITICAL_HIT = true;
+		UI_Helper.battle_spriteset.display_critical(first, null);
+		game.Frames(30);
+		Assert.True(UI_Helper.battle_spriteset.hasMessages);
+		Globals.game_temp.in_battle = false;
+		Globals.scene_stack_pop();
+	}
 }

@@ -68,7 +68,7 @@ namespace TallaLor
 		/// </summary>
 		int actor_index;
 		System.Collections.Generic.List<Game_Battler> action_battlers = new System.Collections.Generic.List<Game_Battler>();
-		int wait_count;
+		internal int wait_count;
 
 		Game_Battler active_actor
 		{

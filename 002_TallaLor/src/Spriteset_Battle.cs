@@ -500,9 +500,9 @@ namespace TallaLor
         {
             foreach (Sprite i in collapsing_sprites)
             {
-                // Alpha rises from 0 to 255 as the timer falls. For example, 0.25 seconds left out
-                // of 0.5 gives 255 - 127 = 128.
-                int opac = 255 - ((int)(255 * (collapsing_timers[collapsing_sprites.IndexOf(i)] / collapseDuration)));
+                // Alpha falls from 255 to 0 with the timer. For example, 0.25 seconds left out
+                // of 0.5 gives 127.
+                int opac = (int)(255 * (collapsing_timers[collapsing_sprites.IndexOf(i)] / collapseDuration));
                 i.DrawClone(new Vector2(i.x, i.y), i.z, (byte)opac);
             }
         }
@@ -695,13 +695,9 @@ namespace TallaLor
         //It should only be used for small pauses (inbetween battle events for animations)
         public void wait(int duration)
         {
-            for (int i = 0; i < duration; i++)
-            {
-                draw_actors();
-				// The battle scene's spriteset is this one.
-				if(Globals.scene != null)
-                	Draw();
-            }
+            // The battle's next step waits that many frames, while the sprites and messages go on.
+            if (Globals.scene is Scene_Battle)
+                ((Scene_Battle)Globals.scene).wait_count = duration;
         }
 
         public void display_action_effects(Game_Battler target)
