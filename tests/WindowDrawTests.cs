@@ -491,4 +491,51 @@ public class WindowDrawTests
 		Frames(4);
 		Assert.True(g.can_pause);
 	}
+
+	[Fact]
+	public void Fades_AZeroWaitOrFadeOutEndsAtOnce()
+	{
+		GraphicsManagement g = Globals.Graphics;
+		g.fadeout(0);
+		Assert.Equal(255, g.fadeAmount);
+		g.Update();
+		g.wait(0);
+		Assert.True(g.can_pause);
+	}
+
+	[Fact]
+	public void SetTexture_KeepsTheTargetThatWasBeingDrawnTo()
+	{
+		GraphicsDevice d = Globals.Graphics.spriteBatch.GraphicsDevice;
+		using (var t = new RenderTarget2D(d, 4, 4))
+		{
+			Globals.Graphics.SetRenderTarget(t);
+			Globals.Graphics.SetTexture(Globals.Graphics.pixel);
+			RenderTargetBinding[] bound = d.GetRenderTargets();
+			Globals.Graphics.SetRenderTarget(null);
+			Assert.Same(t, Assert.Single(bound).RenderTarget);
+		}
+	}
+
+	[Fact]
+	public void SpriteBatch_WithTheRendererOffDrawsNothingAndShowsNoError()
+	{
+		MySpriteBatch batch = Globals.Graphics.spriteBatch;
+		var errors = new System.IO.StringWriter();
+		System.IO.TextWriter before = System.Console.Error;
+		System.Console.SetError(errors);
+		MySpriteBatch.RENDERER_ACTIVE = false;
+		try
+		{
+			batch.Begin();
+			batch.Draw(Globals.Graphics.pixel, Vector2.Zero, Color.White);
+			batch.End();
+		}
+		finally
+		{
+			MySpriteBatch.RENDERER_ACTIVE = true;
+			System.Console.SetError(before);
+		}
+		Assert.Equal("", errors.ToString());
+	}
 }
