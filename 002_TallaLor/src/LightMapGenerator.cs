@@ -223,10 +223,9 @@ namespace TallaLor
             MyVertexPositionColor vp;
             for (short i = 0; i < all_short_indexes.Count; i++)
             {
-                // Stops the whole copy, not just this vertex, once index × 6 + 1 reaches the
-                // vertex count. For 13 vertices, index 2 is the last accepted, because 2 × 6 + 1 =
-                // 13 already stops.
-                if(all_short_indexes[i]*6 +1 >= vertices.Count)
+                // Stops the whole copy, not just this vertex, at the first index past the vertex
+                // list.
+                if(all_short_indexes[i] >= vertices.Count)
                 {
                     return;
                 }
@@ -299,11 +298,10 @@ namespace TallaLor
                 {
                     vvp iutp = vertices[j];
                     MyVertexPositionColor utp = iutp.vp;
-                    float ye = (int)utp.pos.Z;
+                    float ye = (int)(utp.pos.Y + cameraOrigin.Y);
                     if (Math.Abs(light.sprite.position.Y - ye) > light.height) continue;
                     int PointZ = Drawing_PosZ;
-                    utp.pos += new Microsoft.Xna.Framework.Vector3(cameraOrigin.X, cameraOrigin.Y, -PointZ);
-                    Vector3 Zone_Position = utp.pos;
+                    Vector3 Zone_Position = utp.pos + new Microsoft.Xna.Framework.Vector3(cameraOrigin.X, cameraOrigin.Y, -PointZ);
                     // The distance is scaled by 4 and then squared. A point 2 units from the light
                     // gives (4 × 2)² = 64.
                     distance_from_light = 4 * (float)Math.Sqrt((Zone_Position.Y - light.sprite.position.Y) * (Zone_Position.Y - light.sprite.position.Y) + (Zone_Position.X - light.sprite.position.X) * (Zone_Position.X - light.sprite.position.X)); distance_from_light *= distance_from_light;
@@ -318,10 +316,10 @@ namespace TallaLor
                     }
                     else
                         colore = new Color(1f, 1f, 1f, 1f);
-                    // Beyond the far limit the vertex keeps lightColor instead of being darkened.
+                    // Beyond the far limit the vertex is fully dark.
                     if (distance_from_light > distance_from_light_max_target)
                     {
-                        continue;
+                        colore = Color.Black;
                     }
                     utp.col = colore;
                     vertex_buffer[iutp.id] = utp;
