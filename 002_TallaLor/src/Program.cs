@@ -191,7 +191,7 @@ namespace TallaLor
 				token = token.Replace(" ", string.Empty);
 				
 				//Register the push notifications on the backend
-				hub.RegisterNativeAsync(deviceToken, new NSSet(channelName), (error) => {
+				hub?.RegisterNativeAsync(deviceToken, new NSSet(channelName), (error) => {
 					if (error != null)
 					{
 						using (UIAlertView alert = new UIAlertView("Error registering Push Notifications", error.ToString(), null, "OK", null))
@@ -212,6 +212,7 @@ namespace TallaLor
 			if (IntPtr.Size != 8 && deviceToken != null)
 			{
 				UIApplication.SharedApplication.UnregisterForRemoteNotifications();
+				UIApplication.SharedApplication.RegisterForRemoteNotifications();
 				
 				//Sanitize the DeviceToken by removing the <> and whitespaces
 				string token = deviceToken.Description;
@@ -222,7 +223,7 @@ namespace TallaLor
 				token = token.Replace(" ", string.Empty);
 				
 				//Register the push notifications on the backend
-				hub.RegisterNativeAsync(deviceToken, new NSSet(channelName), (error) => {
+				hub?.RegisterNativeAsync(deviceToken, new NSSet(channelName), (error) => {
 					if (error != null)
 					{
 						using (UIAlertView alert = new UIAlertView("Error registering Push Notifications", error.ToString(), null, "OK", null))
@@ -241,10 +242,11 @@ namespace TallaLor
 			application	= UIApplication.SharedApplication;
 			
 			// Newer systems need notification settings registered before remote registration.
-			// Older ones fall back to the type-mask call.
+			// Older ones fall back to the type-mask call. The system's answer to the registration
+			// comes back here with its settings, which are then not registered again.
 			if (application.RespondsToSelector(new ObjCRuntime.Selector("registerUserNotificationSettings:")))
 			{
-				application.RegisterUserNotificationSettings(UIUserNotificationSettings.GetSettingsForTypes(UIUserNotificationType.Alert | UIUserNotificationType.Badge | UIUserNotificationType.Sound, new NSSet()));
+				if (d == null) application.RegisterUserNotificationSettings(UIUserNotificationSettings.GetSettingsForTypes(UIUserNotificationType.Alert | UIUserNotificationType.Badge | UIUserNotificationType.Sound, new NSSet()));
 				application.RegisterForRemoteNotifications();
 			}
 			else
@@ -310,7 +312,7 @@ namespace TallaLor
 				}
 				
 				bool					loggedFully	= false;
-				StreamWriter			writer;
+				StreamWriter			writer		= null;
 				
 				try
 				{
@@ -437,6 +439,7 @@ namespace TallaLor
 				}
 				catch (Exception e)
 				{
+					writer?.Close();
 				}
 				
 				// The second pass writes each field cut to its first 80 characters in a single
@@ -449,11 +452,11 @@ namespace TallaLor
 					{
 						if (exception.InnerException.Message != string.Empty)
 						{
-							writer.WriteLine(exception.InnerException.Message.Substring(0, 80));
+							writer.WriteLine(exception.InnerException.Message.Substring(0, Math.Min(80, exception.InnerException.Message.Length)));
 						}
 						if (exception.InnerException.StackTrace != null && exception.InnerException.StackTrace != string.Empty)
 						{
-							writer.WriteLine(exception.InnerException.StackTrace.Substring(0, 80));
+							writer.WriteLine(exception.InnerException.StackTrace.Substring(0, Math.Min(80, exception.InnerException.StackTrace.Length)));
 						}
 						if (exception.InnerException.Data != null && exception.InnerException.Data.Count > 0)
 						{
@@ -462,11 +465,11 @@ namespace TallaLor
 					}
 					if (exception.Message != null && exception.Message != string.Empty)
 					{
-						writer.WriteLine(exception.Message.Substring(0, 80));
+						writer.WriteLine(exception.Message.Substring(0, Math.Min(80, exception.Message.Length)));
 					}
 					if (exception.StackTrace != null && exception.StackTrace != string.Empty)
 					{
-						writer.WriteLine(exception.StackTrace.Substring(0, 80));
+						writer.WriteLine(exception.StackTrace.Substring(0, Math.Min(80, exception.StackTrace.Length)));
 					}
 					if (exception.Data != null && exception.Data.Count > 0)
 					{
