@@ -151,6 +151,14 @@ public class PartyBattleTests
 	}
 
 	[Fact]
+	public void Actor_StatesOfItsRestEntry_AreReadBetweenTwoThresholds()
+	{
+		Game_Actor aldo = Party.actor(0);
+		aldo.gain_exp(1, false);
+		Assert.Equal(aldo.game_class.plus_state_set.Count + 1, aldo.plus_state_set.Count);
+	}
+
+	[Fact]
 	public void LevelUpPoints_ALevelChangeAfterPointsWereGiven_ReplaysTheLevelsAndEnds()
 	{
 		Game_Actor lia = Party.actor(1);

@@ -272,9 +272,9 @@ namespace TallaLor
                     {
                         if (leader_bonuses_skills == null)
                             leader_bonuses_skills = new List<int[]>();
-                        // Each entry pairs the leader id with the level from the matching bonus
+                        // Each entry pairs the skill id with the level from the matching bonus
                         // effect, or -1 if none matches.
-                        leader_bonuses_skills.Add(new int[] { leader,
+                        leader_bonuses_skills.Add(new int[] { skill.id,
                             skill.effects.get(RPG.Skill.Effect.Type.Leader).detect(
                             -1, eff => eff.code == RPG.Skill.Effect.Type.LeaderBonusSkill &&
                                 eff.get(0) == actor_id).get(1)});
@@ -378,9 +378,10 @@ namespace TallaLor
             {
                 List<int> states = this.game_class.plus_state_set;
                 RPG.Rest rst = this[Actor.PARAMETER_REST] as RPG.Rest;
-                // The rest entry is looked up at the position of the current EXP in exp_list.
+                // The rest entry is looked up at the position of the current EXP in exp_list (the
+                // last threshold it reaches).
                 if (rst != null)
-                    states.Add((int)rst.param_plus[Array.BinarySearch(exp_list, exp)]);
+                    states.Add((int)rst.param_plus[Array.FindLastIndex(exp_list, e => e <= exp)]);
                 return states;
             }
         }
@@ -1006,13 +1007,13 @@ namespace TallaLor
         {
             if (count != 0)
             {
-                // With no prior choices, the choice array is rebuilt: count slots get 0 (init) or
-                // -1, the rest -1.
+                // With no prior choices, the choice array is rebuilt: count slots (eight at most)
+                // get 0 (init) or -1, the rest -1.
                 if (levelup_choice == null || init || levelup_choice[0] == -1)
                 {
                     levelup_choice = new int[8];
                     int i = 0;
-                    while (count-- != 0)
+                    while (i < 8 && count-- != 0)
                         levelup_choice[i++] = init ? 0 : -1;
                     for (; i < 8; i++)
                         levelup_choice[i] = -1;
