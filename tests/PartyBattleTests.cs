@@ -75,7 +75,8 @@ public class PartyBattleTests
 		aldo.game_class.change_cLevel(2, true);
 		Assert.Equal(2, aldo.game_class.Level);
 		Assert.Equal(aldo.game_class.c_Exp_list[2], aldo.game_class.cExp);
-		Assert.Equal(5, aldo.level);
+		// One class level gained, one level-up.
+		Assert.Equal(4, aldo.level);
 		Assert.Equal(aldo.maxhp / 2, aldo.hp);
 	}
 
@@ -179,6 +180,21 @@ public class PartyBattleTests
 		{
 			rest.param_plus = plus;
 		}
+	}
+
+	[Fact]
+	public void PowerSlots_EmptiedByType_GiveTheSkillBack_AndAutoEquipFillsALockedSlotsKind()
+	{
+		Game_Actor lia = Party.actor(1);
+		Game_Class gc = lia.game_class;
+		// Aldo's skill, which Lia does not learn herself.
+		gc.equip_skill(2, 1, Game_Class.Slot.Type.Active);
+		gc.equip_skill(2, 0, Game_Class.Slot.Type.Active);
+		Assert.Equal(new[] { 1 }, gc._skillsInventory);
+		Assert.DoesNotContain(1, lia.skills);
+		gc.autoequip_skills();
+		Assert.Empty(gc._skillsInventory);
+		Assert.Contains(1, lia.skills);
 	}
 
 	[Fact]

@@ -169,10 +169,10 @@ namespace TallaLor
         }
 
         /// <summary>
-        /// Only 0 or a costume that exists for this class is accepted, and the stored value is
+        /// Only 0 or a costume that exists for this class is accepted, and the stored variant is
         /// capped at max_cLevel.
         /// </summary>
-        public int costume_id { set { if (value == 0 || actor.Graphics().costumes.items.ContainsKey(class_id * 100 + value)) _costume_id = Math.Min(value, max_cLevel); } }
+        public int costume_id { set { if (value == 0 || actor.Graphics().costumes.items.ContainsKey(class_id * 100 + value)) _costume_id = class_id * 100 + Math.Min(value, max_cLevel); } }
 
         internal List<RPG.Armor> armors
         {
@@ -223,9 +223,8 @@ namespace TallaLor
                 {
                     if (!u.unlocked && skills.Count > 0)
                         equip_skill(actor.actor_id, skills[0], u.type);
-                    // One candidate is removed for every slot visited, even if it was not equipped
-                    // there.
-                    if (skills.Count > 0) skills.Remove(skills[0]);
+                    // A candidate is removed once it was offered to a locked slot.
+                    if (!u.unlocked && skills.Count > 0) skills.Remove(skills[0]);
                 }
             }
         }
@@ -233,6 +232,7 @@ namespace TallaLor
         {
             int last_max_hp = actor.maxhp;
             int last_max_mp = actor.maxmp;
+            int last_cLevel = cLevel;
             cLevel = i;
             unlock_slots();
             OtherLog.special = "level";
@@ -252,7 +252,7 @@ namespace TallaLor
                     }
                     else
                     {
-                        for (int j = 0; j < i && j < max_cLevel; j++)
+                        for (int j = last_cLevel; j < i && j < max_cLevel; j++)
                         {
                             actor.level_up();
                             actor.learn_skills();
@@ -269,9 +269,9 @@ namespace TallaLor
                     OtherLog.special = "";
                     // On level down HP and MP keep their old percentage of the maximum, truncated
                     // to a whole percent.
-                    if ((int)((float)actor.hp * (float)100 / (float)last_max_hp) > (int)((float)actor.maxhp * (float)100 / 100.0f))
+                    if ((int)((float)actor.hp * (float)100 / (float)last_max_hp) != (int)((float)actor.hp * (float)100 / (float)actor.maxhp))
                         actor._hp = (int)((float)actor.maxhp * (float)(int)((float)actor.hp * (float)100 / (float)last_max_hp) / 100.0f);
-                    if ((int)((float)actor.mp * (float)100 / (float)last_max_mp) > (int)((float)actor.maxmp * (float)100 / 100.0f))
+                    if ((int)((float)actor.mp * (float)100 / (float)last_max_mp) != (int)((float)actor.mp * (float)100 / (float)actor.maxmp))
                         actor._mp = (int)((float)actor.maxmp * (float)(int)((float)actor.mp * (float)100 / (float)last_max_mp) / 100.0f);
                     OtherLog.special = "level";
                     OtherLog.input(actor, "level", 0, null);
@@ -294,6 +294,7 @@ namespace TallaLor
                 {
                     if (u.type == p && u.unlocked)
                     {
+                        _skills.Remove(u.skill);
                         u.skill = 0;
                     }
                 }
@@ -317,9 +318,9 @@ namespace TallaLor
                     Popup.currentPopups += -1;
                     OtherLog.input(actor, "learn_skill", 2, new KeyValuePair<int, int>[] { new KeyValuePair<int, int>(0, v) });
                     Popup.list_with_priority.Insert(Popup.list_with_priority.Count, Popup.random_hit_message(Popup.messages.Hit_skill));
+                    // The skill is added to the inventory only when it fits.
+                    _skillsInventory.Add(v);
                 }
-                // The skill is added to the inventory whatever the popup outcome was.
-                _skillsInventory.Add(v);
                 Globals.scene.create_skill_list();
             }
             else
