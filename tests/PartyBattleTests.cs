@@ -61,6 +61,19 @@ public class PartyBattleTests
 	}
 
 	[Fact]
+	public void Party_AutoEquipFillsAnEmptyWeaponSlot_AndTheLastMemberCanLeave()
+	{
+		Game_Actor lia = Party.actor(1);
+		lia.change_equip(0, null, false);
+		Party.gain_item(Database.weapons_data.GetData()[2], 1);
+		Party.autoequip_party();
+		Assert.Equal(2, lia.weapon_id);
+		Party.remove_actor(2);
+		Party.remove_actor(1);
+		Assert.Empty(Party.actors);
+	}
+
+	[Fact]
 	public void Actor_GainsLevelsByExperience_ChangesEquipment_ClassLevelAndKnowsItsSkill()
 	{
 		Game_Actor aldo = Party.actor(0);

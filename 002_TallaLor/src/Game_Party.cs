@@ -545,9 +545,9 @@ namespace TallaLor
             int i = actors.IndexOf(b);
             actors.Remove(b);
             resize_arrays();
-            // When the leader is removed, last_actor_index steps back by one, not below 0; if the
-            // party becomes empty the modulo divides by zero and throws.
-            if (i == 0) this.last_actor_index = (last_actor_index <= 0 ? 0 : (last_actor_index - 1)) % actors.Count;
+            // When the leader is removed, last_actor_index steps back by one, not below 0; 0 once
+            // the party is empty.
+            if (i == 0) this.last_actor_index = (last_actor_index <= 0 ? 0 : (last_actor_index - 1)) % System.Math.Max(1, actors.Count);
             // Queued moves for this party are replaced with Nothing moves rather than removed, so
             // the list keeps its length and positions.
             for (i = 0; i < move_list.Count; i++)
@@ -679,7 +679,6 @@ namespace TallaLor
             foreach (var k in j)
             {
                 if (k.Value <= 0) continue;
-                if (i == null) continue;
                 // No equipment changes are made during battle.
                 if (Globals.scene.scene_type == Scene_Type.BATTLE) break;
                 if (RPG.EquipSlot.isArmor(e.equip_slot_types(d)) && b is RPG.Weapon) break;
@@ -717,8 +716,8 @@ namespace TallaLor
                 }
                 // Stops once the actor carries both the piece being placed and the current piece
                 // for the other slot.
-                if (e.weapon_key == (b is RPG.Weapon ? b : i).id &&
-                       e.armor_key == (b is RPG.Armor ? b : i).id) break;
+                if (e.weapon_key == (b is RPG.Weapon ? b : i)?.id &&
+                       e.armor_key == (b is RPG.Armor ? b : i)?.id) break;
                 Flags.Set("autoequip_noparty", false);
                 break;
             }
