@@ -105,7 +105,8 @@ public class PartyBattleTests
 		game.Frames(1);
 		Assert.IsType<D2_Scene_NewVictory>(Globals.scene);
 		game.Frames(150);
-		Assert.Equal(exp + 14, Party.actor(0).exp);
+		// Each of the three enemies with each of the two members: 6 * (2 * 1 + 12).
+		Assert.Equal(exp + 84, Party.actor(0).exp);
 		typeof(D2_Scene_NewVictory).GetMethod("returnScene", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Globals.scene, null);
 		Assert.IsType<Scene_Map>(Globals.scene);
 		Assert.False(Globals.game_temp.in_battle);

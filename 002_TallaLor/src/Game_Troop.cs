@@ -173,8 +173,8 @@ namespace TallaLor {
 				opponent.perks.addActivationListener(item.perks);
 			// attiva parties
 			opponent.y_activate(false);
-            // Calls the opponent once more for each summon, not once on the summon itself.
-            foreach (var item in summons) opponent.y_activate(false);
+            // Each summon's own perks are activated too.
+            foreach (var item in summons) item.activatePerks();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -404,22 +404,21 @@ namespace TallaLor {
         public int exp_total {
 			get {
                 int score = 0;
-                // Pairs every enemy with every living party member. Each pass assigns score rather
-                // than adding to it, so only the last pair counts: a level 10 member with a Normal
-                // enemy gives 2*10+12 = 32.
+                // Pairs every enemy with every living party member and adds up each pair: a level
+                // 10 member with a Normal enemy adds 2*10+12 = 32.
                 var enemAgen = from e in enemies
                                from a in Globals.game_party.existing_members
                                select new { e, a };
                 foreach (var item in enemAgen) {
                     switch (item.e.is_boss) {
                         case Game_Enemy.Boss.BossForTheDevices:
-                            score = 7 * item.a.level + 35;
+                            score += 7 * item.a.level + 35;
                             break;
                         case Game_Enemy.Boss.MiniBoss:
-                            score = 4 * item.a.level + 24;
+                            score += 4 * item.a.level + 24;
                             break;
                         case Game_Enemy.Boss.Normal:
-                            score = 2 * item.a.level + 12;
+                            score += 2 * item.a.level + 12;
                             break;
                         // Any other boss value throws only when the enemy's type passes
                         // inheritance_test against Game_Enemy.
