@@ -127,6 +127,16 @@ public class PartyBattleTests
 	}
 
 	[Fact]
+	public void Action_ADownedMembersAttackIsNotValid()
+	{
+		Game_Actor aldo = Party.actor(0);
+		aldo.action.set_attack();
+		Assert.True(aldo.action.valid);
+		aldo.make_damage(aldo.hp, "");
+		Assert.False(aldo.action.valid);
+	}
+
+	[Fact]
 	public void Enemy_HasTheHpOfItsRecord_ASlimeTakesTwoBlowsOfLia()
 	{
 		Globals.game_troop.setup(1);

@@ -249,7 +249,7 @@ namespace TallaLor
 			}
 			else
 			{
-				Game_Unit		unit			= target_index < 10 ? friends_unit : opponents_unit;
+				Game_Unit		unit			= index < 10 ? friends_unit : opponents_unit;
 				
 				if (unit.exist(index))
 				{
@@ -257,7 +257,7 @@ namespace TallaLor
 					return;
 				}
 				
-				Game_Unit		check			= target_index > 9 ? friends_unit : opponents_unit;
+				Game_Unit		check			= index > 9 ? friends_unit : opponents_unit;
 				
 				if (unit.exist(9 - index))
 				{
@@ -311,7 +311,7 @@ namespace TallaLor
 		{
 			get
 			{
-				return (!for_dead_friend || battler.seal_revive) || (!for_friend || !battler.dead) && (for_dead_friend || !battler.dead);
+				return (!for_dead_friend || !battler.seal_revive) && (!for_friend || !battler.dead) && (for_dead_friend || !battler.dead);
 			}
 		}
 		
