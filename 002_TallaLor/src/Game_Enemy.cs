@@ -104,8 +104,8 @@ namespace TallaLor
                             break;
                         case "stat_preset":
                             // Preset rows are indexed by the enemy's base level, so the base level
-                            // must be set and inside the chart.
-                            if ((int)enemy.level != -1 && (int)enemy.level < StatPreset.chart.Count)
+                            // must be set and inside the chosen chart.
+                            if ((int)enemy.level != -1 && (int)enemy.level < StatPreset.chart[datam[1]].Count)
                             {
                                 List<int[]> statchart = StatPreset.chart[datam[1]];
                                 for (int i2 = 0; i2 < statchart[(int)enemy.level].Length; i2++)
