@@ -304,6 +304,29 @@ public class MapMessageTests
 	}
 
 	[Fact]
+	public void AnErasedParallelEventRunsNoMoreOfItsScript()
+	{
+		NewGameOnMap();
+		Game_Map map = Globals.game_map;
+		Event.Page page = Page(new Event.Page.Condition(), 0);
+		page.trigger = 4;
+		page.list = new[] {
+			new EventCommand { code = 101, parameters = new object[] { "", 0, 0, 2 } },
+			new EventCommand { code = 401, parameters = new object[] { "Hush." } },
+			new EventCommand { code = 121, parameters = new object[] { 9, 9, 0 } },
+			new EventCommand { code = 0, parameters = new object[0] } };
+		Game_Event e = map.events[9] = new Game_Event(1, new Event { id = 9, x = 2, y = 2, pages = new[] { page } });
+		e.clear_starting();
+		game.Frames(2);
+		Assert.Equal(new[] { "Hush." }, Globals.game_message.texts);
+		e.erase();
+		Globals.game_message.terminateMessage();
+		game.Frames(2);
+		map.events.Remove(9);
+		Assert.False(Globals.game_switches[9]);
+	}
+
+	[Fact]
 	public void ForcedRouteSkipsABlockedStepThenGivesBackTheOwnRoute()
 	{
 		NewGameOnMap();

@@ -209,7 +209,8 @@ namespace TallaLor {
       refresh();
     }
     /// <summary>
-    /// A null page blanks the graphic and commands, so the event shows nothing and cannot trigger.
+    /// A null page blanks the graphic and commands, so the event shows nothing, cannot trigger and
+    /// runs no parallel script.
     /// </summary>
     public void setup(RPG.Event.Page b) {
       clear_starting();
@@ -224,6 +225,7 @@ namespace TallaLor {
         always_on_top = false;
         trigger = 0;
         list = new List<RPG.EventCommand>();
+        interpreter = null;
         need_refresh = false;
         return;
       }
