@@ -327,6 +327,27 @@ public class MapMessageTests
 	}
 
 	[Fact]
+	public void AnEventThatFollowsThePlayerComesNearer()
+	{
+		NewGameOnMap();
+		Game_Map map = Globals.game_map;
+		Globals.game_player.moveto(10, 5);
+		Event.Page page = Page(new Event.Page.Condition(), 0);
+		page.graphic.character_name = "follower";
+		Game_Event e = map.events[9] = new Game_Event(1, new Event { id = 9, x = 5, y = 5, pages = new[] { page } });
+		Globals.rangen = new System.Random(1);
+		int nearest = 5;
+		for (int i = 0; i < 30; i++) {
+			e.move_type_toward_player();
+			e.moveto(e.x, e.y);
+			nearest = System.Math.Min(nearest, System.Math.Abs(e.x - 10) + System.Math.Abs(e.y - 5));
+		}
+		Globals.rangen = new System.Random();
+		map.events.Remove(9);
+		Assert.Equal(1, nearest);
+	}
+
+	[Fact]
 	public void ForcedRouteSkipsABlockedStepThenGivesBackTheOwnRoute()
 	{
 		NewGameOnMap();

@@ -474,9 +474,9 @@ namespace TallaLor {
     public void move_type_toward_player() {
       var sx = this.distance_x_from_player;
       var sy = this.distance_y_from_player;
-      // sz is a distance in 1/128 tile units. When the character shares the player's tile, sz is 0
-      // and nothing happens.
-      var sz = Math.Abs(sx) + Math.Abs(sy);
+      // sz is a distance in tiles. When the character shares the player's tile, sz is 0 and
+      // nothing happens.
+      var sz = (Math.Abs(sx) + Math.Abs(sy)) / 128;
       if (sz >= 8) {
         switch (Globals.rangen.Next(6)) {
         case 0:
