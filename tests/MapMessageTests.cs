@@ -376,6 +376,9 @@ public class MapMessageTests
 		player.moveto(5, 5);
 		player.move_forward();
 		Assert.Equal(new[] { 6, 4 }, new[] { player.x, player.y });
+		// A step back goes down and left, to where it came from; off a bush no depth is drawn.
+		player.move_backward();
+		Assert.Equal(new[] { 5, 5, 0 }, new[] { player.x, player.y, player.bush_depth });
 	}
 
 	[Fact]

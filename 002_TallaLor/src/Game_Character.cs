@@ -453,7 +453,6 @@ namespace TallaLor {
           bush_depth = 0;
         }
       }
-      bush_depth = 12;
     }
     public void move_type_random() {
       // Results 0–1 take a random step, 2 moves forward, and 3 turns. Other results leave the
@@ -1160,16 +1159,16 @@ namespace TallaLor {
     public void move_backward() {
       switch (direction) {
       case 8:
-        move_upper_left();
-        break;
-      case 4:
-        move_lower_left();
-        break;
-      case 6:
         move_lower_right();
         break;
-      case 2:
+      case 4:
         move_upper_right();
+        break;
+      case 6:
+        move_upper_left();
+        break;
+      case 2:
+        move_lower_left();
         break;
       }
     }
