@@ -382,6 +382,23 @@ public class MapMessageTests
 	}
 
 	[Fact]
+	public void APictureEasesItsToneAndSpinsWhileItMoves()
+	{
+		var picture = new Game_Picture();
+		var dark = new Microsoft.Xna.Framework.Color(0, 0, 0, 255);
+		picture.show("p", 0, 0, 0, 100, 100, 255, 0);
+		picture.start_tone_change(dark, 10);
+		picture.update();
+		Assert.NotEqual(dark, picture.tone);
+		picture.move(10, 0, 0, 0, 100, 100, 255, 0);
+		picture.rotate(3);
+		picture.update();
+		double first = picture.angle;
+		picture.update();
+		Assert.NotEqual(first, picture.angle);
+	}
+
+	[Fact]
 	public void TheGatesRouteGivesBackThePlayersSpeedAndFrequency()
 	{
 		NewGameOnMap();

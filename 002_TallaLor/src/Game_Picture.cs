@@ -46,7 +46,7 @@ namespace TallaLor
             this.opacity = 255.0;
             this.blend_type = 0;
             // Tone starts as white with zero alpha, and update copies tone_target into it whenever
-            // no move is running.
+            // no move and no tone change is running.
             this.tone = (new Color(255, 255, 255, 0));
             this.angle = 0.0;
             this.duration = 0;
@@ -167,8 +167,8 @@ namespace TallaLor
             this.name = "";
         }
         /// <summary>
-        /// Called once per frame. While idle it snaps to the targets and resets the angle to 0
-        /// every frame, so rotation holds only during a move.
+        /// Called once per frame. While idle it snaps to the targets (the tone once its change is
+        /// done) and resets the angle to 0 every frame, so rotation holds only during a move.
         /// </summary>
         public void update()
         {
@@ -179,7 +179,8 @@ namespace TallaLor
                 this.zoom_x = this.target_zoom_x;
                 this.zoom_y = this.target_zoom_y;
                 this.opacity = this.target_opacity;
-                this.tone = tone_target;
+                if (this.tone_duration <= 0)
+                    this.tone = tone_target;
                 this.angle = 0;
             }
             else
@@ -195,7 +196,7 @@ namespace TallaLor
                 this.zoom_y = ((this.zoom_y * d + this.target_zoom_y) / (d + 1));
                 this.opacity = ((this.opacity * d + this.target_opacity) / (d + 1));
                 if (this.rotate_speed != 0)
-                    this.angle = ((int)(360f / (20 / this.rotate_speed)));
+                    this.angle = (this.angle + 360f * this.rotate_speed / 20) % 360;
             }
             // Tone uses the same averaging but with its own countdown, so it keeps running when no
             // move is active. Each channel is truncated to a byte.
