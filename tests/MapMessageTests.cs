@@ -399,6 +399,21 @@ public class MapMessageTests
 	}
 
 	[Fact]
+	public void ThePlayerShowsWalkingFramesAfterATurn()
+	{
+		NewGameOnMap();
+		Game_Player player = Globals.game_player;
+		player.turn_down();
+		player.move_right();
+		bool stepped = false;
+		for (int i = 0; i < 16; i++) {
+			player.update();
+			stepped |= player.pattern != 0;
+		}
+		Assert.True(stepped);
+	}
+
+	[Fact]
 	public void TheGatesRouteGivesBackThePlayersSpeedAndFrequency()
 	{
 		NewGameOnMap();

@@ -265,8 +265,6 @@ namespace TallaLor {
       }
       direction = b;
       pattern = 0;
-      step_anime = false;
-      walk_anime = false;
       anime_count = 0;
     }
     public bool object_ {
