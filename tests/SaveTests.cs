@@ -125,21 +125,23 @@ public sealed class SaveTests : IDisposable
 	}
 
 	[Fact]
-	public void Load_BringsBackTheMap_ThePlayersPlace_AndSelfSwitches()
+	public void Load_BringsBackTheMap_ThePlayersPlaceAndVehicle_AndSelfSwitches()
 	{
 		int map = Globals.game_map._map_id;
 		var key = new SelfSwitchKey { mapId = map, eventId = 1, character = 'A' };
 		Globals.game_self_switches.setData(key, true);
 		Globals.game_player.moveto(3, 4);
+		Globals.game_player.vehicle_type = 1;
 		string file = LoadSaveUtilities.local_save_file;
 		LoadSaveUtilities.save(file);
 
 		Globals.game_self_switches.setData(key, false);
 		Globals.game_map.setup(map == 1 ? 2 : 1);
 		Globals.game_player.moveto(1, 1);
+		Globals.game_player.vehicle_type = 0;
 		LoadSaveUtilities.load(file);
 		Assert.Equal(map, Globals.game_map._map_id);
-		Assert.Equal(new[] { 3, 4 }, new[] { Globals.game_player.x, Globals.game_player.y });
+		Assert.Equal(new[] { 3, 4, 1 }, new[] { Globals.game_player.x, Globals.game_player.y, Globals.game_player.vehicle_type });
 		Assert.True(Globals.game_self_switches._data.ContainsKey(key));
 	}
 

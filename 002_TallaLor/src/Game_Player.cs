@@ -58,6 +58,7 @@ namespace TallaLor
 		public override void binary_read(BinaryReader b)
         {
             base.binary_read(b);
+            vehicle_type = b.ReadInt32();
 		}
         public void initialize()
         {
@@ -563,6 +564,7 @@ namespace TallaLor
         public override void binary_write(BinaryWriter b)
         {
             base.binary_write(b);
+            b.Write(vehicle_type);
         }
 	}
 }
