@@ -13,15 +13,14 @@ namespace TallaLor {
       this.args = args;
     }
     /// <summary>
-    /// args ends up as either a string or an int, depending on how the stored literal starts and
-    /// ends.
+    /// args ends up as either a string or an int, depending on how the stored literal starts.
     /// </summary>
     public void binary_read(BinaryReader b) {
       type = b.ReadInt32();
       var literal = b.ReadString();
       //sets args to its ruby (.inspect) value.
-      if (literal.StartsWith("[\"") && !literal.EndsWith("\"]")) {
-        args = literal.Substring(2, literal.Length - (literal.EndsWith("]") ? 2 : 4));
+      if (literal.StartsWith("[\"")) {
+        args = literal.Substring(2, literal.Length - 4);
       } else {
         // Any other literal loses its last character and is parsed as an integer. A non-numeric
         // value throws.
