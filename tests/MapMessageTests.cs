@@ -364,6 +364,21 @@ public class MapMessageTests
 	}
 
 	[Fact]
+	public void JumpsOnARouteLandAndTheRouteGoesOn()
+	{
+		NewGameOnMap();
+		Game_Event villager = Globals.game_map.events[3];
+		villager.force_move_route(new MoveRoute { list = new[] {
+			new MoveCommand { code = 14, parameters = new object[] { 0, 0 } }, new MoveCommand { code = 14, parameters = new object[] { 0, 1 } },
+			new MoveCommand { code = 0, parameters = new object[0] } } });
+		villager.update();
+		Assert.True(villager.jumping);
+		for (int i = 0; i < 10; i++)
+			villager.update();
+		Assert.False(villager.move_route_forcing);
+	}
+
+	[Fact]
 	public void ADiagonalStepNeverEndsInAWall()
 	{
 		NewGameOnMap();

@@ -328,7 +328,7 @@ namespace TallaLor {
     /// neither applies.
     /// </summary>
     public virtual void update() {
-      if (moving) {
+      if (moving || jumping) {
         update_move();
       } else {
         update_stop();
@@ -356,7 +356,7 @@ namespace TallaLor {
       update_self_movement();
     }
     /// <summary>
-    /// Runs while moving in the air. It moves real position 1/(count+1) of the remaining gap. For
+    /// Runs each frame in the air. It moves real position 1/(count+1) of the remaining gap. For
     /// example, with count 3 left, real becomes (real·3 + target)/4, so the last step lands exactly
     /// on the tile.
     /// </summary>
@@ -1179,8 +1179,9 @@ namespace TallaLor {
     public virtual void jump(int b, int d) {
       var abs_x = Math.Abs(b);
       var abs_y = Math.Abs(d);
-      // jump_count is set only in this branch, and a zero-length jump still takes one frame.
-      if (abs_x < abs_y) {
+      // jump_count is set only in this branch, taken unless a jump is under way, and a
+      // zero-length jump still takes one frame.
+      if (!jumping) {
         jump_count = abs_x + abs_y;
         if (jump_count == 0) {
           jump_count = 1;
