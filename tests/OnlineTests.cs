@@ -119,6 +119,8 @@ public sealed class OnlineTests : IDisposable
 		string mail = "reg" + Guid.NewGuid().ToString("N").Substring(0, 6) + "@mail";
 		ProcFactory.register(mail, "secret", (success, data) => ok = success);
 		Assert.True(ok);
+		// the password kept for the session is not kept readable
+		Assert.NotEqual("secret", Foundation.NSUserDefaults.StandardUserDefaults.StringForKey("pass_res"));
 		Assert.True(UserAccountInfo.UserLogged);
 		Assert.Equal(mail, UserAccountInfo.UserName);
 		// a failed login keeps the account logged in

@@ -141,7 +141,7 @@ namespace TallaLor
             // the account last logged in, as User_Login kept it
             NSUserDefaults def = NSUserDefaults.StandardUserDefaults;
             b["user"] = def.StringForKey(Utils.Username);
-            b["pass"] = def.StringForKey("pass_res");
+            b["pass"] = CryptoService.instance.decrypt(def.StringForKey("pass_res"));
             d(b["user"] != null && b["pass"] != null, b);
         }
 
@@ -187,7 +187,7 @@ namespace TallaLor
             def.SetString(username, Utils.Username);
             Config.Username = username;
 
-            def.SetString(pass, "pass_res");
+            def.SetString(CryptoService.instance.encrypt(pass), "pass_res");
             b["hpass"] = pass;
 
             AzureManager.AzureManagerReq_ARM(username, pass,

@@ -103,6 +103,24 @@ namespace TallaLor
 		}
 
 		/// <summary>
+		/// The text that encrypt made; null for none, or for a text that it did not make.
+		/// </summary>
+		public string decrypt(string text)
+		{
+			if (text == null) return null;
+			try
+			{
+				byte[] all = Convert.FromBase64String(text);
+				using (Aes aes = Aes.Create())
+				{
+					aes.Key = key;
+					return Encoding.UTF8.GetString(aes.DecryptCbc(all.AsSpan(16), all.AsSpan(0, 16)));
+				}
+			}
+			catch (Exception) { return null; }
+		}
+
+		/// <summary>
 		/// Makes the checksum of the account's fields, keyed with the device's key.
 		/// </summary>
 		public void generateChecksum()
