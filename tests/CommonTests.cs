@@ -201,6 +201,39 @@ public class CommonTests : IDisposable
 		Assert.Equal(2, ticks);
 	}
 
+	[Fact]
+	public void SchedulerKeepsAPeriodicTaskLoopingAfterASuccessfulRetry()
+	{
+		Time.refresh_frames = 0;
+		Time.Update();
+		int runs = 0;
+		var task = new ScheduledTask("tick", o => ++runs != 2, 0, 60, 5);
+		var scheduler = new Scheduler(10);
+		scheduler.Schedule(task);
+		scheduler.Update();
+		// the second run fails, the third is its retry, the fourth the next period
+		foreach (int seconds in new[] { 61, 6, 61 })
+		{
+			Time.systemClock.Now = Time.systemClock.Now.AddSeconds(seconds);
+			scheduler.Update();
+		}
+		Assert.Equal(4, runs);
+		Assert.Equal(ScheduledTask.State.Looping, task.state);
+	}
+
+	[Fact]
+	public void SchedulerRequestStartsOnlyTheNamedTask()
+	{
+		var scheduler = new Scheduler(10);
+		var asked = new ScheduledTask("asked", () => { }, 100, 0);
+		var other = new ScheduledTask("other", () => { }, 100, 0);
+		scheduler.Schedule(asked);
+		scheduler.Schedule(other);
+		scheduler.Request("asked");
+		Assert.Equal(ScheduledTask.State.Started, asked.state);
+		Assert.Equal(ScheduledTask.State.NotStarted, other.state);
+	}
+
 	string[] Names(string pattern)
 	{
 		string[] names = Array.ConvertAll(fm.GetFiles("", pattern), f => Path.GetFileName(f));

@@ -183,6 +183,12 @@ namespace Common
       {
         if (flag)
         {
+          if (period_seconds > 0)
+          {
+            next_launch = Time.systemClock.Now.AddSeconds(period_seconds).UtcDateTime;
+            state = State.Looping;
+            return;
+          }
           state = State.Stopped;
           _terminated = true;
           return;

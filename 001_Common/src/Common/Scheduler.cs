@@ -132,7 +132,8 @@ namespace Common
         ScheduledTask scheduledTask = tasks[i];
         if (string.Compare(operationName, scheduledTask.name, StringComparison.Ordinal) == 0)
         {
-          Start();
+          scheduledTask.Start();
+          y = true;
           return;
         }
       }
