@@ -234,6 +234,28 @@ public class CommonTests : IDisposable
 		Assert.Equal(ScheduledTask.State.NotStarted, other.state);
 	}
 
+	[Fact]
+	public void RenameOntoAnExistingFileWithoutReplacingKeepsTheSource()
+	{
+		var store = new FileManager_IsolatedStorage();
+		string a = "r" + Guid.NewGuid().ToString("N") + ".txt", b = "r" + Guid.NewGuid().ToString("N") + ".txt";
+		store.writeTextToFile(a, "one");
+		store.writeTextToFile(b, "two");
+		store.RenameFile(a, b, false);
+		Assert.True(store.FileExists(a));
+		store.DeleteFile(a);
+		store.DeleteFile(b);
+	}
+
+	[Fact]
+	public void PacksAnEmptyFolderGivenWithATrailingSeparator()
+	{
+		fm.CreateDirectory("empty");
+		new ZipManager_SharpZipLib(fm).packFolders(fm.getWinPath("pack.zip"), new List<string> { fm.getWinPath("empty") + "/" }, false);
+		using (var zip = new ZipFile(fm.getWinPath("pack.zip")))
+			Assert.EndsWith("/empty/", zip[0].Name);
+	}
+
 	string[] Names(string pattern)
 	{
 		string[] names = Array.ConvertAll(fm.GetFiles("", pattern), f => Path.GetFileName(f));

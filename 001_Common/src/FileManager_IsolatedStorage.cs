@@ -81,8 +81,8 @@ public sealed partial class FileManager_IsolatedStorage : FileManager
 			if (replace_existing || !storage_isolated.FileExists(newPath))
 			{
 				CopyFile(oldPath, newPath);
+				DeleteFile(oldPath);
 			}
-			DeleteFile(oldPath);
 		}
 	}
 

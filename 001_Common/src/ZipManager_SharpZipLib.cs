@@ -225,7 +225,7 @@ public sealed partial class ZipManager_SharpZipLib : ZipManager
 			char c = Path.DirectorySeparatorChar;
 			if (filename.EndsWith(c.ToString(), StringComparison.Ordinal) || filename.EndsWith((c.ToString() + "."), StringComparison.Ordinal))
 			{
-				filename = filename.Remove(filename.Length - 2, 2);
+				filename = filename.Remove(filename.Length - (filename.EndsWith(c.ToString(), StringComparison.Ordinal) ? 1 : 2));
 			}
 			char c2 = Path.DirectorySeparatorChar;
 			text = text + c2.ToString() + new DirectoryInfo(filename + "/").Name;
