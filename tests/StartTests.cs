@@ -135,6 +135,7 @@ public class StartTests
 				Globals.game_options.MusicVolume = 30;
 				Globals.game_options.FontColor = 5;
 				Globals.game_options.Fullscreen = true;
+				Game_Options.Flags.ViewedFlags.Add("seen");
 				Raise("OnDeactivated");
 				Assert.True(ApplicationUtilities.LockGame);
 				int at = Globals.Graphics.frame_count;
@@ -151,6 +152,8 @@ public class StartTests
 				var read = new Game_Options();
 				read.binary_read(new BinaryReader(new MemoryStream(saved)));
 				Assert.Equal(new[] { 30, 5, 1 }, new[] { read._musicVolume, read._FontColor, read._fullscreen ? 1 : 0 });
+				// a viewed flag is read back as viewed, not set
+				Assert.False(Game_Options.Flags.Get("seen"));
 
 				Raise("OnActivated");
 				for (int i = 0; i < 8; i++) frame();
@@ -164,6 +167,7 @@ public class StartTests
 				ApplicationUtilities.Resumed -= onResume;
 				ApplicationUtilities.LockGame = false;
 				Globals.game_options = new Game_Options();
+				Game_Options.Flags.ViewedFlags.RemoveAll(f => f == "seen");
 				Globals.goWindowed();
 			}
 		});

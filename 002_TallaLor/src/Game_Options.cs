@@ -186,14 +186,14 @@ namespace TallaLor
             for (int i = 0; i < 128; i++)
                 try { TallaLor.Input.set((byte)i, (Input.Key)s128[i]); }
                 catch { }
-            // Two counted lists of flag names follow; each name read is set to true, and flags
-            // already set stay set.
+            // Two counted lists of flag names follow, the set flags, each set to true (flags
+            // already set stay set), then the viewed flags.
             int count = b.ReadInt32();
             for (int i = 0; i < count; i++)
                 Flags.SET(b.ReadString(), true);
             count = b.ReadInt32();
             for (int i = 0; i < count; i++)
-                Flags.SET(b.ReadString(), true);
+                Flags.ViewedFlags.Add(b.ReadString());
             // Four reserved integers, read and discarded to match the four zeros binary_write
             // emits.
             for (int i = 0; i < 4; i++)
