@@ -78,6 +78,15 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void PoppingTheLastScene_TakesTheMenuOffTheStack()
+	{
+		game.OpenMenu();
+		Assert.IsType<Scene_MainMenu>(Globals.scene);
+		Globals.scene_stack_pop_last();
+		Assert.IsType<Scene_Map>(Globals.scene);
+	}
+
+	[Fact]
 	public void Log_WithNoLogLines_ShowsAnEmptyPage_OnAPictureOfTheMenu_BackTheMapStaysBehindTheMenu()
 	{
 		game.OpenMenu();

@@ -492,11 +492,11 @@ namespace TallaLor {
 		}
 
 		/// <summary>
-		/// Disposes the top scene without popping it, so it stays on the stack.
+		/// Disposes the top scene and takes it off the stack.
 		/// </summary>
 		internal static void scene_stack_pop_last() {
 
-			scene_stack.Peek().terminate();
+			scene_stack.Pop().terminate();
 
 		}
 		/// <summary>
