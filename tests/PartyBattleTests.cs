@@ -74,6 +74,16 @@ public class PartyBattleTests
 	}
 
 	[Fact]
+	public void Unlocks_CopyTo_FillsTheOtherSet()
+	{
+		var from = new Party_Unlocks { enemies = new[] { 1 }, kills = new SDictionary<string, int> { { "Slime", 3 } }, quests = new SDictionary<string, int>() };
+		var to = new Party_Unlocks { kills = new SDictionary<string, int> { { "Slime", 0 } }, quests = new SDictionary<string, int>() };
+		from.CopyTo(ref to);
+		Assert.Equal(new[] { 1 }, to.enemies);
+		Assert.Equal(3, to.kills["Slime"]);
+	}
+
+	[Fact]
 	public void Actor_GainsLevelsByExperience_ChangesEquipment_ClassLevelAndKnowsItsSkill()
 	{
 		Game_Actor aldo = Party.actor(0);

@@ -121,21 +121,21 @@ namespace TallaLor
         internal void CopyTo(ref Party_Unlocks b)
         {
             // Arrays are shared with b, not copied, so later changes to one affect the other.
-            enemies = b.enemies;
-            states = b.states;
-            weapons = b.weapons;
-            armors = b.armors;
-            skills = b.skills;
-            items = b.items;
-            areas = b.areas;
-            // Only keys already present here are updated; keys found only in b are not added.
-            foreach (string key in kills.Keys.ToList())
+            b.enemies = enemies;
+            b.states = states;
+            b.weapons = weapons;
+            b.armors = armors;
+            b.skills = skills;
+            b.items = items;
+            b.areas = areas;
+            // Only keys already present in b are updated; keys found only here are not added.
+            foreach (string key in b.kills.Keys.ToList())
             {
-                if (b.kills.ContainsKey(key)) kills[key] = b.kills[key];
+                if (kills.ContainsKey(key)) b.kills[key] = kills[key];
             }
-            foreach (string key in quests.Keys.ToList())
+            foreach (string key in b.quests.Keys.ToList())
             {
-                if (b.quests.ContainsKey(key)) quests[key] = b.quests[key];
+                if (quests.ContainsKey(key)) b.quests[key] = quests[key];
             }
         }
         #endregion
