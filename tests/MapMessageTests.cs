@@ -1,6 +1,7 @@
 // Jobs 9 (map, characters, events, common events) and 15 (message window), through the map screen
 // of a new game, as the title's New Game enters it.
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework.Input;
 using RPG;
@@ -134,6 +135,15 @@ public class MapMessageTests
 		var all = new List<Game_Character> { Globals.game_player };
 		all.AddRange(Globals.game_map.events.Values);
 		return all;
+	}
+
+	[Fact]
+	public void EventsAreListedByTheAskedProperty_InReverse()
+	{
+		NewGameOnMap();
+		List<int> ids = TallaLor.Factories.EventFactory.get_from_base(e => true, e => e.id, true).ConvertAll(e => e.id);
+		Assert.True(ids.Count > 1);
+		Assert.Equal(Globals.game_map.events.Keys.OrderByDescending(id => id), ids);
 	}
 
 	[Fact]

@@ -31,7 +31,7 @@ namespace TallaLor.Factories
 	public static class EventFactory
 	{
 		/// <summary>
-		/// Returns the filtered events ordered by event id, because the SortedList is keyed on id.
+		/// Returns the filtered events ordered by property, highest first when reverse.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static List<Game_Event>
@@ -39,17 +39,15 @@ namespace TallaLor.Factories
 						, Func<Game_Event, int> property
 						, Boolean reverse = false)
 		{
-			var buff = new SortedList<int, Game_Event>();
-			// The ordering by property is lost by the keying below; reverse negates the key, so
-			// for values 3 and 5 it ranks 5 first.
+			var buff = new List<Game_Event>();
+			// Reverse negates the key, so for values 3 and 5 it ranks 5 first.
 			foreach (var each in Globals.game_map.events.Values
 															.Where(x => filter(x))
 															.OrderBy(x => reverse ? -property(x) : property(x)))
 			{
-				// Events sharing an id overwrite each other, so the last one ordered wins.
-				buff[each.id] = each;
+				buff.Add(each);
 			}
-			return buff.Values.ToList();
+			return buff;
 		}
 	}
 }
