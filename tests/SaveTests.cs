@@ -146,6 +146,50 @@ public sealed class SaveTests : IDisposable
 	}
 
 	[Fact]
+	public void GameSlot_TheSlotAskedIsLoadedAndDeleted_NotTheSelectedOne()
+	{
+		foreach (int slot in new[] { 1, 0 })
+		{
+			HBTemp.selected_saveslot = slot;
+			SetState(10 + slot, slot, true);
+			LoadSaveUtilities.save(LoadSaveUtilities.local_save_file);
+		}
+		LoadSaveUtilities.load_game_slot(1);
+		AssertState(11, 1, true);
+
+		HBTemp.selected_saveslot = 0;
+		string kept = LoadSaveUtilities.local_save_file;
+		LoadSaveUtilities.delete_game_slot(1);
+		Assert.True(File.Exists(kept));
+		HBTemp.selected_saveslot = 1;
+		Assert.False(File.Exists(LoadSaveUtilities.local_save_file));
+	}
+
+	[Fact]
+	public void Continue_WithASaveDateButNoSaveFile_AsksToStartANewOne()
+	{
+		HBTemp.local_save_date[0] = new SaveBlobParams(0, 100, DateTime.UtcNow);
+		try
+		{
+			Messages_Manager.TerminateMessage();
+			LoadSaveUtilities.continue_loading();
+			Messages_Manager.Update();
+			Assert.Equal(2, Globals.game_message.choices.Length);
+		}
+		finally
+		{
+			HBTemp.local_save_date[0] = null;
+		}
+	}
+
+	[Fact]
+	public void SaveService_NotSignedIn_NothingIsAwaited()
+	{
+		LoadSaveUtilities.refresh_save_time();
+		Assert.False(LoadSaveUtilities.waiting_for_web_save_time);
+	}
+
+	[Fact]
 	public void SaveService_UploadsTheSlot_AndDownloadsItBack_Unpaid()
 	{
 		UserAccountInfo.UserLogged = true;

@@ -105,10 +105,13 @@ namespace TallaLor
 				}
 				catch (Exception e)
 				{
+					waiting_for_web_save_time = false;
 					// Visualizzare l'avviso del problema sullo schermo.
 					Messages_Manager.ShowErrorMessage(e.Message);
 				}
 			}
+			else
+				waiting_for_web_save_time = false;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -211,15 +214,15 @@ namespace TallaLor
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void delete_game_slot(int slot)
 		{
-			string file_path = Paths.SAVES + "/" + HBTemp.selected_player_id + "-" + HBTemp.selected_saveslot + ".sav";
-			string safety_shield = Paths.SAVES + "/" + HBTemp.selected_player_id + "-" + HBTemp.selected_saveslot + "-safe.sav";
+			string file_path = Paths.SAVES + "/" + HBTemp.selected_player_id + "-" + slot + ".sav";
+			string safety_shield = Paths.SAVES + "/" + HBTemp.selected_player_id + "-" + slot + "-safe.sav";
 
 			if (File.Exists(safety_shield)) // difesa errore iOS
 				File.Delete(safety_shield);
 			if (File.Exists(file_path))
 				File.Delete(file_path);
 
-			int? f = HBTemp.selected_saveslot;
+			int? f = slot;
 			if (f.HasValue)
 				HBTemp.local_save_date[f.Value] = null;
 
@@ -239,6 +242,7 @@ namespace TallaLor
 		public static void load_game_slot(int slot)
 		{
 			Globals.play_se(Curfew.get_decide_sound(), 100, 100);
+			HBTemp.selected_saveslot = slot;
 			LoadSaveUtilities.load(local_save_file);
 		}
 
@@ -822,7 +826,8 @@ namespace TallaLor
 						HBTemp.local_save_date[HBTemp.selected_saveslot ?? 0] == null
 						&& HBTemp.last_web_save_date == null
 						|| (
-							(nothingHad = File.ReadAllBytes(path_for_classic_loading)) == null
+							!File.Exists(path_for_classic_loading)
+							|| (nothingHad = File.ReadAllBytes(path_for_classic_loading)) == null
 							|| nothingHad.Length <= 0x20
 							|| !DataManagement.t.available(nothingHad)
 						)
@@ -962,8 +967,13 @@ namespace TallaLor
 						downloading_web = true;
 						new_save_available_on_cloud = false;
 
-						SsgLibraryAPI.getSaveDataScheduled(HBTemp.selected_player_id, HBTemp.selected_saveslot ?? 0, on_save_downloaded);
-						load_game_slot(HBTemp.selected_saveslot ?? 0);
+						int slot = HBTemp.selected_saveslot ?? 0;
+						SsgLibraryAPI.getSaveDataScheduled(HBTemp.selected_player_id, slot, (success, data) =>
+						{
+							// the slot is loaded once its download has been written
+							on_save_downloaded(success, data);
+							load_game_slot(slot);
+						});
 
 						proceed = false;
 					}
