@@ -180,6 +180,21 @@ public sealed class OnlineTests : IDisposable
 	}
 
 	[Fact]
+	public void RankData_AStatsFieldOfFiveEntries_StillGivesThePoints()
+	{
+		SocialUtilities.rankDataTraduction("1234" + string.Concat(Enumerable.Repeat(",0", 24)) + ",3;1;4;me;rival");
+		Assert.Equal(1234, SocialUtilities.RankPoint);
+	}
+
+	[Fact]
+	public void Recording_NotRecording_IsStillSent()
+	{
+		var recording = new Game_Gameplay_Recording();
+		recording.setup_recording("");
+		Assert.NotEmpty(recording.to_base64());
+	}
+
+	[Fact]
 	public void ProcedureSteps_AFailedStepEndsTheChainUnlessTheSequenceGoesOn()
 	{
 		var ran = new List<string>();
@@ -217,6 +232,16 @@ public sealed class OnlineTests : IDisposable
 		ProcFactory.logout(null);
 		accept.Invoke(chat, new object[] { "lost" });
 		Assert.True(SpinWait.SpinUntil(() => (string)Field(lines()[0], "body") == GameTexts.CHAT_FAIL_POST, 5000));
+	}
+
+	[Fact]
+	public void Chat_ABodyKeepsItsColons_ACommandLineGivesNameAndBody()
+	{
+		Scene_Chat chat = new Scene_Chat();
+		typeof(Scene_Chat).GetMethod("onMessagesReceived", BindingFlags.Instance | BindingFlags.NonPublic)
+			.Invoke(chat, new object[] { "1\t100\t[3] Bob:time: 5pm\r\n2\t101\t[Admin] z:Alice:hi\r\n" });
+		var lines = ((IList)Field(chat, "MessageList")).Cast<object>().Select(m => Field(m, "userDisplayName") + "|" + Field(m, "body"));
+		Assert.Equal(new[] { "Alice|hi", "Bob|time: 5pm" }, lines);
 	}
 
 	[Fact]

@@ -233,7 +233,7 @@ namespace TallaLor
             writer.Write(_current_frame);
             writer.Write(seed);
 
-            Queue<Recorded_Frame> rframess = new Queue<Recorded_Frame>(frames);
+            Queue<Recorded_Frame> rframess = new Queue<Recorded_Frame>(frames ?? new Queue<Recorded_Frame>());
 
             while (rframess.Count > 0)
             {
@@ -302,7 +302,7 @@ namespace TallaLor
                 frame_flush_rate = 0;
                 if (frames.Count != 0 && this._current_frame > frames.Peek().frame)
                 {
-                    if(frames.Peek().frame >= (this._current_frame + 3))
+                    if(this._current_frame >= (frames.Peek().frame + 3))
                     {
                         Recorded_Frame f = frames.Dequeue();
                         append_writer.Write((Int64)f.frame);

@@ -223,7 +223,7 @@ namespace TallaLor
 				}
 
 				// With these single-letter prefixes, the first field is treated as a command and
-				// the remaining fields are joined back with ':' to become the name.
+				// the remaining fields are joined back with ':' to be read as "name:body".
 				if(new[] {"z", "v", "y", "x"}.Contains(content[0]))
 				{
 					Game1._ch2.addSectionChallenge(content[0]);
@@ -234,7 +234,7 @@ namespace TallaLor
 						if(i > 1)	temp += ":";
 						temp += content[i];
 					}
-					content[0] = temp;
+					content = temp.Split(':');
 				}
 					
 				Color color = Color.White;
@@ -250,7 +250,7 @@ namespace TallaLor
 					continue;
 				int rank;
 				int.TryParse(reg.Match(parts[2]).Groups["rank"].Value, out rank);
-				ChatMessage message = new ChatMessage(content[0], content[1], stamp, rank);
+				ChatMessage message = new ChatMessage(content[0], string.Join(":", content.Skip(1)), stamp, rank);
 				message.index = index;
 				message.color = color;
 				MessageList.Insert (0, message);

@@ -100,7 +100,7 @@ namespace TallaLor
 					foreach (String s in friends)
 					{
 						ServerHelper.method(new Router_UserAction(9,0,0, s, UserAccountInfo.UserName, text),
-							(result, actionName, status) => { isGood[0] = result; });
+							(result, actionName, status) => { isGood[0] = result; }).execute();
 					}
 
 					// An empty or unrecognised status matches no case, so no dialog is shown.
@@ -175,11 +175,10 @@ namespace TallaLor
 						return;
 					}
 
-						// The switch reads isGood right after the call; if the callback has not
-						// run by then, it is still "" and no case matches.
+						// The switch reads isGood once the server has answered.
 						string[] isGood = {""};
 						ServerHelper.method(new Router_UserAction(6,-1,0,0, UserAccountInfo.UserName, text),
-							(result, actionName, status) => { isGood[0] = result; });
+							(result, actionName, status) => { isGood[0] = result; }).execute();
 						switch (isGood[0])
 						{
 							case "0":
@@ -704,8 +703,7 @@ namespace TallaLor
 				SocialUtilities.previousRankLimit = 200000;
 			}
 			
-			// Field [25] holds sub-fields separated by ';'. Index [5] is read even when there are
-			// only five entries, so fewer than six throws.
+			// Field [25] holds sub-fields separated by ';'; [4] and [5] are read when there.
 			var resInfo = array[25].Split(';');
 
 			WINCOUNTER = Convert.ToInt32(resInfo[0]);
@@ -713,7 +711,8 @@ namespace TallaLor
 			user = resInfo[3];
 			if (resInfo.Length > 4)
 				battle_reason = resInfo[4];
-			BrokenweaponCounter = Convert.ToInt32(resInfo[5]);
+			if (resInfo.Length > 5)
+				BrokenweaponCounter = Convert.ToInt32(resInfo[5]);
 			
 			// A value of -1 in field [20] shows "Banned" and returns before the rank points are
 			// stored.
