@@ -44,6 +44,8 @@ namespace TallaLor
 						bool success = new ProcedureResult (data).get_success ();
 						if(success == false)
 						{
+							noLogsToShow = true;
+							dati_arrivati = true;
 							break;
 						}
 						// Runs parseNewLogs on this worker thread.
