@@ -58,13 +58,14 @@ public class BattleSceneTests
 	{
 		Assert.IsType<Scene_Battle>(Globals.scene);
 		Game_Party party = Globals.game_party;
-		int hp = party.members.Sum(a => a.hp), exp = party.actor(0).exp, gain = Globals.game_troop.exp_total;
+		int hp = party.members.Sum(a => a.hp), exp = party.actor(0).exp;
 		for (int turn = 0; turn < 5 && Globals.scene is Scene_Battle; turn++)
 			Turn(0);
 		Assert.IsType<D2_Scene_NewVictory>(Globals.scene);
 		Assert.True(Globals.game_troop.all_dead);
 		Assert.InRange(Globals.game_troop.turn_count, 2, 5);
 		Assert.True(party.members.Sum(a => a.hp) < hp);
+		int gain = Globals.game_troop.exp_total;
 		game.Frames(200);
 		Assert.Equal(exp + gain, party.actor(0).exp);
 	}
