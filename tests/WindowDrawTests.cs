@@ -222,6 +222,19 @@ public class WindowDrawTests
 	}
 
 	[Fact]
+	public void Window_OpensByItsSpeedAFrame_AWideOneToo_AndMovesToAnyPlace()
+	{
+		var w = new Window { transitionBehav = TransitionBehaviour.Normal };
+		w.initialize(new Rectangle(0, 0, 500, 300));
+		w.openness = 0;
+		w.Update();
+		// 32 + 500 / 50 wider a frame, as high as it was
+		Assert.Equal(new[] { 42, 300 }, new[] { w.width, w.height });
+		w.setXY(0, 40);
+		Assert.Equal(40, w.y);
+	}
+
+	[Fact]
 	public void Decision_SkipsDisabled_CancelKeepsTheItem()
 	{
 		int ran = -1;

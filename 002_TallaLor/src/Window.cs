@@ -129,9 +129,8 @@ namespace TallaLor {
 		public void setXY(int b, int d) {
 			int currLeft = this.viewport.x;
 			int diffLeft = b - currLeft;
-			// Returns early when x already matches, so a call that changes only the y value has no
-			// effect.
-			if (currLeft == b) return;
+			// Returns early when x and y already match.
+			if (currLeft == b && this.viewport.y == d) return;
 			int currTop = this.viewport.y;
 			int diffTop = d - currTop;
 			this.x = (currLeft += diffLeft);
@@ -193,13 +192,12 @@ namespace TallaLor {
 						closeDecrement = (30 + viewport.oWidth/50)/2;
 					}
 					if (this.visible && this.active && openSpeed < 0xFF) {
-						// The byte cast wraps any size above 255, so animated sizes must stay
-						// within a byte.
-						width= (byte)MathHelper.Clamp(viewport.oWidth + openSpeed, viewport.width, viewport.oWidth);
-						height = (byte)MathHelper.Clamp(viewport.oHeight + openSpeed, viewport.height, viewport.oHeight);
+						// An opening window grows by openSpeed a frame up to the size it opens to.
+						width= (int)MathHelper.Clamp(viewport.width + openSpeed, viewport.width, viewport.oWidth);
+						height = (int)MathHelper.Clamp(viewport.height + openSpeed, viewport.height, viewport.oHeight);
 					} else if (!this.visible && closeDecrement>= 0) {
-						width=(byte) MathHelper.Clamp(viewport.width - closeDecrement, viewport.oWidth, viewport.width);
-						height = (byte)MathHelper.Clamp(viewport.height - closeDecrement, viewport.oHeight, viewport.height);
+						width=(int) MathHelper.Clamp(viewport.width - closeDecrement, viewport.oWidth, viewport.width);
+						height = (int)MathHelper.Clamp(viewport.height - closeDecrement, viewport.oHeight, viewport.height);
 					}
 				if (!this.hideCursor)
 					this.cursorAlpha = PathFinder.cos_wave(this.t);
