@@ -246,12 +246,18 @@ public class WindowDrawTests
 		Press(Keys.Escape);
 		menu.Update();
 		Press();
-		Assert.Equal(new[] { -(2 + 1), 1 }, new[] { menu.index, menu.current_Item });
+		Assert.Equal(new[] { -(1 + 2 + 1), 1 }, new[] { menu.index, menu.current_Item });
 		var list = new Window_Command(0, new[] { "a", "b" }, 0, 0, 1);
 		Press(Keys.Enter);
 		list.Update();
 		Press();
 		Assert.Equal(new[] { -(1 + 0), 0 }, new[] { list.index, list.current_Item });
+		// A cancel on the first item is no decision on the last, -(1 + 1).
+		list.index = 0;
+		Press(Keys.Escape);
+		list.Update();
+		Press();
+		Assert.Equal(-(1 + 2 + 0), list.index);
 	}
 
 	[Fact]

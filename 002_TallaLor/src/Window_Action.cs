@@ -23,9 +23,9 @@ namespace TallaLor
             if (base.active && base.current_Item > -1) {
                 if (Input.trigger(RGSS_Keys.B)) {
                     Audio.se_play("Cancel");
-                    // A cancel encodes the selection as -(size + item), a negative index that
+                    // A cancel encodes the selection as -(1 + size + item), a negative index that
                     // callers can tell apart from a decision.
-                    base.index = -(base.size() + base.current_Item);
+                    base.index = -(1 + base.size() + base.current_Item);
                 } else if (Input.trigger(RGSS_Keys.C) && base.enabledChoices[base.current_Item]) {
                     Audio.se_play("Decision");
                     this.actions[base.current_Item]();

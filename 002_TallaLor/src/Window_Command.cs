@@ -255,9 +255,9 @@ namespace TallaLor {
             if (this.active && this.current_Item > -1 && this.commands[this.current_Item] != null) {
                 if (Input.trigger(RGSS_Keys.B)) {
                     Audio.se_play("Cancel");
-                    // A cancel gives -(item_max + item) and a decision gives -(1 + item), both
+                    // A cancel gives -(1 + item_max + item) and a decision gives -(1 + item), both
                     // negative so callers can decode them.
-                    this.index = -(this.item_max + this.current_Item);
+                    this.index = -(1 + this.item_max + this.current_Item);
                 }
                 if (Input.trigger(RGSS_Keys.C) && this.enabledChoices[this.current_Item] ) {
                     Audio.se_play("Decision");
