@@ -168,6 +168,10 @@ public class WindowDrawTests
 		list.top_row = 8;
 		list.cursor_pagedown();
 		Assert.Equal(new[] { 8, 9 }, new[] { list.top_row, list.index });
+		// Five items in two columns are three rows: the half-full last one scrolls into view.
+		var grid = new Window_Command(new Rectangle(0, 0, 320, 30 + Window_Base.WLH), ten.Take(5).ToArray(), 0, 0, 2);
+		grid.index = 4;
+		Assert.Equal(2, grid.top_row);
 		// The page is drawn in the window, a text on each of its two rows.
 		Title();
 		Press();
@@ -193,7 +197,12 @@ public class WindowDrawTests
 		var skills = new Window_Skill(0, 240, 200, 2, actor);
 		skills.index = 0;
 		skills.cursor_pagedown();
-		Assert.Equal(2, skills.top_row);
+		// Its 13 skills in two columns are seven rows, the last page of four from row 3.
+		Assert.Equal(3, skills.top_row);
+		// Page up on the first page keeps the skills there.
+		skills.cursor_pageup();
+		skills.cursor_pageup();
+		Assert.Equal(0, skills.top_row);
 		// Twenty rows, one named; the page starts six rows above the named row.
 		var rows = Enumerable.Range(1, 20).Select(i => new Item_Classifica(i + ";;" + (i == 13 ? "MMMMMMMM" : "") + ";;0;0")).ToArray();
 		var ladder = new Window_Ladder(0, rows, 12);

@@ -127,7 +127,7 @@ namespace TallaLor
             get
             {
                 // Correct with of columns divide the maximum by columns added by 1
-                return (this.column_max == -1) ? (0) : ((Math.Max(1, this.item_max - this.column_max + 1) + (this.column_max) - 1) / this.column_max);
+                return (this.column_max == -1) ? (0) : ((Math.Max(1, this.item_max) + (this.column_max) - 1) / this.column_max);
             }
         }
         #endregion
@@ -294,9 +294,9 @@ namespace TallaLor
                 Audio.se_play("Audio/SE/Cursor.wav", 100, 100);
                 index = item_max - 1;
             }
-            else if (!remapped_page_controls && index == item_max - 1 && top_row == row_max - page_row_max && default_cursor_rect.y != 999999)
+            else if (!remapped_page_controls && index == item_max - 1 && top_row == row_max - page_row_max && default_cursor_rect.y != 999999 && this is Window_Command)
             {
-                // The cast assumes a Window_Command; other subclasses would get null here.
+                // Only a Window_Command draws its items into the exterior cursor.
                 Window_Command command = this as Window_Command;
                 IMG_Cursor = new Bitmap((int)(command.maxColWidth * command.zoom.x), (int)(command.lineHeight * command.zoom.y));
                 command.draw_item(0, 255, new Color(255, 255, 255, 128));
@@ -325,7 +325,7 @@ namespace TallaLor
                 if (remapped_page_controls)
                     page_controls_pressed = true;
             }
-            else if (default_cursor_rect.y != 999999)
+            else if (default_cursor_rect.y != 999999 && this is Window_Command)
             {
                 Window_Command command = this as Window_Command;
                 IMG_Cursor = new Bitmap((int)(command.maxColWidth * command.zoom.x), (int)(command.lineHeight * command.zoom.y));
