@@ -257,6 +257,28 @@ public class MapMessageTests
 	}
 
 	[Fact]
+	public void AOneLetterLastLineIsALine_AndALevelUpsOneLinePageEndsWithItsMessage()
+	{
+		Scene_Map scene = NewGameOnMap();
+		Window_Message w = scene.message_window;
+		// "\v", as a level-up's message gives, shows its lines one a page
+		Globals.game_message.setText(new List<string> { "\\vLevel up!" }, 0, Messages_Manager.CloseMode.UserClose);
+		game.Answer(Keys.Enter);
+		Globals.game_message.setText(new List<string> { "Hi", "b", "c" }, 0, Messages_Manager.CloseMode.UserClose);
+		// the lines at the last stop, the page that the three lines fill
+		List<string> shown = null;
+		for (int i = 0; i < 600 && Globals.game_message.busy; i++)
+		{
+			game.Frames(1);
+			if (!w.pause)
+				continue;
+			shown = GameFixture.MessageLines();
+			GameFixture.Key(Keys.Enter);
+		}
+		Assert.Equal(new[] { "Hi", "b", "c" }, shown);
+	}
+
+	[Fact]
 	public void AutoClosingMessageClosesByItselfAndTheNextTextWaitsForIt()
 	{
 		Scene_Map scene = NewGameOnMap();

@@ -463,6 +463,8 @@ namespace TallaLor
             this.index = -1;
             this.windowskin = Player.windowskin;
             this.line_count = 0;
+            // A page holds 3 lines until a "\v" in its text lowers it to 1.
+            MAX_LINE = 3;
             this.line_show_fast = false;
             this.pause_skip = Player.touch_active ? Globals.Input.touchMainMenu : false;
             // Touch tracking is recreated per page so old choice hits do not carry over.
@@ -605,9 +607,8 @@ namespace TallaLor
                         // Plain characters and an escaped backslash take one character; other
                         // escapes take the regex match length.
                         int length = !this.text.StartsWith("\\") || this.text[1] == '\\' ? 1 : getChar.Match(this.text).Length;
-                        // When at most the token plus one character remain, the whole rest is
-                        // taken at once, so a trailing character joins the token.
-                        if (this.text.Length - 1 <= length)
+                        // When only the token remains, the whole rest is taken at once.
+                        if (this.text.Length <= length)
                         {
                             c = this.text;
                             this.text = "";
@@ -844,6 +845,8 @@ namespace TallaLor
                 if ((show_fast = (choice_element_rect != null)) &&
                     (pause = (confirmed_via_touch && (this.index == -1 || this.item_max == 1))))
                 {
+                    // Saved first, so the touch update that input_choice runs does not act on it again.
+                    last_ignore_mode_shift = choiceID;
                     input_choice();
                 }
                 else
@@ -1298,8 +1301,8 @@ namespace TallaLor
         #region static_constructor
         static Window_Message()
         {
-            // Default page height of 3 lines; a "\v" command lowers it to 1 for all message
-            // windows.
+            // Default page height of 3 lines; a "\v" command lowers it to 1 until the next
+            // message's page.
             MAX_LINE = 3;
             dimBackground = null;
         }
