@@ -24,9 +24,9 @@ namespace TallaLor {
 		}
 
 		public sealed override void set_text(string b, int d) {
-			// The text is redrawn only when the alignment byte differs from the current one, so
-			// the same alignment with a new string keeps the old text.
-			if ((byte)d != align) {
+			// The text is redrawn only when it or its alignment differs from the current one.
+			if (b != this.text || (byte)d != align) {
+				base.set_text(b, d);
 				this.contents.clear();
 				this.set_xkas(b, 2, d);
 			}
@@ -93,7 +93,7 @@ namespace TallaLor {
 			if (minus.Length > 0) {
 				int x = (240 + 4 + 120);
 				int adding = battler.state_statsTurnPlusMinus.Length != 1 ?
-						(120 - 4) * (battler.state_statsTurnPlusMinus.Length > 2 ? 28 - 4 : 120 - 24)
+						(battler.state_statsTurnPlusMinus.Length > 2 ? 28 - 4 : 120 - 24) - (120 - 4)
 						: 0;
                 Rectangle minusRect = CreateRect(x + adding, Window_Base.WLH * 1, 120, Window_Base.WLH);
                 draw_stateset(ref minusRect, 120, ref minus, minus.Length);
