@@ -201,9 +201,8 @@ namespace TallaLor
             this.draw_face(face_name, face_index, x, y, 255, b);
         }
         public void draw_face(string face_name, int face_index, int x, int y, int opacity, bool b) {
-            // Face brightness follows the blink alpha between 50% and 100%; the opacity argument
-            // is not used.
-            this.draw_face(face_name, face_index, new Rectangle(this.contents_x + x, this.contents_y + y, 96, 96), Color.White * (this.cursorAlpha / 255f * 0.5f + 0.5f), b);
+            // Face brightness follows the blink alpha between 50% and 100%, times the opacity.
+            this.draw_face(face_name, face_index, new Rectangle(this.contents_x + x, this.contents_y + y, 96, 96), Color.White * (opacity / 255f * (this.cursorAlpha / 255f * 0.5f + 0.5f)), b);
         }
         public void draw_face(string face_name, int face_index, Rectangle rect) {
             this.draw_face(face_name, face_index, rect, Color.White * (this.cursorAlpha / 255f), false);
@@ -231,9 +230,8 @@ namespace TallaLor
             this.draw_actor_face(actor, x, y, 255);
         }
         public void draw_actor_face(RPG.Actor actor, int x, int y, int enabled) {
-            // The offsets are added here and again in the overload called next, so the face is
-            // shifted by contents_x and contents_y twice.
-            this.draw_face(actor.face_name, actor.face_index, this.contents_x + x, this.contents_y + y, enabled == 255 ? 255 : 128, false);
+            // The overload called next adds the contents offsets; a disabled actor's face is dimmed.
+            this.draw_face(actor.face_name, actor.face_index, x, y, enabled == 255 ? 255 : 128, false);
         }
 
         public void draw_actor_face_to_rect(RPG.Actor actor, Rectangle rect) {

@@ -322,7 +322,7 @@ namespace TallaLor
 				this.draw_xly_color(text, new Vector2(x, y), ReferencePoint.UpLeft, new Vector2(0f, 0f), (p0.attackattribute() > p0.magicattribute()) ? Color.LightGreen : Color.LightPink, new Color(0, 0, 50, 255));
 			}
 			GraphicsProvider.DefaultFont.SizePoorText = this.default_font_size;
-			if (contextual_string.Length > 0)
+			if (p2 != null)
 			{
 				this.draw_contextual_icon(p2, Configuration.EquipChangeColor);
 				contextual_string += "| " + p2.name + " ->  ";
