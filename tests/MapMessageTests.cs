@@ -356,6 +356,16 @@ public class MapMessageTests
 		game.Frames(2);
 		map.events.Remove(9);
 		Assert.False(Globals.game_switches[9]);
+		// A parallel script that erases its own event runs none of its later commands.
+		page.list = new[] {
+			new EventCommand { code = 214, parameters = new object[0] },
+			new EventCommand { code = 121, parameters = new object[] { 9, 9, 0 } },
+			new EventCommand { code = 0, parameters = new object[0] } };
+		e = map.events[9] = new Game_Event(1, new Event { id = 9, x = 2, y = 2, pages = new[] { page } });
+		e.clear_starting();
+		game.Frames(2);
+		map.events.Remove(9);
+		Assert.False(Globals.game_switches[9]);
 	}
 
 	[Fact]

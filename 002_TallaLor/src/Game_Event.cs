@@ -225,6 +225,8 @@ namespace TallaLor {
         always_on_top = false;
         trigger = 0;
         list = new List<RPG.EventCommand>();
+        // The dropped script ends at once, also when its own Erase Event command brought it here.
+        interpreter?.setup(null, id);
         interpreter = null;
         need_refresh = false;
         return;
@@ -362,6 +364,9 @@ namespace TallaLor {
         interpreter.setup(list, id);
       }
       interpreter.update();
+      if (interpreter == null) {
+        return;
+      }
       // A refresh is requested once, when the interpreter leaves the paused state.
       if (interpreter.paused) {
         was_running = true;
