@@ -236,13 +236,13 @@ public static class BinaryExtensions
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public static void MyCopyTo(this Stream _from, Stream to)
+	public static void MyCopyTo(this Stream source, Stream destination)
 	{
 		var buffer = new byte[1024];
 		int read;
-		while ((read = _from.Read(buffer, 0, 1024)) > 0)
+		while ((read = source.Read(buffer, 0, buffer.Length)) > 0)
 		{
-			to.Write(buffer, 0, read);
+			destination.Write(buffer, 0, read);
 		}
 	}
 }

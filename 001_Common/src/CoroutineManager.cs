@@ -40,11 +40,7 @@ public static class CoroutineManager
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	static CoroutineManager()
 	{
-		List<IEnumerator> list = new List<IEnumerator>();
-		list = new List<IEnumerator>();
-		coroutines = list;
-		List<IEnumerator> list2 = new List<IEnumerator>();
-		list2 = new List<IEnumerator>();
-		routinesToRemove = list2;
+		coroutines = new List<IEnumerator>();
+		routinesToRemove = new List<IEnumerator>();
 	}
 }

@@ -56,10 +56,10 @@ public abstract partial class FileManager
 	public abstract void CopyFile(string filePath, string targetFilePath);
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public abstract DateTimeOffset GetLastWriteTime(string p0);
+	public abstract DateTimeOffset GetLastWriteTime(string filename);
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public abstract long GetFileSize(string p0);
+	public abstract long GetFileSize(string filename);
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public abstract void RenameFile(string sourcePath, string newName, bool replace_existing);
@@ -97,32 +97,32 @@ public abstract partial class FileManager
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public void writeToFile(string p0, IBinarizable p1)
+	public void writeToFile(string filename, IBinarizable data)
 	{
 		string file = GetTemporaryFilepath();
-		using (Stream _file = OpenStreamWrite(file, FileMode.Create))
+		using (Stream stream = OpenStreamWrite(file, FileMode.Create))
 		{
-			using (var writer = new BinaryWriter(_file))
+			using (var writer = new BinaryWriter(stream))
 			{
-				p1.binary_write(writer);
-				_file.Close();
+				data.binary_write(writer);
+				stream.Close();
 			}
 		}
-		_saveMethod.performSave(file, p0);
+		_saveMethod.performSave(file, filename);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public void writeTextToFile(string p0, string p1)
+	public void writeTextToFile(string filename, string text)
 	{
 		string file = GetTemporaryFilepath();
-		using (var _file = OpenStreamWrite(file, FileMode.Create))
+		using (var stream = OpenStreamWrite(file, FileMode.Create))
 		{
-			Stream _memoryStream = new MemoryStream(Encoding.UTF8.GetBytes(p1));
-			_memoryStream.CopyTo(_file);
-			_memoryStream.Close();
-			_file.Close();
+			Stream memoryStream = new MemoryStream(Encoding.UTF8.GetBytes(text));
+			memoryStream.CopyTo(stream);
+			memoryStream.Close();
+			stream.Close();
 		}
-		_saveMethod.performSave(file, p0);
+		_saveMethod.performSave(file, filename);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -131,16 +131,16 @@ public abstract partial class FileManager
 		var memStream = new MemoryStream();
 		if (FileExists(original) && !skipFirstFile)
 		{
-			var _file = OpenStreamRead(original);
-			_file.CopyTo(memStream);
-			_file.Close();
+			var originalStream = OpenStreamRead(original);
+			originalStream.CopyTo(memStream);
+			originalStream.Close();
 		}
-		var file2 = OpenStreamRead(additional);
-		file2.CopyTo(memStream);
-		file2.Close();
-		var file3 = OpenStreamWrite(original, FileMode.Create);
-		memStream.WriteTo(file3);
-		file3.Close();
+		var additionalStream = OpenStreamRead(additional);
+		additionalStream.CopyTo(memStream);
+		additionalStream.Close();
+		var output = OpenStreamWrite(original, FileMode.Create);
+		memStream.WriteTo(output);
+		output.Close();
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

@@ -16,9 +16,9 @@ public sealed partial class FileManager_IsolatedStorage : FileManager
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public sealed override void DeleteFile(string p0)
+	public sealed override void DeleteFile(string filename)
 	{
-		storage_isolated.DeleteFile(p0);
+		storage_isolated.DeleteFile(filename);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -42,31 +42,30 @@ public sealed partial class FileManager_IsolatedStorage : FileManager
 		string[] directoryNames = storage_isolated.GetDirectoryNames(directoryPath + "/*");
 		for (int i = 0; i < directoryNames.Length; i++)
 		{
-			string directoryPath_ = directoryPath + "/" + directoryNames[i];
-			DirectoryRecursiveActionDirs(directoryPath_, action);
+			DirectoryRecursiveActionDirs(directoryPath + "/" + directoryNames[i], action);
 		}
 		action(directoryPath);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public sealed override void DeleteDirectory(string p0)
+	public sealed override void DeleteDirectory(string directoryPath)
 	{
-		DirectoryRecursiveActionFiles(p0, DeleteFile);
-		DirectoryRecursiveActionDirs(p0, storage_isolated.DeleteDirectory);
+		DirectoryRecursiveActionFiles(directoryPath, DeleteFile);
+		DirectoryRecursiveActionDirs(directoryPath, storage_isolated.DeleteDirectory);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public sealed override void CreateDirectory(string p0)
+	public sealed override void CreateDirectory(string directoryPath)
 	{
-		storage_isolated.CreateDirectory(p0);
+		storage_isolated.CreateDirectory(directoryPath);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public sealed override void CopyFile(string p0, string p1)
+	public sealed override void CopyFile(string filePath, string targetFilePath)
 	{
-		using (var input = OpenStreamRead(p0))
+		using (var input = OpenStreamRead(filePath))
 		{
-			using (var output = OpenStreamWrite(p1, FileMode.Create))
+			using (var output = OpenStreamWrite(targetFilePath, FileMode.Create))
 			{
 				input.CopyTo(output);
 			}
@@ -87,40 +86,40 @@ public sealed partial class FileManager_IsolatedStorage : FileManager
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public sealed override string getWinPath(string p0)
+	public sealed override string getWinPath(string path)
 	{
-		return FileExtensions.WindowsSafePath(p0);
+		return FileExtensions.WindowsSafePath(path);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public sealed override Stream OpenStreamRead(string p0)
+	public sealed override Stream OpenStreamRead(string filename)
 	{
-		return storage_isolated.OpenFile(p0, FileMode.Open, FileAccess.Read);
+		return storage_isolated.OpenFile(filename, FileMode.Open, FileAccess.Read);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public sealed override Stream OpenStreamWrite(string p0, FileMode mode)
+	public sealed override Stream OpenStreamWrite(string filename, FileMode mode)
 	{
-		return storage_isolated.OpenFile(p0, mode, FileAccess.Write);
+		return storage_isolated.OpenFile(filename, mode, FileAccess.Write);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public sealed override Stream CreateFile(string p0)
+	public sealed override Stream CreateFile(string filePath)
 	{
-		return storage_isolated.CreateFile(p0);
+		return storage_isolated.CreateFile(filePath);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public sealed override string[] GetDirs(string p0)
+	public sealed override string[] GetDirs(string path)
 	{
-		return Array.ConvertAll(storage_isolated.GetDirectoryNames(Path.Combine(p0, "*")), n => Path.Combine(p0, n));
+		return Array.ConvertAll(storage_isolated.GetDirectoryNames(Path.Combine(path, "*")), n => Path.Combine(path, n));
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public sealed override string[] GetSubfolders(string p0, bool recursive)
+	public sealed override string[] GetSubfolders(string path, bool recursive)
 	{
 		var list = new List<string>();
-		foreach (string dir in GetDirs(p0))
+		foreach (string dir in GetDirs(path))
 		{
 			list.Add(dir);
 			if (recursive)
@@ -132,34 +131,34 @@ public sealed partial class FileManager_IsolatedStorage : FileManager
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public sealed override string[] GetFiles(string p0, string pattern)
+	public sealed override string[] GetFiles(string path, string pattern)
 	{
 		var regex = FindFilesPatternToRegex.Convert(pattern);
-		return Array.ConvertAll(Array.FindAll(storage_isolated.GetFileNames(Path.Combine(p0, "*")), regex.IsMatch), n => Path.Combine(p0, n));
+		return Array.ConvertAll(Array.FindAll(storage_isolated.GetFileNames(Path.Combine(path, "*")), regex.IsMatch), n => Path.Combine(path, n));
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public sealed override bool FileExists(string p0)
+	public sealed override bool FileExists(string filename)
 	{
-		return storage_isolated.FileExists(p0);
+		return storage_isolated.FileExists(filename);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public sealed override bool DirectoryExists(string p0)
+	public sealed override bool DirectoryExists(string directoryPath)
 	{
-		return storage_isolated.DirectoryExists(p0);
+		return storage_isolated.DirectoryExists(directoryPath);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public sealed override DateTimeOffset GetLastWriteTime(string p0)
+	public sealed override DateTimeOffset GetLastWriteTime(string filename)
 	{
-		return storage_isolated.GetLastWriteTime(p0);
+		return storage_isolated.GetLastWriteTime(filename);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public sealed override long GetFileSize(string p0)
+	public sealed override long GetFileSize(string filename)
 	{
-		using (var stream = OpenStreamRead(p0))
+		using (var stream = OpenStreamRead(filename))
 		{
 			return stream.Length;
 		}
@@ -184,8 +183,8 @@ public sealed partial class FileManager_IsolatedStorage : FileManager
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	private void deleteDirsIn(string directoryPath_)
+	private void deleteDirsIn(string directoryPath)
 	{
-		DirectoryRecursiveActionDirs(directoryPath_, storage_isolated.DeleteDirectory);
+		DirectoryRecursiveActionDirs(directoryPath, storage_isolated.DeleteDirectory);
 	}
 }

@@ -26,7 +26,6 @@ public sealed partial class FileManager_StorageFolder : FileManager
 	{
 		override_base_folder = FileExtensions.WindowsSafePath(_override_base_folder);
 		IsCloudStoredFolder = _IsCloudStoredFolder;
-		override_base_folder = FileExtensions.WindowsSafePath(override_base_folder);
 		if (override_base_folder.Length > 0 && override_base_folder[override_base_folder.Length - 1] != '/')
 		{
 			override_base_folder += '/';
@@ -42,70 +41,70 @@ public sealed partial class FileManager_StorageFolder : FileManager
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public sealed override string getWinPath(string p0)
+	public sealed override string getWinPath(string path)
 	{
-		return Path.Combine((override_base_folder.Length > 0 ? override_base_folder : base_folder) + subPath, FileExtensions.WindowsSafePath(p0));
+		return Path.Combine((override_base_folder.Length > 0 ? override_base_folder : base_folder) + subPath, FileExtensions.WindowsSafePath(path));
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public sealed override Stream OpenStreamRead(string p0)
+	public sealed override Stream OpenStreamRead(string filename)
 	{
-		return File.OpenRead(getWinPath(p0));
+		return File.OpenRead(getWinPath(filename));
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public sealed override Stream OpenStreamWrite(string p0, FileMode mode)
+	public sealed override Stream OpenStreamWrite(string filename, FileMode mode)
 	{
-		return new FileStream(getWinPath(p0), mode, FileAccess.Write);
+		return new FileStream(getWinPath(filename), mode, FileAccess.Write);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public sealed override Stream CreateFile(string p0)
+	public sealed override Stream CreateFile(string filePath)
 	{
-		return File.Create(getWinPath(p0));
+		return File.Create(getWinPath(filePath));
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public sealed override string[] GetDirs(string p0)
+	public sealed override string[] GetDirs(string path)
 	{
-		return Directory.GetDirectories(getWinPath(p0));
+		return Directory.GetDirectories(getWinPath(path));
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public sealed override string[] GetSubfolders(string p0, bool recursive)
+	public sealed override string[] GetSubfolders(string path, bool recursive)
 	{
-		return Directory.GetDirectories(getWinPath(p0), "*", recursive ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly);
+		return Directory.GetDirectories(getWinPath(path), "*", recursive ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public sealed override string[] GetFiles(string p0, string pattern)
+	public sealed override string[] GetFiles(string path, string pattern)
 	{
 		var regex = FindFilesPatternToRegex.Convert(pattern);
-		return Array.FindAll(Directory.GetFiles(getWinPath(p0)), f => regex.IsMatch(Path.GetFileName(f)));
+		return Array.FindAll(Directory.GetFiles(getWinPath(path)), f => regex.IsMatch(Path.GetFileName(f)));
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public sealed override bool FileExists(string p0)
+	public sealed override bool FileExists(string filename)
 	{
-		return File.Exists(getWinPath(p0));
+		return File.Exists(getWinPath(filename));
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public sealed override bool DirectoryExists(string p0)
+	public sealed override bool DirectoryExists(string directoryPath)
 	{
-		return Directory.Exists(getWinPath(p0));
+		return Directory.Exists(getWinPath(directoryPath));
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public sealed override DateTimeOffset GetLastWriteTime(string p0)
+	public sealed override DateTimeOffset GetLastWriteTime(string filename)
 	{
-		return File.GetLastWriteTimeUtc(getWinPath(p0));
+		return File.GetLastWriteTimeUtc(getWinPath(filename));
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public sealed override long GetFileSize(string p0)
+	public sealed override long GetFileSize(string filename)
 	{
-		return new FileInfo(getWinPath(p0)).Length;
+		return new FileInfo(getWinPath(filename)).Length;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -120,27 +119,23 @@ public sealed partial class FileManager_StorageFolder : FileManager
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public sealed override void DeleteFile(string p0)
+	public sealed override void DeleteFile(string filename)
 	{
-		File.Delete(getWinPath(p0));
+		File.Delete(getWinPath(filename));
 	}
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	protected sealed override void DirectoryRecursiveActionFiles(string directoryPath, Action<string> action)
 	{
 		File.GetAttributes(directoryPath);
-		string[] array = Directory.GetDirectories(directoryPath);
-		string[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		string[] directories = Directory.GetDirectories(directoryPath);
+		for (int i = 0; i < directories.Length; i++)
 		{
-			string path = array2[i];
-			DirectoryRecursiveActionFiles(path, action);
+			DirectoryRecursiveActionFiles(directories[i], action);
 		}
-		array = Directory.GetFiles(directoryPath);
-		array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		string[] files = Directory.GetFiles(directoryPath);
+		for (int i = 0; i < files.Length; i++)
 		{
-			string path2 = array2[i];
-			action(path2);
+			action(files[i]);
 		}
 	}
 
@@ -151,31 +146,29 @@ public sealed partial class FileManager_StorageFolder : FileManager
 		string[] directories = Directory.GetDirectories(directoryPath);
 		for (int i = 0; i < directories.Length; i++)
 		{
-			string path = directories[i];
-			DirectoryRecursiveActionDirs(path, action);
+			DirectoryRecursiveActionDirs(directories[i], action);
 		}
 		action(directoryPath);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public sealed override void DeleteDirectory(string p0)
+	public sealed override void DeleteDirectory(string directoryPath)
 	{
-		DirectoryRecursiveActionFiles(getWinPath(p0), File.Delete);
-		DirectoryRecursiveActionDirs(getWinPath(p0), Directory.Delete);
+		DirectoryRecursiveActionFiles(getWinPath(directoryPath), File.Delete);
+		DirectoryRecursiveActionDirs(getWinPath(directoryPath), Directory.Delete);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public sealed override void CreateDirectory(string p0)
+	public sealed override void CreateDirectory(string directoryPath)
 	{
-		Directory.CreateDirectory(getWinPath(p0));
+		Directory.CreateDirectory(getWinPath(directoryPath));
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public sealed override void CopyFile(string p0, string p1)
+	public sealed override void CopyFile(string filePath, string targetFolder)
 	{
-		FileInfo fileInfo = new FileInfo(p0);
-		string path = p1 + fileInfo.Name;
-		fileInfo.CopyTo(path, true);
+		FileInfo fileInfo = new FileInfo(filePath);
+		fileInfo.CopyTo(targetFolder + fileInfo.Name, true);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

@@ -5,10 +5,10 @@ public sealed class FixedList<T> : List<T>
 {
 	private int maxsize;
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public FixedList(int p0)
-		: base(p0)
+	public FixedList(int maxsize)
+		: base(maxsize)
 	{
-		maxsize = p0;
+		this.maxsize = maxsize;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

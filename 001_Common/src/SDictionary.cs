@@ -7,8 +7,8 @@ using System.Runtime.CompilerServices;
 public sealed partial class SDictionary<TKey, TValue> : Dictionary<TKey, TValue>, IXmlSerializable
 {
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public SDictionary(int p0)
-		: base(p0)
+	public SDictionary(int capacity)
+		: base(capacity)
 	{
 	}
 

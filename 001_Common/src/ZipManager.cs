@@ -19,7 +19,7 @@ public abstract class ZipManager
 	public abstract void packFolders(string file, List<string> folders, bool ignore_empty_folders);
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public abstract void packFile(string file, string file2);
+	public abstract void packFile(string zipFileName, string fileToZip);
 	#endregion
 
 	#region operationtime_shared_state
@@ -35,9 +35,9 @@ public abstract class ZipManager
 	#endregion
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public ZipManager(FileManager p0)
+	public ZipManager(FileManager fileManager)
 	{
-		fileManager = p0;
+		this.fileManager = fileManager;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

@@ -10,8 +10,8 @@ using Common;
 public sealed partial class ZipManager_SharpZipLib : ZipManager
 {
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public ZipManager_SharpZipLib(FileManager p0)
-		: base(p0)
+	public ZipManager_SharpZipLib(FileManager fileManager)
+		: base(fileManager)
 	{
 	}
 
@@ -44,26 +44,26 @@ public sealed partial class ZipManager_SharpZipLib : ZipManager
 		ZipFile zipFile = null;
 		try
 		{
-			using (var file2 = fileManager.OpenStreamRead(file))
+			using (var stream = fileManager.OpenStreamRead(file))
 			{
-				zipFile = new ZipFile(file2);
+				zipFile = new ZipFile(stream);
 				long size = zipFile.Cast<ZipEntry>().Sum(e => e.Size);
-				long num = 0L;
-				base.longOperationState = 1E-07f;
+				long extracted = 0L;
+				longOperationState = 1E-07f;
 				foreach (ZipEntry zipEntry in zipFile)
 				{
 					if (!zipEntry.IsDirectory)
 					{
-						bool flag = false;
+						bool done = false;
 						foreach (string item in terminated)
 						{
 							if (string.Compare(item, zipEntry.Name, false) == 0)
 							{
-								flag = true;
+								done = true;
 								break;
 							}
 						}
-						if (!flag)
+						if (!done)
 						{
 							if (!IsInsideFolder(outputPath, zipEntry.Name))
 							{
@@ -75,13 +75,13 @@ public sealed partial class ZipManager_SharpZipLib : ZipManager
 							{
 								using (var input = zipFile.GetInputStream(zipEntry))
 								{
-									byte[] array = new byte[zipEntry.Size];
-									int num2;
-									while ((num2 = input.Read(array, 0, array.Length)) > 0)
+									byte[] buffer = new byte[zipEntry.Size];
+									int read;
+									while ((read = input.Read(buffer, 0, buffer.Length)) > 0)
 									{
-										output.Write(array, 0, num2);
-										num += (long)num2;
-										base.longOperationState = (float)((num < 1 ? 1E-07 : (1.0 * (double)num / (double)size)));
+										output.Write(buffer, 0, read);
+										extracted += read;
+										longOperationState = (float)(extracted < 1 ? 1E-07 : 1.0 * extracted / size);
 									}
 								}
 							}
@@ -94,12 +94,12 @@ public sealed partial class ZipManager_SharpZipLib : ZipManager
 							throw new InvalidDataException("Zip entry points outside the output folder: " + zipEntry.Name);
 						}
 						fileManager.CreateDirectory(outputPath + "/" + zipEntry.Name);
-						base.longOperationState = (float)((num < 1 ? 1E-07 : (1.0 * (double)num / (double)size)));
+						longOperationState = (float)(extracted < 1 ? 1E-07 : 1.0 * extracted / size);
 					}
 				}
 				zipFile.Close();
-				base.longOperationState = 1f;
-				file2.Close();
+				longOperationState = 1f;
+				stream.Close();
 				fileManager.DeleteFile(file);
 			}
 		}
@@ -154,14 +154,13 @@ public sealed partial class ZipManager_SharpZipLib : ZipManager
 				using (var zipOutputStream = new ZipOutputStream(output))
 				{
 					zipOutputStream.SetLevel(0);
-					string text = Path.GetFileName(fileToZip);
-					var entry = new ZipEntry(text) { DateTime = System.DateTime.Now };
+					var entry = new ZipEntry(Path.GetFileName(fileToZip)) { DateTime = DateTime.Now };
 					zipOutputStream.PutNextEntry(entry);
 					byte[] buffer = new byte[2048];
-					int num;
-					while ((num = input.Read(buffer, 0, 2048)) > 0)
+					int read;
+					while ((read = input.Read(buffer, 0, buffer.Length)) > 0)
 					{
-						zipOutputStream.Write(buffer, 0, num);
+						zipOutputStream.Write(buffer, 0, read);
 					}
 					zipOutputStream.Finish();
 					zipOutputStream.Close();
@@ -175,12 +174,11 @@ public sealed partial class ZipManager_SharpZipLib : ZipManager
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	private void CompressFolders(List<string> folders, ZipOutputStream s, bool ignore_empty_folders)
 	{
-		for (int list_idx = 0; list_idx < folders.Count; list_idx++)
+		for (int i = 0; i < folders.Count; i++)
 		{
-			string curFilename = folders[list_idx];
+			string curFilename = folders[i];
 			if (!fileManager.DirectoryExists(curFilename))
 			{
-				curFilename = folders[list_idx];
 				AddFile(s, curFilename);
 			}
 			else
@@ -196,20 +194,15 @@ public sealed partial class ZipManager_SharpZipLib : ZipManager
 		string parentName = Directory.GetParent(filename).Name;
 		using (var file = fileManager.OpenStreamRead(filename))
 		{
-			string text = filename.Substring(filename.Length - Path.GetFileName(filename).Length);
-			ZipEntry entry = new ZipEntry(string.Concat(new string[]
-			{
-				parentName,
-				"\\",
-				text
-			}));
+			string name = filename.Substring(filename.Length - Path.GetFileName(filename).Length);
+			ZipEntry entry = new ZipEntry(parentName + "\\" + name);
 			entry.DateTime = fileManager.GetLastWriteTime(filename).DateTime;
 			s.PutNextEntry(entry);
 			byte[] buffer = new byte[2048];
-			int num;
-			while ((num = file.Read(buffer, 0, 2048)) > 0)
+			int read;
+			while ((read = file.Read(buffer, 0, buffer.Length)) > 0)
 			{
-				s.Write(buffer, 0, num);
+				s.Write(buffer, 0, read);
 			}
 			s.CloseEntry();
 		}
@@ -218,34 +211,30 @@ public sealed partial class ZipManager_SharpZipLib : ZipManager
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	private void AddFolder(ZipOutputStream s, string filename, bool ignore_empty_folders)
 	{
-		string text = Directory.GetParent(filename).Name;
+		string entryName = Directory.GetParent(filename).Name;
 		string[] files = fileManager.GetFiles(filename, "*");
 		if (files.Length == 0)
 		{
-			char c = Path.DirectorySeparatorChar;
-			if (filename.EndsWith(c.ToString(), StringComparison.Ordinal) || filename.EndsWith((c.ToString() + "."), StringComparison.Ordinal))
+			string separator = Path.DirectorySeparatorChar.ToString();
+			if (filename.EndsWith(separator, StringComparison.Ordinal) || filename.EndsWith(separator + ".", StringComparison.Ordinal))
 			{
-				filename = filename.Remove(filename.Length - (filename.EndsWith(c.ToString(), StringComparison.Ordinal) ? 1 : 2));
+				filename = filename.Remove(filename.Length - (filename.EndsWith(separator, StringComparison.Ordinal) ? 1 : 2));
 			}
-			char c2 = Path.DirectorySeparatorChar;
-			text = text + c2.ToString() + new DirectoryInfo(filename + "/").Name;
+			entryName = entryName + separator + new DirectoryInfo(filename + "/").Name;
 			if (!ignore_empty_folders)
 			{
-				ZipEntry entry = new ZipEntry(text + "/");
-				var directory = fileManager.GetLastWriteTime(filename);
-				entry.DateTime = directory.DateTime;
+				ZipEntry entry = new ZipEntry(entryName + "/");
+				entry.DateTime = fileManager.GetLastWriteTime(filename).DateTime;
 				s.PutNextEntry(entry);
 				s.CloseEntry();
 			}
 		}
 		else
 		{
-			string[] array = files;
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < files.Length; i++)
 			{
-				string text2 = array[i];
 				s.SetLevel(0);
-				AddFile(s, text2);
+				AddFile(s, files[i]);
 			}
 		}
 	}

@@ -18,7 +18,7 @@ namespace Common
             var exceptions = task.Exception.Flatten().InnerExceptions;
             
             foreach (Exception exception in exceptions)
-                Common.ExceptionSupport.UncaughtTaskExceptionHandler(exception);
+                UncaughtTaskExceptionHandler(exception);
         }
     }
 }

@@ -13,35 +13,35 @@ namespace Common
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public LocalDictionary(BinaryReader p0)
+		public LocalDictionary(BinaryReader reader)
 		{
-			binary_read(p0);
+			binary_read(reader);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void binary_write(BinaryWriter p0)
+		public void binary_write(BinaryWriter writer)
 		{
-			p0.Write(base.Count);
+			writer.Write(Count);
 			foreach (KeyValuePair<string, string[]> keyValuePair in this)
 			{
-				p0.Write(keyValuePair.Key);
-				keyValuePair.Value.binary_write(p0);
+				writer.Write(keyValuePair.Key);
+				keyValuePair.Value.binary_write(writer);
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void binary_read(BinaryReader p0)
+		public void binary_read(BinaryReader reader)
 		{
 			Clear();
-			int num = p0.ReadInt32();
-			for (int i = 0; i < num; i++)
+			int count = reader.ReadInt32();
+			for (int i = 0; i < count; i++)
 			{
-				string key = p0.ReadString();
-				int num2 = p0.ReadInt32();
-				string[] value = new string[num2];
-				for (int i2 = 0; i2 < num2; i2++)
+				string key = reader.ReadString();
+				int length = reader.ReadInt32();
+				string[] value = new string[length];
+				for (int j = 0; j < length; j++)
 				{
-					value[i2] = p0.ReadString();
+					value[j] = reader.ReadString();
 				}
 				Add(key, value);
 			}

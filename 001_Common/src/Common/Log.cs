@@ -66,8 +66,7 @@ namespace Common
     {
       if (category_and_date)
       {
-        var value = category.ToString();
-        str = value + ":" + Time.systemClock.Now + ":" + str;
+        str = category + ":" + Time.systemClock.Now + ":" + str;
       }
       _buffer.Add(str);
     }
@@ -106,13 +105,12 @@ namespace Common
       {
         file_manager = new FileManager_StorageFolder(FileManager_StorageFolder.documents(), true);
       }
-      FileManager fileManager = file_manager;
-      if (fileManager.FileExists(file_name))
+      if (file_manager.FileExists(file_name))
       {
-        long fileSize = fileManager.GetFileSize(file_name);
+        long fileSize = file_manager.GetFileSize(file_name);
         if (fileSize > max_log_size)
         {
-          fileManager.DeleteFile(file_name);
+          file_manager.DeleteFile(file_name);
         }
       }
       Flush();
@@ -197,15 +195,15 @@ namespace Common
     public DateTimeOffset Now;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public Clock(double p0)
+    public Clock(double compensationSeconds)
     {
-      CompensationSeconds = p0;
+      CompensationSeconds = compensationSeconds;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Update()
     {
-      Now = DateTimeOffset.UtcNow.AddSeconds(0.0 - CompensationSeconds);
+      Now = DateTimeOffset.UtcNow.AddSeconds(-CompensationSeconds);
     }
   }
 }

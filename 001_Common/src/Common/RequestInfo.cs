@@ -35,47 +35,47 @@ namespace Common
 		public Action<object> next_action;
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		public RequestInfo (HttpWebRequest hr, int rq_id)
+		public RequestInfo (HttpWebRequest request, int req_id)
 		{
-			request = hr;
+			this.request = request;
 			requestBuffer = null;
-			req_id = rq_id;
-			// Same as Timeout.Infinite, so no timeout is registered until one is set.
-			_timeout = -1;
+			this.req_id = req_id;
+			// No timeout is registered until one is set.
+			_timeout = Timeout.Infinite;
 		}
 
         // POST request 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		public RequestInfo (HttpWebRequest hr, int rq_id, byte[] buffer)
+		public RequestInfo (HttpWebRequest request, int req_id, byte[] buffer)
 		{
-			request = hr;
+			this.request = request;
 			requestBuffer = buffer;
-			req_id = rq_id;
-			_timeout = -1;
+			this.req_id = req_id;
+			_timeout = Timeout.Infinite;
 		}
 
 		// asynchronous operation on buffer
         
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		public void BeginGetResponse(AsyncCallback cb, object o) 
+		public void BeginGetResponse(AsyncCallback callback, object state) 
 		{
-			asyncResult = request.BeginGetResponse (cb, o);
+			asyncResult = request.BeginGetResponse (callback, state);
 		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		public void BeginGetRequestStream(AsyncCallback cb, object o) 
+		public void BeginGetRequestStream(AsyncCallback callback, object state) 
 		{
-			asyncResult = request.BeginGetRequestStream(cb, o);
+			asyncResult = request.BeginGetRequestStream(callback, state);
 		}
         
         // internal only
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		private void TimeoutCallback (object o, bool timeout)
+		private void TimeoutCallback (object state, bool timedOut)
 		{
-			// timeout is false when the operation completed before the deadline. Only a real
+			// timedOut is false when the operation completed before the deadline. Only a real
 			// timeout aborts the request.
-			if (timeout)
+			if (timedOut)
 				request.Abort ();
 		}
 

@@ -5,11 +5,11 @@ namespace Common
 {
   public sealed class ScheduledTask
   {
-    string r;
-    State s;
-    int t;
-    int u;
-    int v;
+    string _name;
+    State _state;
+    int _delay_seconds;
+    int _period_seconds;
+    int _seconds_between_retry;
     object persistent_state;
     Func<object, bool> action;
     bool _terminated;
@@ -19,12 +19,12 @@ namespace Common
       [MethodImpl(MethodImplOptions.NoInlining)]
       get
       {
-        return r;
+        return _name;
       }
       [MethodImpl(MethodImplOptions.NoInlining)]
       private set
       {
-        r = value;
+        _name = value;
       }
     }
 
@@ -33,12 +33,12 @@ namespace Common
       [MethodImpl(MethodImplOptions.NoInlining)]
       get
       {
-        return s;
+        return _state;
       }
       [MethodImpl(MethodImplOptions.NoInlining)]
       private set
       {
-        s = value;
+        _state = value;
       }
     }
 
@@ -47,12 +47,12 @@ namespace Common
       [MethodImpl(MethodImplOptions.NoInlining)]
       get
       {
-        return t;
+        return _delay_seconds;
       }
       [MethodImpl(MethodImplOptions.NoInlining)]
       private set
       {
-        t = value;
+        _delay_seconds = value;
       }
     }
 
@@ -61,12 +61,12 @@ namespace Common
       [MethodImpl(MethodImplOptions.NoInlining)]
       get
       {
-        return u;
+        return _period_seconds;
       }
       [MethodImpl(MethodImplOptions.NoInlining)]
       private set
       {
-        u = value;
+        _period_seconds = value;
       }
     }
 
@@ -75,12 +75,12 @@ namespace Common
       [MethodImpl(MethodImplOptions.NoInlining)]
       get
       {
-        return v;
+        return _seconds_between_retry;
       }
       [MethodImpl(MethodImplOptions.NoInlining)]
       private set
       {
-        v = value;
+        _seconds_between_retry = value;
       }
     }
 
@@ -118,13 +118,11 @@ namespace Common
       this.period_seconds = period_seconds;
       persistent_state = null;
       seconds_between_retry = 0;
-      var action2 = action;
-      Func<object, bool> func = delegate (object p0)
+      this.action = delegate
       {
-        action2();
+        action();
         return true;
       };
-      this.action = func;
       next_launch = DateTime.MinValue;
     }
 
@@ -164,10 +162,10 @@ namespace Common
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Execute()
     {
-      bool flag;
+      bool succeeded;
       if (state == State.Looping)
       {
-        flag = action(null);
+        succeeded = action(null);
         next_launch = Time.systemClock.Now.AddSeconds(period_seconds).UtcDateTime;
         if (period_seconds == 0)
         {
@@ -177,11 +175,11 @@ namespace Common
       }
       else
       {
-        flag = action(persistent_state);
+        succeeded = action(persistent_state);
       }
       if (state == State.Retrying)
       {
-        if (flag)
+        if (succeeded)
         {
           if (period_seconds > 0)
           {
@@ -196,7 +194,7 @@ namespace Common
       }
       else
       {
-        if (flag)
+        if (succeeded)
         {
           if (period_seconds > 0)
           {

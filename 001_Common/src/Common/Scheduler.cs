@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using System.Reflection;
 
 namespace Common
 {
@@ -11,7 +10,7 @@ namespace Common
     List<ScheduledTask> tasks;
     int frame;
     int refresh_period_frames;
-    bool y;
+    bool needs_sort;
 
     public bool paused
     {
@@ -26,7 +25,7 @@ namespace Common
       tasks = new List<ScheduledTask>();
       frame = 0;
       this.refresh_period_frames = refresh_period_frames;
-      y = true;
+      needs_sort = true;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -38,7 +37,6 @@ namespace Common
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Start()
     {
-      string operationName = "Scheduler.Start";
       paused = false;
       for (int i = 0; i < tasks.Count; i++)
       {
@@ -49,10 +47,7 @@ namespace Common
         }
         catch (Exception ex)
         {
-          string[] array = new string[5] { operationName, " failed for ", scheduledTask.name, "because ", string.Empty };
-          MemberInfo[] member = typeof(Exception).GetMember("Message");
-          array[4] = ((member == null || member.Length == 0) ? string.Empty : ex.Message);
-          throw new Exception(string.Concat(array), ex);
+          throw new Exception("Scheduler.Start failed for " + scheduledTask.name + "because " + ex.Message, ex);
         }
       }
     }
@@ -64,9 +59,9 @@ namespace Common
       {
         return;
       }
-      if (y)
+      if (needs_sort)
       {
-        y = false;
+        needs_sort = false;
         Sort();
       }
       try
@@ -115,7 +110,7 @@ namespace Common
     public void Schedule(ScheduledTask task)
     {
       tasks.Add(task);
-      y = true;
+      needs_sort = true;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -133,7 +128,7 @@ namespace Common
         if (string.Compare(operationName, scheduledTask.name, StringComparison.Ordinal) == 0)
         {
           scheduledTask.Start();
-          y = true;
+          needs_sort = true;
           return;
         }
       }

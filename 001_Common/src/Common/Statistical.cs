@@ -24,10 +24,10 @@ namespace Common
 		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		public void addMeasure (double m)
+		public void addMeasure (double value)
 		{
 			changed = true;
-			values.Add (m);
+			values.Add (value);
 		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
