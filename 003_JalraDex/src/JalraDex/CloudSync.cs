@@ -464,10 +464,10 @@ namespace JalraDex
 									// Local hash is lowercase hex of the md5, compared as a string
 									// with the remote md5, so an uppercase remote hash always
 									// counts as a mismatch.
-									byte[] hires = md5.ComputeHash (System.IO.File.ReadAllBytes (local_file_path));
+									byte[] hash = md5.ComputeHash (System.IO.File.ReadAllBytes (local_file_path));
 									StringBuilder sb = new StringBuilder ();    
-									foreach (byte hi in hires) {
-										sb.Append (hi.ToString ("x2"));
+									foreach (byte b in hash) {
+										sb.Append (b.ToString ("x2"));
 									}
 
 									if (sb.ToString () != remote_file.md5) {
@@ -798,10 +798,10 @@ namespace JalraDex
 														   
 												} else {
 
-													var valur = Get.outputFilePath.Last () + "/" + fe_name == relative_file_name;
-													Log ("U寒ഴ경栀labelText >== 研辙鳄筜ラ掉溴砖覜研販觰伯凵…' " + valur.ToString () + "'");
+													var matches = Get.outputFilePath.Last () + "/" + fe_name == relative_file_name;
+													Log ("U寒ഴ경栀labelText >== 研辙鳄筜ラ掉溴砖覜研販觰伯凵…' " + matches.ToString () + "'");
 
-													if (Get.outputFilePath.Last () + "/" + fe_name == relative_file_name) {
+													if (matches) {
 
 														Log ("GoingN Content match to Vlist, relative_file_name:" + relative_file_name + " name:" + roamingFile.name);
 
