@@ -26,76 +26,76 @@ namespace RPG
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public Actor(BinaryReader x) {
-			binary_read(x);
+		public Actor(BinaryReader reader) {
+			binary_read(reader);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void binary_read(BinaryReader x) {
-			id = x.ReadInt32();
-			name = x.ReadString();
-			class_id = x.ReadInt32();
-			initial_level = x.ReadInt32();
-			exp_basis = x.ReadInt32();
-			exp_inflation = x.ReadInt32();
-			character_name = x.ReadString();
-			character_index = x.ReadInt32();
-			face_name = x.ReadString();
-			face_index = x.ReadInt32();
-			parameters = new Table(x);
-			weapon_id = x.ReadInt32();
-			armor1_id = x.ReadInt32();
-			armor2_id = x.ReadInt32();
-			armor3_id = x.ReadInt32();
-			armor4_id = x.ReadInt32();
-			two_swords_style = x.ReadBoolean();
-			fix_equipment = x.ReadBoolean();
-			auto_battle = x.ReadBoolean();
-			super_guard = x.ReadBoolean();
-			pharmacology = x.ReadBoolean();
-			critical_bonus = x.ReadBoolean();
-			skills_set = new global::System.Collections.Generic.List<int>(RecordIO.ReadArray(x, r => r.ReadInt32()) ?? new int[0]);
-			rest = x.ReadBoolean() ? new Rest(x) : null;
-			races = RecordIO.ReadArray(x, r => r.ReadInt32());
-			exp_accel_a = x.ReadSingle();
-			exp_accel_b = x.ReadSingle();
-			exp_base = x.ReadSingle();
-			names = RecordIO.ReadArray(x, r => r.ReadString()) ?? new string[0];
+		public void binary_read(BinaryReader reader) {
+			id = reader.ReadInt32();
+			name = reader.ReadString();
+			class_id = reader.ReadInt32();
+			initial_level = reader.ReadInt32();
+			exp_basis = reader.ReadInt32();
+			exp_inflation = reader.ReadInt32();
+			character_name = reader.ReadString();
+			character_index = reader.ReadInt32();
+			face_name = reader.ReadString();
+			face_index = reader.ReadInt32();
+			parameters = new Table(reader);
+			weapon_id = reader.ReadInt32();
+			armor1_id = reader.ReadInt32();
+			armor2_id = reader.ReadInt32();
+			armor3_id = reader.ReadInt32();
+			armor4_id = reader.ReadInt32();
+			two_swords_style = reader.ReadBoolean();
+			fix_equipment = reader.ReadBoolean();
+			auto_battle = reader.ReadBoolean();
+			super_guard = reader.ReadBoolean();
+			pharmacology = reader.ReadBoolean();
+			critical_bonus = reader.ReadBoolean();
+			skills_set = new global::System.Collections.Generic.List<int>(RecordIO.ReadArray(reader, r => r.ReadInt32()) ?? new int[0]);
+			rest = reader.ReadBoolean() ? new Rest(reader) : null;
+			races = RecordIO.ReadArray(reader, r => r.ReadInt32());
+			exp_accel_a = reader.ReadSingle();
+			exp_accel_b = reader.ReadSingle();
+			exp_base = reader.ReadSingle();
+			names = RecordIO.ReadArray(reader, r => r.ReadString()) ?? new string[0];
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void binary_write(BinaryWriter x) {
-			x.Write(id);
-			x.Write(name ?? "");
-			x.Write(class_id);
-			x.Write(initial_level);
-			x.Write(exp_basis);
-			x.Write(exp_inflation);
-			x.Write(character_name ?? "");
-			x.Write(character_index);
-			x.Write(face_name ?? "");
-			x.Write(face_index);
-			parameters.binary_write(x);
-			x.Write(weapon_id);
-			x.Write(armor1_id);
-			x.Write(armor2_id);
-			x.Write(armor3_id);
-			x.Write(armor4_id);
-			x.Write(two_swords_style);
-			x.Write(fix_equipment);
-			x.Write(auto_battle);
-			x.Write(super_guard);
-			x.Write(pharmacology);
-			x.Write(critical_bonus);
-			RecordIO.WriteArray(x, skills_set == null ? new int[0] : skills_set.ToArray(), e => x.Write(e));
-			x.Write(rest != null);
+		public void binary_write(BinaryWriter writer) {
+			writer.Write(id);
+			writer.Write(name ?? "");
+			writer.Write(class_id);
+			writer.Write(initial_level);
+			writer.Write(exp_basis);
+			writer.Write(exp_inflation);
+			writer.Write(character_name ?? "");
+			writer.Write(character_index);
+			writer.Write(face_name ?? "");
+			writer.Write(face_index);
+			parameters.binary_write(writer);
+			writer.Write(weapon_id);
+			writer.Write(armor1_id);
+			writer.Write(armor2_id);
+			writer.Write(armor3_id);
+			writer.Write(armor4_id);
+			writer.Write(two_swords_style);
+			writer.Write(fix_equipment);
+			writer.Write(auto_battle);
+			writer.Write(super_guard);
+			writer.Write(pharmacology);
+			writer.Write(critical_bonus);
+			RecordIO.WriteArray(writer, skills_set == null ? new int[0] : skills_set.ToArray(), e => writer.Write(e));
+			writer.Write(rest != null);
 			if (rest != null)
-				rest.binary_write(x);
-			RecordIO.WriteArray(x, races, e => x.Write(e));
-			x.Write(exp_accel_a);
-			x.Write(exp_accel_b);
-			x.Write(exp_base);
-			RecordIO.WriteArray(x, names, e => x.Write(e ?? ""));
+				rest.binary_write(writer);
+			RecordIO.WriteArray(writer, races, e => writer.Write(e));
+			writer.Write(exp_accel_a);
+			writer.Write(exp_accel_b);
+			writer.Write(exp_base);
+			RecordIO.WriteArray(writer, names, e => writer.Write(e ?? ""));
 		}
 
 		public int id;

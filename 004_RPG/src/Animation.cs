@@ -16,36 +16,36 @@ namespace RPG
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public Animation(BinaryReader x) {
-			binary_read(x);
+		public Animation(BinaryReader reader) {
+			binary_read(reader);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void binary_read(BinaryReader x) {
-			id = x.ReadInt32();
-			name = x.ReadString();
-			animation1_name = x.ReadString();
-			animation1_hue = x.ReadInt32();
-			animation2_name = x.ReadString();
-			animation2_hue = x.ReadInt32();
-			position = x.ReadInt32();
-			frame_max = x.ReadInt32();
-			frames = RecordIO.ReadArray(x, r => new Frame(r));
-			timings = RecordIO.ReadArray(x, r => new Timing(r));
+		public void binary_read(BinaryReader reader) {
+			id = reader.ReadInt32();
+			name = reader.ReadString();
+			animation1_name = reader.ReadString();
+			animation1_hue = reader.ReadInt32();
+			animation2_name = reader.ReadString();
+			animation2_hue = reader.ReadInt32();
+			position = reader.ReadInt32();
+			frame_max = reader.ReadInt32();
+			frames = RecordIO.ReadArray(reader, r => new Frame(r));
+			timings = RecordIO.ReadArray(reader, r => new Timing(r));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void binary_write(BinaryWriter x) {
-			x.Write(id);
-			x.Write(name ?? "");
-			x.Write(animation1_name ?? "");
-			x.Write(animation1_hue);
-			x.Write(animation2_name ?? "");
-			x.Write(animation2_hue);
-			x.Write(position);
-			x.Write(frame_max);
-			RecordIO.WriteArray(x, frames, v => v.binary_write(x));
-			RecordIO.WriteArray(x, timings, v => v.binary_write(x));
+		public void binary_write(BinaryWriter writer) {
+			writer.Write(id);
+			writer.Write(name ?? "");
+			writer.Write(animation1_name ?? "");
+			writer.Write(animation1_hue);
+			writer.Write(animation2_name ?? "");
+			writer.Write(animation2_hue);
+			writer.Write(position);
+			writer.Write(frame_max);
+			RecordIO.WriteArray(writer, frames, v => v.binary_write(writer));
+			RecordIO.WriteArray(writer, timings, v => v.binary_write(writer));
 		}
 
 		public int id;

@@ -48,7 +48,7 @@ namespace RPG
 		/// sharing versus copying it matters.
 		/// </summary>
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public AnimationEvent(AnimationEvent x)
+		public AnimationEvent(AnimationEvent other)
 		{
 		}
 
@@ -58,41 +58,41 @@ namespace RPG
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public void binary_write(BinaryWriter x)
+		public void binary_write(BinaryWriter writer)
 		{
-			x.Write(keyname ?? "");
-			x.Write(name ?? "");
-			x.Write(startTime);
-			x.Write(endTime);
-			x.Write((int)type);
-			x.Write((int)state);
-			x.Write((int)startPosRelativeTo);
-			x.Write((int)endPosRelativeTo);
-			x.Write(startRot);
-			x.Write(endRot);
-			x.Write(animationIndex);
-			x.Write(damageMultiplier);
-			x.Write(targetIndex);
-			RecordIO.WriteArray(x, zoom, x.Write);
+			writer.Write(keyname ?? "");
+			writer.Write(name ?? "");
+			writer.Write(startTime);
+			writer.Write(endTime);
+			writer.Write((int)type);
+			writer.Write((int)state);
+			writer.Write((int)startPosRelativeTo);
+			writer.Write((int)endPosRelativeTo);
+			writer.Write(startRot);
+			writer.Write(endRot);
+			writer.Write(animationIndex);
+			writer.Write(damageMultiplier);
+			writer.Write(targetIndex);
+			RecordIO.WriteArray(writer, zoom, writer.Write);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public void binary_read(BinaryReader x)
+		public void binary_read(BinaryReader reader)
 		{
-			keyname = x.ReadString();
-			name = x.ReadString();
-			startTime = x.ReadSingle();
-			endTime = x.ReadSingle();
-			type = (EventType)x.ReadInt32();
-			state = (EventState)x.ReadInt32();
-			startPosRelativeTo = (RelativeTo)x.ReadInt32();
-			endPosRelativeTo = (RelativeTo)x.ReadInt32();
-			startRot = x.ReadSingle();
-			endRot = x.ReadSingle();
-			animationIndex = x.ReadInt32();
-			damageMultiplier = x.ReadSingle();
-			targetIndex = x.ReadInt32();
-			zoom = RecordIO.ReadArray(x, r => r.ReadInt32());
+			keyname = reader.ReadString();
+			name = reader.ReadString();
+			startTime = reader.ReadSingle();
+			endTime = reader.ReadSingle();
+			type = (EventType)reader.ReadInt32();
+			state = (EventState)reader.ReadInt32();
+			startPosRelativeTo = (RelativeTo)reader.ReadInt32();
+			endPosRelativeTo = (RelativeTo)reader.ReadInt32();
+			startRot = reader.ReadSingle();
+			endRot = reader.ReadSingle();
+			animationIndex = reader.ReadInt32();
+			damageMultiplier = reader.ReadSingle();
+			targetIndex = reader.ReadInt32();
+			zoom = RecordIO.ReadArray(reader, r => r.ReadInt32());
 		}
 	}
 }

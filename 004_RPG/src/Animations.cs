@@ -15,15 +15,15 @@ namespace RPG
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void binary_write(BinaryWriter x) {
-			x.Write(name ?? "");
-			RecordIO.WriteArray(x, modules, v => x.Write(v ?? ""));
+		public void binary_write(BinaryWriter writer) {
+			writer.Write(name ?? "");
+			RecordIO.WriteArray(writer, modules, v => writer.Write(v ?? ""));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void binary_read(BinaryReader x) {
-			name = x.ReadString();
-			modules = RecordIO.ReadArray(x, r => r.ReadString());
+		public void binary_read(BinaryReader reader) {
+			name = reader.ReadString();
+			modules = RecordIO.ReadArray(reader, r => r.ReadString());
 		}
 
 		public string name;
@@ -37,10 +37,10 @@ namespace RPG
 	{
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static void init(AnimationEvent[] x, BattleClip[] y) {
-			foreach (AnimationEvent e in x)
+		public static void init(AnimationEvent[] elements, BattleClip[] clips) {
+			foreach (AnimationEvent e in elements)
 				DefElement[e.keyname] = e;
-			foreach (BattleClip c in y)
+			foreach (BattleClip c in clips)
 				DefAanimation[c.name] = c;
 		}
 
@@ -65,8 +65,8 @@ namespace RPG
 	{
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public AnimatiOne(List<AnimationEvent> x) {
-			events = x;
+		public AnimatiOne(List<AnimationEvent> events) {
+			this.events = events;
 		}
 
 		public int[] parameters;

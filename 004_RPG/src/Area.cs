@@ -14,28 +14,28 @@ namespace RPG
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void binary_write(BinaryWriter x) {
-			x.Write(id);
-			x.Write(name ?? "");
-			x.Write(map_id);
-			RecordIO.WriteArray(x, encounter_list, e => x.Write(e));
-			x.Write(order);
-			x.Write(expected_level);
+		public void binary_write(BinaryWriter writer) {
+			writer.Write(id);
+			writer.Write(name ?? "");
+			writer.Write(map_id);
+			RecordIO.WriteArray(writer, encounter_list, e => writer.Write(e));
+			writer.Write(order);
+			writer.Write(expected_level);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public Area(BinaryReader x) {
-			binary_read(x);
+		public Area(BinaryReader reader) {
+			binary_read(reader);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void binary_read(BinaryReader x) {
-			id = x.ReadInt32();
-			name = x.ReadString();
-			map_id = x.ReadInt32();
-			encounter_list = RecordIO.ReadArray(x, r => r.ReadInt32());
-			order = x.ReadInt32();
-			expected_level = x.ReadInt32();
+		public void binary_read(BinaryReader reader) {
+			id = reader.ReadInt32();
+			name = reader.ReadString();
+			map_id = reader.ReadInt32();
+			encounter_list = RecordIO.ReadArray(reader, r => r.ReadInt32());
+			order = reader.ReadInt32();
+			expected_level = reader.ReadInt32();
 		}
 
 		public int id;

@@ -16,25 +16,25 @@ namespace RPG
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public AudioFile(string x, int y) {
-			initialize(x, y, 100);
+		public AudioFile(string name, int volume) {
+			initialize(name, volume, 100);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public AudioFile(string x, int y, int ab) {
-			initialize(x, y, ab);
+		public AudioFile(string name, int volume, int pitch) {
+			initialize(name, volume, pitch);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public AudioFile(BinaryReader x) {
-			initialize(x.ReadString(), x.ReadInt32(), x.ReadInt32());
+		public AudioFile(BinaryReader reader) {
+			initialize(reader.ReadString(), reader.ReadInt32(), reader.ReadInt32());
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void initialize(string x, int y, int ab) {
-			name = x;
-			volume = y;
-			pitch = ab;
+		public void initialize(string name, int volume, int pitch) {
+			this.name = name;
+			this.volume = volume;
+			this.pitch = pitch;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -49,18 +49,18 @@ namespace RPG
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void binary_write(BinaryWriter x) {
-			x.Write(name ?? "");
-			x.Write(volume);
-			x.Write(pitch);
+		public void binary_write(BinaryWriter writer) {
+			writer.Write(name ?? "");
+			writer.Write(volume);
+			writer.Write(pitch);
 		}
 
 		/// <summary>
 		/// A static method, so an empty slot can be written without an instance.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static void WriteEmpty(BinaryWriter x) {
-			new AudioFile().binary_write(x);
+		public static void WriteEmpty(BinaryWriter writer) {
+			new AudioFile().binary_write(writer);
 		}
 
 		/// <summary>

@@ -15,11 +15,11 @@ namespace RPG
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public BGM(BinaryReader x) : base(x) {
+		public BGM(BinaryReader reader) : base(reader) {
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public BGM(string x, int y, int ab) : base(x, y, ab) {
+		public BGM(string name, int volume, int pitch) : base(name, volume, pitch) {
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -38,8 +38,8 @@ namespace RPG
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static void fade(int x) {
-			Sound?.bgm_fade(x);
+		public static void fade(int duration) {
+			Sound?.bgm_fade(duration);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

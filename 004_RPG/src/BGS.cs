@@ -14,11 +14,11 @@ namespace RPG
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public BGS(BinaryReader x) : base(x) {
+		public BGS(BinaryReader reader) : base(reader) {
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public BGS(string x, int y, int ab) : base(x, y, ab) {
+		public BGS(string name, int volume, int pitch) : base(name, volume, pitch) {
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -37,8 +37,8 @@ namespace RPG
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static void fade(int x) {
-			Sound?.bgs_fade(x);
+		public static void fade(int duration) {
+			Sound?.bgs_fade(duration);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -14,37 +14,37 @@ namespace RPG
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public virtual void binary_read(BinaryReader x) {
-			id = x.ReadInt32();
-			name = x.ReadString();
-			loc_name = x.ReadString();
-			icon_index = x.ReadInt32();
-			description = x.ReadString();
-			note = x.ReadString();
-			kind = x.ReadInt32();
-			priority = x.ReadInt32();
-			tokens = x.ReadInt32();
-			loc_name_short = x.ReadString();
-			category = x.ReadString();
-			condition = x.ReadInt32();
-			features = RecordIO.ReadArray(x, r => new int[] { r.ReadInt32(), r.ReadInt32(), r.ReadInt32() });
+		public virtual void binary_read(BinaryReader reader) {
+			id = reader.ReadInt32();
+			name = reader.ReadString();
+			loc_name = reader.ReadString();
+			icon_index = reader.ReadInt32();
+			description = reader.ReadString();
+			note = reader.ReadString();
+			kind = reader.ReadInt32();
+			priority = reader.ReadInt32();
+			tokens = reader.ReadInt32();
+			loc_name_short = reader.ReadString();
+			category = reader.ReadString();
+			condition = reader.ReadInt32();
+			features = RecordIO.ReadArray(reader, r => new int[] { r.ReadInt32(), r.ReadInt32(), r.ReadInt32() });
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public virtual void binary_write(BinaryWriter x) {
-			x.Write(id);
-			x.Write(name ?? "");
-			x.Write(loc_name ?? "");
-			x.Write(icon_index);
-			x.Write(description ?? "");
-			x.Write(note ?? "");
-			x.Write(kind);
-			x.Write(priority);
-			x.Write(tokens);
-			x.Write(loc_name_short ?? "");
-			x.Write(category ?? "");
-			x.Write(condition);
-			RecordIO.WriteArray(x, features, e => { x.Write(e[0]); x.Write(e[1]); x.Write(e[2]); });
+		public virtual void binary_write(BinaryWriter writer) {
+			writer.Write(id);
+			writer.Write(name ?? "");
+			writer.Write(loc_name ?? "");
+			writer.Write(icon_index);
+			writer.Write(description ?? "");
+			writer.Write(note ?? "");
+			writer.Write(kind);
+			writer.Write(priority);
+			writer.Write(tokens);
+			writer.Write(loc_name_short ?? "");
+			writer.Write(category ?? "");
+			writer.Write(condition);
+			RecordIO.WriteArray(writer, features, e => { writer.Write(e[0]); writer.Write(e[1]); writer.Write(e[2]); });
 		}
 
 		/// <summary>

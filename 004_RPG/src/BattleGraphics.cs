@@ -11,15 +11,15 @@ namespace RPG
 		public string name;	// enemy bitmap
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void binary_write(BinaryWriter x)
+		public void binary_write(BinaryWriter writer)
 		{
-			x.Write(name);
+			writer.Write(name);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void binary_read(BinaryReader x)
+		public void binary_read(BinaryReader reader)
 		{
-			name = x.ReadString();
+			name = reader.ReadString();
 		}
 	}
 }

@@ -83,11 +83,11 @@ namespace RPG
 		static ContentManager fonts;
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public static void initialize(GameServices x, SpriteBatch y)
+		public static void initialize(GameServices services, SpriteBatch spriteBatch)
 		{
-			Device = x.GraphicsDevice;
-			SpriteBatch = y;
-			fonts = new ContentManager(x.contentManager.ServiceProvider, x.contentManager.RootDirectory);
+			Device = services.GraphicsDevice;
+			SpriteBatch = spriteBatch;
+			fonts = new ContentManager(services.contentManager.ServiceProvider, services.contentManager.RootDirectory);
 			// What a missing picture gives: one blank pixel.
 			TextureMissing = new Texture2D(Device, 1, 1);
 		}
@@ -104,18 +104,18 @@ namespace RPG
 		/// <summary>
 		/// The second system font, in the variant of font suffix y.
 		/// </summary>
-		public static SpriteFont sysFont2(string y)
+		public static SpriteFont sysFont2(string suffix)
 		{
-			return fonts.Load<SpriteFont>("Fonts/sysFont2" + y);
+			return fonts.Load<SpriteFont>("Fonts/sysFont2" + suffix);
 		}
 
 		/// <summary>
 		/// The size of text x in the second system font, in the variant of font suffix y.
 		/// </summary>
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public static Vector2 sysFont2_Bytes(string x, string y)
+		public static Vector2 sysFont2_Bytes(string text, string suffix)
 		{
-			return fonts.Load<SpriteFont>("Fonts/sysFont2" + y).MeasureString(x);
+			return fonts.Load<SpriteFont>("Fonts/sysFont2" + suffix).MeasureString(text);
 		}
 
 		/// <summary>
@@ -160,7 +160,7 @@ namespace RPG
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		static void StepResourceDictionary(Dictionary<string, Resource> x)
+		static void StepResourceDictionary(Dictionary<string, Resource> dictionary)
 		{
 		}
 
@@ -170,7 +170,7 @@ namespace RPG
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		static void ClearResourceDictionary(Dictionary<string, Resource> x)
+		static void ClearResourceDictionary(Dictionary<string, Resource> dictionary)
 		{
 		}
 
@@ -202,7 +202,7 @@ namespace RPG
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public static void ReleaseSystem(string x)
+		public static void ReleaseSystem(string name)
 		{
 		}
 

@@ -15,50 +15,50 @@ namespace RPG
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public Class(BinaryReader x) {
-			binary_read(x);
+		public Class(BinaryReader reader) {
+			binary_read(reader);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void binary_read(BinaryReader x) {
-			id = x.ReadInt32();
-			name = x.ReadString();
-			position = x.ReadInt32();
-			weapon_set = RecordIO.ReadArray(x, r => r.ReadInt32());
-			armor_set = RecordIO.ReadArray(x, r => r.ReadInt32());
-			element_ranks = new Table(x);
-			state_ranks = new Table(x);
-			learnings = RecordIO.ReadArray(x, r => new Learning(r));
-			skill_name_valid = x.ReadBoolean();
-			skill_name = x.ReadString();
-			exp = RecordIO.ReadArray(x, r => r.ReadInt32());
-			tags = RecordIO.ReadArray(x, r => r.ReadString());
-			character_name = x.ReadString();
-			character_index = x.ReadInt32();
-			face_name = x.ReadString();
-			face_index = x.ReadInt32();
-			costumes = RecordIO.ReadArray(x, r => r.ReadString()) ?? new string[0];
+		public void binary_read(BinaryReader reader) {
+			id = reader.ReadInt32();
+			name = reader.ReadString();
+			position = reader.ReadInt32();
+			weapon_set = RecordIO.ReadArray(reader, r => r.ReadInt32());
+			armor_set = RecordIO.ReadArray(reader, r => r.ReadInt32());
+			element_ranks = new Table(reader);
+			state_ranks = new Table(reader);
+			learnings = RecordIO.ReadArray(reader, r => new Learning(r));
+			skill_name_valid = reader.ReadBoolean();
+			skill_name = reader.ReadString();
+			exp = RecordIO.ReadArray(reader, r => r.ReadInt32());
+			tags = RecordIO.ReadArray(reader, r => r.ReadString());
+			character_name = reader.ReadString();
+			character_index = reader.ReadInt32();
+			face_name = reader.ReadString();
+			face_index = reader.ReadInt32();
+			costumes = RecordIO.ReadArray(reader, r => r.ReadString()) ?? new string[0];
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void binary_write(BinaryWriter x) {
-			x.Write(id);
-			x.Write(name ?? "");
-			x.Write(position);
-			RecordIO.WriteArray(x, weapon_set, e => x.Write(e));
-			RecordIO.WriteArray(x, armor_set, e => x.Write(e));
-			element_ranks.binary_write(x);
-			state_ranks.binary_write(x);
-			RecordIO.WriteArray(x, learnings, e => e.binary_write(x));
-			x.Write(skill_name_valid);
-			x.Write(skill_name ?? "");
-			RecordIO.WriteArray(x, exp, e => x.Write(e));
-			RecordIO.WriteArray(x, tags, e => x.Write(e ?? ""));
-			x.Write(character_name ?? "");
-			x.Write(character_index);
-			x.Write(face_name ?? "");
-			x.Write(face_index);
-			RecordIO.WriteArray(x, costumes, e => x.Write(e ?? ""));
+		public void binary_write(BinaryWriter writer) {
+			writer.Write(id);
+			writer.Write(name ?? "");
+			writer.Write(position);
+			RecordIO.WriteArray(writer, weapon_set, e => writer.Write(e));
+			RecordIO.WriteArray(writer, armor_set, e => writer.Write(e));
+			element_ranks.binary_write(writer);
+			state_ranks.binary_write(writer);
+			RecordIO.WriteArray(writer, learnings, e => e.binary_write(writer));
+			writer.Write(skill_name_valid);
+			writer.Write(skill_name ?? "");
+			RecordIO.WriteArray(writer, exp, e => writer.Write(e));
+			RecordIO.WriteArray(writer, tags, e => writer.Write(e ?? ""));
+			writer.Write(character_name ?? "");
+			writer.Write(character_index);
+			writer.Write(face_name ?? "");
+			writer.Write(face_index);
+			RecordIO.WriteArray(writer, costumes, e => writer.Write(e ?? ""));
 		}
 
 		/// <summary>

@@ -27,19 +27,19 @@ namespace RPG
 		public EventCommand[] list;
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public CommonEvent(BinaryReader x)
+		public CommonEvent(BinaryReader reader)
 		{
-			binary_read(x);
+			binary_read(reader);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public void binary_read(BinaryReader x)
+		public void binary_read(BinaryReader reader)
 		{
-			id = x.ReadInt32();
-			name = x.ReadString();
-			trigger = x.ReadInt32();
-			switch_id = x.ReadInt32();
-			list = RecordIO.ReadArray(x, r => new EventCommand(r));
+			id = reader.ReadInt32();
+			name = reader.ReadString();
+			trigger = reader.ReadInt32();
+			switch_id = reader.ReadInt32();
+			list = RecordIO.ReadArray(reader, r => new EventCommand(r));
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
@@ -48,13 +48,13 @@ namespace RPG
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public void binary_write(BinaryWriter x)
+		public void binary_write(BinaryWriter writer)
 		{
-			x.Write(id);
-			x.Write(name ?? "");
-			x.Write(trigger);
-			x.Write(switch_id);
-			RecordIO.WriteArray(x, list, v => v.binary_write(x));
+			writer.Write(id);
+			writer.Write(name ?? "");
+			writer.Write(trigger);
+			writer.Write(switch_id);
+			RecordIO.WriteArray(writer, list, v => v.binary_write(writer));
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
@@ -101,25 +101,25 @@ namespace RPG
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public EventCommand(BinaryReader x)
+		public EventCommand(BinaryReader reader)
 		{
-			binary_read(x);
+			binary_read(reader);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public void binary_read(BinaryReader x)
+		public void binary_read(BinaryReader reader)
 		{
-			code = x.ReadInt32();
-			indent = x.ReadInt32();
-			parameters = RecordIO.ReadArray(x, ReadParameter);
+			code = reader.ReadInt32();
+			indent = reader.ReadInt32();
+			parameters = RecordIO.ReadArray(reader, ReadParameter);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public void binary_write(BinaryWriter x)
+		public void binary_write(BinaryWriter writer)
 		{
-			x.Write(code);
-			x.Write(indent);
-			RecordIO.WriteArray(x, parameters, v => WriteParameter(x, v));
+			writer.Write(code);
+			writer.Write(indent);
+			RecordIO.WriteArray(writer, parameters, v => WriteParameter(writer, v));
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
@@ -135,47 +135,47 @@ namespace RPG
 		/// <summary>
 		/// One parameter value: a byte tag for its type (0 for null), then the value.
 		/// </summary>
-		internal static void WriteParameter(BinaryWriter x, object v)
+		internal static void WriteParameter(BinaryWriter writer, object v)
 		{
 			switch (v)
 			{
-				case null: x.Write((byte)0); break;
-				case int i: x.Write((byte)1); x.Write(i); break;
-				case long l: x.Write((byte)2); x.Write(l); break;
-				case string s: x.Write((byte)3); x.Write(s); break;
-				case bool b: x.Write((byte)4); x.Write(b); break;
-				case SE se: x.Write((byte)5); se.binary_write(x); break;
-				case BGM bgm: x.Write((byte)6); bgm.binary_write(x); break;
-				case BGS bgs: x.Write((byte)7); bgs.binary_write(x); break;
-				case ME me: x.Write((byte)8); me.binary_write(x); break;
-				case MoveCommand mc: x.Write((byte)9); mc.binary_write(x); break;
-				case MoveRoute mr: x.Write((byte)10); mr.binary_write(x); break;
-				case string[] a: x.Write((byte)11); RecordIO.WriteArray(x, a, e => x.Write(e ?? "")); break;
-				case MyColor c: x.Write((byte)12); c.binary_write(x); break;
-				case MyTone t: x.Write((byte)13); t.binary_write(x); break;
+				case null: writer.Write((byte)0); break;
+				case int i: writer.Write((byte)1); writer.Write(i); break;
+				case long l: writer.Write((byte)2); writer.Write(l); break;
+				case string s: writer.Write((byte)3); writer.Write(s); break;
+				case bool b: writer.Write((byte)4); writer.Write(b); break;
+				case SE se: writer.Write((byte)5); se.binary_write(writer); break;
+				case BGM bgm: writer.Write((byte)6); bgm.binary_write(writer); break;
+				case BGS bgs: writer.Write((byte)7); bgs.binary_write(writer); break;
+				case ME me: writer.Write((byte)8); me.binary_write(writer); break;
+				case MoveCommand mc: writer.Write((byte)9); mc.binary_write(writer); break;
+				case MoveRoute mr: writer.Write((byte)10); mr.binary_write(writer); break;
+				case string[] a: writer.Write((byte)11); RecordIO.WriteArray(writer, a, e => writer.Write(e ?? "")); break;
+				case MyColor c: writer.Write((byte)12); c.binary_write(writer); break;
+				case MyTone t: writer.Write((byte)13); t.binary_write(writer); break;
 				default: throw new InvalidDataException("Event parameter of type " + v.GetType().Name + " cannot be written");
 			}
 		}
 
-		internal static object ReadParameter(BinaryReader x)
+		internal static object ReadParameter(BinaryReader reader)
 		{
-			byte tag = x.ReadByte();
+			byte tag = reader.ReadByte();
 			switch (tag)
 			{
 				case 0: return null;
-				case 1: return x.ReadInt32();
-				case 2: return x.ReadInt64();
-				case 3: return x.ReadString();
-				case 4: return x.ReadBoolean();
-				case 5: return new SE(x);
-				case 6: return new BGM(x);
-				case 7: return new BGS(x);
-				case 8: return new ME(x);
-				case 9: return new MoveCommand(x);
-				case 10: return new MoveRoute(x);
-				case 11: return RecordIO.ReadArray(x, r => r.ReadString());
-				case 12: return new MyColor(x);
-				case 13: return new MyTone(x);
+				case 1: return reader.ReadInt32();
+				case 2: return reader.ReadInt64();
+				case 3: return reader.ReadString();
+				case 4: return reader.ReadBoolean();
+				case 5: return new SE(reader);
+				case 6: return new BGM(reader);
+				case 7: return new BGS(reader);
+				case 8: return new ME(reader);
+				case 9: return new MoveCommand(reader);
+				case 10: return new MoveRoute(reader);
+				case 11: return RecordIO.ReadArray(reader, r => r.ReadString());
+				case 12: return new MyColor(reader);
+				case 13: return new MyTone(reader);
 				default: throw new InvalidDataException("Unknown event parameter tag " + tag);
 			}
 		}
@@ -207,16 +207,16 @@ namespace RPG
 		public int[] types;
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public MoveCommand(BinaryReader x)
+		public MoveCommand(BinaryReader reader)
 		{
-			binary_read(x);
+			binary_read(reader);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public void binary_read(BinaryReader x)
+		public void binary_read(BinaryReader reader)
 		{
-			code = x.ReadInt32();
-			parameters = RecordIO.ReadArray(x, EventCommand.ReadParameter);
+			code = reader.ReadInt32();
+			parameters = RecordIO.ReadArray(reader, EventCommand.ReadParameter);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
@@ -225,10 +225,10 @@ namespace RPG
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public void binary_write(BinaryWriter x)
+		public void binary_write(BinaryWriter writer)
 		{
-			x.Write(code);
-			RecordIO.WriteArray(x, parameters, v => EventCommand.WriteParameter(x, v));
+			writer.Write(code);
+			RecordIO.WriteArray(writer, parameters, v => EventCommand.WriteParameter(writer, v));
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
@@ -260,21 +260,21 @@ namespace RPG
 		public bool toDraw;
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public Event(BinaryReader ab)
+		public Event(BinaryReader reader)
 		{
-			binary_read(ab);
+			binary_read(reader);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public void binary_read(BinaryReader ab)
+		public void binary_read(BinaryReader reader)
 		{
-			id = ab.ReadInt32();
-			name = ab.ReadString();
-			x = ab.ReadInt32();
-			y = ab.ReadInt32();
-			pages = RecordIO.ReadArray(ab, r => new Page(r));
-			isFixed = ab.ReadBoolean();
-			toDraw = ab.ReadBoolean();
+			id = reader.ReadInt32();
+			name = reader.ReadString();
+			x = reader.ReadInt32();
+			y = reader.ReadInt32();
+			pages = RecordIO.ReadArray(reader, r => new Page(r));
+			isFixed = reader.ReadBoolean();
+			toDraw = reader.ReadBoolean();
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
@@ -293,15 +293,15 @@ namespace RPG
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public void binary_write(BinaryWriter ab)
+		public void binary_write(BinaryWriter writer)
 		{
-			ab.Write(id);
-			ab.Write(name ?? "");
-			ab.Write(x);
-			ab.Write(y);
-			RecordIO.WriteArray(ab, pages, v => v.binary_write(ab));
-			ab.Write(isFixed);
-			ab.Write(toDraw);
+			writer.Write(id);
+			writer.Write(name ?? "");
+			writer.Write(x);
+			writer.Write(y);
+			RecordIO.WriteArray(writer, pages, v => v.binary_write(writer));
+			writer.Write(isFixed);
+			writer.Write(toDraw);
 		}
 
 
@@ -337,28 +337,28 @@ namespace RPG
 			}
 
 			[MethodImpl( MethodImplOptions.NoInlining )]
-			public Page(BinaryReader ab)
+			public Page(BinaryReader reader)
 			{
-				binary_read(ab);
+				binary_read(reader);
 			}
 
 			[MethodImpl( MethodImplOptions.NoInlining )]
-			public void binary_read(BinaryReader ab)
+			public void binary_read(BinaryReader reader)
 			{
-				trigger = ab.ReadInt32();
-				step_anime = ab.ReadBoolean();
-				move_frequency = ab.ReadInt32();
-				priority_type = ab.ReadInt32();
-				walk_anime = ab.ReadBoolean();
-				move_speed = ab.ReadInt32();
-				through = ab.ReadBoolean();
-				move_type = ab.ReadInt32();
-				direction_fix = ab.ReadBoolean();
-				list = RecordIO.ReadArray(ab, r => new EventCommand(r));
-				move_route = new MoveRoute(ab);
-				graphic = new Event.Page.Graphic(ab);
-				condition = new Event.Page.Condition(ab);
-				always_on_top = ab.ReadBoolean();
+				trigger = reader.ReadInt32();
+				step_anime = reader.ReadBoolean();
+				move_frequency = reader.ReadInt32();
+				priority_type = reader.ReadInt32();
+				walk_anime = reader.ReadBoolean();
+				move_speed = reader.ReadInt32();
+				through = reader.ReadBoolean();
+				move_type = reader.ReadInt32();
+				direction_fix = reader.ReadBoolean();
+				list = RecordIO.ReadArray(reader, r => new EventCommand(r));
+				move_route = new MoveRoute(reader);
+				graphic = new Event.Page.Graphic(reader);
+				condition = new Event.Page.Condition(reader);
+				always_on_top = reader.ReadBoolean();
 			}
 
 			[MethodImpl( MethodImplOptions.NoInlining )]
@@ -376,22 +376,22 @@ namespace RPG
 			/// a page directly.
 			/// </summary>
 			[MethodImpl( MethodImplOptions.NoInlining )]
-			internal void binary_write(BinaryWriter ab)
+			internal void binary_write(BinaryWriter writer)
 			{
-				ab.Write(trigger);
-				ab.Write(step_anime);
-				ab.Write(move_frequency);
-				ab.Write(priority_type);
-				ab.Write(walk_anime);
-				ab.Write(move_speed);
-				ab.Write(through);
-				ab.Write(move_type);
-				ab.Write(direction_fix);
-				RecordIO.WriteArray(ab, list, v => v.binary_write(ab));
-				move_route.binary_write(ab);
-				graphic.binary_write(ab);
-				condition.binary_write(ab);
-				ab.Write(always_on_top);
+				writer.Write(trigger);
+				writer.Write(step_anime);
+				writer.Write(move_frequency);
+				writer.Write(priority_type);
+				writer.Write(walk_anime);
+				writer.Write(move_speed);
+				writer.Write(through);
+				writer.Write(move_type);
+				writer.Write(direction_fix);
+				RecordIO.WriteArray(writer, list, v => v.binary_write(writer));
+				move_route.binary_write(writer);
+				graphic.binary_write(writer);
+				condition.binary_write(writer);
+				writer.Write(always_on_top);
 			}
 
 
@@ -423,21 +423,21 @@ namespace RPG
 				}
 
 				[MethodImpl( MethodImplOptions.NoInlining )]
-				public Condition(BinaryReader ab)
+				public Condition(BinaryReader reader)
 				{
-					switch1_valid = ab.ReadBoolean();
-					switch2_valid = ab.ReadBoolean();
-					variable_valid = ab.ReadBoolean();
-					self_switch_valid = ab.ReadBoolean();
-					item_valid = ab.ReadBoolean();
-					actor_valid = ab.ReadBoolean();
-					switch1_id = ab.ReadInt32();
-					switch2_id = ab.ReadInt32();
-					variable_id = ab.ReadInt32();
-					variable_value = ab.ReadInt32();
-					self_switch_ch = ab.ReadChar();
-					item_id = ab.ReadInt32();
-					actor_id = ab.ReadInt32();
+					switch1_valid = reader.ReadBoolean();
+					switch2_valid = reader.ReadBoolean();
+					variable_valid = reader.ReadBoolean();
+					self_switch_valid = reader.ReadBoolean();
+					item_valid = reader.ReadBoolean();
+					actor_valid = reader.ReadBoolean();
+					switch1_id = reader.ReadInt32();
+					switch2_id = reader.ReadInt32();
+					variable_id = reader.ReadInt32();
+					variable_value = reader.ReadInt32();
+					self_switch_ch = reader.ReadChar();
+					item_id = reader.ReadInt32();
+					actor_id = reader.ReadInt32();
 				}
 
 				/// <summary>
@@ -445,21 +445,21 @@ namespace RPG
 				/// constructor is its only input path.
 				/// </summary>
 				[MethodImpl( MethodImplOptions.NoInlining )]
-				internal void binary_write(BinaryWriter ab)
+				internal void binary_write(BinaryWriter writer)
 				{
-					ab.Write(switch1_valid);
-					ab.Write(switch2_valid);
-					ab.Write(variable_valid);
-					ab.Write(self_switch_valid);
-					ab.Write(item_valid);
-					ab.Write(actor_valid);
-					ab.Write(switch1_id);
-					ab.Write(switch2_id);
-					ab.Write(variable_id);
-					ab.Write(variable_value);
-					ab.Write(self_switch_ch);
-					ab.Write(item_id);
-					ab.Write(actor_id);
+					writer.Write(switch1_valid);
+					writer.Write(switch2_valid);
+					writer.Write(variable_valid);
+					writer.Write(self_switch_valid);
+					writer.Write(item_valid);
+					writer.Write(actor_valid);
+					writer.Write(switch1_id);
+					writer.Write(switch2_id);
+					writer.Write(variable_id);
+					writer.Write(variable_value);
+					writer.Write(self_switch_ch);
+					writer.Write(item_id);
+					writer.Write(actor_id);
 				}
 			}
 
@@ -482,33 +482,33 @@ namespace RPG
 				}
 
 				[MethodImpl( MethodImplOptions.NoInlining )]
-				public Graphic(BinaryReader ab)
+				public Graphic(BinaryReader reader)
 				{
-					binary_read(ab);
+					binary_read(reader);
 				}
 
 				[MethodImpl( MethodImplOptions.NoInlining )]
-				public void binary_read(BinaryReader ab)
+				public void binary_read(BinaryReader reader)
 				{
-					tile_id = ab.ReadInt32();
-					character_name = ab.ReadString();
-					character_index = ab.ReadInt32();
-					direction = ab.ReadInt32();
-					pattern = ab.ReadInt32();
-					opacity = ab.ReadByte();
-					blend_type = ab.ReadInt32();
+					tile_id = reader.ReadInt32();
+					character_name = reader.ReadString();
+					character_index = reader.ReadInt32();
+					direction = reader.ReadInt32();
+					pattern = reader.ReadInt32();
+					opacity = reader.ReadByte();
+					blend_type = reader.ReadInt32();
 				}
 
 				[MethodImpl( MethodImplOptions.NoInlining )]
-				public void binary_write(BinaryWriter ab)
+				public void binary_write(BinaryWriter writer)
 				{
-					ab.Write(tile_id);
-					ab.Write(character_name ?? "");
-					ab.Write(character_index);
-					ab.Write(direction);
-					ab.Write(pattern);
-					ab.Write(opacity);
-					ab.Write(blend_type);
+					writer.Write(tile_id);
+					writer.Write(character_name ?? "");
+					writer.Write(character_index);
+					writer.Write(direction);
+					writer.Write(pattern);
+					writer.Write(opacity);
+					writer.Write(blend_type);
 				}
 			}
 		}
@@ -530,18 +530,18 @@ namespace RPG
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public MoveRoute(BinaryReader x)
+		public MoveRoute(BinaryReader reader)
 		{
-			binary_read(x);
+			binary_read(reader);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public void binary_read(BinaryReader x)
+		public void binary_read(BinaryReader reader)
 		{
-			repeat = x.ReadBoolean();
-			skippable = x.ReadBoolean();
-			wait = x.ReadBoolean();
-			list = RecordIO.ReadArray(x, r => new MoveCommand(r));
+			repeat = reader.ReadBoolean();
+			skippable = reader.ReadBoolean();
+			wait = reader.ReadBoolean();
+			list = RecordIO.ReadArray(reader, r => new MoveCommand(r));
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
@@ -555,12 +555,12 @@ namespace RPG
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public void binary_write(BinaryWriter x)
+		public void binary_write(BinaryWriter writer)
 		{
-			x.Write(repeat);
-			x.Write(skippable);
-			x.Write(wait);
-			RecordIO.WriteArray(x, list, v => v.binary_write(x));
+			writer.Write(repeat);
+			writer.Write(skippable);
+			writer.Write(wait);
+			RecordIO.WriteArray(writer, list, v => v.binary_write(writer));
 		}
 	}
 
@@ -638,30 +638,30 @@ namespace RPG
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public void binary_write(BinaryWriter x)
+		public void binary_write(BinaryWriter writer)
 		{
-			x.Write(width);
-			x.Write(height);
-			x.Write(scroll_type);
-			x.Write(autoplay_bgm);
-			if (bgm != null) bgm.binary_write(x); else AudioFile.WriteEmpty(x);
-			x.Write(autoplay_bgs);
-			if (bgs != null) bgs.binary_write(x); else AudioFile.WriteEmpty(x);
-			x.Write(disable_dashing);
-			RecordIO.WriteArray(x, encounter_list, x.Write);
-			x.Write(encounter_step);
-			x.Write(parallax_name ?? "");
-			x.Write(parallax_loop_x);
-			x.Write(parallax_loop_y);
-			x.Write(parallax_sx);
-			x.Write(parallax_sy);
-			x.Write(parallax_show);
-			Table.binary_write(x);
-			events.binary_write(x);
-			x.Write(rumble_points.Count);
+			writer.Write(width);
+			writer.Write(height);
+			writer.Write(scroll_type);
+			writer.Write(autoplay_bgm);
+			if (bgm != null) bgm.binary_write(writer); else AudioFile.WriteEmpty(writer);
+			writer.Write(autoplay_bgs);
+			if (bgs != null) bgs.binary_write(writer); else AudioFile.WriteEmpty(writer);
+			writer.Write(disable_dashing);
+			RecordIO.WriteArray(writer, encounter_list, writer.Write);
+			writer.Write(encounter_step);
+			writer.Write(parallax_name ?? "");
+			writer.Write(parallax_loop_x);
+			writer.Write(parallax_loop_y);
+			writer.Write(parallax_sx);
+			writer.Write(parallax_sy);
+			writer.Write(parallax_show);
+			Table.binary_write(writer);
+			events.binary_write(writer);
+			writer.Write(rumble_points.Count);
 			foreach (RumblePoint r in rumble_points)
-				r.binary_write(x);
-			x.Write(map_id);
+				r.binary_write(writer);
+			writer.Write(map_id);
 		}
 		#endregion
 
@@ -672,36 +672,36 @@ namespace RPG
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public Map(BinaryReader x)
+		public Map(BinaryReader reader)
 		{
-			binary_read(x);
+			binary_read(reader);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public void binary_read(BinaryReader x)
+		public void binary_read(BinaryReader reader)
 		{
-			width = x.ReadInt32();
-			height = x.ReadInt32();
-			scroll_type = x.ReadInt32();
-			autoplay_bgm = x.ReadBoolean();
-			bgm = new BGM(x);
-			autoplay_bgs = x.ReadBoolean();
-			bgs = new BGS(x);
-			disable_dashing = x.ReadBoolean();
-			encounter_list = RecordIO.ReadArray(x, r => r.ReadInt32());
-			encounter_step = x.ReadInt32();
-			parallax_name = x.ReadString();
-			parallax_loop_x = x.ReadBoolean();
-			parallax_loop_y = x.ReadBoolean();
-			parallax_sx = x.ReadInt32();
-			parallax_sy = x.ReadInt32();
-			parallax_show = x.ReadBoolean();
-			Table = new ShortTable(x);
-			events = x.binary_read(() => x.ReadInt32(), () => new Event(x));
+			width = reader.ReadInt32();
+			height = reader.ReadInt32();
+			scroll_type = reader.ReadInt32();
+			autoplay_bgm = reader.ReadBoolean();
+			bgm = new BGM(reader);
+			autoplay_bgs = reader.ReadBoolean();
+			bgs = new BGS(reader);
+			disable_dashing = reader.ReadBoolean();
+			encounter_list = RecordIO.ReadArray(reader, r => r.ReadInt32());
+			encounter_step = reader.ReadInt32();
+			parallax_name = reader.ReadString();
+			parallax_loop_x = reader.ReadBoolean();
+			parallax_loop_y = reader.ReadBoolean();
+			parallax_sx = reader.ReadInt32();
+			parallax_sy = reader.ReadInt32();
+			parallax_show = reader.ReadBoolean();
+			Table = new ShortTable(reader);
+			events = reader.binary_read(() => reader.ReadInt32(), () => new Event(reader));
 			rumble_points = new List<RumblePoint>();
-			for (int n = x.ReadInt32(); n > 0; --n)
-				rumble_points.Add(new RumblePoint(x));
-			map_id = x.ReadInt32();
+			for (int n = reader.ReadInt32(); n > 0; --n)
+				rumble_points.Add(new RumblePoint(reader));
+			map_id = reader.ReadInt32();
 		}
 
 		/// <summary>
@@ -714,14 +714,14 @@ namespace RPG
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public Map(int x, int y)
+		public Map(int width, int height)
 		{
-			width = x;
-			height = y;
+			this.width = width;
+			this.height = height;
 			bgm = new BGM();
 			bgs = new BGS();
 			encounter_list = new int[0];
-			Table = new ShortTable(x, y, 3);
+			Table = new ShortTable(width, height, 3);
 			events = new SDictionary<int, Event>();
 			rumble_points = new List<RumblePoint>();
 		}
@@ -744,25 +744,25 @@ namespace RPG
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public void binary_write(BinaryWriter x)
+		public void binary_write(BinaryWriter writer)
 		{
-			x.Write(name ?? "");
-			x.Write(parent_id);
-			x.Write(order);
-			x.Write(expanded);
-			x.Write(scroll_x);
-			x.Write(scroll_y);
+			writer.Write(name ?? "");
+			writer.Write(parent_id);
+			writer.Write(order);
+			writer.Write(expanded);
+			writer.Write(scroll_x);
+			writer.Write(scroll_y);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public void binary_read(BinaryReader x)
+		public void binary_read(BinaryReader reader)
 		{
-			name = x.ReadString();
-			parent_id = x.ReadInt32();
-			order = x.ReadInt32();
-			expanded = x.ReadBoolean();
-			scroll_x = x.ReadInt32();
-			scroll_y = x.ReadInt32();
+			name = reader.ReadString();
+			parent_id = reader.ReadInt32();
+			order = reader.ReadInt32();
+			expanded = reader.ReadBoolean();
+			scroll_x = reader.ReadInt32();
+			scroll_y = reader.ReadInt32();
 		}
 	}
 
@@ -777,17 +777,17 @@ namespace RPG
 		public int event_id;
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public RumblePoint(BinaryReader x)
+		public RumblePoint(BinaryReader reader)
 		{
-			F = x.ReadInt32();
-			event_id = x.ReadInt32();
+			F = reader.ReadInt32();
+			event_id = reader.ReadInt32();
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		internal void binary_write(BinaryWriter x)
+		internal void binary_write(BinaryWriter writer)
 		{
-			x.Write(F);
-			x.Write(event_id);
+			writer.Write(F);
+			writer.Write(event_id);
 		}
 	}
 }

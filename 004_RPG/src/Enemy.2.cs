@@ -31,18 +31,18 @@ namespace RPG
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public Troop(BinaryReader x)
+		public Troop(BinaryReader reader)
 		{
-			binary_read(x);
+			binary_read(reader);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public void binary_read(BinaryReader x)
+		public void binary_read(BinaryReader reader)
 		{
-			id = x.ReadInt32();
-			name = x.ReadString();
-			members = RecordIO.ReadArray(x, r => new Member(r));
-			pages = RecordIO.ReadArray(x, r => new Page(r));
+			id = reader.ReadInt32();
+			name = reader.ReadString();
+			members = RecordIO.ReadArray(reader, r => new Member(r));
+			pages = RecordIO.ReadArray(reader, r => new Page(r));
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
@@ -51,12 +51,12 @@ namespace RPG
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public void binary_write(BinaryWriter x)
+		public void binary_write(BinaryWriter writer)
 		{
-			x.Write(id);
-			x.Write(name ?? "");
-			RecordIO.WriteArray(x, members, e => e.binary_write(x));
-			RecordIO.WriteArray(x, pages, e => e.binary_write(x));
+			writer.Write(id);
+			writer.Write(name ?? "");
+			RecordIO.WriteArray(writer, members, e => e.binary_write(writer));
+			RecordIO.WriteArray(writer, pages, e => e.binary_write(writer));
 		}
 	}
 
@@ -77,23 +77,23 @@ namespace RPG
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public Member(BinaryReader ab)
+		public Member(BinaryReader reader)
 		{
-			enemy_id = ab.ReadInt32();
-			x = ab.ReadInt32();
-			y = ab.ReadInt32();
-			hidden = ab.ReadBoolean();
-			immortal = ab.ReadBoolean();
+			enemy_id = reader.ReadInt32();
+			x = reader.ReadInt32();
+			y = reader.ReadInt32();
+			hidden = reader.ReadBoolean();
+			immortal = reader.ReadBoolean();
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		internal void binary_write(BinaryWriter ab)
+		internal void binary_write(BinaryWriter writer)
 		{
-			ab.Write(enemy_id);
-			ab.Write(x);
-			ab.Write(y);
-			ab.Write(hidden);
-			ab.Write(immortal);
+			writer.Write(enemy_id);
+			writer.Write(x);
+			writer.Write(y);
+			writer.Write(hidden);
+			writer.Write(immortal);
 		}
 	}
 
@@ -115,19 +115,19 @@ namespace RPG
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public Page(BinaryReader x)
+		public Page(BinaryReader reader)
 		{
-			condition = new Page.Condition(x);
-			span = x.ReadInt32();
-			list = RecordIO.ReadArray(x, r => new EventCommand(r));
+			condition = new Page.Condition(reader);
+			span = reader.ReadInt32();
+			list = RecordIO.ReadArray(reader, r => new EventCommand(r));
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		internal void binary_write(BinaryWriter x)
+		internal void binary_write(BinaryWriter writer)
 		{
-			condition.binary_write(x);
-			x.Write(span);
-			RecordIO.WriteArray(x, list, e => e.binary_write(x));
+			condition.binary_write(writer);
+			writer.Write(span);
+			RecordIO.WriteArray(writer, list, e => e.binary_write(writer));
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
@@ -163,37 +163,37 @@ namespace RPG
 			}
 
 			[MethodImpl( MethodImplOptions.NoInlining )]
-			public Condition(BinaryReader x)
+			public Condition(BinaryReader reader)
 			{
-				turn_ending = x.ReadBoolean();
-				turn_valid = x.ReadBoolean();
-				enemy_valid = x.ReadBoolean();
-				actor_valid = x.ReadBoolean();
-				switch_valid = x.ReadBoolean();
-				turn_a = x.ReadInt32();
-				turn_b = x.ReadInt32();
-				enemy_index = x.ReadInt32();
-				enemy_hp = x.ReadInt32();
-				actor_id = x.ReadInt32();
-				actor_hp = x.ReadInt32();
-				switch_id = x.ReadInt32();
+				turn_ending = reader.ReadBoolean();
+				turn_valid = reader.ReadBoolean();
+				enemy_valid = reader.ReadBoolean();
+				actor_valid = reader.ReadBoolean();
+				switch_valid = reader.ReadBoolean();
+				turn_a = reader.ReadInt32();
+				turn_b = reader.ReadInt32();
+				enemy_index = reader.ReadInt32();
+				enemy_hp = reader.ReadInt32();
+				actor_id = reader.ReadInt32();
+				actor_hp = reader.ReadInt32();
+				switch_id = reader.ReadInt32();
 			}
 
 			[MethodImpl( MethodImplOptions.NoInlining )]
-			internal void binary_write(BinaryWriter x)
+			internal void binary_write(BinaryWriter writer)
 			{
-				x.Write(turn_ending);
-				x.Write(turn_valid);
-				x.Write(enemy_valid);
-				x.Write(actor_valid);
-				x.Write(switch_valid);
-				x.Write(turn_a);
-				x.Write(turn_b);
-				x.Write(enemy_index);
-				x.Write(enemy_hp);
-				x.Write(actor_id);
-				x.Write(actor_hp);
-				x.Write(switch_id);
+				writer.Write(turn_ending);
+				writer.Write(turn_valid);
+				writer.Write(enemy_valid);
+				writer.Write(actor_valid);
+				writer.Write(switch_valid);
+				writer.Write(turn_a);
+				writer.Write(turn_b);
+				writer.Write(enemy_index);
+				writer.Write(enemy_hp);
+				writer.Write(actor_id);
+				writer.Write(actor_hp);
+				writer.Write(switch_id);
 			}
 		}
 	}

@@ -16,85 +16,85 @@ namespace RPG
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void binary_read(BinaryReader x) {
-			id = x.ReadInt32();
-			name = x.ReadString();
-			battler_name = x.ReadString();
-			loc_name = x.ReadString();
-			battler_hue = x.ReadInt32();
-			might = x.ReadInt32();
-			luck = x.ReadInt32();
-			charisma = x.ReadInt32();
-			skill = x.ReadInt32();
-			health = x.ReadInt32();
-			constitution = x.ReadInt32();
-			reflex = x.ReadInt32();
-			agility = x.ReadInt32();
-			exp = x.ReadInt32();
-			gold = x.ReadInt32();
-			drop_items = RecordIO.ReadArray(x, r => new DropItem(r));
-			nomana = x.ReadBoolean();
-			levitate = x.ReadBoolean();
-			has_critical = x.ReadBoolean();
-			element_ranks = new Table(x);
-			state_resists = RecordIO.ReadArray(x, r => r.ReadInt32());
-			actions = RecordIO.ReadArray(x, r => new Action(r));
-			note = x.ReadString();
-			weapon = x.ReadInt32();
-			hiddenHp = x.ReadBoolean();
-			priority = x.ReadInt32();
-			tags = new List<string>(RecordIO.ReadArray(x, r => r.ReadString()) ?? new string[0]);
-			level = x.ReadSingle();
-			basic = x.ReadInt32();
-			ratio_no_in_party = x.ReadSingle();
-			odds = x.ReadInt32();
-			hp_mod = x.ReadInt32();
-			mp_mod = x.ReadInt32();
-			randomize_throw_over = x.ReadBoolean();
-			Traits = RecordIO.ReadArray(x, r => new Trait(r));
-			Element_set = new List<int>(RecordIO.ReadArray(x, r => r.ReadInt32()) ?? new int[0]);
-			boss = x.ReadBoolean();
+		public void binary_read(BinaryReader reader) {
+			id = reader.ReadInt32();
+			name = reader.ReadString();
+			battler_name = reader.ReadString();
+			loc_name = reader.ReadString();
+			battler_hue = reader.ReadInt32();
+			might = reader.ReadInt32();
+			luck = reader.ReadInt32();
+			charisma = reader.ReadInt32();
+			skill = reader.ReadInt32();
+			health = reader.ReadInt32();
+			constitution = reader.ReadInt32();
+			reflex = reader.ReadInt32();
+			agility = reader.ReadInt32();
+			exp = reader.ReadInt32();
+			gold = reader.ReadInt32();
+			drop_items = RecordIO.ReadArray(reader, r => new DropItem(r));
+			nomana = reader.ReadBoolean();
+			levitate = reader.ReadBoolean();
+			has_critical = reader.ReadBoolean();
+			element_ranks = new Table(reader);
+			state_resists = RecordIO.ReadArray(reader, r => r.ReadInt32());
+			actions = RecordIO.ReadArray(reader, r => new Action(r));
+			note = reader.ReadString();
+			weapon = reader.ReadInt32();
+			hiddenHp = reader.ReadBoolean();
+			priority = reader.ReadInt32();
+			tags = new List<string>(RecordIO.ReadArray(reader, r => r.ReadString()) ?? new string[0]);
+			level = reader.ReadSingle();
+			basic = reader.ReadInt32();
+			ratio_no_in_party = reader.ReadSingle();
+			odds = reader.ReadInt32();
+			hp_mod = reader.ReadInt32();
+			mp_mod = reader.ReadInt32();
+			randomize_throw_over = reader.ReadBoolean();
+			Traits = RecordIO.ReadArray(reader, r => new Trait(r));
+			Element_set = new List<int>(RecordIO.ReadArray(reader, r => r.ReadInt32()) ?? new int[0]);
+			boss = reader.ReadBoolean();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void binary_write(BinaryWriter x) {
-			x.Write(id);
-			x.Write(name ?? "");
-			x.Write(battler_name ?? "");
-			x.Write(loc_name ?? "");
-			x.Write(battler_hue);
-			x.Write(might);
-			x.Write(luck);
-			x.Write(charisma);
-			x.Write(skill);
-			x.Write(health);
-			x.Write(constitution);
-			x.Write(reflex);
-			x.Write(agility);
-			x.Write(exp);
-			x.Write(gold);
-			RecordIO.WriteArray(x, drop_items, e => e.binary_write(x));
-			x.Write(nomana);
-			x.Write(levitate);
-			x.Write(has_critical);
-			element_ranks.binary_write(x);
-			RecordIO.WriteArray(x, state_resists, e => x.Write(e));
-			RecordIO.WriteArray(x, actions, e => e.binary_write(x));
-			x.Write(note ?? "");
-			x.Write(weapon);
-			x.Write(hiddenHp);
-			x.Write(priority);
-			RecordIO.WriteArray(x, tags == null ? null : tags.ToArray(), e => x.Write(e ?? ""));
-			x.Write(level);
-			x.Write(basic);
-			x.Write(ratio_no_in_party);
-			x.Write(odds);
-			x.Write(hp_mod);
-			x.Write(mp_mod);
-			x.Write(randomize_throw_over);
-			RecordIO.WriteArray(x, Traits, e => e.binary_write(x));
-			RecordIO.WriteArray(x, Element_set == null ? new int[0] : Element_set.ToArray(), e => x.Write(e));
-			x.Write(boss);
+		public void binary_write(BinaryWriter writer) {
+			writer.Write(id);
+			writer.Write(name ?? "");
+			writer.Write(battler_name ?? "");
+			writer.Write(loc_name ?? "");
+			writer.Write(battler_hue);
+			writer.Write(might);
+			writer.Write(luck);
+			writer.Write(charisma);
+			writer.Write(skill);
+			writer.Write(health);
+			writer.Write(constitution);
+			writer.Write(reflex);
+			writer.Write(agility);
+			writer.Write(exp);
+			writer.Write(gold);
+			RecordIO.WriteArray(writer, drop_items, e => e.binary_write(writer));
+			writer.Write(nomana);
+			writer.Write(levitate);
+			writer.Write(has_critical);
+			element_ranks.binary_write(writer);
+			RecordIO.WriteArray(writer, state_resists, e => writer.Write(e));
+			RecordIO.WriteArray(writer, actions, e => e.binary_write(writer));
+			writer.Write(note ?? "");
+			writer.Write(weapon);
+			writer.Write(hiddenHp);
+			writer.Write(priority);
+			RecordIO.WriteArray(writer, tags == null ? null : tags.ToArray(), e => writer.Write(e ?? ""));
+			writer.Write(level);
+			writer.Write(basic);
+			writer.Write(ratio_no_in_party);
+			writer.Write(odds);
+			writer.Write(hp_mod);
+			writer.Write(mp_mod);
+			writer.Write(randomize_throw_over);
+			RecordIO.WriteArray(writer, Traits, e => e.binary_write(writer));
+			RecordIO.WriteArray(writer, Element_set == null ? new int[0] : Element_set.ToArray(), e => writer.Write(e));
+			writer.Write(boss);
 		}
 
 		public int id;
@@ -214,17 +214,17 @@ namespace RPG
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public Trait(BinaryReader x) {
-				code = x.ReadInt32();
-				dataID = x.ReadInt32();
-				value = x.ReadSingle();
+			public Trait(BinaryReader reader) {
+				code = reader.ReadInt32();
+				dataID = reader.ReadInt32();
+				value = reader.ReadSingle();
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			internal void binary_write(BinaryWriter x) {
-				x.Write(code);
-				x.Write(dataID);
-				x.Write(value);
+			internal void binary_write(BinaryWriter writer) {
+				writer.Write(code);
+				writer.Write(dataID);
+				writer.Write(value);
 			}
 
 			public int code;
@@ -241,36 +241,36 @@ namespace RPG
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public Action(BinaryReader x) {
-				binary_read(x);
+			public Action(BinaryReader reader) {
+				binary_read(reader);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public void binary_read(BinaryReader x) {
-				kind = x.ReadInt32();
-				basic = x.ReadInt32();
-				skill_id = x.ReadInt32();
-				condition_type = x.ReadInt32();
-				condition_param1 = x.ReadInt32();
-				condition_param2 = x.ReadInt32();
-				condition_type_Target = x.ReadInt32();
-				condition_param1_Target = x.ReadInt32();
-				condition_param2_Target = x.ReadInt32();
-				rating = x.ReadInt32();
+			public void binary_read(BinaryReader reader) {
+				kind = reader.ReadInt32();
+				basic = reader.ReadInt32();
+				skill_id = reader.ReadInt32();
+				condition_type = reader.ReadInt32();
+				condition_param1 = reader.ReadInt32();
+				condition_param2 = reader.ReadInt32();
+				condition_type_Target = reader.ReadInt32();
+				condition_param1_Target = reader.ReadInt32();
+				condition_param2_Target = reader.ReadInt32();
+				rating = reader.ReadInt32();
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public void binary_write(BinaryWriter x) {
-				x.Write(kind);
-				x.Write(basic);
-				x.Write(skill_id);
-				x.Write(condition_type);
-				x.Write(condition_param1);
-				x.Write(condition_param2);
-				x.Write(condition_type_Target);
-				x.Write(condition_param1_Target);
-				x.Write(condition_param2_Target);
-				x.Write(rating);
+			public void binary_write(BinaryWriter writer) {
+				writer.Write(kind);
+				writer.Write(basic);
+				writer.Write(skill_id);
+				writer.Write(condition_type);
+				writer.Write(condition_param1);
+				writer.Write(condition_param2);
+				writer.Write(condition_type_Target);
+				writer.Write(condition_param1_Target);
+				writer.Write(condition_param2_Target);
+				writer.Write(rating);
 			}
 
 			/// <summary>
@@ -309,21 +309,21 @@ namespace RPG
 		public sealed class DropItem
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public DropItem(BinaryReader x) {
-				kind = x.ReadInt32();
-				item_id = x.ReadInt32();
-				times_item = x.ReadInt32();
-				chance = x.ReadInt32();
-				times_chance = x.ReadInt32();
+			public DropItem(BinaryReader reader) {
+				kind = reader.ReadInt32();
+				item_id = reader.ReadInt32();
+				times_item = reader.ReadInt32();
+				chance = reader.ReadInt32();
+				times_chance = reader.ReadInt32();
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			internal void binary_write(BinaryWriter x) {
-				x.Write(kind);
-				x.Write(item_id);
-				x.Write(times_item);
-				x.Write(chance);
-				x.Write(times_chance);
+			internal void binary_write(BinaryWriter writer) {
+				writer.Write(kind);
+				writer.Write(item_id);
+				writer.Write(times_item);
+				writer.Write(chance);
+				writer.Write(times_chance);
 			}
 
 			public int kind;

@@ -15,25 +15,25 @@ namespace RPG
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public override void binary_write(BinaryWriter x) {
-			base.binary_write(x);
-			x.Write(price);
-			x.Write(enchant_slots);
-			x.Write(param_index);
-			x.Write(param_change);
-			RecordIO.WriteArray(x, element_set, v => x.Write(v));
-			RecordIO.WriteArray(x, state_set, v => x.Write(v));
+		public override void binary_write(BinaryWriter writer) {
+			base.binary_write(writer);
+			writer.Write(price);
+			writer.Write(enchant_slots);
+			writer.Write(param_index);
+			writer.Write(param_change);
+			RecordIO.WriteArray(writer, element_set, v => writer.Write(v));
+			RecordIO.WriteArray(writer, state_set, v => writer.Write(v));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public override void binary_read(BinaryReader x) {
-			base.binary_read(x);
-			price = x.ReadInt32();
-			enchant_slots = x.ReadInt32();
-			param_index = x.ReadInt32();
-			param_change = x.ReadInt32();
-			element_set = RecordIO.ReadArray(x, r => r.ReadInt32());
-			state_set = RecordIO.ReadArray(x, r => r.ReadInt32());
+		public override void binary_read(BinaryReader reader) {
+			base.binary_read(reader);
+			price = reader.ReadInt32();
+			enchant_slots = reader.ReadInt32();
+			param_index = reader.ReadInt32();
+			param_change = reader.ReadInt32();
+			element_set = RecordIO.ReadArray(reader, r => r.ReadInt32());
+			state_set = RecordIO.ReadArray(reader, r => r.ReadInt32());
 		}
 
 		public int price;

@@ -12,15 +12,15 @@ namespace RPG
 	public sealed class Frame
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public Frame(BinaryReader x) {
-			cell_max = x.ReadInt32();
-			cell_data = new Table(x);
+		public Frame(BinaryReader reader) {
+			cell_max = reader.ReadInt32();
+			cell_data = new Table(reader);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal void binary_write(BinaryWriter x) {
-			x.Write(cell_max);
-			cell_data.binary_write(x);
+		internal void binary_write(BinaryWriter writer) {
+			writer.Write(cell_max);
+			cell_data.binary_write(writer);
 		}
 
 		public int cell_max;

@@ -27,7 +27,7 @@ public static class InsightsPool
 	public sealed class InsightsMessage
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public InsightsMessage(Exception x) {
+		public InsightsMessage(Exception exception) {
 		}
 
 		public Dictionary<string, string> Parameters {

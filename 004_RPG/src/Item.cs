@@ -16,39 +16,39 @@ namespace RPG
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public sealed override void binary_write(BinaryWriter x) {
-			base.binary_write(x);
-			x.Write(price);
-			x.Write(consumable);
-			x.Write(hp_recovery_rate);
-			x.Write(hp_recovery);
-			x.Write(mp_recovery_rate);
-			x.Write(mp_recovery);
-			x.Write(parameter_type);
-			x.Write(parameter_points);
-			x.Write(unlocks);
-			x.Write(isRation);
-			x.Write((int)animation_type);
-			x.Write(item_max_change_id);
-			x.Write(item_max_change_count);
+		public sealed override void binary_write(BinaryWriter writer) {
+			base.binary_write(writer);
+			writer.Write(price);
+			writer.Write(consumable);
+			writer.Write(hp_recovery_rate);
+			writer.Write(hp_recovery);
+			writer.Write(mp_recovery_rate);
+			writer.Write(mp_recovery);
+			writer.Write(parameter_type);
+			writer.Write(parameter_points);
+			writer.Write(unlocks);
+			writer.Write(isRation);
+			writer.Write((int)animation_type);
+			writer.Write(item_max_change_id);
+			writer.Write(item_max_change_count);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public sealed override void binary_read(BinaryReader x) {
-			base.binary_read(x);
-			price = x.ReadInt32();
-			consumable = x.ReadBoolean();
-			hp_recovery_rate = x.ReadInt32();
-			hp_recovery = x.ReadInt32();
-			mp_recovery_rate = x.ReadInt32();
-			mp_recovery = x.ReadInt32();
-			parameter_type = x.ReadInt32();
-			parameter_points = x.ReadInt32();
-			unlocks = x.ReadInt32();
-			isRation = x.ReadBoolean();
-			animation_type = (AnimationType)x.ReadInt32();
-			item_max_change_id = x.ReadInt32();
-			item_max_change_count = x.ReadInt32();
+		public sealed override void binary_read(BinaryReader reader) {
+			base.binary_read(reader);
+			price = reader.ReadInt32();
+			consumable = reader.ReadBoolean();
+			hp_recovery_rate = reader.ReadInt32();
+			hp_recovery = reader.ReadInt32();
+			mp_recovery_rate = reader.ReadInt32();
+			mp_recovery = reader.ReadInt32();
+			parameter_type = reader.ReadInt32();
+			parameter_points = reader.ReadInt32();
+			unlocks = reader.ReadInt32();
+			isRation = reader.ReadBoolean();
+			animation_type = (AnimationType)reader.ReadInt32();
+			item_max_change_id = reader.ReadInt32();
+			item_max_change_count = reader.ReadInt32();
 		}
 
 		public int price;

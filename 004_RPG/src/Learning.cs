@@ -10,15 +10,15 @@ namespace RPG
 	public sealed class Learning
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public Learning(BinaryReader x) {
-			level = x.ReadInt32();
-			skill_id = x.ReadInt32();
+		public Learning(BinaryReader reader) {
+			level = reader.ReadInt32();
+			skill_id = reader.ReadInt32();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal void binary_write(BinaryWriter x) {
-			x.Write(level);
-			x.Write(skill_id);
+		internal void binary_write(BinaryWriter writer) {
+			writer.Write(level);
+			writer.Write(skill_id);
 		}
 
 		public int level;

@@ -15,7 +15,7 @@ namespace RPG
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public ME(BinaryReader x) : base(x) {
+		public ME(BinaryReader reader) : base(reader) {
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

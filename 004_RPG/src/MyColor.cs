@@ -29,21 +29,21 @@ namespace RPG
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public MyColor(float x, float y, float ab, float ac)
+		public MyColor(float red, float green, float blue, float alpha)
 		{
-			red = x;
-			green = y;
-			blue = ab;
-			alpha = ac;
+			this.red = red;
+			this.green = green;
+			this.blue = blue;
+			this.alpha = alpha;
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public MyColor(BinaryReader x)
+		public MyColor(BinaryReader reader)
 		{
-			red = x.ReadSingle();
-			green = x.ReadSingle();
-			blue = x.ReadSingle();
-			alpha = x.ReadSingle();
+			red = reader.ReadSingle();
+			green = reader.ReadSingle();
+			blue = reader.ReadSingle();
+			alpha = reader.ReadSingle();
 		}
 
 		/// <summary>
@@ -52,12 +52,12 @@ namespace RPG
 		public MyColor Clone{ [MethodImpl( MethodImplOptions.NoInlining )] get; }
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public void binary_write(BinaryWriter x)
+		public void binary_write(BinaryWriter writer)
 		{
-			x.Write(red);
-			x.Write(green);
-			x.Write(blue);
-			x.Write(alpha);
+			writer.Write(red);
+			writer.Write(green);
+			writer.Write(blue);
+			writer.Write(alpha);
 		}
 	}
 }

@@ -14,9 +14,9 @@ namespace RPG
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected sealed override void Dispose(Boolean x)
+		protected sealed override void Dispose(Boolean disposing)
         {
-            if (x)
+            if (disposing)
             {
                 var assets2 = LoadedAssets.Values;
                 foreach (var asset in assets2)
@@ -29,11 +29,11 @@ namespace RPG
                         IgnoreDisposableAsset(disposable);
                 }
             }
-            base.Dispose(x);
+            base.Dispose(disposing);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void IgnoreDisposableAsset(IDisposable x)
+		private void IgnoreDisposableAsset(IDisposable asset)
 		{
 		}
 	}

@@ -70,38 +70,38 @@ namespace RPG
 		/// Field order and widths here must match binary_write exactly: byte rank, byte cost, byte
 		/// effect count, then per effect a byte type, a byte parameter count and Int16 parameters.
 		/// </summary>
-		public sealed override void binary_read(BinaryReader x)
+		public sealed override void binary_read(BinaryReader reader)
 		{
-			rank_level	= x.ReadByte();
-			rp_cost		= x.ReadByte();
-			effects = new PerkEffect[x.ReadByte()];
+			rank_level	= reader.ReadByte();
+			rp_cost		= reader.ReadByte();
+			effects = new PerkEffect[reader.ReadByte()];
 			int cnt;
 			for (int k=0; k<effects.Length; ++k)
 			{
 				PerkEffect pe = new PerkEffect();
-				pe.type = (EffectType)x.ReadByte();
-				cnt = x.ReadByte();
+				pe.type = (EffectType)reader.ReadByte();
+				cnt = reader.ReadByte();
 				pe.parameters = new int[cnt];
 				for (int i=0; i<cnt; ++i)
-					pe.parameters[i] = x.ReadInt16();
+					pe.parameters[i] = reader.ReadInt16();
 				effects[k] = pe;
 			}
 			parent = null;	// now in EditablePerks
 		}
 
-		public sealed override void binary_write(BinaryWriter x)
+		public sealed override void binary_write(BinaryWriter writer)
 		{
-			x.Write((byte)rank_level);
-			x.Write((byte)rp_cost);
+			writer.Write((byte)rank_level);
+			writer.Write((byte)rp_cost);
 			// Effect and parameter counts are written as single bytes, so more than 255 entries
 			// wrap on write.
-			x.Write((byte)effects.Length);
+			writer.Write((byte)effects.Length);
 			for (int k=0; k<effects.Length; ++k)
 			{
-				x.Write((byte)effects[k].type);
-				x.Write((byte)effects[k].parameters.Length);
+				writer.Write((byte)effects[k].type);
+				writer.Write((byte)effects[k].parameters.Length);
 				for (int i=0; i<effects[k].parameters.Length; ++i)
-					x.Write((Int16)effects[k].parameters[i]);
+					writer.Write((Int16)effects[k].parameters[i]);
 			}
 		}
 	}

@@ -37,28 +37,28 @@ namespace RPG
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public Race(BinaryReader x) {
-			binary_read(x);
+		public Race(BinaryReader reader) {
+			binary_read(reader);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void binary_read(BinaryReader x) {
-			id = x.ReadInt32();
-			name = x.ReadString();
-			valid_here = x.ReadBoolean();
-			key_item_tag = x.ReadString();
-			slot = x.ReadInt32();
-			skill_set = RecordIO.ReadArray(x, r => r.ReadInt32());
+		public void binary_read(BinaryReader reader) {
+			id = reader.ReadInt32();
+			name = reader.ReadString();
+			valid_here = reader.ReadBoolean();
+			key_item_tag = reader.ReadString();
+			slot = reader.ReadInt32();
+			skill_set = RecordIO.ReadArray(reader, r => r.ReadInt32());
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void binary_write(BinaryWriter x) {
-			x.Write(id);
-			x.Write(name ?? "");
-			x.Write(valid_here);
-			x.Write(key_item_tag ?? "");
-			x.Write(slot);
-			RecordIO.WriteArray(x, skill_set, e => x.Write(e));
+		public void binary_write(BinaryWriter writer) {
+			writer.Write(id);
+			writer.Write(name ?? "");
+			writer.Write(valid_here);
+			writer.Write(key_item_tag ?? "");
+			writer.Write(slot);
+			RecordIO.WriteArray(writer, skill_set, e => writer.Write(e));
 		}
 	}
 
@@ -83,8 +83,8 @@ namespace RPG
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public __Field__(BinaryReader x) {
-			binary_read(x);
+		public __Field__(BinaryReader reader) {
+			binary_read(reader);
 		}
 
 		/// <summary>
@@ -95,17 +95,17 @@ namespace RPG
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void binary_read(BinaryReader x) {
-			key_item_id = x.ReadInt32();
-			map_id = x.ReadInt32();
-			tags = RecordIO.ReadArray(x, r => r.ReadString());
+		public void binary_read(BinaryReader reader) {
+			key_item_id = reader.ReadInt32();
+			map_id = reader.ReadInt32();
+			tags = RecordIO.ReadArray(reader, r => r.ReadString());
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void binary_write(BinaryWriter x) {
-			x.Write(key_item_id);
-			x.Write(map_id);
-			RecordIO.WriteArray(x, tags, e => x.Write(e ?? ""));
+		public void binary_write(BinaryWriter writer) {
+			writer.Write(key_item_id);
+			writer.Write(map_id);
+			RecordIO.WriteArray(writer, tags, e => writer.Write(e ?? ""));
 		}
 	}
 

@@ -8,22 +8,22 @@ namespace RPG
 	/// </summary>
 	static class RecordIO
 	{
-		internal static void WriteArray<T>(BinaryWriter x, T[] a, Action<T> item)
+		internal static void WriteArray<T>(BinaryWriter writer, T[] a, Action<T> item)
 		{
-			x.Write(a == null ? -1 : a.Length);
+			writer.Write(a == null ? -1 : a.Length);
 			if (a != null)
 				foreach (T t in a)
 					item(t);
 		}
 
-		internal static T[] ReadArray<T>(BinaryReader x, Func<BinaryReader, T> item)
+		internal static T[] ReadArray<T>(BinaryReader reader, Func<BinaryReader, T> item)
 		{
-			int n = x.ReadInt32();
+			int n = reader.ReadInt32();
 			if (n < 0)
 				return null;
 			T[] a = new T[n];
 			for (int i = 0; i < n; ++i)
-				a[i] = item(x);
+				a[i] = item(reader);
 			return a;
 		}
 	}

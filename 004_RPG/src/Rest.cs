@@ -40,20 +40,20 @@ namespace RPG
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public Rest(BinaryReader x) {
-			binary_read(x);
+		public Rest(BinaryReader reader) {
+			binary_read(reader);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void binary_read(BinaryReader x) {
-			param_plus = RecordIO.ReadArray(x, r => r.ReadInt32());
-			chosen_leveling = RecordIO.ReadArray(x, r => r.ReadInt32());
+		public void binary_read(BinaryReader reader) {
+			param_plus = RecordIO.ReadArray(reader, r => r.ReadInt32());
+			chosen_leveling = RecordIO.ReadArray(reader, r => r.ReadInt32());
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void binary_write(BinaryWriter x) {
-			RecordIO.WriteArray(x, param_plus, e => x.Write(e));
-			RecordIO.WriteArray(x, chosen_leveling, e => x.Write(e));
+		public void binary_write(BinaryWriter writer) {
+			RecordIO.WriteArray(writer, param_plus, e => writer.Write(e));
+			RecordIO.WriteArray(writer, chosen_leveling, e => writer.Write(e));
 		}
 
 		/// <summary>

@@ -11,7 +11,7 @@ namespace RPG
 	public sealed class SE : AudioFile
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public SE(BinaryReader x) : base(x) {
+		public SE(BinaryReader reader) : base(reader) {
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]

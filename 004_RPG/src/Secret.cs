@@ -15,29 +15,29 @@ namespace RPG
 		public int condition_id;
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void binary_write(BinaryWriter ab)
+		public void binary_write(BinaryWriter writer)
 		{
-			ab.Write((Int16)mapid);
-			ab.Write((Int16)evid);
-			ab.Write((Byte)x);
-			ab.Write((Byte)y);
-			ab.Write((Byte)pag);
+			writer.Write((Int16)mapid);
+			writer.Write((Int16)evid);
+			writer.Write((Byte)x);
+			writer.Write((Byte)y);
+			writer.Write((Byte)pag);
 
-			ab.Write((Byte)condition_type);
-			ab.Write((Int16)condition_id);
+			writer.Write((Byte)condition_type);
+			writer.Write((Int16)condition_id);
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void binary_read(BinaryReader ab)
+		public void binary_read(BinaryReader reader)
 		{
-			mapid = ab.ReadInt16();
-			evid  = ab.ReadInt16();
-			x = ab.ReadByte();
-			y = ab.ReadByte();
-			pag = ab.ReadByte();
+			mapid = reader.ReadInt16();
+			evid  = reader.ReadInt16();
+			x = reader.ReadByte();
+			y = reader.ReadByte();
+			pag = reader.ReadByte();
 			
-			condition_type = ab.ReadByte();
-			condition_id = ab.ReadInt16();
+			condition_type = reader.ReadByte();
+			condition_id = reader.ReadInt16();
 		}
 	}
 }

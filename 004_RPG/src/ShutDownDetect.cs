@@ -76,11 +76,11 @@ namespace RPG
 		[SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods")]
 		[SuppressMessage("Microsoft.Design", "CA2214:DoNotCallOverridableMethodsInConstructors")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static void EmulateCrash(CrashPhase x)
+		public static void EmulateCrash(CrashPhase phase)
 		{
-			StartPhase(x);
+			StartPhase(phase);
 			// A simulated sleep also turns detection off, as Deactivating does.
-			if (x == CrashPhase.Sleep)
+			if (phase == CrashPhase.Sleep)
 				currentPhase = CrashPhase.None; 
 		}
 
@@ -110,34 +110,34 @@ namespace RPG
 		[SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods")]
 		[SuppressMessage("Microsoft.Design", "CA2214:DoNotRecognizeSuppressionOnOverridableMembers")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void StartPhase(CrashPhase x)
+		private static void StartPhase(CrashPhase phase)
 		{
-			currentPhase = x;
+			currentPhase = phase;
 			// The counter for the requested phase rises even when the marker is written under
 			// GamePlay.
-			counters[(int)x]++;
-			if (x == CrashPhase.Sleep)
-				x = CrashPhase.GamePlay;					// sleep is like gameplay!
+			counters[(int)phase]++;
+			if (phase == CrashPhase.Sleep)
+				phase = CrashPhase.GamePlay;					// sleep is like gameplay!
 			// The new marker is created before the old one is deleted, so a crash in between still
 			// leaves a marker on disk; the new one is kept when the phase repeats.
-			CreateMarker(x, counters[(int)x]);
-			DeleteMarkers(lastPhase, lastPhase == x ? counters[(int)x] : -1);
-			lastPhase = x;
+			CreateMarker(phase, counters[(int)phase]);
+			DeleteMarkers(lastPhase, lastPhase == phase ? counters[(int)phase] : -1);
+			lastPhase = phase;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void CreateMarker(CrashPhase x, int y)
+		private static void CreateMarker(CrashPhase phase, int count)
 		{
-			String str = "CrashMarker" + (int)x + "Count" + y;
+			String str = "CrashMarker" + (int)phase + "Count" + count;
 			String filename = OPTIONS.SpecialDataFolder + "/" + str;
 			if (!File.Exists(filename))
 				File.Create(filename).Dispose();
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void DeleteMarkers(CrashPhase x, int keep = -1)
+		private static void DeleteMarkers(CrashPhase phase, int keep = -1)
 		{
-			String str = "CrashMarker" + (int)x + "Count";
+			String str = "CrashMarker" + (int)phase + "Count";
 			String[] files = Directory.GetFiles(OPTIONS.SpecialDataFolder);
 			foreach (String item in files)
 			{

@@ -23,57 +23,57 @@ namespace RPG
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public sealed override void binary_read(BinaryReader x) {
-			base.binary_read(x);
-			pp = x.ReadInt32();
-			mp_cost = x.ReadInt32();
-			hit = x.ReadInt32();
-			message1 = x.ReadString();
-			message2 = x.ReadString();
-			price = x.ReadInt32();
-			resource_type = x.ReadInt32();
-			resource_cost = x.ReadInt32();
-			slot = x.ReadInt32();
-			skill_test = x.ReadInt32();
-			trigger = RecordIO.ReadArray(x, r => r.ReadInt32());
-			tagtest = x.ReadString();
-			tags = RecordIO.ReadArray(x, r => r.ReadString());
-			animation_aperture = x.ReadString();
-			animation_effect = x.ReadString();
-			animation_type = (AnimationType)x.ReadInt32();
-			ranged_bullet_icon = x.ReadInt32();
-			SpecialEffect = (SkillSpecialEffect)x.ReadInt32();
-			effect_icons = RecordIO.ReadArray(x, r => r.ReadInt32());
-			auto_cast = x.ReadBoolean() ? new Enemy.Action(x) : null;
-			effects = new EffectTable(RecordIO.ReadArray(x, r => new Effect(r)));
+		public sealed override void binary_read(BinaryReader reader) {
+			base.binary_read(reader);
+			pp = reader.ReadInt32();
+			mp_cost = reader.ReadInt32();
+			hit = reader.ReadInt32();
+			message1 = reader.ReadString();
+			message2 = reader.ReadString();
+			price = reader.ReadInt32();
+			resource_type = reader.ReadInt32();
+			resource_cost = reader.ReadInt32();
+			slot = reader.ReadInt32();
+			skill_test = reader.ReadInt32();
+			trigger = RecordIO.ReadArray(reader, r => r.ReadInt32());
+			tagtest = reader.ReadString();
+			tags = RecordIO.ReadArray(reader, r => r.ReadString());
+			animation_aperture = reader.ReadString();
+			animation_effect = reader.ReadString();
+			animation_type = (AnimationType)reader.ReadInt32();
+			ranged_bullet_icon = reader.ReadInt32();
+			SpecialEffect = (SkillSpecialEffect)reader.ReadInt32();
+			effect_icons = RecordIO.ReadArray(reader, r => r.ReadInt32());
+			auto_cast = reader.ReadBoolean() ? new Enemy.Action(reader) : null;
+			effects = new EffectTable(RecordIO.ReadArray(reader, r => new Effect(r)));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public sealed override void binary_write(BinaryWriter x) {
-			base.binary_write(x);
-			x.Write(pp);
-			x.Write(mp_cost);
-			x.Write(hit);
-			x.Write(message1 ?? "");
-			x.Write(message2 ?? "");
-			x.Write(price);
-			x.Write(resource_type);
-			x.Write(resource_cost);
-			x.Write(slot);
-			x.Write(skill_test);
-			RecordIO.WriteArray(x, trigger, v => x.Write(v));
-			x.Write(tagtest ?? "");
-			RecordIO.WriteArray(x, tags, v => x.Write(v ?? ""));
-			x.Write(animation_aperture ?? "");
-			x.Write(animation_effect ?? "");
-			x.Write((int)animation_type);
-			x.Write(ranged_bullet_icon);
-			x.Write((int)SpecialEffect);
-			RecordIO.WriteArray(x, effect_icons, v => x.Write(v));
-			x.Write(auto_cast != null);
+		public sealed override void binary_write(BinaryWriter writer) {
+			base.binary_write(writer);
+			writer.Write(pp);
+			writer.Write(mp_cost);
+			writer.Write(hit);
+			writer.Write(message1 ?? "");
+			writer.Write(message2 ?? "");
+			writer.Write(price);
+			writer.Write(resource_type);
+			writer.Write(resource_cost);
+			writer.Write(slot);
+			writer.Write(skill_test);
+			RecordIO.WriteArray(writer, trigger, v => writer.Write(v));
+			writer.Write(tagtest ?? "");
+			RecordIO.WriteArray(writer, tags, v => writer.Write(v ?? ""));
+			writer.Write(animation_aperture ?? "");
+			writer.Write(animation_effect ?? "");
+			writer.Write((int)animation_type);
+			writer.Write(ranged_bullet_icon);
+			writer.Write((int)SpecialEffect);
+			RecordIO.WriteArray(writer, effect_icons, v => writer.Write(v));
+			writer.Write(auto_cast != null);
 			if (auto_cast != null)
-				auto_cast.binary_write(x);
-			RecordIO.WriteArray(x, effects.all.ToArray(), e => e.binary_write(x));
+				auto_cast.binary_write(writer);
+			RecordIO.WriteArray(writer, effects.all.ToArray(), e => e.binary_write(writer));
 		}
 
 		public bool triggered_by_targeting {
@@ -190,16 +190,16 @@ namespace RPG
 				this.value2 = value2;
 			}
 
-			public Effect(BinaryReader x) {
-				code = (Type)x.ReadInt32();
-				value1 = x.ReadInt32();
-				value2 = x.ReadInt32();
+			public Effect(BinaryReader reader) {
+				code = (Type)reader.ReadInt32();
+				value1 = reader.ReadInt32();
+				value2 = reader.ReadInt32();
 			}
 
-			internal void binary_write(BinaryWriter x) {
-				x.Write((int)code);
-				x.Write(value1);
-				x.Write(value2);
+			internal void binary_write(BinaryWriter writer) {
+				writer.Write((int)code);
+				writer.Write(value1);
+				writer.Write(value2);
 			}
 
 			/// <summary>

@@ -63,77 +63,77 @@ namespace RPG
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public State(BinaryReader x)
+		public State(BinaryReader reader)
 		{
-			binary_read(x);
+			binary_read(reader);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public void binary_read(BinaryReader x)
+		public void binary_read(BinaryReader reader)
 		{
-			id = x.ReadInt32();
-			name = x.ReadString();
-			icon_index = x.ReadInt32();
-			restriction = x.ReadInt32();
-			priority = x.ReadInt32();
-			loc_name = x.ReadString();
-			parameters = RecordIO.ReadArray(x, r => r.ReadInt32());
-			parameter_change = x.ReadInt32();
-			nonresistance = x.ReadBoolean();
-			offset_by_opposite = x.ReadBoolean();
-			slip_damage = x.ReadBoolean();
-			reduce_hit_ratio = x.ReadBoolean();
-			battle_only = x.ReadBoolean();
-			release_by_damage = x.ReadBoolean();
-			hold_turn = x.ReadInt32();
-			auto_release_prob = x.ReadInt32();
-			message1 = x.ReadString();
-			message2 = x.ReadString();
-			message3 = x.ReadString();
-			message4 = x.ReadString();
-			element_set = RecordIO.ReadArray(x, r => r.ReadInt32());
-			state_set = RecordIO.ReadArray(x, r => r.ReadInt32());
-			note = x.ReadString();
-			slip_damage_ratio = x.ReadInt32();
-			slip_damage_fixed = x.ReadInt32();
-			slip_damage_ratio_mp = x.ReadInt32();
-			slip_damage_fixed_mp = x.ReadInt32();
-			particle_id = x.ReadInt32();
-			particle_generator_id = x.ReadInt32();
+			id = reader.ReadInt32();
+			name = reader.ReadString();
+			icon_index = reader.ReadInt32();
+			restriction = reader.ReadInt32();
+			priority = reader.ReadInt32();
+			loc_name = reader.ReadString();
+			parameters = RecordIO.ReadArray(reader, r => r.ReadInt32());
+			parameter_change = reader.ReadInt32();
+			nonresistance = reader.ReadBoolean();
+			offset_by_opposite = reader.ReadBoolean();
+			slip_damage = reader.ReadBoolean();
+			reduce_hit_ratio = reader.ReadBoolean();
+			battle_only = reader.ReadBoolean();
+			release_by_damage = reader.ReadBoolean();
+			hold_turn = reader.ReadInt32();
+			auto_release_prob = reader.ReadInt32();
+			message1 = reader.ReadString();
+			message2 = reader.ReadString();
+			message3 = reader.ReadString();
+			message4 = reader.ReadString();
+			element_set = RecordIO.ReadArray(reader, r => r.ReadInt32());
+			state_set = RecordIO.ReadArray(reader, r => r.ReadInt32());
+			note = reader.ReadString();
+			slip_damage_ratio = reader.ReadInt32();
+			slip_damage_fixed = reader.ReadInt32();
+			slip_damage_ratio_mp = reader.ReadInt32();
+			slip_damage_fixed_mp = reader.ReadInt32();
+			particle_id = reader.ReadInt32();
+			particle_generator_id = reader.ReadInt32();
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public void binary_write(BinaryWriter x)
+		public void binary_write(BinaryWriter writer)
 		{
-			x.Write(id);
-			x.Write(name ?? "");
-			x.Write(icon_index);
-			x.Write(restriction);
-			x.Write(priority);
-			x.Write(loc_name ?? "");
-			RecordIO.WriteArray(x, parameters, e => x.Write(e));
-			x.Write(parameter_change);
-			x.Write(nonresistance);
-			x.Write(offset_by_opposite);
-			x.Write(slip_damage);
-			x.Write(reduce_hit_ratio);
-			x.Write(battle_only);
-			x.Write(release_by_damage);
-			x.Write(hold_turn);
-			x.Write(auto_release_prob);
-			x.Write(message1 ?? "");
-			x.Write(message2 ?? "");
-			x.Write(message3 ?? "");
-			x.Write(message4 ?? "");
-			RecordIO.WriteArray(x, element_set, e => x.Write(e));
-			RecordIO.WriteArray(x, state_set, e => x.Write(e));
-			x.Write(note ?? "");
-			x.Write(slip_damage_ratio);
-			x.Write(slip_damage_fixed);
-			x.Write(slip_damage_ratio_mp);
-			x.Write(slip_damage_fixed_mp);
-			x.Write(particle_id);
-			x.Write(particle_generator_id);
+			writer.Write(id);
+			writer.Write(name ?? "");
+			writer.Write(icon_index);
+			writer.Write(restriction);
+			writer.Write(priority);
+			writer.Write(loc_name ?? "");
+			RecordIO.WriteArray(writer, parameters, e => writer.Write(e));
+			writer.Write(parameter_change);
+			writer.Write(nonresistance);
+			writer.Write(offset_by_opposite);
+			writer.Write(slip_damage);
+			writer.Write(reduce_hit_ratio);
+			writer.Write(battle_only);
+			writer.Write(release_by_damage);
+			writer.Write(hold_turn);
+			writer.Write(auto_release_prob);
+			writer.Write(message1 ?? "");
+			writer.Write(message2 ?? "");
+			writer.Write(message3 ?? "");
+			writer.Write(message4 ?? "");
+			RecordIO.WriteArray(writer, element_set, e => writer.Write(e));
+			RecordIO.WriteArray(writer, state_set, e => writer.Write(e));
+			writer.Write(note ?? "");
+			writer.Write(slip_damage_ratio);
+			writer.Write(slip_damage_fixed);
+			writer.Write(slip_damage_ratio_mp);
+			writer.Write(slip_damage_fixed_mp);
+			writer.Write(particle_id);
+			writer.Write(particle_generator_id);
 		}
 
 

@@ -40,48 +40,48 @@ namespace RPG
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public ShortTable(int x, int y, int ab)
+		public ShortTable(int x, int y, int z)
 		{
 			sizex = x;
 			sizey = y;
-			sizez = ab;
-			data = new short[x * y * ab];
+			sizez = z;
+			data = new short[x * y * z];
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public ShortTable(BinaryReader x)
+		public ShortTable(BinaryReader reader)
 		{
-			binary_read(x);
+			binary_read(reader);
 		}
 
 		/// <summary>
 		/// Cell (x, y, ab); x runs fastest in data.
 		/// </summary>
-		public short this[int x, int y, int ab]
+		public short this[int x, int y, int z]
 		{
-			[MethodImpl( MethodImplOptions.NoInlining )] get { return data[x + sizex * (y + sizey * ab)]; }
-			[MethodImpl( MethodImplOptions.NoInlining )] set { data[x + sizex * (y + sizey * ab)] = value; }
+			[MethodImpl( MethodImplOptions.NoInlining )] get { return data[x + sizex * (y + sizey * z)]; }
+			[MethodImpl( MethodImplOptions.NoInlining )] set { data[x + sizex * (y + sizey * z)] = value; }
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public void binary_write(BinaryWriter x)
+		public void binary_write(BinaryWriter writer)
 		{
-			x.Write(sizex);
-			x.Write(sizey);
-			x.Write(sizez);
+			writer.Write(sizex);
+			writer.Write(sizey);
+			writer.Write(sizez);
 			for (int i = 0; i < sizex * sizey * sizez; ++i)
-				x.Write(data[i]);
+				writer.Write(data[i]);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public void binary_read(BinaryReader x)
+		public void binary_read(BinaryReader reader)
 		{
-			sizex = x.ReadInt32();
-			sizey = x.ReadInt32();
-			sizez = x.ReadInt32();
+			sizex = reader.ReadInt32();
+			sizey = reader.ReadInt32();
+			sizez = reader.ReadInt32();
 			data = new short[sizex * sizey * sizez];
 			for (int i = 0; i < data.Length; ++i)
-				data[i] = x.ReadInt16();
+				data[i] = reader.ReadInt16();
 		}
 	}
 
@@ -121,45 +121,45 @@ namespace RPG
 		/// source.
 		/// </summary>
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public Table(Table x)
+		public Table(Table other)
 		{
-			sizex = x.sizex;
-			sizey = x.sizey;
-			sizez = x.sizez;
-			data = (int[])x.data.Clone();
+			sizex = other.sizex;
+			sizey = other.sizey;
+			sizez = other.sizez;
+			data = (int[])other.data.Clone();
 		}
 
-		public int this[int x, int y, int ab]
+		public int this[int x, int y, int z]
 		{
-			[MethodImpl( MethodImplOptions.NoInlining )] get { return data[x + sizex * (y + sizey * ab)]; }
-			[MethodImpl( MethodImplOptions.NoInlining )] set { data[x + sizex * (y + sizey * ab)] = value; }
+			[MethodImpl( MethodImplOptions.NoInlining )] get { return data[x + sizex * (y + sizey * z)]; }
+			[MethodImpl( MethodImplOptions.NoInlining )] set { data[x + sizex * (y + sizey * z)] = value; }
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public void binary_write(BinaryWriter x)
+		public void binary_write(BinaryWriter writer)
 		{
-			x.Write(sizex);
-			x.Write(sizey);
-			x.Write(sizez);
+			writer.Write(sizex);
+			writer.Write(sizey);
+			writer.Write(sizez);
 			for (int i = 0; i < sizex * sizey * sizez; ++i)
-				x.Write(data[i]);
+				writer.Write(data[i]);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public Table(BinaryReader x)
+		public Table(BinaryReader reader)
 		{
-			binary_read(x);
+			binary_read(reader);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public void binary_read(BinaryReader x)
+		public void binary_read(BinaryReader reader)
 		{
-			sizex = x.ReadInt32();
-			sizey = x.ReadInt32();
-			sizez = x.ReadInt32();
+			sizex = reader.ReadInt32();
+			sizey = reader.ReadInt32();
+			sizez = reader.ReadInt32();
 			data = new int[sizex * sizey * sizez];
 			for (int i = 0; i < data.Length; ++i)
-				data[i] = x.ReadInt32();
+				data[i] = reader.ReadInt32();
 		}
 	}
 
@@ -178,12 +178,12 @@ namespace RPG
 		public float gray;
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public void binary_write(BinaryWriter x)
+		public void binary_write(BinaryWriter writer)
 		{
-			x.Write(red);
-			x.Write(green);
-			x.Write(blue);
-			x.Write(gray);
+			writer.Write(red);
+			writer.Write(green);
+			writer.Write(blue);
+			writer.Write(gray);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
@@ -192,31 +192,31 @@ namespace RPG
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public MyTone(float x, float y, float ab, float ac)
+		public MyTone(float red, float green, float blue, float gray)
 		{
-			red = x;
-			green = y;
-			blue = ab;
-			gray = ac;
+			this.red = red;
+			this.green = green;
+			this.blue = blue;
+			this.gray = gray;
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public MyTone(BinaryReader x)
+		public MyTone(BinaryReader reader)
 		{
-			binary_read(x);
+			binary_read(reader);
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public void binary_read(BinaryReader x)
+		public void binary_read(BinaryReader reader)
 		{
-			red = x.ReadSingle();
-			green = x.ReadSingle();
-			blue = x.ReadSingle();
-			gray = x.ReadSingle();
+			red = reader.ReadSingle();
+			green = reader.ReadSingle();
+			blue = reader.ReadSingle();
+			gray = reader.ReadSingle();
 		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public void copy(MyTone x)
+		public void copy(MyTone other)
 		{
 		}
 
@@ -227,11 +227,11 @@ namespace RPG
 		/// The result is returned as two out Colors, so callers get both values from one call.
 		/// </summary>
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public void toColors(out Color x, out Color y)
+		public void toColors(out Color plus, out Color minus)
 		{
 			// Positive channels brighten (added), negative ones darken (subtracted).
-			x = new Color((int)Math.Max(red, 0), (int)Math.Max(green, 0), (int)Math.Max(blue, 0));
-			y = new Color((int)Math.Max(-red, 0), (int)Math.Max(-green, 0), (int)Math.Max(-blue, 0));
+			plus = new Color((int)Math.Max(red, 0), (int)Math.Max(green, 0), (int)Math.Max(blue, 0));
+			minus = new Color((int)Math.Max(-red, 0), (int)Math.Max(-green, 0), (int)Math.Max(-blue, 0));
 		}
 	}
 }

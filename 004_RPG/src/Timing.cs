@@ -11,21 +11,21 @@ namespace RPG
 	public sealed class Timing
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public Timing(BinaryReader x) {
-			frame = x.ReadInt32();
-			SE = new SE(x);
-			flash_scope = x.ReadInt32();
-			flash_color = new MyColor(x);
-			flash_duration = x.ReadInt32();
+		public Timing(BinaryReader reader) {
+			frame = reader.ReadInt32();
+			SE = new SE(reader);
+			flash_scope = reader.ReadInt32();
+			flash_color = new MyColor(reader);
+			flash_duration = reader.ReadInt32();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal void binary_write(BinaryWriter x) {
-			x.Write(frame);
-			if (SE != null) SE.binary_write(x); else AudioFile.WriteEmpty(x);
-			x.Write(flash_scope);
-			flash_color.binary_write(x);
-			x.Write(flash_duration);
+		internal void binary_write(BinaryWriter writer) {
+			writer.Write(frame);
+			if (SE != null) SE.binary_write(writer); else AudioFile.WriteEmpty(writer);
+			writer.Write(flash_scope);
+			flash_color.binary_write(writer);
+			writer.Write(flash_duration);
 		}
 
 		public int frame;

@@ -15,49 +15,49 @@ namespace RPG
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public override void binary_read(BinaryReader x) {
-			base.binary_read(x);
-			rage_all = x.ReadInt32();
-			rage_target = x.ReadInt32();
-			scope = x.ReadInt32();
-			occasion = x.ReadInt32();
-			speed = x.ReadInt32();
-			animation_id = x.ReadInt32();
-			common_event_id = x.ReadInt32();
-			base_damage = x.ReadInt32();
-			variance = x.ReadSingle();
-			atk_f = x.ReadSingle();
-			physical_attack = x.ReadBoolean();
-			damage_to_mp = x.ReadBoolean();
-			absorb_damage = x.ReadBoolean();
-			ignore_defense = x.ReadBoolean();
-			element_set = RecordIO.ReadArray(x, r => r.ReadInt32());
-			plus_state_set = RecordIO.ReadArray(x, r => r.ReadInt32());
-			minus_state_set = RecordIO.ReadArray(x, r => r.ReadInt32());
-			stun = x.ReadInt32();
+		public override void binary_read(BinaryReader reader) {
+			base.binary_read(reader);
+			rage_all = reader.ReadInt32();
+			rage_target = reader.ReadInt32();
+			scope = reader.ReadInt32();
+			occasion = reader.ReadInt32();
+			speed = reader.ReadInt32();
+			animation_id = reader.ReadInt32();
+			common_event_id = reader.ReadInt32();
+			base_damage = reader.ReadInt32();
+			variance = reader.ReadSingle();
+			atk_f = reader.ReadSingle();
+			physical_attack = reader.ReadBoolean();
+			damage_to_mp = reader.ReadBoolean();
+			absorb_damage = reader.ReadBoolean();
+			ignore_defense = reader.ReadBoolean();
+			element_set = RecordIO.ReadArray(reader, r => r.ReadInt32());
+			plus_state_set = RecordIO.ReadArray(reader, r => r.ReadInt32());
+			minus_state_set = RecordIO.ReadArray(reader, r => r.ReadInt32());
+			stun = reader.ReadInt32();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public override void binary_write(BinaryWriter x) {
-			base.binary_write(x);
-			x.Write(rage_all);
-			x.Write(rage_target);
-			x.Write(scope);
-			x.Write(occasion);
-			x.Write(speed);
-			x.Write(animation_id);
-			x.Write(common_event_id);
-			x.Write(base_damage);
-			x.Write(variance);
-			x.Write(atk_f);
-			x.Write(physical_attack);
-			x.Write(damage_to_mp);
-			x.Write(absorb_damage);
-			x.Write(ignore_defense);
-			RecordIO.WriteArray(x, element_set, v => x.Write(v));
-			RecordIO.WriteArray(x, plus_state_set, v => x.Write(v));
-			RecordIO.WriteArray(x, minus_state_set, v => x.Write(v));
-			x.Write(stun);
+		public override void binary_write(BinaryWriter writer) {
+			base.binary_write(writer);
+			writer.Write(rage_all);
+			writer.Write(rage_target);
+			writer.Write(scope);
+			writer.Write(occasion);
+			writer.Write(speed);
+			writer.Write(animation_id);
+			writer.Write(common_event_id);
+			writer.Write(base_damage);
+			writer.Write(variance);
+			writer.Write(atk_f);
+			writer.Write(physical_attack);
+			writer.Write(damage_to_mp);
+			writer.Write(absorb_damage);
+			writer.Write(ignore_defense);
+			RecordIO.WriteArray(writer, element_set, v => writer.Write(v));
+			RecordIO.WriteArray(writer, plus_state_set, v => writer.Write(v));
+			RecordIO.WriteArray(writer, minus_state_set, v => writer.Write(v));
+			writer.Write(stun);
 		}
 
 		/// <summary>

@@ -16,21 +16,21 @@ namespace RPG
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public sealed override void binary_write(BinaryWriter x) {
-			base.binary_write(x);
-			x.Write(animation_id);
-			x.Write(ranged_bullet_icon);
-			x.Write(animation_effect ?? "");
-			x.Write(left_handed);
+		public sealed override void binary_write(BinaryWriter writer) {
+			base.binary_write(writer);
+			writer.Write(animation_id);
+			writer.Write(ranged_bullet_icon);
+			writer.Write(animation_effect ?? "");
+			writer.Write(left_handed);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public sealed override void binary_read(BinaryReader x) {
-			base.binary_read(x);
-			animation_id = x.ReadInt32();
-			ranged_bullet_icon = x.ReadInt32();
-			animation_effect = x.ReadString();
-			left_handed = x.ReadBoolean();
+		public sealed override void binary_read(BinaryReader reader) {
+			base.binary_read(reader);
+			animation_id = reader.ReadInt32();
+			ranged_bullet_icon = reader.ReadInt32();
+			animation_effect = reader.ReadString();
+			left_handed = reader.ReadBoolean();
 		}
 
 		public int animation_id;

@@ -11,64 +11,64 @@ namespace RPG
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public System(BinaryReader x) {
-			binary_read(x);
+		public System(BinaryReader reader) {
+			binary_read(reader);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void binary_read(BinaryReader x) {
-			game_title = x.ReadString();
-			version_id = x.ReadInt32();
-			party_members = RecordIO.ReadArray(x, r => r.ReadInt32());
-			elements = RecordIO.ReadArray(x, r => r.ReadString());
-			switches = RecordIO.ReadArray(x, r => r.ReadString());
-			variables = RecordIO.ReadArray(x, r => r.ReadString());
-			passages = RecordIO.ReadArray(x, r => new ShortTable(r));
-			boat = new Vehicle(x);
-			ship = new Vehicle(x);
-			airship = new Vehicle(x);
-			title_bgm = new BGM(x);
-			battle_bgm = new BGM(x);
-			battle_end_me = new ME(x);
-			gameover_me = new ME(x);
-			sounds = RecordIO.ReadArray(x, r => new AudioFile(r));
-			test_battlers = RecordIO.ReadArray(x, r => new TestBattler(r));
-			test_troop_id = x.ReadInt32();
-			start_map_id = x.ReadInt32();
-			start_x = x.ReadInt32();
-			start_y = x.ReadInt32();
-			terms = new Terms(x);
-			battler_name = x.ReadString();
-			battler_hue = x.ReadInt32();
-			edit_map_id = x.ReadInt32();
-			tileset_names = RecordIO.ReadArray(x, r => RecordIO.ReadArray(r, q => q.ReadString()));
+		public void binary_read(BinaryReader reader) {
+			game_title = reader.ReadString();
+			version_id = reader.ReadInt32();
+			party_members = RecordIO.ReadArray(reader, r => r.ReadInt32());
+			elements = RecordIO.ReadArray(reader, r => r.ReadString());
+			switches = RecordIO.ReadArray(reader, r => r.ReadString());
+			variables = RecordIO.ReadArray(reader, r => r.ReadString());
+			passages = RecordIO.ReadArray(reader, r => new ShortTable(r));
+			boat = new Vehicle(reader);
+			ship = new Vehicle(reader);
+			airship = new Vehicle(reader);
+			title_bgm = new BGM(reader);
+			battle_bgm = new BGM(reader);
+			battle_end_me = new ME(reader);
+			gameover_me = new ME(reader);
+			sounds = RecordIO.ReadArray(reader, r => new AudioFile(r));
+			test_battlers = RecordIO.ReadArray(reader, r => new TestBattler(r));
+			test_troop_id = reader.ReadInt32();
+			start_map_id = reader.ReadInt32();
+			start_x = reader.ReadInt32();
+			start_y = reader.ReadInt32();
+			terms = new Terms(reader);
+			battler_name = reader.ReadString();
+			battler_hue = reader.ReadInt32();
+			edit_map_id = reader.ReadInt32();
+			tileset_names = RecordIO.ReadArray(reader, r => RecordIO.ReadArray(r, q => q.ReadString()));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void binary_write(BinaryWriter x) {
-			x.Write(game_title ?? "");
-			x.Write(version_id);
-			RecordIO.WriteArray(x, party_members, x.Write);
-			RecordIO.WriteArray(x, elements, v => x.Write(v ?? ""));
-			RecordIO.WriteArray(x, switches, v => x.Write(v ?? ""));
-			RecordIO.WriteArray(x, variables, v => x.Write(v ?? ""));
-			RecordIO.WriteArray(x, passages, v => v.binary_write(x));
-			boat.binary_write(x);
-			ship.binary_write(x);
-			airship.binary_write(x);
+		public void binary_write(BinaryWriter writer) {
+			writer.Write(game_title ?? "");
+			writer.Write(version_id);
+			RecordIO.WriteArray(writer, party_members, writer.Write);
+			RecordIO.WriteArray(writer, elements, v => writer.Write(v ?? ""));
+			RecordIO.WriteArray(writer, switches, v => writer.Write(v ?? ""));
+			RecordIO.WriteArray(writer, variables, v => writer.Write(v ?? ""));
+			RecordIO.WriteArray(writer, passages, v => v.binary_write(writer));
+			boat.binary_write(writer);
+			ship.binary_write(writer);
+			airship.binary_write(writer);
 			foreach (AudioFile a in new AudioFile[] { title_bgm, battle_bgm, battle_end_me, gameover_me })
-				if (a != null) a.binary_write(x); else AudioFile.WriteEmpty(x);
-			RecordIO.WriteArray(x, sounds, v => v.binary_write(x));
-			RecordIO.WriteArray(x, test_battlers, v => v.binary_write(x));
-			x.Write(test_troop_id);
-			x.Write(start_map_id);
-			x.Write(start_x);
-			x.Write(start_y);
-			terms.binary_write(x);
-			x.Write(battler_name ?? "");
-			x.Write(battler_hue);
-			x.Write(edit_map_id);
-			RecordIO.WriteArray(x, tileset_names, v => RecordIO.WriteArray(x, v, n => x.Write(n ?? "")));
+				if (a != null) a.binary_write(writer); else AudioFile.WriteEmpty(writer);
+			RecordIO.WriteArray(writer, sounds, v => v.binary_write(writer));
+			RecordIO.WriteArray(writer, test_battlers, v => v.binary_write(writer));
+			writer.Write(test_troop_id);
+			writer.Write(start_map_id);
+			writer.Write(start_x);
+			writer.Write(start_y);
+			terms.binary_write(writer);
+			writer.Write(battler_name ?? "");
+			writer.Write(battler_hue);
+			writer.Write(edit_map_id);
+			RecordIO.WriteArray(writer, tileset_names, v => RecordIO.WriteArray(writer, v, n => writer.Write(n ?? "")));
 		}
 
 		public string game_title;
@@ -136,20 +136,20 @@ namespace RPG
 		public sealed class TestBattler
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public TestBattler(BinaryReader x) {
-				actor_id = x.ReadInt32();
-				level = x.ReadInt32();
-				weapon_id = x.ReadInt32();
-				armor1_id = x.ReadInt32();
-				armor2_id = x.ReadInt32();
-				armor3_id = x.ReadInt32();
-				armor4_id = x.ReadInt32();
+			public TestBattler(BinaryReader reader) {
+				actor_id = reader.ReadInt32();
+				level = reader.ReadInt32();
+				weapon_id = reader.ReadInt32();
+				armor1_id = reader.ReadInt32();
+				armor2_id = reader.ReadInt32();
+				armor3_id = reader.ReadInt32();
+				armor4_id = reader.ReadInt32();
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			internal void binary_write(BinaryWriter x) {
+			internal void binary_write(BinaryWriter writer) {
 				foreach (int v in new[] { actor_id, level, weapon_id, armor1_id, armor2_id, armor3_id, armor4_id })
-					x.Write(v);
+					writer.Write(v);
 			}
 
 			public int actor_id, level, weapon_id, armor1_id, armor2_id, armor3_id, armor4_id;
@@ -168,13 +168,13 @@ namespace RPG
 		public sealed class Vehicle
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public Vehicle(BinaryReader x) {
-				character_name = x.ReadString();
-				character_index = x.ReadInt32();
-				bgm = new BGM(x);
-				start_map_id = x.ReadInt32();
-				start_x = x.ReadInt32();
-				start_y = x.ReadInt32();
+			public Vehicle(BinaryReader reader) {
+				character_name = reader.ReadString();
+				character_index = reader.ReadInt32();
+				bgm = new BGM(reader);
+				start_map_id = reader.ReadInt32();
+				start_x = reader.ReadInt32();
+				start_y = reader.ReadInt32();
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -182,13 +182,13 @@ namespace RPG
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			internal void binary_write(BinaryWriter x) {
-				x.Write(character_name ?? "");
-				x.Write(character_index);
-				if (bgm != null) bgm.binary_write(x); else AudioFile.WriteEmpty(x);
-				x.Write(start_map_id);
-				x.Write(start_x);
-				x.Write(start_y);
+			internal void binary_write(BinaryWriter writer) {
+				writer.Write(character_name ?? "");
+				writer.Write(character_index);
+				if (bgm != null) bgm.binary_write(writer); else AudioFile.WriteEmpty(writer);
+				writer.Write(start_map_id);
+				writer.Write(start_x);
+				writer.Write(start_y);
 			}
 
 			public string character_name;
@@ -210,16 +210,16 @@ namespace RPG
 		public sealed class Terms
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public Terms(BinaryReader x) {
-				level = x.ReadString(); level_a = x.ReadString(); hp = x.ReadString(); hp_a = x.ReadString();
-				mp = x.ReadString(); mp_a = x.ReadString(); atk = x.ReadString(); def = x.ReadString();
-				spi = x.ReadString(); agi = x.ReadString(); weapon = x.ReadString(); armor1 = x.ReadString();
-				armor2 = x.ReadString(); armor3 = x.ReadString(); armor4 = x.ReadString(); weapon1 = x.ReadString();
-				weapon2 = x.ReadString(); attack = x.ReadString(); skill = x.ReadString(); guard = x.ReadString();
-				item = x.ReadString(); equip = x.ReadString(); status = x.ReadString(); save = x.ReadString();
-				game_end = x.ReadString(); fight = x.ReadString(); escape = x.ReadString(); new_game = x.ReadString();
-				@continue = x.ReadString(); shutdown = x.ReadString(); to_title = x.ReadString(); cancel = x.ReadString();
-				gold = x.ReadString();
+			public Terms(BinaryReader reader) {
+				level = reader.ReadString(); level_a = reader.ReadString(); hp = reader.ReadString(); hp_a = reader.ReadString();
+				mp = reader.ReadString(); mp_a = reader.ReadString(); atk = reader.ReadString(); def = reader.ReadString();
+				spi = reader.ReadString(); agi = reader.ReadString(); weapon = reader.ReadString(); armor1 = reader.ReadString();
+				armor2 = reader.ReadString(); armor3 = reader.ReadString(); armor4 = reader.ReadString(); weapon1 = reader.ReadString();
+				weapon2 = reader.ReadString(); attack = reader.ReadString(); skill = reader.ReadString(); guard = reader.ReadString();
+				item = reader.ReadString(); equip = reader.ReadString(); status = reader.ReadString(); save = reader.ReadString();
+				game_end = reader.ReadString(); fight = reader.ReadString(); escape = reader.ReadString(); new_game = reader.ReadString();
+				@continue = reader.ReadString(); shutdown = reader.ReadString(); to_title = reader.ReadString(); cancel = reader.ReadString();
+				gold = reader.ReadString();
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -227,12 +227,12 @@ namespace RPG
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			internal void binary_write(BinaryWriter x) {
+			internal void binary_write(BinaryWriter writer) {
 				foreach (string s in new[] { level, level_a, hp, hp_a, mp, mp_a, atk, def,
 					spi, agi, weapon, armor1, armor2, armor3, armor4, weapon1,
 					weapon2, attack, skill, guard, item, equip, status, save,
 					game_end, fight, escape, new_game, @continue, shutdown, to_title, cancel, gold })
-					x.Write(s ?? "");
+					writer.Write(s ?? "");
 			}
 
 			public string level;
