@@ -55,85 +55,85 @@ namespace TallaLor
 		/// The write order must match binary_read exactly: fixed fields, four property counts, the
 		/// four property lists, then levelup_choice with its length, then actor_id.
 		/// </summary>
-		public void binary_write(BinaryWriter p0)
+		public void binary_write(BinaryWriter writer)
 		{
-			p0.Write(this.character_name);
-			p0.Write(this.character_index);
-			p0.Write(this.armor1_id);
-			p0.Write(this.armor2_id);
-			p0.Write(this.armor3_id);
-			p0.Write(this.armor4_id);
-			p0.Write(this.costume_id);
-			p0.Write(Utility.binary_length(this.armor1_properties));
-			p0.Write(Utility.binary_length(this.armor2_properties));
-			p0.Write(Utility.binary_length(this.armor3_properties));
-			p0.Write(Utility.binary_length(this.armor4_properties));
+			writer.Write(this.character_name);
+			writer.Write(this.character_index);
+			writer.Write(this.armor1_id);
+			writer.Write(this.armor2_id);
+			writer.Write(this.armor3_id);
+			writer.Write(this.armor4_id);
+			writer.Write(this.costume_id);
+			writer.Write(Utility.binary_length(this.armor1_properties));
+			writer.Write(Utility.binary_length(this.armor2_properties));
+			writer.Write(Utility.binary_length(this.armor3_properties));
+			writer.Write(Utility.binary_length(this.armor4_properties));
 			Utility.for_each<int>(this.armor1_properties, delegate(int _property)
 			{
-				p0.Write(_property);
+				writer.Write(_property);
 			});
 			Utility.for_each<int>(this.armor2_properties, delegate(int _property)
 			{
-				p0.Write(_property);
+				writer.Write(_property);
 			});
 			Utility.for_each<int>(this.armor3_properties, delegate(int _property)
 			{
-				p0.Write(_property);
+				writer.Write(_property);
 			});
 			Utility.for_each<int>(this.armor4_properties, delegate(int _property)
 			{
-				p0.Write(_property);
+				writer.Write(_property);
 			});
-			p0.Write(this.levelup_choice.Length);
+			writer.Write(this.levelup_choice.Length);
 			Utility.for_each<int>(this.levelup_choice, delegate(int __int)
 			{
-				p0.Write(__int);
+				writer.Write(__int);
 			});
-			p0.Write(this.actor_id);
+			writer.Write(this.actor_id);
 		}
 
-		public void binary_read(BinaryReader p0)
+		public void binary_read(BinaryReader reader)
 		{
-			this.character_name = p0.ReadString();
-			this.character_index = p0.ReadInt32();
-			this.armor1_id = p0.ReadInt32();
-			this.armor2_id = p0.ReadInt32();
-			this.armor3_id = p0.ReadInt32();
-			this.armor4_id = p0.ReadInt32();
-			this.costume_id = p0.ReadInt32();
+			this.character_name = reader.ReadString();
+			this.character_index = reader.ReadInt32();
+			this.armor1_id = reader.ReadInt32();
+			this.armor2_id = reader.ReadInt32();
+			this.armor3_id = reader.ReadInt32();
+			this.armor4_id = reader.ReadInt32();
+			this.costume_id = reader.ReadInt32();
 			// The four counts come before any property values, matching binary_write.
-			int num = p0.ReadInt32();
-			int num2 = p0.ReadInt32();
-			int num3 = p0.ReadInt32();
-			int num4 = p0.ReadInt32();
+			int armor1_count = reader.ReadInt32();
+			int armor2_count = reader.ReadInt32();
+			int armor3_count = reader.ReadInt32();
+			int armor4_count = reader.ReadInt32();
 			// Each list is cleared before reading, so reading into an existing object replaces its
 			// data instead of adding to it.
 			this.armor1_properties.Clear();
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < armor1_count; i++)
 			{
-				this.armor1_properties.Add(p0.ReadInt32());
+				this.armor1_properties.Add(reader.ReadInt32());
 			}
 			this.armor2_properties.Clear();
-			for (int j = 0; j < num2; j++)
+			for (int j = 0; j < armor2_count; j++)
 			{
-				this.armor2_properties.Add(p0.ReadInt32());
+				this.armor2_properties.Add(reader.ReadInt32());
 			}
 			this.armor3_properties.Clear();
-			for (int k = 0; k < num3; k++)
+			for (int k = 0; k < armor3_count; k++)
 			{
-				this.armor3_properties.Add(p0.ReadInt32());
+				this.armor3_properties.Add(reader.ReadInt32());
 			}
 			this.armor4_properties.Clear();
-			for (int l = 0; l < num4; l++)
+			for (int l = 0; l < armor4_count; l++)
 			{
-				this.armor4_properties.Add(p0.ReadInt32());
+				this.armor4_properties.Add(reader.ReadInt32());
 			}
-			this.levelup_choice = new int[p0.ReadInt32()];
+			this.levelup_choice = new int[reader.ReadInt32()];
 			for (int m = 0; m < this.levelup_choice.Length; m++)
 			{
-				this.levelup_choice[m] = p0.ReadInt32();
+				this.levelup_choice[m] = reader.ReadInt32();
 			}
-			this.actor_id = p0.ReadInt32();
+			this.actor_id = reader.ReadInt32();
 		}
         
 		internal sealed override int base_maxhp
