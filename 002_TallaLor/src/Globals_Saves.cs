@@ -125,7 +125,7 @@ namespace TallaLor
 		internal static void navigationReloadFlags(int level)
 		{
 			HBTemp.flags_reinstated = false;
-			Iteration.ssistHelp = level - 1;
+			Iteration.active_slot = level - 1;
 		}
 
 		/// <summary>

@@ -4,24 +4,24 @@ using System.Collections.Generic;
 namespace TallaLor
 {
 	/// <summary>
-	/// Walks over the events of a map, one walk per helper slot: the events (i), how many were set
-	/// up (a) and whether the walk is over (s). ssistHelp is the slot in use, -1 for none.
+	/// Walks over the events of a map, one walk per helper slot: the events, how many were set
+	/// up (refreshed) and whether the walk is over (done). active_slot is the slot in use, -1 for none.
 	/// </summary>
 	internal static class Iteration
 	{
 		const int SLOTS = 4;
 
-		public static int ssistHelp = -1;
-		public static IEnumerable<Game_Event>[] i = new IEnumerable<Game_Event>[SLOTS];
-		public static int[] a = new int[SLOTS];
-		public static int[] s = new int[SLOTS];
+		public static int active_slot = -1;
+		public static IEnumerable<Game_Event>[] events = new IEnumerable<Game_Event>[SLOTS];
+		public static int[] refreshed = new int[SLOTS];
+		public static int[] done = new int[SLOTS];
 
 		internal static void reset()
 		{
-			ssistHelp = -1;
-			Array.Clear(i, 0, SLOTS);
-			Array.Clear(a, 0, SLOTS);
-			Array.Clear(s, 0, SLOTS);
+			active_slot = -1;
+			Array.Clear(events, 0, SLOTS);
+			Array.Clear(refreshed, 0, SLOTS);
+			Array.Clear(done, 0, SLOTS);
 		}
 
 		/// <summary>
@@ -29,14 +29,14 @@ namespace TallaLor
 		/// </summary>
 		internal static void setupEventUpon(int slot)
 		{
-			if (slot < 0 || i[slot] == null)
+			if (slot < 0 || events[slot] == null)
 				return;
-			foreach (Game_Event e in i[slot])
+			foreach (Game_Event e in events[slot])
 			{
 				e.refresh();
-				a[slot]++;
+				refreshed[slot]++;
 			}
-			s[slot] = 1;
+			done[slot] = 1;
 		}
 	}
 

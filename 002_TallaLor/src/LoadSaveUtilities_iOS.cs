@@ -753,11 +753,11 @@ namespace TallaLor
 
 				if (scene != FromScene.Title && Globals.game_map != null && Flags.world_event_data == null)
 				{
-					if (Iteration.ssistHelp >= 0)
+					if (Iteration.active_slot >= 0)
 					{
-						Iteration.i[Iteration.ssistHelp] = Globals.game_map.events.Values;
-						Iteration.a[Iteration.ssistHelp] = 0;
-						Iteration.s[Iteration.ssistHelp] = 0;
+						Iteration.events[Iteration.active_slot] = Globals.game_map.events.Values;
+						Iteration.refreshed[Iteration.active_slot] = 0;
+						Iteration.done[Iteration.active_slot] = 0;
 
 						Globals.game_map.screen = new Game_Screen();
 					}
@@ -786,8 +786,8 @@ namespace TallaLor
 				}
 
 				LoadSaveUtilities.user_override_save_direction = 0;
-				Iteration.ssistHelp = -1;
-				Iteration.setupEventUpon(Iteration.ssistHelp);
+				Iteration.active_slot = -1;
+				Iteration.setupEventUpon(Iteration.active_slot);
 			}
 
 			#endregion
