@@ -170,13 +170,13 @@ namespace TallaLor
             // Only enemy casters carry AI and kill data to copy.
             if(battler is Game_Enemy)
             {
-                Game_Enemy battler2 = (battler as Game_Enemy);
-                ai_data.ai_id = battler2.ai_data.ai_id;
-                ai_type = battler2.ai_data.ai_id;
-                enemy = battler2.enemy;
-                killed = battler2.killed;
-                location = battler2.location;
-                used_npower = battler2.used_npower;
+                Game_Enemy enemy_caster = (battler as Game_Enemy);
+                ai_data.ai_id = enemy_caster.ai_data.ai_id;
+                ai_type = enemy_caster.ai_data.ai_id;
+                enemy = enemy_caster.enemy;
+                killed = enemy_caster.killed;
+                location = enemy_caster.location;
+                used_npower = enemy_caster.used_npower;
             }
             
             summoning_battler = battler;
@@ -215,8 +215,8 @@ namespace TallaLor
                 // unchanged.
                 attributes[att] = !att.Equals((int)Attribute.LUK) ? att.Equals((int)Attribute.HEA) ? (int)(att.Equals((int)Attribute.HEA) ? maxhp / 2 : attributes[att] + attributes[att] * (power / 100)) : (int)(att.Equals((int)Attribute.HEA) ? maxhp / 2 : attributes[att] + attributes[att] * (power / 100)) : Math.Max(0, attributes[att] - attributes[att] * (power / 100));
             }
-            _hp = (int)(maxhp / 2);
-            _mp = (int)(maxmp / 2);
+            _hp = maxhp / 2;
+            _mp = maxmp / 2;
         }
 
         /// <summary>
