@@ -95,9 +95,9 @@ namespace TallaLor {
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void setup(int b) {
+        public void setup(int id) {
             clear();
-            troop_id = b;
+            troop_id = id;
             RPG.Troop troop = Database.troops_data.GetData()[troop_id];
             for (int i = 0; i < troop.members.Length; ++i) {
                 Member member = troop.members[i];
@@ -184,27 +184,27 @@ namespace TallaLor {
         }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-        void set_enemy_data_to_publicactor_data(int i, PublicData.PublicActorData actorData) {
+        void set_enemy_data_to_publicactor_data(int enemy_id, PublicData.PublicActorData actorData) {
 			// Several enemies can share an enemy_id, and all of them receive the same data.
 			for (int j = 0, l = enemies.Count; j < l; j++) {
-                var v = enemies[j];
-                if (v.enemy_id != i)
+                var enemy = enemies[j];
+                if (enemy.enemy_id != enemy_id)
 					continue;
 
-                v.publicActorData = actorData;
-                v.update_sprite();
-                v.on_battle_start();
+                enemy.publicActorData = actorData;
+                enemy.update_sprite();
+                enemy.on_battle_start();
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void set_enemy_data_to_actor_data(int i, Game_Actor actor) {
+        void set_enemy_data_to_actor_data(int enemy_id, Game_Actor actor) {
             for (int j = 0, l = enemies.Count; j < l; j++) {
-                var v = enemies[j];
-                if (v.enemy_id == i) {
-                    v.publicActorData = actor.publicActorData;
-                    v.update_sprite();
-                    v.on_battle_start();
+                var enemy = enemies[j];
+                if (enemy.enemy_id == enemy_id) {
+                    enemy.publicActorData = actor.publicActorData;
+                    enemy.update_sprite();
+                    enemy.on_battle_start();
                 }
             }
         }
@@ -225,8 +225,8 @@ namespace TallaLor {
                     enemy.is_boss = Game_Enemy.Boss.Normal;
                 }
             }
-            foreach (Game_Enemy enemie2 in enemies) {
-                if (enemie2.is_boss == 1 || enemie2.is_boss == 2) {
+            foreach (Game_Enemy enemy in enemies) {
+                if (enemy.is_boss == Game_Enemy.Boss.MiniBoss || enemy.is_boss == Game_Enemy.Boss.BossForTheDevices) {
                     foreach (Game_Battler battler in needToRefreshStats())
                         battler.adjust_data_to_unique_stats_hp();
                 }                    
@@ -406,10 +406,10 @@ namespace TallaLor {
                 int score = 0;
                 // Pairs every enemy with every living party member and adds up each pair: a level
                 // 10 member with a Normal enemy adds 2*10+12 = 32.
-                var enemAgen = from e in enemies
+                var pairs = from e in enemies
                                from a in Globals.game_party.existing_members
                                select new { e, a };
-                foreach (var item in enemAgen) {
+                foreach (var item in pairs) {
                     switch (item.e.is_boss) {
                         case Game_Enemy.Boss.BossForTheDevices:
                             score += 7 * item.a.level + 35;
@@ -455,22 +455,22 @@ namespace TallaLor {
         #endregion
         
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal sealed override void change_resource(int b, int d, bool e) {
-            // The amount is 31/30 of the base resource when d is negative and 11/30 otherwise.
+        internal sealed override void change_resource(int resource, int amount, bool show) {
+            // The change is 31/30 of the base resource when amount is negative and 11/30 otherwise.
             // With a base of 30, that gives 31 or 11.
-            int num = (int)Math.Round(base_resources[b] * ((d < 0 ? 3 : 1) * 10 + 1) / 30.0);
+            int change = (int)Math.Round(base_resources[resource] * ((amount < 0 ? 3 : 1) * 10 + 1) / 30.0);
             if (Game_Troop.is_online_battle) {
                 // is_online_battle is always false, so this branch never runs here.
-                base_resources[b] = Math.Max(0, base_resources[b] - num);
-                if (!e)
+                base_resources[resource] = Math.Max(0, base_resources[resource] - change);
+                if (!show)
                     return;
             }
             foreach (var item in existing_members) {
                 // HP is clamped to the range 0 to maxhp after the change.
-                item.hp = Math.Max(0, Math.Min(item.maxhp, item.hp + num));
+                item.hp = Math.Max(0, Math.Min(item.maxhp, item.hp + change));
             }
             if (resource_changes_to_show != null)
-                resource_changes_to_show.Push(new[] { b, d });
+                resource_changes_to_show.Push(new[] { resource, amount });
             return;
         }
         
@@ -530,8 +530,8 @@ namespace TallaLor {
             return b.IsAssignableFrom(t);
         }
 
-        public sealed override Game_Battler member(int p0) {
-            return enemies[p0];
+        public sealed override Game_Battler member(int index) {
+            return enemies[index];
         }
         public sealed override IReadOnlyList<Game_Enemy> members {
             get { return enemies; }

@@ -47,7 +47,7 @@ namespace TallaLor {
         internal abstract void preActivatePerks_step1();
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal abstract void activatePerks();
-		public abstract Game_Battler member(int p0);
+		public abstract Game_Battler member(int index);
 		public abstract int max_level { get; }
         /// <summary>
         /// The unit's battlers in order: the party's actors, the troop's enemies.
@@ -75,9 +75,9 @@ namespace TallaLor {
                     }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal virtual void change_resource(int b, int c, bool d) {
+        internal virtual void change_resource(int resource, int amount, bool show) {
             if (resource_changes_to_show != null)
-                resource_changes_to_show.Push(new[] { b, c });
+                resource_changes_to_show.Push(new[] { resource, amount });
                     }
         #region Members
 
@@ -237,8 +237,8 @@ namespace TallaLor {
                 summons.Add(s);
                     }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal void remove_summon(Game_Summon okkio) {
-            summons.Remove(okkio);
+        internal void remove_summon(Game_Summon s) {
+            summons.Remove(s);
                     }
         /// <summary>
         /// Passata la mappa con le variabili base_resources{0} "hp", {1} "mp", {2} "sp", genera quelle special
