@@ -42,7 +42,7 @@ namespace TallaLor {
         public void refresh() {
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void set_location(int p0, int p1, int p2) {
+        public void set_location(int map_id, int x, int y) {
         }
         #endregion
 

@@ -14,7 +14,7 @@ namespace TallaLor
 		public	bool							fadingIn		= false;
 		public	bool							fadingOut		= false;
 		public	int								fadeTimer		= 0;
-		public	int								fadeLenght		= 0;
+		public	int								fadeLength		= 0;
 		private	int								waitTimer		= 0;
 		public	bool							waiting			= false;
 		
@@ -29,7 +29,7 @@ namespace TallaLor
 			{
 				// Rises from 0 to 255 as the fade-out timer advances. When not fading out the
 				// value is 255, as it is for a zero fade length, which has no frames to run.
-				if (fadingOut && fadeLenght > 0) return (byte)(255 * fadeTimer / fadeLenght);
+				if (fadingOut && fadeLength > 0) return (byte)(255 * fadeTimer / fadeLength);
 				
 				return 0xFF;
 			}
@@ -69,7 +69,7 @@ namespace TallaLor
 			
 			else if (fadingOut)
 			{
-				if (++fadeTimer >= fadeLenght)
+				if (++fadeTimer >= fadeLength)
 				{
 					fadingOut				= false;
 					fadeTimer		= 0;
@@ -95,7 +95,7 @@ namespace TallaLor
 		{
 			fadingIn		= false;
 			fadingOut		= true;
-			fadeLenght		= duration;
+			fadeLength		= duration;
 			fadeTimer		= 0;
 		}
 		
@@ -103,8 +103,8 @@ namespace TallaLor
 		{
 			fadingIn		= true;
 			fadingOut		= false;
-			fadeLenght		= duration;
-			fadeTimer		= fadeLenght;
+			fadeLength		= duration;
+			fadeTimer		= fadeLength;
 		}
 		
 		internal void wait(int duration)

@@ -14,7 +14,7 @@ namespace TallaLor
 		/// <summary>
 		/// Slot of the last save that was loaded.
 		/// </summary>
-		public static int? LastReellyLoadedSaveSlot;
+		public static int? LastLoadedSaveSlot;
 
 		/// <summary>
 		/// Date of each slot's local save, null when the slot has none.

@@ -792,7 +792,7 @@ namespace TallaLor
 
 			#endregion
 
-			HBTemp.LastReellyLoadedSaveSlot = HBTemp.selected_saveslot;
+			HBTemp.LastLoadedSaveSlot = HBTemp.selected_saveslot;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
