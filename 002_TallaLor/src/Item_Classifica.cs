@@ -15,11 +15,11 @@ namespace TallaLor
 		/// </summary>
 		public Item_Classifica(string row)
 		{
-			string[] array = row.Split(new char[] { ';' });
-			this.posizione = Convert.ToInt32(array[0]);
-			this.display_name = array[2];
-			this.punti = Convert.ToInt32(array[4]);
-			this.rank = Convert.ToInt32(array[5]);
+			string[] fields = row.Split(new char[] { ';' });
+			this.posizione = Convert.ToInt32(fields[0]);
+			this.display_name = fields[2];
+			this.punti = Convert.ToInt32(fields[4]);
+			this.rank = Convert.ToInt32(fields[5]);
 		}
 
 

@@ -49,11 +49,11 @@ namespace TallaLor
                     line = new Segment(new Point((int)intersection.X, (int)intersection.Y), line.end);
                 }
                 Vector2 linevec = new Vector2(light.sprite.position.X, light.sprite.position.Y) - new Vector2(line.start.X, line.start.Y);
-                Vector2 v3 = new Vector2(light.sprite.position.X, light.sprite.position.Y) - new Vector2(line.end.X, line.end.Y);
+                Vector2 endvec = new Vector2(light.sprite.position.X, light.sprite.position.Y) - new Vector2(line.end.X, line.end.Y);
                 // Angle swept from start to end as seen from the light, folded into [0, 2π). For
                 // example, -π/2 becomes 3π/2, which is above π, so flip is true and the endpoint
                 // order is reversed.
-                float angle = (float)Math.Atan2(v3.Y, v3.X) - (float)Math.Atan2(linevec.Y, linevec.X);
+                float angle = (float)Math.Atan2(endvec.Y, endvec.X) - (float)Math.Atan2(linevec.Y, linevec.X);
                 float period = (float)(2 * Math.PI);
                 angle = angle % period;
                 if (angle < 0) angle += period;
@@ -183,7 +183,7 @@ namespace TallaLor
             vertexDeclaration = new VertexDeclaration(VertexPositionColor.VertexDeclaration.GetVertexElements()[0]);
             #region TextureLighting
             // Directional Light
-            viewMatrix = Matrix.CreateTranslation(new Vector3(-(float)light.sprite.position.X, -(float)light.sprite.position.Y, -(float)light.sprite.position.Z));
+            viewMatrix = Matrix.CreateTranslation(new Vector3(-light.sprite.position.X, -light.sprite.position.Y, -light.sprite.position.Z));
             projectionMatrix = Matrix.CreateOrthographic((float)lightTarget.Width, (float)lightTarget.Height, 1.0f, 200.0f);
 
             effect.View = viewMatrix;
@@ -207,7 +207,7 @@ namespace TallaLor
             displayLightmapEffect.Parameters["lightColorTex"].SetValue(baseLight);
             displayLightmapEffect.Parameters["cameraPosition"].SetValue(new Vector2(light.sprite.Screen_Position.X, light.sprite.Screen_Position.Y));
             displayLightmapEffect.Parameters["cameraResolution"].SetValue(new Vector2(lightTarget.Width, lightTarget.Height));
-            displayLightmapEffect.Parameters["XScale"].SetValue(((float)1f));
+            displayLightmapEffect.Parameters["XScale"].SetValue(1f);
             displayLightmapEffect.Parameters["rotationHack"].SetValue(rotationHack);
 
             #endregion
@@ -244,11 +244,11 @@ namespace TallaLor
                 vertex_buffer[i3d++] = vp;
             }
         }
-        class vvp
+        class IndexedVertex
         {
             public MyVertexPositionColor vp;
             public int id;
-            public vvp(MyVertexPositionColor vp, int id)
+            public IndexedVertex(MyVertexPositionColor vp, int id)
             {
                 this.vp = vp;
                 this.id = id;
@@ -282,13 +282,13 @@ namespace TallaLor
                 float distance_from_light_max = blockingSegments.Count * 2;
 
                 Color colore;
-                vvp[] vertices = new vvp[]{
-                        new vvp(new MyVertexPositionColor(new Microsoft.Xna.Framework.Vector3((int) (zone.start.X - cameraOrigin.X), (int) (zone.start.Y - zone.c1.height - cameraOrigin.Y), Drawing_PosZ), lightColor), vertex_buffer.Index++),
-                        new vvp(new MyVertexPositionColor(new Microsoft.Xna.Framework.Vector3((int) (zone.end.X - cameraOrigin.X), (int) (zone.end.Y - zone.c1.height - cameraOrigin.Y), Drawing_PosZ), lightColor), vertex_buffer.Index++),
-                        new vvp(new MyVertexPositionColor(new Microsoft.Xna.Framework.Vector3((int) (zone.start.X - cameraOrigin.X), (int) (zone.start.Y - cameraOrigin.Y), Drawing_PosZ), lightColor), vertex_buffer.Index++),
-                        new vvp(new MyVertexPositionColor(new Microsoft.Xna.Framework.Vector3((int) (zone.start.X - cameraOrigin.X), (int) (zone.start.Y - cameraOrigin.Y), Drawing_PosZ), lightColor), vertex_buffer.Index++),
-                        new vvp(new MyVertexPositionColor(new Microsoft.Xna.Framework.Vector3((int) (zone.end.X - cameraOrigin.X), (int) (zone.end.Y - zone.c1.height - cameraOrigin.Y), Drawing_PosZ), lightColor), vertex_buffer.Index++),
-                        new vvp(new MyVertexPositionColor(new Microsoft.Xna.Framework.Vector3((int) (zone.end.X - cameraOrigin.X), (int) (zone.end.Y - cameraOrigin.Y), Drawing_PosZ), lightColor), vertex_buffer.Index++),
+                IndexedVertex[] vertices = new IndexedVertex[]{
+                        new IndexedVertex(new MyVertexPositionColor(new Microsoft.Xna.Framework.Vector3((int) (zone.start.X - cameraOrigin.X), (int) (zone.start.Y - zone.c1.height - cameraOrigin.Y), Drawing_PosZ), lightColor), vertex_buffer.Index++),
+                        new IndexedVertex(new MyVertexPositionColor(new Microsoft.Xna.Framework.Vector3((int) (zone.end.X - cameraOrigin.X), (int) (zone.end.Y - zone.c1.height - cameraOrigin.Y), Drawing_PosZ), lightColor), vertex_buffer.Index++),
+                        new IndexedVertex(new MyVertexPositionColor(new Microsoft.Xna.Framework.Vector3((int) (zone.start.X - cameraOrigin.X), (int) (zone.start.Y - cameraOrigin.Y), Drawing_PosZ), lightColor), vertex_buffer.Index++),
+                        new IndexedVertex(new MyVertexPositionColor(new Microsoft.Xna.Framework.Vector3((int) (zone.start.X - cameraOrigin.X), (int) (zone.start.Y - cameraOrigin.Y), Drawing_PosZ), lightColor), vertex_buffer.Index++),
+                        new IndexedVertex(new MyVertexPositionColor(new Microsoft.Xna.Framework.Vector3((int) (zone.end.X - cameraOrigin.X), (int) (zone.end.Y - zone.c1.height - cameraOrigin.Y), Drawing_PosZ), lightColor), vertex_buffer.Index++),
+                        new IndexedVertex(new MyVertexPositionColor(new Microsoft.Xna.Framework.Vector3((int) (zone.end.X - cameraOrigin.X), (int) (zone.end.Y - cameraOrigin.Y), Drawing_PosZ), lightColor), vertex_buffer.Index++),
 
                         
                     };
@@ -296,12 +296,12 @@ namespace TallaLor
                 #region TextureCoordSetting
                 for (int j = 0; j < vertices.Length; j++)
                 {
-                    vvp iutp = vertices[j];
-                    MyVertexPositionColor utp = iutp.vp;
-                    float ye = (int)(utp.pos.Y + cameraOrigin.Y);
-                    if (Math.Abs(light.sprite.position.Y - ye) > light.height) continue;
+                    IndexedVertex indexed = vertices[j];
+                    MyVertexPositionColor vertex = indexed.vp;
+                    float world_y = (int)(vertex.pos.Y + cameraOrigin.Y);
+                    if (Math.Abs(light.sprite.position.Y - world_y) > light.height) continue;
                     int PointZ = Drawing_PosZ;
-                    Vector3 Zone_Position = utp.pos + new Microsoft.Xna.Framework.Vector3(cameraOrigin.X, cameraOrigin.Y, -PointZ);
+                    Vector3 Zone_Position = vertex.pos + new Microsoft.Xna.Framework.Vector3(cameraOrigin.X, cameraOrigin.Y, -PointZ);
                     // The distance is scaled by 4 and then squared. A point 2 units from the light
                     // gives (4 × 2)² = 64.
                     distance_from_light = 4 * (float)Math.Sqrt((Zone_Position.Y - light.sprite.position.Y) * (Zone_Position.Y - light.sprite.position.Y) + (Zone_Position.X - light.sprite.position.X) * (Zone_Position.X - light.sprite.position.X)); distance_from_light *= distance_from_light;
@@ -321,8 +321,8 @@ namespace TallaLor
                     {
                         colore = Color.Black;
                     }
-                    utp.col = colore;
-                    vertex_buffer[iutp.id] = utp;
+                    vertex.col = colore;
+                    vertex_buffer[indexed.id] = vertex;
                 }
                 #endregion
             }

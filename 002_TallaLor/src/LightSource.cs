@@ -38,25 +38,25 @@ namespace TallaLor
 		public Game_Character character;
 
         /// <summary>
-        /// Two overloads differ only by the extra int t.
+        /// Two overloads differ only by the extra int type.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public LightSource(Vector2 p, float r, DecayMode d, Color c, int s, Game_Character g) : this(p, r, d, c, s, 0, g)
+        public LightSource(Vector2 position, float height, DecayMode decay, Color color, int size, Game_Character character) : this(position, height, decay, color, size, 0, character)
 		{
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public LightSource(Vector2 p, float r, DecayMode d, Color c, int s, int t, Game_Character g)
+        public LightSource(Vector2 position, float height, DecayMode decay, Color color, int size, int type, Game_Character character)
 		{
 			sprite = new Sprite();
-			sprite.x = (int)p.X;
-			sprite.y = (int)p.Y;
-			height = r;
-			decay = d;
-			color = c;
-			size = s;
-			type = t;
-			character = g;
+			sprite.x = (int)position.X;
+			sprite.y = (int)position.Y;
+			this.height = height;
+			this.decay = decay;
+			this.color = color;
+			this.size = size;
+			this.type = type;
+			this.character = character;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
