@@ -125,10 +125,10 @@ namespace TallaLor
 				{
 					if (data.getObject() is SaveBlobParams[])
 					{
-						SaveBlobParams[] p = data.getObject() as SaveBlobParams[];
+						SaveBlobParams[] dates = data.getObject() as SaveBlobParams[];
 						{
-							if (p.Length > 0)
-								HBTemp.last_web_save_date = p[0];
+							if (dates.Length > 0)
+								HBTemp.last_web_save_date = dates[0];
 						}
 					}
 				}
@@ -177,13 +177,13 @@ namespace TallaLor
 			{
 				if (data.getObject() is SaveBlobParams[])
 				{
-					SaveBlobParams[] p = data.getObject() as SaveBlobParams[];
+					SaveBlobParams[] dates = data.getObject() as SaveBlobParams[];
 					{
-						if (p.Length == 3)
+						if (dates.Length == 3)
 						{
-							HBTemp.local_save_date[0] = p[0];
-							HBTemp.local_save_date[1] = p[1];
-							HBTemp.local_save_date[2] = p[2];
+							HBTemp.local_save_date[0] = dates[0];
+							HBTemp.local_save_date[1] = dates[1];
+							HBTemp.local_save_date[2] = dates[2];
 						}
 					}
 				}
@@ -191,8 +191,8 @@ namespace TallaLor
 			else if (HBTemp.selected_saveslot.HasValue)
 			{
 				// Nessun dato dal server: vale la data del file locale dello slot selezionato.
-				FileInfo f = new FileInfo(local_save_file);
-				HBTemp.local_save_date[HBTemp.selected_saveslot.Value] = f.Exists ? new SaveBlobParams(HBTemp.selected_saveslot.Value, f.Length, f.LastWriteTimeUtc) : (SaveBlobParams?)null;
+				FileInfo file = new FileInfo(local_save_file);
+				HBTemp.local_save_date[HBTemp.selected_saveslot.Value] = file.Exists ? new SaveBlobParams(HBTemp.selected_saveslot.Value, file.Length, file.LastWriteTimeUtc) : (SaveBlobParams?)null;
 			}
 		}
 
@@ -222,9 +222,7 @@ namespace TallaLor
 			if (File.Exists(file_path))
 				File.Delete(file_path);
 
-			int? f = slot;
-			if (f.HasValue)
-				HBTemp.local_save_date[f.Value] = null;
+			HBTemp.local_save_date[slot] = null;
 
 			Globals.play_se(Curfew.get_decide_sound(), 100, 100);
 		}
@@ -263,8 +261,8 @@ namespace TallaLor
 					}
 					else if (data.getObject() is byte[])
 					{
-						byte[] f = data.getObject() as byte[];
-						File.WriteAllBytes(local_save_file, f);
+						byte[] content = data.getObject() as byte[];
+						File.WriteAllBytes(local_save_file, content);
 					}
 
 					// Aggiorno la data dell'ultimo salvataggio online
@@ -284,12 +282,12 @@ namespace TallaLor
 				{
 					if (data.getObject() is SaveBlobParams[])
 					{
-						SaveBlobParams[] p = data.getObject() as SaveBlobParams[];
+						SaveBlobParams[] dates = data.getObject() as SaveBlobParams[];
 						{
-							if (p.Length > 0)
+							if (dates.Length > 0)
 							{
 								// Setto a scopo informativo nelle opzioni
-								HBTemp.last_web_save_date = p[0];
+								HBTemp.last_web_save_date = dates[0];
 								file_where_overwrite = local_save_file;
 
 								string s;
@@ -351,11 +349,11 @@ namespace TallaLor
 					SsgLibraryAPI.getSaveDataScheduled(HBTemp.selected_player_id, HBTemp.selected_saveslot, on_save_downloaded);
 				}
 
-				int? f = HBTemp.selected_saveslot;
-				if (f.HasValue)
+				int? slot = HBTemp.selected_saveslot;
+				if (slot.HasValue)
 				{
 					// Backup file to save
-					HBTemp.local_save_date[f.Value] = HBTemp.last_web_save_date;
+					HBTemp.local_save_date[slot.Value] = HBTemp.last_web_save_date;
 					if (File.Exists(file_where_overwrite) && user_override_save_direction == 1)
 						copy(local_save_file, file_where_overwrite + ".old");
 				}
@@ -377,12 +375,12 @@ namespace TallaLor
 				{
 					if (data.getObject() is SaveBlobParams[])
 					{
-						SaveBlobParams[] p = data.getObject() as SaveBlobParams[];
+						SaveBlobParams[] dates = data.getObject() as SaveBlobParams[];
 						{
-							if (p.Length > 0)
+							if (dates.Length > 0)
 							{
 								// Setto a scopo informativo nelle opzioni
-								HBTemp.last_web_save_date = p[0];
+								HBTemp.last_web_save_date = dates[0];
 								file_where_overwrite = local_save_file;
 
 								string s;
@@ -474,9 +472,9 @@ namespace TallaLor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static void backup_saves()
 		{
-			bool b = HBTemp.mayUseWeb() && HBTemp.userRegularlyLogged();
+			bool may_upload = HBTemp.mayUseWeb() && HBTemp.userRegularlyLogged();
 
-			if (b)
+			if (may_upload)
 				update_cloud_save();
 			else
 				"Inconsistent save state: not uploading to server".print();
@@ -553,15 +551,15 @@ namespace TallaLor
 			{
 				if (data.getObject() is SaveBlobParams[])
 				{
-					SaveBlobParams[] p = data.getObject() as SaveBlobParams[];
+					SaveBlobParams[] dates = data.getObject() as SaveBlobParams[];
 					{
-						if (p.Length > 0)
+						if (dates.Length > 0)
 						{
 							// Setto a scopo informativo
-							HBTemp.last_web_save_date = p[0];
-							int? f = HBTemp.selected_saveslot;
-							if (f.HasValue)
-								HBTemp.local_save_date[f.Value] = HBTemp.last_web_save_date;
+							HBTemp.last_web_save_date = dates[0];
+							int? slot = HBTemp.selected_saveslot;
+							if (slot.HasValue)
+								HBTemp.local_save_date[slot.Value] = HBTemp.last_web_save_date;
 						}
 					}
 				}
@@ -1009,13 +1007,13 @@ namespace TallaLor
 				var data = File.ReadAllBytes(fn);
 				var bz2data = Encryption.bzip2_w_unpack_v(data);
 
-				using (var s = new MemoryStream(bz2data))
-				using (XmlReader xs = XmlReader.Create(s))
+				using (var stream = new MemoryStream(bz2data))
+				using (XmlReader reader = XmlReader.Create(stream))
 				{
-					var ss = new XmlSerializer(typeof(SaveDataGame));
-					Globals.g = (SaveDataGame)ss.Deserialize(xs);
+					var serializer = new XmlSerializer(typeof(SaveDataGame));
+					Globals.g = (SaveDataGame)serializer.Deserialize(reader);
 
-					xs.Close();
+					reader.Close();
 				}
 
 				if (Globals.g.temp.account != null)
@@ -1044,17 +1042,17 @@ namespace TallaLor
 			var play_time = DateTime.Now - Globals.campaign_start_time;
 			Flags.data_base.set_play_time(play_time);
 
-			XmlSerializer sr = new XmlSerializer(typeof(SaveDataGame));
-			MemoryStream ms = new MemoryStream();
+			XmlSerializer serializer = new XmlSerializer(typeof(SaveDataGame));
+			MemoryStream stream = new MemoryStream();
 
 			Globals.remove_unresolved_wait_flags();
-			sr.Serialize(ms, Globals.g.stored());
+			serializer.Serialize(stream, Globals.g.stored());
 
-			var raw = ms.ToArray();
+			var raw = stream.ToArray();
 			var bz2data = Encryption.bzip2_w_pack_v(raw);
 
 			File.WriteAllBytes(fn, bz2data);
-			ms.Dispose();
+			stream.Dispose();
 
 			if (Globals.FlagGUIOn)
 				Messages_Manager.EnqueueMessage(new List<string>() { "Game Saved" }, 0, Messages_Manager.CloseMode.AutoClose, null, new Action<int>(x => "Saved".print()));
@@ -1073,7 +1071,7 @@ namespace TallaLor
 		{
 			bool bail_out = false;
 
-			int sx = (int)Globals.game_player.x, sy = (int)Globals.game_player.y;
+			int sx = Globals.game_player.x, sy = Globals.game_player.y;
 			var skipRectTooBigBailout = new System.Collections.Generic.HashSet<Rect>();
 			while (
 				(DoomAndDestiny.rng(
