@@ -962,7 +962,7 @@ namespace TallaLor
                                             {
                                                 // Acquires the current map ID.
                                                 chang.param[2] = Globals.game_map._map_id;
-                                                if (chang._field == Globals.game_party.location)
+                                                if (chang.map_id == Globals.game_party.location)
                                                     // Add learnable skill
                                                     list.Add(chang.param[1]);
                                             }

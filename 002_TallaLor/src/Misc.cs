@@ -29,7 +29,7 @@ namespace RPG
 			/// <summary>
 			/// The map the condition names.
 			/// </summary>
-			public int _field
+			public int map_id
 			{
 				get { return param[2]; }
 			}
