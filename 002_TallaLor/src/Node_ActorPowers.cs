@@ -147,13 +147,13 @@ namespace TallaLor
             }
 
             /// <summary>
-            /// A skill row: choosing it takes it out of the slot when c (it is the slot's), else
+            /// A skill row: choosing it takes it out of the slot when in_slot (it is the slot's), else
             /// puts it in.
             /// </summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private void AddSkill(Game_Actor a, RPG.Skill b, bool c)
+            private void AddSkill(Game_Actor actor, RPG.Skill skill, bool in_slot)
             {
-                add_child(new ThreeNode(b, draw_skill, c ? (Scene_NewInterface.ActionHandler)uneqipSkill : equipSkill) { leaf = true });
+                add_child(new ThreeNode(skill, draw_skill, in_slot ? (Scene_NewInterface.ActionHandler)unequipSkill : equipSkill) { leaf = true });
             }
 
             void draw_skill(int x, int y, ThreeNode b)
@@ -201,7 +201,7 @@ namespace TallaLor
                 on_populate_slot_node(b);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            protected void uneqipSkill(ThreeNode b, int d)
+            protected void unequipSkill(ThreeNode b, int d)
             {
                 take_out();
                 on_populate_slot_node(b);
