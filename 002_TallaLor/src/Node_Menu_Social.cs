@@ -227,10 +227,10 @@ namespace TallaLor
         /// callbacks take a bool plus ProcedureData.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal void on_requestChanghelog_list_completed(string b)
+        internal void on_requestChanghelog_list_completed(string total)
         {
             current_node = changelogNode;
-            if (b == null)
+            if (total == null)
             {
                 addNodeToCurrent(new ThreeNode("The change log could not be downloaded", null, null) { selectable = false });
                 return;
@@ -239,7 +239,7 @@ namespace TallaLor
                 addNodeToCurrent(new ThreeNode("No changes yet", null, null) { selectable = false });
             foreach (Game_ChangeLog log in SocialUtilities.changeLogList)
                 addNodeToCurrent(new ThreeNode(log.content, null, null) { leaf = true });
-            add_page_entries(changelogNode, nextPageIndexLog, nextPageIndexLog * Net_Change_log.PAGE_SIZE < int.Parse(b), (p, d) =>
+            add_page_entries(changelogNode, nextPageIndexLog, nextPageIndexLog * Net_Change_log.PAGE_SIZE < int.Parse(total), (p, d) =>
             {
                 nextPageIndexLog = d;
                 refresh(p);
@@ -283,10 +283,10 @@ namespace TallaLor
             refresh(b);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal void on_requestFeedback_list_completed(bool b, ProcedureData d)
+        internal void on_requestFeedback_list_completed(bool success, ProcedureData data)
         {
             current_node = feedbackNode;
-            if (!b)
+            if (!success)
             {
                 addNodeToCurrent(new ThreeNode("The feedbacks could not be downloaded", null, null) { selectable = false });
                 return;
@@ -347,9 +347,9 @@ namespace TallaLor
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal void on_friendlist_completed(bool b)
+        internal void on_friendlist_completed(bool success)
         {
-            if (!b)
+            if (!success)
             {
                 addNodeToCurrent(new ThreeNode("The friend list could not be downloaded", null, null) { selectable = false });
                 return;
@@ -361,23 +361,23 @@ namespace TallaLor
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal void on_friendlist_completed(bool b, ProcedureData d)
+        internal void on_friendlist_completed(bool success, ProcedureData data)
         {
             current_node = amiciNode;
-            on_friendlist_completed(b);
+            on_friendlist_completed(success);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void on_friendRequestSent(bool b, ProcedureData d)
+        private void on_friendRequestSent(bool success, ProcedureData data)
         {
-            tell(b ? "Your request to " + d["friendname"] + " has been sent!" : "No request can be sent to " + d["friendname"] + ".");
+            tell(success ? "Your request to " + data["friendname"] + " has been sent!" : "No request can be sent to " + data["friendname"] + ".");
             refresh(amiciNode);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void on_removeOutReq_completed(bool b, ProcedureData d)
+        private void on_removeOutReq_completed(bool success, ProcedureData data)
         {
-            tell(b ? "Your request to " + d["friendaccount"] + " has been withdrawn." : "There is no request to " + d["friendaccount"] + " to withdraw.");
+            tell(success ? "Your request to " + data["friendaccount"] + " has been withdrawn." : "There is no request to " + data["friendaccount"] + " to withdraw.");
             refresh(amiciNode);
         }
 
@@ -388,10 +388,10 @@ namespace TallaLor
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void on_request_feedback_completed(bool b, ProcedureData d)
+        private void on_request_feedback_completed(bool success, ProcedureData data)
         {
             // an empty text is not posted
-            tell(b ? "Thank you, your feedback has been posted!" : "Nothing has been posted.");
+            tell(success ? "Thank you, your feedback has been posted!" : "Nothing has been posted.");
             nextPageIndexFeedbacks = 1;
             refresh(feedbackNode);
         }
@@ -433,9 +433,9 @@ namespace TallaLor
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void on_sendMessageFriend_completed(bool b, ProcedureData d)
+        private void on_sendMessageFriend_completed(bool success, ProcedureData data)
         {
-            tell(b ? "Your mail to " + d["friendaccount"] + " has been sent!" : "The mail to " + d["friendaccount"] + " could not be sent.");
+            tell(success ? "Your mail to " + data["friendaccount"] + " has been sent!" : "The mail to " + data["friendaccount"] + " could not be sent.");
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -525,59 +525,59 @@ namespace TallaLor
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void reset_pass_completed(bool b, ProcedureData d)
+        private void reset_pass_completed(bool success, ProcedureData data)
         {
-            tell(b ? "A new password has been mailed to" + Environment.NewLine + "the account " + d["user"] + "." : "No account is named " + d["user"] + ".");
+            tell(success ? "A new password has been mailed to" + Environment.NewLine + "the account " + data["user"] + "." : "No account is named " + data["user"] + ".");
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void register_terminated(bool b, ProcedureData d)
+        private void register_terminated(bool success, ProcedureData data)
         {
-            if (!b)
-                tell("The account " + d["email"] + Environment.NewLine + "could not be registered.");
-            register_terminated_NoBrowser(b, d);
+            if (!success)
+                tell("The account " + data["email"] + Environment.NewLine + "could not be registered.");
+            register_terminated_NoBrowser(success, data);
         }
 
         /// <summary>
         /// A separate completion handler from register_terminated, for the path without a browser.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void register_terminated_NoBrowser(bool b, ProcedureData d)
+        private void register_terminated_NoBrowser(bool success, ProcedureData data)
         {
-            if (!b)
+            if (!success)
                 return;
-            tell("Welcome, " + d["user"] + "! Your account has been made.");
-            changeAccountComplete(b, d);
+            tell("Welcome, " + data["user"] + "! Your account has been made.");
+            changeAccountComplete(success, data);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void changeAccountComplete(bool b, ProcedureData d)
+        private void changeAccountComplete(bool success, ProcedureData data)
         {
             // a refused login has shown the server's reason
-            if (!b)
+            if (!success)
                 return;
-            string name = (string)d["user"];
+            string name = (string)data["user"];
             if (!account_names.Contains(name))
                 account_names.Add(name);
             refresh(this);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void restoreAccountComplete(bool b, ProcedureData d)
+        private void restoreAccountComplete(bool success, ProcedureData data)
         {
-            if (b)
+            if (success)
             {
-                tell("Welcome back, " + d["user"] + "!");
-                changeAccountComplete(b, d);
+                tell("Welcome back, " + data["user"] + "!");
+                changeAccountComplete(success, data);
                 return;
             }
             ask("Insert the e-mail address of your account:", 64, email => ProcFactory.reset_password_by_email(email, recoverAccountComplete));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void recoverAccountComplete(bool b, ProcedureData d)
+        private void recoverAccountComplete(bool success, ProcedureData data)
         {
-            tell(b ? "A new password has been mailed to" + Environment.NewLine + "the account of " + d["email"] + "." : "No account has the e-mail address" + Environment.NewLine + d["email"] + ".");
+            tell(success ? "A new password has been mailed to" + Environment.NewLine + "the account of " + data["email"] + "." : "No account has the e-mail address" + Environment.NewLine + data["email"] + ".");
         }
 
         /// <summary>
