@@ -45,23 +45,23 @@ namespace TallaLor
         /// <summary>
         /// Adds the kills.
         /// </summary>
-        internal void add_kills(string b)
+        internal void add_kills(string name)
         {
             // A known name gets its kill count raised and the sidequest started; an unknown name
             // gets no new entry.
-            if (kills.ContainsKey(b))
+            if (kills.ContainsKey(name))
             {
-                ++kills[b];
-                Game_Sidequest.activate(b, Globals.game_options._difficulty, true, true);
+                ++kills[name];
+                Game_Sidequest.activate(name, Globals.game_options._difficulty, true, true);
             }
             // Starts the sidequest again if the name is also a quest, so a name in both maps
             // starts it twice.
             for (int i = 0; i < quests.Count; i++)
             {
-                var s = quests.ElementAt(i);
-                if (s.Key == b)
+                var quest = quests.ElementAt(i);
+                if (quest.Key == name)
                 {
-                    Game_Sidequest.activate(b, Globals.game_options._difficulty, true, true);
+                    Game_Sidequest.activate(name, Globals.game_options._difficulty, true, true);
                     break;
                 }
             }
@@ -74,7 +74,7 @@ namespace TallaLor
         internal void complete_quest_level(Game_Sidequest sq)
         {
             // Rewards are granted only when the quest's difficulty matches the chosen difficulty.
-            if (difficulty_label.get((int)sq.label) != (Difficulties)Globals.game_options._difficulty) return;
+            if (difficulty_label.get(sq.label) != (Difficulties)Globals.game_options._difficulty) return;
             Party_Unlocks unlocks = Globals.game_party.unlocks;
             switch (sq.reward_type)
             {
@@ -118,24 +118,24 @@ namespace TallaLor
         #endregion
 
         #region CopyTo
-        internal void CopyTo(ref Party_Unlocks b)
+        internal void CopyTo(ref Party_Unlocks target)
         {
-            // Arrays are shared with b, not copied, so later changes to one affect the other.
-            b.enemies = enemies;
-            b.states = states;
-            b.weapons = weapons;
-            b.armors = armors;
-            b.skills = skills;
-            b.items = items;
-            b.areas = areas;
-            // Only keys already present in b are updated; keys found only here are not added.
-            foreach (string key in b.kills.Keys.ToList())
+            // Arrays are shared with target, not copied, so later changes to one affect the other.
+            target.enemies = enemies;
+            target.states = states;
+            target.weapons = weapons;
+            target.armors = armors;
+            target.skills = skills;
+            target.items = items;
+            target.areas = areas;
+            // Only keys already present in target are updated; keys found only here are not added.
+            foreach (string key in target.kills.Keys.ToList())
             {
-                if (kills.ContainsKey(key)) b.kills[key] = kills[key];
+                if (kills.ContainsKey(key)) target.kills[key] = kills[key];
             }
-            foreach (string key in b.quests.Keys.ToList())
+            foreach (string key in target.quests.Keys.ToList())
             {
-                if (quests.ContainsKey(key)) b.quests[key] = quests[key];
+                if (quests.ContainsKey(key)) target.quests[key] = quests[key];
             }
         }
         #endregion
