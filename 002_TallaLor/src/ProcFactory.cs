@@ -43,61 +43,61 @@ namespace TallaLor
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void Proc_passThrough(ProcedureData b, ProcedureNodeCallback d)
+        private static void Proc_passThrough(ProcedureData data, ProcedureNodeCallback callback)
         {
-            d(true);
+            callback(true);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void Proc_OperationInProgress(ProcedureData b, ProcedureNodeCallback d)
+        private static void Proc_OperationInProgress(ProcedureData data, ProcedureNodeCallback callback)
         {
-            d(true);
+            callback(true);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void publicData_process_matchmaking(ProcedureData b, ProcedureNodeCallback d)
-        {
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void PublicData_processForBattle(ProcedureData b, ProcedureNodeCallback d)
+        private static void publicData_process_matchmaking(ProcedureData data, ProcedureNodeCallback callback)
         {
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void PublicData_DownloadBlob(ProcedureData b, ProcedureNodeCallback d)
+        private static void PublicData_processForBattle(ProcedureData data, ProcedureNodeCallback callback)
         {
-            string path = (string)b["user.blobpath"];
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void PublicData_DownloadBlob(ProcedureData data, ProcedureNodeCallback callback)
+        {
+            string path = (string)data["user.blobpath"];
         }
 
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void reset_pass_NoUsername_completed(ProcedureData b, ProcedureNodeCallback d)
+        private static void reset_pass_NoUsername_completed(ProcedureData data, ProcedureNodeCallback callback)
         {
             NSUserDefaults def = NSUserDefaults.StandardUserDefaults;
 
             var email = def.StringForKey("email_res");
             AzureManager.AzureManagerUploadMail(email);
-            d(true);
+            callback(true);
         }
 
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void User_EmailSupportRequest(ProcedureData b, ProcedureNodeCallback d)
+        private static void User_EmailSupportRequest(ProcedureData data, ProcedureNodeCallback callback)
         {
-            string username = (string)b["email.email"];
+            string username = (string)data["email.email"];
 
-            AzureManager.AzureManagerEmailSupport_ARM(username, b,
+            AzureManager.AzureManagerEmailSupport_ARM(username, data,
                 delegate (bool success)
                 {
                     if (success)
                     {
-                        d(true);
+                        callback(true);
                     }
                     else
                     {
-                        string msg = (string)b["error_message"];
-                        e_showstuff(msg, d);
+                        string msg = (string)data["error_message"];
+                        e_showstuff(msg, callback);
                     }
                 });
         }
@@ -105,60 +105,60 @@ namespace TallaLor
 
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void User_Ping(ProcedureData b, ProcedureNodeCallback d)
+        private static void User_Ping(ProcedureData data, ProcedureNodeCallback callback)
         {
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void User_Register_NoBrowser(ProcedureData b, ProcedureNodeCallback d)
+        private static void User_Register_NoBrowser(ProcedureData data, ProcedureNodeCallback callback)
         {
-            string user = (string)b["user"];
-            string email = (string)b["email"];
-            string hpass = (string)b["hpass"];
+            string user = (string)data["user"];
+            string email = (string)data["email"];
+            string hpass = (string)data["hpass"];
 
-            AzureManager.AzureManagerReq_Register_ARM(user, email, hpass, b,
+            AzureManager.AzureManagerReq_Register_ARM(user, email, hpass, data,
                 delegate (bool success)
                 {
                     if (success)
-                        d(true);
+                        callback(true);
                     else
-                        e_showstuff((string)b["error_message"], d);
+                        e_showstuff((string)data["error_message"], callback);
                 });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void User_Register(ProcedureData b, ProcedureNodeCallback d)
+        private static void User_Register(ProcedureData data, ProcedureNodeCallback callback)
         {
-            string email = (string)b["email"];
-            string hpass = (string)b["hpass"];
+            string email = (string)data["email"];
+            string hpass = (string)data["hpass"];
 
-            AzureManager.AzureManagerReq_RegisterDevice_Email_ARM(email, hpass, 2, (success) => { d(success); });
+            AzureManager.AzureManagerReq_RegisterDevice_Email_ARM(email, hpass, 2, (success) => { callback(success); });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void User_RecoverSessionData(ProcedureData b, ProcedureNodeCallback d)
+        private static void User_RecoverSessionData(ProcedureData data, ProcedureNodeCallback callback)
         {
             // the account last logged in, as User_Login kept it
             NSUserDefaults def = NSUserDefaults.StandardUserDefaults;
-            b["user"] = def.StringForKey(Utils.Username);
-            b["pass"] = CryptoService.instance.decrypt(def.StringForKey("pass_res"));
-            d(b["user"] != null && b["pass"] != null, b);
+            data["user"] = def.StringForKey(Utils.Username);
+            data["pass"] = CryptoService.instance.decrypt(def.StringForKey("pass_res"));
+            callback(data["user"] != null && data["pass"] != null, data);
         }
 
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void User_leggiUtentePass(string b, ProcedureData d, ProcedureNodeCallback e)
+        private static void User_leggiUtentePass(string response, ProcedureData data, ProcedureNodeCallback callback)
         {
-            e(true);
+            callback(true);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void User_LoginNoLoop(ProcedureData b, ProcedureNodeCallback d)
+        private static void User_LoginNoLoop(ProcedureData data, ProcedureNodeCallback callback)
         {
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void controllaErroreSalvaDisplayName(string b, ProcedureData d, ProcedureNodeCallback e)
+        private static void controllaErroreSalvaDisplayName(string response, ProcedureData data, ProcedureNodeCallback callback)
         {
             string pj = UserAccountInfo.DisplayName + ",playerjson";
             AzureManager.AzureManegerCall_SaveQueryDll("playername/save", pj, "none", delegate (string result)
@@ -166,56 +166,56 @@ namespace TallaLor
                 string ritorno = AzureManager.controllaErroreCompleto(result);
                 if (ritorno == null)
                 {
-                    e(true);
+                    callback(true);
                     return;
                 }
 
                 // riscontrato un errore
                 string msgtoshow = ritorno;
-                e_showstuff(msgtoshow, e);
+                e_showstuff(msgtoshow, callback);
             });
         }
 
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void User_Login(ProcedureData b, ProcedureNodeCallback d)
+        private static void User_Login(ProcedureData data, ProcedureNodeCallback callback)
         {
-            string username = (string)b["user"];
-            string pass = (string)b["pass"];
+            string username = (string)data["user"];
+            string pass = (string)data["pass"];
 
             NSUserDefaults def = NSUserDefaults.StandardUserDefaults;
             def.SetString(username, Utils.Username);
             Config.Username = username;
 
             def.SetString(CryptoService.instance.encrypt(pass), "pass_res");
-            b["hpass"] = pass;
+            data["hpass"] = pass;
 
             AzureManager.AzureManagerReq_ARM(username, pass,
                 delegate (bool success)
                 {
                     if (success)
                     {
-                        d(true);
+                        callback(true);
                     }
                     else
                     {
-                        string msg = (string)b["error_message"];
+                        string msg = (string)data["error_message"];
                         if (msg == null)
                         {
-                            d(false);
+                            callback(false);
                             return;
                         }
 
                         if ("display_name_null_error_1" == msg)
                         {
-                            controllaErroreSalvaDisplayName(null, b, (suc, data) => { e_showstuff_pre(msg, suc, d); });
+                            controllaErroreSalvaDisplayName(null, data, (suc, result) => { e_showstuff_pre(msg, suc, callback); });
                             return;
                         }
 
                         // Ho riscontrato degli errori...account non recuperabile ecc....
-                        e_showstuff(msg, d);
+                        e_showstuff(msg, callback);
                     }
-                }, b); 
+                }, data); 
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -224,7 +224,7 @@ namespace TallaLor
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void User_controllaErroreLoginContinua(string b, ProcedureData d, ProcedureNodeCallback e)
+        private static void User_controllaErroreLoginContinua(string response, ProcedureData data, ProcedureNodeCallback callback)
         {
         }
 
@@ -235,7 +235,7 @@ namespace TallaLor
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void User_LogOut(ProcedureData b, ProcedureNodeCallback d)
+        private static void User_LogOut(ProcedureData data, ProcedureNodeCallback callback)
         {
             // the session ends and is no more recovered
             NSUserDefaults def = NSUserDefaults.StandardUserDefaults;
@@ -245,123 +245,123 @@ namespace TallaLor
             UserAccountInfo.UserName = null;
             UserAccountInfo.IsGuest = false;
             SocialUtilities.clearAccountNetData();
-            d(true, b);
+            callback(true, data);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void User_ResetPassword(ProcedureData b, ProcedureNodeCallback d)
+        private static void User_ResetPassword(ProcedureData data, ProcedureNodeCallback callback)
         {
-            string user = (string)b["user"];
+            string user = (string)data["user"];
 
             AzureManager.AzureManagerResetPassword_ARM(user,
                 delegate (bool success)
                 { 
-                  d(success);                  
+                  callback(success);                  
                 });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void User_ResetPasswordNoUsername(ProcedureData b, ProcedureNodeCallback d)
+        private static void User_ResetPasswordNoUsername(ProcedureData data, ProcedureNodeCallback callback)
         {
-            string email = (string)b["email"];
+            string email = (string)data["email"];
 
             AzureManager.AzureManagerResetPasswordNoUsername_ARM(email,
                 delegate (bool success)
                 {
                     if (success)
                     {
-                        d(true);                        
+                        callback(true);                        
                     }
                     else
                     {
-                        string msg = (string)b["error_message"];
+                        string msg = (string)data["error_message"];
                         if (msg == null)
                         {
-                            d(false);
+                            callback(false);
                             return;
                         }
 
                         // Ho riscontrato degli errori...account non recuperabile ecc....
-                        e_showstuff(msg, d);
+                        e_showstuff(msg, callback);
                     }
                 });
         }
 
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void Update_Savetime(ProcedureData b, ProcedureNodeCallback d)
+        private static void Update_Savetime(ProcedureData data, ProcedureNodeCallback callback)
         {
             AzureManager.AzureManagerGetSavetime_ARM(
                 delegate (bool success)
                 {
-                    d(success);
+                    callback(success);
                 });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void Save_GetLastTime_New(ProcedureData b, ProcedureNodeCallback d)
+        private static void Save_GetLastTime_New(ProcedureData data, ProcedureNodeCallback callback)
         {
             AzureManager.AzureManagerGetSavetime_ARM(
                 delegate (bool success)
                 {
-                    d(success);
+                    callback(success);
                 });                
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void Save_GetLastTime_Old(ProcedureData b, ProcedureNodeCallback d)
+        private static void Save_GetLastTime_Old(ProcedureData data, ProcedureNodeCallback callback)
         {
             AzureManager.AzureManagerGetSavetime_ARM(
                 delegate (bool success)
                 {
-                    d(success);
+                    callback(success);
                 }); 
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void Save_GetLast(ProcedureData b, ProcedureNodeCallback d)
+        private static void Save_GetLast(ProcedureData data, ProcedureNodeCallback callback)
         {
             AzureManager.AzureManagerGetSave_ARM(
                 delegate (bool success)
                 {
-                    d(success);
+                    callback(success);
                 });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void Save_Send(ProcedureData b, ProcedureNodeCallback d)
+        private static void Save_Send(ProcedureData data, ProcedureNodeCallback callback)
         {
             Player.SaveStuff(false);
             string nomefile = Player.savegameFile();
             string nomefile_json = Player.savegameFile_json();
-            byte[] data = Utils.Load_compressed(nomefile);
+            byte[] save = Utils.Load_compressed(nomefile);
             string jsonsave = Utils.LoadJsonCompleteInterval(Utils.azureDataFolder + nomefile_json, Config.ToNelloJSON_Complete());
                        
-            b["save"] = data;
-            b["json"] = jsonsave;
-            AzureManager.AzureManagerRequestSave_ARM( jsonsave, nomefile, data, b, 
+            data["save"] = save;
+            data["json"] = jsonsave;
+            AzureManager.AzureManagerRequestSave_ARM( jsonsave, nomefile, save, data, 
                 delegate(bool success)
                 {
-                    d(success);
+                    callback(success);
                 });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void Save_SupportSend(ProcedureData b, ProcedureNodeCallback d)
+        private static void Save_SupportSend(ProcedureData data, ProcedureNodeCallback callback)
         {
-            string email = (string)b["email"];
-            AzureManager.AzureManagerSupportRequestSave_ARM(HBTemp.selected_saveslot ?? 0, email, b,
+            string email = (string)data["email"];
+            AzureManager.AzureManagerSupportRequestSave_ARM(HBTemp.selected_saveslot ?? 0, email, data,
                 delegate(bool success)
                 {
-                    d(success);
+                    callback(success);
                 });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void changeLog_TotalRequest(int b, int d, int e, Action<string> i)
+        public static void changeLog_TotalRequest(int page, int d, int e, Action<string> on_count)
         {
-            // page b of the change log into SocialUtilities.changeLogList; i gets the count of all entries
-            Net_Change_log.request_change_logs(b);
+            // the page of the change log into SocialUtilities.changeLogList; on_count gets the count of all entries
+            Net_Change_log.request_change_logs(page);
             ProcedureNode query = new ProcedureNode();
             query.Add(Net_Change_log.SCREEN_COUNT, Net_Change_log.POST_COUNT);
             query.Add(Net_Change_log.SCREEN_CHANGE_LOGS, Net_Change_log.POST_CHANGE_LOGS, null, (logs) =>
@@ -384,84 +384,84 @@ namespace TallaLor
                 }
             });
             ProcedureData data = Net_Change_log.parse_change_logs(query, null);
-            i(new ProcedureResult(data).get_success() ? data.firstNode().Data : null);
+            on_count(new ProcedureResult(data).get_success() ? data.firstNode().Data : null);
             data.destroy();
             query.destroy();
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void Feedback_TotalRequest(ProcedureData b, ProcedureNodeCallback d)
+        private static void Feedback_TotalRequest(ProcedureData data, ProcedureNodeCallback callback)
         {
-            AzureManager.AzureManagerDownloadFeedback((int)b["first"], (int)b["count"]);
-            d(SocialUtilities.feedbackList != null, b);
+            AzureManager.AzureManagerDownloadFeedback((int)data["first"], (int)data["count"]);
+            callback(SocialUtilities.feedbackList != null, data);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void Feedback_like(ProcedureData b, ProcedureNodeCallback d)
+        private static void Feedback_like(ProcedureData data, ProcedureNodeCallback callback)
         {
-            AzureManager.AzureManagerUserAction(11, 0, b["feedback_id"], b, d);
+            AzureManager.AzureManagerUserAction(11, 0, data["feedback_id"], data, callback);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void Feedback_send(ProcedureData b, ProcedureNodeCallback d)
+        private static void Feedback_send(ProcedureData data, ProcedureNodeCallback callback)
         {
-            d(true);
+            callback(true);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void Friends_UnlockUser(ProcedureData b, ProcedureNodeCallback d)
+        private static void Friends_UnlockUser(ProcedureData data, ProcedureNodeCallback callback)
         {
-            AzureManager.AzureManagerUserAction(13, 0, b["friendaccount"], b, d);
+            AzureManager.AzureManagerUserAction(13, 0, data["friendaccount"], data, callback);
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void Friends_RefuseLockInRequest(ProcedureData b, ProcedureNodeCallback d)
+        private static void Friends_RefuseLockInRequest(ProcedureData data, ProcedureNodeCallback callback)
         {
-            string friendid = (string)b["friendaccount"];
+            string friendid = (string)data["friendaccount"];
 
-            AzureManager.AzureManagerUserAction(12, 0, friendid, b, d);
+            AzureManager.AzureManagerUserAction(12, 0, friendid, data, callback);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void Frinds_TotalListRequest(ProcedureData b, ProcedureNodeCallback d)
+        private static void Frinds_TotalListRequest(ProcedureData data, ProcedureNodeCallback callback)
         {
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void Frinds_SendRequest(ProcedureData b, ProcedureNodeCallback d)
-        {
-            string username = (string)b["friendname"];
-
-            AzureManager.AzureManagerSendFriendRequest(username, b, d);     
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void Frinds_DeleteRequest(ProcedureData b, ProcedureNodeCallback d)
+        private static void Frinds_SendRequest(ProcedureData data, ProcedureNodeCallback callback)
         {
-            string friendid = (string)b["friendaccount"];
+            string username = (string)data["friendname"];
 
-            AzureManager.AzureManagerRemoveToFriendRequests(friendid, b, d);
+            AzureManager.AzureManagerSendFriendRequest(username, data, callback);     
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void Frinds_AcceptReq(ProcedureData b, ProcedureNodeCallback d)
+        private static void Frinds_DeleteRequest(ProcedureData data, ProcedureNodeCallback callback)
         {
-            AzureManager.AzureManagerUserAction(8, 0, b["friendaccount"], b, d);
+            string friendid = (string)data["friendaccount"];
+
+            AzureManager.AzureManagerRemoveToFriendRequests(friendid, data, callback);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void Friends_DeclineReq(ProcedureData b, ProcedureNodeCallback d)
+        private static void Frinds_AcceptReq(ProcedureData data, ProcedureNodeCallback callback)
         {
-            Frinds_DeleteRequest(b, d);
+            AzureManager.AzureManagerUserAction(8, 0, data["friendaccount"], data, callback);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void Friends_Remove(ProcedureData b, ProcedureNodeCallback d)
+        private static void Friends_DeclineReq(ProcedureData data, ProcedureNodeCallback callback)
         {
-            Frinds_DeleteRequest(b, d);
+            Frinds_DeleteRequest(data, callback);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void sendFriend(ProcedureData b, ProcedureNodeCallback d)
+        private static void Friends_Remove(ProcedureData data, ProcedureNodeCallback callback)
         {
-            AzureManager.AzureManagerUserAction(9, b["friendaccount"], b["text"], b, d);
+            Frinds_DeleteRequest(data, callback);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void sendFriend(ProcedureData data, ProcedureNodeCallback callback)
+        {
+            AzureManager.AzureManagerUserAction(9, data["friendaccount"], data["text"], data, callback);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void Game_RequestPurchases(ProcedureData b, ProcedureNodeCallback d)
@@ -476,20 +476,20 @@ namespace TallaLor
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void Message_TotalRequest(ProcedureData b, ProcedureNodeCallback d)
+        private static void Message_TotalRequest(ProcedureData data, ProcedureNodeCallback callback)
         {
-            AzureManager.getTotalMessageFromServer( b, d);
+            AzureManager.getTotalMessageFromServer( data, callback);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void controllaErroreContinua(string b, ProcedureData d, ProcedureNodeCallback e)
-        {
-        }
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void controllaErroreContinuaOpponent(string b, ProcedureData d, ProcedureNodeCallback e)
+        private static void controllaErroreContinua(string response, ProcedureData data, ProcedureNodeCallback callback)
         {
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void controllaErroreContinuaResetPass(string b, ProcedureData d, ProcedureNodeCallback e)
+        private static void controllaErroreContinuaOpponent(string response, ProcedureData data, ProcedureNodeCallback callback)
+        {
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void controllaErroreContinuaResetPass(string response, ProcedureData data, ProcedureNodeCallback callback)
         {
         }
     }
