@@ -85,10 +85,10 @@ namespace TallaLor
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal void set_current(string naam)
+        internal void set_current(string step_name)
         {
 			// the next steps are added after the named one, as a branch of it
-			last_node = allNodes[naam];
+			last_node = allNodes[step_name];
         }
 
         // Run the stuff
@@ -253,27 +253,27 @@ namespace TallaLor
 
             // adds a child step
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal void add_child(ProcedureNode padre)
+            internal void add_child(ProcedureNode child)
 			{
-				padre.parent = this;
-				children.Add(padre);
+				child.parent = this;
+				children.Add(child);
 			}
 			
 			// execute this node
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			internal void execute(ProcedureData b)
+			internal void execute(ProcedureData data)
 			{
 				// a node queued for the game's update runs there with the data it was given
 				if (queued_data != null)
 				{
-					b = queued_data;
+					data = queued_data;
 					queued_data = null;
-					execute(b, false);
+					execute(data, false);
 					return;
 				}
 				if (nodeStart == NodeStart.OnUpdate)
 				{
-					queued_data = b;
+					queued_data = data;
 					lock (Globals.update_critical_procNodes)
 						Globals.update_critical_procNodes.Enqueue(this);
 					return;
@@ -284,12 +284,12 @@ namespace TallaLor
 					on_resume_delegate = () =>
 					{
 						ApplicationUtilities.Resumed -= on_resume_delegate;
-						execute(b, false);
+						execute(data, false);
 					};
 					ApplicationUtilities.Resumed += on_resume_delegate;
 					return;
 				}
-				execute(b, false);
+				execute(data, false);
 			}
 
 			// the data a queued node is run with
@@ -297,7 +297,7 @@ namespace TallaLor
 			
 			// call explicitly
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			internal void execute(ProcedureData b, bool aborted)
+			internal void execute(ProcedureData data, bool aborted)
 			{
 				// a held child was counted as started by hold
 				if (held)
@@ -309,19 +309,19 @@ namespace TallaLor
 					_master_proc.one_aborted();
 					return;
 				}
-				if (b == null)
-					b = new ProcedureData();
-				input = b;
-				b.stepName = name;
-				b.stepId = id_node;
-				b.procName = _master_proc.name;
-				b.procId = _master_proc.id_proc;
+				if (data == null)
+					data = new ProcedureData();
+				input = data;
+				data.stepName = name;
+				data.stepId = id_node;
+				data.procName = _master_proc.name;
+				data.procId = _master_proc.id_proc;
 				if (procedureMethod == null)
 				{
-					on_method_completed(true, b);
+					on_method_completed(true, data);
 					return;
 				}
-				procedureMethod(b, on_method_completed);
+				procedureMethod(data, on_method_completed);
 			}
 
 			// the data this node was run with
@@ -356,9 +356,9 @@ namespace TallaLor
 				_master_proc.one_started();
 			}
 
-			private void execute_held(ProcedureData b)
+			private void execute_held(ProcedureData data)
 			{
-				execute(b);
+				execute(data);
 			}
             #endregion
 
