@@ -237,7 +237,7 @@ namespace TallaLor
 
 
 
-		public override void	DidRegisterUserNotificationSettings(UIApplication b, UIUserNotificationSettings d)
+		public override void	DidRegisterUserNotificationSettings(UIApplication app, UIUserNotificationSettings notificationSettings)
 		{
 			application	= UIApplication.SharedApplication;
 			
@@ -246,7 +246,7 @@ namespace TallaLor
 			// comes back here with its settings, which are then not registered again.
 			if (application.RespondsToSelector(new ObjCRuntime.Selector("registerUserNotificationSettings:")))
 			{
-				if (d == null) application.RegisterUserNotificationSettings(UIUserNotificationSettings.GetSettingsForTypes(UIUserNotificationType.Alert | UIUserNotificationType.Badge | UIUserNotificationType.Sound, new NSSet()));
+				if (notificationSettings == null) application.RegisterUserNotificationSettings(UIUserNotificationSettings.GetSettingsForTypes(UIUserNotificationType.Alert | UIUserNotificationType.Badge | UIUserNotificationType.Sound, new NSSet()));
 				application.RegisterForRemoteNotifications();
 			}
 			else
@@ -257,25 +257,25 @@ namespace TallaLor
 			}
 		}
 		
-		public override void	FailedToRegisterForRemoteNotifications(UIApplication b, NSError d)
+		public override void	FailedToRegisterForRemoteNotifications(UIApplication app, NSError error)
 		{
-			using (UIAlertView alert = new UIAlertView("Error registering Push Notifications", d.ToString (), null, "OK", null))
+			using (UIAlertView alert = new UIAlertView("Error registering Push Notifications", error.ToString (), null, "OK", null))
 			{
 				alert.Show ();
 			}
 		}
 		
-		public override void	RegisteredForRemoteNotifications(UIApplication b, NSData d)
+		public override void	RegisteredForRemoteNotifications(UIApplication app, NSData token)
 		{
 			// The token is stored so that onChannelChanged can re-register it later without a new
 			// callback.
-			deviceToken		= d;
+			deviceToken		= token;
 			
-			initChannel(b, deviceToken);
+			initChannel(app, deviceToken);
 
 		}
 		
-		public override void	ReceivedRemoteNotification(UIApplication b, NSDictionary d)
+		public override void	ReceivedRemoteNotification(UIApplication app, NSDictionary userInfo)
 		{
 		}
 		
@@ -295,11 +295,11 @@ namespace TallaLor
 		/// Entry point. An exception escaping the application loop is appended to log.txt in
 		/// Documents and then rethrown, so the app still terminates.
 		/// </summary>
-		private static void	Main(string[] b)
+		private static void	Main(string[] args)
 		{
 			try
 			{
-				UIApplication.Main(b, null, "AppDelegate");
+				UIApplication.Main(args, null, "AppDelegate");
 			}
 			catch (Exception exception)
 			{
@@ -319,9 +319,9 @@ namespace TallaLor
 					writer				= new StreamWriter(path, true);
 					
 					// The launch arguments are written first, one per line.
-					for (int i = 0; i < b.Length; ++i)
+					for (int i = 0; i < args.Length; ++i)
 					{
-						writer.WriteLine(b[i]);
+						writer.WriteLine(args[i]);
 					}
 					
 					string				line;
