@@ -46,7 +46,7 @@ namespace TallaLor
             // BinaryWriter.Write(string) throws on a null title, so a log made with the
             // parameterless constructor needs a title set before saving.
             b.Write(title);
-            b.Write((int) steps.Count);
+            b.Write(steps.Count);
             for (int i = 0; i < steps.Count; i++) steps[i].binary_write(b);
         }
     }

@@ -73,7 +73,7 @@ namespace TallaLor
 		/// <summary>
 		/// The jump is shown: the music of the new rank plays.
 		/// </summary>
-		public static void dc()
+		public static void play_rank_music()
 		{
 			CommonContent.Bgm.play(CommonContent.Bgm.GameRank[Math.Min(jump_to, CommonContent.Bgm.GameRank.Length) - 1]);
 		}

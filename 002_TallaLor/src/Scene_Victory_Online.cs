@@ -106,7 +106,7 @@ namespace TallaLor
 					{
 						rankJumpDone = true;
 						RankLogic.rankJump(Game1._trm, startRank, currentRank);
-						RankLogic.dc();
+						RankLogic.play_rank_music();
 					}
 					else
 					{
