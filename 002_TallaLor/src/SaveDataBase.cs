@@ -27,17 +27,17 @@ namespace TallaLor
         {
             try
             {
-                b.Write((int)names.Count);
+                b.Write(names.Count);
                 for (int i = 0; i < names.Count; i++) b.Write(names[i]);
-                b.Write((int)indxs.Count);
+                b.Write(indxs.Count);
                 for (int i = 0; i < indxs.Count; i++) b.Write(indxs[i]);
-                b.Write((int)lvls.Count);
+                b.Write(lvls.Count);
                 for (int i = 0; i < lvls.Count; i++) b.Write(lvls[i]);
-                b.Write((long)ticks);
-                b.Write((long)timeplayed);
+                b.Write(ticks);
+                b.Write(timeplayed);
                 last_BGS.binary_write(b);
                 last_BGM.binary_write(b);
-                b.Write((int)episode);
+                b.Write(episode);
             }
             catch(Exception e)
             {
