@@ -37,7 +37,7 @@ namespace TallaLor
         {
         }
 
-        protected static void restore_gauges(List<Game_Battler> interpreter)
+        protected static void restore_gauges(List<Game_Battler> battlers)
         {
         }
 
