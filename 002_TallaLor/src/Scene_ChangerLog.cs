@@ -33,7 +33,7 @@ namespace TallaLor
 			if (downloading_logs == false) return;
 			currentPage ++;
 			// do/while(false) is used so that break can leave early on cancel or on failure.
-			Thread c = new Thread(new ParameterizedThreadStart((object d) =>
+			Thread worker = new Thread(new ParameterizedThreadStart((object d) =>
 				{
 					do
 					{
@@ -53,8 +53,8 @@ namespace TallaLor
 					}
 					while(false);
 				}));
-			Globals.scene.add_thread (c);
-			c.Start ();
+			Globals.scene.add_thread (worker);
+			worker.Start ();
 			Globals.displayNetworkIndicator ();
 		}
 		
@@ -63,7 +63,7 @@ namespace TallaLor
 			Globals.hideNetworkIndicator ();
 		}
 
-		public void create_window(string[] b)
+		public void create_window(string[] entries)
 		{
 			// Cleared once it has been consumed, so the same page is not built again.
 			variable = new string[0];
@@ -71,10 +71,10 @@ namespace TallaLor
 			log_window = new Window_Command ((int)PorportionValues.Get_StyleUpdates_wX(), (int)PorportionValues.Get_StyleUpdates_hY(), (int)PorportionValues.Get_StyleUpdates_wW(), (int)PorportionValues.Get_StyleUpdates_hW(), skin);
 			all_windows.Add(log_window);
 			// Each entry adds two rows: a heading and a description.
-			for (int i = 0; i < b.Length; i ++)
+			for (int i = 0; i < entries.Length; i ++)
 			{
-				log_window.add_command(b[i], Window_Command.style_command.Kind_NEWT_2, true);
-				log_window.add_command(b[i], Window_Command.style_command.Kind_DESC, true);
+				log_window.add_command(entries[i], Window_Command.style_command.Kind_NEWT_2, true);
+				log_window.add_command(entries[i], Window_Command.style_command.Kind_DESC, true);
 				log_window.default_black_color = true;
 			}
 			resize_overdraw(false);
@@ -144,7 +144,7 @@ namespace TallaLor
 			change_log_count_data.destroy();
 
 			ProcedureNode node = new ProcedureNode();
-			node.Add(Net_Change_log.SCREEN_CHANGE_LOGS, Net_Change_log.POST_CHANGE_LOGS, null, (k) =>
+			node.Add(Net_Change_log.SCREEN_CHANGE_LOGS, Net_Change_log.POST_CHANGE_LOGS, null, (logs) =>
 			{
 				// FIll
 				if (currentPage == 1)
@@ -152,26 +152,26 @@ namespace TallaLor
 					log_list = new List<Game_ChangeLog>();
 				}
 
-				foreach (var sub in k.Children())
+				foreach (var entry in logs.Children())
 				{
 					int id = 0;
 					Game_ChangeLog.Category category = Game_ChangeLog.Category.None;
 					string contentValue = "";
-					foreach (var subsub in sub.Children())
+					foreach (var field in entry.Children())
 					{
-                        if(subsub.Key == Net_Change_log.POST_CHANGE_LOG_ID)
+                        if(field.Key == Net_Change_log.POST_CHANGE_LOG_ID)
                         {
-							id = int.Parse(subsub.Data);
+							id = int.Parse(field.Data);
 						}
-						else if (subsub.Key == Net_Change_log.POST_CHANGE_LOG_CATEGORY)
+						else if (field.Key == Net_Change_log.POST_CHANGE_LOG_CATEGORY)
 						{
 							// Cast straight from the int, so a value with unknown bits passes
 							// through unchanged.
-							category = (Game_ChangeLog.Category) int.Parse(subsub.Data);
+							category = (Game_ChangeLog.Category) int.Parse(field.Data);
 						}
-						else if (subsub.Key == Net_Change_log.POST_CONTENT)
+						else if (field.Key == Net_Change_log.POST_CONTENT)
 						{
-							contentValue = subsub.Data;
+							contentValue = field.Data;
 						}
 					}
 					log_list.Add(new Game_ChangeLog(id, category, contentValue));
@@ -193,14 +193,14 @@ namespace TallaLor
 				return;
 			}
 			
-			String[] tempString = new string[log_list.Count];
+			String[] contents = new string[log_list.Count];
 			
 			for (int j = 0; j < log_list.Count; ++j)
 			{
-				tempString[j] = log_list[j].content;
+				contents[j] = log_list[j].content;
 			}
 			
-			variable = tempString;
+			variable = contents;
 			
 			// While fewer entries than count have arrived, the next page is fetched. Example:
 			// count 25 with 10 per page means pages 1, 2 and 3, and the window only opens after

@@ -381,11 +381,11 @@ namespace TallaLor
 
 			public string friendlyTime;
 
-			public ChatMessage (string userDisplayName, string p, long MessageChild, int rank)
+			public ChatMessage (string userDisplayName, string body, long timeStamp, int rank)
 			{
 				this.userDisplayName = userDisplayName;
-				this.body = p;
-				this.timeStamp = MessageChild;
+				this.body = body;
+				this.timeStamp = timeStamp;
 				this.rank = rank;
 			}
 		}
