@@ -39,7 +39,7 @@ namespace RPG
 		/// the values stored in fields persist.
 		/// </summary>
 		[MethodImpl( MethodImplOptions.NoInlining )]
-		public AnimationEvent(string x, float y, float ab, EventType ac, RelativeTo ad, RelativeTo ae, Vector3 af, Vector3 ag, float ah, float ai, int aj, float ak, int al, int[] am)
+		public AnimationEvent(string name, float startTime, float endTime, EventType type, RelativeTo startPosRelativeTo, RelativeTo endPosRelativeTo, Vector3 startPos, Vector3 endPos, float startRot, float endRot, int animationIndex, float damageMultiplier, int targetIndex, int[] zoom)
 		{
 		}
 
