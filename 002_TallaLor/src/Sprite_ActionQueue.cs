@@ -45,11 +45,11 @@ namespace TallaLor
 
 		/// <summary>
 		/// Queues the animation after the ones before it: it starts tick draws after them, and the
-		/// next waits w draws more.
+		/// next waits wait draws more.
 		/// </summary>
-		public void queue_action(Game_Battler battler, List<Game_Battler> targets, string animation, int w, int tick)
+		public void queue_action(Game_Battler battler, List<Game_Battler> targets, string animation, int wait, int tick)
 		{
-			queue.Add(new QueuedAction { battler = battler, targets = targets, animation = animation, tick = tick, wait = w });
+			queue.Add(new QueuedAction { battler = battler, targets = targets, animation = animation, tick = tick, wait = wait });
 		}
 
 		public int Count

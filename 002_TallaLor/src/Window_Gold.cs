@@ -28,7 +28,7 @@ namespace TallaLor
 			this.items = new List<int>();
 		}
 
-		public void initialize(int pitem_num, int pitem_max)
+		public void initialize(int item_number, int item_max)
 		{
 			this.initialize(new Rectangle(10, 10, Window_Gold.width_window_gold, Configuration.DefaultMessageHeight));
 		}
@@ -52,9 +52,9 @@ namespace TallaLor
 		/// <summary>
 		/// Adds an item (by id) to the ones shown.
 		/// </summary>
-		internal void add(int p0)
+		internal void add(int item_id)
 		{
-			this.items.Add(p0);
+			this.items.Add(item_id);
 		}
 
 		public sealed override void close()

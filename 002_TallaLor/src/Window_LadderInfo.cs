@@ -25,7 +25,7 @@ namespace TallaLor
 			this.item_classifica = new Item_Classifica(data);
 		}
 
-		public Window_LadderInfo(Rectangle p0) : base(p0)
+		public Window_LadderInfo(Rectangle rectangle) : base(rectangle)
 		{
 		}
 

@@ -82,12 +82,12 @@ namespace TallaLor
 
         public virtual void draw_item(int index)
         {
-            int num = get_element(index);
+            int element = get_element(index);
             // Row and column both use spacing, so cells are square spacing-sized blocks.
             int y = (index / this.column_max - this.top_row) * this.spacing + 4;
             int x = index % this.column_max * this.spacing;
             Renderer.drawText(this.actor.item(index).name, x, y);
-            Renderer.drawText(num.ToString(), x + 48, y + 24, 8);
+            Renderer.drawText(element.ToString(), x + 48, y + 24, 8);
         }
 
         public override void update_help()
