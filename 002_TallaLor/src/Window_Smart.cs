@@ -57,9 +57,9 @@ namespace TallaLor
 		/// <summary>
 		/// Places the window and keeps the screen tile it is for.
 		/// </summary>
-		public void initialize(Rectangle r, int pscreen_tile)
+		public void initialize(Rectangle r, int screen_tile)
 		{
-			this.screen_tile = pscreen_tile;
+			this.screen_tile = screen_tile;
 			this.initialize(r);
 		}
 
@@ -131,16 +131,16 @@ namespace TallaLor
 
 		}
 
-		public Window_Smart(int pscreen_tile)
+		public Window_Smart(int screen_tile)
 		{
-			this.initialize(pscreen_tile);
+			this.initialize(screen_tile);
 		}
     
-		public void initialize(int pscreen_tile)
+		public void initialize(int screen_tile)
 		{
 			// The window begins to the right of the gold window. X = 10 + gold width + 10, and the
 			// width leaves room for the gold window plus margins.
-			this.initialize(new Rectangle(10+Window_Gold.width_window_gold+10, 10, GeneralUtilities.core_width - 40-(Window_Gold.width_window_gold+30), Configuration.DefaultWindowHeight), pscreen_tile);
+			this.initialize(new Rectangle(10+Window_Gold.width_window_gold+10, 10, GeneralUtilities.core_width - 40-(Window_Gold.width_window_gold+30), Configuration.DefaultWindowHeight), screen_tile);
 		}
 
 		/// <summary>
@@ -244,12 +244,12 @@ namespace TallaLor
 			this.common_data = null;
 		}
 
-		internal void Draw(int p0, int p1, ThreeNode p2)
+		internal void Draw(int x, int y, ThreeNode node)
 		{
 			// The face tint scales white by the node's opacity over 100.
-			Color facetint = Color.White * ((p2.get_node(0).opacit(150)) / 100f);
+			Color facetint = Color.White * ((node.get_node(0).opacit(150)) / 100f);
 			// this is the tint for menus are fading
-			var convopacity = p2.get_node(0).opacity;
+			var convopacity = node.get_node(0).opacity;
 			
 			// Below 200 the opacity is raised by 55; above 205 it becomes 255. For example, 150
 			// becomes 205 and 210 becomes 255, while 200 to 205 stay as they are.
@@ -268,7 +268,7 @@ namespace TallaLor
 			Color tint = new Color(convopacity , convopacity, convopacity);
 			
 
-			if (p2.get_node(0).leaf || p2.get_node(0).children.Count == 0)
+			if (node.get_node(0).leaf || node.get_node(0).children.Count == 0)
 			{
 				// The window frame is drawn only for a leaf node or one with no children.
 				this.draw_wnd(new Vector4(0f, 0f, 0f, 0f), new Vector4(0f, 0f, 0f, 0f), tint);
@@ -278,38 +278,38 @@ namespace TallaLor
 			this.draw_extended_arrow(new Vector2(95, 10), facetint);
 		}
 		
-		public void draw_extended_arrow(Vector2 p0, Color p1)
+		public void draw_extended_arrow(Vector2 position, Color tint)
 		{
-			this.draw_face(Configuration.boy_portrait_faces_dir, EmbeddedResources.Load(Configuration.ExtendedArrow), -1, 0.675f, 0, p1, p0, true, 0);
+			this.draw_face(Configuration.boy_portrait_faces_dir, EmbeddedResources.Load(Configuration.ExtendedArrow), -1, 0.675f, 0, tint, position, true, 0);
 			// A second arrow is drawn 32 px right of and 32 px below the first.
-			this.draw_face(Configuration.boy_portrait_faces_dir, EmbeddedResources.Load(Configuration.ExtendedArrow), -1, 0.675f, 0, p1, p0 + new Vector2(32f, 32f), true, 0);
+			this.draw_face(Configuration.boy_portrait_faces_dir, EmbeddedResources.Load(Configuration.ExtendedArrow), -1, 0.675f, 0, tint, position + new Vector2(32f, 32f), true, 0);
 		}
 		
-		internal void draw_actor_equip_change(Game_Actor p0, BaseItem p1, BaseItem p2, int p3, int p4, int p5)
+		internal void draw_actor_equip_change(Game_Actor actor, BaseItem item, BaseItem equipped, int attack, int magic, int defence)
 		{
 			string contextual_string = "";
-			string contextual_string2 = p1.name;
-			this.draw_contextual_word("Equip Selected ", "Remove ", p2 != null, ref contextual_string);
-			int num = p3 - p0.attackattribute(EquipType.WEAPON);
-			int num2 = p4 - p0.magicattribute(EquipType.WEAPON);
-			int num3 = p5 - p0.defenceattribute();
+			string contextual_string2 = item.name;
+			this.draw_contextual_word("Equip Selected ", "Remove ", equipped != null, ref contextual_string);
+			int attack_change = attack - actor.attackattribute(EquipType.WEAPON);
+			int magic_change = magic - actor.magicattribute(EquipType.WEAPON);
+			int defence_change = defence - actor.defenceattribute();
 			// The sign prefix is "+" for a gain, empty for a loss (the number itself is not shown)
 			// and "-" when there is no change.
-			string p6 = (num != 0) ? ((num > 0) ? "+" : "") : "-";
-			string p7 = (num2 != 0) ? ((num2 > 0) ? "+" : "") : "-";
-			string p8 = (num3 != 0) ? ((num3 > 0) ? "+" : "") : "-";
-			int num4 = this.default_font_size - 6;
+			string attack_sign = (attack_change != 0) ? ((attack_change > 0) ? "+" : "") : "-";
+			string magic_sign = (magic_change != 0) ? ((magic_change > 0) ? "+" : "") : "-";
+			string defence_sign = (defence_change != 0) ? ((defence_change > 0) ? "+" : "") : "-";
+			int small_font_size = this.default_font_size - 6;
 			Vector4 v = new Vector4(10f, 10f, 10f, 10f);
 			Vector4 v2 = new Vector4(10f, 10f, 10f, 10f);
 			// The font text and size are saved here and restored at the end, because this method
 			// changes them.
 			string poortext = GraphicsProvider.DefaultFont.PoorText;
-			GraphicsProvider.DefaultFont.SizePoorText = num4;
-			string text = p6 + " ATK        " + p7 + " MAG        " + p8 + " DEF";
-			if (p1.Type == EquipType.WEAPON)
+			GraphicsProvider.DefaultFont.SizePoorText = small_font_size;
+			string text = attack_sign + " ATK        " + magic_sign + " MAG        " + defence_sign + " DEF";
+			if (item.Type == EquipType.WEAPON)
 			{
-				int num5 = (int)Vector4.Dot(v, v2);
-				int x = left_text_margin + p0.IconWidth + base.text_width(contextual_string + contextual_string2);
+				int margins_dot = (int)Vector4.Dot(v, v2);
+				int x = left_text_margin + actor.IconWidth + base.text_width(contextual_string + contextual_string2);
 				int y = 0;
 				if (!vertical_simple)
 				{
@@ -317,18 +317,18 @@ namespace TallaLor
 					// In the non-vertical layout the stat line sits near the bottom: the window
 					// height minus the margins, four 16 px rows, the borders, and the dot product
 					// of v and v2.
-					y = this.height - y_margin * 2 - 16 * 4 - (border_size + windowskin_margin) * 2 - num5;
+					y = this.height - y_margin * 2 - 16 * 4 - (border_size + windowskin_margin) * 2 - margins_dot;
 				}
-				this.draw_xly_color(text, new Vector2(x, y), ReferencePoint.UpLeft, new Vector2(0f, 0f), (p0.attackattribute() > p0.magicattribute()) ? Color.LightGreen : Color.LightPink, new Color(0, 0, 50, 255));
+				this.draw_xly_color(text, new Vector2(x, y), ReferencePoint.UpLeft, new Vector2(0f, 0f), (actor.attackattribute() > actor.magicattribute()) ? Color.LightGreen : Color.LightPink, new Color(0, 0, 50, 255));
 			}
 			GraphicsProvider.DefaultFont.SizePoorText = this.default_font_size;
-			if (p2 != null)
+			if (equipped != null)
 			{
-				this.draw_contextual_icon(p2, Configuration.EquipChangeColor);
-				contextual_string += "| " + p2.name + " ->  ";
+				this.draw_contextual_icon(equipped, Configuration.EquipChangeColor);
+				contextual_string += "| " + equipped.name + " ->  ";
 			}
 			contextual_string += contextual_string2;
-			switch (p1.Type)
+			switch (item.Type)
 			{
 			case EquipType.WEAPON:
 			{
