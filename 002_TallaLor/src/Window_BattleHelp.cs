@@ -19,32 +19,32 @@ namespace TallaLor {
 			}
 
         #region text setting
-		public sealed override void set_text(string b) {
-			set_text(b, 1);
+		public sealed override void set_text(string text) {
+			set_text(text, 1);
 		}
 
-		public sealed override void set_text(string b, int d) {
+		public sealed override void set_text(string text, int alignment) {
 			// The text is redrawn only when it or its alignment differs from the current one.
-			if (b != this.text || (byte)d != align) {
-				base.set_text(b, d);
+			if (text != this.text || (byte)alignment != align) {
+				base.set_text(text, alignment);
 				this.contents.clear();
-				this.set_xkas(b, 2, d);
+				this.set_xkas(text, 2, alignment);
 			}
 			this.visible = true;
 		}
         #endregion
 		#region battler[set/get]		
-		public void set_battler(Game_Battler b) {
-			if (battler != b) {
-				battler = b;
+		public void set_battler(Game_Battler new_battler) {
+			if (battler != new_battler) {
+				battler = new_battler;
             plus =new System.Collections.Generic.KeyValuePair<int, int>[CharacterBaseMovePracticing.ELE_ATTRIBUTES_NUMS_MAX];
             minus =new System.Collections.Generic.KeyValuePair<int, int>[CharacterBaseMovePracticing.ELE_ATTRIBUTES_NUMS_MAX];
 			}
 		}
 
-		public void set_skill(Game_Battler b, RPG.Skill d) {
-				set_text(desc_getname(d.description), d.text_align);
-			set_battler(b);
+		public void set_skill(Game_Battler battler, RPG.Skill skill) {
+				set_text(desc_getname(skill.description), skill.text_align);
+			set_battler(battler);
 			}
 		#endregion
 		#region draw & util components
@@ -100,22 +100,22 @@ namespace TallaLor {
             }
 		}
 
-		public void draw_actor_mp_mod(Game_Battler b, int p, int x, int y, bool att) {
+		public void draw_actor_mp_mod(Game_Battler battler, int p, int x, int y, bool att) {
 			Color normal_color = new Color(255, 255, 255, this.cursorAlpha);
 			Color IconColor;
-            if (b.mp < 0)
+            if (battler.mp < 0)
 				IconColor = normal_color;
 			else
 				IconColor = new Color(128, 0, 0);
             this.draw_text(x, y, 160 - 4 - 121, Window_Base.WLH, Database.system_data.GetData().terms.mp_a, IconColor);
-			this.draw_text(x, y, 160 - 4, Window_Base.WLH, (b.inverted_pstate ? -b.mp : b.mp).ToString(), IconColor, RGSS_VAChar.Right);
+			this.draw_text(x, y, 160 - 4, Window_Base.WLH, (battler.inverted_pstate ? -battler.mp : battler.mp).ToString(), IconColor, RGSS_VAChar.Right);
 		}
 
-		public void draw_actor_hp_mod(Game_Battler b, int p, int x, int y, bool att) {
+		public void draw_actor_hp_mod(Game_Battler battler, int p, int x, int y, bool att) {
 			Color normal_color = new Color(255, 255, 255, this.cursorAlpha);
 			Color IconColor;
-            // The color depends on the damage field, not on b; it is white only when damage is
-            // negative.
+            // The color depends on the damage field, not on the battler given; it is white only
+            // when damage is negative.
             if (damage<0)
 				IconColor =normal_color;
 			else
