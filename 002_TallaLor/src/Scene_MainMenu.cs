@@ -46,7 +46,7 @@ namespace TallaLor
 			root.add_child(new Node_Menu_Status());
 			root.add_child(new Node_Menu_Powers());
 			root.add_child(new Node_Menu_Social());
-			root.add_child(new Node_Menu_MainMenu("Log", 9) { leaf = true, action_method = (b, d) => call_scene(new Scene_Log()) });
+			root.add_child(new Node_Menu_MainMenu("Log", 9) { leaf = true, action_method = (parent, index) => call_scene(new Scene_Log()) });
 			show(root);
 		}
 

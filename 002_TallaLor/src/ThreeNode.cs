@@ -152,10 +152,10 @@ namespace TallaLor
         /// <summary>
         /// Runs the node's action for the child chosen at index.
         /// </summary>
-        protected virtual void action(ThreeNode b, int d)
+        protected virtual void action(ThreeNode parent, int index)
         {
             if (action_method != null)
-                action_method(b, d);
+                action_method(parent, index);
         }
 
         /// <summary>
