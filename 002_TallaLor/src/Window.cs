@@ -62,12 +62,12 @@ namespace TallaLor {
 		public static void RemakeGradient() {
 			RemakeGradient(true);
 		}
-		public static void RemakeGradient(bool b) {
+		public static void RemakeGradient(bool rebuild) {
 			if (_gradient != null) {
 				_gradient.Dispose();
 				_gradient = null;
 			}
-			if (b) {
+			if (rebuild) {
 				_gradient = RGSSGraphicsExt.DrawGradientTexture(new Microsoft.Xna.Framework.Graphics.GradientStop[] {
 						new Microsoft.Xna.Framework.Graphics.GradientStop(Color.White.R / 255f,  0.0f),
 						new Microsoft.Xna.Framework.Graphics.GradientStop(        96 / 255f, 0.8f),
@@ -126,13 +126,13 @@ namespace TallaLor {
 					cursorColor = new Color(Color.SkyBlue.ToVector4() / 40 + Color.WhiteSmoke.ToVector4() / 3);
 			}
 		}
-		public void setXY(int b, int d) {
+		public void setXY(int left, int top) {
 			int currLeft = this.viewport.x;
-			int diffLeft = b - currLeft;
+			int diffLeft = left - currLeft;
 			// Returns early when x and y already match.
-			if (currLeft == b && this.viewport.y == d) return;
+			if (currLeft == left && this.viewport.y == top) return;
 			int currTop = this.viewport.y;
-			int diffTop = d - currTop;
+			int diffTop = top - currTop;
 			this.x = (currLeft += diffLeft);
 			this.y = (currTop += diffTop);
 		}
