@@ -43,9 +43,9 @@ namespace TallaLor
             animation_sprites = new List<Sprite>();
         }
 
-        public sealed override void initialize(Rectangle b)
+        public sealed override void initialize(Rectangle viewport)
         {
-            base.initialize(b);
+            base.initialize(viewport);
             use_sprite = false;
             animation_sprites = new List<Sprite>();
         }
@@ -55,10 +55,10 @@ namespace TallaLor
         /// </summary>
         public override void dispose()
         {
-            foreach (Sprite n in animation_sprites.ToArray())
+            foreach (Sprite animation_sprite in animation_sprites.ToArray())
             {
-                n.dispose();
-                animation_sprites.Remove(n);
+                animation_sprite.dispose();
+                animation_sprites.Remove(animation_sprite);
             }
         }
 
@@ -85,13 +85,13 @@ namespace TallaLor
             load_animation_bitmap();
 
             // The wrap methods are needed when the camera is not set
-            int anim_offset_x = (int)(0);
-            int anim_offset_y = (int)(0);
+            int anim_offset_x = 0;
+            int anim_offset_y = 0;
 
-            animation_ox = (int)(x + anim_offset_x);
+            animation_ox = x + anim_offset_x;
             // The animation origin is the sprite's x and its vertical middle, assuming y is the
             // bottom edge. height throws if bitmap is null.
-            animation_oy = (int)(y - height / 2 + anim_offset_y);
+            animation_oy = y - height / 2 + anim_offset_y;
 
             if (!(use_sprite))
             {
@@ -118,11 +118,11 @@ namespace TallaLor
             load_animation_bitmap();
 
             // The wrap methods are needed when the camera is not set
-            int anim_offset_x = (int)(0);
-            int anim_offset_y = (int)(0);
+            int anim_offset_x = 0;
+            int anim_offset_y = 0;
 
-            animation_ox = (int)(x + anim_offset_x);
-            animation_oy = (int)(y - height / 2 + anim_offset_y);
+            animation_ox = x + anim_offset_x;
+            animation_oy = y - height / 2 + anim_offset_y;
 
             if (!(use_sprite))
             {
@@ -315,7 +315,7 @@ namespace TallaLor
         /// The animation's cell sprites, over the sprite itself, then the screen flash while it
         /// lasts.
         /// </summary>
-        public override void Draw(int b)
+        public override void Draw(int layer)
         {
             foreach (Sprite animation_sprite in animation_sprites)
             {
