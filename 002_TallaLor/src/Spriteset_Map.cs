@@ -74,7 +74,7 @@ namespace TallaLor
 
         public void create_parallax()
         {
-            parallax_name = ((String)Database.GetMapParallaxName(Globals.game_map._map_id));
+            parallax_name = Database.GetMapParallaxName(Globals.game_map._map_id);
             parallax = new Sprite_Wrapped();
 
             // For this system, the parallax is to be treated at infinite (since it does not move relative), and it's z resets at 0
@@ -109,9 +109,9 @@ namespace TallaLor
                 }
             }
             cloned_sprites = new List<Sprite_EventClone>();
-            foreach (Game_EventClone fake in Globals.game_map.eventClones.Values)
+            foreach (Game_EventClone clone in Globals.game_map.eventClones.Values)
             {
-                cloned_sprites.Add(new Sprite_EventClone(fake));
+                cloned_sprites.Add(new Sprite_EventClone(clone));
             }
         }
 
@@ -241,7 +241,7 @@ namespace TallaLor
             }
         }
 
-        internal void DrawParallax(bool b)
+        internal void DrawParallax(bool behind)
         {
             if (parallax != null)
             {
@@ -250,19 +250,19 @@ namespace TallaLor
                 // visibility check, it would not render.
                 parallax.visible = false;
 
-                // DRAW_ORDER_LOW decides the layer: 0 draws it in the call with b true, and 1
-                // draws it in the call with b false. Other values draw nothing.
+                // DRAW_ORDER_LOW decides the layer: 0 draws it in the call with behind true, and 1
+                // draws it in the call with behind false. Other values draw nothing.
                 switch (Game_Picture.DRAW_ORDER_LOW)
                 {
                     case 0:
-                        if (b)
+                        if (behind)
                         {
                             parallax.Draw(parallax.z);
                         }
                         break;
 
                     case 1:
-                        if (!b)
+                        if (!behind)
                         {
                             parallax.Draw(parallax.z);
                         }
