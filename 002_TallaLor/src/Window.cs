@@ -35,7 +35,7 @@ namespace TallaLor {
 		#region RT
 
 		internal int cursorAlpha;
-		protected int t;
+		protected int update_count;
 		private static Texture2D _gradient;
 		internal Color fontColor;
 		static internal Texture2D gradient {
@@ -100,7 +100,7 @@ namespace TallaLor {
 			this.cursorColor = new Color(Color.SkyBlue.ToVector4() / 40 + Color.WhiteSmoke.ToVector4() / 3);
 		}
 		public virtual void initialize(Rectangle r) {
-			t = 0;
+			update_count = 0;
 			this.x = r.X;
 			this.y = r.Y;
 			this.width = r.Width;
@@ -175,7 +175,7 @@ namespace TallaLor {
 			layer_chars    = this._z    * 1.7f;
 			layer_text     = this._z    * 1.8f;
 			layer_cursor   = this._z    * 1.9f;
-				this.t++;
+				this.update_count++;
 		}
 		public virtual void Update() {
 			this.update_base();
@@ -200,7 +200,7 @@ namespace TallaLor {
 						height = (int)MathHelper.Clamp(viewport.height - closeDecrement, viewport.oHeight, viewport.height);
 					}
 				if (!this.hideCursor)
-					this.cursorAlpha = PathFinder.cos_wave(this.t);
+					this.cursorAlpha = PathFinder.cos_wave(this.update_count);
 				}
 		}
 		public virtual void Draw() {
