@@ -9,13 +9,13 @@ namespace TallaLor
 {
 	internal sealed class Scene_Credits : Scene_Base
 	{
-		protected float t
+		protected float progress
 		{
 			get
 			{
-				// t rises by 100 every 60 update calls after start_t, so the credits end (t >=
-				// 100) after 60 updates.
-				return (float)100 * (float)(UpdateCalls - this.start_t) / (float)60;
+				// progress rises by 100 every 60 update calls after start_t, so the credits end
+				// (progress >= 100) after 60 updates.
+				return 100f * (UpdateCalls - this.start_t) / 60f;
 			}
 		}
 
@@ -177,7 +177,7 @@ namespace TallaLor
 				Buttons.B,
 				Buttons.X,
 				Buttons.Start
-			})) || t >= 100f) && !goOut)
+			})) || progress >= 100f) && !goOut)
 			{
 				goOut = true;
 				scene_to_go = scene_to_go_after;
@@ -229,22 +229,22 @@ namespace TallaLor
         private void DrawCredits()
         {
 	        int height = GraphicsProvider.GetMenuTitleSpriteBatchJustifiedHeight();
-	        int num2 = GeneralUtilities.scale_integer(5);
-	        int num3 = (int)(1f * (float)height + (float)GeneralUtilities.scale_integer(2));
-	        // The credits scroll upward: the first line starts at the bottom edge and rises as t
+	        int gap = GeneralUtilities.scale_integer(5);
+	        int line_height = (int)(1f * height + GeneralUtilities.scale_integer(2));
+	        // The credits scroll upward: the first line starts at the bottom edge and rises as progress
 	        // grows.
-	        var center = (int) (GeneralUtilities.core_height - t);
+	        var center = (int) (GeneralUtilities.core_height - progress);
 	        for (int i = 0; i < this.creditLines.Length; i++)
 	        {
-		        var tmp = this.creditLines[i];
+		        var line = this.creditLines[i];
 		        
 		        // Each entry moves the next one down by its line count times the line height, plus
 		        // a 5-unit scaled gap.
-		        int num4 = StringExtensions.CountLines(tmp) * num3;
+		        int entry_height = StringExtensions.CountLines(line) * line_height;
 		        
-		        GraphicsProvider.draw_xly(tmp, new Vector2(GeneralUtilities.core_width / 2f, center), ReferencePoint.Down, creditLines1.opacit(81), 150);
+		        GraphicsProvider.draw_xly(line, new Vector2(GeneralUtilities.core_width / 2f, center), ReferencePoint.Down, creditLines1.opacit(81), 150);
 		        
-		        center += num4 + num2;
+		        center += entry_height + gap;
 	        }
         }
 
