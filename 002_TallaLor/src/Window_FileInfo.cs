@@ -47,17 +47,17 @@ namespace TallaLor
             this.oy = (int)MathHelper.Clamp(this.oy, 0, Math.Max(0, this.contents.height - (this.height - 32)));
         }
 
-        public Window_FileInfo(int index, string c_name)
+        public Window_FileInfo(int index, string filename)
         {
-            initialize(index, c_name);
+            initialize(index, filename);
         }
 
-        public void initialize(int index, string c_name)
+        public void initialize(int index, string filename)
         {
             // Fixed 480x80 panel at y=144; the slot index does not move it, unlike the save-file
             // rows.
             initialize(new Rectangle(0, 144, 480, 80));
-            this.filename = c_name;
+            this.filename = filename;
             // Checked again in load_Base, so the flag reflects the file at load time.
             this.file_exist = File.Exists(this.filename);
             this.file_index = index;
@@ -150,7 +150,6 @@ namespace TallaLor
                 default: src = new Rectangle(192, 0, 64, 64); break;
             }
             Rectangle rect = new Rectangle(0, 0, 480, 400);
-            Bitmap Renderer = this.Renderer;
             Renderer.drawDim(false);
             this.validateScrollingValues();
             this.contents.clear();
@@ -160,12 +159,12 @@ namespace TallaLor
                 {
                     // The picture is a grid of 64x64 cells; the slot index picks a cell, wrapping
                     // over columns then rows.
-                    int w_1 = this.pic.Width / 64;
-                    int h_1 = this.pic.Height / 64;
+                    int columns = this.pic.Width / 64;
+                    int rows = this.pic.Height / 64;
                     int index = this.file_index;
                     // Inside this branch file_exist is true, so the opacity argument is always
                     // 100.
-                    Renderer.drawImageWithOpacityAndScroll(this.pic, this.file_exist ? 100 : 80, teleportationX: 0, teleportationY: 0, sourceRect: new Rectangle(index % w_1 * 64, index / w_1 % h_1 * 64, 64, 64));
+                    Renderer.drawImageWithOpacityAndScroll(this.pic, this.file_exist ? 100 : 80, teleportationX: 0, teleportationY: 0, sourceRect: new Rectangle(index % columns * 64, index / columns % rows * 64, 64, 64));
                 }
                 else
                 {

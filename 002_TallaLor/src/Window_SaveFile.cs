@@ -48,22 +48,22 @@ namespace TallaLor
         /// <summary>
         /// Empties a list before it is filled again.
         /// </summary>
-        private static void get_or<T>(List<T> list)
+        private static void clear_list<T>(List<T> list)
         {
             list.Clear();
         }
-        public Window_SaveFile(int index, string c_name, int _total_sec)
+        public Window_SaveFile(int index, string filename, int total_sec)
         {
-            initialize(index, c_name, _total_sec);
+            initialize(index, filename, total_sec);
         }
 
-        public void initialize(int index, string c_name, int t_sec)
+        public void initialize(int index, string filename, int total_sec)
         {
             // Rows are 80 px high stacked from y=80, e.g. slot 2 sits at y=240.
             initialize(new Rectangle(0, 80 + 80 * index, 480, 80));
             this.file_index = index;
-            this.filename = c_name;
-            this.total_sec = t_sec;
+            this.filename = filename;
+            this.total_sec = total_sec;
             this.characters_names = new List<string>();
             this.characters_indxs = new List<int>();
             this.file_exist = File.Exists(this.filename);
@@ -94,8 +94,8 @@ namespace TallaLor
             this.pic = this.game_data.pic_path != "" ? TextureLoader.LoadTexture_UI(this.game_data.pic_path).Texture : null;
             // Entry spacing is the lead name width plus 34 px.
             this.name_width = this.contents.MeasureString(this.game_data.charname).X + 34;
-            get_or(characters_names);
-            get_or(characters_indxs);
+            clear_list(characters_names);
+            clear_list(characters_indxs);
             this.game_data.load_party_descs();
             // Shows at most four party members.
             for (var i = 0; i < Math.Min(4, this.game_data.party.Count); i++)
@@ -133,23 +133,23 @@ namespace TallaLor
                     break;
             }
             // The tile is drawn over the slot's own row.
-            Rectangle gs = new Rectangle(this.x, this.y, this.width, this.height);
-            Globals.Graphics.spriteBatch.Draw(Window.windowskin, gs, src, Color.White);
+            Rectangle row = new Rectangle(this.x, this.y, this.width, this.height);
+            Globals.Graphics.spriteBatch.Draw(Window.windowskin, row, src, Color.White);
             if (this.file_exist)
             {
                 if (this.pic != null)
                 {
-                    SpriteBatch sprite_b = Globals.Graphics.spriteBatch;
-                    int w_1 = this.pic.Width / 64;
-                    int h_1 = this.pic.Height / 64;
+                    SpriteBatch batch = Globals.Graphics.spriteBatch;
+                    int columns = this.pic.Width / 64;
+                    int rows = this.pic.Height / 64;
                     int index = this.file_index;
                     // Picks a 64x64 cell of the picture grid by slot, wrapping over columns then
                     // rows.
-                    sprite_b.Draw(this.pic, gs, new Rectangle(index % w_1 * 64, index / w_1 % h_1 * 64, 64, 64), Color.White);
+                    batch.Draw(this.pic, row, new Rectangle(index % columns * 64, index / columns % rows * 64, 64, 64), Color.White);
                 }
                 else
                 {
-                    Globals.Graphics.spriteBatch.Draw(Window.windowskin, gs, src, Color.White);
+                    Globals.Graphics.spriteBatch.Draw(Window.windowskin, row, src, Color.White);
                 }
             }
             // The cursor over a saved slot's picture or tile too, under its lines, when the slot
@@ -165,7 +165,7 @@ namespace TallaLor
         public void draw_party_characters(int x, int y)
         {
             const float dx = 34.0f;
-            SpriteBatch sprite_b = Globals.Graphics.spriteBatch;
+            SpriteBatch batch = Globals.Graphics.spriteBatch;
             for (var i = 0; i < this.characters_names.Count; ++i)
             {
                 // Entry i sits at 34 + name_width*i px, e.g. with name_width 100 the second is at
@@ -175,9 +175,9 @@ namespace TallaLor
                 this.contents.draw_text(c_x, c_y, contents.width, 32, this.characters_names[i]);
                 // The same zoomed size is used for the face and, at half width, for the mini
                 // sprite.
-                GraphicsManagement.Scale ss = Globals.Graphics.spriteZoom(8, 72);
-                sprite_b.Draw(this.IMG_Faceset, new Rectangle(c_x + 2, c_y + 54, ss.width, ss.height), new Rectangle(0, 0, 8, 8), Color.White);
-                sprite_b.Draw(this.IMG_Mini, new Rectangle(c_x - 44, c_y + 54, ss.width / 2, ss.height), new Rectangle(0, 0, 8, 24), Color.White);
+                GraphicsManagement.Scale scale = Globals.Graphics.spriteZoom(8, 72);
+                batch.Draw(this.IMG_Faceset, new Rectangle(c_x + 2, c_y + 54, scale.width, scale.height), new Rectangle(0, 0, 8, 8), Color.White);
+                batch.Draw(this.IMG_Mini, new Rectangle(c_x - 44, c_y + 54, scale.width / 2, scale.height), new Rectangle(0, 0, 8, 24), Color.White);
             }
         }
 
