@@ -178,23 +178,23 @@ namespace TallaLor
 				contents.FillPartPicture(text, rect, scrolling_time);
             }
 
-			Rect cursor_rect = new Rect(0 + 2, contents.height - line_height() - 2, contents.width, line_height()
+			Rect icon_rect = new Rect(0 + 2, contents.height - line_height() - 2, contents.width, line_height()
 #if FOR_IOS
 			+ 8
 #endif
 			);
-			cursor_rect.width = line_height();
+			icon_rect.width = line_height();
 
-			contents.draw_no_clear(online_icons, cursor_rect, new Rect(0, 0, 24, 24), new Color(255, 255, 255, contents.opacity));
+			contents.draw_no_clear(online_icons, icon_rect, new Rect(0, 0, 24, 24), new Color(255, 255, 255, contents.opacity));
 
-			Gradient_Setting gs= new Gradient_Setting(Color.White, Color.White, true, false);
+			Gradient_Setting text_gradient= new Gradient_Setting(Color.White, Color.White, true, false);
 			switch (Globals.selected_controlstheme)
 			{
 				case ControlsTheme.heroines:
-					gs.from = new Color(160, 61, 37);
-					gs.to = new Color(179, 125, 46);
+					text_gradient.from = new Color(160, 61, 37);
+					text_gradient.to = new Color(179, 125, 46);
 #if IOS
-					Contents.drawText(12, cursor_rect.y + 4, cursor_rect.Width - 36, cursor_rect.Height, "TecTile:HBON", TallaLor.Strings.Library.Controls_Menu.heroines, TextAlignment.Right, false, gs);
+					Contents.drawText(12, icon_rect.y + 4, icon_rect.Width - 36, icon_rect.Height, "TecTile:HBON", TallaLor.Strings.Library.Controls_Menu.heroines, TextAlignment.Right, false, text_gradient);
 #endif
 					break;
 			}
