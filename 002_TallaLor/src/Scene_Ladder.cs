@@ -65,11 +65,11 @@ namespace TallaLor
 		/// <summary>
 		/// The player's own ladder row has arrived.
 		/// </summary>
-		private void ladderInfo_onCompleted(string undeterminedstring)
+		private void ladderInfo_onCompleted(string row_data)
 		{
-			if (string.IsNullOrEmpty(undeterminedstring))
+			if (string.IsNullOrEmpty(row_data))
 				return;
-			Globals.RunOnNextUpdate(() => user_info_window.item_classifica = new Item_Classifica(undeterminedstring));
+			Globals.RunOnNextUpdate(() => user_info_window.item_classifica = new Item_Classifica(row_data));
 		}
 
 		/// <summary>

@@ -233,13 +233,12 @@ namespace TallaLor
 			if (faceIndex == 0)
 				draw_wnd_sel(r);
 			
-			int num = x_middle;
 			int y2 = y + Configuration.SocialWindowGridItemHeight / 2 - 12;
 			
 			var tint = new Color(200, 200, 50);
 
 			draw_xly(itemData.posizione.ToString(), new Vector2(CenterMargin / 2 + 150, y2+24), ReferencePoint.Right, tint);
-			draw_up_to(itemData.display_name, new Vector2(num - 16, y2-6), ReferencePoint.MidLeft, tint, pageWnd.Right - 16, true);
+			draw_up_to(itemData.display_name, new Vector2(x_middle - 16, y2-6), ReferencePoint.MidLeft, tint, pageWnd.Right - 16, true);
 			draw_up_to(itemData.punti.ToString(), new Vector2(pageWnd.Right - 16, y2+12), ReferencePoint.Right, tint, pageWnd.Right - 16, true);
 			drawUpDownIcon(itemData, (int) (pageWnd.Right - x_middle + 48f), y + 14);
 		}
@@ -258,9 +257,9 @@ namespace TallaLor
 			base.Dispose();
 		}
 
-		internal void setup(Item_Classifica[] v)
+		internal void setup(Item_Classifica[] rows)
 		{
-			items = v;
+			items = rows;
 			item_max = items.Length;
 			// The list keeps its opacity and its cursor moves: Window_Selectable fades a list
 			// longer than its page unless it is live, and fixes the cursor of a live one that fits.
