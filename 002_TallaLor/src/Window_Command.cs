@@ -244,10 +244,10 @@ namespace TallaLor {
             this.draw_text(rect.X, rect.Y, rect.Width, rect.Height, this.commands[index], color * (opacity / 255f), enabled ? RGSS_VAChar.Left : RGSS_VAChar.Center);
         }
 
-        private void init(string[] str, int width) {
+        private void init(string[] list, int width) {
             this.create_contents(width);
-			this.commands = str;
-            this.enabledChoices = new bool[str.Length];
+			this.commands = list;
+            this.enabledChoices = new bool[list.Length];
         }
 
         public override void Update() {
