@@ -145,7 +145,7 @@ namespace TallaLor
 			var sb = GetBitmapOfString(GameTexts.VICTORY_ON_ARENA_ATTACK + result.difficulty_rank + ".");
 
 			sb.spriteBatch.Draw_Font1 (0, Game1._temporary_component_bottom, GameTexts.VICTORY_ON_ARENA_ATTACK + result.difficulty_rank + ".", Color.White);
-			sb.draw_centered(0, 0, (int)w, (int)h);
+			sb.draw_centered(0, 0, w, h);
 
 			if(	startVictory_Animation) WLH = RankLogic.draw_on_screen_arena();
 
@@ -161,7 +161,7 @@ namespace TallaLor
 					sb = GetBitmapOfString(testo);
 
 					sb.spriteBatch.Draw_Font1 (0, Game1._temporary_component_bottom + 15, testo, Color.White);
-					sb.draw_centered(0, 15, (int)w, (int)h );
+					sb.draw_centered(0, 15, w, h );
 				}
 				else
 				{
@@ -189,7 +189,7 @@ namespace TallaLor
 
 			var sb = GetBitmapOfString(testo);
 			sb.spriteBatch.Draw_Font1 (0, Game1._temporary_component_bottom + 30, testo, Color.White);
-			sb.draw_centered(0, 35 + 15 * index, (int)w, (int)h+15 );
+			sb.draw_centered(0, 35 + 15 * index, w, h+15 );
 
 			if (AA != 0)
 			{
@@ -199,7 +199,7 @@ namespace TallaLor
 				testo += AA;
 				sb = GetBitmapOfString(testo);
 				sb.spriteBatch.Draw_Font1 (0, Game1._temporary_component_bottom + 30, testo, Color.White);
-				sb.draw_centered(0, 35 + 15 * index, (int)w, (int)h+15 );
+				sb.draw_centered(0, 35 + 15 * index, w, h+15 );
 			}
 
 
@@ -208,7 +208,7 @@ namespace TallaLor
 				testo = "/";
 				sb = GetBitmapOfString(testo);
 				sb.spriteBatch.Draw_Font1 (0, Game1._temporary_component_bottom + 30, testo, Color.White);
-				sb.draw_centered(0, 35 + 15 * index, (int)w, (int)h+15 );
+				sb.draw_centered(0, 35 + 15 * index, w, h+15 );
 			}
 
 
@@ -220,7 +220,7 @@ namespace TallaLor
 				testo += Math.Abs (AS);
 				sb = GetBitmapOfString(testo);
 				sb.spriteBatch.Draw_Font1 (0, Game1._temporary_component_bottom + 30, testo, Color.White);
-				sb.draw_centered(0, 35 + 15 * index, (int)w, (int)h+15 );
+				sb.draw_centered(0, 35 + 15 * index, w, h+15 );
 			}
 			
 		}
