@@ -64,12 +64,12 @@ namespace TallaLor
 
 		#region Methods
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public Sprite_Character(Rectangle viewport, Game_Character c) : base(viewport)
+		public Sprite_Character(Rectangle viewport, Game_Character character) : base(viewport)
 		{
-			initialize(viewport, c);
+			initialize(viewport, character);
 		}
 
-		public Sprite_Character(Game_Character c) : this(new Rectangle(0, 0, Globals.Graphics.width, Globals.Graphics.height), c)
+		public Sprite_Character(Game_Character character) : this(new Rectangle(0, 0, Globals.Graphics.width, Globals.Graphics.height), character)
 		{
 		}
 
