@@ -52,13 +52,13 @@ namespace TallaLor
             SocialUtilities.get_user_public_table(name, show_data);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void show_data(string name)
+        private void show_data(string data)
         {
             // the server's public row of the player; empty when the server does not know him
-            comunication_error = string.IsNullOrEmpty(name);
+            comunication_error = string.IsNullOrEmpty(data);
             if (!comunication_error)
             {
-                Game_PublicTable table = new Game_PublicTable(name);
+                Game_PublicTable table = new Game_PublicTable(data);
                 display_name = table.display_name;
                 positionInLadder = table.ladder;
                 rank = table.rank;
