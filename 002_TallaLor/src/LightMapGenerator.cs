@@ -38,9 +38,9 @@ namespace TallaLor
             for (int i = 0; i < lines.Count; i++)
             {
                 Segment line = lines[i];
-                // Skips segments with c1.height of 1 or more, and segments with an endpoint at Y
+                // Skips segments with block.height of 1 or more, and segments with an endpoint at Y
                 // of -1 or below.
-                if (line.c1.height >= 1 || line.start.Y <= -1 || line.end.Y <= -1) continue;
+                if (line.block.height >= 1 || line.start.Y <= -1 || line.end.Y <= -1) continue;
                 if (Segment.intersects(line, cull, out intersection))
                 {
 
@@ -255,7 +255,7 @@ namespace TallaLor
             }
         }
         /// <summary>
-        /// Emits six vertices (two triangles) per segment, making a wall quad raised by c1.height,
+        /// Emits six vertices (two triangles) per segment, making a wall quad raised by block.height,
         /// then dims each vertex by its distance from the light.
         /// </summary>
         private static void DrawBox(Effect displayLightmapEffect, List<Segment> blockingSegments, int Drawing_PosZ, Texture2D imgtexture, float texture_scale, int tex_offset, LightSource light, Color lightColor)
@@ -283,11 +283,11 @@ namespace TallaLor
 
                 Color colore;
                 vvp[] vertices = new vvp[]{
-                        new vvp(new MyVertexPositionColor(new Microsoft.Xna.Framework.Vector3((int) (zone.start.X - cameraOrigin.X), (int) (zone.start.Y - zone.c1.height - cameraOrigin.Y), Drawing_PosZ), lightColor), vertex_buffer.Index++),
-                        new vvp(new MyVertexPositionColor(new Microsoft.Xna.Framework.Vector3((int) (zone.end.X - cameraOrigin.X), (int) (zone.end.Y - zone.c1.height - cameraOrigin.Y), Drawing_PosZ), lightColor), vertex_buffer.Index++),
+                        new vvp(new MyVertexPositionColor(new Microsoft.Xna.Framework.Vector3((int) (zone.start.X - cameraOrigin.X), (int) (zone.start.Y - zone.block.height - cameraOrigin.Y), Drawing_PosZ), lightColor), vertex_buffer.Index++),
+                        new vvp(new MyVertexPositionColor(new Microsoft.Xna.Framework.Vector3((int) (zone.end.X - cameraOrigin.X), (int) (zone.end.Y - zone.block.height - cameraOrigin.Y), Drawing_PosZ), lightColor), vertex_buffer.Index++),
                         new vvp(new MyVertexPositionColor(new Microsoft.Xna.Framework.Vector3((int) (zone.start.X - cameraOrigin.X), (int) (zone.start.Y - cameraOrigin.Y), Drawing_PosZ), lightColor), vertex_buffer.Index++),
                         new vvp(new MyVertexPositionColor(new Microsoft.Xna.Framework.Vector3((int) (zone.start.X - cameraOrigin.X), (int) (zone.start.Y - cameraOrigin.Y), Drawing_PosZ), lightColor), vertex_buffer.Index++),
-                        new vvp(new MyVertexPositionColor(new Microsoft.Xna.Framework.Vector3((int) (zone.end.X - cameraOrigin.X), (int) (zone.end.Y - zone.c1.height - cameraOrigin.Y), Drawing_PosZ), lightColor), vertex_buffer.Index++),
+                        new vvp(new MyVertexPositionColor(new Microsoft.Xna.Framework.Vector3((int) (zone.end.X - cameraOrigin.X), (int) (zone.end.Y - zone.block.height - cameraOrigin.Y), Drawing_PosZ), lightColor), vertex_buffer.Index++),
                         new vvp(new MyVertexPositionColor(new Microsoft.Xna.Framework.Vector3((int) (zone.end.X - cameraOrigin.X), (int) (zone.end.Y - cameraOrigin.Y), Drawing_PosZ), lightColor), vertex_buffer.Index++),
 
                         

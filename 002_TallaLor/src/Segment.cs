@@ -14,14 +14,14 @@ namespace TallaLor
 		/// <summary>
 		/// The block the segment is an edge of; its height raises the wall drawn on the segment.
 		/// </summary>
-		public Square c1;
+		public Square block;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Segment(Vector2 a, Vector2 b)
 		{
 			start = a;
 			end = b;
-			c1 = new Square();
+			block = new Square();
 		}
 
 		public Segment(Point a, Vector2 b) : this(a.ToVector2(), b)
