@@ -66,7 +66,7 @@ namespace TallaLor
 		public void create_window(string[] b)
 		{
 			// Cleared once it has been consumed, so the same page is not built again.
-			variable = new string[0];
+			text_lines = new string[0];
 			Texture2D skin = Window.windowskin;
 			log_window = new Window_Command ((int)PorportionValues.Get_StyleUpdates_wX(), (int)PorportionValues.Get_StyleUpdates_hY(), (int)PorportionValues.Get_StyleUpdates_wW(), (int)PorportionValues.Get_StyleUpdates_hW(), skin);
 			all_windows.Add(log_window);
@@ -97,7 +97,7 @@ namespace TallaLor
 				}
 				else
 				{
-					create_window(variable);
+					create_window(text_lines);
 				}
 			}
 			
@@ -200,7 +200,7 @@ namespace TallaLor
 				tempString[j] = log_list[j].content;
 			}
 			
-			variable = tempString;
+			text_lines = tempString;
 			
 			// While fewer entries than count have arrived, the next page is fetched. Example:
 			// count 25 with 10 per page means pages 1, 2 and 3, and the window only opens after

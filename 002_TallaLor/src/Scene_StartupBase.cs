@@ -11,7 +11,7 @@ namespace TallaLor
 		/// <summary>
 		/// Text lines handed from a worker thread to the scene, e.g. the change-log entries to show.
 		/// </summary>
-		protected string[] variable = new string[0];
+		protected string[] text_lines = new string[0];
 
 		/// <summary>
 		/// Set for the frame in which the confirm button is pressed.
