@@ -112,7 +112,7 @@ namespace TallaLor
 			{
 				input_window.gestisci_navigazione(new Vector2(-2, -2), null);
 				chat_window.gestisci_navigazione(new Vector2(-2, -2), null);
-				if(input_window.canChangeIndex_tesSpe)
+				if(input_window.line_accepted)
 				{
 					StartInput ();
 				}

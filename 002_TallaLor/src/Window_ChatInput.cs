@@ -22,7 +22,7 @@ namespace TallaLor
 		/// <summary>
 		/// Set once a line has been accepted: the screen then opens a new input.
 		/// </summary>
-		public bool canChangeIndex_tesSpe;
+		public bool line_accepted;
 
 		/// <summary>
 		/// The pointer is over the window's letters.
@@ -51,7 +51,7 @@ namespace TallaLor
 				text = "";
 				dirty = true;
 				stop_listening();
-				canChangeIndex_tesSpe = true;
+				line_accepted = true;
 				if (onAccept != null)
 					onAccept(line);
 			}
