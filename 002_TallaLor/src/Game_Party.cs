@@ -146,7 +146,7 @@ namespace TallaLor
         /// <param name="b">The binary input source.</param>
         public void binary_read(System.IO.BinaryReader b)
         {
-            // The version written by d.write_version is read and discarded here; the version check
+            // The version written by SaveVersion.write_version is read and discarded here; the version check
             // near the end reads the stream to decide the layout.
             b.ReadInt32();
             actors = b.ReadList<int>();
@@ -170,7 +170,7 @@ namespace TallaLor
             unlocks = b.ReadBoolean() ? new Party_Unlocks(b) : new Party_Unlocks();
             // Saves below this version hold only a boolean where newer ones hold a stats block, so
             // stats keep their current value when loading them.
-            if (d.under_version("4.5.8", b))
+            if (SaveVersion.under_version("4.5.8", b))
                 b.ReadBoolean();
             else
                 stats = new Party_Stats(b);
@@ -181,7 +181,7 @@ namespace TallaLor
         /// <param name="b">The binary output destination.</param>
         public void binary_write(System.IO.BinaryWriter b)
         {
-            d.write_version(b);
+            SaveVersion.write_version(b);
             b.Write(actors);
             b.Write(gold);
             b.Write(full_unlock_item_start);

@@ -80,7 +80,7 @@ namespace TallaLor
         internal void binary_write(System.IO.BinaryWriter b)
         {
             // Writes a version number first, which the reader skips.
-            d.write_version(b);
+            SaveVersion.write_version(b);
             b.Write(req_index);
             b.Write(_steps);
             b.Write(_items_obtained);
@@ -190,7 +190,7 @@ namespace TallaLor
         #region Writer
         internal void binary_write(System.IO.BinaryWriter b)
         {
-            d.write_version(b);
+            SaveVersion.write_version(b);
             b.Write(req_index);
             b.Write(actor_id);
             b.Write(_damage_dealt);

@@ -6,7 +6,7 @@ namespace TallaLor
 	/// Version marks of the binary save blocks: write_version puts the layout version in front of a
 	/// block, under_version tells from the mark next in the stream whether that block is older.
 	/// </summary>
-	internal static class d
+	internal static class SaveVersion
 	{
 		/// <summary>
 		/// The layout the code writes; the party stats block came with 4.5.8.
