@@ -37,9 +37,9 @@ namespace TallaLor
 
         public FromScene from;
 
-        public Scene_File(bool b, FromScene from)
+        public Scene_File(bool saving, FromScene from)
         {
-            this.saving = b;
+            this.saving = saving;
             this.from = from;
         }
 
@@ -327,7 +327,7 @@ namespace TallaLor
                 Task<int> latest_task = Task.Factory.StartNew<int>(() =>
                 {
                     DateTime time = DateTime.MinValue;
-                    int t = -1;
+                    int slot = -1;
                     for ( int i = 0; i < MAX_SAVEFILES; i++ )
                     {
                         if ( Storage_RPG.exists( Storage_RPG.storage_name( i ), SaveData.filename ) )
@@ -336,11 +336,11 @@ namespace TallaLor
                             if ( now > time )
                             {
                                 time = now;
-                                t = i;
+                                slot = i;
                             }
                         }
                     }
-                    return t;
+                    return slot;
                 } );
 
                 latest_task.Wait();
@@ -361,12 +361,12 @@ namespace TallaLor
                 Task<int> oldest_task = Task.Factory.StartNew<int>( () =>
                 {
                     DateTime time = DateTime.Now;
-                    int t = -1;
+                    int slot = -1;
                     for ( int i = 0; i < MAX_SAVEFILES; i++ )
                     {
                         if ( !Storage_RPG.exists( Storage_RPG.storage_name( i ), SaveData.filename ) )
                         {
-                            t = i;
+                            slot = i;
                             break;
                         }
 
@@ -375,10 +375,10 @@ namespace TallaLor
                         if ( now < time )
                         {
                             time = now;
-                            t = i;
+                            slot = i;
                         }
                     }
-                    return t;
+                    return slot;
                 } );
 
                 oldest_task.Wait();
