@@ -156,8 +156,8 @@ namespace TallaLor
 			_mirror = false;
 		}
 
-		public Sprite(Rectangle b) {
-			initialize(b);
+		public Sprite(Rectangle viewport) {
+			initialize(viewport);
 			bitmap = null;
 			_mirror = false;
 		}
@@ -180,7 +180,7 @@ namespace TallaLor
 			bush_depth = 0;
 		}
 
-		public virtual void initialize(Rectangle b)
+		public virtual void initialize(Rectangle viewport)
 		{
 			bitmap = null;
 			visible = true;
@@ -252,20 +252,20 @@ namespace TallaLor
 				y_rotation = 0;
 			}
 
-			Vector3 shader_position = new Vector3(0, 0, 0);
-			Vector3 text_func = new Vector3(0, 0, 0);
+			Vector3 hue_vector = new Vector3(0, 0, 0);
+			Vector3 shader_mode = new Vector3(0, 0, 0);
 
 			// The hue and LUT modes pack different values into the same "hue" vector, and "mto"
 			// selects which mode the shader reads.
 			if (Globals.Graphics.ShaderCanUse == GraphicsManagement.ShaderName.Hue)
 			{
-				shader_position = new Vector3(0, BattleHueDegree, 0);
-				text_func = new Vector3(1, 0, 0);
+				hue_vector = new Vector3(0, BattleHueDegree, 0);
+				shader_mode = new Vector3(1, 0, 0);
 			}
 			else if (Globals.Graphics.ShaderCanUse == GraphicsManagement.ShaderName.Lut)
 			{
-				shader_position = new Vector3(2, HuesList.Count, BattleHueDegree);
-				text_func = new Vector3(0, 1, 0);
+				hue_vector = new Vector3(2, HuesList.Count, BattleHueDegree);
+				shader_mode = new Vector3(0, 1, 0);
 			}
 
 			Vector3 screenEffect;
@@ -279,8 +279,8 @@ namespace TallaLor
 				screenEffect = new Vector3(0, 0, 0);
 			}
 
-			Globals.Graphics.gradeEffect.Parameters["mto"].SetValue(text_func);
-			Globals.Graphics.gradeEffect.Parameters["hue"].SetValue(shader_position);
+			Globals.Graphics.gradeEffect.Parameters["mto"].SetValue(shader_mode);
+			Globals.Graphics.gradeEffect.Parameters["hue"].SetValue(hue_vector);
 			Globals.Graphics.gradeEffect.Parameters["screenEffect"].SetValue(screenEffect);
 			Globals.Graphics.gradeEffect.Parameters["hue1"].SetValue(1.0f);
 			Globals.Graphics.gradeEffect.Parameters["lut"].SetValue(Globals.Graphics.gradeMap);
@@ -338,8 +338,8 @@ namespace TallaLor
 				y_rotation = 0;
 			}
 
-			Vector3 shader_position = new Vector3(0, 0, 0);
-			Vector3 text_func = new Vector3(0, 0, 0);
+			Vector3 hue_vector = new Vector3(0, 0, 0);
+			Vector3 shader_mode = new Vector3(0, 0, 0);
 			Vector3 screenEffect;
 
 			if (Globals.game_system.Grayscale)
@@ -364,8 +364,8 @@ namespace TallaLor
 			}
 
 
-			Globals.Graphics.gradeEffect.Parameters["mto"].SetValue(text_func);
-			Globals.Graphics.gradeEffect.Parameters["hue"].SetValue(shader_position);
+			Globals.Graphics.gradeEffect.Parameters["mto"].SetValue(shader_mode);
+			Globals.Graphics.gradeEffect.Parameters["hue"].SetValue(hue_vector);
 			Globals.Graphics.gradeEffect.Parameters["screenEffect"].SetValue(screenEffect);
 			Globals.Graphics.gradeEffect.Parameters["hue1"].SetValue(HueHitProper);
 			Globals.Graphics.gradeEffect.Parameters["lut"].SetValue(Globals.Graphics.gradeMap);
@@ -397,7 +397,6 @@ namespace TallaLor
 			if (!(visible))
 				return;
 			
-			Vector2 Position = position;
 			Rectangle location = new Rectangle(0, 0, bitmap.Width, bitmap.Height);
 			// This path uses a 96-pixel threshold and a 102x102 cell, not the 32/64 used by Draw
 			// and DrawAdditive.
@@ -423,8 +422,8 @@ namespace TallaLor
 				y_rotation = 0;
 			}
 
-			Vector3 shader_position = new Vector3(0, 0, 0);
-			Vector3 text_func = new Vector3(0, 0, 0);
+			Vector3 hue_vector = new Vector3(0, 0, 0);
+			Vector3 shader_mode = new Vector3(0, 0, 0);
 			Vector3 screenEffect;
 
 			if (Globals.game_system.Grayscale)
@@ -445,15 +444,15 @@ namespace TallaLor
 				screenEffect = new Vector3(0, 2, HueHit - 2);
 			}
 
-			Globals.Graphics.gradeEffect.Parameters["mto"].SetValue(text_func);
-			Globals.Graphics.gradeEffect.Parameters["hue"].SetValue(shader_position);
+			Globals.Graphics.gradeEffect.Parameters["mto"].SetValue(shader_mode);
+			Globals.Graphics.gradeEffect.Parameters["hue"].SetValue(hue_vector);
 			Globals.Graphics.gradeEffect.Parameters["screenEffect"].SetValue(screenEffect);
 			Globals.Graphics.gradeEffect.Parameters["hue1"].SetValue(HueHitProper);
 			Globals.Graphics.gradeEffect.Parameters["lut"].SetValue(Globals.Graphics.gradeMap);
 
 			if (bitmap != null)
 			{
-				Globals.Graphics.spriteBatch.Draw(bitmap, Position, location, tint, rotation, center, 0, Globals.Graphics.lightlayer, z, x_rotation, y_rotation);
+				Globals.Graphics.spriteBatch.Draw(bitmap, position, location, tint, rotation, center, 0, Globals.Graphics.lightlayer, z, x_rotation, y_rotation);
 			}
 		}
 
