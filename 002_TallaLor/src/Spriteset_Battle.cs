@@ -104,18 +104,18 @@ namespace TallaLor
 
             for (int i = 1; i < yPosFloat.Length; i++)
             {
-                int temp1 = yPosFloat[i - 1];
-                int temp2 = yPosFloat[i];
-                if (temp1 > temp2)
+                int previous_y = yPosFloat[i - 1];
+                int next_y = yPosFloat[i];
+                if (previous_y > next_y)
                 {
                     // originIndex records the last step whose height drops, which is index 3 for
                     // this table.
                     originIndex = tempIndex;
-                    tempSum += 3 * (temp1 - temp2);
+                    tempSum += 3 * (previous_y - next_y);
                 }
                 else
                 {
-                    tempSum += 3 * (temp2 - temp1);
+                    tempSum += 3 * (next_y - previous_y);
                 }
                 idxArray[tempIndex] = tempSum;
                 tempIndex++;
@@ -174,33 +174,33 @@ namespace TallaLor
         /// This has no caller in this file. It reads index[0] and index[1] without checking them.
         /// When x_adjust is null, the else branch still writes to it.
         /// </summary>
-        private static void CreateEnemyPositions(int w, int[] index, int[] x_adjust, int[] y_adjust, List<Game_Battler> enemies)
+        private static void CreateEnemyPositions(int enemy_index, int[] index, int[] x_adjust, int[] y_adjust, List<Game_Battler> enemies)
         {
             if (index[0] == 0)
             {
-                if (x_adjust != null && w == 0)
+                if (x_adjust != null && enemy_index == 0)
                 {
-                    x_adjust[w] = -55;
-                    y_adjust[w] = 32;
+                    x_adjust[enemy_index] = -55;
+                    y_adjust[enemy_index] = 32;
                 }
                 else
                 {
-                    x_adjust[w] = 0;
-                    y_adjust[w] = 0;
+                    x_adjust[enemy_index] = 0;
+                    y_adjust[enemy_index] = 0;
                 }
             }
             else if (index[1] == 0 || index[1] == 1 || index[1] == 3)
             {
                 if (x_adjust != null && enemies.Count == 1)
                 {
-                    x_adjust[w] -= 33;
-                    y_adjust[w] -= 15;
+                    x_adjust[enemy_index] -= 33;
+                    y_adjust[enemy_index] -= 15;
                 }
-                else if (x_adjust != null && w == 0 && index[1] == 3)
+                else if (x_adjust != null && enemy_index == 0 && index[1] == 3)
                 {
                     int illens_adj = 24;
-                    x_adjust[w] -= 33 - illens_adj;
-                    y_adjust[w] -= 15;
+                    x_adjust[enemy_index] -= 33 - illens_adj;
+                    y_adjust[enemy_index] -= 15;
                 }
             }
         }
@@ -210,14 +210,14 @@ namespace TallaLor
             actor_sprites = new List<Sprite_BattleCharacter>();
 
             // Holds for 4 active members
-            Game_Party p = (Game_Party)Globals.game_party;
+            Game_Party party = Globals.game_party;
             // The first four battlers are always the actors, whatever their state.
-            List<Game_Battler> m = p.battlers.GetRange(0, 4);
+            List<Game_Battler> members = party.battlers.GetRange(0, 4);
 
             int chidx = 0;
             int height = 80;
 
-            foreach (Game_Battler actor in m)
+            foreach (Game_Battler actor in members)
             {
                 var sprite = new Sprite_BattleCharacter(actor);
                 // startInc is recreated for every actor, so only the last allocation remains.
@@ -609,19 +609,19 @@ namespace TallaLor
         {
             List<Sprite_BattleCharacter> sort = new List<Sprite_BattleCharacter>();
 
-            foreach (Sprite_BattleCharacter i in actor_sprites)
+            foreach (Sprite_BattleCharacter sprite in actor_sprites)
             {
-                if (i.visible == true)
+                if (sprite.visible == true)
                 {
-                    sort.Add(i);
+                    sort.Add(sprite);
                 }
             }
 
-            foreach (Sprite_BattleCharacter i in enemy_sprites)
+            foreach (Sprite_BattleCharacter sprite in enemy_sprites)
             {
-                if (i.visible == true)
+                if (sprite.visible == true)
                 {
-                    sort.Add(i);
+                    sort.Add(sprite);
                 }
             }
 
@@ -630,9 +630,9 @@ namespace TallaLor
             sort = SortByZ(sort);
             sort.Reverse();
 
-            foreach (Sprite_BattleCharacter actor in sort)
+            foreach (Sprite_BattleCharacter sprite in sort)
             {
-                actor.DrawAdditive(actor.z);
+                sprite.DrawAdditive(sprite.z);
             }
         }
 
@@ -644,37 +644,37 @@ namespace TallaLor
             }
         }
 
-        internal void battler_do_animation(Game_Battler battler, List<Game_Battler> more_battlers, string a)
+        internal void battler_do_animation(Game_Battler battler, List<Game_Battler> more_battlers, string animation_name)
         {
-            action_queue.just_add(battler, more_battlers, a);
+            action_queue.just_add(battler, more_battlers, animation_name);
         }
 
-        internal void battler_do_animation(Game_Battler battler, List<Game_Battler> more_battlers, string a, int b)
+        internal void battler_do_animation(Game_Battler battler, List<Game_Battler> more_battlers, string animation_name, int b)
         {
             // The b argument is ignored, and this behaves like the three-argument overload.
-            action_queue.just_add(battler, more_battlers, a);
+            action_queue.just_add(battler, more_battlers, animation_name);
         }
 
-        internal void battler_do_animation(Game_Battler battler, List<Game_Battler> more_battlers, string a, int b, int d, int w, int tick)
+        internal void battler_do_animation(Game_Battler battler, List<Game_Battler> more_battlers, string animation_name, int b, int d, int gap, int tick)
         {
-            action_queue.queue_action(battler, more_battlers, a, w, tick);
+            action_queue.queue_action(battler, more_battlers, animation_name, gap, tick);
         }
 
-        internal void battler_do_animation_nodamage(Game_Battler battler, List<Game_Battler> more_battlers, string a, int b, int d, int w, int tick)
+        internal void battler_do_animation_nodamage(Game_Battler battler, List<Game_Battler> more_battlers, string animation_name, int b, int d, int gap, int tick)
         {
-            action_queue.just_add(battler, more_battlers, a, null, tick);
+            action_queue.just_add(battler, more_battlers, animation_name, null, tick);
         }
 
         /// <summary>
         /// The sprite is hidden at once. From then on, only its fading clone is drawn until the
         /// timer runs out.
         /// </summary>
-        internal void Collapse(Sprite_BattleCharacter s)
+        internal void Collapse(Sprite_BattleCharacter sprite)
         {
-            collapsing_sprites.Add(s);
+            collapsing_sprites.Add(sprite);
             collapsing_timers.Add(collapseDuration);
 
-            s.visible = false;
+            sprite.visible = false;
         }
 
         //--------------------------------------------------------------------------
@@ -686,9 +686,9 @@ namespace TallaLor
             }
         }
 
-        public void addMessage(GameplayMessage m)
+        public void addMessage(GameplayMessage message)
         {
-            gpMessages.Add(m);
+            gpMessages.Add(message);
         }
 
         //Use with caution:
@@ -740,12 +740,12 @@ namespace TallaLor
         {
             if (target.damage_string != null)
             {
-                string text3 = target.damage_string;
-                if (text3 == "MISS")
+                string damage_text = target.damage_string;
+                if (damage_text == "MISS")
                 {
-                    text3 = "Missed!";
+                    damage_text = "Missed!";
                 }
-                UI_Helper.displayMessage(text3);
+                UI_Helper.displayMessage(damage_text);
                 target.damage_string = null;
             }
         }
@@ -802,10 +802,10 @@ namespace TallaLor
         {
             for (int i = 0; i < target._added_states.Count; i++)
             {
-                int num2 = target._added_states[i];
+                int state_id = target._added_states[i];
                 // The message comes from the skill entry, not the state entry, and is shown once
                 // per added state that passes the check.
-                if (Database.skills_data.GetData()[item.id].plus_state_set.Contains(num2) || target.state_apply[num2])
+                if (Database.skills_data.GetData()[item.id].plus_state_set.Contains(state_id) || target.state_apply[state_id])
                 {
                     UI_Helper.displayMessage(target.loc_name + Database.skills_data.GetData()[item.id].message1);
                 }
@@ -816,10 +816,10 @@ namespace TallaLor
         {
             for (int i = 0; i < target._removed_states.Count; i++)
             {
-                int num2 = target._removed_states[i];
-                if (Database.states_data.GetData()[num2].message1.Trim().Length > 0)
+                int state_id = target._removed_states[i];
+                if (Database.states_data.GetData()[state_id].message1.Trim().Length > 0)
                 {
-                    UI_Helper.displayMessage(target.loc_name + Database.states_data.GetData()[num2].message1);
+                    UI_Helper.displayMessage(target.loc_name + Database.states_data.GetData()[state_id].message1);
                 }
             }
         }
@@ -828,10 +828,10 @@ namespace TallaLor
         {
             for (int i = 0; i < target._remained_states.Count; i++)
             {
-                int num2 = target._remained_states[i];
-                if (Database.states_data.GetData()[num2].message1.Trim().Length > 0)
+                int state_id = target._remained_states[i];
+                if (Database.states_data.GetData()[state_id].message1.Trim().Length > 0)
                 {
-                    UI_Helper.displayMessage(target.loc_name + Database.states_data.GetData()[num2].message1);
+                    UI_Helper.displayMessage(target.loc_name + Database.states_data.GetData()[state_id].message1);
                 }
             }
         }
