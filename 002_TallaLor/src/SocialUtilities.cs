@@ -218,28 +218,28 @@ namespace TallaLor
 				}
 				// The response is one feedback per line, split on Environment.NewLine; empty
 				// lines, such as a trailing one, are skipped.
-				string[] array = result.Split(new string[]
+				string[] lines = result.Split(new string[]
 				{
 					Environment.NewLine
 				}, StringSplitOptions.None);
 				SocialUtilities.feedbackList = new List<Feedback>();
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < lines.Length; i++)
 				{
-					string text = array[i];
-					if (text != null && text != "")
+					string line = lines[i];
+					if (line != null && line != "")
 					{
-						string[] array2 = text.Split(new string[]
+						string[] fields = line.Split(new string[]
 						{
 							","
 						}, StringSplitOptions.None);
 						// Each line must hold at least four comma fields: id, like count, text,
 						// liked flag ("1" means liked). Fewer fields throw.
-						int num = Convert.ToInt32(array2[0]);
-						int num2 = Convert.ToInt32(array2[1]);
-						string e = array2[2];
-						SocialUtilities.feedbackList.Add(new Feedback(num, num2, e)
+						int id = Convert.ToInt32(fields[0]);
+						int likes = Convert.ToInt32(fields[1]);
+						string feedback_text = fields[2];
+						SocialUtilities.feedbackList.Add(new Feedback(id, likes, feedback_text)
 						{
-							liked = (array2[3] == "1")
+							liked = (fields[3] == "1")
 						});
 					}
 				}
@@ -521,12 +521,12 @@ namespace TallaLor
 		{
 			// Only the first character of the text is parsed, so codes 0 to 9 are the only ones
 			// read; an empty string throws.
-			int num = (int)Convert.ToInt16(text[0].ToString());
-			if (num == 0)
+			int error_code = (int)Convert.ToInt16(text[0].ToString());
+			if (error_code == 0)
 			{
 				return;
 			}
-			StringExtensions.SendErrorReport("onGameRecordingSent() error code = " + num + " error message = " + text);
+			StringExtensions.SendErrorReport("onGameRecordingSent() error code = " + error_code + " error message = " + text);
 			GeneralUtilities.on_battle_result_delegate = null;
 		}
         
@@ -555,44 +555,44 @@ namespace TallaLor
 			send_battle_result(b, null);
 		}
 
-		private static void onBattleResultResponseReceived(string roba)
+		private static void onBattleResultResponseReceived(string response)
 		{
 			GeneralUtilities.on_battle_result_delegate = null;
-			string[] array = roba.Split(new char[]
+			string[] fields = response.Split(new char[]
 			{
 				','
 			});
 			// Reply fields: [0] rank and [1] status code. With status 0 and a confirmed dialog,
 			// fields [3] to [6] are also read as floats in invariant culture.
-			int num = Convert.ToInt32(array[0]);
-			int num2 = Convert.ToInt32(array[1]);
-			switch (num2)
+			int rank = Convert.ToInt32(fields[0]);
+			int status = Convert.ToInt32(fields[1]);
+			switch (status)
 			{
 			case 0:
-				new QuestionBoxProcedureNode(battleResult, delegate(int bug)
+				new QuestionBoxProcedureNode(battleResult, delegate(int answer)
 				{
-					if (bug == 1)
+					if (answer == 1)
 					{
-						float num3 = Convert.ToSingle(array[3], CultureInfo.InvariantCulture);
-						float num4 = Convert.ToSingle(array[4], CultureInfo.InvariantCulture);
-						float num5 = Convert.ToSingle(array[5], CultureInfo.InvariantCulture);
-						float num6 = Convert.ToSingle(array[6], CultureInfo.InvariantCulture);
+						float points_min = Convert.ToSingle(fields[3], CultureInfo.InvariantCulture);
+						float points_max = Convert.ToSingle(fields[4], CultureInfo.InvariantCulture);
+						float points_top = Convert.ToSingle(fields[5], CultureInfo.InvariantCulture);
+						float points_number = Convert.ToSingle(fields[6], CultureInfo.InvariantCulture);
 						new QuestionBoxProcedureNode(string.Concat(new object[]
 						{
 							"Your rank: ",
-							num,
+							rank,
 							Environment.NewLine,
 							"Points MIN: ",
-							num3,
+							points_min,
 							Environment.NewLine,
 							"Points MAX: ",
-							num4,
+							points_max,
 							Environment.NewLine,
 							"Points TOP: ",
-							num5,
+							points_top,
 							Environment.NewLine,
 							"Points NUMBER: ",
-							num6
+							points_number
 						})).execute();
 						return;
 					}
@@ -600,9 +600,9 @@ namespace TallaLor
 				return;
 			case 1:
 			case 2:
-				new QuestionBoxProcedureNode("The server could not record the battle result." + Environment.NewLine + "Please check your internet connection.", delegate(int bug)
+				new QuestionBoxProcedureNode("The server could not record the battle result." + Environment.NewLine + "Please check your internet connection.", delegate(int answer)
 				{
-					if (bug == 1)
+					if (answer == 1)
 					{
 					}
 				}).execute();
@@ -643,60 +643,60 @@ namespace TallaLor
 				})).execute();
 				return;
 			}
-			string[] array = response.Split(new char[]
+			string[] fields = response.Split(new char[]
 			{
 				','
 			});
 			// At least 26 comma-separated fields are needed; [0] is the rank points and [10] the
 			// ladder position.
-			int num2 = SocialUtilities.rpo = Convert.ToInt32(array[0]);
-			int num3 = Convert.ToInt32(array[1]);
-			int num4 = Convert.ToInt32(array[2]);
-			int num5 = Convert.ToInt32(array[3]);
-			int num6 = Convert.ToInt32(array[4]);
-			int num7 = Convert.ToInt32(array[5]);
-			int num8 = Convert.ToInt32(array[6]);
-			int num9 = Convert.ToInt32(array[7]);
-			int num10 = Convert.ToInt32(array[8]);
-			int num11 = Convert.ToInt32(array[9]);
-			int num12 = SocialUtilities.posInLadder = Convert.ToInt32(array[10]);
-			int num13 = Convert.ToInt32(array[11]);
-			int num14 = Convert.ToInt32(array[12]);
-			int num15 = Convert.ToInt32(array[13]);
-			int num16 = Convert.ToInt32(array[14]);
-			int num17 = Convert.ToInt32(array[15]);
-			int num18 = Convert.ToInt32(array[16]);
-			int num19 = Convert.ToInt32(array[17]);
-			int num20 = Convert.ToInt32(array[18]);
-			int num21 = Convert.ToInt32(array[19]);
-			int num22 = Convert.ToInt32(array[20]);
-			int num23 = Convert.ToInt32(array[21]);
-			int num24 = Convert.ToInt32(array[22]);
-			int num25 = Convert.ToInt32(array[23]);
-			int num26 = Convert.ToInt32(array[24]);
+			int rank_points = SocialUtilities.rpo = Convert.ToInt32(fields[0]);
+			int num3 = Convert.ToInt32(fields[1]);
+			int num4 = Convert.ToInt32(fields[2]);
+			int num5 = Convert.ToInt32(fields[3]);
+			int num6 = Convert.ToInt32(fields[4]);
+			int num7 = Convert.ToInt32(fields[5]);
+			int num8 = Convert.ToInt32(fields[6]);
+			int num9 = Convert.ToInt32(fields[7]);
+			int num10 = Convert.ToInt32(fields[8]);
+			int num11 = Convert.ToInt32(fields[9]);
+			int ladder_position = SocialUtilities.posInLadder = Convert.ToInt32(fields[10]);
+			int num13 = Convert.ToInt32(fields[11]);
+			int num14 = Convert.ToInt32(fields[12]);
+			int num15 = Convert.ToInt32(fields[13]);
+			int num16 = Convert.ToInt32(fields[14]);
+			int num17 = Convert.ToInt32(fields[15]);
+			int num18 = Convert.ToInt32(fields[16]);
+			int num19 = Convert.ToInt32(fields[17]);
+			int num20 = Convert.ToInt32(fields[18]);
+			int num21 = Convert.ToInt32(fields[19]);
+			int ban_state = Convert.ToInt32(fields[20]);
+			int num23 = Convert.ToInt32(fields[21]);
+			int next_rank_limit = Convert.ToInt32(fields[22]);
+			int previous_rank_limit = Convert.ToInt32(fields[23]);
+			int actual_rank_limit = Convert.ToInt32(fields[24]);
 			
 			// A limit of 9999999 or more is replaced by 200000. For example, 12000000 becomes
 			// 200000 and 4500 stays 4500.
-			if (num26 < 9999999)
+			if (actual_rank_limit < 9999999)
 			{
-				SocialUtilities.ActualRankLimit = num26;
+				SocialUtilities.ActualRankLimit = actual_rank_limit;
 			}
 			else
 			{
 				SocialUtilities.ActualRankLimit = 200000;
 			}
-			if (num24 < 9999999)
+			if (next_rank_limit < 9999999)
 			{
-				SocialUtilities.NextRankLimit = num24;
+				SocialUtilities.NextRankLimit = next_rank_limit;
 			}
 			else
 			{
 				SocialUtilities.NextRankLimit = 200000;
 			}
 
-			if (num25 < 9999999)
+			if (previous_rank_limit < 9999999)
 			{
-				SocialUtilities.previousRankLimit = num25;
+				SocialUtilities.previousRankLimit = previous_rank_limit;
 			}
 			else
 			{
@@ -704,7 +704,7 @@ namespace TallaLor
 			}
 			
 			// Field [25] holds sub-fields separated by ';'; [4] and [5] are read when there.
-			var resInfo = array[25].Split(';');
+			var resInfo = fields[25].Split(';');
 
 			WINCOUNTER = Convert.ToInt32(resInfo[0]);
 			LOSECOUNTER = Convert.ToInt32(resInfo[1]);
@@ -716,16 +716,16 @@ namespace TallaLor
 			
 			// A value of -1 in field [20] shows "Banned" and returns before the rank points are
 			// stored.
-			if (num22 == -1)
+			if (ban_state == -1)
 			{
 				new QuestionBoxProcedureNode("Banned").execute();
 				return;
 			}
 
-			SocialUtilities.RP_Original = num2;
-			SocialUtilities.RankPoint = num2;
+			SocialUtilities.RP_Original = rank_points;
+			SocialUtilities.RankPoint = rank_points;
 
-			SocialUtilities.RankPoint = num2;
+			SocialUtilities.RankPoint = rank_points;
 		}
 
 		internal static void request_classifica(int limit_down, int direction, Action<string> callback)
