@@ -604,7 +604,7 @@ namespace TallaLor
         {
             Vocab.Scopes = new string[] { "" };
             safeSetStringArray(vocab_ita_dictionary, "Scopes", ref Vocab.Scopes);
-            float temp = 60;
+            float icon_x = 60;
             int current_indx = 0;
             int len = Vocab.Scopes.Length;
             bool found_scope = false;
@@ -619,11 +619,11 @@ namespace TallaLor
                 Text_Box.shared_Scopes[Vocab.Scopes[i]].Height = 25;
                 Text_Box.shared_Scopes[Vocab.Scopes[i]].Width = 25;
                 {
-                    Text_Box.XY_CopyRight.Add(temp);
+                    Text_Box.XY_CopyRight.Add(icon_x);
                     Text_Box.XY_CopyRight.Add((75));
                 }
-                temp = temp + 19;
-                if (Vocab.Scops_Determinator + i > temp + 19) break;
+                icon_x = icon_x + 19;
+                if (Vocab.Scops_Determinator + i > icon_x + 19) break;
             }
             TextureLoader.cleanUpContentManager("copyright_icons");
             if (Vocab.Scopes.Length > 0 && !found_scope)
@@ -632,7 +632,7 @@ namespace TallaLor
             }
             for (int i = current_indx; i <= current_indx + Vocab.Scops_Determinator; i++)
             {
-                Text_Box.XY_CopyRight.Add(temp);
+                Text_Box.XY_CopyRight.Add(icon_x);
                 Text_Box.XY_CopyRight.Add((75));
                 if (i >= len)
                 {
@@ -642,7 +642,7 @@ namespace TallaLor
                 {
                     Text_Box.Scopes.Add(Vocab.Scopes[i]);
                 }
-                temp = temp + 19;
+                icon_x = icon_x + 19;
             }
             safeSetStringArray(vocab_ita_dictionary, "achi", ref Vocab.achi);
             safeSetStringArray(vocab_ita_dictionary, "achi_descr", ref Vocab.achi_descr);
