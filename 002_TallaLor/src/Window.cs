@@ -35,7 +35,7 @@ namespace TallaLor {
 		#region RT
 
 		internal int cursorAlpha;
-		protected int t;
+		protected int update_count;
 		private static Texture2D _gradient;
 		internal Color fontColor;
 		static internal Texture2D gradient {
@@ -62,12 +62,12 @@ namespace TallaLor {
 		public static void RemakeGradient() {
 			RemakeGradient(true);
 		}
-		public static void RemakeGradient(bool b) {
+		public static void RemakeGradient(bool rebuild) {
 			if (_gradient != null) {
 				_gradient.Dispose();
 				_gradient = null;
 			}
-			if (b) {
+			if (rebuild) {
 				_gradient = RGSSGraphicsExt.DrawGradientTexture(new Microsoft.Xna.Framework.Graphics.GradientStop[] {
 						new Microsoft.Xna.Framework.Graphics.GradientStop(Color.White.R / 255f,  0.0f),
 						new Microsoft.Xna.Framework.Graphics.GradientStop(        96 / 255f, 0.8f),
@@ -100,7 +100,7 @@ namespace TallaLor {
 			this.cursorColor = new Color(Color.SkyBlue.ToVector4() / 40 + Color.WhiteSmoke.ToVector4() / 3);
 		}
 		public virtual void initialize(Rectangle r) {
-			t = 0;
+			update_count = 0;
 			this.x = r.X;
 			this.y = r.Y;
 			this.width = r.Width;
@@ -126,13 +126,13 @@ namespace TallaLor {
 					cursorColor = new Color(Color.SkyBlue.ToVector4() / 40 + Color.WhiteSmoke.ToVector4() / 3);
 			}
 		}
-		public void setXY(int b, int d) {
+		public void setXY(int left, int top) {
 			int currLeft = this.viewport.x;
-			int diffLeft = b - currLeft;
+			int diffLeft = left - currLeft;
 			// Returns early when x and y already match.
-			if (currLeft == b && this.viewport.y == d) return;
+			if (currLeft == left && this.viewport.y == top) return;
 			int currTop = this.viewport.y;
-			int diffTop = d - currTop;
+			int diffTop = top - currTop;
 			this.x = (currLeft += diffLeft);
 			this.y = (currTop += diffTop);
 		}
@@ -175,7 +175,7 @@ namespace TallaLor {
 			layer_chars    = this._z    * 1.7f;
 			layer_text     = this._z    * 1.8f;
 			layer_cursor   = this._z    * 1.9f;
-				this.t++;
+				this.update_count++;
 		}
 		public virtual void Update() {
 			this.update_base();
@@ -200,7 +200,7 @@ namespace TallaLor {
 						height = (int)MathHelper.Clamp(viewport.height - closeDecrement, viewport.oHeight, viewport.height);
 					}
 				if (!this.hideCursor)
-					this.cursorAlpha = PathFinder.cos_wave(this.t);
+					this.cursorAlpha = PathFinder.cos_wave(this.update_count);
 				}
 		}
 		public virtual void Draw() {
