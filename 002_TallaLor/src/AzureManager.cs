@@ -28,11 +28,11 @@ namespace TallaLor
 		/// <summary>
 		/// Files a support request from the mail address; on failure the data gets the error.
 		/// </summary>
-		internal static void AzureManagerEmailSupport_ARM(string email, ProcedureData b, Action<bool> callback)
+		internal static void AzureManagerEmailSupport_ARM(string email, ProcedureData data, Action<bool> callback)
 		{
 			bool success = GameServer.support_request(email, "Support requested for the account of " + email);
 			if (!success)
-				b[ERROR] = "No account has the e-mail address " + email;
+				data[ERROR] = "No account has the e-mail address " + email;
 			callback(success);
 		}
 
@@ -75,11 +75,11 @@ namespace TallaLor
 		/// Registers the account with its name, mail address and password; on failure the data
 		/// gets the error.
 		/// </summary>
-		internal static void AzureManagerReq_Register_ARM(string user, string email, string hpass, ProcedureData b, Action<bool> callback)
+		internal static void AzureManagerReq_Register_ARM(string user, string email, string hpass, ProcedureData data, Action<bool> callback)
 		{
 			bool success = GameServer.register(user, email, hpass) == GameServer.OK;
 			if (!success)
-				b[ERROR] = "The name " + user + " cannot be registered";
+				data[ERROR] = "The name " + user + " cannot be registered";
 			callback(success);
 		}
 
@@ -87,7 +87,7 @@ namespace TallaLor
 		/// Logs in: true when the password is the account's own; else the data gets the server's
 		/// reason.
 		/// </summary>
-		internal static void AzureManagerReq_ARM(string username, string pass, Action<bool> callback, ProcedureData b = null)
+		internal static void AzureManagerReq_ARM(string username, string pass, Action<bool> callback, ProcedureData data = null)
 		{
 			string error = GameServer.login_error(username, pass);
 			bool success = error == null;
@@ -97,8 +97,8 @@ namespace TallaLor
 				UserAccountInfo.UserName = username;
 				UserAccountInfo.IsGuest = false;
 			}
-			else if (b != null)
-				b[ERROR] = error;
+			else if (data != null)
+				data[ERROR] = error;
 			callback(success);
 		}
 
@@ -140,26 +140,26 @@ namespace TallaLor
 		/// Uploads the save file's bytes as the selected slot's save; the data gets the dates of
 		/// the player's saves.
 		/// </summary>
-		internal static void AzureManagerRequestSave_ARM(string json, string file, byte[] save, ProcedureData b, Action<bool> callback)
+		internal static void AzureManagerRequestSave_ARM(string json, string file, byte[] save, ProcedureData data, Action<bool> callback)
 		{
 			if (save == null)
 			{
-				b[ERROR] = "The save file " + file + " could not be read";
+				data[ERROR] = "The save file " + file + " could not be read";
 				callback(false);
 				return;
 			}
-			b.setObject(1, SsgLibraryAPI.store(HBTemp.selected_player_id, HBTemp.selected_saveslot ?? 0, save, DateTime.UtcNow, false));
+			data.setObject(1, SsgLibraryAPI.store(HBTemp.selected_player_id, HBTemp.selected_saveslot ?? 0, save, DateTime.UtcNow, false));
 			callback(true);
 		}
 
 		/// <summary>
 		/// Asks the support to look at the save of the slot, for the account with the mail address.
 		/// </summary>
-		internal static void AzureManagerSupportRequestSave_ARM(int slot, string email, ProcedureData b, Action<bool> callback)
+		internal static void AzureManagerSupportRequestSave_ARM(int slot, string email, ProcedureData data, Action<bool> callback)
 		{
 			bool success = GameServer.support_request(email, "Save of slot " + slot + " of " + HBTemp.selected_player_id);
 			if (!success)
-				b[ERROR] = "No account has the e-mail address " + email;
+				data[ERROR] = "No account has the e-mail address " + email;
 			callback(success);
 		}
 
@@ -178,19 +178,19 @@ namespace TallaLor
 			});
 		}
 
-		internal static void AzureManagerSendFriendRequest(string friendname, ProcedureData b, ProcedureNodeCallback d)
+		internal static void AzureManagerSendFriendRequest(string friendname, ProcedureData data, ProcedureNodeCallback callback)
 		{
 			ServerHelper.method(new Router_UserAction(6, -1, 0, 0, UserAccountInfo.UserName, friendname), (result, actionName, status) =>
 			{
-				d(status == 0 && result == GameServer.OK, b);
+				callback(status == 0 && result == GameServer.OK, data);
 			});
 		}
 
-		internal static void AzureManagerRemoveToFriendRequests(string friendaccount, ProcedureData b, ProcedureNodeCallback d)
+		internal static void AzureManagerRemoveToFriendRequests(string friendaccount, ProcedureData data, ProcedureNodeCallback callback)
 		{
 			ServerHelper.method(new Router_UserAction(7, 0, 0, 0, UserAccountInfo.UserName, friendaccount), (result, actionName, status) =>
 			{
-				d(status == 0 && result == GameServer.OK, b);
+				callback(status == 0 && result == GameServer.OK, data);
 			});
 		}
 
@@ -198,11 +198,11 @@ namespace TallaLor
 		/// An action of the user on the server about a target (a friend, a feedback), with its
 		/// argument: success when the server answers OK.
 		/// </summary>
-		internal static void AzureManagerUserAction(int action, object target, object argument, ProcedureData b, ProcedureNodeCallback d)
+		internal static void AzureManagerUserAction(int action, object target, object argument, ProcedureData data, ProcedureNodeCallback callback)
 		{
 			ServerHelper.method(new Router_UserAction(action, 0, 0, target, UserAccountInfo.UserName, argument), (result, actionName, status) =>
 			{
-				d(status == 0 && result == GameServer.OK, b);
+				callback(status == 0 && result == GameServer.OK, data);
 			});
 		}
 
@@ -226,18 +226,18 @@ namespace TallaLor
 		/// <summary>
 		/// The logged-in player's mails, in the data's text, one a line.
 		/// </summary>
-		internal static void getTotalMessageFromServer(ProcedureData b, ProcedureNodeCallback d)
+		internal static void getTotalMessageFromServer(ProcedureData data, ProcedureNodeCallback callback)
 		{
 			if (!UserAccountInfo.UserLogged)
 			{
-				d(false, b);
+				callback(false, data);
 				return;
 			}
 			System.Text.StringBuilder text = new System.Text.StringBuilder();
 			foreach (GameServer.Mail mail in GameServer.mails_of(UserAccountInfo.UserName))
 				text.Append(Net_Mail.to_line(mail.id, mail.sender, mail.receiver, mail.subject, mail.body, mail.sending_time_utc)).Append('\n');
-			b.text = text.ToString();
-			d(true, b);
+			data.text = text.ToString();
+			callback(true, data);
 		}
 	}
 }
