@@ -150,17 +150,17 @@ namespace TallaLor
 
         }
         /// <summary>
-        /// Matches GetType exactly, so a subclass of Sticks would be skipped. A null entry in b
+        /// Matches GetType exactly, so a subclass of Sticks would be skipped. A null entry in inputs
         /// throws NullReferenceException on GetType.
         /// </summary>
-        public Command(List<Object> b)
+        public Command(List<Object> inputs)
         {
 		    sticks = new List<Sticks>();
-		    for(int i =0; i< b.Count; i++)
+		    for(int i =0; i< inputs.Count; i++)
             {
-			    if(b[i].GetType() == typeof(Sticks))
+			    if(inputs[i].GetType() == typeof(Sticks))
                 {
-				    sticks.Add((Sticks) b[i]);
+				    sticks.Add((Sticks) inputs[i]);
 			    }
 		    }     
 	    }
