@@ -39,12 +39,12 @@ namespace TallaLor
         }
 
         /// <summary>
-        /// With b the screen only shows the level-ups (a respec): no experience, gold or items are
+        /// With respec the screen only shows the level-ups (a respec): no experience, gold or items are
         /// given.
         /// </summary>
-        public D2_Scene_NewVictory(bool b)
+        public D2_Scene_NewVictory(bool respec)
         {
-            solo_respec = b;
+            solo_respec = respec;
         }
 
         /// <summary>
@@ -225,40 +225,40 @@ namespace TallaLor
         {
             Globals.Graphics.spriteBatch.DrawString(Globals.Fonts[0], text, new Vector2(at.X, at.Y), color);
         }
-        private void Draw_Sidequests(Point b)
+        private void Draw_Sidequests(Point at)
         {
             for (int i = 0; i < sidequests_to_show.Count && i <= current_sidequest; i++)
             {
                 Game_Sidequest quest = sidequests_to_show[i];
-                draw_line(quest.name + "  " + sidequest_slow_state[i] + " / " + quest._amount, new Point(b.X, b.Y + i * line_height), sidequest_slow_state[i] >= quest._amount ? Color.Gold : Color.White);
+                draw_line(quest.name + "  " + sidequest_slow_state[i] + " / " + quest._amount, new Point(at.X, at.Y + i * line_height), sidequest_slow_state[i] >= quest._amount ? Color.Gold : Color.White);
             }
         }
-        private void drawMembersExperience(Game_Actor b, Point d)
+        private void drawMembersExperience(Game_Actor actor, Point at)
         {
-            int i = members.IndexOf(b);
-            draw_line(b.loc_name + "  Lv " + b.level, d, Color.White);
-            draw_line("+" + (int)m_EsperienzaSimulata[i] + " Exp", new Point(d.X + 16, d.Y + line_height), Color.LightGreen);
+            int i = members.IndexOf(actor);
+            draw_line(actor.loc_name + "  Lv " + actor.level, at, Color.White);
+            draw_line("+" + (int)m_EsperienzaSimulata[i] + " Exp", new Point(at.X + 16, at.Y + line_height), Color.LightGreen);
         }
-        private void drawGoldAndItems(Point b)
+        private void drawGoldAndItems(Point at)
         {
-            draw_line("+" + (int)m_GoldSimulato + " " + Vocab.gold, b, Color.Gold);
+            draw_line("+" + (int)m_GoldSimulato + " " + Vocab.gold, at, Color.Gold);
             for (int i = 0; i < num_item_da_visualize; i++)
-                draw_line(item_name[i], new Point(b.X, b.Y + (i + 1) * line_height), Color.White);
+                draw_line(item_name[i], new Point(at.X, at.Y + (i + 1) * line_height), Color.White);
         }
-        private void drawLevelUp(Point b)
+        private void drawLevelUp(Point at)
         {
             if (current_actor == null)
                 return;
-            draw_line(current_actor.loc_name + "  " + Vocab.LevelUp + " Lv " + current_actor.level, b, Color.Gold);
-            draw_parameters(b.X, b.Y + line_height);
+            draw_line(current_actor.loc_name + "  " + Vocab.LevelUp + " Lv " + current_actor.level, at, Color.Gold);
+            draw_parameters(at.X, at.Y + line_height);
         }
         /// <summary>
-        /// The levels the current actor went up and the points it has to spend, from (b, d).
+        /// The levels the current actor went up and the points it has to spend, from (x, y).
         /// </summary>
-        public void draw_parameters(int b, int d)
+        public void draw_parameters(int x, int y)
         {
-            draw_line("+" + g_ActorLvUpTotal[current_actor_id] + " Lv", new Point(b, d), statColor[0]);
-            draw_line(current_actor.levelup_points + " points", new Point(b, d + line_height), statColor[1]);
+            draw_line("+" + g_ActorLvUpTotal[current_actor_id] + " Lv", new Point(x, y), statColor[0]);
+            draw_line(current_actor.levelup_points + " points", new Point(x, y + line_height), statColor[1]);
         }
         /// <summary>
         /// The party members, what each gains, the items and the quests to show.
