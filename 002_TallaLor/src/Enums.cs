@@ -124,10 +124,6 @@ namespace TallaLor
 	}
 
 	/// <summary>
-	/// Where the game was resumed from; NotSet means no scene was recorded, and load_complete
-	/// restores navigation from it.
-	/// </summary>
-	/// <summary>
 	/// The player's gender, told to the analytics.
 	/// </summary>
 	public enum Gender
@@ -137,6 +133,10 @@ namespace TallaLor
 		OTHER,
 	}
 
+	/// <summary>
+	/// Where the game was resumed from; NotSet means no scene was recorded, and load_complete
+	/// restores navigation from it.
+	/// </summary>
 	public enum FromScene
 	{
 		Title,
