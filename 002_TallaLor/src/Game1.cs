@@ -40,7 +40,7 @@ namespace TallaLor {
 		/// <summary>
 		/// Challenge sections announced in the chat.
 		/// </summary>
-		internal static ChallengeSections _ch2 = new ChallengeSections();
+		internal static ChallengeSections challenge_sections = new ChallengeSections();
 
 		/// <summary>
 		/// Bottom of the band drawn over the top of the screen; the online screens write below it.
@@ -50,7 +50,7 @@ namespace TallaLor {
 		/// <summary>
 		/// The batch the rank animation of the online arena is drawn with.
 		/// </summary>
-		internal static MySpriteBatch _trm
+		internal static MySpriteBatch rank_batch
 		{
 			get
 			{

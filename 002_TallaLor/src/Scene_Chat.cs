@@ -226,8 +226,8 @@ namespace TallaLor
 				// the remaining fields are joined back with ':' to be read as "name:body".
 				if(new[] {"z", "v", "y", "x"}.Contains(content[0]))
 				{
-					Game1._ch2.addSectionChallenge(content[0]);
-					Game1._ch2.Start();
+					Game1.challenge_sections.addSectionChallenge(content[0]);
+					Game1.challenge_sections.Start();
 					string temp = "";
 					for(int i = 1; i < content.Length; i ++)
 					{

@@ -105,7 +105,7 @@ namespace TallaLor
 					if (currentRank > startRank)
 					{
 						rankJumpDone = true;
-						RankLogic.rankJump(Game1._trm, startRank, currentRank);
+						RankLogic.rankJump(Game1.rank_batch, startRank, currentRank);
 						RankLogic.dc();
 					}
 					else
