@@ -335,11 +335,11 @@ namespace TallaLor
         /// <summary>
         /// Values kept aside while the actor is in an online battle: [0] its HP, [1] its MP.
         /// </summary>
-        public int[] flags = new int[2];
+        public int[] kept_hp_mp = new int[2];
 
         /// <summary>
         /// How the actor stands in an online battle: 3 for a leader whose HP and MP are kept in
-        /// flags and refilled for the fight.
+        /// kept_hp_mp and refilled for the fight.
         /// </summary>
         public int battle_status_identifier;
 

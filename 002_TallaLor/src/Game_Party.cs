@@ -1250,12 +1250,12 @@ namespace TallaLor
                 stored_mp_for_online_battle[i] = actor(i).mp;
                 stored_items_for_online_battle[i] = actor(i).usable_items();
             }
-            // For a leader in status 3, hp and mp are saved in its flags and refilled to the
+            // For a leader in status 3, hp and mp are saved in its kept_hp_mp and refilled to the
             // maximum for the battle.
             if (party.actor(0).battle_status_identifier == 3)
             {
-                party.actor(0).flags[0] = party.actor(0).hp;
-                party.actor(0).flags[1] = party.actor(0).mp;
+                party.actor(0).kept_hp_mp[0] = party.actor(0).hp;
+                party.actor(0).kept_hp_mp[1] = party.actor(0).mp;
                 party.actor(0).hp = party.actor(0).maxhp;
                 party.actor(0).mp = party.actor(0).maxmp;
             }
@@ -1314,12 +1314,12 @@ namespace TallaLor
                 // start of the battle.
                 increment(_items, actor(i).usable_items() - stored_items_for_online_battle[i], 1);
             }
-            // The leader's values in its flags are restored last, so they override the per-member
+            // The leader's values in its kept_hp_mp are restored last, so they override the per-member
             // restore above.
             if (actor(0).battle_status_identifier == 3)
             {
-                actor(0).hp = actor(0).flags[0];
-                actor(0).mp = actor(0).flags[1];
+                actor(0).hp = actor(0).kept_hp_mp[0];
+                actor(0).mp = actor(0).kept_hp_mp[1];
             }
         }
         #endregion
