@@ -219,13 +219,13 @@ namespace TallaLor
             RPG.Rest rest = actor.rest;
             if (rest is RPG.Rest && rest.param_plus is int[])
             {
-                int exp = 0;
-                foreach (int _exp in rest.param_plus)
+                int entry = 0;
+                foreach (int points in rest.param_plus)
                 {
                     // Walks the table while the counter stays within the level, keeping the last
                     // value reached; at level 1 this gives entry 1.
-                    if (exp <= _level)
-                        this.exp = RPG.Rest.exp_table[exp++];
+                    if (entry <= _level)
+                        this.exp = RPG.Rest.exp_table[entry++];
                 }
             }
             // Equipment settings
