@@ -434,17 +434,15 @@ namespace TallaLor
         {
             get
             {
-                // Get maximum level
-                int n = max_level;
                 // Get next level EXP
                 if (this._level + 1 == RPG.Rest.exp_table.Length)
                 {
                     // At the last table level, dashes show only at the maximum level.
-                    return n == this._level ? "-------" : Utils.format_thousand_comma(this.next_exp() - this.exp);
+                    return max_level == this._level ? "-------" : Utils.format_thousand_comma(this.next_exp() - this.exp);
                 }
-                int n2 = RPG.Rest.exp_table[this._level + 1];
+                int next_level_exp = RPG.Rest.exp_table[this._level + 1];
                 // Display dashes if the EXP is already reached
-                return n2 == this.exp ? "-------" : Utils.format_thousand_comma(n2 - this.exp);
+                return next_level_exp == this.exp ? "-------" : Utils.format_thousand_comma(next_level_exp - this.exp);
             }
         }
         #endregion
