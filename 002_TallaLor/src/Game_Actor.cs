@@ -692,15 +692,14 @@ namespace TallaLor
             // Add the displayed character strings to message 
             window.add_instant_text("\\v");
             RPG.Misc.apply_messages(false);
-            var scene = Globals.game_message;
             var shown_skills = new List<string>();
             if (window.choices != null)
                 window.setupChoice(null, null);
-            for (var i = 0; i < scene.texts.Count; i++)
+            for (var i = 0; i < window.texts.Count; i++)
             {
-                if (scene.texts[i] == null) continue;
-                if (!scene.texts[i].EndsWith("\\ck")) continue;
-                shown_skills.Add(scene.texts[i]);
+                if (window.texts[i] == null) continue;
+                if (!window.texts[i].EndsWith("\\ck")) continue;
+                shown_skills.Add(window.texts[i]);
             }
             var all_skills = new List<RPG.Skill>();
             foreach (var skill in skills)
@@ -943,26 +942,26 @@ namespace TallaLor
                                     __Field__ @field;
                                     if (__Field__.data.TryGetValue(RPG.Item.Container.only_key[--item_id] - 1, out @field) && @field[race.key_item_tag])
                                     {
-                                        var chang = new RPG.Misc.ConditionalBranch();
+                                        var branch = new RPG.Misc.ConditionalBranch();
                                         for (int i = 0; i < RPG.Race.data[race_id].slot; i++)
                                         {
                                             // Acquire a corresponding skill position and ID
-                                            chang.param[0] = i;
-                                            chang.param[1] = race.skill_set[i];
-                                            chang.param[2] = @field.map_id;
+                                            branch.param[0] = i;
+                                            branch.param[1] = race.skill_set[i];
+                                            branch.param[2] = @field.map_id;
                                             // If already learned skill exists
-                                            if (list.Remove(chang.param[0]) || list.Contains(chang.param[1]))
+                                            if (list.Remove(branch.param[0]) || list.Contains(branch.param[1]))
                                             {
                                                 // Add learnable skill
-                                                list.Add(chang.param[1]);
+                                                list.Add(branch.param[1]);
                                             }
                                             else
                                             {
                                                 // Acquires the current map ID.
-                                                chang.param[2] = Globals.game_map._map_id;
-                                                if (chang._field == Globals.game_party.location)
+                                                branch.param[2] = Globals.game_map._map_id;
+                                                if (branch._field == Globals.game_party.location)
                                                     // Add learnable skill
-                                                    list.Add(chang.param[1]);
+                                                    list.Add(branch.param[1]);
                                             }
                                         }
                                         // Only the first matching key item field is used per race.
@@ -1171,7 +1170,7 @@ namespace TallaLor
             // Only actor 71 plays an extra sound, its pitch scaled by the party index.
             if (actor_id == 71)
             {
-                new RPG.AudioFile("Collapse(Waiting)", 100, (int)((index + 1) * 53)).play();
+                new RPG.AudioFile("Collapse(Waiting)", 100, (index + 1) * 53).play();
             }
         }
         #endregion
