@@ -83,7 +83,7 @@ namespace TallaLor
 			{
 				if (data[i] != null)
 				{
-					writer.Write((int)1);
+					writer.Write(1);
 					
 					writer.Write(i);
 					
@@ -91,7 +91,7 @@ namespace TallaLor
 				}
 				else
 				{
-					writer.Write((int)0);
+					writer.Write(0);
 				}
 			}
 		}
