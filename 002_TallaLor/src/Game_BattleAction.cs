@@ -243,9 +243,9 @@ namespace TallaLor
 			{
 				// With no remembered target, an opponent is picked at random by agility, falling
 				// back to 0 when none is found.
-				Game_Battler	unit			=  opponents_unit.agility_rand_member();
+				Game_Battler	opponent		=  opponents_unit.agility_rand_member();
 				
-				target_index	= unit == null ? 0 : unit.index;
+				target_index	= opponent == null ? 0 : opponent.index;
 			}
 			else
 			{
@@ -273,15 +273,15 @@ namespace TallaLor
 					
 					check			= target_index < 10 ? friends_unit : opponents_unit;
 					
-					Game_Battler	battler		= check.smooth_target(index);
+					Game_Battler	candidate	= check.smooth_target(index);
 					
-					target_index	= battler == null ? 0 : battler.index;
+					target_index	= candidate == null ? 0 : candidate.index;
 				}
 				else
 				{
-					Game_Battler	battler		= unit.smooth_target(index);
+					Game_Battler	candidate	= unit.smooth_target(index);
 					
-					target_index	= battler == null ? 0 : battler.index;
+					target_index	= candidate == null ? 0 : candidate.index;
 				}
 			}
 		}
