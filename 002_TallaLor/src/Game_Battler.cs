@@ -116,7 +116,7 @@ namespace TallaLor {
 
 		private bool perk_DZ_Atk_Done;
 
-		private List<Token> tn;
+		private List<Token> tokens;
 
 		public Queue<int> addRemoveStatesSprite;
 		public int particleTimer;
@@ -288,7 +288,7 @@ namespace TallaLor {
 			_remained_states = new List<int>();
 			_skills = new List<int>();
 			gi_StatesTokens = new SDictionary<int, List<Token>>();
-			tn = new List<Token>();
+			tokens = new List<Token>();
 			addRemoveStatesSprite = new Queue<int>();
 			attributes = new AttributeValues();
 			base_attribute_mod = new AttributeValues();
