@@ -30,10 +30,10 @@ namespace TallaLor {
     /// Backing field for transparent; save and load touch it directly, so an override of
     /// transparent is bypassed there.
     /// </summary>
-    private bool lm;
+    private bool _transparent;
     public virtual bool transparent {
-      get { return lm; }
-      set { lm = value; }
+      get { return _transparent; }
+      set { _transparent = value; }
     }
     internal int original_direction;
     internal int original_pattern;
@@ -205,14 +205,14 @@ namespace TallaLor {
     /// forced route does not overwrite the ones to go back to. Forced routes run at speed 4,
     /// frequency 6.
     /// </summary>
-    public void force_move_route(RPG.MoveRoute b) {
+    public void force_move_route(RPG.MoveRoute route) {
       if (original_move_route == null) {
         original_move_route_index = move_route_index;
         original_move_route = this.move_route;
         original_move_speed = move_speed;
         original_move_frequency = move_frequency;
       }
-      this.move_route = b;
+      this.move_route = route;
       move_route_index = 0;
       move_route_forcing = true;
       prelock_direction = 0;
@@ -249,9 +249,9 @@ namespace TallaLor {
     /// <summary>
     /// Snaps the real position to the tile, so the character appears there with no walking frames.
     /// </summary>
-    public virtual void moveto(int b, int d) {
-      x = b;
-      y = d;
+    public virtual void moveto(int new_x, int new_y) {
+      x = new_x;
+      y = new_y;
       real_x = x * 128;
       real_y = y * 128;
     }
@@ -259,11 +259,11 @@ namespace TallaLor {
     /// Does nothing when the facing is unchanged, direction_fix is on, or through is on. Otherwise
     /// it restarts animation from pattern 0.
     /// </summary>
-    public void set_direction(int b) {
-      if (direction == b || direction_fix || through) {
+    public void set_direction(int new_direction) {
+      if (direction == new_direction || direction_fix || through) {
         return;
       }
-      direction = b;
+      direction = new_direction;
       pattern = 0;
       anime_count = 0;
     }
@@ -728,7 +728,7 @@ namespace TallaLor {
         stop_count = 0;
       }
     }
-    private void eval(string b) {
+    private void eval(string script) {
     }
     /// <summary>
     /// Every completed step resets the idle counter, so self movement waits a full interval again.
@@ -1173,12 +1173,12 @@ namespace TallaLor {
     /// <summary>
     /// Takes the first two entries as x and y offsets. The array must hold at least two.
     /// </summary>
-    public void jump(int[] b) {
-      jump(b[0], b[1]);
+    public void jump(int[] offsets) {
+      jump(offsets[0], offsets[1]);
     }
-    public virtual void jump(int b, int d) {
-      var abs_x = Math.Abs(b);
-      var abs_y = Math.Abs(d);
+    public virtual void jump(int x_plus, int y_plus) {
+      var abs_x = Math.Abs(x_plus);
+      var abs_y = Math.Abs(y_plus);
       // jump_count is set only in this branch, taken unless a jump is under way, and a
       // zero-length jump still takes one frame.
       if (!jumping) {
@@ -1193,10 +1193,10 @@ namespace TallaLor {
       jump_peak = Math.Max((jump_count - 10) / 2, 1); // peak of a jump
       deltaZ = jump_peak * jump_peak; // 2 * peak * time - time ** 2 = max_y
       if (direction == 4) {
-        if (d > 0 && abs_x < abs_y) {
+        if (y_plus > 0 && abs_x < abs_y) {
           turn_right();
         }
-        if (d < 0 && abs_x < abs_y) {
+        if (y_plus < 0 && abs_x < abs_y) {
           turn_left();
         }
       }
@@ -1338,10 +1338,10 @@ namespace TallaLor {
     /// Setting a sprite clears tile_id and makes pattern the new resting frame. The system shadow
     /// graphic is refreshed too.
     /// </summary>
-    public void set_graphic(string b, int d) {
+    public void set_graphic(string name, int index) {
       tile_id = 0;
-      character_name = b;
-      character_index = d;
+      character_name = name;
+      character_index = index;
       original_pattern = pattern;
       anime_count = 0;
       RPG.System system = Database.system_data.GetData();
@@ -1385,7 +1385,7 @@ namespace TallaLor {
       bush_depth = b.ReadInt32();
       animation_id = b.ReadInt32();
       balloon_id = b.ReadInt32();
-      lm = b.ReadBoolean();
+      _transparent = b.ReadBoolean();
       move_type = b.ReadInt32();
       move_speed = b.ReadInt32();
       move_frequency = b.ReadInt32();
@@ -1447,7 +1447,7 @@ namespace TallaLor {
       b.Write(bush_depth);
       b.Write(animation_id);
       b.Write(balloon_id);
-      b.Write(lm);
+      b.Write(_transparent);
       b.Write(move_type);
       b.Write(move_speed);
       b.Write(move_frequency);
