@@ -137,9 +137,9 @@ namespace TallaLor {
       character_index = 0;
       opacity = 255;
       blend_type = 0;
-      direction = 2;
+      direction = DOWN;
       pattern = 0;
-      original_direction = 2;
+      original_direction = DOWN;
       original_pattern = 0;
       move_route_forcing = false;
       move_route_index = 0;
@@ -780,8 +780,8 @@ namespace TallaLor {
     /// </summary>
     public bool passable(int x, int y, int d) {
       Game_Map map = Globals.game_map;
-      int new_x = x + (d == 6 ? 1 : d == 4 ? -1 : 0);
-      int new_y = y + (d == 2 ? 1 : d == 8 ? -1 : 0);
+      int new_x = x + (d == RIGHT ? 1 : d == LEFT ? -1 : 0);
+      int new_y = y + (d == DOWN ? 1 : d == UP ? -1 : 0);
       if (map.HorizontalLoop) {
         new_x = (new_x + map.width) % map.width;
       }
@@ -826,7 +826,7 @@ namespace TallaLor {
     /// </summary>
     public virtual void move_down(bool turn_ok) {
       if (real_y > y * 128) {
-        if (passable(x, y, 2)) {
+        if (passable(x, y, DOWN)) {
           real_y = Math.Min(real_y + 8, y * 128);
         }
         return;
@@ -834,7 +834,7 @@ namespace TallaLor {
       if (y == Globals.game_map.height && Globals.game_map.VerticalLoop) {
         return;
       }
-      if (passable(x, y, 2)) {
+      if (passable(x, y, DOWN)) {
         turn_down();
         y += 1;
         increase_steps();
@@ -848,7 +848,7 @@ namespace TallaLor {
     }
     public virtual void move_left(bool turn_ok) {
       if (real_x > x * 128) {
-        if (passable(x, y, 4)) {
+        if (passable(x, y, LEFT)) {
           real_x = Math.Max(real_x - 8, x * 128);
         }
         return;
@@ -856,7 +856,7 @@ namespace TallaLor {
       if (x == 0 && Globals.game_map.HorizontalLoop) {
         return;
       }
-      if (passable(x, y, 4)) {
+      if (passable(x, y, LEFT)) {
         turn_left();
         x -= 1;
         increase_steps();
@@ -870,7 +870,7 @@ namespace TallaLor {
     }
     public virtual void move_right(bool turn_ok) {
       if (real_x < x * 128) {
-        if (passable(x, y, 6)) {
+        if (passable(x, y, RIGHT)) {
           real_x = Math.Min(real_x + 8, x * 128);
         }
         return;
@@ -878,7 +878,7 @@ namespace TallaLor {
       if (x == Globals.game_map.width && Globals.game_map.HorizontalLoop) {
         return;
       }
-      if (passable(x, y, 6)) {
+      if (passable(x, y, RIGHT)) {
         turn_right();
         x += 1;
         increase_steps();
@@ -892,7 +892,7 @@ namespace TallaLor {
     }
     public virtual void move_up(bool turn_ok) {
       if (real_y < y * 128) {
-        if (passable(x, y, 8)) {
+        if (passable(x, y, UP)) {
           real_y = Math.Min(real_y - 8, y * 128);
         }
         return;
@@ -900,7 +900,7 @@ namespace TallaLor {
       if (y == 0 && Globals.game_map.VerticalLoop) {
         return;
       }
-      if (passable(x, y, 8)) {
+      if (passable(x, y, UP)) {
         turn_up();
         y -= 1;
         increase_steps();
@@ -915,11 +915,11 @@ namespace TallaLor {
       if (x == 0 && !Globals.game_map.HorizontalLoop || y == Globals.game_map.height && Globals.game_map.VerticalLoop) {
         return;
       }
-      if (passable(x, y, 2) && passable(x, y + 1, 4) || passable(x, y, 4) && passable(x - 1, y, 2)) {
-        if (passable(x, y, 2) == true && passable(x, y + 1, 4) == true) {
+      if (passable(x, y, DOWN) && passable(x, y + 1, LEFT) || passable(x, y, LEFT) && passable(x - 1, y, DOWN)) {
+        if (passable(x, y, DOWN) == true && passable(x, y + 1, LEFT) == true) {
           real_x += 4;
         }
-        if (passable(x, y, 4) == true && passable(x - 1, y, 2) == true) {
+        if (passable(x, y, LEFT) == true && passable(x - 1, y, DOWN) == true) {
           real_y -= 4;
         }
         x -= 1;
@@ -928,9 +928,9 @@ namespace TallaLor {
       } else {
         // When a diagonal is blocked, the character falls back to one straight step, chosen by its
         // current facing.
-        if (direction == 4) {
+        if (direction == LEFT) {
           move_down(false);
-        } else if (direction == 2) {
+        } else if (direction == DOWN) {
           move_left(false);
         }
       }
@@ -939,20 +939,20 @@ namespace TallaLor {
       if (x == Globals.game_map.width - 1 && !Globals.game_map.HorizontalLoop || y == Globals.game_map.height && Globals.game_map.VerticalLoop) {
         return;
       }
-      if (passable(x, y, 2) && passable(x, y + 1, 6) || passable(x, y, 6) && passable(x + 1, y, 2)) {
-        if (passable(x, y, 2) == true && passable(x + 1, y + 1, 8) == true) {
+      if (passable(x, y, DOWN) && passable(x, y + 1, RIGHT) || passable(x, y, RIGHT) && passable(x + 1, y, DOWN)) {
+        if (passable(x, y, DOWN) == true && passable(x + 1, y + 1, UP) == true) {
           real_y -= 4;
         }
-        if (passable(x, y, 6) == true && passable(x + 1, y, 2) == true) {
+        if (passable(x, y, RIGHT) == true && passable(x + 1, y, DOWN) == true) {
           real_x -= 4;
         }
         x += 1;
         y += 1;
         increase_steps();
       } else {
-        if (direction == 6) {
+        if (direction == RIGHT) {
           move_down(false);
-        } else if (direction == 2) {
+        } else if (direction == DOWN) {
           move_right(false);
         }
       }
@@ -961,20 +961,20 @@ namespace TallaLor {
       if (x == 0 && !Globals.game_map.HorizontalLoop || y == 0 && Globals.game_map.VerticalLoop) {
         return;
       }
-      if (passable(x, y, 4) && passable(x - 1, y, 8) || passable(x, y, 8) && passable(x, y - 1, 4)) {
-        if (passable(x, y, 4) == true && passable(x - 1, y - 1, 2) == true) {
+      if (passable(x, y, LEFT) && passable(x - 1, y, UP) || passable(x, y, UP) && passable(x, y - 1, LEFT)) {
+        if (passable(x, y, LEFT) == true && passable(x - 1, y - 1, DOWN) == true) {
           real_y += 4;
         }
-        if (passable(x, y, 8) == true && passable(x - 1, y, 4) == true) {
+        if (passable(x, y, UP) == true && passable(x - 1, y, LEFT) == true) {
           real_x += 4;
         }
         x -= 1;
         y -= 1;
         increase_steps();
       } else {
-        if (direction == 4) {
+        if (direction == LEFT) {
           move_up(false);
-        } else if (direction == 8) {
+        } else if (direction == UP) {
           move_left(false);
         }
       }
@@ -983,20 +983,20 @@ namespace TallaLor {
       if (x == Globals.game_map.width && !Globals.game_map.HorizontalLoop || y == 0 && Globals.game_map.VerticalLoop) {
         return;
       }
-      if (passable(x, y, 6) && passable(x + 1, y, 8) || passable(x, y, 8) && passable(x, y - 1, 6)) {
-        if (passable(x, y, 8) == true && passable(x + 1, y - 1, 4) == true) {
+      if (passable(x, y, RIGHT) && passable(x + 1, y, UP) || passable(x, y, UP) && passable(x, y - 1, RIGHT)) {
+        if (passable(x, y, UP) == true && passable(x + 1, y - 1, LEFT) == true) {
           real_x -= 4;
         }
-        if (passable(x, y, 6) == true && passable(x + 1, y, 8) == true) {
+        if (passable(x, y, RIGHT) == true && passable(x + 1, y, UP) == true) {
           real_y += 4;
         }
         x += 1;
         y -= 1;
         increase_steps();
       } else {
-        if (direction == 6) {
+        if (direction == RIGHT) {
           move_up(false);
-        } else if (direction == 8) {
+        } else if (direction == UP) {
           move_right(false);
         }
       }
@@ -1038,7 +1038,7 @@ namespace TallaLor {
             move_right();
             // If a step right fails and leaves the character facing right, it tries going up
             // instead.
-            if (!moving && direction == 6) {
+            if (!moving && direction == RIGHT) {
               move_up();
             }
           }
@@ -1048,7 +1048,7 @@ namespace TallaLor {
             move_up();
           } else {
             move_down();
-            if (!moving && direction == 4) {
+            if (!moving && direction == LEFT) {
               move_left();
             }
           }
@@ -1061,7 +1061,7 @@ namespace TallaLor {
             move_up();
           } else {
             move_down();
-            if (!moving && direction == 8) {
+            if (!moving && direction == UP) {
               move_left();
             }
           }
@@ -1071,7 +1071,7 @@ namespace TallaLor {
             move_left();
           } else {
             move_right();
-            if (!moving && direction == 6) {
+            if (!moving && direction == RIGHT) {
               move_up();
             }
           }
@@ -1097,7 +1097,7 @@ namespace TallaLor {
             move_right();
           } else {
             move_left();
-            if (!moving && direction == 4) {
+            if (!moving && direction == LEFT) {
               move_up();
             }
           }
@@ -1107,7 +1107,7 @@ namespace TallaLor {
             move_down();
           } else {
             move_up();
-            if (!moving && direction == 8) {
+            if (!moving && direction == UP) {
               move_left();
             }
           }
@@ -1120,7 +1120,7 @@ namespace TallaLor {
             move_down();
           } else {
             move_up();
-            if (!moving && direction == 2) {
+            if (!moving && direction == DOWN) {
               move_right();
             }
           }
@@ -1130,7 +1130,7 @@ namespace TallaLor {
             move_right();
           } else {
             move_left();
-            if (!moving && direction == 4) {
+            if (!moving && direction == LEFT) {
               move_down();
             }
           }
@@ -1140,32 +1140,32 @@ namespace TallaLor {
     }
     public void move_forward() {
       switch (direction) {
-      case 8:
+      case UP:
         move_upper_left();
         break;
-      case 4:
+      case LEFT:
         move_lower_left();
         break;
-      case 6:
+      case RIGHT:
         move_lower_right();
         break;
-      case 2:
+      case DOWN:
         move_upper_right();
         break;
       }
     }
     public void move_backward() {
       switch (direction) {
-      case 8:
+      case UP:
         move_lower_right();
         break;
-      case 4:
+      case LEFT:
         move_upper_right();
         break;
-      case 6:
+      case RIGHT:
         move_upper_left();
         break;
-      case 2:
+      case DOWN:
         move_lower_left();
         break;
       }
@@ -1192,7 +1192,7 @@ namespace TallaLor {
       // The peak grows with duration. A count of 14 gives 2, and anything up to 13 gives 1.
       jump_peak = Math.Max((jump_count - 10) / 2, 1); // peak of a jump
       deltaZ = jump_peak * jump_peak; // 2 * peak * time - time ** 2 = max_y
-      if (direction == 4) {
+      if (direction == LEFT) {
         if (y_plus > 0 && abs_x < abs_y) {
           turn_right();
         }
@@ -1202,61 +1202,61 @@ namespace TallaLor {
       }
     }
     public void turn_down() {
-      set_direction(2);
+      set_direction(DOWN);
     }
     public void turn_left() {
-      set_direction(4);
+      set_direction(LEFT);
     }
     public void turn_right() {
-      set_direction(6);
+      set_direction(RIGHT);
     }
     public void turn_up() {
-      set_direction(8);
+      set_direction(UP);
     }
     public void turn_right_90() {
       switch (direction) {
-      case 8:
+      case UP:
         turn_right();
         break;
-      case 6:
+      case RIGHT:
         turn_down();
         break;
-      case 2:
+      case DOWN:
         turn_left();
         break;
-      case 4:
+      case LEFT:
         turn_up();
         break;
       }
     }
     public void turn_left_90() {
       switch (direction) {
-      case 8:
+      case UP:
         turn_left();
         break;
-      case 6:
+      case RIGHT:
         turn_up();
         break;
-      case 2:
+      case DOWN:
         turn_right();
         break;
-      case 4:
+      case LEFT:
         turn_down();
         break;
       }
     }
     public void turn_180() {
       switch (direction) {
-      case 8:
+      case UP:
         turn_down();
         break;
-      case 6:
+      case RIGHT:
         turn_left();
         break;
-      case 2:
+      case DOWN:
         turn_up();
         break;
-      case 4:
+      case LEFT:
         turn_right();
         break;
       }
