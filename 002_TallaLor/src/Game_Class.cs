@@ -71,13 +71,13 @@ namespace TallaLor
         {
         }
 
-        public Game_Class(int i)
+        public Game_Class(int id)
         {
-            initialize(i);
+            initialize(id);
         }
-        public void initialize(int i)
+        public void initialize(int id)
         {
-            class_id = i;
+            class_id = id;
             cLevel = 1;
             // The costume ID is class_id * 100 plus a variant, and variant 0 is the default.
             _costume_id = class_id * 100;
@@ -159,13 +159,13 @@ namespace TallaLor
 
         internal string cName { get { return Database.classes_data.GetData()[class_id].name; } }
 
-        public void setup(int i)
+        public void setup(int actor_id)
         {
-            weapon_id = Database.actors_data.GetData()[i].weapon_id;
-            armor1_id = Database.actors_data.GetData()[i].armor1_id;
-            armor2_id = Database.actors_data.GetData()[i].armor2_id;
-            armor3_id = Database.actors_data.GetData()[i].armor3_id;
-            armor4_id = Database.actors_data.GetData()[i].armor4_id;
+            weapon_id = Database.actors_data.GetData()[actor_id].weapon_id;
+            armor1_id = Database.actors_data.GetData()[actor_id].armor1_id;
+            armor2_id = Database.actors_data.GetData()[actor_id].armor2_id;
+            armor3_id = Database.actors_data.GetData()[actor_id].armor3_id;
+            armor4_id = Database.actors_data.GetData()[actor_id].armor4_id;
         }
 
         /// <summary>
@@ -228,12 +228,12 @@ namespace TallaLor
                 }
             }
         }
-        public void change_cLevel(int i, bool up)
+        public void change_cLevel(int level, bool up)
         {
             int last_max_hp = actor.maxhp;
             int last_max_mp = actor.maxmp;
             int last_cLevel = cLevel;
-            cLevel = i;
+            cLevel = level;
             unlock_slots();
             OtherLog.special = "level";
             OtherLog.input(actor, "level", 0, null);
@@ -252,7 +252,7 @@ namespace TallaLor
                     }
                     else
                     {
-                        for (int j = last_cLevel; j < i && j < max_cLevel; j++)
+                        for (int j = last_cLevel; j < level && j < max_cLevel; j++)
                         {
                             actor.level_up();
                             actor.learn_skills();
@@ -280,26 +280,26 @@ namespace TallaLor
             }
         }
         /// <summary>
-        /// v == 0 unequips every unlocked slot of type p back into the inventory. v == -1 adds to
-        /// the inventory with popups. Any other v equips skill v into the first free unlocked slot
-        /// of type p.
+        /// skill_id == 0 unequips every unlocked slot of the type back into the inventory. skill_id
+        /// == -1 adds to the inventory with popups. Any other skill_id equips that skill into the
+        /// first free unlocked slot of the type.
         /// </summary>
-        internal void equip_skill(int i, int v, Slot.Type p)
+        internal void equip_skill(int actor_id, int skill_id, Slot.Type type)
         {
-            Game_Actor game_actor = Globals.game_actors[i];
-            if (v == 0)
+            Game_Actor game_actor = Globals.game_actors[actor_id];
+            if (skill_id == 0)
             {
-                add_Skill(all_slots.Where((x) => x.type == p && x.unlocked && x.skill != 0).Select((x) => x.skill));
+                add_Skill(all_slots.Where((x) => x.type == type && x.unlocked && x.skill != 0).Select((x) => x.skill));
                 foreach (Slot u in all_slots)
                 {
-                    if (u.type == p && u.unlocked)
+                    if (u.type == type && u.unlocked)
                     {
                         _skills.Remove(u.skill);
                         u.skill = 0;
                     }
                 }
             }
-            else if (v == -1)
+            else if (skill_id == -1)
             {
                 if (_skills.Count + _skillsInventory.Count >= Game_Actor.maxSkill)
                 {
@@ -307,7 +307,7 @@ namespace TallaLor
                     OtherLog.input(actor, "learn_skill", 3, null);
                     Popup.list_with_priority.Insert(Popup.list_with_priority.Count, Popup.random_miss_message(Popup.messages.Miss_skill));
                 }
-                else if (game_actor.qliphoth_power < game_actor.skillsQliphothCost(_skillsInventory.Concat(game_actor.skills).ToList()) + Database.skills_data.GetData()[v].resource_cost)
+                else if (game_actor.qliphoth_power < game_actor.skillsQliphothCost(_skillsInventory.Concat(game_actor.skills).ToList()) + Database.skills_data.GetData()[skill_id].resource_cost)
                 {
                     Popup.currentPopups += -1;
                     OtherLog.input(actor, "learn_skill", 4, null);
@@ -316,46 +316,46 @@ namespace TallaLor
                 else
                 {
                     Popup.currentPopups += -1;
-                    OtherLog.input(actor, "learn_skill", 2, new KeyValuePair<int, int>[] { new KeyValuePair<int, int>(0, v) });
+                    OtherLog.input(actor, "learn_skill", 2, new KeyValuePair<int, int>[] { new KeyValuePair<int, int>(0, skill_id) });
                     Popup.list_with_priority.Insert(Popup.list_with_priority.Count, Popup.random_hit_message(Popup.messages.Hit_skill));
                     // The skill is added to the inventory only when it fits.
-                    _skillsInventory.Add(v);
+                    _skillsInventory.Add(skill_id);
                 }
                 Globals.scene.create_skill_list();
             }
             else
             {
-                Slot empty_slot = all_slots.FirstOrDefault(x => x.unlocked && x.skill == 0 && x.type == p);
-                if (Globals.tutorial_mode && (v == 5 || v == 6))
+                Slot empty_slot = all_slots.FirstOrDefault(x => x.unlocked && x.skill == 0 && x.type == type);
+                if (Globals.tutorial_mode && (skill_id == 5 || skill_id == 6))
                 {
                     foreach (Slot u in all_slots)
                     {
-                        if (u.skill == v)
+                        if (u.skill == skill_id)
                             u.unlocked = true;
                     }
                     Popup.currentPopups += -1;
                     OtherLog.input(actor, "learn_skill", 6, null);
-                    Popup.list_with_priority.Insert(Popup.list_with_priority.Count, Database.skills_data.GetData()[v].name + " " + Vocab.clchange_equipped);
+                    Popup.list_with_priority.Insert(Popup.list_with_priority.Count, Database.skills_data.GetData()[skill_id].name + " " + Vocab.clchange_equipped);
                     return;
                 }
 				
 				// A skill that is already in a slot is reported and not equipped again.
-				if (all_slots.Any(x => x.skill == v))
+				if (all_slots.Any(x => x.skill == skill_id))
 				{
 					Popup.currentPopups += -1;
                     OtherLog.input(actor, "learn_skill", 7, null);
-                    Popup.list_with_priority.Insert(Popup.list_with_priority.Count, ""+Database.skills_data.GetData()[v].name + " " + Vocab.clchange_equipped);
+                    Popup.list_with_priority.Insert(Popup.list_with_priority.Count, ""+Database.skills_data.GetData()[skill_id].name + " " + Vocab.clchange_equipped);
 					return;
 				}
 
                 // Equipping needs enough qliphoth to cover the cost of the saved skills plus this
                 // one, minus what the actor already has active.
-                if (Globals.game_actors[Globals.game_party.actors[0]].qliphoth_power < Game_Actor.skillListQliphothCost(Globals.scene.saveSkills() as List<int>) + Database.skills_data.GetData()[v].resource_cost - Globals.game_actors[i].active_qliphoth())
+                if (Globals.game_actors[Globals.game_party.actors[0]].qliphoth_power < Game_Actor.skillListQliphothCost(Globals.scene.saveSkills() as List<int>) + Database.skills_data.GetData()[skill_id].resource_cost - Globals.game_actors[actor_id].active_qliphoth())
                 {
                     Popup.currentPopups += -1;
-                    OtherLog.input(actor, "learn_skill", 0, new KeyValuePair<int, int>[] { new KeyValuePair<int, int>(0, v) });
+                    OtherLog.input(actor, "learn_skill", 0, new KeyValuePair<int, int>[] { new KeyValuePair<int, int>(0, skill_id) });
                     Popup.list_with_priority.Insert(Popup.list_with_priority.Count, Popup.random_miss_message(Popup.messages.Miss_qliphoth));
-                    if (Globals.tutorial_mode && (Database.skills_data.GetData()[v].kind == 8))
+                    if (Globals.tutorial_mode && (Database.skills_data.GetData()[skill_id].kind == 8))
                         Globals.game_system.riches_activeneeded[Globals.game_system.riches_bought == 0 ? 0 : 1] = true;
                     return;
                 }
@@ -363,27 +363,27 @@ namespace TallaLor
                 // If no slot is free, nothing changes and no popup is shown.
                 if (empty_slot == null)
                     return;
-                empty_slot.skill = v;
+                empty_slot.skill = skill_id;
                 empty_slot.unlocked = true;
-                if (_skillsInventory.Contains(v))
-                    _skillsInventory.Remove(v);
-                if (!_skills.Contains(v))
-                    _skills.Add(v);
+                if (_skillsInventory.Contains(skill_id))
+                    _skillsInventory.Remove(skill_id);
+                if (!_skills.Contains(skill_id))
+                    _skills.Add(skill_id);
                 Popup.currentPopups += -1;
-                OtherLog.input(actor, "learn_skill", 1, new KeyValuePair<int, int>[] { new KeyValuePair<int, int>(0, v) });
+                OtherLog.input(actor, "learn_skill", 1, new KeyValuePair<int, int>[] { new KeyValuePair<int, int>(0, skill_id) });
                 Popup.list_with_priority.Insert(Popup.list_with_priority.Count, Popup.random_hit_message(Popup.messages.Hit_skill));
-                if (Globals.tutorial_mode && (Database.skills_data.GetData()[v].kind == 8))
+                if (Globals.tutorial_mode && (Database.skills_data.GetData()[skill_id].kind == 8))
                     Globals.game_system.riches_activeneeded[Globals.game_system.riches_bought == 0 ? 0 : 1] = true;
 
             }
         }
 
 
-        private void add_Skill(IEnumerable<int> eq)
+        private void add_Skill(IEnumerable<int> skill_ids)
         {
-            foreach (int tmpi in eq)
+            foreach (int skill_id in skill_ids)
             {
-                _skillsInventory.Add(tmpi);
+                _skillsInventory.Add(skill_id);
             }
         }
 
