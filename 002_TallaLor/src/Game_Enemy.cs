@@ -36,19 +36,19 @@ namespace TallaLor
         /// </summary>
         public sealed override int level { get { return _level; } set { } }
 
-        public Game_Enemy(int i, int j, Game_Unit o)
-            : base(o)
+        public Game_Enemy(int id, int name_number, Game_Unit unit)
+            : base(unit)
         {
-            initialize(i, j);
+            initialize(id, name_number);
         }
         /// <summary>
-        /// Index i selects the enemy data via constructor; j == -1 keeps the data name, any other j
-        /// uses the number as the name.
+        /// The id selects the enemy data via constructor; name_number == -1 keeps the data name, any
+        /// other name_number is used as the name.
         /// </summary>
-        public void initialize(int i, int j)
+        public void initialize(int id, int name_number)
         {
             base.initialize();
-            constructor(i);
+            constructor(id);
             // One threat entry per hero slot, 7 in all; every entry starts at 0.
             hate = new float[7];
             for (int k = 0; k < hate.Length; k++)
@@ -56,7 +56,7 @@ namespace TallaLor
                 hate[k] = 0;
             }
 
-            original_name = j == -1 ? enemy.name : j.ToString();
+            original_name = name_number == -1 ? enemy.name : name_number.ToString();
             // A trailing 's' is split off so only the stem is localized and the suffix is added
             // back, e.g. "Goblins" gives stem "Goblin" and letter "s".
             if (original_name.Length > 0 && original_name[original_name.Length - 1] == 's')
@@ -79,24 +79,24 @@ namespace TallaLor
                 {
                     // Each modifier is a space-separated command followed by its arguments;
                     // unknown commands are skipped.
-                    string[] datam = mod.Split(' ');
-                    switch (datam[0])
+                    string[] parts = mod.Split(' ');
+                    switch (parts[0])
                     {
                         // "level curve n" maps n through the named level curve; an empty curve
                         // name takes n as the level. The curve is looked up only when it exists
                         // and n parses.
                         case "level":
                             int value;
-                            if (!string.IsNullOrEmpty(datam[1]))
+                            if (!string.IsNullOrEmpty(parts[1]))
                             {
-                                if (LevelCurveLoader.curves.ContainsKey(datam[1]) && int.TryParse(datam[2], out value))
+                                if (LevelCurveLoader.curves.ContainsKey(parts[1]) && int.TryParse(parts[2], out value))
                                 {
-                                    _level = LevelCurveLoader.curves[datam[1]].parse(value);
+                                    _level = LevelCurveLoader.curves[parts[1]].parse(value);
                                 }
                             }
                             else
                             {
-                                if (int.TryParse(datam[2], out value))
+                                if (int.TryParse(parts[2], out value))
                                 {
                                     _level = value;
                                 }
@@ -105,9 +105,9 @@ namespace TallaLor
                         case "stat_preset":
                             // Preset rows are indexed by the enemy's base level, so the base level
                             // must be set and inside the chosen chart.
-                            if ((int)enemy.level != -1 && (int)enemy.level < StatPreset.chart[datam[1]].Count)
+                            if ((int)enemy.level != -1 && (int)enemy.level < StatPreset.chart[parts[1]].Count)
                             {
-                                List<int[]> statchart = StatPreset.chart[datam[1]];
+                                List<int[]> statchart = StatPreset.chart[parts[1]];
                                 for (int i2 = 0; i2 < statchart[(int)enemy.level].Length; i2++)
                                 {
                                     // Preset values fill attributes from slot 1 on; slot 0 is not
@@ -120,24 +120,24 @@ namespace TallaLor
                             // "element_list" replaces any earlier element set rather than adding
                             // to it.
                             element_set = new List<int>();
-                            for (int i2 = 1; i2 < datam.Length; i2++)
+                            for (int i2 = 1; i2 < parts.Length; i2++)
                             {
-                                element_set.Add(int.Parse(datam[i2]));
+                                element_set.Add(int.Parse(parts[i2]));
                             }
                             break;
                         case "state_resistance":
-                            for (int i2 = 1; i2 < datam.Length; i2++)
+                            for (int i2 = 1; i2 < parts.Length; i2++)
                             {
                                 // Resistances are added only once each, so listing a state twice
                                 // has no extra effect.
-                                if (!state_resistance.Contains(int.Parse(datam[i2])))
-                                    state_resistance.Add(int.Parse(datam[i2]));
+                                if (!state_resistance.Contains(int.Parse(parts[i2])))
+                                    state_resistance.Add(int.Parse(parts[i2]));
                             }
                             break;
                         case "transform":
                             // "transform" switches the data here; later modifiers then read the
                             // new enemy.
-                            transform(int.Parse(datam[1]));
+                            transform(int.Parse(parts[1]));
                             break;
                     }
                 }
@@ -211,32 +211,32 @@ namespace TallaLor
         {
             get { return _gold; }
         }
-        public sealed override void execute_damage(Game_Battler b)
+        public sealed override void execute_damage(Game_Battler user)
         {
-            base.execute_damage(b);
+            base.execute_damage(user);
             // Threat rises by 120 instead of 100 when the party has the element of the fourth
             // trait.
-            add_hate(b.index, Globals.PartyHaveElement((int)enemy.Traits[3].dataID) ? 120 : 100);
+            add_hate(user.index, Globals.PartyHaveElement((int)enemy.Traits[3].dataID) ? 120 : 100);
         }
         /// <summary>
-        /// Threat is stored divided by 100, so it is scaled back up before v is added.
+        /// Threat is stored divided by 100, so it is scaled back up before value is added.
         /// </summary>
-        public void add_hate(int i, int v)
+        public void add_hate(int index, int value)
         {
-            set_hate(i, (int)(hate[i] * 100) + v);
+            set_hate(index, (int)(hate[index] * 100) + value);
         }
         /// <summary>
-        /// v is clamped to 0..10000 and stored as 0..100.
+        /// value is clamped to 0..10000 and stored as 0..100.
         /// </summary>
-        internal void set_hate(int i, int v)
+        internal void set_hate(int index, int value)
         {
-            if (v < 0) v = 0;
-            else if (v > 10000) v = 10000;
-            hate[i] = ((float)v) / 100;
-            fixHate(i);
+            if (value < 0) value = 0;
+            else if (value > 10000) value = 10000;
+            hate[index] = ((float)value) / 100;
+            fixHate(index);
             // Once every hero is at the 100 cap the table no longer separates them, so all entries
             // reset to 0.
-            if (v >= 10000)
+            if (value >= 10000)
             {
                 foreach (float t in hate)
                 {
@@ -250,14 +250,14 @@ namespace TallaLor
             }
         }
         /// <summary>
-        /// Clears threat toward dead heroes from i onward, then wraps around to the slots before i
-        /// unless slot 4 was the one cleared.
+        /// Clears threat toward dead heroes from slot from onward, then wraps around to the slots
+        /// before it unless slot 4 was the one cleared.
         /// </summary>
-        private void fixHate(int i)
+        private void fixHate(int from)
         {
             bool check = false;
             bool extra = false;
-            for (int g = i; g < 7; g++)
+            for (int g = from; g < 7; g++)
             {
                 if (Globals.game_party.battlers[g] != null && Globals.game_party.battlers[g].dead)
                 {
@@ -269,7 +269,7 @@ namespace TallaLor
             rebalanceHate(extra);
             if (!check)
             {
-                for (int g = 0; g < i; g++)
+                for (int g = 0; g < from; g++)
                 {
                     if (Globals.game_party.battlers[g] != null && Globals.game_party.battlers[g].dead)
                     {
@@ -291,12 +291,12 @@ namespace TallaLor
         /// Swaps to another enemy's data while keeping the same HP and MP percentage, in whole
         /// percent. For example 30 of 120 HP is 25%, so a new max of 200 gives 50 HP.
         /// </summary>
-        public void transform(int i)
+        public void transform(int id)
         {
             // The percentages are taken from the old data, before it is swapped.
             int hp_percent = hp * 100 / maxhp;
             int mp_percent = mp * 100 / maxmp;
-            constructor(i);
+            constructor(id);
             if (Troop.gold_saver.ContainsKey(enemy_id))
                 _gold = Troop.gold_saver[enemy_id];
             _hp = (int)(maxhp * hp_percent / 100.0f);
@@ -400,12 +400,12 @@ namespace TallaLor
             return (float)Math.Sqrt(dx * dx + dy * dy);
         }
         /// <summary>
-        /// Takes the data of enemy i.
+        /// Takes the data of enemy id.
         /// </summary>
-        internal override void constructor(int i)
+        internal override void constructor(int id)
         {
-            base.constructor(i);
-            enemy_id = i;
+            base.constructor(id);
+            enemy_id = id;
             _level = (int)enemy.level;
             _gold = enemy.gold;
             battler_name = enemy.battler_name;
@@ -435,9 +435,9 @@ namespace TallaLor
         /// Lowers every entry by the removed hero's threat, leaving any entry not above it
         /// unchanged, so the removed hero's entry keeps its value.
         /// </summary>
-        internal void removeHate(int i)
+        internal void removeHate(int index)
         {
-            float hate_read_back = hate[i];
+            float hate_read_back = hate[index];
             for (int k = 0; k < hate.Length; k++)
             {
                 hate[k] = ((hate[k] * 100 > hate_read_back * 100 ? hate[k] * 100 - hate_read_back * 100 : hate[k] * 100) / 100);
@@ -459,37 +459,37 @@ namespace TallaLor
         public float turno { get { return _turno; } }
         public float original_duration;
         public int extra_id;
-        internal void set_turn(float v) { _turno = v; }
+        internal void set_turn(float turn) { _turno = turn; }
         public bool event_done;
-        public Game_BattleEvent(float _v, int _p, BattleEvent_Type _bat)
+        public Game_BattleEvent(float turn, int param, BattleEvent_Type kind)
         {
-            type = _bat;
-            _turno = _v;
-            param_ID = _p;
+            type = kind;
+            _turno = turn;
+            param_ID = param;
             battle_id = 0;
             original_duration = 0;
             extra_id = 0;
             event_done = false;
         }
 
-        public Game_BattleEvent(float _v, int _p, BattleEvent_Type _bat, int _id)
+        public Game_BattleEvent(float turn, int param, BattleEvent_Type kind, int id)
         {
-            type = _bat;
-            _turno = _v;
-            param_ID = _p;
-            battle_id = _id;
+            type = kind;
+            _turno = turn;
+            param_ID = param;
+            battle_id = id;
             original_duration = 0;
             extra_id = 0;
             event_done = false;
         }
 
-        public Game_BattleEvent(float _v, int _p, BattleEvent_Type _bat, int _id, float _dur)
+        public Game_BattleEvent(float turn, int param, BattleEvent_Type kind, int id, float duration)
         {
-            type = _bat;
-            _turno = _v;
-            param_ID = _p;
-            battle_id = _id;
-            original_duration = _dur;
+            type = kind;
+            _turno = turn;
+            param_ID = param;
+            battle_id = id;
+            original_duration = duration;
             extra_id = 0;
             event_done = false;
         }
