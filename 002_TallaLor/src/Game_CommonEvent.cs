@@ -6,8 +6,8 @@ namespace TallaLor {
   public sealed class Game_CommonEvent {
     private int common_event_id;
     private Game_Interpreter interpreter;
-    public Game_CommonEvent(int b) {
-      common_event_id = b;
+    public Game_CommonEvent(int id) {
+      common_event_id = id;
       refresh();
     }
     public int trigger {

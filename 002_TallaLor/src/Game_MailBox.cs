@@ -27,9 +27,9 @@ namespace TallaLor
 			all_mail = new List<Net_Mail>();
 		}
 		
-		public void AddMail (Net_Mail b)
+		public void AddMail (Net_Mail mail)
 		{
-			all_mail.Add (b);
+			all_mail.Add (mail);
 			// Keeps the list ordered by send time and, within the same time, read mail before
 			// unread, since !read sorts false first. The Count check makes this a no-op on an
 			// empty list.
@@ -38,9 +38,9 @@ namespace TallaLor
 		
 		
 		
-		public void DelMail (Net_Mail b)
+		public void DelMail (Net_Mail mail)
 		{
-			all_mail.Remove (b);
+			all_mail.Remove (mail);
 		}
 
 
@@ -62,17 +62,17 @@ namespace TallaLor
 		}
 
 
-		internal void readMail(Net_Mail b)
+		internal void readMail(Net_Mail target)
 		{
-			Net_Mail mail = all_mail.Find (c => c.id_message == b.id_message);
+			Net_Mail mail = all_mail.Find (c => c.id_message == target.id_message);
 			// Find returns null for an id that is not present, which makes this line throw.
 			mail.read = true;
 		}
 
-		internal void parse_messages_list(ProcedureData b, ProcedureNodeCallback d)
+		internal void parse_messages_list(ProcedureData data, ProcedureNodeCallback callback)
 		{
 			RPGData.MessagesDownloadedEventArgs args = new MessagesDownloadedEventArgs();
-			args.FillMessages (b, Globals.scene.battle_procedure_cancel_requested);
+			args.FillMessages (data, Globals.scene.battle_procedure_cancel_requested);
 
 			// The server may send the same id more than once, and only the first copy of each id
 			// is used.
@@ -82,7 +82,7 @@ namespace TallaLor
 			foreach (var messageGroup in group) 
 			{
 				var mail = messageGroup.First();
-				Net_Mail alreadyDownloaded = all_mail.FirstOrDefault ((gs) => (gs.id_message == mail.id_message));
+				Net_Mail alreadyDownloaded = all_mail.FirstOrDefault ((stored) => (stored.id_message == mail.id_message));
 				if (alreadyDownloaded != null)
 				{
 					// The local read flag is kept when the stored copy is overwritten, so a
@@ -97,13 +97,13 @@ namespace TallaLor
 				showMailInInstantWindow (mail);
 			}
 
-			if (d != null)
+			if (callback != null)
 			{
-				d(true, b);
+				callback(true, data);
 			}
 		}		
 		
-		private void showMailInInstantWindow(Net_Mail b)
+		private void showMailInInstantWindow(Net_Mail mail)
 		{
 			// No popup is shown while the startup screens are in progress.
 			if(Globals.previous_scene is TallaLor.Scene_StartupBase)
@@ -111,30 +111,30 @@ namespace TallaLor
 				return;
 			}
 			// Each id is shown at most once in a popup, and a mail that arrives again is skipped.
-			if(mail_instant_window_sent.Contains(b.id_message))
+			if(mail_instant_window_sent.Contains(mail.id_message))
 			{
 				return;
 			}
-			if(b.read)
+			if(mail.read)
 			{
 				return;
 			}
-			mail_instant_window_sent.Add(b.id_message);
+			mail_instant_window_sent.Add(mail.id_message);
 			instantMessaggeWindow = new Window_InstantMessage(GameTexts.MESSAGE_NEW, new Window_Base(0,0,1,1));
 			instantMessaggeWindow.onAccept += new Window_TextInput.VoidFuncHandler((d) =>
 					{
 						Globals.scene.full_process_has_terminated = true;
 						Globals.scene_stack_push(new Scene_Messages()); 
 					});
-			instantMessaggeWindow.change_heading_text_options(b.sender_DN);
-			instantMessaggeWindow.change_MAIN_text_options(b.subject);
+			instantMessaggeWindow.change_heading_text_options(mail.sender_DN);
+			instantMessaggeWindow.change_MAIN_text_options(mail.subject);
 			Globals.scene.all_windows.Add(instantMessaggeWindow);
 			Globals.scene.scenes_which_can_interrupt_initialization.Add(Globals.scene as Scene_Base); 
 		}
 		
-		internal void SendMail(Net_Mail b, Action<string> d)
+		internal void SendMail(Net_Mail mail, Action<string> callback)
 		{
-			b.SendMail(d);
+			mail.SendMail(callback);
 		}
 		
 	}
