@@ -70,12 +70,12 @@ namespace TallaLor {
       starting = b.ReadBoolean();
       map_id = b.ReadInt32();
       erased = b.ReadBoolean();
-      var list = new List<bool>();
-      list.Add(b.ReadBoolean());
-      list.Add(b.ReadBoolean());
-      list.Add(b.ReadBoolean());
-      list.Add(b.ReadBoolean());
-      selfSwitches = list.ToArray();
+      var switches = new List<bool>();
+      switches.Add(b.ReadBoolean());
+      switches.Add(b.ReadBoolean());
+      switches.Add(b.ReadBoolean());
+      switches.Add(b.ReadBoolean());
+      selfSwitches = switches.ToArray();
       is_user_created = b.ReadBoolean();
       if (Globals.game_map.events.ContainsKey(id) && Globals.game_map.events[id].interpreter != null) {
         interpreter = Globals.game_map.events[id].interpreter;
@@ -109,16 +109,16 @@ namespace TallaLor {
           var command = move_route.list[move_route_index];
           switch (command.code) {
           case (int)Move.turn_down:
-            set_direction(2);
+            set_direction(DOWN);
             break;
           case (int)Move.turn_left:
-            set_direction(4);
+            set_direction(LEFT);
             break;
           case (int)Move.turn_right:
-            set_direction(6);
+            set_direction(RIGHT);
             break;
           case (int)Move.turn_up:
-            set_direction(8);
+            set_direction(UP);
             break;
           case (int)Move.move_down:
             y += 1;
@@ -212,10 +212,10 @@ namespace TallaLor {
     /// A null page blanks the graphic and commands, so the event shows nothing, cannot trigger and
     /// runs no parallel script.
     /// </summary>
-    public void setup(RPG.Event.Page b) {
+    public void setup(RPG.Event.Page event_page) {
       clear_starting();
       move_route_index = 0;
-      if (b == null) {
+      if (event_page == null) {
         tile_id = 0;
         character_name = "";
         character_index = 0;
@@ -231,34 +231,34 @@ namespace TallaLor {
         need_refresh = false;
         return;
       }
-      tile_id = b.graphic.tile_id;
-      character_name = b.graphic.character_name;
-      character_index = b.graphic.character_index;
+      tile_id = event_page.graphic.tile_id;
+      character_name = event_page.graphic.character_name;
+      character_index = event_page.graphic.character_index;
       // Facing and frame are reset only when the page's values differ from the stored originals. A
       // turn made under the same page survives refreshes.
-      if (original_direction != b.graphic.direction) {
-        original_direction = b.graphic.direction;
-        direction = b.graphic.direction;
+      if (original_direction != event_page.graphic.direction) {
+        original_direction = event_page.graphic.direction;
+        direction = event_page.graphic.direction;
       }
-      if (original_pattern != b.graphic.pattern) {
-        original_pattern = b.graphic.pattern;
-        pattern = b.graphic.pattern;
+      if (original_pattern != event_page.graphic.pattern) {
+        original_pattern = event_page.graphic.pattern;
+        pattern = event_page.graphic.pattern;
       }
-      opacity = b.graphic.opacity;
-      blend_type = b.graphic.blend_type;
-      priority_type = b.priority_type;
-      move_type = b.move_type;
-      move_speed = b.move_speed;
-      move_frequency = b.move_frequency;
-      move_route = b.move_route;
-      walk_anime = b.walk_anime;
-      step_anime = b.step_anime;
-      direction_fix = b.direction_fix;
-      through = b.through;
+      opacity = event_page.graphic.opacity;
+      blend_type = event_page.graphic.blend_type;
+      priority_type = event_page.priority_type;
+      move_type = event_page.move_type;
+      move_speed = event_page.move_speed;
+      move_frequency = event_page.move_frequency;
+      move_route = event_page.move_route;
+      walk_anime = event_page.walk_anime;
+      step_anime = event_page.step_anime;
+      direction_fix = event_page.direction_fix;
+      through = event_page.through;
       bush_depth = 0;
-      always_on_top = b.always_on_top;
-      trigger = b.trigger;
-      list = b.list;
+      always_on_top = event_page.always_on_top;
+      trigger = event_page.trigger;
+      list = event_page.list;
       interpreter = null;
       // Trigger 4 pages get their own interpreter, which update drives every frame.
       if (trigger == 4) {
@@ -273,30 +273,30 @@ namespace TallaLor {
       }
       // The last page whose conditions all hold is chosen: its switches on, its variable at least
       // its value, its self switch on, its item held and its actor in the party.
-      int g = -1;
-      for (int i = pages.Length - 1; i >= 0 && g < 0; i--) {
-        RPG.Event.Page.Condition switches = pages[i].condition;
-        if (switches.switch1_valid && Globals.game_switches[switches.switch1_id] == false) {
+      int page_index = -1;
+      for (int i = pages.Length - 1; i >= 0 && page_index < 0; i--) {
+        RPG.Event.Page.Condition condition = pages[i].condition;
+        if (condition.switch1_valid && Globals.game_switches[condition.switch1_id] == false) {
           continue;
         }
-        if (switches.switch2_valid && Globals.game_switches[switches.switch2_id] == false) {
+        if (condition.switch2_valid && Globals.game_switches[condition.switch2_id] == false) {
           continue;
         }
-        if (switches.variable_valid && Globals.game_variables[switches.variable_id] < switches.variable_value) {
+        if (condition.variable_valid && Globals.game_variables[condition.variable_id] < condition.variable_value) {
           continue;
         }
-        if (switches.self_switch_valid && !Globals.game_self_switches._data.ContainsKey(new SelfSwitchKey { mapId = map_id, eventId = id, character = switches.self_switch_ch })) {
+        if (condition.self_switch_valid && !Globals.game_self_switches._data.ContainsKey(new SelfSwitchKey { mapId = map_id, eventId = id, character = condition.self_switch_ch })) {
           continue;
         }
-        if (switches.item_valid && !Globals.game_party.has_item(switches.item_id, 1)) {
+        if (condition.item_valid && !Globals.game_party.has_item(condition.item_id, 1)) {
           continue;
         }
-        if (switches.actor_valid && !Globals.game_party.actors.Contains(switches.actor_id)) {
+        if (condition.actor_valid && !Globals.game_party.actors.Contains(condition.actor_id)) {
           continue;
         }
-        g = i;
+        page_index = i;
       }
-      if (g < 0) {
+      if (page_index < 0) {
         new_page = false;
       }
       if (new_page == true) {
@@ -315,11 +315,11 @@ namespace TallaLor {
         new_page = false;
       }
       if (new_page) {
-        if (page == pages[g]) {
+        if (page == pages[page_index]) {
           return;
         }
-        page = pages[g];
-        setup(pages[g]);
+        page = pages[page_index];
+        setup(pages[page_index]);
         if (trigger == 4) {
           //not valid to start parallel process events before update
           if (!Globals.game_temp.in_battle && Globals.game_map.interpreter.index >= 0) {
