@@ -251,7 +251,7 @@ namespace TallaLor
         /// The actor in party slot i.
         /// </summary>
         public Game_Actor actor(int i) { return Globals.game_actors[actors[i]]; }
-        public sealed override Game_Battler member(int p0) { return actor(p0); }
+        public sealed override Game_Battler member(int index) { return actor(index); }
         /// <summary>
         /// The actor id of the game party's leader, -1 when the party is empty.
         /// </summary>
@@ -306,10 +306,10 @@ namespace TallaLor
         /// <summary>
         /// Whether some member, among the given actor ids or among all when null, is still alive.
         /// </summary>
-        internal bool available(List<int> b)
+        internal bool available(List<int> actor_ids)
         {
             foreach (Game_Battler m in existing_members)
-                if (b == null || b.Contains(((Game_Actor)m).actor_id))
+                if (actor_ids == null || actor_ids.Contains(((Game_Actor)m).actor_id))
                     return true;
             return false;
         }
@@ -340,15 +340,15 @@ namespace TallaLor
                 a.gain_exp(exp, false);
             return true;
         }
-        public bool has_item(int b, int d) { int n; _items.TryGetValue(b, out n); return n >= d; }
-        public bool has_item(RPG.BaseItem b, int d)
+        public bool has_item(int item_id, int amount) { int n; _items.TryGetValue(item_id, out n); return n >= amount; }
+        public bool has_item(RPG.BaseItem item, int amount)
         {
-            if (b is RPG.Weapon) return has_weapon(b.id, d);
-            if (b is RPG.Armor) return has_armor(b.id, d);
-            return has_item(b.id, d);
+            if (item is RPG.Weapon) return has_weapon(item.id, amount);
+            if (item is RPG.Armor) return has_armor(item.id, amount);
+            return has_item(item.id, amount);
         }
-        public bool has_weapon(int b, int d) { int n; _weapons.TryGetValue(b, out n); return n >= d; }
-        public bool has_armor(int b, int d) { int n; _armors.TryGetValue(b, out n); return n >= d; }
+        public bool has_weapon(int weapon_id, int amount) { int n; _weapons.TryGetValue(weapon_id, out n); return n >= amount; }
+        public bool has_armor(int armor_id, int amount) { int n; _armors.TryGetValue(armor_id, out n); return n >= amount; }
         #endregion
 
         #region Name
@@ -460,20 +460,20 @@ namespace TallaLor
         /// <summary>
         /// Gains the gold.
         /// </summary>
-        /// <param name="b">The amount.</param>
-        public void gain_gold(int b)
+        /// <param name="amount">The amount.</param>
+        public void gain_gold(int amount)
         {
-            // The amount is not checked; a negative b lowers gold, and nothing caps gold at
+            // The amount is not checked; a negative amount lowers gold, and nothing caps gold at
             // max_gold.
-            gold += b;
+            gold += amount;
         }
         /// <summary>
         /// Loses the gold.
         /// </summary>
-        /// <param name="b">The amount.</param>
-        public void lose_gold(int b)
+        /// <param name="amount">The amount.</param>
+        public void lose_gold(int amount)
         {
-            gold -= b;
+            gold -= amount;
         }
         #endregion
 
@@ -501,16 +501,16 @@ namespace TallaLor
         /// <summary>
         /// Adds the actor.
         /// </summary>
-        /// <param name="b">The actor id.</param>
+        /// <param name="actor_id">The actor id.</param>
         /// <returns>The actor, so the caller can go on setting it up.</returns>
-        public Game_Actor add_actor(int b)
+        public Game_Actor add_actor(int actor_id)
         {
             // Ignores an actor already in the party, so the list holds no duplicates.
-            if (!actors.Contains(b))
+            if (!actors.Contains(actor_id))
             {
-                actors.Add(b);
+                actors.Add(actor_id);
             }
-            return Globals.game_actors[b];
+            return Globals.game_actors[actor_id];
         }
 
         public void autoequip_party()
@@ -537,13 +537,13 @@ namespace TallaLor
         /// <summary>
         /// Removes the actor.
         /// </summary>
-        /// <param name="b">The actor id.</param>
-        public void remove_actor(int b)
+        /// <param name="actor_id">The actor id.</param>
+        public void remove_actor(int actor_id)
         {
             // The index is taken before removal so the code can tell whether the leader was the
             // one removed.
-            int i = actors.IndexOf(b);
-            actors.Remove(b);
+            int i = actors.IndexOf(actor_id);
+            actors.Remove(actor_id);
             resize_arrays();
             // When the leader is removed, last_actor_index steps back by one, not below 0; 0 once
             // the party is empty.
@@ -572,57 +572,57 @@ namespace TallaLor
         /// <summary>
         /// Gains the item.
         /// </summary>
-        /// <param name="b">The item.</param>
-        /// <param name="d">The amount.</param>
-        public void gain_item(RPG.BaseItem b, int d) { gain_item(b, d, false); }
-        public void gain_item(RPG.BaseItem b, int d, bool e)
+        /// <param name="item">The item.</param>
+        /// <param name="amount">The amount.</param>
+        public void gain_item(RPG.BaseItem item, int amount) { gain_item(item, amount, false); }
+        public void gain_item(RPG.BaseItem item, int amount, bool e)
         {
             // Counts positive gains of items and skills with a key above 0 for the items-obtained
             // stat.
-            if ((b is RPG.Item || b is RPG.Skill) && d > 0 && b.id > 0) ++stats._items_obtained[stats.req_index]; // Stat Tracking
-            if (b is RPG.Item)
+            if ((item is RPG.Item || item is RPG.Skill) && amount > 0 && item.id > 0) ++stats._items_obtained[stats.req_index]; // Stat Tracking
+            if (item is RPG.Item)
             {
                 // Items stack up to MAX_AMOUNT; weapons and armours below pass 1 as their cap.
                 int m = RPG.BaseItem.Example.MAX_AMOUNT;
                 var dictionary = _items;
-                gain_item(b, d, m, dictionary, () => _items = dictionary);
+                gain_item(item, amount, m, dictionary, () => _items = dictionary);
             }
-            else if (b is Weapon && b.id > 0)
-                gain_item(b, d, 1, _weapons);
-            else if (b is RPG.Armor && b.id > 0)
-                gain_item(b, d, 1, _armors);
-            if (b is RPG.Item)
+            else if (item is Weapon && item.id > 0)
+                gain_item(item, amount, 1, _weapons);
+            else if (item is RPG.Armor && item.id > 0)
+                gain_item(item, amount, 1, _armors);
+            if (item is RPG.Item)
             {
                 var key = item_targets.targetTypes.keys;
                 // Only items with a target entry in the item dictionary trigger the unlock step.
-                if (!key.Contains(b.id) || !item_targets.target(b.id).HasValue) return;
-                var iid = (int)item_targets.target(b.id);
-                ProcessItemGainUnlock(b, d, iid);
+                if (!key.Contains(item.id) || !item_targets.target(item.id).HasValue) return;
+                var iid = (int)item_targets.target(item.id);
+                ProcessItemGainUnlock(item, amount, iid);
             }
         }
 
         /// <summary>
-        /// For each unit gained, unlocks target e if needed, then follows skills of the first actor
+        /// For each unit gained, unlocks the target if needed, then follows skills of the first actor
         /// whose recipe uses the item and which the party holds.
         /// </summary>
-        private void ProcessItemGainUnlock(RPG.BaseItem b, int d, int e)
+        private void ProcessItemGainUnlock(RPG.BaseItem item, int amount, int target)
         {
             int i = 0;
-            while (i < d)
+            while (i < amount)
             {
                 // The unlock list is kept sorted and without duplicates.
-                if (e != -1 && !unlocks.items.Contains(e))
+                if (target != -1 && !unlocks.items.Contains(target))
                 {
-                    unlocks.items = unlocks.items.add_sorted(e);
+                    unlocks.items = unlocks.items.add_sorted(target);
                     Array.Sort(unlocks.items);
                 }
                 foreach (RPG.Skill n in Globals.game_party.actor(0)._skills.Values)
                 {
-                    if (e != -1 && n.recipe().Contains(b.id) && party.has_item(n, 1))
+                    if (target != -1 && n.recipe().Contains(item.id) && party.has_item(n, 1))
                     {
                         // Recurses with the same target, once per matching skill, so deep recipe
                         // chains add one call each.
-                        ProcessItemGainUnlock(n, 1, e);
+                        ProcessItemGainUnlock(n, 1, target);
                     }
                 }
                 ++i;
@@ -639,90 +639,90 @@ namespace TallaLor
         /// free, unless a member carries it already; only an item that is also an item skill
         /// (same id) fits a slot.
         /// </summary>
-        private void autoEquip(RPG.Item b)
+        private void autoEquip(RPG.Item item)
         {
             RPG.Skill skill;
-            if (!Database.skills_data.GetData().TryGetValue(b.id, out skill) || !skill.is_item_skill())
+            if (!Database.skills_data.GetData().TryGetValue(item.id, out skill) || !skill.is_item_skill())
                 return;
             foreach (Game_Actor a in actor_members)
-                if (a.game_class.item_power_slots.Any(s => s.skill == b.id))
+                if (a.game_class.item_power_slots.Any(s => s.skill == item.id))
                     return;
             foreach (Game_Actor a in actor_members)
             {
                 if (a.game_class.item_power_slots.Any(s => s.unlocked && s.skill == 0))
                 {
-                    a.game_class.equip_skill(a.actor_id, b.id, Game_Class.Slot.Type.Item);
+                    a.game_class.equip_skill(a.actor_id, item.id, Game_Class.Slot.Type.Item);
                     return;
                 }
             }
         }
 
-        private void autoEquip(RPG.Equip b)
+        private void autoEquip(RPG.Equip equip)
         {
             // Members are tried in order of how close their attack (for weapons) or hp (for
             // armour) is to the piece's total stats, closest first.
             foreach (Game_Actor i in actors.ConvertAll(a => Globals.game_actors[a]).OrderBy(i =>
              {
-                 return System.Math.Abs((b is RPG.Weapon ? i.attackattribute() : i.hp) - (b as RPG.Equip).param_change);
+                 return System.Math.Abs((equip is RPG.Weapon ? i.attackattribute() : i.hp) - equip.param_change);
              }))
-                autoequip_generic(b, 0, i, b is RPG.Weapon ? i.weapon : i.armor, b is RPG.Weapon ? _weapons : _armors);
+                autoequip_generic(equip, 0, i, equip is RPG.Weapon ? i.weapon : i.armor, equip is RPG.Weapon ? _weapons : _armors);
         }
 
         /// <summary>
         /// auto_ equip_ generic
         /// </summary>
-        private static void autoequip_generic(RPG.Equip b, int d, Game_Actor e, RPG.Equip i, SDictionary<int, int> j)
+        private static void autoequip_generic(RPG.Equip equip, int slot, Game_Actor actor, RPG.Equip current, SDictionary<int, int> stock)
         {
             // Recurses over equipment slots 0 to 5; stops at slot 6, on an empty inventory map or
             // with no actor.
-            if (d >= 6 || j.Count < 1 || e == null) return;
-            foreach (var k in j)
+            if (slot >= 6 || stock.Count < 1 || actor == null) return;
+            foreach (var k in stock)
             {
                 if (k.Value <= 0) continue;
                 // No equipment changes are made during battle.
                 if (Globals.scene.scene_type == Scene_Type.BATTLE) break;
-                if (RPG.EquipSlot.isArmor(e.equip_slot_types(d)) && b is RPG.Weapon) break;
-                if (RPG.EquipSlot.isWeapon(e.equip_slot_types(d)) && b is RPG.Armor) break;
+                if (RPG.EquipSlot.isArmor(actor.equip_slot_types(slot)) && equip is RPG.Weapon) break;
+                if (RPG.EquipSlot.isWeapon(actor.equip_slot_types(slot)) && equip is RPG.Armor) break;
                 // Marks that auto-equip is in progress; it is cleared before every return path
                 // after this.
                 Flags.Set("autoequip_noparty", true);
-                if (b is RPG.Weapon)
+                if (equip is RPG.Weapon)
                 {
                     if (RPG.EquipSlot.isArmor(Database.weapons_data.GetData()[k.Key].Type)) break;
-                    if (Flags.Get("weapon_resists_equip_slot_types")) { if (!RPG.EquipSlot.isWeapon(e.equip_slot_types(d))) continue; }
-                    else if (Database.weapons_data.GetData()[k.Key].Type != e.equip_slot_types(d)) continue;
+                    if (Flags.Get("weapon_resists_equip_slot_types")) { if (!RPG.EquipSlot.isWeapon(actor.equip_slot_types(slot))) continue; }
+                    else if (Database.weapons_data.GetData()[k.Key].Type != actor.equip_slot_types(slot)) continue;
                     // A held piece replaces the equipped one only when its stat total is at least
                     // as high.
-                    if (e.weapon != null)
-                        if (e.weapon.param_change > Database.weapons_data.GetData()[k.Key].param_change) continue;
+                    if (actor.weapon != null)
+                        if (actor.weapon.param_change > Database.weapons_data.GetData()[k.Key].param_change) continue;
                     // The new piece is taken from the stock first; if that fails the equipped
                     // piece stays and the stock is unchanged.
-                    if (!decrement(j, k.Key, 1)) continue;
+                    if (!decrement(stock, k.Key, 1)) continue;
                     // The old piece goes back into the party's stock, so the total count of each
                     // piece is kept.
-                    if (e.weapon != null) increment(Globals.game_party._weapons, e.weapon.id, 1);
-                    e.change_equip_by_id(d, k.Key);
+                    if (actor.weapon != null) increment(Globals.game_party._weapons, actor.weapon.id, 1);
+                    actor.change_equip_by_id(slot, k.Key);
                 }
                 else
                 {
                     if (RPG.EquipSlot.isWeapon(Database.armors_data.GetData()[k.Key].Type)) break;
-                    if (Flags.Get("weapon_resists_equip_slot_types")) { if (!RPG.EquipSlot.isArmor(e.equip_slot_types(d))) continue; }
-                    else if (Database.armors_data.GetData()[k.Key].Type != e.equip_slot_types(d)) continue;
-                    if (e.armor != null)
-                        if (e.armor.param_change > Database.armors_data.GetData()[k.Key].param_change) continue;
-                    if (!decrement(j, k.Key, 1)) continue;
-                    if (e.armor != null) increment(Globals.game_party._armors, e.armor.id, 1);
-                    e.change_equip_by_id(d, k.Key);
+                    if (Flags.Get("weapon_resists_equip_slot_types")) { if (!RPG.EquipSlot.isArmor(actor.equip_slot_types(slot))) continue; }
+                    else if (Database.armors_data.GetData()[k.Key].Type != actor.equip_slot_types(slot)) continue;
+                    if (actor.armor != null)
+                        if (actor.armor.param_change > Database.armors_data.GetData()[k.Key].param_change) continue;
+                    if (!decrement(stock, k.Key, 1)) continue;
+                    if (actor.armor != null) increment(Globals.game_party._armors, actor.armor.id, 1);
+                    actor.change_equip_by_id(slot, k.Key);
                 }
                 // Stops once the actor carries both the piece being placed and the current piece
                 // for the other slot.
-                if (e.weapon_key == (b is RPG.Weapon ? b : i)?.id &&
-                       e.armor_key == (b is RPG.Armor ? b : i)?.id) break;
+                if (actor.weapon_key == (equip is RPG.Weapon ? equip : current)?.id &&
+                       actor.armor_key == (equip is RPG.Armor ? equip : current)?.id) break;
                 Flags.Set("autoequip_noparty", false);
                 break;
             }
             // Goes on to the next slot whatever happened in this one.
-            autoequip_generic(b, d + 1, e, i, j);
+            autoequip_generic(equip, slot + 1, actor, current, stock);
             Flags.Set("autoequip_noparty", false);
         }
 
@@ -731,13 +731,13 @@ namespace TallaLor
         /// <summary>
         /// Adds the skill item text.
         /// </summary>
-        /// <param name="b">The text.</param>
-        private static void addSkillItemText(string b)
+        /// <param name="text">The text.</param>
+        private static void addSkillItemText(string text)
         {
         }
-        private static void addEquipText(string b)
+        private static void addEquipText(string text)
         {
-            Globals.game_message.experienceText(string.Format(Vocab.clchange_equipped_format, b));
+            Globals.game_message.experienceText(string.Format(Vocab.clchange_equipped_format, text));
         }
         #endregion
 
@@ -787,39 +787,38 @@ namespace TallaLor
         /// <summary>
         /// Loses the item.
         /// </summary>
-        /// <param name="b">The item.</param>
-        /// <param name="d">The amount.</param>
-        public void lose_item(RPG.BaseItem b, int d) { lose_item(b, d, false); }
-        public void lose_item(RPG.BaseItem b, int d, bool e)
+        /// <param name="item">The item.</param>
+        /// <param name="amount">The amount.</param>
+        public void lose_item(RPG.BaseItem item, int amount) { lose_item(item, amount, false); }
+        public void lose_item(RPG.BaseItem item, int amount, bool e)
         {
-            if (b is RPG.Item)
+            if (item is RPG.Item)
             {
-                lose_item(b, d, 1, _items);
-                // The lookup direction depends on e and on the sign of d, so the source keys and
+                lose_item(item, amount, 1, _items);
+                // The lookup direction depends on e and on the sign of amount, so the source keys and
                 // the matching targets are read from opposite sides of the item dictionary.
-                var key = e ? (d > 0 ? item_targets.targetTypes.values : item_targets.reverseTargetType.keys) : (d > 0 ? item_targets.targetTypes.keys : item_targets.reverseTargetType.values);
-                var key2 = e ? (d > 0 ? item_targets.targetTypes.keys : item_targets.reverseTargetType.values) : (d > 0 ? item_targets.targetTypes.values : item_targets.reverseTargetType.keys);
+                var key = e ? (amount > 0 ? item_targets.targetTypes.values : item_targets.reverseTargetType.keys) : (amount > 0 ? item_targets.targetTypes.keys : item_targets.reverseTargetType.values);
+                var key2 = e ? (amount > 0 ? item_targets.targetTypes.keys : item_targets.reverseTargetType.values) : (amount > 0 ? item_targets.targetTypes.values : item_targets.reverseTargetType.keys);
                 // Goes on only when the item has a target and the matching target is itself among
                 // the keys searched.
-                if (key.Contains(b.id) && key.Contains(key2.ToArray()[key.ToList().IndexOf(b.id)]))
-                    if ((e ? item_targets.target(b.id) : item_targets.target_type(b.id)) != null)
+                if (key.Contains(item.id) && key.Contains(key2.ToArray()[key.ToList().IndexOf(item.id)]))
+                    if ((e ? item_targets.target(item.id) : item_targets.target_type(item.id)) != null)
                     {
-                        var d1 = d;
                         int i = 0;
-                        while (i < d1)
+                        while (i < amount)
                         {
-                            if (e ? item_targets.target_type(b.id) != null : item_targets.target(b.id) != null)
+                            if (e ? item_targets.target_type(item.id) != null : item_targets.target(item.id) != null)
                             {
-                                int iid2 = (int)(e ? item_targets.target_type(b.id) : item_targets.target(b.id));
-                                if (unlocks.items.Contains(iid2))
+                                int target_id = (int)(e ? item_targets.target_type(item.id) : item_targets.target(item.id));
+                                if (unlocks.items.Contains(target_id))
                                 {
                                     // Removes every copy of the target from unlocks by rebuilding
                                     // the array.
-                                    unlocks.items = unlocks.items.Where(x => x != iid2).ToArray();
+                                    unlocks.items = unlocks.items.Where(x => x != target_id).ToArray();
                                 }
                                 foreach (RPG.Skill n in Globals.game_party.actor(0)._skills.Values)
                                 {
-                                    if (n.recipe().Contains(iid2))
+                                    if (n.recipe().Contains(target_id))
                                     {
                                         // Removes one unit of each skill of the first actor whose
                                         // recipe uses the target, for each unit lost; this
@@ -833,37 +832,38 @@ namespace TallaLor
                         Globals.game_party.autoequip_party();
                     }
             }
-            else if (b is Weapon)
-                lose_item(b, d, 1, _weapons);
-            else if (b is RPG.Armor)
-                lose_item(b, d, 1, _armors);
+            else if (item is Weapon)
+                lose_item(item, amount, 1, _weapons);
+            else if (item is RPG.Armor)
+                lose_item(item, amount, 1, _armors);
         }
 
         /// <summary>
-        /// Changes the stock j of b by d, never below 0 and, on a gain, not above m; f runs after.
+        /// Changes the stock of item by amount, never below 0 and, on a gain, not above max;
+        /// on_done runs after.
         /// </summary>
-        private static void gain_item(RPG.BaseItem b, int d, int m, SDictionary<int, int> j, Action f = null)
+        private static void gain_item(RPG.BaseItem item, int amount, int max, SDictionary<int, int> stock, Action on_done = null)
         {
             int n;
-            j.TryGetValue(b.id, out n);
-            j[b.id] = d > 0 ? System.Math.Min(n + d, m) : System.Math.Max(n + d, 0);
-            if (f != null) f();
+            stock.TryGetValue(item.id, out n);
+            stock[item.id] = amount > 0 ? System.Math.Min(n + amount, max) : System.Math.Max(n + amount, 0);
+            if (on_done != null) on_done();
         }
-        private static void lose_item(RPG.BaseItem b, int d, int m, SDictionary<int, int> j) { gain_item(b, -d, m, j); }
-        private static void increment(SDictionary<int, int> j, int k, int d)
+        private static void lose_item(RPG.BaseItem item, int amount, int max, SDictionary<int, int> stock) { gain_item(item, -amount, max, stock); }
+        private static void increment(SDictionary<int, int> stock, int id, int amount)
         {
             int n;
-            j.TryGetValue(k, out n);
-            j[k] = n + d;
+            stock.TryGetValue(id, out n);
+            stock[id] = n + amount;
         }
         /// <summary>
-        /// Takes d of k from the stock j; false, with j unchanged, when fewer are held.
+        /// Takes amount of id from the stock; false, with stock unchanged, when fewer are held.
         /// </summary>
-        private static bool decrement(SDictionary<int, int> j, int k, int d)
+        private static bool decrement(SDictionary<int, int> stock, int id, int amount)
         {
             int n;
-            if (!j.TryGetValue(k, out n) || n < d) return false;
-            j[k] = n - d;
+            if (!stock.TryGetValue(id, out n) || n < amount) return false;
+            stock[id] = n - amount;
             return true;
         }
         #endregion
@@ -891,9 +891,9 @@ namespace TallaLor
         /// <summary>
         /// Sets the temporary leader.
         /// </summary>
-        /// <param name="b">The first index.</param>
-        /// <param name="d">The second index.</param>
-        public void set_temp_leader(int b, int d)
+        /// <param name="first">The first index.</param>
+        /// <param name="second">The second index.</param>
+        public void set_temp_leader(int first, int second)
         {
             // Remembers the current leader so restore_leader can return the party to that order.
             At.actor_id_to_set = actors[0];
@@ -901,9 +901,9 @@ namespace TallaLor
             {
                 // Both indices are checked against the party size when the action runs, not when
                 // it is queued, so a party that has shrunk since is handled.
-                if (b.is_between(0, Globals.game_party.actors.Count - 1) && d.is_between(0, Globals.game_party.actors.Count - 1))
+                if (first.is_between(0, Globals.game_party.actors.Count - 1) && second.is_between(0, Globals.game_party.actors.Count - 1))
                 {
-                    Globals.game_party.switch_order(b, d);
+                    Globals.game_party.switch_order(first, second);
                 }
             }, () =>
             {
@@ -964,15 +964,15 @@ namespace TallaLor
         /// <summary>
         /// Switches the order.
         /// </summary>
-        /// <param name="b">The first index.</param>
-        /// <param name="d">The second index.</param>
-        internal void switch_order(int b, int d)
+        /// <param name="first">The first index.</param>
+        /// <param name="second">The second index.</param>
+        internal void switch_order(int first, int second)
         {
             // Swaps two members by index; indices are not checked here, so callers must pass valid
             // ones.
-            int k = actors[d];
-            actors[d] = actors[b];
-            actors[b] = k;
+            int k = actors[second];
+            actors[second] = actors[first];
+            actors[first] = k;
             resize_arrays();
         }
         /// <summary>
@@ -993,16 +993,16 @@ namespace TallaLor
         /// <summary>
         /// Battles the recovery.
         /// </summary>
-        /// <param name="b">The BattleResult.</param>
-        internal void battle_recovery(BattleResult b)
+        /// <param name="result">The BattleResult.</param>
+        internal void battle_recovery(BattleResult result)
         {
             // After fleeing, recovery runs only when this flag is set.
-            if (b.reason == BattleResult.Reasons.ACTORS_FLED)
+            if (result.reason == BattleResult.Reasons.ACTORS_FLED)
                 if (!Flags.Get("leader_bonus_after_battle_recovery")) return;
-            List<object> temp0 = new List<object>();
+            List<object> log = new List<object>();
             foreach (Game_Actor i in actor_members)
             {
-                i.battle_recovery(b.reason == BattleResult.Reasons.ACTORS_FLED, temp0);
+                i.battle_recovery(result.reason == BattleResult.Reasons.ACTORS_FLED, log);
             }
             // Counts as a battle won even when called after fleeing or from an event experience
             // gain.
@@ -1043,12 +1043,12 @@ namespace TallaLor
         }
 
         /// <summary>
-        /// The followers are placed on tile (b, d).
+        /// The followers are placed on tile (x, y).
         /// </summary>
-        public void moveto_party(int b, int d)
+        public void moveto_party(int x, int y)
         {
             foreach (Game_Follower f in followers)
-                f.moveto(b, d);
+                f.moveto(x, y);
         }
 
         /// <summary>
@@ -1079,9 +1079,9 @@ namespace TallaLor
         /// <summary>
         /// Gives the party each reward of a sidequest: gold, or count of an item, weapon or armour.
         /// </summary>
-        internal void gain_rewards(List<Sidequest_Reward> b)
+        internal void gain_rewards(List<Sidequest_Reward> rewards)
         {
-            foreach (Sidequest_Reward r in b)
+            foreach (Sidequest_Reward r in rewards)
             {
                 if (r.type == Sidequest_Reward.RewardType.gold)
                     gain_gold(r.count);
@@ -1171,13 +1171,13 @@ namespace TallaLor
         /// <summary>
         /// Changes the maximum item.
         /// </summary>
-        /// <param name="b">The item slot.</param>
-        /// <param name="d">The maximum.</param>
-        internal void change_max_item(int b, int d)
+        /// <param name="slot">The item slot.</param>
+        /// <param name="max">The maximum.</param>
+        internal void change_max_item(int slot, int max)
         {
-            // Indexing throws if b has no entry yet; a new slot must be added elsewhere first.
-            if (itemMax[b] != d)
-                itemMax[b] = d;
+            // Indexing throws if slot has no entry yet; a new slot must be added elsewhere first.
+            if (itemMax[slot] != max)
+                itemMax[slot] = max;
         }
         #endregion
 
@@ -1185,11 +1185,11 @@ namespace TallaLor
         /// <summary>
         /// Applies the change to every member first, then to the unit itself.
         /// </summary>
-        internal sealed override void change_resource(int b, int e, bool i)
+        internal sealed override void change_resource(int resource, int amount, bool show)
         {
-            foreach (Game_Actor j in actor_members)
-                j.change_resource(b, e, i);
-            base.change_resource(b, e, i);
+            foreach (Game_Actor member in actor_members)
+                member.change_resource(resource, amount, show);
+            base.change_resource(resource, amount, show);
         }
         #endregion
 
