@@ -402,27 +402,27 @@ namespace TallaLor
             while (old_sidequest_state.Count < Globals.game_sidequests.Count) old_sidequest_state.Add(-1);
             // A state list is padded with -1, meaning not inited, so it matches the quest count
             // before indexing.
-            int flag;
+            int transition;
             for (int i = 0; i < Globals.game_sidequests.Count; ++i)
             {
                 // Only one transition per quest per pass is acted on: not inited to 0,1,3 or 7; 0
                 // to any positive state; 1 to 2; 2 to 3.
-                flag = -1;
+                transition = -1;
                 // 0 Inactive
                 if (old_sidequest_state[i] == -1)
-                    if (sidequest_state[i] == 1 || sidequest_state[i] == 0 || sidequest_state[i] == 3 || sidequest_state[i] == 7) flag = 0;
+                    if (sidequest_state[i] == 1 || sidequest_state[i] == 0 || sidequest_state[i] == 3 || sidequest_state[i] == 7) transition = 0;
                 // 1 Start
                 if (old_sidequest_state[i] == 0)
-                    if (sidequest_state[i] > 0) flag = 1;
+                    if (sidequest_state[i] > 0) transition = 1;
                 // 2 Fail
                 if (old_sidequest_state[i] == 1)
-                    if (sidequest_state[i] == 2) flag = 2;
+                    if (sidequest_state[i] == 2) transition = 2;
                 // 3 Complete
                 if (old_sidequest_state[i] == 2)
-                    if (sidequest_state[i] == 3) flag = 3;
+                    if (sidequest_state[i] == 3) transition = 3;
                 // On a transition, find the unlock entry matching both the quest name and its
                 // difficulty, and act on the first match only.
-                if (flag != -1)
+                if (transition != -1)
                 {
                     Game_Sidequest sq = Globals.game_sidequests[i];
                     for (int j = 0; j < unlocks.quests.Count; j++)
@@ -432,7 +432,7 @@ namespace TallaLor
                         var item = unlocks.quests.ToArray()[j];
                         if ((sq.name == item.Key) && (sq.difficulty == difficulty_label.get(item.Value)))
                         {
-                            if (flag == 3)
+                            if (transition == 3)
                             {
                                 Game_Sidequest.activate(item.Key, Globals.game_options._difficulty, false);
                                 // Bumps the kill count and the completion count; the kill count is
@@ -442,7 +442,7 @@ namespace TallaLor
                                 ++unlocks.quests[item.Key];
                                 if (unlocks.kills[item.Key] > sq._amount)
                                     unlocks.kills[item.Key] = sq._amount;
-                                unlocks.complete_quest_level((Game_Sidequest)sq);
+                                unlocks.complete_quest_level(sq);
                             }
                             else
                                 Game_Sidequest.activate(item.Key, item.Value, false, true);
