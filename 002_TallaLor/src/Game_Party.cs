@@ -1214,10 +1214,10 @@ namespace TallaLor
             // wins. With no members, actors[0] throws.
             if (actor_map.Values.Count > 0)
             {
-                int m0 = actor_map.Values.Max();
+                int most = actor_map.Values.Max();
                 actors.ForEach(id =>
                 {
-                    if (actor_map[id] < m0) return;
+                    if (actor_map[id] < most) return;
                     skill_actor = Globals.game_actors[id];
                 });
             }
