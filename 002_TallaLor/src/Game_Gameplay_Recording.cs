@@ -10,7 +10,7 @@ namespace TallaLor
     internal sealed class Game_Gameplay_Recording : IBinarizable
     {
         private int frame_flush_rate = 0;
-        private int vc = 1; // Version control
+        private int version = 1; // Version control
 
 
         internal struct Recorded_Frame : IBinarizable
@@ -141,7 +141,7 @@ namespace TallaLor
         private void save_state()
         {
             append_writer.Write(new_data);
-            append_writer.Write(vc);
+            append_writer.Write(version);
             append_writer.Write(_current_frame);
             append_writer.Write(seed);
         }
@@ -229,7 +229,7 @@ namespace TallaLor
         public void binary_write(BinaryWriter writer)
         {
             writer.Write(new_data);
-            writer.Write(vc);
+            writer.Write(version);
             writer.Write(_current_frame);
             writer.Write(seed);
 
@@ -257,8 +257,8 @@ namespace TallaLor
         public void binary_read(BinaryReader reader)
         {
             new_data = reader.ReadBoolean();
-            vc = reader.ReadInt32();
-            if (vc == 0)
+            version = reader.ReadInt32();
+            if (version == 0)
                 return;
             _current_frame = reader.ReadInt32();
             seed = reader.ReadInt32();
