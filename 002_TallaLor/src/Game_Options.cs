@@ -179,12 +179,12 @@ namespace TallaLor
         {
             // The first 128 bytes are the key bindings, one byte per input slot, in the order
             // binary_write emits them.
-            byte[] s128 = new byte[128];
-            b.Read(s128, 0, 128);
+            byte[] bindings = new byte[128];
+            b.Read(bindings, 0, 128);
             // A binding the input layer rejects is skipped, so one bad byte cannot abort the whole
             // load.
             for (int i = 0; i < 128; i++)
-                try { TallaLor.Input.set((byte)i, (Input.Key)s128[i]); }
+                try { TallaLor.Input.set((byte)i, (Input.Key)bindings[i]); }
                 catch { }
             // Two counted lists of flag names follow, the set flags, each set to true (flags
             // already set stay set), then the viewed flags.
