@@ -219,13 +219,13 @@ namespace TallaLor
             RPG.Rest rest = actor.rest;
             if (rest is RPG.Rest && rest.param_plus is int[])
             {
-                int exp = 0;
-                foreach (int _exp in rest.param_plus)
+                int entry = 0;
+                foreach (int points in rest.param_plus)
                 {
                     // Walks the table while the counter stays within the level, keeping the last
                     // value reached; at level 1 this gives entry 1.
-                    if (exp <= _level)
-                        this.exp = RPG.Rest.exp_table[exp++];
+                    if (entry <= _level)
+                        this.exp = RPG.Rest.exp_table[entry++];
                 }
             }
             // Equipment settings
@@ -434,17 +434,15 @@ namespace TallaLor
         {
             get
             {
-                // Get maximum level
-                int n = max_level;
                 // Get next level EXP
                 if (this._level + 1 == RPG.Rest.exp_table.Length)
                 {
                     // At the last table level, dashes show only at the maximum level.
-                    return n == this._level ? "-------" : Utils.format_thousand_comma(this.next_exp() - this.exp);
+                    return max_level == this._level ? "-------" : Utils.format_thousand_comma(this.next_exp() - this.exp);
                 }
-                int n2 = RPG.Rest.exp_table[this._level + 1];
+                int next_level_exp = RPG.Rest.exp_table[this._level + 1];
                 // Display dashes if the EXP is already reached
-                return n2 == this.exp ? "-------" : Utils.format_thousand_comma(n2 - this.exp);
+                return next_level_exp == this.exp ? "-------" : Utils.format_thousand_comma(next_level_exp - this.exp);
             }
         }
         #endregion
@@ -694,15 +692,14 @@ namespace TallaLor
             // Add the displayed character strings to message 
             window.add_instant_text("\\v");
             RPG.Misc.apply_messages(false);
-            var scene = Globals.game_message;
             var shown_skills = new List<string>();
             if (window.choices != null)
                 window.setupChoice(null, null);
-            for (var i = 0; i < scene.texts.Count; i++)
+            for (var i = 0; i < window.texts.Count; i++)
             {
-                if (scene.texts[i] == null) continue;
-                if (!scene.texts[i].EndsWith("\\ck")) continue;
-                shown_skills.Add(scene.texts[i]);
+                if (window.texts[i] == null) continue;
+                if (!window.texts[i].EndsWith("\\ck")) continue;
+                shown_skills.Add(window.texts[i]);
             }
             var all_skills = new List<RPG.Skill>();
             foreach (var skill in skills)
@@ -945,26 +942,26 @@ namespace TallaLor
                                     __Field__ @field;
                                     if (__Field__.data.TryGetValue(RPG.Item.Container.only_key[--item_id] - 1, out @field) && @field[race.key_item_tag])
                                     {
-                                        var chang = new RPG.Misc.ConditionalBranch();
+                                        var branch = new RPG.Misc.ConditionalBranch();
                                         for (int i = 0; i < RPG.Race.data[race_id].slot; i++)
                                         {
                                             // Acquire a corresponding skill position and ID
-                                            chang.param[0] = i;
-                                            chang.param[1] = race.skill_set[i];
-                                            chang.param[2] = @field.map_id;
+                                            branch.param[0] = i;
+                                            branch.param[1] = race.skill_set[i];
+                                            branch.param[2] = @field.map_id;
                                             // If already learned skill exists
-                                            if (list.Remove(chang.param[0]) || list.Contains(chang.param[1]))
+                                            if (list.Remove(branch.param[0]) || list.Contains(branch.param[1]))
                                             {
                                                 // Add learnable skill
-                                                list.Add(chang.param[1]);
+                                                list.Add(branch.param[1]);
                                             }
                                             else
                                             {
                                                 // Acquires the current map ID.
-                                                chang.param[2] = Globals.game_map._map_id;
-                                                if (chang.map_id == Globals.game_party.location)
+                                                branch.param[2] = Globals.game_map._map_id;
+                                                if (branch.map_id == Globals.game_party.location)
                                                     // Add learnable skill
-                                                    list.Add(chang.param[1]);
+                                                    list.Add(branch.param[1]);
                                             }
                                         }
                                         // Only the first matching key item field is used per race.
@@ -1173,7 +1170,7 @@ namespace TallaLor
             // Only actor 71 plays an extra sound, its pitch scaled by the party index.
             if (actor_id == 71)
             {
-                new RPG.AudioFile("Collapse(Waiting)", 100, (int)((index + 1) * 53)).play();
+                new RPG.AudioFile("Collapse(Waiting)", 100, (index + 1) * 53).play();
             }
         }
         #endregion
