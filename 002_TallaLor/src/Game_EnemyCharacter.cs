@@ -9,9 +9,9 @@ namespace TallaLor {
     /// <summary>
     /// The second argument is stored as index.
     /// </summary>
-    public Game_EnemyCharacter(string charName, int dummy, string enemyName) {
+    public Game_EnemyCharacter(string charName, int index, string enemyName) {
       this.name = charName;
-      this.index = dummy;
+      this.index = index;
       this.enemyName = enemyName;
     }
   }
