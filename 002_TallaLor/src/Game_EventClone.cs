@@ -21,9 +21,9 @@ namespace TallaLor
         {
         }
 
-        public Game_EventClone(int eventcloned_id, int x, int y)
+        public Game_EventClone(int cloned_id, int x, int y)
         {
-            this.cloned_id = eventcloned_id;
+            this.cloned_id = cloned_id;
             this.x = x;
             this.y = y;
         }
