@@ -21,12 +21,12 @@ namespace TallaLor
 		}
 
 		/// <summary>
-		/// Lets l hear of the activations of these perks; a list is added once.
+		/// Lets listener hear of the activations of these perks; a list is added once.
 		/// </summary>
-		public void addActivationListener(Game_Perks l)
+		public void addActivationListener(Game_Perks listener)
 		{
-			if (l != null && l != this && !activation_listeners.Contains(l))
-				activation_listeners.Add(l);
+			if (listener != null && listener != this && !activation_listeners.Contains(listener))
+				activation_listeners.Add(listener);
 		}
 	}
 }
