@@ -190,8 +190,8 @@ namespace TallaLor
                 // the last step.
                 int d = this.duration;
                 this.duration = d - 1;
-                this.x = ((this.x * (double)d + this.target_x) / (d + 1));
-                this.y = ((this.y * (double)d + this.target_y) / (d + 1));
+                this.x = ((this.x * d + this.target_x) / (d + 1));
+                this.y = ((this.y * d + this.target_y) / (d + 1));
                 this.zoom_x = ((this.zoom_x * d + this.target_zoom_x) / (d + 1));
                 this.zoom_y = ((this.zoom_y * d + this.target_zoom_y) / (d + 1));
                 this.opacity = ((this.opacity * d + this.target_opacity) / (d + 1));
