@@ -277,8 +277,8 @@ namespace TallaLor
         {
             // Tile coordinates are multiplied by 128 to get map units, then the sub-tile offset
             // relative to the current scroll is added before centering.
-            int x = (int) last_x * 128 + ( (int) last_real_x - (int) Globals.game_map.display_x)  ;
-            int y = (int) last_y * 128 + ( (int) last_real_y - (int) Globals.game_map.display_y)  ;
+            int x = last_x * 128 + ( last_real_x - Globals.game_map.display_x)  ;
+            int y = last_y * 128 + ( last_real_y - Globals.game_map.display_y)  ;
             Globals.game_map.set_display_pos(x - CENTER_X, y - CENTER_Y);
         }
         public void update_vehicle()
