@@ -63,14 +63,14 @@ namespace TallaLor
 
         public Game_Gameplay_Recording()
         {
-            seed = (int)DateTime.Now.Millisecond;
+            seed = DateTime.Now.Millisecond;
             // the frames are kept in memory until they are sent or written
             frames = new Queue<Recorded_Frame>();
         }
         public Game_Gameplay_Recording(int transition)
         {
             if (transition == 0)
-                seed = (int)DateTime.Now.Millisecond;
+                seed = DateTime.Now.Millisecond;
         }
 
         internal void record(InputHelper input)
@@ -79,7 +79,7 @@ namespace TallaLor
             {
                 frame_flush_rate = !frame_flush_rate.Equals(0) ? 0 : 3;
             }
-            if (((int)this._current_frame).Equals(0))
+            if (this._current_frame.Equals(0))
             {
                 frames.Enqueue(
                     new Recorded_Frame(
@@ -222,7 +222,7 @@ namespace TallaLor
                 append_writer.Close();
             temp = rec_dir + "/" + this._current_frame.ToString() + "!" + selected_recording_name + ".dsr";
             new_data = false;
-            this.seed = (int)DateTime.Now.Millisecond;
+            this.seed = DateTime.Now.Millisecond;
             renameTempFiles();
         }
 
