@@ -233,11 +233,11 @@ namespace TallaLor
             writer.Write(_current_frame);
             writer.Write(seed);
 
-            Queue<Recorded_Frame> rframess = new Queue<Recorded_Frame>(frames ?? new Queue<Recorded_Frame>());
+            Queue<Recorded_Frame> pending = new Queue<Recorded_Frame>(frames ?? new Queue<Recorded_Frame>());
 
-            while (rframess.Count > 0)
+            while (pending.Count > 0)
             {
-                writer.Write((Int64)rframess.Dequeue().frame);
+                writer.Write((Int64)pending.Dequeue().frame);
             }
         }
 
@@ -265,8 +265,8 @@ namespace TallaLor
 
             while (reader.BaseStream.Position < reader.BaseStream.Length - 1)
             {
-                int readed = (int)reader.ReadInt64();
-                replaying_frames.Enqueue(new Recorded_Frame(readed, new InputHelper.Recorded_Input().setup_from_int()));
+                int frame = (int)reader.ReadInt64();
+                replaying_frames.Enqueue(new Recorded_Frame(frame, new InputHelper.Recorded_Input().setup_from_int()));
             }
         }
 
