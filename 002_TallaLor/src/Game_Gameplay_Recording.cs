@@ -104,7 +104,7 @@ namespace TallaLor
         }
 
         private bool new_data;
-        private string temp;
+        private string recording_file;
         private System.IO.BinaryWriter append_writer;
         private bool debug_recording;
         public static string selected_recording_name;
@@ -115,11 +115,11 @@ namespace TallaLor
 #if !FINAL
             if(selected_recording_name != "" && debug_recording)
             {
-                temp = selected_recording_name + ".dsr";
+                recording_file = selected_recording_name + ".dsr";
 
-                new_data = !File.Exists(rec_dir + "/" + temp);
+                new_data = !File.Exists(rec_dir + "/" + recording_file);
 
-                append_writer = new BinaryWriter(File.Open(rec_dir + "/" + temp, FileMode.Append));
+                append_writer = new BinaryWriter(File.Open(rec_dir + "/" + recording_file, FileMode.Append));
                 if (new_data)
                     save_state();
 
@@ -220,7 +220,7 @@ namespace TallaLor
             replaying_frames = null;
             if (append_writer != null)
                 append_writer.Close();
-            temp = rec_dir + "/" + this._current_frame.ToString() + "!" + selected_recording_name + ".dsr";
+            recording_file = rec_dir + "/" + this._current_frame.ToString() + "!" + selected_recording_name + ".dsr";
             new_data = false;
             this.seed = DateTime.Now.Millisecond;
             renameTempFiles();
