@@ -196,7 +196,7 @@ namespace TallaLor
 		/// <summary>
 		/// Number of tiles that lie over the given layer at (x, y).
 		/// </summary>
-		public int IsOver(int x, int y, int layer)
+		public int count_tiles_over(int x, int y, int layer)
 		{
 			int count = 0;
 			for (int z = layer + 1; z < layers; z++)

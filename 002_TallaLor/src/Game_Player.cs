@@ -134,8 +134,8 @@ namespace TallaLor
             get
             {
                 // Outside the airship this is always true. In the airship it is also true while
-                // standing still, or while IsOver reports below 2 for the current tile.
-                return !in_airship || (!move_route_forcing && !moving) || (Globals.game_map.IsOver(x, y, 0) < 2);
+                // standing still, or while count_tiles_over reports below 2 for the current tile.
+                return !in_airship || (!move_route_forcing && !moving) || (Globals.game_map.count_tiles_over(x, y, 0) < 2);
             }
         }
         public bool in_vehicle
