@@ -20,7 +20,7 @@ namespace TallaLor
             on_populate = on_populate_actor;
         }
 
-        void draw_actor(int x, int y, ThreeNode b)
+        void draw_actor(int x, int y, ThreeNode node)
         {
             Window_Smart wnd = Window_Smart.current;
             wnd.draw_actor_name(actor, x, y, 160);
@@ -32,42 +32,42 @@ namespace TallaLor
         /// The member's power slots by kind (active, passive, item), then the cure skills that he
         /// can use from the menu on an ally.
         /// </summary>
-        private void on_populate_actor(ThreeNode b)
+        private void on_populate_actor(ThreeNode node)
         {
             foreach (Game_Class.Slot.Type type in new[] { Game_Class.Slot.Type.Active, Game_Class.Slot.Type.Passive, Game_Class.Slot.Type.Item })
-                b.add_child(new Node_SlotBar(actor, type));
+                node.add_child(new Node_SlotBar(actor, type));
             foreach (int id in actor.skills)
             {
                 RPG.Skill skill = Database.skills_data.GetData()[id];
                 if (skill.menu_ok && skill.for_friend && skill.base_damage < 0)
-                    b.add_child(new ThreeNode(skill, draw_cure, null) { on_populate = on_populate_targets });
+                    node.add_child(new ThreeNode(skill, draw_cure, null) { on_populate = on_populate_targets });
             }
         }
 
         /// <summary>
         /// A cure skill: its name (grey when it cannot be used now) and its MP cost.
         /// </summary>
-        void draw_cure(int x, int y, ThreeNode b)
+        void draw_cure(int x, int y, ThreeNode node)
         {
             Window_Smart wnd = Window_Smart.current;
-            RPG.Skill skill = (RPG.Skill)b.value;
-            wnd.draw_item_name(skill, x, y, b.enabled);
-            wnd.draw_text(x + 300, y, 120, Window_Base.WLH, skill.mp_cost + " " + Database.system_data.GetData().terms.mp_a, b.enabled ? wnd.normal_color : Color.Gray);
+            RPG.Skill skill = (RPG.Skill)node.value;
+            wnd.draw_item_name(skill, x, y, node.enabled);
+            wnd.draw_text(x + 300, y, 120, Window_Base.WLH, skill.mp_cost + " " + Database.system_data.GetData().terms.mp_a, node.enabled ? wnd.normal_color : Color.Gray);
         }
 
         /// <summary>
         /// The allies the cure skill can be used on.
         /// </summary>
-        void on_populate_targets(ThreeNode b)
+        void on_populate_targets(ThreeNode node)
         {
             foreach (Game_Actor member in Globals.game_party.members)
-                b.add_child(new ThreeNode(member, draw_target, use_cure) { leaf = true });
+                node.add_child(new ThreeNode(member, draw_target, use_cure) { leaf = true });
         }
 
-        void draw_target(int x, int y, ThreeNode b)
+        void draw_target(int x, int y, ThreeNode node)
         {
             Window_Smart wnd = Window_Smart.current;
-            Game_Actor member = (Game_Actor)b.value;
+            Game_Actor member = (Game_Actor)node.value;
             wnd.draw_actor_name(member, x, y, 160);
             wnd.draw_actor_hp(member, x + 170, y, 150);
             wnd.draw_actor_hp_gauge(member, x + 170, y, 150);
@@ -76,14 +76,14 @@ namespace TallaLor
         }
 
         /// <summary>
-        /// The cure skill b is used on the ally at index d: it costs the member its MP and heals
+        /// The cure skill of node is used on the ally at index: it costs the member its MP and heals
         /// the ally by the skill's power; a skill that cannot be used now, or a fallen ally, is
         /// refused.
         /// </summary>
-        void use_cure(ThreeNode b, int d)
+        void use_cure(ThreeNode node, int index)
         {
-            RPG.Skill skill = (RPG.Skill)b.value;
-            Game_Actor target = (Game_Actor)b.children[d].value;
+            RPG.Skill skill = (RPG.Skill)node.value;
+            Game_Actor target = (Game_Actor)node.children[index].value;
             if (!actor.skill_can_use(skill.id) || target.dead)
             {
                 AudioFile.Sound.play_buzzer();
@@ -121,7 +121,7 @@ namespace TallaLor
                 enabled = slot.unlocked;
             }
 
-            void draw_slot(int x, int y, ThreeNode b)
+            void draw_slot(int x, int y, ThreeNode node)
             {
                 Window_Smart wnd = Window_Smart.current;
                 if (slot.skill != 0)
@@ -135,9 +135,9 @@ namespace TallaLor
             /// slot's kind, but none that sits in another slot.
             /// </summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private void on_populate_slot_node(ThreeNode b)
+            private void on_populate_slot_node(ThreeNode node)
             {
-                b.clear();
+                node.clear();
                 foreach (int id in actor.skills.Union(game_Class._skillsInventory).ToList())
                 {
                     RPG.Skill skill = Database.skills_data.GetData()[id];
@@ -156,10 +156,10 @@ namespace TallaLor
                 add_child(new ThreeNode(skill, draw_skill, in_slot ? (Scene_NewInterface.ActionHandler)unequipSkill : equipSkill) { leaf = true });
             }
 
-            void draw_skill(int x, int y, ThreeNode b)
+            void draw_skill(int x, int y, ThreeNode node)
             {
                 Window_Smart wnd = Window_Smart.current;
-                RPG.Skill skill = (RPG.Skill)b.value;
+                RPG.Skill skill = (RPG.Skill)node.value;
                 wnd.draw_item_name(skill, x, y);
                 wnd.draw_text(x + 300, y, 160, Window_Base.WLH, slot.skill == skill.id ? Vocab.pow_unequip : Vocab.pow_equip, dimColor);
             }
@@ -168,7 +168,7 @@ namespace TallaLor
             /// Chosen in its bar, the slot lists the skills that fit it.
             /// </summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
-            protected sealed override void action(ThreeNode b, int d)
+            protected sealed override void action(ThreeNode parent, int index)
             {
                 on_populate_slot_node(this);
             }
@@ -181,14 +181,14 @@ namespace TallaLor
             {
             }
             /// <summary>
-            /// Puts the skill at index d in the slot (the slot's skill taken out first), through
+            /// Puts the skill at index in the slot (the slot's skill taken out first), through
             /// the class's equip_skill, which fills the first free slot of the kind: the skill is
             /// moved from there to this slot.
             /// </summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
-            protected void equipSkill(ThreeNode b, int d)
+            protected void equipSkill(ThreeNode node, int index)
             {
-                int id = ((RPG.Skill)b.children[d].value).id;
+                int id = ((RPG.Skill)node.children[index].value).id;
                 if (slot.skill != 0)
                     take_out();
                 game_Class.equip_skill(actor.actor_id, id, slot.type);
@@ -198,13 +198,13 @@ namespace TallaLor
                     slot.skill = id;
                     placed.skill = 0;
                 }
-                on_populate_slot_node(b);
+                on_populate_slot_node(node);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            protected void unequipSkill(ThreeNode b, int d)
+            protected void unequipSkill(ThreeNode node, int index)
             {
                 take_out();
-                on_populate_slot_node(b);
+                on_populate_slot_node(node);
             }
 
             /// <summary>
@@ -236,14 +236,14 @@ namespace TallaLor
                 tot = type == Game_Class.Slot.Type.Active ? gc.power_slots_total_active : type == Game_Class.Slot.Type.Passive ? gc.power_slots_total_passive : gc.power_slots_total_items;
                 SetValue(type.ToString());
                 SetDraw(draw_bar);
-                on_populate = b =>
+                on_populate = node =>
                 {
                     foreach (Game_Class.Slot slot in gc.all_slots.Where(s => s.type == type))
-                        b.add_child(new Node_PowerConfig(actor, slot));
+                        node.add_child(new Node_PowerConfig(actor, slot));
                 };
             }
 
-            void draw_bar(int x, int y, ThreeNode b)
+            void draw_bar(int x, int y, ThreeNode node)
             {
                 Window_Smart wnd = Window_Smart.current;
                 wnd.draw_text(x, y, 120, Window_Base.WLH, name, wnd.system_color);

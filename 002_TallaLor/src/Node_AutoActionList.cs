@@ -12,7 +12,7 @@ namespace TallaLor
         bool populated;
         Game_Actor actor;
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected sealed override void action(ThreeNode b, int d)
+        protected sealed override void action(ThreeNode parent, int index)
         {
             
         }
@@ -22,11 +22,11 @@ namespace TallaLor
         /// population.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void on_populate_battleAutoconfig(ThreeNode b)
+        public void on_populate_battleAutoconfig(ThreeNode node)
         {
         }
 		[MethodImpl(MethodImplOptions.NoInlining)]
-        private void aggiungiAction(ThreeNode b, int d)
+        private void aggiungiAction(ThreeNode node, int index)
         {
         }
     }

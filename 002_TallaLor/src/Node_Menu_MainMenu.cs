@@ -21,7 +21,7 @@ namespace TallaLor
 			this.icon_id = icon_id;
 		}
 
-		void draw_entry(int x, int y, ThreeNode b)
+		void draw_entry(int x, int y, ThreeNode node)
 		{
 			Window_Smart.current.draw_icon(icon_id, x, y);
 			Window_Smart.current.draw_text(x + 28, y, 300, Window_Base.WLH, name, enabled ? Color.White : Color.Gray);

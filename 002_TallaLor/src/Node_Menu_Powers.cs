@@ -14,13 +14,13 @@ namespace TallaLor
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void on_populate_powers(ThreeNode b)
+        private void on_populate_powers(ThreeNode node)
         {
             foreach (Game_Actor actor in Globals.game_party.members)
             {
-                Node_ActorPowers node = new Node_ActorPowers(actor);
-                node.on_populate += refreshCureSkillsEnabledState;
-                b.add_child(node);
+                Node_ActorPowers actor_node = new Node_ActorPowers(actor);
+                actor_node.on_populate += refreshCureSkillsEnabledState;
+                node.add_child(actor_node);
             }
         }
 
@@ -30,10 +30,10 @@ namespace TallaLor
         /// cannot move).
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void refreshCureSkillsEnabledState(ThreeNode b)
+        private void refreshCureSkillsEnabledState(ThreeNode actor_node)
         {
-            Game_Actor actor = ((Node_ActorPowers)b).actor;
-            foreach (ThreeNode node in b.children)
+            Game_Actor actor = ((Node_ActorPowers)actor_node).actor;
+            foreach (ThreeNode node in actor_node.children)
             {
                 RPG.Skill skill = node.value as RPG.Skill;
                 if (skill != null)

@@ -51,14 +51,14 @@ namespace TallaLor
         /// stack frame. The same attribute is used on every method in these files.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void on_populate_social(ThreeNode b) 
+        private void on_populate_social(ThreeNode node) 
         {
             if (account_names == null)
                 account_names = new List<string>();
             bool logged = UserAccountInfo.UserLogged;
             nextPageIndexFeedbacks = 1;
             nextPageIndexLog = 1;
-            current_node = b;
+            current_node = node;
             addNodeToCurrent(page("Account", (p) =>
             {
                 if (UserAccountInfo.UserLogged)
@@ -84,9 +84,9 @@ namespace TallaLor
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void on_populate_game_slots(ThreeNode b)
+        private void on_populate_game_slots(ThreeNode node)
         {
-            current_node = b;
+            current_node = node;
             SaveBlobParams[] dates = null;
             SsgLibraryAPI.getSaveTimeScheduled((success, data) => dates = data.getObject() as SaveBlobParams[]);
             for (int i = 0; i < Globals.SLOT_COUNT; i++)
@@ -98,19 +98,19 @@ namespace TallaLor
                         if (d.slot == slot)
                             date = d;
                 addNodeToCurrentAndBegin(new ThreeNode("Slot " + (slot + 1) + ": " + (date.HasValue ? "uploaded " + date.Value : "not uploaded"), null, null));
-                addNodeToCurrent(entry("Upload", (p, x) => on_game_slot(b, slot, true)));
-                addNodeToCurrent(entry("Download", (p, x) => on_game_slot(b, slot, false)));
+                addNodeToCurrent(entry("Upload", (p, x) => on_game_slot(node, slot, true)));
+                addNodeToCurrent(entry("Download", (p, x) => on_game_slot(node, slot, false)));
                 last_node_created.enabled = date.HasValue;
                 setCurrentNodeToParent();
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void generateFriendSubTree(ThreeNode b)
+        void generateFriendSubTree(ThreeNode node)
         {
-            FriendConnection friend = (FriendConnection)b.value;
+            FriendConnection friend = (FriendConnection)node.value;
             SocialUtilities.nameToInteract = friend.name;
-            current_node = b;
+            current_node = node;
             switch (friend.type)
             {
                 case FriendConnection.ConnectionType.IncomingRequest:
@@ -134,26 +134,26 @@ namespace TallaLor
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void startDetailWindow(ThreeNode b)
+        void startDetailWindow(ThreeNode node)
         {
             // beside the entries, as the ladder places it, until a key closes it
             int w = Globals.Graphics.width, h = Globals.Graphics.height;
             Window_DetailedSocial window = new Window_DetailedSocial(new Rectangle(w / 2, 64, w - w / 2, h - 128));
-            window.setup(friend_name(b));
+            window.setup(friend_name(node));
             Globals.scene.all_windows.RemoveAll(old => old is Window_DetailedSocial);
             Globals.scene.all_windows.Add(window);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void challengeFriend(ThreeNode b)
+        void challengeFriend(ThreeNode node)
         {
-            SocialUtilities.downloadChallegerData(friend_name(b));
+            SocialUtilities.downloadChallegerData(friend_name(node));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void on_populate_ActiveAccountSubTree(ThreeNode b)
+        private void on_populate_ActiveAccountSubTree(ThreeNode node)
         {
-            current_node = b;
+            current_node = node;
             addNodeToCurrent(new ThreeNode("Signed in as " + UserAccountInfo.UserName, null, null) { selectable = false });
             addNodeToCurrent(entry("Log out", (p, i) => ProcFactory.logout((success, data) => refresh(this))));
             addNodeToCurrent(entry("Log in to another account", (p, i) => ChangeAccount(p.children[i])));
@@ -178,49 +178,49 @@ namespace TallaLor
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected void addNodeToCurrentAndBegin(ThreeNode b)
+        protected void addNodeToCurrentAndBegin(ThreeNode node)
         {
-            addNodeToCurrent(b);
+            addNodeToCurrent(node);
             setLastChidToCurrent();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected void addNodeToCurrent(ThreeNode b)
+        protected void addNodeToCurrent(ThreeNode node)
         {
-            current_node.add_child(b);
-            last_node_created = b;
+            current_node.add_child(node);
+            last_node_created = node;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void on_populate_feedbacks(ThreeNode b)
+        private void on_populate_feedbacks(ThreeNode node)
         {
-            feedbackNode = b;
-            download_feedbackList(b, nextPageIndexFeedbacks);
+            feedbackNode = node;
+            download_feedbackList(node, nextPageIndexFeedbacks);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void on_populate_friendlist(ThreeNode b)
+        private void on_populate_friendlist(ThreeNode node)
         {
-            amiciNode = b;
-            current_node = b;
+            amiciNode = node;
+            current_node = node;
             addNodeToCurrent(entry("Send a friend request", (p, i) => InsertNameForRequest()));
             addNodeToCurrent(entry(current_sorting_mode == 0 ? "Sort by rank" : "Sort by name", friendListUpdate));
             SocialUtilities.parse_friend_list(new ProcedureData(), on_friendlist_completed);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void on_populate_ChangeLog(ThreeNode b)
+        private void on_populate_ChangeLog(ThreeNode node)
         {
-            changelogNode = b;
-            download_changeLogList(b, nextPageIndexLog);
+            changelogNode = node;
+            download_changeLogList(node, nextPageIndexLog);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void download_changeLogList(ThreeNode b, int d)
+        private void download_changeLogList(ThreeNode node, int page_index)
         {
-            nextPageIndexLog = d;
-            current_node = b;
-            ProcFactory.changeLog_TotalRequest(d, 0, 0, on_requestChanghelog_list_completed);
+            nextPageIndexLog = page_index;
+            current_node = node;
+            ProcFactory.changeLog_TotalRequest(page_index, 0, 0, on_requestChanghelog_list_completed);
         }
         /// <summary>
         /// This callback takes the result as a plain string, while the feedback and friend
@@ -239,17 +239,17 @@ namespace TallaLor
                 addNodeToCurrent(new ThreeNode("No changes yet", null, null) { selectable = false });
             foreach (Game_ChangeLog log in SocialUtilities.changeLogList)
                 addNodeToCurrent(new ThreeNode(log.content, null, null) { leaf = true });
-            add_page_entries(changelogNode, nextPageIndexLog, nextPageIndexLog * Net_Change_log.PAGE_SIZE < int.Parse(total), (p, d) =>
+            add_page_entries(changelogNode, nextPageIndexLog, nextPageIndexLog * Net_Change_log.PAGE_SIZE < int.Parse(total), (node, page_index) =>
             {
-                nextPageIndexLog = d;
-                refresh(p);
+                nextPageIndexLog = page_index;
+                refresh(node);
             });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void on_populate_AccountSubTree(ThreeNode b)
+        private void on_populate_AccountSubTree(ThreeNode node)
         {
-            current_node = b;
+            current_node = node;
             foreach (string name in account_names)
             {
                 addNodeToCurrent(entry("Log in as " + name, (p, i) => ChangeAccount(p.children[i])));
@@ -265,22 +265,22 @@ namespace TallaLor
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void download_feedbackList(ThreeNode b, int d)
+        private void download_feedbackList(ThreeNode node, int page_index)
         {
-            nextPageIndexFeedbacks = d;
-            current_node = b;
+            nextPageIndexFeedbacks = page_index;
+            current_node = node;
             addNodeToCurrent(entry("Write a feedback", InsertFeedbackText));
             // one more than a page tells whether a next page follows
-            ProcFactory.download_feedbacks((d - 1) * FEEDBACK_PAGE, FEEDBACK_PAGE + 1, on_requestFeedback_list_completed);
+            ProcFactory.download_feedbacks((page_index - 1) * FEEDBACK_PAGE, FEEDBACK_PAGE + 1, on_requestFeedback_list_completed);
         }
         /// <summary>
         /// A separate entry point from download_feedbackList, with the same parameter shape.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void download_feedbackPageList(ThreeNode b, int d)
+        private void download_feedbackPageList(ThreeNode node, int page_index)
         {
-            nextPageIndexFeedbacks = d;
-            refresh(b);
+            nextPageIndexFeedbacks = page_index;
+            refresh(node);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void on_requestFeedback_list_completed(bool success, ProcedureData data)
@@ -303,9 +303,9 @@ namespace TallaLor
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void feedbackLike(ThreeNode b, int d)
+        private void feedbackLike(ThreeNode node, int index)
         {
-            Feedback feedback = (Feedback)b.children[d].value;
+            Feedback feedback = (Feedback)node.children[index].value;
             ProcFactory.like_feedback(feedback.id, (success, data) =>
             {
                 tell(success ? "You like this feedback." : "You already like this feedback.");
@@ -313,10 +313,10 @@ namespace TallaLor
             });
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void friendListUpdate(ThreeNode b, int d)
+        private void friendListUpdate(ThreeNode node, int index)
         {
             current_sorting_mode = 1 - current_sorting_mode;
-            refresh(b);
+            refresh(node);
         }
 
         /// <summary>
@@ -382,7 +382,7 @@ namespace TallaLor
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void InsertFeedbackText(ThreeNode b, int d)
+        private void InsertFeedbackText(ThreeNode node, int index)
         {
             SocialUtilities.InsertFeedbackText(new ProcedureData(), on_request_feedback_completed);
         }
@@ -403,21 +403,21 @@ namespace TallaLor
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void UnlockUser(ThreeNode b)
+        private void UnlockUser(ThreeNode node)
         {
-            ProcFactory.friend_action(ProcFactory.FriendStep.Unblock, friend_name(b), on_friend_changed("You unblocked {0}.", "{0} is not blocked."));
+            ProcFactory.friend_action(ProcFactory.FriendStep.Unblock, friend_name(node), on_friend_changed("You unblocked {0}.", "{0} is not blocked."));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void removeOutReq(ThreeNode b)
+        private void removeOutReq(ThreeNode node)
         {
-            ProcFactory.friend_action(ProcFactory.FriendStep.Withdraw, friend_name(b), on_removeOutReq_completed);
+            ProcFactory.friend_action(ProcFactory.FriendStep.Withdraw, friend_name(node), on_removeOutReq_completed);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void removeFriend(ThreeNode b)
+        private void removeFriend(ThreeNode node)
         {
-            string name = friend_name(b);
+            string name = friend_name(node);
             new QuestionBoxProcedureNode("Are you sure you want to remove " + name + Environment.NewLine + "from your friend list?", true, (int yes) =>
             {
                 if (yes == 1)
@@ -426,9 +426,9 @@ namespace TallaLor
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void sendMessageFriend(ThreeNode b)
+        private void sendMessageFriend(ThreeNode node)
         {
-            string name = friend_name(b);
+            string name = friend_name(node);
             ask("Insert your mail to " + name + Environment.NewLine + "here (max 80 characters):", 80, text => ProcFactory.send_friend_mail(name, text, on_sendMessageFriend_completed));
         }
 
@@ -439,25 +439,25 @@ namespace TallaLor
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void refuseAndLockInReq(ThreeNode b)
+        private void refuseAndLockInReq(ThreeNode node)
         {
-            ProcFactory.friend_action(ProcFactory.FriendStep.RefuseAndBlock, friend_name(b), on_friend_changed("You refused and blocked {0}.", "{0} cannot be blocked."));
+            ProcFactory.friend_action(ProcFactory.FriendStep.RefuseAndBlock, friend_name(node), on_friend_changed("You refused and blocked {0}.", "{0} cannot be blocked."));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void refuseInReq(ThreeNode b)
+        private void refuseInReq(ThreeNode node)
         {
-            ProcFactory.friend_action(ProcFactory.FriendStep.Refuse, friend_name(b), on_friend_changed("You refused the request of {0}.", "{0} didn't send you a friendship request."));
+            ProcFactory.friend_action(ProcFactory.FriendStep.Refuse, friend_name(node), on_friend_changed("You refused the request of {0}.", "{0} didn't send you a friendship request."));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void acceptInReq(ThreeNode b)
+        private void acceptInReq(ThreeNode node)
         {
-            ProcFactory.friend_action(ProcFactory.FriendStep.Accept, friend_name(b), on_friend_changed("Now you are friends with {0}!", "{0} didn't send you a friendship request."));
+            ProcFactory.friend_action(ProcFactory.FriendStep.Accept, friend_name(node), on_friend_changed("Now you are friends with {0}!", "{0} didn't send you a friendship request."));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void DeleteAccount(ThreeNode b)
+        private void DeleteAccount(ThreeNode node)
         {
             string name = UserAccountInfo.UserName;
             new QuestionBoxProcedureNode("Are you sure you want to delete the account" + Environment.NewLine + name + "? It cannot be undone.", true, (int yes) =>
@@ -479,9 +479,9 @@ namespace TallaLor
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void ChangeAccount(ThreeNode b)
+        private void ChangeAccount(ThreeNode node)
         {
-            string known = b.value as string;
+            string known = node.value as string;
             Action<string> with_name = name => ask("Insert the password of " + name + ":", 32, pass => ProcFactory.login(name, pass, changeAccountComplete));
             if (known != null)
                 with_name(known);
@@ -490,14 +490,14 @@ namespace TallaLor
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void CreateAccount(ThreeNode b)
+        private void CreateAccount(ThreeNode node)
         {
             ask("Insert the name of your new account:", 32, name =>
                 ask("Insert its password:", 32, pass => ProcFactory.register_no_browser(name, null, pass, register_terminated_NoBrowser)));
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void CreateAccountPlus(ThreeNode b)
+        private void CreateAccountPlus(ThreeNode node)
         {
             ask("Insert the name of your new account:", 32, name =>
                 ask("Insert your e-mail address, to recover the account:", 64, email =>
@@ -505,20 +505,20 @@ namespace TallaLor
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void RecoverPass(ThreeNode b)
+        private void RecoverPass(ThreeNode node)
         {
             ask("Insert the name of your account:", 32, name => ProcFactory.reset_password(name, reset_pass_completed));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void RecoverAccount(ThreeNode b)
+        private void RecoverAccount(ThreeNode node)
         {
             // the account kept on this device first, else a new password to the account's e-mail
             ProcFactory.recover_session(restoreAccountComplete);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void RegisterAccount(ThreeNode b)
+        private void RegisterAccount(ThreeNode node)
         {
             ask("Insert your e-mail address," + Environment.NewLine + "the name of your account:", 64, email =>
                 ask("Insert its password:", 32, pass => ProcFactory.register(email, pass, register_terminated)));
@@ -629,11 +629,11 @@ namespace TallaLor
         }
 
         /// <summary>
-        /// The name of the player whose entry (or an entry under it) is b.
+        /// The name of the player whose entry (or an entry under it) is node.
         /// </summary>
-        static string friend_name(ThreeNode b)
+        static string friend_name(ThreeNode node)
         {
-            return ((FriendConnection)b.value).name;
+            return ((FriendConnection)node.value).name;
         }
 
         /// <summary>

@@ -20,10 +20,10 @@ namespace TallaLor
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void on_populate_status(ThreeNode b)
+        private void on_populate_status(ThreeNode node)
         {
             foreach (Game_Actor actor in Globals.game_party.members)
-                b.add_child(new Node_Status(actor.actor_id));
+                node.add_child(new Node_Status(actor.actor_id));
         }
 
         sealed class Node_Status : Node_Menu
@@ -44,7 +44,7 @@ namespace TallaLor
             /// <summary>
             /// Name, class and level; HP and MP with their gauges and the EXP against the next level.
             /// </summary>
-            void draw_status(int x, int y, ThreeNode b)
+            void draw_status(int x, int y, ThreeNode node)
             {
                 draw_actor_status(Window_Smart.current, Globals.game_actors[actor_id], x, y);
             }
@@ -67,7 +67,7 @@ namespace TallaLor
             /// Chosen, the member shows his description.
             /// </summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
-            protected sealed override void action(ThreeNode b, int d)
+            protected sealed override void action(ThreeNode parent, int index)
             {
                 clear();
                 add_child(new Node_Status_Description(actor_id));
@@ -94,7 +94,7 @@ namespace TallaLor
                 /// <summary>
                 /// The status row, then the parameters and the equipment side by side.
                 /// </summary>
-                void draw_description(int x, int y, ThreeNode b)
+                void draw_description(int x, int y, ThreeNode node)
                 {
                     Window_Smart wnd = Window_Smart.current;
                     Game_Actor actor = Globals.game_actors[actor_id];
