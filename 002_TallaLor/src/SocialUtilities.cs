@@ -45,7 +45,7 @@ namespace TallaLor
 		private static string battleResult;
 
 
-		public static void InsertFeedbackText(ProcedureData b, ProcedureNodeCallback d)
+		public static void InsertFeedbackText(ProcedureData data, ProcedureNodeCallback callback)
 		{
 			new MethodSequenceBuilderProcedureNode(true)
 			{
@@ -66,10 +66,10 @@ namespace TallaLor
 
 					ServerHelper.method(new Router_UserAction(9,-1,0,0, UserAccountInfo.UserName, text));
 				}))
-			}.Append(d).execute();
+			}.Append(callback).execute();
 		}
 
-		public static void InsertTextForSendMessage(ProcedureData b, ProcedureNodeCallback d)
+		public static void InsertTextForSendMessage(ProcedureData data, ProcedureNodeCallback callback)
 		{
 			HashSet<string> friends = new HashSet<string>();
 
@@ -144,10 +144,10 @@ namespace TallaLor
 					}
 					
 				}))
-			}.Append(d).execute();
+			}.Append(callback).execute();
 		}
 
-		public static void InsertNameForSendRequest(ProcedureData b, ProcedureNodeCallback d)
+		public static void InsertNameForSendRequest(ProcedureData data, ProcedureNodeCallback callback)
 		{
 			new MethodSequenceBuilderProcedureNode(true)
 			{
@@ -204,16 +204,16 @@ namespace TallaLor
 						}
 
 				}))
-			}.Append(d).execute();
+			}.Append(callback).execute();
 		}
 
-		internal static void parse_feedback_list(ProcedureData b, ProcedureNodeCallback d)
+		internal static void parse_feedback_list(ProcedureData data, ProcedureNodeCallback callback)
 		{
 			ServerHelper.method(new Router_UserAction(3, -1, 0, 0, UserAccountInfo.UserName,""), delegate(string result, string actionName, int status)
 			{
 				if (status != 0)
 				{
-					d(false, b);
+					callback(false, data);
 					return;
 				}
 				// The response is one feedback per line, split on Environment.NewLine; empty
@@ -243,17 +243,17 @@ namespace TallaLor
 						});
 					}
 				}
-				d(true, b);
+				callback(true, data);
 			}).execute();
 		}
 
-		internal static void parse_friend_list(ProcedureData b, ProcedureNodeCallback d)
+		internal static void parse_friend_list(ProcedureData data, ProcedureNodeCallback callback)
 		{
 			ServerHelper.method(new Router_UserAction(5,0,0,0, UserAccountInfo.UserName,""), delegate(string result, string actionName, int status)
 			{
 				if (status != 0)
 				{
-					d(false, b);
+					callback(false, data);
 					return;
 				}
 				string[] lines = result.Split(new string[]
@@ -264,31 +264,31 @@ namespace TallaLor
 				// list is left as it was.
 				SocialUtilities.friendsList = new List<FriendConnection>();
 				HashSet<string> senderRequestList = new HashSet<string>();
-				Utility.for_each<string>(lines, delegate(string _text)
+				Utility.for_each<string>(lines, delegate(string line)
 				{
-					if (_text == null || _text == "")
+					if (line == null || line == "")
 					{
 						return;
 					}
-					string[] array = _text.Split(new string[]
+					string[] fields = line.Split(new string[]
 					{
 						","
 					}, StringSplitOptions.None);
 					// Each line is name, rank and the connection type.
-					FriendConnection item = new FriendConnection(array[0], (FriendConnection.ConnectionType)Convert.ToInt32(array[2]), Convert.ToInt32(array[1]));
+					FriendConnection item = new FriendConnection(fields[0], (FriendConnection.ConnectionType)Convert.ToInt32(fields[2]), Convert.ToInt32(fields[1]));
 					// Only the first line for a given name is kept; later duplicates are dropped.
-					if (!senderRequestList.Contains(array[0]))
+					if (!senderRequestList.Contains(fields[0]))
 					{
 						SocialUtilities.friendsList.Add(item);
-						senderRequestList.Add(array[0]);
+						senderRequestList.Add(fields[0]);
 					}
 				});
-				d(true, b);
+				callback(true, data);
 			}).execute();
 		}
 
 
-		internal static void rimuoviAmico(ProcedureData b, ProcedureNodeCallback d)
+		internal static void rimuoviAmico(ProcedureData data, ProcedureNodeCallback callback)
 		{
 			new MethodSequenceBuilderProcedureNode(false)
 			{
@@ -335,10 +335,10 @@ namespace TallaLor
 					}).execute();
 
 				})))
-			}.Append(d).execute();
+			}.Append(callback).execute();
 		}
 
-		public static void accettaRichiesta(ProcedureData b, ProcedureNodeCallback d)
+		public static void accettaRichiesta(ProcedureData data, ProcedureNodeCallback callback)
 		{
 			ServerHelper.method(new Router_UserAction(5,0,0,0, UserAccountInfo.UserName,""), delegate(string result, string actionName, int status)
 			{
@@ -383,7 +383,7 @@ namespace TallaLor
 			}).execute();
 		}
 
-		public static void declinaRichiesta(ProcedureData b, ProcedureNodeCallback d)
+		public static void declinaRichiesta(ProcedureData data, ProcedureNodeCallback callback)
 		{
 			ServerHelper.method(new Router_UserAction(5,0,0,0, UserAccountInfo.UserName,""), delegate(string result, string actionName, int status)
 			{
@@ -442,12 +442,12 @@ namespace TallaLor
 			FileManager.Save(fileName, result);
 			// The clone is registered with save_filename set, so the original result keeps its
 			// field untouched.
-			BattleResult result2 = result.Clone();
-			result2.save_filename = fileName;
-			FileManager.register_online_battle_result(result2);
+			BattleResult result_clone = result.Clone();
+			result_clone.save_filename = fileName;
+			FileManager.register_online_battle_result(result_clone);
 			FileManager.save_user_data();
 				
-			SocialUtilities.battleResultClone = result2;
+			SocialUtilities.battleResultClone = result_clone;
 			SocialUtilities.battleFilenameClone = fileName;
 			
 			FileLogger.Log("Spinup Id" + result.hashSpinUpId);
@@ -456,15 +456,15 @@ namespace TallaLor
 					UserAccountInfo.UserName, 
 					"0", result.hashSpinUpId, result.damageDealt, UserAccountInfo.UserName, 
 					result.representative, result.opponent,
-					Convert.ToString(hashCode)), delegate(string data4, string actionName4, int status4)
+					Convert.ToString(hashCode)), delegate(string response, string actionName, int status)
 				{
-					if (status4 == 0)
+					if (status == 0)
 					{
-						var info = data4.Split(',');
+						var info = response.Split(',');
 
 						battleFilenameClone = fileName;
 
-						FileLogger.Log("Battle Result response from server: " + data4);
+						FileLogger.Log("Battle Result response from server: " + response);
 
 						// The reply's first field is the currency, added to SoftCurrency and saved
 						// at once; the second the rank points gained.
@@ -495,20 +495,20 @@ namespace TallaLor
 					}
 					// Statuses 1 and 3 show a retry prompt whose refusal warns that no currency
 					// was given. Statuses 2 and 4 retry without that warning.
-					if (status4 == 1 || status4 == 3)
+					if (status == 1 || status == 3)
 					{
 						
 						new QuestionBoxProcedureNode("The server encountered an error while saving your battle result." + Environment.NewLine + "Try again?", true, new Action<int>(sendResultFailed_callback))
 							.execute();
 						return;
 					}
-					if (status4 == 2)
+					if (status == 2)
 					{
 						new QuestionBoxProcedureNode("Connection with the battle server has been lost" + Environment.NewLine + "Do you want to retry sending the battle result?", true, new Action<int>(sendResultFailed_callbackConfirm))
 							.execute();
 						return;
 					}
-					if (status4 == 4)
+					if (status == 4)
 					{
 						new QuestionBoxProcedureNode("Connection with the battle server has been lost" + Environment.NewLine + "Do you want to retry sending the battle result?", true, new Action<int>(sendResultFailed_callbackConfirm))
 							.execute();
@@ -549,10 +549,10 @@ namespace TallaLor
             }
         }
 
-		private static void send_battle_result_TryAgain(BattleResult b, string d)
+		private static void send_battle_result_TryAgain(BattleResult result, string file_name)
 		{
 			// the result is sent again, kept in its file again
-			send_battle_result(b, null);
+			send_battle_result(result, null);
 		}
 
 		private static void onBattleResultResponseReceived(string response)
@@ -835,10 +835,10 @@ namespace TallaLor
 		/// The ranked battle against the player of that name (a friend challenged): his public data
 		/// is downloaded and the battle begins against it.
 		/// </summary>
-		public static void StartRankedBattle(string d)
+		public static void StartRankedBattle(string name)
 		{
-			opponentName = d;
-			on_challenger_received(d);
+			opponentName = name;
+			on_challenger_received(name);
 		}
 		
 		public static void clearAccountNetData()
@@ -971,8 +971,8 @@ namespace TallaLor
 		{
 			// response.text must parse as an integer even when result is false; otherwise Convert
 			// throws.
-			int num = Convert.ToInt32(response.text);
-			if (result && num == 0)
+			int result_code = Convert.ToInt32(response.text);
+			if (result && result_code == 0)
 			{
 				if (!UserAccountInfo.IsGuest)
 				{
@@ -1020,7 +1020,7 @@ namespace TallaLor
 				}
 				else
 				{
-					DebugLogger.Log(num + " User already exists");
+					DebugLogger.Log(result_code + " User already exists");
 				}
 				SocialUtilities.clearAccountNetData();
 				return;
@@ -1048,11 +1048,11 @@ namespace TallaLor
 			Blocked
 		}
 		public int rank;
-		public FriendConnection(string pname, FriendConnection.ConnectionType pt, int pr)
+		public FriendConnection(string name, FriendConnection.ConnectionType type, int rank)
 		{
-			this.name = pname;
-			this.type = pt;
-			this.rank = pr;
+			this.name = name;
+			this.type = type;
+			this.rank = rank;
 		}
 	}
 
@@ -1066,11 +1066,11 @@ namespace TallaLor
 		public int like_num;
 		public bool liked;
 
-		public Feedback(int pid, int plike_num, string ptesto)
+		public Feedback(int id, int like_num, string testo)
 		{
-			this.id = pid;
-			this.like_num = plike_num;
-			this.testo = ptesto;
+			this.id = id;
+			this.like_num = like_num;
+			this.testo = testo;
 		}
 	}
 }
