@@ -157,17 +157,17 @@ namespace TallaLor
 		}
 
 		/// <summary>
-		/// Source texture and flags arrive per call, so one method serves every variant. The water
+		/// Source texture and shape arrive per call, so one method serves every variant. The water
 		/// flag selects a separate path: the waterfall shapes (4), else the floor shapes (48).
-		/// flags is the shape, x and ty the autotile block's top-left tile.
+		/// bx and by are the autotile block's top-left tile.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void drawVariantX(Texture2D source_tex, ref Rectangle r, ref Rectangle r2, short flags, int x, bool water, float layer, int ty)
+		private void drawVariantX(Texture2D source_tex, ref Rectangle r, ref Rectangle r2, short shape, int bx, bool water, float layer, int by)
 		{
 			if (water)
-				DrawQuarters(source_tex, rectangles12[flags % 4], ref r, ref r2, x, ty, layer);
+				DrawQuarters(source_tex, rectangles12[shape % 4], ref r, ref r2, bx, by, layer);
 			else
-				DrawQuarters(source_tex, rectanglesTable[flags], ref r, ref r2, x, ty, layer);
+				DrawQuarters(source_tex, rectanglesTable[shape], ref r, ref r2, bx, by, layer);
 		}
 
 		/// <summary>
@@ -584,12 +584,12 @@ namespace TallaLor
 
 		/// <summary>
 		/// Static, so it works only on the given lists and never on this map's fields. Adds the
-		/// lights of the characters from index x on whose autolight is on.
+		/// lights of the characters from index first on whose autolight is on.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void GenerateSources(List<Sprite_Character> Chars, int x, List<LightSource> lightSources)
+		private static void GenerateSources(List<Sprite_Character> Chars, int first, List<LightSource> lightSources)
 		{
-			for (int i = x; i < Chars.Count; i++)
+			for (int i = first; i < Chars.Count; i++)
 			{
 				Game_Character c = Chars[i].character;
 				if (c != null && c.light != null && c.enable_autolight)
