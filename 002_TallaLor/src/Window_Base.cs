@@ -197,12 +197,12 @@ namespace TallaLor
         public void draw_face(string face_name, int face_index, int x, int y) {
             this.draw_face(face_name, face_index, x, y, 255, false);
         }
-        public void draw_face(string face_name, int face_index, int x, int y, bool b) {
-            this.draw_face(face_name, face_index, x, y, 255, b);
+        public void draw_face(string face_name, int face_index, int x, int y, bool flip) {
+            this.draw_face(face_name, face_index, x, y, 255, flip);
         }
-        public void draw_face(string face_name, int face_index, int x, int y, int opacity, bool b) {
+        public void draw_face(string face_name, int face_index, int x, int y, int opacity, bool flip) {
             // Face brightness follows the blink alpha between 50% and 100%, times the opacity.
-            this.draw_face(face_name, face_index, new Rectangle(this.contents_x + x, this.contents_y + y, 96, 96), Color.White * (opacity / 255f * (this.cursorAlpha / 255f * 0.5f + 0.5f)), b);
+            this.draw_face(face_name, face_index, new Rectangle(this.contents_x + x, this.contents_y + y, 96, 96), Color.White * (opacity / 255f * (this.cursorAlpha / 255f * 0.5f + 0.5f)), flip);
         }
         public void draw_face(string face_name, int face_index, Rectangle rect) {
             this.draw_face(face_name, face_index, rect, Color.White * (this.cursorAlpha / 255f), false);
@@ -250,36 +250,36 @@ namespace TallaLor
         public void draw_actor_class(Game_Actor actor, int x, int y) {
             this.draw_text(x, y, 120, Window_Base.WLH, actor.class_name, Window_Base._text_color[0]);
         }
-        public void draw_actor_state(Game_Battler b, int x, int y, int width) {
+        public void draw_actor_state(Game_Battler battler, int x, int y, int width) {
             foreach (RPG.State state in Database.states_data.GetData().Values) {
-                if (state != null && b.state(state.id))
-                    this.draw_state_tokens(b, x, y, width, state);
+                if (state != null && battler.state(state.id))
+                    this.draw_state_tokens(battler, x, y, width, state);
             }
         }
-        private void draw_state_tokens(Game_Battler b,int x, int y, int width,RPG.State state) {
+        private void draw_state_tokens(Game_Battler battler,int x, int y, int width,RPG.State state) {
             // Each full 1000 of hold_turn adds one icon 122, moving x right by 24 pixels before
             // each one.
             for(int i=state.hold_turn; i > 999; i -= 1000)
                 this.draw_icon(122, x += 24, y, true);
             if (state.passive_state) return;
             I18N.String stateName = state.name;
-            stateName.SetArgs("duration", b.status_turns[state.id].ToString() );
+            stateName.SetArgs("duration", battler.status_turns[state.id].ToString() );
             this.draw_text_blt(x + 24, y, width, 24, desc_getname(stateName.ToString()), this.system_color, RGSS_VAChar.Left,true);
         }
         // draw parameters with icon & bonus/malus color 
-        public void draw_actor_state_Param(Game_Battler b, int x, int y, int width, int i_par) {
+        public void draw_actor_state_Param(Game_Battler battler, int x, int y, int width, int i_par) {
             // The icon id base is 1000 for a bonus and 2000 for a malus, plus the parameter index.
-            int par = b.plus(i_par)>=0?1000:2000;
+            int icon_base = battler.plus(i_par)>=0?1000:2000;
             // Color compares the current change with the base equipment change; a positive
             // difference uses the power-up color.
-            int change = b.act_changes[i_par] - b.actor.base_equip_change[i_par];
+            int change = battler.act_changes[i_par] - battler.actor.base_equip_change[i_par];
             IconColor = change > 0 ? this.power_up_color : change < 0 ? this.power_down_color : this.normal_color;
             this.draw_text_blt(x, y, width, 24, Vocab.parameter_names[i_par], IconColor, RGSS_VAChar.Left, true);
-            this.draw_text_blt(x + 128, y, 48, 24, "[icon_eqpar_" + (par+i_par).ToString() + "]", normal_color, RGSS_VAChar.Right, true);
+            this.draw_text_blt(x + 128, y, 48, 24, "[icon_eqpar_" + (icon_base+i_par).ToString() + "]", normal_color, RGSS_VAChar.Right, true);
             this.draw_text(x + 128, y, 48, 24, RegExp.Exp("[icon_eqpar", "").ToString(), normal_color, RGSS_VAChar.Right);
         }
-        public void draw_actor_state_ResWeak(Game_Battler b, int x, int y, int width, int i_res) {
-            int change = b.act_res_changes[i_res] - b.actor.base_equip_res_change[i_res];
+        public void draw_actor_state_ResWeak(Game_Battler battler, int x, int y, int width, int i_res) {
+            int change = battler.act_res_changes[i_res] - battler.actor.base_equip_res_change[i_res];
             IconColor = change > 0 ? this.power_up_color : change < 0 ? this.power_down_color : this.normal_color;
             this.draw_text_blt(x, y, width, 24, Database.system_data.GetData().elements[i_res], IconColor, RGSS_VAChar.Left, true);
             this.draw_text_blt(x + 128, y, 48, 24, "[icon_"+((i_res<13? 15 : 38)+i_res)+"]", normal_color, RGSS_VAChar.Right, true);
@@ -631,33 +631,33 @@ namespace TallaLor
                     return;
                 }
                 // cursorAlpha/224 is 0 or 1, so the shade is 224 or 225.
-                var a  = 224 + cursorAlpha/224;
-                this.fontColor = new Color( a,a,a,255);
+                var shade  = 224 + cursorAlpha/224;
+                this.fontColor = new Color( shade,shade,shade,255);
                 this.draw_rect(0, bar_start_y, text_x_offset - 5, bar_end_y, this.layer_cursor);
             }// if
             this.fontColor = def;
         }
 
-        public void draw_stateset(ref Rectangle d, int stateSetWidth, ref KeyValuePair<int, int>[] plusminus, int len) {
+        public void draw_stateset(ref Rectangle rect, int stateSetWidth, ref KeyValuePair<int, int>[] plusminus, int len) {
             echo = new Color(193, 193, 161,(this.cursorAlpha));
             for (int i = 0; i < len; i++)
                 if (plusminus[i].Key != 0) {
-                    this.drawState(ref d, plusminus[i]);
+                    this.drawState(ref rect, plusminus[i]);
                 }
         }
-        public void drawState(ref Rectangle rect, KeyValuePair<int,int> rect2) {
-            switch (rect2.Value) {
+        public void drawState(ref Rectangle rect, KeyValuePair<int,int> change) {
+            switch (change.Value) {
                 case 1:
-                    this.draw_text(rect, Resources.TRIANGLE_UP, "(" + rect2.Key + ")", Color.RoyalBlue, RGSS_VAChar.Center);
+                    this.draw_text(rect, Resources.TRIANGLE_UP, "(" + change.Key + ")", Color.RoyalBlue, RGSS_VAChar.Center);
                     break;
                 case 2:
-                    this.draw_text(rect, Resources.TRIANGLE_DOWN, "(" + rect2.Key + ")", Color.Tomato, RGSS_VAChar.Center);
+                    this.draw_text(rect, Resources.TRIANGLE_DOWN, "(" + change.Key + ")", Color.Tomato, RGSS_VAChar.Center);
                     break;
                 case 3:
-                    this.draw_text(rect, Resources.TRIANGLE_UP, "(" + rect2.Key + ")", Color.PaleVioletRed, RGSS_VAChar.Center);
+                    this.draw_text(rect, Resources.TRIANGLE_UP, "(" + change.Key + ")", Color.PaleVioletRed, RGSS_VAChar.Center);
                     break;
                 case 4:
-                    this.draw_text(rect, Resources.TRIANGLE_DOWN, "(" + rect2.Key + ")", Color.LightBlue, RGSS_VAChar.Center);
+                    this.draw_text(rect, Resources.TRIANGLE_DOWN, "(" + change.Key + ")", Color.LightBlue, RGSS_VAChar.Center);
                     break;
             }
             // The rect advances one line even for unknown values, so rows stay aligned.
