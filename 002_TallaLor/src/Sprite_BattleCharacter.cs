@@ -68,17 +68,17 @@ namespace TallaLor
 		/// into a caller. The same holds for every method marked this way in these files.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public Sprite_BattleCharacter(Rectangle viewport, Game_BattleCharacter co, Game_Battler bc) : base(viewport)
+		public Sprite_BattleCharacter(Rectangle viewport, Game_BattleCharacter character, Game_Battler battler) : base(viewport)
 		{
-			battler = bc;
-			initialize(viewport, co);
+			this.battler = battler;
+			initialize(viewport, character);
 		}
 
 		/// <summary>
 		/// The battler over the whole screen, drawn from its battler picture; an actor from the
 		/// character sheet that his data names.
 		/// </summary>
-		public Sprite_BattleCharacter(Game_Battler bc) : this(new Rectangle(0, 0, Globals.Graphics.width, Globals.Graphics.height), bc is Game_Actor ? new Game_BattleCharacter(((Game_Actor)bc).character_name, ((Game_Actor)bc).character_index) : null, bc)
+		public Sprite_BattleCharacter(Game_Battler battler) : this(new Rectangle(0, 0, Globals.Graphics.width, Globals.Graphics.height), battler is Game_Actor ? new Game_BattleCharacter(((Game_Actor)battler).character_name, ((Game_Actor)battler).character_index) : null, battler)
 		{
 		}
 
@@ -87,11 +87,11 @@ namespace TallaLor
 		/// links the sprite to its battler and takes the battler's place in its party as idx.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void initialize(Rectangle viewport, Game_BattleCharacter co)
+		public void initialize(Rectangle viewport, Game_BattleCharacter character)
 		{
 			initialize(viewport);
-			character = co;
-			uses_character_graphics = co != null;
+			this.character = character;
+			uses_character_graphics = character != null;
 			moving_sprites = new List<Moving_Sprite>();
 			gpm_list = new List<GameplayMessage>();
 			_targets = new List<Sprite_BattleCharacter>();
@@ -244,21 +244,21 @@ namespace TallaLor
 		/// This overload takes an explicit repeat count. The overload below it takes no count.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal void start_animation(AnimatiOne an, List<Sprite_BattleCharacter> _targets, int repeat)
+		internal void start_animation(AnimatiOne animation, List<Sprite_BattleCharacter> _targets, int repeat)
 		{
 			this._targets = _targets;
-			running_animation = an;
+			running_animation = animation;
 			animation_repeat = repeat;
 			animation_home = new Vector3(x, y, z);
 			animation_time = 0;
 			running_events = new List<AnimationEvent>();
-			PrepareEvent(an.events, 0);
+			PrepareEvent(animation.events, 0);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal void start_animation(AnimatiOne an, List<Sprite_BattleCharacter> _targets)
+		internal void start_animation(AnimatiOne animation, List<Sprite_BattleCharacter> _targets)
 		{
-			start_animation(an, _targets, 1);
+			start_animation(animation, _targets, 1);
 		}
 
 		/// <summary>
@@ -410,9 +410,9 @@ namespace TallaLor
 		/// The item or skill the coming sequence uses: its icon is the one shown.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal void setup_animation(UsableItem ua)
+		internal void setup_animation(UsableItem item)
 		{
-			inuse_icon_index = ua.icon_index;
+			inuse_icon_index = item.icon_index;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -530,10 +530,10 @@ namespace TallaLor
 		/// the vector as it is.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void ChangeRef(ref Vector3 vector, RelativeTo reltt, AnimationEvent frame)
+		private void ChangeRef(ref Vector3 vector, RelativeTo relative_to, AnimationEvent frame)
 		{
 			int facing = battler is Game_Actor ? 1 : -1;
-			switch (reltt)
+			switch (relative_to)
 			{
 				case RelativeTo.Hero:
 					vector = animation_home;
