@@ -22,7 +22,7 @@ namespace TallaLor
         public static Texture2D dimBackground;
         #endregion
         #region InstanceFields
-        private Window_TranslationSupport tranlation_window;
+        private Window_TranslationSupport translation_window;
         // Text
         protected string text;
         // Processing line number
@@ -91,7 +91,7 @@ namespace TallaLor
             this.confirmed_via_touch = false;
             this.big_choices = small;
             this.help_window = null;
-            this.tranlation_window = null;
+            this.translation_window = null;
         }
         #endregion
 
@@ -112,10 +112,10 @@ namespace TallaLor
                 dimBackground.Dispose();
                 dimBackground = null;
             }
-            if (tranlation_window != null)
+            if (translation_window != null)
             {
-                tranlation_window.Dispose();
-                tranlation_window = null;
+                translation_window.Dispose();
+                translation_window = null;
             }
         }
         #endregion
@@ -163,19 +163,19 @@ namespace TallaLor
         {
             // Created lazily the first time the message shows without touch, then kept in sync
             // with this window.
-            if ((visible && !touch_available) || (tranlation_window != null && tranlation_window.visible))
+            if ((visible && !touch_available) || (translation_window != null && translation_window.visible))
             {
-                if (tranlation_window == null)
-                    (tranlation_window = new Window_TranslationSupport()).Text = StringData.translations[requireTranslationID()].author + " per la Traduzione";
+                if (translation_window == null)
+                    (translation_window = new Window_TranslationSupport()).Text = StringData.translations[requireTranslationID()].author + " per la Traduzione";
                 // Hides the credit window once the message window itself has been hidden.
-                if (tranlation_window.visible && !visible)
-                    tranlation_window.visible = false;
+                if (translation_window.visible && !visible)
+                    translation_window.visible = false;
                 else
                 {
-                    tranlation_window.position = this.position;
-                    tranlation_window.opacity = this.opacity;
-                    tranlation_window.disabled = true;
-                    tranlation_window.Update();
+                    translation_window.position = this.position;
+                    translation_window.opacity = this.opacity;
+                    translation_window.disabled = true;
+                    translation_window.Update();
                 }
             }
         }
@@ -231,20 +231,20 @@ namespace TallaLor
 
                         FormulaManager.Area area = unifiedDimension;
                         int height = Globals.Graphics.height;
-                        EventScene evtscn = Globals.game_map.setBackdropArgs();
-                        if (evtscn is EventScene_CustomMapBackdrop)
+                        EventScene event_scene = Globals.game_map.setBackdropArgs();
+                        if (event_scene is EventScene_CustomMapBackdrop)
                         {
-                            EventScene_CustomMapBackdrop custom_backlding = (EventScene_CustomMapBackdrop)evtscn;
-                            img = TextureLoader.LoadTexture_UI(custom_backlding.asset_name).Texture;
-                            if (custom_backlding.repeat)
+                            EventScene_CustomMapBackdrop custom_backdrop = (EventScene_CustomMapBackdrop)event_scene;
+                            img = TextureLoader.LoadTexture_UI(custom_backdrop.asset_name).Texture;
+                            if (custom_backdrop.repeat)
                             {
                                 area.width = Globals.Graphics.vw;
-                                area.nParallaxX = custom_backlding.scroll_mod;
+                                area.nParallaxX = custom_backdrop.scroll_mod;
                                 area.usesScrollRateX = true;
                             }
                             // The backdrop image holds 4 stacked bands when repeating, else 3; one
                             // band is the strip height.
-                            area.height = height = img.Height / (custom_backlding.repeat ? 4 : 3);
+                            area.height = height = img.Height / (custom_backdrop.repeat ? 4 : 3);
                         }
 
                         if (img != null)
@@ -603,23 +603,23 @@ namespace TallaLor
                         {
                             break;
                         }
-                        string c;
+                        string token;
                         // Plain characters and an escaped backslash take one character; other
                         // escapes take the regex match length.
                         int length = !this.text.StartsWith("\\") || this.text[1] == '\\' ? 1 : getChar.Match(this.text).Length;
                         // When only the token remains, the whole rest is taken at once.
                         if (this.text.Length <= length)
                         {
-                            c = this.text;
+                            token = this.text;
                             this.text = "";
                         }
                         else
                         {
-                            c = this.text.Substring(0, length);
+                            token = this.text.Substring(0, length);
                             this.text = this.text.Substring(length);
                         }
                         // Branch with regard to control characters
-                        switch (c)
+                        switch (token)
                         {
                             // Switches to one line per page and pauses at once.
                             case @"\v": // Lines
@@ -674,16 +674,16 @@ namespace TallaLor
                                 // dialogue speaker fields at y=8 and y=28 instead of drawing.
                                 if (Player.dial_1_c == '\t')
                                 {
-                                    Player.dial_1_c = c[0];
+                                    Player.dial_1_c = token[0];
                                     contents.draw_text_y = 8;
                                 }
                                 else if (Player.dial_1_n == '\t')
                                 {
-                                    Player.dial_1_n = c[0];
+                                    Player.dial_1_n = token[0];
                                     contents.draw_text_y = 28;
                                 }
                                 else
-                                    this.draw_text(c);
+                                    this.draw_text(token);
                                 // If wait time is not 0
                                 this.wait_count = Globals.Input.turbo ? 0 : Actor.text_speed;
                                 break;
@@ -900,7 +900,7 @@ namespace TallaLor
             base.Draw();
             Window.windowskin = shared;
             this.contents.clear();
-            this.px = this.line_count;
+            this.drawn_lines = this.line_count;
             this.draw_text_partial(this.text);
         }
         #endregion
@@ -949,7 +949,7 @@ namespace TallaLor
         /// <summary>
         /// Lines of the page drawn, as counted when drawing.
         /// </summary>
-        private int px;
+        private int drawn_lines;
         /// <summary>
         /// True while the choices of the message are offered.
         /// </summary>
@@ -1073,10 +1073,10 @@ namespace TallaLor
         /// Draws one letter (or a run of them) at the pen and moves the pen past it; a character
         /// effect draws it in the system colour.
         /// </summary>
-        private void draw_text(string c)
+        private void draw_text(string letters)
         {
-            int w = (int)this.contents.MeasureString(c).X;
-            this.pieces.Add(new MessagePiece { x = pen_x, y = pen_line * WLH, width = w + 1, align = RGSS_VAChar.Left, text = c, color = EDFont.NCcharacterEffect ? this.system_color : this.fontColor });
+            int w = (int)this.contents.MeasureString(letters).X;
+            this.pieces.Add(new MessagePiece { x = pen_x, y = pen_line * WLH, width = w + 1, align = RGSS_VAChar.Left, text = letters, color = EDFont.NCcharacterEffect ? this.system_color : this.fontColor });
             this.pen_x += w;
             this.contents.text_draw_x = this.pen_x;
             this.contents.text_draw_y = this.pen_line * WLH;
@@ -1104,13 +1104,13 @@ namespace TallaLor
         }
 
         /// <summary>
-        /// Draws what the page shows so far, up to line px, and the pause arrow while the rest
+        /// Draws what the page shows so far, up to line drawn_lines, and the pause arrow while the rest
         /// of the text waits for the player.
         /// </summary>
         private void draw_text_partial(string rest)
         {
             foreach (MessagePiece piece in this.pieces)
-                if (piece.y / WLH <= Math.Max(this.px, this.pen_line))
+                if (piece.y / WLH <= Math.Max(this.drawn_lines, this.pen_line))
                     this.contents.draw_text(piece.x, piece.y, piece.width, WLH, piece.text, piece.align, piece.color);
             this.contents.text_draw_x = this.pen_x;
             this.contents.text_draw_y = this.pen_line * WLH;
