@@ -96,15 +96,15 @@ namespace TallaLor
 					
 					// One-element array so the response lambda can write the result back; each
 					// reply overwrites the last, so only one status is kept.
-					string[] isGood = {""};
+					string[] reply = {""};
 					foreach (String s in friends)
 					{
 						ServerHelper.method(new Router_UserAction(9,0,0, s, UserAccountInfo.UserName, text),
-							(result, actionName, status) => { isGood[0] = result; }).execute();
+							(result, actionName, status) => { reply[0] = result; }).execute();
 					}
 
 					// An empty or unrecognised status matches no case, so no dialog is shown.
-					switch (isGood[0])
+					switch (reply[0])
 					{
 						case "0":
 							new QuestionBoxProcedureNode("The message has been sent!").execute();
@@ -175,11 +175,11 @@ namespace TallaLor
 						return;
 					}
 
-						// The switch reads isGood once the server has answered.
-						string[] isGood = {""};
+						// The switch reads reply once the server has answered.
+						string[] reply = {""};
 						ServerHelper.method(new Router_UserAction(6,-1,0,0, UserAccountInfo.UserName, text),
-							(result, actionName, status) => { isGood[0] = result; }).execute();
-						switch (isGood[0])
+							(result, actionName, status) => { reply[0] = result; }).execute();
+						switch (reply[0])
 						{
 							case "0":
 								new QuestionBoxProcedureNode("Your request to " + text + " has been sent!").execute();
