@@ -78,9 +78,9 @@ namespace TallaLor
             if (this is Window_Command && Globals.game_system.save_count == -1)
             {
                 (this as Window_Command).cursorFix = true;
-                Window_Command command_save = this as Window_Command;
+                Window_Command command = this as Window_Command;
                 if (rectangle.Y == 336)
-                    Globals.game_system.save_count = command_save.commands[4] == "Profilo" ? 0 : command_save.commands[3] == "Profilo" ? 1 : 2;
+                    Globals.game_system.save_count = command.commands[4] == "Profilo" ? 0 : command.commands[3] == "Profilo" ? 1 : 2;
             }
             base.initialize(rectangle);
         }
