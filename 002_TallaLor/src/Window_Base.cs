@@ -478,7 +478,7 @@ namespace TallaLor
         /// <summary>
         /// Colour of the text drawn by the helpers that take none.
         /// </summary>
-        public Color echo = Color.White;
+        public Color accent_color = Color.White;
         public void draw_text(int x, int y, int width, int height, string text) {
             this.draw_text(x, y, width, height, text, this.normal_color);
         }
@@ -601,8 +601,8 @@ namespace TallaLor
 
         internal void draw_scrollbar(int text_x_offset, int text_start_y, int i, int scroll_index, int text_per_page, int lengthtot)
         {
-            Color def = echo;
-            echo = Color.LightSteelBlue;
+            Color def = accent_color;
+            accent_color = Color.LightSteelBlue;
             int maxscroll = scroll_index + text_per_page;
             float filled_scrollbar_space = -1;
             if (lengthtot > 0)
@@ -623,7 +623,7 @@ namespace TallaLor
                      255
                      * (float)Math.Sqrt((bar_end_y - bar_start_y) * (double)(20 * (i + 1)) / ((20 * text_per_page + 1) * (20 * text_per_page + 1)))
                      / 20 + 1;
-                    this.fontColor = this.echo * (0.5f + this.cursorAlpha / 255f * 0.5f);
+                    this.fontColor = this.accent_color * (0.5f + this.cursorAlpha / 255f * 0.5f);
                     // Alpha grows with the square root of the row index inside the visible range.
                     this.fontColor.A = (byte)(Math.Round(filled_scrollbar_space));
                     this.draw_rect(0, bar_start_y, text_x_offset - 5, bar_end_y, this.layer_cursor);
@@ -639,7 +639,7 @@ namespace TallaLor
         }
 
         public void draw_stateset(ref Rectangle rect, int stateSetWidth, ref KeyValuePair<int, int>[] plusminus, int len) {
-            echo = new Color(193, 193, 161,(this.cursorAlpha));
+            accent_color = new Color(193, 193, 161,(this.cursorAlpha));
             for (int i = 0; i < len; i++)
                 if (plusminus[i].Key != 0) {
                     this.drawState(ref rect, plusminus[i]);

@@ -67,14 +67,14 @@ namespace TallaLor {
 			draw_actor_hp_gauge(battler, 92, 84, 96);
 			draw_actor_mp(battler, 92, 64+48, 88);
 			draw_actor_mp_gauge(battler, 92, 84+48, 96);
-			echo = RGSS_Values.ColorDefToRGSScolor(CharacterBaseMovePracticing.ELE_COLOURS[
+			accent_color = RGSS_Values.ColorDefToRGSScolor(CharacterBaseMovePracticing.ELE_COLOURS[
                 battler.elementText != null ? CharacterBaseMovePracticing.getElementsFromString_Move(battler.elementText) : 0
                 ]);
-			echo.A = (byte)(255 - this._backColor.A);
-			draw_text(240 + 24 + 4, Window_Base.WLH * 2 + 4, 140, Window_Base.WLH-4, "NM", echo);
+			accent_color.A = (byte)(255 - this._backColor.A);
+			draw_text(240 + 24 + 4, Window_Base.WLH * 2 + 4, 140, Window_Base.WLH-4, "NM", accent_color);
 			if (battler.elementText!=null) 
 			draw_text(240 + 24, Window_Base.WLH * 2, 140, Window_Base.WLH - 4, battler.elementText);
-			else draw_text(240 + 24, Window_Base.WLH, 140, Window_Base.WLH - 4, "NO", echo);
+			else draw_text(240 + 24, Window_Base.WLH, 140, Window_Base.WLH - 4, "NO", accent_color);
 		}
 
 		private void drawSkillInfo() {
