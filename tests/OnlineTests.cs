@@ -465,7 +465,11 @@ public sealed class OnlineTests : IDisposable
 		int row = Array.IndexOf(lines(), "* " + from + ": first");
 		while (((Window_Command)Field(Globals.scene, "list_window")).index < row)
 			Key(Keys.Down);
+		int w;
+		Color[] before = WindowDrawTests.Screen(out w), after;
 		Key(Keys.Enter);
+		after = WindowDrawTests.Screen(out w);
+		Assert.True(Enumerable.Range(0, 64 * w).Any(i => before[i] != after[i]), "the body of a short mail does not show");
 		Assert.Contains("  " + from + ": first", lines());
 		Assert.Contains("* " + from + ": second", lines());
 		Key(Keys.Escape);

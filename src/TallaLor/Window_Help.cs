@@ -15,8 +15,6 @@ namespace TallaLor
         protected string text;
         protected int align;
         public int time;
-        //specify the maximum drawable length of the text to prevent the text to appear really weird
-        private static int max_drawable_length;
 
         #endregion
 
@@ -61,22 +59,8 @@ namespace TallaLor
 
         public override void Draw()
         {
-            // Texts longer than max_drawable_length are drawn as is; shorter ones are padded with
-            // 200 leading spaces.
-            if(text.Length > max_drawable_length)
-            {
-                Renderer.drawText(text, 0, 0, 480, 32, align);
-            }
-            else
-            {
-                Renderer.drawText(text.PadLeft(text.Length+200), 0, 0, 480, 32, align);
-            }
+            Renderer.drawText(text, 0, 0, 480, 32, align);
         }
         #endregion
-        static Window_Help()
-        {
-            // Set once for all help windows; 15 characters is the threshold used in Draw.
-            max_drawable_length = 15;
-        }
     }
 }
