@@ -103,6 +103,9 @@ public class WindowDrawTests
 	public void Title_DownAndConfirm_ChoosesContinue()
 	{
 		Window_Action menu = Title();
+		Press(Keys.Escape);
+		Globals.scene.Update();
+		Assert.Equal(0, menu.index);
 		Press(Keys.Down);
 		Globals.scene.Update();
 		Assert.Equal(1, menu.index);

@@ -51,6 +51,9 @@ namespace TallaLor
 				return;
 			}
 			command_window.Update();
+			// a cancel leaves a negative index; the cursor goes back to the item it was on
+			if (command_window.index < 0)
+				command_window.index = command_window.current_Item;
 		}
 
 		/// <summary>
